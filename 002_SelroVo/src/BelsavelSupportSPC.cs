@@ -1,0 +1,692 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using JalleRio;
+using System.Data;
+
+namespace SelroVo
+{
+    public partial class BelsavelSupport
+    {
+        //doOEEFooter - OEE averages footer
+        private void DoOEEFooter(ChartFamily chtFamily)
+        {
+            List<string> items = new List<string>();
+            string footerText = "Average ";
+
+            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_OA) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_OA));
+            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_A) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_A));
+            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_Q) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_Q));
+            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_P) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_P));
+
+            // The chart type is matched by its enum name, so renaming an enum member changes which
+            // average is shown. Any type not matched falls back to the overall average.
+            if (spcOEE.ChtType.ToString().Contains("Avail"))
+                footerText += items[1];
+            else if (spcOEE.ChtType.ToString().Contains("Perf"))
+                footerText += items[2];
+            else if (spcOEE.ChtType.ToString().Contains("Qual"))
+                footerText += items[3];
+            else if (spcOEE.ChtType.ToString().Contains("Combined"))
+                footerText = "Average " + items[0] + ", " + items[1] + ", " + items[2] + ", " + items[3];
+            else
+                footerText += items[0];
+
+            string thruTot = String.Empty;
+            string partCount = String.Empty;
+
+            // thruTot and partCount are always empty here, so the footer holds only the averages.
+            string footerStr = footerText + thruTot + partCount;
+
+            spcOEE.Footer.ChartObjEnable = 1;
+            spcOEE.Footer.TextString = footerStr;
+            spcOEE.Footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.Data));
+            spcOEE.Footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.Data));
+
+        }
+
+
+        //doOEETitles - standard chart titles
+        private double DoOEETitles()
+        {
+            double tMod = setChartTitle( spcOEE.MainTitle, Labels.CC_TITLE1, 
+        0.0, 0, spcOEE);
+            tMod += setChartTitle( spcOEE.SubHead1, Labels.CC_TITLE2, 2.0, 0, spcOEE);
+            tMod += setChartTitle( spcOEE.SubHead2, Labels.CC_TITLE4, 8.0, 0, spcOEE);
+            // A fixed 0.03 is added on top of the three title offsets.
+            tMod += 0.03;
+
+            return tMod;
+        }
+
+        //return true if OEE Combined chart type, which has to special handling
+        bool oeeCombined()
+        {
+            if(chtEnum == ChartType.CHT_OEE5_COMBINED || chtEnum == ChartType.CHT_OEE11_COMBINED)
+                return true;
+            return false;
+        }
+
+        //doColorBandsOEE - standard coloring of bands
+        private void DoColorBandsOEE()
+        {
+            double lowerLimit, upperLimit;
+            double regZero = 0.0;
+            double regMax = 1.0;
+            double lowerReg = 0.0;
+            double upperReg = 0.0;
+
+            //get control limits, swap for 1,2 if needed
+            switch (chtEnum)
+            {
+                case ChartType.CHT_OEE2_AVAIL:
+                case ChartType.CHT_OEE7_AVAIL:
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSAvail1);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSAvail11);
+                    break;
+                case ChartType.CHT_OEE3_QUAL:
+                case ChartType.CHT_OEE8_QUAL:
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSQual1);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSQual11);
+                    break;
+                case ChartType.CHT_OEE4_PERF_AVAIL:
+                case ChartType.CHT_OEE9_PERF_AVAIL:
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail1);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail11);
+                    break;
+                default:
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartS1);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartS11);
+                    break;
+            }
+
+            // Draws three bands (below, between and above) across the 0–1 scale. When both targets
+            // are sentinels, the middle band collapses to zero width at 0.
+            if (DRANERELMath.IsSentinel(lowerLimit) && DRANERELMath.IsSentinel(upperLimit))
+            {
+                lowerReg = 0.0;
+                upperReg = 0.0;
+            }
+            else if (!DRANERELMath.IsSentinel(lowerLimit) && !DRANERELMath.IsSentinel(upperLimit))
+            {
+                lowerReg = upperLimit;
+                upperReg = lowerLimit;
+            }
+            else if (DRANERELMath.IsSentinel(lowerLimit))
+            {
+                lowerReg = upperLimit; ;
+                upperReg = upperLimit;
+            }
+            else
+            {
+                lowerReg = lowerLimit;
+                upperReg = lowerLimit;
+            }
+
+            // drawBand expects the lower edge first, so the edges are swapped if needed. For
+            // example, targets of 85 and 60 give bands of 0–0.60, 0.60–0.85 and 0.85–1.
+            if (lowerReg > upperReg)
+            {
+                double tmp = upperReg;
+                upperReg = lowerReg;
+                lowerReg = tmp;
+            }
+
+            // The width NumberofDataPoints + 1 spans every plotted point plus the extra end slot.
+            drawBand(regZero, OEEScale(lowerReg), spcOEE.NumberofDataPoints + 1, chartOptions.OEEColorBelow, spcOEE.CoordinateSystem);
+            drawBand(OEEScale(lowerReg), OEEScale(upperReg), spcOEE.NumberofDataPoints + 1, chartOptions.OEEColorBetween, spcOEE.CoordinateSystem);
+            drawBand(OEEScale(upperReg), regMax, spcOEE.NumberofDataPoints + 1, chartOptions.OEEColorAbove, spcOEE.CoordinateSystem);
+
+        }
+
+        //isOEE(ChartType)  inline function
+        private bool isOEE(ChartType chtEnum)
+        {
+            switch (chtEnum)
+            {
+                case ChartType.CHT_OEE1_PERF:
+                case ChartType.CHT_OEE2_AVAIL:
+                case ChartType.CHT_OEE3_QUAL:
+                case ChartType.CHT_OEE4_PERF_AVAIL:
+                case ChartType.CHT_OEE5_COMBINED:
+                case ChartType.CHT_OEE6_PERF:
+                case ChartType.CHT_OEE7_AVAIL:
+                case ChartType.CHT_OEE8_QUAL:
+                case ChartType.CHT_OEE9_PERF_AVAIL:
+                case ChartType.CHT_OEE11_COMBINED:
+                    return true;
+                default:
+                    break;
+            }
+            return false;
+        }
+
+        //doAxesDPU - standard setup of x,y axes
+        private void DoAxesDPU()
+        {
+
+            DoAxes(spcCC.PrimaryChart.XAxisLab,
+                spcCC.PrimaryChart.YAxisLab,
+                spcCC.PrimaryChart.XAxis, spcCC.PrimaryChart.YAxis1);
+
+            DoAxes(spcCC.PrimaryChart.XAxisLab,
+                spcCC.PrimaryChart.YAxisLab,
+                spcCC.PrimaryChart.XAxis, spcCC.PrimaryChart.YAxis2);
+
+            spcCC.PrimaryChart.XAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.XAxisTitle));
+            spcCC.PrimaryChart.YAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.YAxisTitle));
+
+            spcCC.PrimaryChart.XAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.XAxisTitle));
+            spcCC.PrimaryChart.YAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.YAxisTitle));
+
+
+            // SmartLimits 2 hides the y-axis title.
+            if (chartOptions.SmartLimits == 2)
+                spcCC.PrimaryChart.YAxisTitle.ChartObjEnable = 0;
+            else
+                spcCC.PrimaryChart.YAxisTitle.ChartObjEnable = 1;
+
+            // DPU chart types always use entry 3 of the y-label list, whatever YAxisLabel is set
+            // to.
+            int titleInd = chartOptions.YAxisLabel;
+
+            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+            {
+                titleInd = 3;
+            }
+            
+            
+            string label = CfgStr.ylabitems;
+
+            string[] items = label.Split(new char[] { '|' });
+            // An index past the end of the '|' list gives an empty label instead of throwing an
+            // exception.
+            if (titleInd < items.Length)
+                label = items[titleInd];
+            else
+                label = "";
+
+            string YDataTitle = string.Empty; //scr24883, make ydata title
+            if(chtEnum == ChartType.CHT_COST || chtEnum == ChartType.CHT_COSTDEFECTCAT)
+                YDataTitle = DetColumnHeader.Cost + " - ";
+
+            string YBasedOn = "";
+
+            // Entries 3 and above use the DPU1/DPU2 configured labels. Entry 3 uses label format 5
+            // and entry 4 uses format 1.
+            if (titleInd >= 3)
+            {
+                if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                {
+                    spcCC.PrimaryChart.YAxisTitle.TextString = label;
+                    if (chartOptions.DPUData == 1)
+                    {
+                        // For DPU charts, the "based on" text replaces the y title in the x-axis
+                        // title below.
+                        YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.CFG_DPU1_LAB);
+                    }
+                    else
+                    {
+                        YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.CFG_DPU2_LAB);
+                    }
+                }
+                else
+                {
+                    if (chartOptions.DPUData == 1)
+                    {
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " " + cfg.GetStr(CfgItem.CFG_DPU1_LAB);
+                    }
+                    else
+                    {
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " " + cfg.GetStr(CfgItem.CFG_DPU2_LAB);
+                    }
+                }
+                if (titleInd == 3)
+                    spcCC.PrimaryChart.YAxisLab.SetAxisLabelsFormat(5);
+                else if (titleInd == 4)
+                    spcCC.PrimaryChart.YAxisLab.SetAxisLabelsFormat(1);
+            }
+
+            else
+            {
+                items = label.Split(new char[] { '/' });
+                // A label with no '/' gets its DPU data name from the resource list. A label with
+                // '/' uses the part before it when DPUData is 1 and the part after it otherwise.
+                if (items.Length < 2)
+                {
+                    string[] dpuItemsArr = DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.CFG_DPU2_LAB), cfg.GetStr(CfgItem.CFG_DPU1_LAB)).Split(new char[] { '|' });//SCR 26565
+                    if (dpuItemsArr.Length > 1)//SCR 26565
+                    {   
+                        // DPUData indexes the split resource list directly, so it must be less
+                        // than the number of entries.
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " (" + dpuItemsArr[chartOptions.DPUData].Trim() + ")";
+                    }
+                    else
+                    {
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + "(" + DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.CFG_DPU2_LAB), cfg.GetStr(CfgItem.CFG_DPU1_LAB)) + ")"; 
+                    }
+                }
+                else
+                {
+                    if (chartOptions.DPUData == 1)
+                    {
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + items[0].Trim();
+                    }
+                    else
+                    {
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + items[1].Trim();
+                    }
+                }
+
+                if (chtEnum == ChartType.CHT_COST || chtEnum == ChartType.CHT_COSTDEFECTCAT)
+                {
+                    spcCC.PrimaryChart.YAxisLab.SetAxisLabelsFormat(8);
+                }// just in case show a currency symbol
+
+                else
+                {
+                    spcCC.PrimaryChart.YAxisLab.SetAxisLabelsFormat(1);
+                }
+            }
+
+            // SmartLimits 2 hides the x-axis title as well.
+            if (chartOptions.SmartLimits == 2)
+                spcCC.PrimaryChart.XAxisTitle.ChartObjEnable = 0;
+            else
+                spcCC.PrimaryChart.XAxisTitle.ChartObjEnable = 1;
+
+            // When no "based on" text was set, the x title repeats the y title.
+            if (YBasedOn == "")
+                YBasedOn = spcCC.PrimaryChart.YAxisTitle.TextString;
+
+            spcCC.PrimaryChart.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.DPUXAxisTitle, YBasedOn, chtFamily.StatStr(0, DStatItem.SPC_START_DATE),
+                chtFamily.StatStr(0, DStatItem.SPC_DATA_PT_COUNT));
+
+            if (chtFamily.BrushedData)
+            {
+                // The brushed-data tag goes at the front, after the normal x title has been built.
+                spcCC.PrimaryChart.XAxisTitle.TextString = ChartStr.BrushedData + "   " + spcCC.PrimaryChart.XAxisTitle.TextString;
+            }
+
+        }
+
+        //doAxesOEE - standard setup of OEE x,y axes
+        private void DoAxesOEE(DataTable dt)
+        {
+            DoAxes(spcOEE.XAxisLabels, spcOEE.YAxisLeftLabels, spcOEE.XAxis, spcOEE.YAxisLeft);
+            DoAxes(spcOEE.XAxisLabels, spcOEE.YAxisRightLabels, spcOEE.XAxis, spcOEE.YAxisRight);
+
+            spcOEE.XAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisTitle));
+            spcOEE.YAxisLeftTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisTitle));
+            spcOEE.XAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisTitle));
+            spcOEE.YAxisLeftTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisTitle));
+
+            // OEE charts always use entry 3 of the y-label list and label format 5.
+            int titleInd = 3;
+
+            string label = CfgStr.ylabitems;
+
+            string[] items = label.Split(new char[] { '|' });
+            if (titleInd < items.Length)
+                label = items[titleInd];
+            else
+                label = "";
+            spcOEE.YAxisLeftTitle.TextString = label;
+            spcOEE.YAxisLeftLabels.SetAxisLabelsFormat(5);
+
+            //sets x axis label
+            string oeeinterval = String.Empty;
+            // These checks are independent ifs. A chart type that matches none of them leaves the
+            // interval name empty.
+            if(chtEnum == ChartType.CHT_OEE6_PERF || chtEnum == ChartType.CHT_OEE1_PERF)
+                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_OA); //Perf
+            if(chtEnum == ChartType.CHT_OEE7_AVAIL || chtEnum == ChartType.CHT_OEE2_AVAIL)
+                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_A); //Avail
+            if(chtEnum == ChartType.CHT_OEE8_QUAL || chtEnum == ChartType.CHT_OEE3_QUAL)
+                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_Q); //Quality
+            if(chtEnum == ChartType.CHT_OEE9_PERF_AVAIL || chtEnum == ChartType.CHT_OEE4_PERF_AVAIL)
+                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_P); //PerfAvail
+            if(chtEnum == ChartType.CHT_OEE11_COMBINED || chtEnum == ChartType.CHT_OEE5_COMBINED)
+                oeeinterval = "Combined " + chtFamily.StatLabel(DStatItem.SPC_CA_OA); //Combined native chart
+
+            spcOEE.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.OEEXAxisTitle, oeeinterval, chtFamily.StatStr(0, DStatItem.SPC_OEE_START_DATE));
+        }
+
+        //dpuScale - scale values for dpu charts
+        private double DPUScale(double plotVal, bool isLimit, int ctlScale)
+        {
+            double scale = plotVal;
+
+            // DPU chart types ignore YAxisLabel and only divide by 100. For example, a raw 25
+            // becomes 0.25.
+            if (chtEnum != ChartType.CHT_DPUDEFECTCAT && chtEnum != ChartType.CHT_DPU)
+            {
+                switch (chartOptions.YAxisLabel)
+                {
+                    case 1:
+                        scale *= 1000;
+                        break;
+                    case 2:
+                        scale /= 1000;
+                        break;
+                    case 3:
+                    case 4:
+                        scale /= 1000000.0;
+                        break;
+                }
+
+                if (isLimit)
+                    scale *= 10000;
+            }
+            else
+            {
+                scale /= 100;
+            }
+
+            // ctlScale is applied after the chart-type scaling, so a DPU value of 25 with ctlScale
+            // 1 ends at 0.0025.
+            if (ctlScale == 1)
+                scale /= 100;
+            else if (ctlScale == 2)
+                scale *= 10000;
+
+            return scale;
+        }
+
+        //oeeScale - scale for OEE %
+        private double OEEScale(double plotVal)
+        {
+            double scale = plotVal;
+
+            scale /= 100;
+
+            return scale;
+        }
+
+        /// <summary>
+        /// Scales and places the lower, upper and centre lines for DPU and cost charts. The out
+        /// parameters always come back null when limits are off or the chart is a cost chart;
+        /// otherwise they hold what DPULimits returned after scaling.
+        /// </summary>
+        private void DoLimitsDPU(out object lcl, out object ucl, out object mean)
+        {
+ 
+            int lineAttrs = (int) chartOptions.GetLimits( Limits.Limits_CHTt);
+        spcCC.GraphStopPosX = 0.95;
+            // Cost charts never show control limits, whatever the limit attributes say, so all
+            // three lines are disabled here.
+            if (lineAttrs == 0 || chtEnum == ChartType.CHT_COST || chtEnum == ChartType.CHT_COSTDEFECTCAT)
+            {
+                lcl = null;
+                ucl = null;
+                mean = null;
+                disableLimit(spcCC.PrimaryChart, LimitLines.LL);
+                disableLimit(spcCC.PrimaryChart, LimitLines.UL);
+                disableLimit(spcCC.PrimaryChart, LimitLines.CL);
+            }
+            else
+            {
+                string attr = "u";                
+                // Attribute "p" is used for DPU chart types and whenever DPUData is 1; every other
+                // case asks for "u" limits.
+                if(chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT || chartOptions.DPUData == 1)
+                    attr = "p";
+                
+                chtFamily.DPULimits(0, out ucl, out mean, out lcl, attr);
+                int llmType = LimitLines.LL;
+                int ulLmType = LimitLines.UL;
+                int cLmType = LimitLines.CL;
+
+                // The upper limit follows the BIT_LCL bit, so when neither the LCL nor the mean
+                // bit is set, all three lines are turned off together.
+                if (!DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_LCL) && 
+                    !DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_MEAN))
+                {
+                    disableLimit(spcCC.PrimaryChart, llmType);
+                    disableLimit(spcCC.PrimaryChart, ulLmType);
+                    disableLimit(spcCC.PrimaryChart, cLmType);
+                }
+                else
+                {
+                    bool lclSet = false;
+                    bool uclSet = false;
+                    bool meanSet = false;
+                    // The extreme-average setting is passed to DPUScale as ctlScale: 1 divides by
+                    // a further 100 and 2 multiplies by 10000.
+                    DPUCalc.ExtremeAvgItems avgItemsCalc = (DPUCalc.ExtremeAvgItems) chtFamily.StatValue(0, DStatItem.SPC_EXTREME_AVG_ITEMS);
+
+                    //LCL
+                    if (lcl is List<object> || lcl is double )
+                    {
+                        lclSet = true;
+                        // dataVal stays double.MaxValue for a per-point list, because only a
+                        // single value can be passed to setControlLimit.
+                        double dataVal = double.MaxValue;
+                        if (lcl is double)
+                        {
+                            lcl = DPUScale((double)lcl, true, (int) avgItemsCalc);
+                            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                            {
+                                // DPU limits are plotted as one minus the scaled value. For
+                                // example, a raw 25 becomes 0.25 and then 0.75.
+                                lcl = 1.0 -(double)lcl;
+                            }
+                            dataVal = (double)lcl;
+                        }
+                        else
+                        {
+                            for (int k = 0; k < ((List<object>)lcl).Count; k++)
+                            {
+                                // List entries that are not doubles are left untouched, so gaps in
+                                // a per-point limit stay as they are.
+                                if (((List<object>)lcl)[k] is double)
+                                {
+                                    ((List<object>)lcl)[k] = DPUScale((double)((List<object>)lcl)[k], true, (int) avgItemsCalc);
+                                    if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                                    {
+                                        ((List<object>)lcl)[k] = 1.0 - (double)((List<object>)lcl)[k];
+                                    }
+                                }
+                            }
+                        }
+                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_LCL,
+                            1, 1);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.CC_LCL), Lines.DASHNO34, ChartFonts.LimitFont);
+                    }
+                    //UCL
+                    if (ucl is List<object> || ucl is double )
+                    {
+                        uclSet = true;
+                        double dataVal = double.MaxValue;
+                        if (ucl is double)
+                        {
+                            ucl = DPUScale((double)ucl, true, (int) avgItemsCalc);
+                            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                            {
+                                ucl = 1.0 - (double)ucl;
+                            }
+                            dataVal = (double)ucl;
+                        }
+                        else
+                        {
+                            for (int k = 0; k < ((List<object>)ucl).Count; k++)
+                            {
+                                if (((List<object>)ucl)[k] is double)
+                                {
+                                    ((List<object>)ucl)[k] = DPUScale((double)((List<object>)ucl)[k], true, (int) avgItemsCalc);
+                                    if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                                    {
+                                        ((List<object>)ucl)[k] = 1.0 - (double)((List<object>)ucl)[k];
+                                    }
+                                }
+                            }
+                        }
+                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_UCL,
+                            2, 2);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.CC_UCL), Lines.DASHNO34, ChartFonts.LimitFont);
+                    }
+                    //Mean
+                    if (mean is List<object> || mean is double )
+                    {
+                        meanSet = true;
+                        double dataVal = Double.MaxValue;
+                        if (mean is double)
+                        {
+                            mean = DPUScale((double)mean, true, (int) avgItemsCalc);
+                            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                            {
+                                mean = 1.0 - (double)mean;
+                            }
+                            dataVal = (double)mean;
+                        }
+                        else
+                        {
+                            for (int k = 0; k < ((List<object>)mean).Count; k++)
+                            {
+                                if (((List<object>)mean)[k] is double)
+                                {
+                                    ((List<object>)mean)[k] = DPUScale((double)((List<object>)mean)[k], true, (int) avgItemsCalc);
+                                    if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                                    {
+                                        ((List<object>)mean)[k] = 1.0 - (double)((List<object>)mean)[k];
+                                    }
+                                }
+                            }
+                        }
+                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_MEAN,
+                            0, 0);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.CC_MEAN), Lines.DASHNO34, ChartFonts.LimitFont);
+                    }
+                    //Put in disables for LCL, UCL
+                    if (!DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_LCL))
+                    {
+                        disableLimit(spcCC.PrimaryChart, llmType);
+                        disableLimit(spcCC.PrimaryChart, ulLmType);
+                    }
+                    else
+                    {
+                        if (!lclSet)
+                        {
+                            disableLimit(spcCC.PrimaryChart, llmType);
+                        }
+                        if (!uclSet)
+                        {
+                            disableLimit(spcCC.PrimaryChart, ulLmType);
+                        }
+                    }
+                    // The centre line shows only when the mean bit is set and a mean value of a
+                    // usable type came back.
+                    if (!DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_MEAN))
+                    {
+                        disableLimit(spcCC.PrimaryChart, cLmType);
+                    }
+                    else
+                    {
+                        if (!meanSet)
+                        {
+                            disableLimit(spcCC.PrimaryChart, cLmType);
+                        }
+                    }
+                }
+            }
+        }
+
+
+        //go through setup for acceptance and goal values
+        //for OEE charts - set up GoalValue and AccceptValue in spcOEE
+        private void setAcceptAndGoal(out double accept, out double goal, ChartType ct)
+        {
+            //determine accept and goal lines
+            accept = DRANERELMath.Sentinel();
+            // Chart types without a case leave both values as sentinels, so no accept or goal line
+            // is drawn.
+            goal = DRANERELMath.Sentinel();
+            switch (ct)
+            {
+                case ChartType.CHT_OEE1_PERF:
+                case ChartType.CHT_OEE5_COMBINED:
+                case ChartType.CHT_OEE6_PERF:
+                case ChartType.CHT_OEE11_COMBINED:
+                    goal = chartOptions.GetOEETarget(OEETarget.ChartS1);
+                    accept = chartOptions.GetOEETarget(OEETarget.ChartS11);
+                    break;
+                case ChartType.CHT_OEE2_AVAIL:
+                case ChartType.CHT_OEE7_AVAIL:
+                    goal = chartOptions.GetOEETarget(OEETarget.ChartSAvail1);
+                    accept = chartOptions.GetOEETarget(OEETarget.ChartSAvail11);
+                    break;
+                case ChartType.CHT_OEE3_QUAL:
+                case ChartType.CHT_OEE8_QUAL:
+                    goal = chartOptions.GetOEETarget(OEETarget.ChartSQual1);
+                    accept = chartOptions.GetOEETarget(OEETarget.ChartSQual11);
+                    break;
+                case ChartType.CHT_OEE4_PERF_AVAIL:
+                case ChartType.CHT_OEE9_PERF_AVAIL:
+                    goal = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail1);
+                    accept = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail11);
+                    break;
+            }
+
+            // Bit 2 of OEEChcartLimits turns the accept line on and bit 1 turns the goal line on.
+            // A cleared bit sets the value to the sentinel, so no line is drawn.
+            if (!DRANERELMath.BitIsSet(chartOptions.OEEChcartLimits , 2))
+            {
+                accept = DRANERELMath.Sentinel();
+            }
+            spcOEE.AcceptValue = accept;
+            if (!DRANERELMath.IsSentinel(accept))
+            {
+                setLimitLineAttributesOEE(true, 1, chartOptions.GetLabel( Labels.MR_ACCEPT),
+                        Lines.OEELIMIT, ChartFonts.GoalFont);
+
+            }
+
+            if (!DRANERELMath.BitIsSet(chartOptions.OEEChcartLimits , 1))
+            {
+                goal = DRANERELMath.Sentinel();
+            }
+            spcOEE.GoalValue = goal;
+            if (!DRANERELMath.IsSentinel(goal))
+            {
+                setLimitLineAttributesOEE(false, 2, chartOptions.GetLabel( Labels.MR_GOAL),
+                    Lines.OEEGOAL, ChartFonts.LimitFont);
+            }
+
+           //put Goal and Accept in order, if accept > goal, they are probably reversed so swap them
+            if (spcOEE.AcceptValue > spcOEE.GoalValue && !DRANERELMath.IsSentinel(spcOEE.GoalValue) && !DRANERELMath.IsSentinel(spcOEE.AcceptValue))
+            {
+                    double temp = spcOEE.GoalValue;
+                    spcOEE.GoalValue = spcOEE.AcceptValue;
+                    spcOEE.AcceptValue = temp;
+            }
+        }
+
+        //set colors for bar or dot charts
+        private void DoDPUColors(int numSamples)
+        {
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetChartColor(ChartColors.Sample);
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors.Sample);
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillFlag = true;
+
+            //set color for mean
+            if (chartOptions.DataPattern == System.Drawing.Drawing2D.HatchStyle.Percent90) //not possible to make a hatched Mean nice..
+                spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.Sample));
+            else
+                spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush =
+                    new System.Drawing.Drawing2D.HatchBrush(
+                    chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.Sample),
+                    chartOptions.GetChartColor(ChartColors.Background));
+
+            // Segment attributes are applied to numSamples + 2 segments, two more than the number
+            // of samples.
+            for (int ix = 0; ix < numSamples + 2; ix++)
+            {
+                spcCC.PrimaryChart.ProcessVariableData.BarPlot.SetSegmentAttributes(ix, spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes);
+            }
+
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts.Data));
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.Data));
+        }
+    }
+}

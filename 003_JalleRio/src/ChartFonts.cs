@@ -1,0 +1,23 @@
+namespace JalleRio
+{
+    /// <summary>
+    /// The order of members matches the chartfontname and chartfontcolor keys in CfgItem.
+    /// </summary>
+    public enum ChartFonts
+    {
+        Title1,
+        Title2,
+        Title3,
+        GrpLabels,
+        ControlLabels,
+        GateLabels,
+        SpecLabels,
+        IndLimLabels,
+        XAxisLabels,
+        YAxisLabels,
+        AxisTitle,
+        AddText,
+        DataLabels,
+        DataGrid
+    }
+}

@@ -1,0 +1,9 @@
+namespace JalleRio.Scripting.Display
+{
+    public enum ChartDescriptType
+    {
+        Line,
+        Bar,
+        Pareto
+    }
+}

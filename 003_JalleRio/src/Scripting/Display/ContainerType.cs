@@ -1,0 +1,12 @@
+using System;
+
+namespace JalleRio.Scripting.Display
+{
+    public enum ContainerType
+    {
+        Field,
+        Browser,
+        Chart,
+        Console
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace JalleRio
+{
+    //==============================================================================
+    // Add this file to support the lesser versions of the Compact .NET Framework.
+    // Contains supportive code for .Net String v 3.5.
+    //==============================================================================
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// Lets callers use the instance form, as in name.IsNullOrWhiteSpace(); being an extension
+        /// method, it also works when name is null.
+        /// </summary>
+        public static bool IsNullOrWhiteSpace(this String str)
+        {
+            return String.IsNullOrWhiteSpace(str);
+        }
+    } // StringExtensions
+}

@@ -1,0 +1,664 @@
+using SelroVo;
+using Microsoft.VisualBasic;
+using NLog;
+using OpcLabs.EasyOpc;
+using OpcLabs.EasyOpc.DataAccess;
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using DRANERELListView;
+
+namespace JalleRio
+{
+    public partial class RetrDlg : Form
+    {
+        #region Private Methods
+
+        /// <summary>
+        /// Builds the settings tree from the current options, config and chart type. With
+        /// ChartSkinOverride set, only the chart overrides are filled, into the existing "Chart
+        /// Overrides" node; the retrieval items, the lock node, chart configuration, skin and
+        /// standard overrides are all skipped.
+        /// </summary>
+        private void fillSettings(bool ChartSkinOverride = false)
+        {
+            // BeginUpdate is paired with the EndUpdate at the end of the method, so the tree
+            // redraws once instead of per node; an exception thrown before the end leaves the tree
+            // suspended.
+            tvSettings.BeginUpdate();
+            //Retrieval Configuration Settings
+            if (!ChartSkinOverride && options.CanRefresh && options.Mode != RetrDlgOptions.RetrMode.PairedSampleChartOpts)
+            {
+                // The spc flag chooses between variable (VRetrItem) and defect (DRetrItem) items
+                // throughout this method.
+                if (spc)
+                {
+                    // Inspection mode reads the subgroup size and column from their "ins" config
+                    // keys; every other mode reads the general keys.
+                    if (options.Mode == RetrDlgOptions.RetrMode.Inspection)
+                    {
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.insctrlbarss));
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.insctrlbarcol));
+                    }
+                    else
+                    {
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.ctrlbarss));
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.ctrlbarcol));
+                    }
+
+                    // Passing no value lets fillItem use its own default for the data flag.
+                    fillItem(null, "Retr_" + VRetrItem.DataFlag.ToString());
+                }
+                else
+                {
+                    // Defect data has no subgroup size item, only the column; outside inspection
+                    // it reads the order column key.
+                    if (options.Mode == RetrDlgOptions.RetrMode.Inspection)
+                    {
+                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.insctrlbarcol));
+                    }
+                    else
+                    {
+                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.orderctrlbarcol));
+                    }
+                    fillItem(null, "Retr_" + DRetrItem.DataFlag.ToString());
+                }
+            }
+
+            // Dashboard mode adds a locked toggle that always starts unchecked, keyed by lockedKey
+            // so it can be found later.
+            if (!ChartSkinOverride && options.Mode == RetrDlgOptions.RetrMode.Dashboard)
+            {
+                bool b = false;
+                // Added at the root with lockedKey as its key, so the node can be looked up by
+                // key.
+                TreeNode newDashboardnode = tvSettings.Nodes.Add(lockedKey, ChartStr.RetrievalLocked);
+                // NodeData keeps the boolean and the key, and setBoolImage shows the matching
+                // checked or unchecked image.
+                newDashboardnode.Tag = new NodeData(b, lockedKey);
+                setBoolImage(newDashboardnode, Convert.ToBoolean(b));
+            }
+
+            //Chart Configuration Settings
+            bool showChtConfig = !ChartSkinOverride && !options.ParetoSPC && options.Mode != RetrDlgOptions.RetrMode.PairedSampleXAxis
+                && options.Mode != RetrDlgOptions.RetrMode.PairedSampleYAxis && hil.Visible(HILType.parcfgrecord);
+
+            // The paired sample group option is added outside the chart configuration group, so it
+            // appears even when showChtConfig is false.
+            if (options.Mode == RetrDlgOptions.RetrMode.PairedSampleChartOpts)
+            {
+                fillItem(null, "Retr_" + VRetrItem.PairedSampleGroupOptions.ToString(), cfg.GetLong(CfgItem.pairedsamplegroupoption), false,
+                    cfg.PairedSampleGroupOptions());
+            }
+
+            //Control Chart, Pareto, Text Chart Settings
+            if (showChtConfig)
+            {
+                // The section node uses the same resource string for its key and text.
+                TreeNode CfgGroupSection = tvSettings.Nodes.Add(Properties.Resources.RetrievalConfiguration, Properties.Resources.RetrievalConfiguration);
+                if (spc)
+                {
+                    //CUSUM Options
+                    TreeNode cusumOptionsNode = CfgGroupSection.Nodes.Add(CfgStr.cusumHeader);
+                    // CUSUM h is limited to 0 through 10, and k to 0 through 1.
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumH.ToString(), cfg.GetDbl(CfgItem.cusumCpH), 0.0, 10.0);
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumK.ToString(), cfg.GetDbl(CfgItem.cusumCpK), 0.0, 1.0);
+                    // The CUSUM type list is built by putting three severity marks into a
+                    // pipe-separated resource string and then splitting it on the pipes.
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumType.ToString(), cfg.GetDbl(CfgItem.cusumCpType), false,
+                        DRANERELStrings.SplitPipes(string.Format(CfgStr.cusumlitemsP3, cfg.GetStr(CfgItem.marksevcu), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl))));
+                    //Non-Normal Options
+                    TreeNode nonNormalNode = CfgGroupSection.Nodes.Add(CfgStr.nonnormalHeader);
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormal.ToString(), cfg.GetBool(CfgItem.TestNonNormal));
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalInd.ToString(), cfg.GetBool(CfgItem.Testind));
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalXBR.ToString(), cfg.GetBool(CfgItem.Testxbr));
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalR.ToString(), cfg.GetBool(CfgItem.Testr));
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalAlg.ToString(), cfg.GetInt(CfgItem.mincpnonnormal), false, DRANERELStrings.SplitPipes(CfgStr.nnmethoditems));
+                    //Sigma Determination
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaDetAlg.ToString(), cfg.GetInt(CfgItem.sigmaalg), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
+                    // The Winsor value is a fraction limited to 0 through 1.
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.WinsorVal.ToString(), cfg.GetDbl(CfgItem.cdwinsorval), 0.0, 1.0);
+                    //Defaults
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SkipNoData.ToString(), cfg.GetInt(CfgItem.mnskip), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.defaultoutitemsP1, cfg.GetStr(CfgItem.marksevm))));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.ChangeWarning.ToString(), cfg.GetInt(CfgItem.cdwarn));
+                    // The sigma column is limited to 6 through 8.
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaHigh.ToString(), cfg.GetInt(CfgItem.sigmaoutcol), 6, 8);
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SelectX.ToString(), cfg.GetInt(CfgItem.selectx), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.runvalueitemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    // Variance calculation reuses the same choice list as sigma determination.
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.VarianceCalc.ToString(), cfg.GetInt(CfgItem.varcalcoption), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
+                    // The true flag here is passed where other list items pass false; the list
+                    // holds four severity marks.
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.LowYAxis.ToString(), cfg.GetInt(CfgItem.IMRChartLimits), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    //Time Series Display Items
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
+                    //Location
+                    fillItem(CfgGroupSection, CfgItem.controlchartlocations.ToString(), cfg.GetStr(CfgItem.controlchartlocations));
+                    //Location Refresh (only when refreshing is possible, in dynamic desktops or with external data)
+                    if ((options.CanRefresh || options.Mode == RetrDlgOptions.RetrMode.DynamicDesktops) || options.ExternalData)
+                    {
+                        // The refresh up/down item always starts at 0 and the refresh value at
+                        // 1.0; these are not read from config.
+                        fillItem(CfgGroupSection, "Retr_" + VRetrItem.RefreshUpDown.ToString(), 0);
+                        // The bounds are the full double range, so only entries that do not parse
+                        // get the invalid entry message.
+                        fillItem(CfgGroupSection, "Retr_" + VRetrItem.RefreshValue.ToString(), 1.0, double.MinValue, double.MaxValue, Properties.Resources.InvalidEntry);
+                        // The refresh amount is stored as a string. A numeric value is passed as
+                        // an int, and anything else, including an empty string, is passed as the
+                        // string itself, so different fillItem overloads handle the two cases.
+                        string refreshAmount = cfg.GetStr(CfgItem.refreshamount);
+                        int refreshAmtInt;
+                        if (int.TryParse(refreshAmount, out refreshAmtInt))
+                        {
+                            fillItem(CfgGroupSection, "Retr_" + VRetrItem.RefreshType.ToString(), refreshAmtInt);
+                        }
+                        else
+                        {
+                            fillItem(CfgGroupSection, "Retr_" + VRetrItem.RefreshType.ToString(), refreshAmount);
+                        }
+                    }
+                }
+                else
+                {
+                    //CP/CPK Calc
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.CPCPKCalc.ToString(), cfg.GetBool(CfgItem.cpcpkcalc));
+                    // The report decimals and the rounding decimals are both limited to 0 through
+                    // 6.
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.DefaultDecimals.ToString(), cfg.GetInt(CfgItem.mndecdelimreport), 0, 6);
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.RoundingDecimals.ToString(), cfg.GetInt(CfgItem.mndecdel), 0, 6);
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ShowTimeWithDate.ToString(), cfg.GetBool(CfgItem.showtimedate));
+                    //DPM Options
+                    TreeNode dpmNode = CfgGroupSection.Nodes.Add(CfgStr.dpmHeader);
+                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMCross.ToString(), cfg.GetInt(CfgItem.crossprocessdpm), false, DRANERELStrings.SplitPipes(CfgStr.dpmacrossprocessitems));
+                    // DPM method is a boolean shown as a two-item list, so the list order has to
+                    // match false then true.
+                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMMethod.ToString(), cfg.GetBool(CfgItem.defectspermillion), false, DRANERELStrings.SplitPipes(CfgStr.dpmmethoditems));
+                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMUnits.ToString(), cfg.GetInt(CfgItem.dpmunitcount));
+                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMOutput.ToString(), cfg.GetBool(CfgItem.showdpm));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.VerifyOCAP.ToString(), cfg.GetBool(CfgItem.verifyocap));
+                    // The Pareto cutoff is a percentage limited to 1 through 100.
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoCutoff.ToString(), cfg.GetDbl(CfgItem.paretotail), 1.0, 100.0);
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoSort.ToString(), cfg.GetLong(CfgItem.parsortopt), false, cfg.ParetoSortOptions());
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoDyn.ToString(), cfg.GetStr(CfgItem.paretodynset));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.LotDef.ToString(), cfg.GetStr(CfgItem.ordlotdef));
+                    //Time Series Display Items
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlData.ToString(), cfg.GetBool(CfgItem.controltogether));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlDataType.ToString(), cfg.GetInt(CfgItem.controldatatype), false, DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ScaledMSCtrlData.ToString(), cfg.GetInt(CfgItem.scaledmsctrldata), false, DRANERELStrings.SplitPipes(CfgStr.scaledmsctrldataitems));
+                    // A separator item with an empty value.
+                    fillItem(CfgGroupSection, DStatItem.DetailSep.ToString(), string.Empty);
+                    //DMS Cost
+                    fillItem(CfgGroupSection, CfgItem.dmscost.ToString(), cfg.GetInt(CfgItem.dmscost), false,
+                        DRANERELStrings.SplitPipes(string.Format(CfgStr.dmscostitemsP1, cfg.GetStr(CfgItem.ordrefsym))));
+                    // This is the node fillItem just added for DMS cost, because it is the last
+                    // child of the section. Anything added between the two lines would break this
+                    // lookup.
+                    TreeNode dmsCostChangeNode = CfgGroupSection.Nodes[CfgGroupSection.Nodes.Count - 1];
+                    // The third choice of the DMS cost list is removed from the tree when there
+                    // are more than two children.
+                    if (dmsCostChangeNode.Nodes.Count > 2)
+                    {
+                        // Removing index 2 shifts any later choices down by one.
+                        dmsCostChangeNode.Nodes[2].Remove();
+                    }
+                    //Pareto Auto Sort
+                    fillItem(CfgGroupSection, CfgItem.parautosort.ToString(), cfg.GetInt(CfgItem.parautosort));
+                }
+            }
+
+            // Chart Skin Settings
+            if (!ChartSkinOverride && options.ShowChartSkinNode)
+            {
+                if (spc)
+                {
+                    // A null skin is shown as an empty string.
+                    fillItem(null, CfgItem.ctrlskin.ToString(), retrChoices.ChartSkin ?? "");
+                }
+                else
+                {
+                    fillItem(null, CfgItem.dmeskin.ToString(), retrChoices.ChartSkin ?? "");
+                }
+            }
+
+            //Chart Overrides
+            if (options.ShowChartOverrides && hil.Visible(HILType.charts))
+            {
+                // The ChartOptions instance supplies the current override values for the chart
+                // type chosen by spc.
+                ChartOptions co = new ChartOptions(cfg, ado, user, spc);
+
+                string chartOverride = Properties.Resources.ChartOverrides;
+                // In skin override mode the Chart Overrides node must already exist at the root,
+                // otherwise `at` is null and the next lookup throws. In normal mode the node is
+                // added, with the resource string as both key and text.
+                TreeNode at = ChartSkinOverride ? tvSettings.Nodes[chartOverride] : tvSettings.Nodes.Add(chartOverride, chartOverride);
+
+                // GetOrCreateNode reuses existing groups, so a repeat fill in skin override mode
+                // does not duplicate them.
+                TreeNode G8Grp = GetOrCreateNode(at, ChartStr.Labels);
+
+                // X axis label items are hidden only when both SettingsOnly and MultChart are set.
+                if (!options.SettingsOnly || !options.MultChart)
+                {
+                    TreeNode XLabelsNode = GetOrCreateNode(G8Grp, ChartStr.XAxisLabels);
+                    // The trace subgroup is created before the x label items are added, so it is
+                    // listed ahead of them under the x labels node.
+                    TreeNode labelTraceInside = GetOrCreateNode(XLabelsNode, ChartStr.XAxisLabelTrace);
+                    fillChtItem(XLabelsNode, CfgItem.chtxchoice, co.XLabel, false, DRANERELStrings.SplitPipes(CfgStr.xlabitems));
+                    // The label angle is limited to 0 through 360 degrees.
+                    fillChtItem(XLabelsNode, CfgItem.chtxangle, co.LabelAngle, 0, 360);
+                    fillChtItem(XLabelsNode, CfgItem.chtxfreq, co.LabelFrequency, false, DRANERELStrings.SplitPipes(CfgStr.labelfrequencyitems));
+                    fillChtItem(XLabelsNode, CfgItem.partlabel, co.DispSegments);
+                    fillChtItem(labelTraceInside, CfgItem.tracelabel, co.TraceLabel);
+                    // The trace label length is limited to 0 through 100.
+                    fillChtItem(labelTraceInside, CfgItem.tracelabellen, co.TraceLen, 0, 100);
+                    fillChtItem(labelTraceInside, CfgItem.ptstyle, co.TraceStyle, false, DRANERELStrings.SplitPipes(CfgStr.tracestyleitems));
+                }
+
+                TreeNode limitLabelsNode = GetOrCreateNode(G8Grp, ChartStr.LimitLabels);
+
+                TreeNode titlesNode = GetOrCreateNode(G8Grp, ChartStr.Titles);
+
+                TreeNode LinesNode = GetOrCreateNode(at, ChartStr.Lines);
+                    TreeNode LimitLinesNode = GetOrCreateNode(LinesNode, ChartStr.Limits);
+                    string dividerText = ChartStr.LineDividers;
+                    // Defect charts use a different caption for the divider group.
+                    if (!spc) dividerText = ChartStr.LineDividersDMS;
+                    TreeNode LineDividersNode = GetOrCreateNode(LinesNode, dividerText);
+                    TreeNode lineSettingsNode = GetOrCreateNode(LinesNode, ChartStr.LineSettings);
+
+                TreeNode fontsNode = GetOrCreateNode(at, ChartStr.Fonts);
+                    TreeNode fontChartNode = GetOrCreateNode(fontsNode, ChartStr.ChartFonts);
+                    TreeNode fontTableNode = GetOrCreateNode(fontsNode, ChartStr.TableFonts);
+
+                TreeNode markersNode = GetOrCreateNode(at, ChartStr.Markers);
+
+                TreeNode chartsNode = GetOrCreateNode(at, ChartStr.Charts);
+                    TreeNode chartColorsNode = GetOrCreateNode(chartsNode, ChartStr.Colors);
+                    TreeNode reportsNode = GetOrCreateNode(chartsNode, ChartStr.DefaultReport);
+                    TreeNode controlSettingNode = GetOrCreateNode(chartsNode, ChartStr.ControlChartHeader);
+
+                fillChtItem(markersNode, CfgItem.chtmarkervalue, co.MarkerPri);
+                fillChtItem(limitLabelsNode, CfgItem.labelspri, co.GetLabel(Labels.Primary));
+                fillChtItem(limitLabelsNode, CfgItem.labelszero, co.GetLabel(Labels.Zero));
+                fillChtItem(limitLabelsNode, CfgItem.labelscl, co.GetLabel(Labels.CL));
+                fillChtItem(limitLabelsNode, CfgItem.labelssec, co.GetLabel(Labels.Secondary));
+                fillChtItem(limitLabelsNode, CfgItem.labelssl, co.GetLabel(Labels.SL));
+                fillChtItem(limitLabelsNode, CfgItem.labelsst, co.GetLabel(Labels.ST));
+                fillChtItem(titlesNode, CfgItem.labelstitle, co.GetLabel(Labels.MainTitle));
+                fillChtItem(LineDividersNode, CfgItem.chtxgrid, co.XGrid);
+                fillChtItem(LineDividersNode, CfgItem.chtygrid, co.YGrid);
+                fillChtItem(markersNode, CfgItem.showmarkers, co.ShowMarkers);
+                fillChtItem(G8Grp, CfgItem.showlimittrace, co.SmartLimits, false, DRANERELStrings.SplitPipes(CfgStr.smartlimititems));
+                fillChtItem(chartColorsNode, CfgItem.behindDataPatternBox, co.DataPattern);
+                fillChtItem(chartColorsNode, CfgItem.bar3D, co.Bar3D);
+                fillChtItem(chartsNode, CfgItem.showchartstats, co.ShowStats);
+                fillChtItem(chartsNode, CfgItem.skipnodataval, co.SkipNoData);
+                fillChtItem(chartsNode, CfgItem.skipnodataval_charts, co.SkipNoDataMultCharts);
+                fillChtItem(LinesNode, CfgItem.dottedtype, co.TickStyle, false, DRANERELStrings.SplitPipes(CfgStr.tickstyleitems));
+                fillChtItem(controlSettingNode, CfgItem.showchartdata, co.ControlShowDataTable);
+                fillChtItem(controlSettingNode, CfgItem.scrollchartdata, co.ControlScrollData);
+                // The scroll quantity has a minimum of 2 and no upper limit.
+                fillChtItem(controlSettingNode, CfgItem.scrollquantity, co.ScrollQuantity, 2, null);
+                fillChtItem(chartColorsNode, CfgItem.backpic, co.ChartBackgroundPicture);
+                fillChtItem(chartColorsNode, CfgItem.colorRTFdat, co.ColorDataWithRTF);
+
+                // Each colour's config key is built as "chartcolor" plus the enum name and parsed
+                // without regard to case. An enum value with no matching CfgItem makes Enum.Parse
+                // throw.
+                foreach (ChartColors c in Enum.GetValues(typeof(ChartColors)))
+                {
+                    if (co.ChartColorOK(c, spc))
+                    {
+                        fillChtItem(chartColorsNode, (CfgItem)Enum.Parse(typeof(CfgItem), "chartcolor" + c.ToString(), true),
+                            co.GetChartColor(c));
+                    }
+                }
+
+                // Font description nodes are looked up by key before being added, so calling this
+                // again in skin override mode reuses them instead of duplicating them.
+                foreach (ChartFonts c in Enum.GetValues(typeof(ChartFonts)))
+                {
+                    if (co.ChartFontOK(c, spc))
+                    {
+                        // Nodes are keyed by description, so two fonts with the same description
+                        // share one node.
+                        string s = ChartReport.ChartFontDesc(c, cfg, spc);
+                        TreeNode n1;
+                        if (fontChartNode.Nodes.ContainsKey(s))
+                        {
+                            n1 = fontChartNode.Nodes[s];
+                        }
+                        else
+                        {
+                            n1 = fontChartNode.Nodes.Add(s, s);
+                        }
+                        // A font needs both a name key and a colour key, "chartfontname" and
+                        // "chartfontcolor" plus the enum name, or the parse throws.
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "chartfontname" + c.ToString(), true),
+                            co.GetChartFont(c));
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "chartfontcolor" + c.ToString(), true),
+                            co.GetChartFontColor(c));
+                    }
+                }
+
+                // Each line needs type, colour and width keys; the width is limited to 1 through
+                // 100.
+                foreach (Lines l in Enum.GetValues(typeof(Lines)))
+                {
+                    if (co.LineOK(l, spc))
+                    {
+                        string s = ChartReport.LineDesc(l, cfg);
+                        TreeNode n1;
+                        if (lineSettingsNode.Nodes.ContainsKey(s))
+                        {
+                            n1 = lineSettingsNode.Nodes[s];
+                        }
+                        else
+                        {
+                            n1 = lineSettingsNode.Nodes.Add(s, s);
+                        }
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "linetype" + l.ToString(), true),
+                            co.GetLineType(l));
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "linecolor" + l.ToString(), true),
+                            co.GetLineColor(l));
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "linewidth" + l.ToString(), true),
+                            co.GetLineWidth(l), 1, 100);
+                    }
+                }
+
+                // Each marker needs type, colour and width keys; the width is limited to 1 through
+                // 100.
+                foreach (Markers m in Enum.GetValues(typeof(Markers)))
+                {
+                    if (co.MarkerOK(m, spc))
+                    {
+                        string s = ChartReport.MarkerDesc(m);
+                        TreeNode n1;
+                        if (markersNode.Nodes.ContainsKey(s))
+                        {
+                            n1 = markersNode.Nodes[s];
+                        }
+                        else
+                        {
+                            n1 = markersNode.Nodes.Add(s, s);
+                        }
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "markertype" + m.ToString(), true),
+                            co.GetMarkerType(m));
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "markercolor" + m.ToString(), true),
+                            co.GetMarkerColor(m));
+                        fillChtItem(n1, (CfgItem)Enum.Parse(typeof(CfgItem), "markerwidth" + m.ToString(), true),
+                            co.GetMarkerWidth(m), 1, 100);
+                    }
+                }
+
+                // Table fonts have no OK check, so every TableFonts value is added and each one
+                // needs all four tablefont, tableforecolor, tablebackcolor and tablecoloralt keys.
+                foreach (TableFonts t in Enum.GetValues(typeof(TableFonts)))
+                {
+                    string s = ChartReport.TableFontDesc(t, spc);
+                    TreeNode n;
+                    if (fontTableNode.Nodes.ContainsKey(s))
+                    {
+                        n = fontTableNode.Nodes[s];
+                    }
+                    else
+                    {
+                        n = fontTableNode.Nodes.Add(s, s);
+                    }
+                    fillChtItem(n, (CfgItem)Enum.Parse(typeof(CfgItem), "tablefont" + t.ToString(), true),
+                        co.GetTableFont(t));
+                    fillChtItem(n, (CfgItem)Enum.Parse(typeof(CfgItem), "tableforecolor" + t.ToString(), true),
+                        co.GetTableForeColor(t));
+                    fillChtItem(n, (CfgItem)Enum.Parse(typeof(CfgItem), "tablebackcolor" + t.ToString(), true),
+                        co.GetTableBackColor(t));
+                    fillChtItem(n, (CfgItem)Enum.Parse(typeof(CfgItem), "tablecoloralt" + t.ToString(), true),
+                        co.GetTableColorAlt(t));
+                }
+
+                // Default reports are keyed "report" plus the enum name, and only the reports
+                // allowed for this chart type are added.
+                foreach (ReportType r in Enum.GetValues(typeof(ReportType)))
+                {
+                    if (co.ReportOK(r, spc))
+                    {
+                        fillChtItem(reportsNode, (CfgItem)Enum.Parse(typeof(CfgItem), "report" + r.ToString(), true),
+                            co.GetReportName(r));
+                    }
+                }
+
+                // The remaining variable-data groups are created here, under groups that already
+                // exist, so the fills below can reach them.
+                if (spc)
+                {
+                    TreeNode multiChartsNode = GetOrCreateNode(chartsNode, CfgStr.multchtHeader);
+                    TreeNode multiChartCapGraph = GetOrCreateNode(multiChartsNode, CfgStr.multcapHeader);
+                    TreeNode combinedAndMultData = GetOrCreateNode(multiChartsNode, ChartStr.CombinedAndMultData);
+                    TreeNode combinedChartSettings = GetOrCreateNode(combinedAndMultData, ChartStr.CombinedCharts);
+                    TreeNode multDataNode = GetOrCreateNode(combinedAndMultData, CfgStr.multdtHeader);
+                    TreeNode performanceChartNode = GetOrCreateNode(chartsNode, CfgStr.perfchtHeader);
+                    TreeNode controlLimits = GetOrCreateNode(LimitLinesNode, CfgStr.controlHeader);
+                    TreeNode cusumLimits = GetOrCreateNode(LimitLinesNode, CfgStr.cusumHeader);
+                    TreeNode ewmaLimits = GetOrCreateNode(LimitLinesNode, CfgStr.ewmaHeader);
+                    TreeNode movingAveLimits = GetOrCreateNode(LimitLinesNode, CfgStr.movingaveHeader);
+
+                    TreeNode monitorTableNode = GetOrCreateNode(chartsNode, ChartStr.MonitorTable);
+
+                    fillChtItem(monitorTableNode, CfgItem.monitortablemode, co.MonitorTableMode, false,
+                        DRANERELStrings.SplitPipes(string.Format(CfgStr.monitortablemodeitems, cfg.GetStr(CfgItem.marksevmon))));
+                    // The monitor max count has a minimum of 0 and no upper limit.
+                    fillChtItem(monitorTableNode, CfgItem.monitormaxcount, co.MonitorMaxCountStd, 0, null);
+
+                    if (!options.SettingsOnly || !options.MultChart)
+                    {
+                        fillChtItem(titlesNode, CfgItem.labelsemail, co.GetLabel(Labels.EmailTitle));
+                        // The screen title is left out in paired sample chart options mode.
+                        if (options.Mode != RetrDlgOptions.RetrMode.PairedSampleChartOpts)
+                        {
+                            fillChtItem(titlesNode, CfgItem.labelsscreen, co.GetLabel(Labels.ScreenTitle));
+                        }
+                    }
+
+                    fillChtItem(multiChartsNode, CfgItem.multchart, co.MultChart, false, DRANERELStrings.SplitPipes(CfgStr.multchtitems));
+                    fillChtItem(multiChartCapGraph, CfgItem.multcap, co.ShowMultCapData);
+                    fillChtItem(multiChartCapGraph, CfgItem.multcapgraph, co.MultCapGraph, false, DRANERELStrings.SplitPipes(CfgStr.multcapgraphitems));
+                    fillChtItem(multiChartCapGraph, CfgItem.multcapvalue, co.MultCapValue);
+                    fillChtItem(multiChartCapGraph, CfgItem.multcapbox, co.MultCapBoxValues);
+                    fillChtItem(multiChartCapGraph, CfgItem.multcapshowall, co.MultCapShowAll);
+                    fillChtItem(LineDividersNode, CfgItem.anchorlines, co.AnchorLines);
+                    fillChtItem(LineDividersNode, CfgItem.partlines, co.PartLines);
+                    fillChtItem(controlSettingNode, CfgItem.sigmastripesbasedon, co.SigmaStripesBasedOn, false, DRANERELStrings.SplitPipes(string.Format(CfgStr.sigmastripeitemsP3, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl))));
+                    fillChtItem(limitLabelsNode, CfgItem.labelswhiskermean, co.GetLabel(Labels.WhiskerMean));
+                    fillChtItem(limitLabelsNode, CfgItem.labelswhiskerul, co.GetLabel(Labels.WhiskerUL));
+                    fillChtItem(limitLabelsNode, CfgItem.labelswhiskersl, co.GetLabel(Labels.WhiskerSL));
+                    fillChtItem(limitLabelsNode, CfgItem.labelcusumcp, co.GetLabel(Labels.CUSUMCP));
+                    fillChtItem(limitLabelsNode, CfgItem.labelcusumcpul, co.GetLabel(Labels.CUSUMCPUL));
+                    fillChtItem(limitLabelsNode, CfgItem.labelcusumcpsl, co.GetLabel(Labels.CUSUMCPSL));
+                    fillChtItem(controlLimits, CfgItem.controlChartLimits, co.GetLimits(Limits.Control), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(controlLimits, CfgItem.rangeChartLimits, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    // The control, CUSUM, EWMA and moving average limits each get their own sigma
+                    // stripes item, taken from the matching chart type.
+                    fillChtItem(controlLimits, CfgItem.controlSigmaStripes, co.GetSigmaStripes(ChartType.Control));
+                    fillChtItem(LimitLinesNode, CfgItem.xBarAndRBarLimits, co.GetLimits(Limits.XBarAndRBar), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(LimitLinesNode, CfgItem.IMRChartLimits, co.GetLimits(Limits.IMRChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(LimitLinesNode, CfgItem.regeochartlimits, co.GetLimits(Limits.RegEoXChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(LimitLinesNode, CfgItem.weibullchartlimits, co.GetLimits(Limits.Weibull), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(cusumLimits, CfgItem.cusumLimits, co.GetLimits(Limits.CUSUM), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    // CUSUM range limits read the same Range value as the control range limits,
+                    // but save to a separate key.
+                    fillChtItem(cusumLimits, CfgItem.cusumControlRangeChartLimits, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillChtItem(cusumLimits, CfgItem.cusumSigmaStripes, co.GetSigmaStripes(ChartType.CUSUM));
+                    fillChtItem(cusumLimits, CfgItem.cusumc1c2bar, co.CusumC1C2Bar);
+                    fillChtItem(ewmaLimits, CfgItem.ewmaLimits, co.GetLimits(Limits.EWMA), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(ewmaLimits, CfgItem.ewmaSigmaStripes, co.GetSigmaStripes(ChartType.EWMA));
+                    fillChtItem(movingAveLimits, CfgItem.movingAveLimits, co.GetLimits(Limits.MovingAverage), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(movingAveLimits, CfgItem.movingAveRangeChartLimits, co.GetLimits(Limits.MovingAveRange), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillChtItem(movingAveLimits, CfgItem.movingAveSigmaStripes, co.GetSigmaStripes(ChartType.MovingAverage));
+                    fillChtItem(controlSettingNode, CfgItem.showbarcharts, co.ControlDrawBarChart);
+                    fillChtItem(controlSettingNode, CfgItem.showindivdata, co.ControlDrawIndData);
+                    fillChtItem(controlSettingNode, CfgItem.showrangecharts, co.ControlDrawRangeChart);
+                    fillChtItem(combinedChartSettings, CfgItem.combinedchart, co.CombinedChart, false, DRANERELStrings.SplitPipes(CfgStr.combinedchartitems));
+                    fillChtItem(combinedChartSettings, CfgItem.combinedmean, co.CombinedMean);
+                    // These lists are built with GetResourceString instead of string.Format; the
+                    // severity marks come in a different order than in the chtlimititems lists.
+                    fillChtItem(combinedChartSettings, CfgItem.combinedx, co.CombinedX, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedxitems, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(combinedChartSettings, CfgItem.combinedr, co.CombinedR, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedritems, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillChtItem(reportsNode, CfgItem.reportcap, co.GetPSACName(PSACType.CAP));
+                    fillChtItem(reportsNode, CfgItem.reportcpvind, co.GetPSACName(PSACType.Standard));
+                    fillChtItem(reportsNode, CfgItem.reporttext, co.GetPSACName(PSACType.Text));
+                    fillChtItem(reportsNode, CfgItem.reportweibull, co.GetPSACName(PSACType.Weibull));
+                    // The data table date span has a minimum of 0 and no upper limit.
+                    fillChtItem(combinedAndMultData, CfgItem.multdttable, co.MultDataTableDateSpan, 0, null);
+                    fillChtItem(combinedAndMultData, CfgItem.multdtmatch, co.MultDataTableMatch, true, cfg.MultDataTraceOptions());
+                    fillChtItem(multDataNode, CfgItem.multdtcolumns, co.MultDataTableColumns, true, DRANERELStrings.SplitPipes(CfgStr.mdtcolumnitems));
+                    fillChtItem(multDataNode, CfgItem.multdtrows, co.MultDataTableRow);
+                    fillChtItem(performanceChartNode, CfgItem.perfshowdata, co.PerfChtShowData);
+                    fillChtItem(performanceChartNode, CfgItem.perfgraph, co.PerfChtGraph, false, DRANERELStrings.SplitPipes(CfgStr.perfchtgraphitems));
+                    fillChtItem(performanceChartNode, CfgItem.perfvalue, co.PerfChtValue);
+                    fillChtItem(performanceChartNode, CfgItem.perfbox, co.PerfChtBoxValues);
+                    fillChtItem(performanceChartNode, CfgItem.perfshowall, co.PerfChtShowAll);
+                    fillChtItem(performanceChartNode, CfgItem.perfspecvalues, co.PerfChtDispSpecValues);
+                    TreeNode rtfMinMaxNode = GetOrCreateNode(chartsNode, CfgStr.rtfborder);
+                    // The border mode enum is cast to int so it can be used as an index into the
+                    // option list.
+                    fillChtItem(rtfMinMaxNode, CfgItem.rtfborders, (int)(co.RTFBorderMode), false, DRANERELStrings.SplitPipes(CfgStr.rtfbordermodeoptions));
+                    fillChtItem(rtfMinMaxNode, CfgItem.rtfbordrecs, co.RTFBorderRecordsToInclude);
+                    fillChtItem(rtfMinMaxNode, CfgItem.rtfbordwidth, co.RTFBorderWidth);
+                }
+                else
+                {
+                    TreeNode paretoNode = GetOrCreateNode(chartsNode, ChartStr.ParetoChartHeader);
+                    TreeNode dpuChartNode = GetOrCreateNode(chartsNode, ChartStr.DPUChartHeader);
+                    TreeNode oeeChartOptions = GetOrCreateNode(chartsNode, ChartStr.OEEChartOptionsHeader);
+                    fillChtItem(titlesNode, CfgItem.ordlabelsemail, co.GetLabel(Labels.EmailTitle));
+                    fillChtItem(titlesNode, CfgItem.ordlabelsscreen, co.GetLabel(Labels.ScreenTitle));
+                    fillChtItem(limitLabelsNode, CfgItem.defectspareto, co.GetLabel(Labels.ParetoLabel));
+                    fillChtItem(limitLabelsNode, CfgItem.stackfaultspareto, co.GetLabel(Labels.ParetoStackLabel));
+                    fillChtItem(dpuChartNode, CfgItem.dpubar, co.DPUBar);
+                    fillChtItem(dpuChartNode, CfgItem.dpudata, co.DPUData, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.ordmarksevul), cfg.GetStr(CfgItem.ordmarksevm))));
+                    fillChtItem(dpuChartNode, CfgItem.dpucostbar, co.DPUCostBar);
+                    fillChtItem(dpuChartNode, CfgItem.dpudispvals, co.DPUDisplayValues);
+                    fillChtItem(LimitLinesNode, CfgItem.attributelimits, co.GetLimits(Limits.Attribute), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.atrlimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillChtItem(LimitLinesNode, CfgItem.dpulimits, co.GetLimits(Limits.DPU), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.dpulimititemsP1, cfg.GetStr(CfgItem.marksevm))));
+                    fillChtItem(LimitLinesNode, CfgItem.oeelimits, co.OEEChcartLimits, true, DRANERELStrings.SplitPipes(CfgStr.oeechartlimitsitems));
+                    fillChtItem(paretoNode, CfgItem.ordshowvalues, co.DisplayParetoValues);
+                    fillChtItem(dpuChartNode, CfgItem.dpulogaxis, co.LogDPUAxis);
+                    fillChtItem(dpuChartNode, CfgItem.dputenx, co.TenX);
+                    fillChtItem(dpuChartNode, CfgItem.dpulabel, co.YAxisLabel, false, DRANERELStrings.SplitPipes(CfgStr.ylabitems));
+                    fillChtItem(reportsNode, CfgItem.reportdpu, co.GetPSACName(PSACType.DPU));
+                    fillChtItem(reportsNode, CfgItem.reportdpumu, co.GetPSACName(PSACType.DPUCost));
+                    fillChtItem(reportsNode, CfgItem.reportoee, co.GetPSACName(PSACType.OEE));
+                    fillChtItem(reportsNode, CfgItem.reportpareto, co.GetPSACName(PSACType.Pareto));
+                    fillChtItem(reportsNode, CfgItem.reportparetovalues, co.GetPSACName(PSACType.ParetoWithValues));
+                    fillChtItem(paretoNode, CfgItem.paretoOrientation, co.ParetoBarOrientation, false, DRANERELStrings.SplitPipes(CfgStr.paretobarorientationitems));
+                    // The maximum number of categories is limited to 0 through 100.
+                    fillChtItem(paretoNode, CfgItem.MaxCats, co.MaxCats, 0, 100);
+                    // The item is shown for paretoshowother, but the value comes from
+                    // ParetoHideOther.
+                    fillChtItem(paretoNode, CfgItem.paretoshowother, co.ParetoHideOther);
+                    fillChtItem(paretoNode, CfgItem.paretocum, co.ParetoCumulativeLineOn);
+                    fillChtItem(oeeChartOptions, CfgItem.oeecoloroptions, co.OEEColorOptions, false, DRANERELStrings.SplitPipes(CfgStr.oeecoloroptionsitems));
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarmincolor, co.OEEScaleLower);
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarmaxcolor, co.OEEScaleUpper);
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarvalues, co.OEEDispVals);
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolors, co.OEEDispBars);
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolorabove, co.OEEColorAbove);
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolorbetween, co.OEEColorBetween);
+                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolorbelow, co.OEEColorBelow);
+                    // The top N value can be negative, and is limited to -100 through 100.
+                    fillChtItem(oeeChartOptions, CfgItem.oeetopn, co.OEETopN, -100, 100);
+                    TreeNode oeeGoalAndAcceptValues = GetOrCreateNode(oeeChartOptions, ChartStr.OEEGoalandAcceptValuesHeader);
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalpass, co.GetOEETarget(OEETarget.OEEGoalPass));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptpass, co.GetOEETarget(OEETarget.OEEAcceptPass));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalpfy, co.GetOEETarget(OEETarget.OEEGoalPFY));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptpfy, co.GetOEETarget(OEETarget.OEEAcceptPFY));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoaldpu, co.GetOEETarget(OEETarget.OEEGoalDPU));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptdpu, co.GetOEETarget(OEETarget.OEEAcceptDPU));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalper, co.GetOEETarget(OEETarget.OEEGoalPercent));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptper, co.GetOEETarget(OEETarget.OEEAcceptPercent));
+                }
+            }
+            else
+            {
+                // The save skin button is hidden whenever the chart overrides are not shown.
+                saveSkinBtn.Visible = false;
+            }
+            // Standard overrides follow the same mode and Pareto rules as the chart configuration,
+            // but use their own visibility flag.
+            bool showStd = !ChartSkinOverride && !options.ParetoSPC && options.Mode != RetrDlgOptions.RetrMode.PairedSampleXAxis
+                && options.Mode != RetrDlgOptions.RetrMode.PairedSampleYAxis && hil.Visible(HILType.StdOverride);
+
+            if (showStd)
+            {
+                // The group node uses the same resource string for its key and text.
+                TreeNode StdGrp = tvSettings.Nodes.Add(StdStr.StdOverrides, StdStr.StdOverrides);
+                if (spc)
+                {
+                    TreeNode limitsNode = StdGrp.Nodes.Add(StdStr.Limits);
+                    // Standard override items pass no value, so fillItem uses its defaults for
+                    // them.
+                    fillItem(limitsNode, "Std_" + VStdItem.ControlUpper.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.ControlUpperComp.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.ControlLower.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.ControlLowerComp.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.XBarUpper.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.XBarLower.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.RangeUpper.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.RangeLower.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.SpecUpper.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.SpecUpperComp.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.SpecLower.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.SpecLowerComp.ToString());
+                    TreeNode variableNode = StdGrp.Nodes.Add(StdStr.StdVar);
+                    fillItem(variableNode, "Std_" + VStdItem.BarSize.ToString());
+                    fillItem(variableNode, "Std_" + VStdItem.BarSizeSS.ToString());
+                    fillItem(variableNode, "Std_" + VStdItem.SigmaTotal.ToString());
+                    fillItem(variableNode, "Std_" + VStdItem.SigmaWithin.ToString());
+                    TreeNode scalingNode = StdGrp.Nodes.Add(StdStr.Scaling);
+                    fillItem(scalingNode, "Std_" + VStdItem.SigmaCountDPM.ToString());
+                    fillItem(scalingNode, "Std_" + VStdItem.SigmaCountOPPM.ToString());
+                    fillItem(scalingNode, "Std_" + VStdItem.SigmaCount.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.UOM.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.DataForRoundingMetric.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.DataForRoundingMetricOld.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.DataForRoundingMetricP.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.PackID.ToString());
+                    // The unit choice starts at index 2, which is the NotSet entry.
+                    fillItem(StdGrp, "Std_" + VStdItem.Unit.ToString(), 2, false, new string[] { StatsStr.English, StatsStr.Metric, Properties.Resources.NotSet });
+                    fillItem(StdGrp, "Std_" + VStdItem.ResourceID.ToString());
+                    // The variation choice starts at index 3, which is NotSet.
+                    fillItem(StdGrp, "Std_" + VStdItem.VarDet.ToString(), 3, false, new string[] { StatsStr.Range, StatsStr.MovingRange, StatsStr.Sigma, Properties.Resources.NotSet });
+                    // This item starts at -1.0.
+                    fillItem(StdGrp, "Std_" + VStdItem.UserFill7.ToString(), -1.0);
+                    fillItem(StdGrp, "Std_" + VStdItem.TimeStamp.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.DataForRounding.ToString());
+                    // The flag list holds one severity mark, and the true flag is passed here as
+                    // on the limit lists.
+                    fillItem(StdGrp, "Std_" + VStdItem.VFlag.ToString(), 0, true, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(StdStr.VFlagOptions, cfg.GetStr(CfgItem.marksevm))));
+                    fillItem(StdGrp, "Std_" + VStdItem.BatchSize.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.Labels.ToString());
+                }
+                else
+                {
+                    fillItem(StdGrp, "Std_" + DStdItem.TargetCost.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.ParetoCounts.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.DPMOpps.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.TargetThroughput.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.AvgYield.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.TMS1.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.TMS2.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.PassOrFail.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.GoalPrcntg.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.AcceptPrcntg.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.Store.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.SampleCost.ToString());
+                }
+            }
+            // Ends the update started at the top, so the tree redraws once with all nodes in
+            // place.
+            tvSettings.EndUpdate();
+        }
+        #endregion
+    }
+}
