@@ -3,11 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
 
-using BelsavelSystem;
 
-using BelsavelDatabase;
-using BelsavelDatabase.UnitData;
-using BelsavelDatabase.SystemData;
 
 namespace SelroVo
 {

@@ -3,12 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Data;
-using Belsavel.ChartPlot;
-using Belsavel.ChartObjects;
-using Belsavel.ChartObjects.Collections;
 using System.Drawing.Drawing2D;
-using Belsavel.PlotObjectData;
-using Belsavel.SPCPlotData;
 
 namespace SelroVo
 {

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using JalleRio;
 using System.Drawing.Drawing2D;
-using SPCCommon.SPCCommon;
-using SpcBase.SpcObj;
 
 
 namespace SelroVo

@@ -7,7 +7,6 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Belsavel.JDDarkroom;
 using JalleRio;
 
 namespace SelroVo

@@ -1,5 +1,3 @@
-using Belsavel.GeometricFunctions;
-using Belsavel.MFChartLib;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using Belsavel.GeometricFunctions;
 using JalleRio;
 
 namespace SelroVo

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Belsavel.SerializeFunctions;
 
 namespace SelroVo
 {

@@ -181,7 +181,7 @@ namespace SelroVo
 				// The tooltip is anchored at the top-left corner of the selected object's bounding
 				// box, not at the mouse. That corner is converted from the object's own position
 				// type into data coordinates.
-				actualCursorPosition = selectedCoordinateSystem.ConvertCoord(selectedPlotObj.GetPositionType(),graphPoint,PositionType.DATASTANDARD);
+				actualCursorPosition = selectedCoordinateSystem.ConvertCoord(selectedPlotObj.GetPositionType(),graphPoint,PhysicalTransform.DEV_POS);
 
 				// A square of side 2 * hitTestThreshold centred on the mouse. For example, a
 				// threshold of 10 with the mouse at (100,50) gives the rectangle (90,40,20,20).
@@ -378,7 +378,7 @@ namespace SelroVo
 				graphPoint.SetLocation(selectedPlotObj.BoundingBoxRect.X,selectedPlotObj.BoundingBoxRect.Y);
 
 				selectedCoordinateSystem = selectedPlotObj.GetChartObjScale();
-				actualCursorPosition = selectedCoordinateSystem.ConvertCoord(selectedPlotObj.GetPositionType(),graphPoint,PositionType.DATASTANDARD);
+				actualCursorPosition = selectedCoordinateSystem.ConvertCoord(selectedPlotObj.GetPositionType(),graphPoint,PhysicalTransform.DEV_POS);
 
 				toolTipGraphics = chartObjComponent.CreateGraphics();
 				if(!tooltipActive){

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using GARROLOR.CHART;
-using GARROLOR.BITMAP_WRITER;
 
 #endregion
 

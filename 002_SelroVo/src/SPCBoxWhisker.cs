@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Collections.Generic;
 
-using GARROLOR.CHART;
 
 #endregion
 

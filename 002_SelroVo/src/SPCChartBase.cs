@@ -1553,12 +1553,12 @@ namespace SelroVo
 				if (xScaleMode == (int)ChartModeSelect.LinearMode)
 				{
 					p = new CartesianCoordinates();
-					p.AutoScale(chartobjects.processVariableData.plotSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)AutoScaleMode.POINTSMODE);
+					p.AutoScale(chartobjects.processVariableData.plotSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)RoundModeEnum.POINTSMODE);
 				}
 				else
 				{
 					p = new TimeCoordinates();
-					p.AutoScale(chartobjects.processVariableData.plotTimeSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)AutoScaleMode.POINTSMODE);
+					p.AutoScale(chartobjects.processVariableData.plotTimeSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)RoundModeEnum.POINTSMODE);
 				}
 				double[] scales = { p.ScaleStartX, p.ScaleStopX };
 
@@ -1612,7 +1612,7 @@ namespace SelroVo
 				// The final range is taken from a CartesianCoordinates even in time mode. Only its
 				// Y range is used.
 				p = new CartesianCoordinates();
-				p.AutoScale(sd, (int)AutoScaleRangeMode.X2SCALERANGE, (int)AutoScaleMode.NEARMODE);
+				p.AutoScale(sd, (int)AutoScaleRangeMode.X2SCALERANGE, (int)RoundModeEnum.NEARMODE);
 
 				chartobjects.minY = p.ScaleMinY;
 				chartobjects.maxY = p.ScaleMaxY;
@@ -2022,7 +2022,7 @@ namespace SelroVo
 				//define physical range of the data and data points to be displayed by physical coordinates
 				InitializeStartTimeIndexes(chartobjects);
 
-				p.AutoScale(chartobjects.processVariableData.plotTimeSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)AutoScaleMode.POINTSMODE);
+				p.AutoScale(chartobjects.processVariableData.plotTimeSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)RoundModeEnum.POINTSMODE);
 
 				ChartCalendar xst = (ChartCalendar)chartData.chartStartTime.Clone();
 				if (!enableScrollBar)	//GenericMode
@@ -2142,7 +2142,7 @@ namespace SelroVo
 				chartobjects.pPhysTransform1 = p;
 
 				//define physical range of the data and data points to be displayed by physical coordinates
-				p.AutoScale(chartobjects.processVariableData.plotSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)AutoScaleMode.POINTSMODE);
+				p.AutoScale(chartobjects.processVariableData.plotSimpleDataset, (int)AutoScaleRangeMode.X2SCALERANGE, (int)RoundModeEnum.POINTSMODE);
 
 				chartobjects.batchStartValue = chartData.datatableStartIndex;
 				InitializeStartBatchIndexes(chartobjects);

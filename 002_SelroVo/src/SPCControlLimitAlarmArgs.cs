@@ -1,6 +1,4 @@
 using System;
-using Belsavel.ChartObj;
-using Belsavel.JobUtilities;
 
 namespace SelroVo
 {

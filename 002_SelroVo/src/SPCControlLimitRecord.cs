@@ -1,14 +1,12 @@
 using System;
 using System.Drawing;
-using Belsavel.ChartObj;
-using Belsavel.JobUtilities;
 
 namespace SelroVo
 {
 	/// <summary>
 	/// Summary description for SPCControlLimitRecord.
 	/// </summary>
-	public class SPCControlLimitRecord :  ChartObj.ChartObj
+	public class SPCControlLimitRecord :  ChartObj
 	{
 		/// <summary>
 		/// Limit direction codes for controlLimitType: 1 alarms below the limit, 2 alarms above it.

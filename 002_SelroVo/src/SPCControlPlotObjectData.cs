@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using HG.Utilities;
 
 namespace SelroVo {
 	/// <summary>

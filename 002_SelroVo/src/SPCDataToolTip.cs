@@ -1,5 +1,4 @@
 using System.Drawing;
-using HG.Utilities;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using System;
 
-using Belsavel;
 using SelroVo;
 using System.Drawing.Drawing2D;
 

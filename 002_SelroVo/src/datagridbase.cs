@@ -1,7 +1,5 @@
 using SelroVo;
 using System.Collections;
-using BelsavelDiskOps;
-using BelsavelMath;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;

@@ -87,7 +87,7 @@ namespace JalleRio
             {
                 vstats[0] = (VStats)statsObj;
                 dt = vstats[0].GetDataTable();
-                retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, vstats[0].StatValue(VStatItem.Retr_Period).ToString()));
+                retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, vstats[0].StatValue(VStatItem.Retr_Period).ToString()), null);
                 spc = true;
                 if (dt != null)
                 {
@@ -101,7 +101,7 @@ namespace JalleRio
             {
                 dstats[0] = (DStats)statsObj;
                 dt = dstats[0].GetDataTable();
-                retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, dstats[0].StatValue(DStatItem.Retr_Period).ToString()));
+                retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, dstats[0].StatValue(DStatItem.Retr_Period).ToString()), null);
                 spc = false;
                 if (dt != null)
                 {
@@ -124,7 +124,7 @@ namespace JalleRio
                         VStats vs1 = (VStats)statsList[i];
                         vstats[i] = vs1;
                         dt = vstats[i].GetDataTable();
-                        retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, vstats[i].StatValue(VStatItem.Retr_Period).ToString()));
+                        retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, vstats[i].StatValue(VStatItem.Retr_Period).ToString()), null);
                         if (dt != null)
                         {
                             queries.Add(new MultQueries(ado, dt, retr, string.Empty, spc));
@@ -142,7 +142,7 @@ namespace JalleRio
                         DStats ds1 = (DStats)statsList[i];
                         dstats[i] = ds1;
                         dt = dstats[i].GetDataTable();
-                        retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, dstats[i].StatValue(DStatItem.Retr_Period).ToString()));
+                        retr = new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, dstats[i].StatValue(DStatItem.Retr_Period).ToString()), null);
                         if (dt != null)
                         {
                             queries.Add(new MultQueries(ado, dt, retr, string.Empty, spc));
@@ -159,7 +159,7 @@ namespace JalleRio
         ///<param name="qry">A list of data queries; one standard query for one-chart, could be many for multiple chart sets; [primarily made for one, during one-chart v. many-chart SPC separation]</param>
         ///<param name="chtType">Chart type, one vs. many</param>
         ///<param name="nnl">NN Listener - mostly used for the neural network progress bar; null in the CommandLineAccess (static/copied) projects</param>
-        public ChartFamily(DRANERELMain main, RetrChoices retr, List<MultQueries> qry, ChartListType chtType, INNCalcListener nnl)
+        public ChartFamily(DRANERELMain main, RetrChoices retr, List<MultQueries> qry, ChartListType chtType, INNCalcListener nnl = null)
         {
             this.main = main;
             nnListener = nnl;
@@ -481,7 +481,7 @@ namespace JalleRio
             {
                 // The border applies only to SPC control-scope charts, excluding the data table
                 // and the statistics list.
-                bool showRTFBorder = (JalleRio.Charts.ChartScope(type) == Scope.SPCControl && type != ChartType.SpcDataTable && type != ChartType.SpcStatisticsList);
+                bool showRTFBorder = (JalleRio.Charts.ChartScope(type) == ChartListType.Single && type != ChartType.SpcDataTable && type != ChartType.SpcStatisticsList);
                 // A record count of zero means "all". The large number only caps Take so it never
                 // limits the list in practice.
                 int numRTFs = options.RTFBorderRecordsToInclude == 0 ? 1000000000 : options.RTFBorderRecordsToInclude;//Zero means all
@@ -2371,7 +2371,7 @@ namespace JalleRio
         /// <summary>Gets the stats object from the chartQueries</summary>
         ///<param name="index">zero based</param>
         /// <returns>null if index is negative or otherwise exceeds the ChartQueries object; otherwise the applicable SPC (VStats) or DMS (DStats) UserControl</returns>
-        public IStats StatsObj(int index) { return statsObj(index, null, null); }
+        public IStats StatsObj(int index = 0) { return statsObj(index, null, null); }
 
         /// <summary>Gets the stats object from the chartQueries</summary>
         ///<param name="index">zero based</param>

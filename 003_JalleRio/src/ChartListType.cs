@@ -6,8 +6,13 @@ namespace JalleRio
     public enum ChartListType
     {
         Single,
+        SingleOnly = Single,
         SingleMult,
         Multiple,
-        None
+        None,
+        /// <summary>
+        /// Used by the other parts (002 charts, 004 dialogs, programs); own values.
+        /// </summary>
+        length
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing.Design;
 using System.Linq;
-using BelsavelSIAdd3;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Data.OracleClient;

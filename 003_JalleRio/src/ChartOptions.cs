@@ -1,5 +1,3 @@
-using SelleRix.Belsavel.Reporting;
-using DRANERELUtilities.Extensions;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -838,7 +838,7 @@ namespace JalleRio
         /// </summary>
         public static DataTable SetDataColumns(bool spc, DataTable dt, string name, HSIADO ado, DRANERELCfg cfg, DRANERELUser user, ChartFamily chtFam, ChartOptions chtOpts, bool monitorData = false)
         {
-            Retrieval.DRANERELReportType rptType = Retrieval.DRANERELReportType.SPCDataColumns;
+            Retrieval.HSIReportType rptType = Retrieval.HSIReportType.SPCDataColumns;
             DataColumnType colType = DataColumnType.SPCData;
 
             string valueColName = VDataColumn.DATA1.ToString();
@@ -849,7 +849,7 @@ namespace JalleRio
 
             if (!spc)
             {
-                rptType = Retrieval.DRANERELReportType.DMSDataColumns;
+                rptType = Retrieval.HSIReportType.DMSDataColumns;
                 colType = DataColumnType.DMSData;
 
                 valueColName = DDataColumn.DEFECT1.ToString();
@@ -859,7 +859,7 @@ namespace JalleRio
                 noteColName = DDataColumn.Note.ToString();
             }
 
-            Retrieval.DRANERELReport rpt = new Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+            Retrieval.HSIReport rpt = new Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
 
             string cols = rpt.GetText(name, rptType, true);
 

@@ -6,7 +6,9 @@ namespace JalleRio
     /// </summary>
     public enum CmdLineArg
     {
-        ConfigID = 0,
+        // Same number as ConfigID; listed first so that ToString() gives "ConfigID".
+        Config = 0,
+        ConfigID = Config,
         ConnectString,
         EditConnect, 
         Password,
@@ -48,6 +50,10 @@ namespace JalleRio
         SS_HTMLAnimation, 
         SS_UseAnimation, 
         SS_Direction, 
-        SS_Animation
+        SS_Animation,
+        /// <summary>
+        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// </summary>
+        Connect
     };
 }

@@ -227,7 +227,7 @@ namespace JalleRio
                 throw new Exception("Attempted to access a defect field that doesn't exist.");
         }
 
-        public void SetDefectID(int index, string description, bool createDefects)
+        public void SetDefectID(int index, string description, bool createDefects = false)
         {
             if (index >= 1 && index <= 20)
             {

@@ -259,7 +259,7 @@ namespace JalleRio
 		/// Maps a template period code to the pipe-separated period string; unknown codes throw
 		/// rather than falling back to a default.
 		/// </summary>
-		public static string ConvertTemplateDateCode(int datecode)
+		public static string ConvertTemplateDateCode(this int datecode)
 		{
 			switch (datecode)
 			{

@@ -26,8 +26,34 @@ namespace JalleRio
         SelectedDefects = 18,
         DataType = 19,
         ScaleDMSCtrlData = 20,
+        ScaledMSCtrlData = ScaleDMSCtrlData,
         OEEGroup = 21,
         CostCalculation = 22,
-        Name = 23
+        Name = 23,
+        /// <summary>
+        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// </summary>
+        Filter = 24,
+        CtrlBarCol = 25,
+        DataFlag = 26,
+        CPCPKCalc = 27,
+        DefaultDecimals = 28,
+        RoundingDecimals = 29,
+        ShowTimeWithDate = 30,
+        DPMCross = 31,
+        DPMUnits = 32,
+        DPMOutput = 33,
+        VerifyOCAP = 34,
+        ParetoCutoff = 35,
+        ParetoDyn = 36,
+        LotDef = 37,
+        TSTime = 38,
+        CtrlData = 39,
+        CtrlDataType = 40,
+        Limit = 41,
+        Phase2 = 42,
+        SPCFilter = 43,
+        restrictfilter = 44,
+        dateperiod = 45
     }
 }

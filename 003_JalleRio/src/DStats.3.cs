@@ -8,7 +8,6 @@ using JalleRio;
 using JalleRio.Properties;
 using JalleRio.Statistics;
 using JalleRio.Scripting.Engines;
-using JalleRio.DB;
 using JalleRio.Retrieval.Data.Models;
 
 namespace JalleRio {

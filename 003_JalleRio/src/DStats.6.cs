@@ -358,17 +358,17 @@ namespace JalleRio
 
 		private void addOEEColumns(ref DataTable dpuDetail)
 		{
-			string oeeavailCol = DStats.DDetailColumn.OeeAvail.ToString();
-			string oeeperfCol = DStats.DDetailColumn.OeePerf.ToString();
-			string oeequalCol = DStats.DDetailColumn.OeeQual.ToString();
-			string oeeCol = DStats.DDetailColumn.Oee.ToString();
-			string oeesumatCol = DStats.DDetailColumn.OeeSumAT.ToString();
-			string oeesumstCol = DStats.DDetailColumn.OeeSumST.ToString();
-			string oeesumdtCol = DStats.DDetailColumn.OeeSumDT.ToString();
-			string oeesumgreenCol = DStats.DDetailColumn.OeeSumGoodCT.ToString();
-			string oeesumredCol = DStats.DDetailColumn.OeeSumTotalCT.ToString();
-			string pkCol = DStats.DDataColumn.PeriodKey.ToString();
-			string grpCol = DStats.DDetailColumn.Group.ToString();
+			string oeeavailCol = DDetailColumn.OeeAvail.ToString();
+			string oeeperfCol = DDetailColumn.OeePerf.ToString();
+			string oeequalCol = DDetailColumn.OeeQual.ToString();
+			string oeeCol = DDetailColumn.Oee.ToString();
+			string oeesumatCol = DDetailColumn.OeeSumAT.ToString();
+			string oeesumstCol = DDetailColumn.OeeSumST.ToString();
+			string oeesumdtCol = DDetailColumn.OeeSumDT.ToString();
+			string oeesumgreenCol = DDetailColumn.OeeSumGoodCT.ToString();
+			string oeesumredCol = DDetailColumn.OeeSumTotalCT.ToString();
+			string pkCol = DDataColumn.PeriodKey.ToString();
+			string grpCol = DDetailColumn.Group.ToString();
 
 			dpuDetail.Columns.Add(oeeavailCol, typeof(double));
 			dpuDetail.Columns.Add(oeeperfCol, typeof(double));
@@ -382,7 +382,7 @@ namespace JalleRio
 
 			if ((oeeColumnsAvailable()))
 			{
-				bool sqlMethod = cfg.GetBool(DRANERELCfg.CfgItem.oeequalmethod);
+				bool sqlMethod = cfg.GetBool(CfgItem.oeequalmethod);
 
 				string avColName = DDataColumn.OeeAvailable.ToString();
 				string schColName = DDataColumn.OeeScheduled.ToString();
@@ -482,7 +482,7 @@ namespace JalleRio
 						// which avoids dividing by zero.
 						if (sumST != null && sumST > 0)
 							dr[oeesumstCol] = sumST;
-						int numDecimals = cfg.GetInt(DRANERELCfg.CfgItem.dnumdec);
+						int numDecimals = cfg.GetInt(CfgItem.dnumdec);
 						if (sumAT != null && sumST != null && sumST > 0)
 						{
 							oeeAvail = sumAT / sumST * 100;
@@ -537,7 +537,7 @@ namespace JalleRio
 						}
 						else
 						{
-							if (cfg.GetBool(DRANERELCfg.CfgItem.calcoeeifcan) && (oeeAvail != null || oeeQual != null || oeePerf != null))
+							if (cfg.GetBool(CfgItem.calcoeeifcan) && (oeeAvail != null || oeeQual != null || oeePerf != null))
 							{
 								// Partial OEE multiplies only the figures that exist. With two
 								// figures the product is on a 0-10000 scale, so it is divided by
@@ -584,17 +584,17 @@ namespace JalleRio
 
 		private void buildControlDetail()
 		{
-			string ptCol = DStats.DDetailColumn.Point.ToString();
-			string sdCol = DStats.DDetailColumn.SUMDEFECTS.ToString();
-			string ncuCol = DStats.DDetailColumn.NCU.ToString();
-			string oppCol = DStats.DDetailColumn.NUMOPP.ToString();
-			string ssCol = DStats.DDetailColumn.SSIZE.ToString();
-			string ncCol = DStats.DDetailColumn.NCUCOST.ToString();
-			string dpmCol = DStats.DDetailColumn.Dpm.ToString();
-			string ppmCol = DStats.DDetailColumn.Ppm.ToString();
-			string dcCol = DStats.DDetailColumn.DefectCost.ToString();
-			string ucCol = DStats.DDataColumn.UnitCost.ToString();
-			string irCol = DStats.DDataColumn.RowIndex.ToString();   //value must be an integer for this to be used
+			string ptCol = DDetailColumn.Point.ToString();
+			string sdCol = DDetailColumn.SUMDEFECTS.ToString();
+			string ncuCol = DDetailColumn.NCU.ToString();
+			string oppCol = DDetailColumn.NUMOPP.ToString();
+			string ssCol = DDetailColumn.SSIZE.ToString();
+			string ncCol = DDetailColumn.NCUCOST.ToString();
+			string dpmCol = DDetailColumn.Dpm.ToString();
+			string ppmCol = DDetailColumn.Ppm.ToString();
+			string dcCol = DDetailColumn.DefectCost.ToString();
+			string ucCol = DDataColumn.UnitCost.ToString();
+			string irCol = DDataColumn.RowIndex.ToString();   //value must be an integer for this to be used
 
 			controlDetail = new DataTable();
 			controlDetail.Columns.Add(ptCol, typeof(string));

@@ -7,11 +7,7 @@ using System.Data;
 using Pervasive.Data.SqlClient;
 using System.Diagnostics;
 using JalleRio.Retrieval.Data.Models;
-using JalleRio.Filtering.Models;
-using JalleRio.Utility;
 using JalleRio.Statistics;
-using HisRubyInterface;
-using Apex;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
 

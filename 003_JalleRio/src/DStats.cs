@@ -8,9 +8,6 @@ using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data.Models;
 using JalleRio.Scripting;
 using JalleRio.Statistics;
-using JalleRio.Html;
-using JalleRio.UI.Controls;
-using JalleRio.Retrieval.Filters;
 using JalleRio.Scripting.Engines;
 using System.Data.SqlClient;
 

@@ -16,6 +16,23 @@ namespace JalleRio
         AYIELD = 8,
         PROCMEMO = 9,
         DPUVAL = 10,
-        DPUDATE = 11
+        DPUDATE = 11,
+        /// <summary>
+        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// </summary>
+        ImprovementDate = 12,
+        DataValue = 13,
+        TargetCost = 14,
+        ParetoCounts = 15,
+        DPMOpps = 16,
+        TargetThroughput = 17,
+        AvgYield = 18,
+        TMS1 = 19,
+        TMS2 = 20,
+        PassOrFail = 21,
+        GoalPrcntg = 22,
+        AcceptPrcntg = 23,
+        Store = 24,
+        SampleCost = 25
     }
 }

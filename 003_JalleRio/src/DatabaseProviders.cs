@@ -7,8 +7,16 @@ namespace JalleRio
     {
         Oracle = 0,
         SQLServer = 1, 
+        MSSQL = SQLServer,
         MySQL = 2, 
         Pervasive = 3, 
-        MSAccess = 4
+        // Same number as MSAccess; listed first so that ToString() gives "MSAccess".
+        Access = 4,
+        MSAccess = Access,
+        /// <summary>
+        /// Used by the other parts (002 charts, 004 dialogs, programs); own values.
+        /// </summary>
+        Microsoft = 5,
+        SQLite = 6
     }
 }

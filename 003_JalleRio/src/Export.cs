@@ -112,7 +112,7 @@ namespace JalleRio
             }
         }
 
-        public static string TempFile(ExportType type, String path)
+        public static string TempFile(ExportType type, String path = null)
         {
             string fn = "exp";
             string fileExt = String.Empty;

@@ -23,6 +23,13 @@ namespace JalleRio
         TIF = 15,
         PNG = 16,
         Email = 17,
-        EmailHTML = 18
+        EmailHTML = 18,
+        /// <summary>
+        /// WMF is exported like the other picture types (Export.cs); the rest are named by 002 and 004.
+        /// </summary>
+        WMF = 19,
+        HTML_Image = 20,
+        Word = 21,
+        PowerPoint = 22
     }
 }

@@ -8,6 +8,29 @@ namespace JalleRio
         SPC,
         DMS,
         SPCStatistics,
-        DMSStatistics
+        DMSStatistics,
+        /// <summary>
+        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// </summary>
+        Events,
+        Notes,
+        DataCollection,
+        Specs,
+        Stat,
+        Moni,
+        PSPCFilter,
+        PDMSFilter,
+        TraceFilter,
+        DMSFilter,
+        FileStat,
+        ChartStat,
+        FromChart,
+        ViewOnly,
+        Program,
+        Printer,
+        SPCPart,
+        Header,
+        QCS,
+        Trace
     }
 }

@@ -12,6 +12,10 @@ namespace JalleRio
         Level1Password = 1,
         Level2Password = 2,
         DenyAccess = 0,
-        NotSet = -1
+        NotSet = -1,
+        /// <summary>
+        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// </summary>
+        HILDESIGN = 5
     }
 }

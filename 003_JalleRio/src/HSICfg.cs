@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Entity.Design.PluralizationServices;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;

@@ -141,7 +141,7 @@ namespace JalleRio
 
     // Возвращает массив строк - список значений приоритета для данного пользователя
     //----------------------------------------
-    public static string[] GetList(HSIADO ado, HSICfg cfg, string userName, bool spc, bool addDesc) {
+    public static string[] GetList(HSIADO ado, HSICfg cfg, string userName, bool spc, bool addDesc = false) {
       int partLen = cfg.GetInt( CfgItem.expanded_db_psd );
       int procLen = cfg.GetInt( CfgItem.expanded_db_pd );
 

@@ -1,4 +1,3 @@
-using JalleRio.MessageProcessor;
 using System.Drawing;
 using System;
 

@@ -32,5 +32,14 @@ namespace JalleRio
 		public bool IndLimitLines { get => DRANERELMath.BitIsSet(cumulative, 1 << 6); } //64
 		public bool IndLimitCenter { get => DRANERELMath.BitIsSet(cumulative, 1 << 7); }    //128
 		public override string ToString() => cumulative.ToString();
+		/// <summary>
+		/// No limit lines.
+		/// </summary>
+		public static LimitsToDisplay None => new LimitsToDisplay(0);
+		/// <summary>
+		/// Control lines and control centre line (1 + 2), the same as the default ctrllimx setting;
+		/// ChartOptions.GetLimits returns it for a limit that has no setting.
+		/// </summary>
+		public static LimitsToDisplay Both => new LimitsToDisplay(3);
 	}
 }

@@ -1,7 +1,4 @@
 using JalleRio.Retrieval;
-using JalleRio.Control;
-using JalleRio.Monitor;
-using JalleRio.Statistics.SPC;
 using JalleRio.Statistics.DMS;
 using NLog;
 using System;
@@ -194,7 +191,7 @@ namespace JalleRio
         /// </summary>
         private object defaultReport(ReportType repType)
         {
-            var item = JalleRio.Retrieval.DRANERELReport.Null;
+            var item = JalleRio.Retrieval.HSIReport.Null;
             var list = new List<string>();
             switch (repType)
             {
@@ -222,42 +219,42 @@ namespace JalleRio
                     
                 case ReportType.DataTableSPC:
                     dataTableSPCName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultColumns(DataColumnType.SPCData, cfg);
                     
                 case ReportType.DataTableDMS:
                     dataTableDMSName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultColumns(DataColumnType.DMSData, cfg);
                     
                 case ReportType.ParetoDetail:
                     paretoDetailName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultDetailColumns(CfgItem.reportparetodetail, cfg);
                     
                 case ReportType.DPUDetail:
                     dpuDetailName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultDetailColumns(CfgItem.reportdpudetail, cfg);
                     
                 case ReportType.ControlDetail:
                     controlDetailName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultDetailColumns(CfgItem.reportcontroldetail, cfg);
 
                 case ReportType.OEEDetail:
                     oeeDetailName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultDetailColumns(CfgItem.reportoeedetail, cfg);
 
                 case ReportType.CtlDataGridDynamicSPC:
                     controlDataGridDynamicSPCName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultColumns(DataColumnType.SPCGrid, cfg);
                     
                 case ReportType.CtlDataGridStaticSPC:
                     controlDataGridStaticSPCName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     // The default grid entries are indexed and have a Length, so they are copied
                     // one by one into a List<string>. That is the only list type setList keeps for
                     // this report type.
@@ -267,19 +264,19 @@ namespace JalleRio
                     
                 case ReportType.CtlDataGridDynamicDMS:
                     controlDataGridDynamicDMSName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultColumns(DataColumnType.DMSGrid, cfg);
                     
                 case ReportType.CtlDataGridStaticDMS:
                     controlDataGridStaticDMSName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     var entsDMS = item.DefaultGridEntries(false);
                     for (int i = 0; i < entsDMS.Length; i++) list.Add(entsDMS[i]);
                     return list;
                     
                 case ReportType.MonitorTable:
                     monitorTableName = Properties.Resources.Default;
-                    item = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                    item = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                     return item.DefaultColumns(DataColumnType.SPCMonitorTable, cfg);
             }
 
@@ -327,7 +324,7 @@ namespace JalleRio
                     case ReportType.CtlDataGridDynamicSPC:
                     case ReportType.CtlDataGridDynamicDMS:
                     case ReportType.MonitorTable:
-                        var repObj = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                        var repObj = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                         if (comboText == Properties.Resources.Default)
                         {
                             switch (repType)
@@ -356,21 +353,21 @@ namespace JalleRio
                             getReport = new List<string>();
                             // The monitor table is read with the SPC data-column type, the same as
                             // the SPC data table.
-                            var repType2 = JalleRio.Retrieval.DRANERELReportType.SPCDataColumns;
+                            var repType2 = JalleRio.Retrieval.HSIReportType.SPCDataColumns;
                             switch (repType)
                             {
                                 case ReportType.DataTableDMS:
-                                    repType2 = JalleRio.Retrieval.DRANERELReportType.DMSDataColumns;
+                                    repType2 = JalleRio.Retrieval.HSIReportType.DMSDataColumns;
                                     break;
                                 case ReportType.DataTableSPC:
                                 case ReportType.MonitorTable:
-                                    repType2 = JalleRio.Retrieval.DRANERELReportType.SPCDataColumns;
+                                    repType2 = JalleRio.Retrieval.HSIReportType.SPCDataColumns;
                                     break;
                                 case ReportType.CtlDataGridDynamicSPC:
-                                    repType2 = JalleRio.Retrieval.DRANERELReportType.SPCDataGridRows;
+                                    repType2 = JalleRio.Retrieval.HSIReportType.SPCDataGridRows;
                                     break;
                                 case ReportType.CtlDataGridDynamicDMS:
-                                    repType2 = JalleRio.Retrieval.DRANERELReportType.DMSDataGridRows;
+                                    repType2 = JalleRio.Retrieval.HSIReportType.DMSDataGridRows;
                                     break;
                             }
 
@@ -390,7 +387,7 @@ namespace JalleRio
                     case ReportType.DPUDetail:
                     case ReportType.ControlDetail:
                     case ReportType.OEEDetail:
-                        repObj = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                        repObj = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                         if (comboText == Properties.Resources.Default)
                         {
                             // Pareto is the starting value. Each if below replaces it for its own
@@ -407,13 +404,13 @@ namespace JalleRio
                         }
                         else
                         {
-                            var repType2 = JalleRio.Retrieval.DRANERELReportType.ParetoDetailCol;
+                            var repType2 = JalleRio.Retrieval.HSIReportType.ParetoDetailCol;
                             if (repType == ReportType.DPUDetail)
-                                repType2 = JalleRio.Retrieval.DRANERELReportType.DPUDetailCol;
+                                repType2 = JalleRio.Retrieval.HSIReportType.DPUDetailCol;
                             if (repType == ReportType.ControlDetail)
-                                repType2 = JalleRio.Retrieval.DRANERELReportType.ControlDetailCol;
+                                repType2 = JalleRio.Retrieval.HSIReportType.ControlDetailCol;
                             if (repType == ReportType.OEEDetail)
-                                repType2 = JalleRio.Retrieval.DRANERELReportType.OEEDetailCol;
+                                repType2 = JalleRio.Retrieval.HSIReportType.OEEDetailCol;
 
                             var report = repObj.GetText(comboText, repType2, true);
                             getReport = DRANERELStrings.SplitPipes(report);
@@ -422,7 +419,7 @@ namespace JalleRio
 
                     case ReportType.CtlDataGridStaticSPC:
                     case ReportType.CtlDataGridStaticDMS:
-                        repObj = new JalleRio.Retrieval.DRANERELReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
+                        repObj = new JalleRio.Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt), user.UserValue(UserItem.name));
                         if (comboText == Properties.Resources.Default)
                         {                            
                             getReport = repObj.DefaultGridEntries(SPC);
@@ -431,9 +428,9 @@ namespace JalleRio
                         {
                             var report = string.Empty;
                             if (SPC)
-                                report = repObj.GetText(comboText, JalleRio.Retrieval.DRANERELReportType.SPCDataGridTitles, true);
+                                report = repObj.GetText(comboText, JalleRio.Retrieval.HSIReportType.SPCDataGridTitles, true);
                             else
-                                report = repObj.GetText(comboText, JalleRio.Retrieval.DRANERELReportType.DMSDataGridTitles, true);
+                                report = repObj.GetText(comboText, JalleRio.Retrieval.HSIReportType.DMSDataGridTitles, true);
 
                             getReport = DRANERELStrings.SplitPipes(report);
                         }

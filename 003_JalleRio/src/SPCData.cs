@@ -907,6 +907,15 @@ namespace JalleRio
         /// 2 = Enforce and regenerate piles,
         /// 3 = Always save.</param>
         /// <returns>true if successful</returns>
+        /// <summary>
+        /// Stores the data with the configured default monitor setting (stddefmon); a duplicate
+        /// time is moved on as in StoreData(int).
+        /// </summary>
+        public bool StoreData()
+        {
+            return StoreData(cfg.GetInt(CfgItem.stddefmon), DuplicateAction.Increment) == StoreResult.Success;
+        }
+
         [Obsolete("Use StoreData(int storeMonitor, " + 
             "DuplicateAction duplicateAction)", false)]
         public bool StoreData(int storeMonitor)

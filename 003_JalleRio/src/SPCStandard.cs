@@ -20,8 +20,10 @@ namespace JalleRio
         public enum RngeChtType
         {
             RangeChart,
+            Range = RangeChart,
             MovingRange,
-            SigmaChart
+            SigmaChart,
+            Sigma = SigmaChart,
         }
 
         public enum MonType
@@ -29,7 +31,8 @@ namespace JalleRio
             Never,
             WithoutFailures,
             WithFailures,
-            AllData
+            AllData,
+            All = AllData,
         }
 
 
@@ -40,9 +43,14 @@ namespace JalleRio
         {
             None,
             TargetNom,
+            Target = TargetNom,
             RangeShortRun,
             Standardized,
-            Uncoded
+            Uncoded,
+            /// <summary>
+            /// Older stored method that the standard dialog (004) treats as Target.
+            /// </summary>
+            Range
         }
         #endregion
 

@@ -23,10 +23,18 @@ namespace JalleRio
        /// </summary>
        public enum EmailResult
        {
-           Success,
+           // Same number as Success; listed first so that ToString() gives "Success".
+           SUCCESS,
+           Success = SUCCESS,
            NoServer,
            ServerError,
-           InvalidEmail
+           FAILURE = ServerError,
+           InvalidEmail,
+           INVALID_MESSAGE = InvalidEmail,
+           /// <summary>
+           /// Never returned by TrySend; EmailCommand treats it as a failure.
+           /// </summary>
+           FORMAT_EXCEPTION
        }
 
        /// <summary>

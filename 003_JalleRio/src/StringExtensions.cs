@@ -16,5 +16,14 @@ namespace JalleRio
         {
             return String.IsNullOrWhiteSpace(str);
         }
+
+        /// <summary>
+        /// Instance form of String.IsNullOrEmpty, as in process.IsNullOrEmpty(); also works when
+        /// the string is null.
+        /// </summary>
+        public static bool IsNullOrEmpty(this String str)
+        {
+            return String.IsNullOrEmpty(str);
+        }
     } // StringExtensions
 }

@@ -1718,7 +1718,9 @@ namespace JalleRio
                 sw.Write("-- UPDATE HSICFG SET HSIVALUE = '" + toCfg.ID.ToString() + "' WHERE HSITYPE=1 AND hsikey='cfg' AND HSIVALUE='" + fromCfg.ID.ToString() + "'\r\n\r\n");
 
                 //go through every possible table name
-                foreach (TableName vtm in Enum.GetValues(typeof(TableName)))
+                // Distinct: TableName has other spellings with the same value, and each table must
+                // be copied once.
+                foreach (TableName vtm in System.Linq.Enumerable.Distinct(System.Linq.Enumerable.Cast<TableName>(Enum.GetValues(typeof(TableName)))))
                 {
                     string fromTbl = fromCfg.GetTable(vtm); // name of table from the "from" config
                     string toTbl = toCfg.GetTable(vtm); // name of table from the "to" config

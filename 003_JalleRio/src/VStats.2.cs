@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using JalleRio.Common;
 using JalleRio.Statistics;
 using HSI = JalleRio.Statistics;
 using JalleRio.Retrieval.Data.Models;

@@ -88,8 +88,8 @@ namespace JalleRio
           // must both the skew and kurtosis checks pass for the data to count as normal.
           switch (StatStr(VStatItem.Retr_ForceDistribution))
           {
-            case StatsStr.ForceNormal: normalDist = true; break;
-            case StatsStr.ForceNonNormal: normalDist = false; break;
+            case var s when s == StatsStr.ForceNormal: normalDist = true; break;
+            case var s when s == StatsStr.ForceNonNormal: normalDist = false; break;
             default:
               normalDist = StatStr(VStatItem.KurtOK) == Properties.Resources.Pass && StatStr(VStatItem.SkewOK) == Properties.Resources.Pass;
               break;

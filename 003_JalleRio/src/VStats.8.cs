@@ -9,9 +9,7 @@ using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data.Models;
 using JalleRio.Scripting;
 using JalleRio.Scripting.Engines;
-using JalleRio.Services;
 using JalleRio.Statistics;
-using JalleRio.Statistics.Distributions;
 using MathNet.Numerics.Statistics;
 
 #endregion

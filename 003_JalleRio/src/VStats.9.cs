@@ -914,7 +914,7 @@ namespace JalleRio
         {
             Group g = new Group();
             // Only the X-bar/moving-range chart passes true here.
-            VStats.setGroupInfo(this, ref g, chtType == ChartType.SpcXBarMRRange);
+            setGroupInfo(this, ref g, chtType == ChartType.SpcXBarMRRange);
 
             switch (chtType)
             {
@@ -1091,12 +1091,12 @@ namespace JalleRio
                     if ((bool)row[cExp])
                     {
                         // First row of a chart boundary.
-                        VStats.addGroup(ref lastStart, (int)row[cRow], ref gs, ref groupLabels);
+                        this.addGroup(ref lastStart, (int)row[cRow], ref gs, ref groupLabels);
                     }
                 }
                 if (lastStart < this.data.Rows.Count)
                 {
-                    VStats.addGroup(ref lastStart, this.data.Rows.Count, ref gs, ref groupLabels);
+                    this.addGroup(ref lastStart, this.data.Rows.Count, ref gs, ref groupLabels);
                 }
             }
             return gs;

@@ -14,8 +14,6 @@ using JalleRio.Statistics;
 namespace JalleRio {
     public partial class VStats : IStats , IRecordConsumer<SPCRecord>{
 
-        public StatLabels StatLabels { get; }
-
 		#region Shorthand properties
 		private HSICfg cfg { get { return options.Main.cfg; } }
 		public StatLabels statLabels { get { return options.Main.statlabels; } }

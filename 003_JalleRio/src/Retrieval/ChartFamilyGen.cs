@@ -1,6 +1,4 @@
 using JalleRio.Charting.Models;
-using JalleRio.Retrieval.Data.Retrieval_Settings;
-using JalleRio.Ui.Common;
 using NLog;
 using System;
 using System.Collections.Generic;

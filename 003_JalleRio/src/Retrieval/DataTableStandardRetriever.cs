@@ -1,5 +1,4 @@
 using JalleRio.Charting.Models;
-using JalleRio.PUI;
 using JalleRio.Retrieval.Data;
 using System;
 using System.Collections.Generic;

@@ -38,6 +38,14 @@ namespace JalleRio.Retrieval
             this.username = username;
         }
 
+        /// <summary>Read-only use (no user is written to LASTEDITBY).</summary>
+        public HSIReport(HSIADO ado, string tablename) : this(ado, tablename, null)
+        {
+        }
+
+        /// <summary>Typed null for a report variable that is assigned later.</summary>
+        public static readonly HSIReport Null = null;
+
 
 
 
@@ -216,7 +224,7 @@ namespace JalleRio.Retrieval
             return clbBox;
         }
 
-        public string GetText(string name, HSIReportType type, bool lastUsed)
+        public string GetText(string name, HSIReportType type, bool lastUsed = false)
         {
             using (var connection = ado.GetConnection())
             {

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using JalleRio.Retrieval.Data.Models;
 using JalleRio.Retrieval.Data;
 using JalleRio.Retrieval;
-using JalleRio.Utility;
 using JalleRio.Settings;
 
 using IronPython.Hosting;

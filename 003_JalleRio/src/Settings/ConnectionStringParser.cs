@@ -23,6 +23,11 @@ namespace JalleRio.Settings
             string str = connStr.Substring(idx + 12, end - idx - 12);
             return str;
         }
+        /// <summary>Same as ParseDRANERELProvider: the provider named by the HSIProvider entry.</summary>
+        public static string ParseHSIProvider(string connStr)
+        {
+            return ParseDRANERELProvider(connStr);
+        }
         public static string ParseConnectString(string connStr)
         {
             int idx = connStr.ToUpper().IndexOf("HSIPROVIDER");
@@ -49,6 +54,6 @@ namespace JalleRio.Settings
         /// The provider entry is appended straight after cs, so cs should already end with a
         /// semicolon.
         /// </summary>
-        public static string ConnectProviderString(string cs, string dp) { return cs + "DRANERELProvider=" + dp + ";"; }
+        public static string ConnectProviderString(string cs, string dp) { return cs + "HSIProvider=" + dp + ";"; }
     }
 }

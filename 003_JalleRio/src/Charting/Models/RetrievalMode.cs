@@ -5,11 +5,20 @@ namespace JalleRio.Charting.Models
     /// </summary>
     public enum RetrievalMode
     {
-        Static,
+        // Same number as Static; listed first so that ToString() gives "Static".
+        RecentStandards,
+        Static = RecentStandards,
         Filtered,
         FilteredMostRecent,
         FilteredMostRecentTrace,
         Scripted,
-        StaticMostRecent
+        // Same number as StaticMostRecent; listed first so that ToString() gives "StaticMostRecent".
+        MostRecent,
+        StaticMostRecent = MostRecent,
+        /// <summary>
+        /// Used by the other parts (002 charts, 004 dialogs, programs); own values.
+        /// </summary>
+        manual,
+        datePlusPriority
     }
 }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using JalleRio.Charting.Models;
-using BelsavelSPC_Interface;
-using BelsavelSystemInterface;
 
 #endregion
 
@@ -462,7 +460,7 @@ namespace JalleRio.Charting.RetrievalToModel
 
                     // Bit 1 of dpulimits turns the upper and lower limits on together, and bit 2
                     // turns on the mean. Both rules apply only after scaling.
-                    if (!JalleRio.Math.DRANERELMath.BitIsSet(dpuLims, 1))
+                    if (!DRANERELMath.BitIsSet(dpuLims, 1))
                     {
                         lcl = null;
                         ucl = null;
@@ -477,7 +475,7 @@ namespace JalleRio.Charting.RetrievalToModel
                             ucl = null;
                     }
 
-                    if (!JalleRio.Math.DRANERELMath.BitIsSet(dpuLims, 2))
+                    if (!DRANERELMath.BitIsSet(dpuLims, 2))
                     {
                         mean = null;
                     }

@@ -1,4 +1,3 @@
-using DraneRelToolsDll;
 using System;
 using System.Data;
 using System.Collections.Generic;

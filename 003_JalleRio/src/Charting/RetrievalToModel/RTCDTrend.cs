@@ -37,7 +37,7 @@ namespace JalleRio.Charting.RetrievalToModel
                 corr = (double) correlation;
             }
 
-            return "Regression Line " + vstats.StatValue(VStatItem.TrendLine).ToString() + " | Correlation Coefficient = " + DRANERELMath.FormatDbl(corr, numDec, false);
+            return "Regression Line " + vstats.StatValue(VStatItem.TrendLine).ToString() + " | Correlation Coefficient = " + DRANERELMath.FormatDbl(corr, numDec, false, 0);
         }
 
         protected override string GetXAxis()

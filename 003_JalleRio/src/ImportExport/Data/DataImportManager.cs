@@ -59,6 +59,85 @@ namespace JalleRio.ImportExport.Data
             ui.DisplayImportCount(report, report.Sum(x => x.Value), isPreview: true);
         }
 
+        /// <summary>
+        /// Reads every filtered record once, then runs the ValidImport hook. False when cancelled
+        /// during the read or when the hook stops the import.
+        /// </summary>
+        public sealed override bool Validate(CancellationToken token)
+        {
+            if (BuildImportCountReport(token) == null) { return false; }
+            return ValidImport();
+        }
+
+        /// <summary>
+        /// Stores the filtered records one by one. A duplicate is first returned untouched, so the
+        /// user can choose what to do and the old record can be audited before it is replaced.
+        /// The bool of the duplicate prompt keeps its choice for the remaining duplicates.
+        /// </summary>
+        public sealed override bool Start(CancellationToken token)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var errors = new List<string>();
+            var importCount = new Dictionary<VStandard, int>();
+            DuplicateAction? keptAction = null;
+            int count = 0;
+
+            foreach (var record in GetFilteredRecords())
+            {
+                if (token.IsCancellationRequested) { break; }
+                count++;
+
+                string error;
+                var result = TryImportRecord(record, count, DuplicateAction.Return, out error);
+                if (result == StoreResult.Duplicate)
+                {
+                    DuplicateAction action;
+                    if (keptAction.HasValue)
+                    {
+                        action = keptAction.Value;
+                    }
+                    else
+                    {
+                        var answer = ui.PromptHandleDuplicateAction(record.Standard.FormatStr() + "\t" + record.DateTimeDisplayStr);
+                        action = answer.Item1;
+                        if (answer.Item2) { keptAction = action; }
+                    }
+
+                    if (action == DuplicateAction.Skip)
+                    {
+                        ui.UpdateCount(count, watch.Elapsed, false);
+                        continue;
+                    }
+                    if (action == DuplicateAction.Replace && auditNeeded)
+                    {
+                        WriteAuditEntry(record);
+                    }
+                    result = TryImportRecord(record, count, action, out error);
+                }
+
+                if (result == StoreResult.Success)
+                {
+                    if (!importCount.ContainsKey(record.Standard)) { importCount.Add(record.Standard, 0); }
+                    importCount[record.Standard]++;
+                }
+                else
+                {
+                    log.Error("Import of record {0} failed: {1}", count, error);
+                    errors.Add(error);
+                }
+                ui.UpdateCount(count, watch.Elapsed, false);
+            }
+
+            ui.UpdateCount(count, watch.Elapsed, true);
+            if (errors.Count > 0) { ui.DisplayImportErrors(errors); }
+
+            int imported = importCount.Sum(x => x.Value);
+            if (imported == 0) { ui.DisplayMessage(ImportExportStr.ImportDataNoRecords); }
+            else { ui.DisplayImportCount(importCount, imported, isPreview: false); }
+
+            return !token.IsCancellationRequested && errors.Count == 0;
+        }
+
         private bool auditNeeded
         {
             get

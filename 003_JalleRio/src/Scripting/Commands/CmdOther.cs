@@ -1,7 +1,5 @@
 using JalleRio.Retrieval;
 using JalleRio.Scripting.Display;
-using JalleRio.Scripting.Tooling;
-using JalleRio.StatisticalCalculations;
 using JalleRio.Scripting.Commands.Inspection;
 using IronPython.Runtime;
 using IronPython.Runtime.Operations;
@@ -82,7 +80,7 @@ namespace JalleRio.Scripting.Commands
     /// </summary>
     public class SPCStd : CommandBase
     {
-        private JalleRio.StatisticalCalculations.SPCStandard std;
+        private SPCStandard std;
         private HSIADO ado;
         private DRANERELCfg cfg;
         private string username;
@@ -136,7 +134,7 @@ namespace JalleRio.Scripting.Commands
 
         public bool exists(string stdname)
         {
-            return JalleRio.StatisticalCalculations.SPCStandard.Exists(ado, cfg, stdname, 0);
+            return SPCStandard.Exists(ado, cfg, stdname, 0);
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace JalleRio.Scripting.Commands
         /// <summary>
         /// Retrieves a list of all DMS event's descriptions
         /// </summary>
-        /// <returns>A IronPython.Runtime.List with the event descriptions</returns>
-        public IronPython.Runtime.List dmseventlist()
+        /// <returns>A IronPython.Runtime.PythonList with the event descriptions</returns>
+        public IronPython.Runtime.PythonList dmseventlist()
         {
 
             // Blank descriptions are removed here, and the loop then also drops any that trim to a
@@ -28,7 +28,7 @@ namespace JalleRio.Scripting.Commands
             var select = new DMSEventManager(State.Ado, State.Cfg)
                 .GetAll().Select(x => x.Description)
                 .Where(x => !string.IsNullOrEmpty(x));
-            var returnlist = new IronPython.Runtime.List();
+            var returnlist = new IronPython.Runtime.PythonList();
             foreach (var entry in select)
             {
                 if (entry.Trim().Length > 1)
@@ -43,8 +43,8 @@ namespace JalleRio.Scripting.Commands
         /// Retrieves a list of all the SPC event's descriptions
         /// </summary>
         /// <param name="onlyde">False to combine the Data Entry and Qodriga events, else True</param>
-        /// <returns>A IronPython.Runtime.List with the event descriptions</returns>
-        public IronPython.Runtime.List eventlist(bool onlyde)
+        /// <returns>A IronPython.Runtime.PythonList with the event descriptions</returns>
+        public IronPython.Runtime.PythonList eventlist(bool onlyde)
         {
             return getSPC_ECATList(new SPCEventManager(State.Ado, State.Cfg), onlyde);
         }
@@ -53,8 +53,8 @@ namespace JalleRio.Scripting.Commands
         /// Retrieves a list of all the SPC cause's descriptions
         /// </summary>
         /// <param name="onlyde">False to combine the Data Entry and Qodriga events, else True</param>
-        /// <returns>A IronPython.Runtime.List with the cause descriptions</returns>
-        public IronPython.Runtime.List causelist(bool onlyde)
+        /// <returns>A IronPython.Runtime.PythonList with the cause descriptions</returns>
+        public IronPython.Runtime.PythonList causelist(bool onlyde)
         {
             return getSPC_ECATList(new SPCCauseManager(State.Ado, State.Cfg), onlyde);
         }
@@ -63,20 +63,20 @@ namespace JalleRio.Scripting.Commands
         /// Retrieves a list of all the SPC action's descriptions
         /// </summary>
         /// <param name="onlyde">False to combine the Data Entry and Qodriga events, else True</param>
-        /// <returns>A IronPython.Runtime.List with the action descriptions</returns>
-        public IronPython.Runtime.List actiontakenlist(bool onlyde)
+        /// <returns>A IronPython.Runtime.PythonList with the action descriptions</returns>
+        public IronPython.Runtime.PythonList actiontakenlist(bool onlyde)
         {
             return getSPC_ECATList(new SPCActionManager(State.Ado, State.Cfg), onlyde);
         }
 
         
-        private IronPython.Runtime.List getSPC_ECATList(ECATManager manager, bool onlyDE)
+        private IronPython.Runtime.PythonList getSPC_ECATList(ECATManager manager, bool onlyDE)
         {
             // onlyde reads just the entered entries; otherwise the combined set with priority is
             // read.
             var select = manager.ReadAll(onlyDE ? ECATManager.ReadAllEcatType.Entered : ECATManager.ReadAllEcatType.CombinationWithPriority)
                 .Select(x => x.LongDesc);
-            var returnlist = new IronPython.Runtime.List();
+            var returnlist = new IronPython.Runtime.PythonList();
             foreach (var entry in select)
             {
                 returnlist.append(entry);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using JalleRio.DAL;
 using IronPython.Runtime;
 using IronPython.Runtime.Binding;
 using IronPython.Runtime.Exceptions;

@@ -1,6 +1,5 @@
 using System;
 
-using JalleRio.Generic;
 using JalleRio.Scripting.Design;
 
 namespace JalleRio.Scripting.Commands

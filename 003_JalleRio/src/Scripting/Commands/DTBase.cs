@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using DRANEREL;
 
 namespace JalleRio.Scripting.Commands {
 

@@ -265,7 +265,7 @@ namespace JalleRio.Scripting.Commands
                 cost = 0.0;
             }
             double dcost;
-            if (DRANERELMath.isNumericType(cost))
+            if (DRANERELMath.isNumericType(cost, false))
             {
                 dcost = Convert.ToDouble(cost);
             }
@@ -319,7 +319,7 @@ namespace JalleRio.Scripting.Commands
                 long lcount;
                 // Numeric values are converted directly; strings must parse as whole numbers, so
                 // "2.5" is invalid.
-                if (DRANERELMath.isNumericType(count))
+                if (DRANERELMath.isNumericType(count, false))
                     lcount = Convert.ToInt64(count);
                 else if (!(count is string) ||  !long.TryParse((string) count, out lcount))
                 {

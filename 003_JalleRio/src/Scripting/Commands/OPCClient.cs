@@ -1,4 +1,3 @@
-using JalleRio.Extensions;
 using IronPython.Runtime;
 using IronPython.Runtime.Binding;
 using IronPython.Runtime.Exceptions;

@@ -123,7 +123,7 @@ namespace JalleRio.Scripting.Commands
         /// </summary>
         /// <param name="data">List</param>
         /// <param name="isnumeric">Bool true/false</param>
-        public void setxdata(IronPython.Runtime.List data, bool isnumeric)
+        public void setxdata(IronPython.Runtime.PythonList data, bool isnumeric)
         {
             descriptor.isNumericXLabel = isnumeric;
             // Numeric mode rejects a null list or any item not numeric under isNumericType(x,
@@ -159,7 +159,7 @@ namespace JalleRio.Scripting.Commands
         /// </summary>
         /// <param name="data">List</param>
         /// <param name="label">String</param>
-        public void addydata(IronPython.Runtime.List data, string label)
+        public void addydata(IronPython.Runtime.PythonList data, string label)
         {
             // None is allowed in Y data and becomes a gap; any other value that is not a number
             // rejects the whole list.

@@ -5,7 +5,6 @@ using IronPython.Runtime;
 using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data.Models;
 using NLog;
-using JalleRio.Retrieval.Commands;
 
 namespace JalleRio.Scripting.Commands
 {

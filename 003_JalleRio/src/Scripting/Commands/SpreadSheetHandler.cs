@@ -379,7 +379,7 @@ namespace JalleRio.Scripting.Commands
             }
         }
 
-        public IronPython.Runtime.List getcolumn(int index, bool isnumeric, int startrow, int endrow)
+        public IronPython.Runtime.PythonList getcolumn(int index, bool isnumeric, int startrow, int endrow)
         {
             // The bound is LastCol inclusive. Rows are not checked and are read as given.
             if (index < 0 || index > columncnt)
@@ -387,7 +387,7 @@ namespace JalleRio.Scripting.Commands
                 WriteError("Index out of bounds");
                 return null;
             }
-            IronPython.Runtime.List rtn2 = new IronPython.Runtime.List();
+            IronPython.Runtime.PythonList rtn2 = new IronPython.Runtime.PythonList();
 
             for (int rownum = startrow; rownum <= endrow; rownum++)
                  
@@ -399,7 +399,7 @@ namespace JalleRio.Scripting.Commands
         }
         
 
-        public IronPython.Runtime.List getcolumn(string name, bool isnumeric, int startrow, int endrow)
+        public IronPython.Runtime.PythonList getcolumn(string name, bool isnumeric, int startrow, int endrow)
         {
             if (string.IsNullOrWhiteSpace(name))
             {
@@ -413,7 +413,7 @@ namespace JalleRio.Scripting.Commands
                 WriteError("startrow must be equal to or greater than one when using excel-formatted column names");
                 return null;
             }
-            IronPython.Runtime.List rtn2 = new IronPython.Runtime.List();
+            IronPython.Runtime.PythonList rtn2 = new IronPython.Runtime.PythonList();
             for (int rownum = startrow; rownum <= endrow; rownum++)
             {
                 rtn2.Add(this.getcell(name + rownum, isnumeric));
@@ -421,14 +421,14 @@ namespace JalleRio.Scripting.Commands
             return rtn2;
         }
 
-        public IronPython.Runtime.List getcolumndt(int index, bool hasdate, bool hastime, int startrow, int endrow)
+        public IronPython.Runtime.PythonList getcolumndt(int index, bool hasdate, bool hastime, int startrow, int endrow)
         {
             if (index < 0 || index > columncnt)
             {
                 WriteError("Index out of bounds");
                 return null;
             }
-            IronPython.Runtime.List rtn2 = new IronPython.Runtime.List();
+            IronPython.Runtime.PythonList rtn2 = new IronPython.Runtime.PythonList();
             for (int rownum = startrow; rownum <= endrow; rownum++)
             {
                 rtn2.Add(this.getcelldt(rownum, index, hasdate, hastime));
@@ -436,7 +436,7 @@ namespace JalleRio.Scripting.Commands
             return rtn2;
         }
 
-        public IronPython.Runtime.List getcolumndt(string name, bool hasdate, bool hastime, int startrow, int endrow)
+        public IronPython.Runtime.PythonList getcolumndt(string name, bool hasdate, bool hastime, int startrow, int endrow)
         {
             if (string.IsNullOrWhiteSpace(name))
             {
@@ -448,7 +448,7 @@ namespace JalleRio.Scripting.Commands
                 WriteError("startrow must be equal to or greater than one when using excel-formatted column names");
                 return null;
             }
-            IronPython.Runtime.List rtn2 = new IronPython.Runtime.List();
+            IronPython.Runtime.PythonList rtn2 = new IronPython.Runtime.PythonList();
             for (int rownum = startrow; rownum <= endrow; rownum++)
             {
                 rtn2.Add(this.getcelldt(name + rownum, hasdate, hastime));
@@ -457,7 +457,7 @@ namespace JalleRio.Scripting.Commands
         }
         
 
-        public IronPython.Runtime.List getrow(int rownumber)
+        public IronPython.Runtime.PythonList getrow(int rownumber)
         {
             // Only reads columns up to LastCol, and always as formatted text.
             if (rownumber < 0 || rownumber > WorkBook.LastRow)
@@ -467,7 +467,7 @@ namespace JalleRio.Scripting.Commands
             }
             else
             {
-                IronPython.Runtime.List rtn2 = new IronPython.Runtime.List();
+                IronPython.Runtime.PythonList rtn2 = new IronPython.Runtime.PythonList();
                 for (int colnum = 0; colnum <= WorkBook.LastCol; colnum++)
                 {
                     rtn2.Add(this.GetCellText(rownumber, colnum));
@@ -669,8 +669,8 @@ namespace JalleRio.Scripting.Commands
             {
                 throw new Exception("Invalid cell name");
             }
-            Group colGroup = match.Groups[1];
-            Group rowGroup = match.Groups[2];
+            var colGroup = match.Groups[1];
+            var rowGroup = match.Groups[2];
             return new SpreadSheetHandler.Location
             {
                 Row = int.Parse(rowGroup.Value) - 1,

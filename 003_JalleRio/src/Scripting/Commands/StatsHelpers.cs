@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DRANEREL;
 
 namespace JalleRio.Scripting.Commands {
     /// <summary>

@@ -40,7 +40,7 @@ namespace JalleRio.Scripting.Commands
         /// Splits the file into lines whatever line endings it uses. Returns null when readall
         /// returned null.
         /// </summary>
-        public IronPython.Runtime.List readlines(string filepath)
+        public IronPython.Runtime.PythonList readlines(string filepath)
         {
             string text = readall(filepath);
             if (text != null)
@@ -48,7 +48,7 @@ namespace JalleRio.Scripting.Commands
                 // Folds CRLF and lone LF into CR first, so one Split handles Windows, Unix and
                 // mixed files. A trailing newline yields a final empty entry.
                 text = text.Replace("\r\n", "\r").Replace("\n", "\r");
-                IronPython.Runtime.List list = new IronPython.Runtime.List();
+                IronPython.Runtime.PythonList list = new IronPython.Runtime.PythonList();
                 text.Split('\r').ForEach(x => list.Add(x));
                 return list;
             }
@@ -84,7 +84,7 @@ namespace JalleRio.Scripting.Commands
         /// <summary>
         /// Skips null items and ends every item, including the last, with the platform newline.
         /// </summary>
-        public void writelines(string filepath, IronPython.Runtime.List contents, bool append)
+        public void writelines(string filepath, IronPython.Runtime.PythonList contents, bool append)
         {
             if (!String.IsNullOrEmpty(filepath) && contents != null)
             {

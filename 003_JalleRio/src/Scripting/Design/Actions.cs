@@ -15,8 +15,13 @@ namespace JalleRio.Scripting.Design
         public enum SQLConnectionType
         {
             Default,
+            Main = Default,
             Saved,
-            Temp
+            Temp,
+            /// <summary>
+            /// Used by the other parts (002 charts, 004 dialogs, programs); own values.
+            /// </summary>
+            URL
         }
 
         public SQLQuery() : base(ActionTypes.SqlQuery) 

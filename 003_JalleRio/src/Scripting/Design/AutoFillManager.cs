@@ -9,6 +9,7 @@ using Microsoft.Scripting.Runtime;
 using Microsoft.Scripting;
 using System.Reflection;
 using System.Collections;
+using TokenKind = IronPython.Compiler.TokenKind;
 
 
 namespace JalleRio.Scripting.Design

@@ -30,7 +30,11 @@ namespace JalleRio.Scripting.Design
             /// <summary>
             /// While
             /// </summary>
-            While
+            While,
+            /// <summary>
+            /// Names used by the dialogs (004) and DraneRel (001); own values.
+            /// </summary>
+            Conditional
         }
 
         /// <summary>

@@ -7,10 +7,18 @@ namespace JalleRio.Scripting.Design
     /// </summary>
     public enum DesignType
     {
-        Dashboard,
+        // Same number as Dashboard; listed first so that ToString() gives "Dashboard".
+        Desktop,
+        Dashboard = Desktop,
         Inspection,
         RetrievalSPC,
-        RetrievalDMS
+        RetrievalDMS,
+        /// <summary>
+        /// Names used by the dialogs (004) and DraneRel (001); own values.
+        /// </summary>
+        Measure,
+        Test,
+        Script
     }
     /// <summary>
     /// determines the Type of Action you are going to preform
@@ -18,14 +26,17 @@ namespace JalleRio.Scripting.Design
     public enum ActionTypes
     {
         DisplayForm,
+        Display = DisplayForm,
         SetRetrievalSPC,
         SetRetrievalDMS,
         CustomCode,
         SqlQuery,
+        SQLQuery = SqlQuery,
         Conditional,
         SerialSetup,
         MTConnect,
-        OPC
+        OPC,
+        OPCConnect = OPC,
       
         
     }

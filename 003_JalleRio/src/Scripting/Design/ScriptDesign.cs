@@ -15,7 +15,11 @@ namespace JalleRio.Scripting.Design
         public enum DesignVersion
         {
             Gen1,
-            Gen2
+            Gen2,
+            /// <summary>
+            /// Names used by the dialogs (004) and DraneRel (001); own values.
+            /// </summary>
+            ShowScript
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ namespace JalleRio.Scripting.Display
         Field,
         Browser,
         Chart,
-        Console
+        Console,
+        PyConsole = Console,
     }
 }

@@ -1,18 +1,30 @@
 using System;
 
-using JalleRio.Scripting.Interfaces;
 namespace JalleRio.Scripting.Display
 {
     public enum DEFieldType
     {
         TextBox,
         TextBoxDropDown,
-        DropDown,
+        // Same number as DropDown; listed first so that ToString() gives "DropDown".
+        Dropdown,
+        DropDown = Dropdown,
         ListSelector,
         Numeric,
         DateTime,
         CheckBox,
         RadioBtn,
-        Display
+        Display,
+        /// <summary>
+        /// Restricted drop-down (003 FormDescriptor) and the field types of the dialogs (004).
+        /// </summary>
+        DropDownRestricted,
+        String,
+        dropdown_field,
+        Text,
+        LocalDropdown,
+        DateTimePicker,
+        HyperLink,
+        Text_Block
     }
 }

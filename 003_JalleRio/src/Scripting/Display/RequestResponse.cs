@@ -18,8 +18,12 @@ namespace JalleRio.Scripting.Display
         {
             Form,
             ClosePopup,
-            Message,
+            RemoveFrame = ClosePopup,
+            // Same number as Message; listed first so that ToString() gives "Message".
+            msg,
+            Message = msg,
             SerialStatus,
+            sstatus = SerialStatus,
             Dialog,
             Error,
             Email,
@@ -155,7 +159,8 @@ namespace JalleRio.Scripting.Display
     public class DialogRequest : Request {
         public enum DialogType {
             File,
-            Partno
+            Partno,
+            PartNo = Partno,
         }
 
         public DialogRequest(DialogType dlgtype) : base(RequestType.Dialog) {

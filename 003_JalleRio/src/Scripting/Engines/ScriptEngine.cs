@@ -143,7 +143,7 @@ namespace JalleRio.Scripting.Engines {
             // Raises EngineFinished on every status change that leaves the engine Idle, so it can
             // fire once per completed run.
             engine.StatusChanged += (sender, e) => {
-                if (Engine.Status == ScriptState.Idle && EngineFinished != null) {
+                if (Engine.Status == PyEngineAsync.EngineStatus.Stopped && EngineFinished != null) {
                     EngineFinished(this, new EventArgs());
                 }
             };

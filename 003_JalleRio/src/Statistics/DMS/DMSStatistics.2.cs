@@ -1,5 +1,4 @@
 using JalleRio.Retrieval.Data.Models;
-using JalleRio.Statistics.Standard;
 using System;
 using System.Security.Cryptography;
 

@@ -44,10 +44,4 @@ namespace JalleRio.Statistics.DMS
         Trace,
         Datetime
     }
-
-    public enum OEEQualityMethod
-    {
-        Time,
-        Parts
-    }
 }

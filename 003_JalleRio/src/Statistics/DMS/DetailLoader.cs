@@ -1,7 +1,6 @@
 using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data.Models;
 using JalleRio.Statistics.DMS;
-using JalleRio.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -135,5 +134,4 @@ namespace JalleRio.Statistics.DMS
     {
         public GroupKey Group;
     }
-    public enum GroupSortType { Trace, Defect, PartNumber, Process, Event, Datetime }
 }

@@ -1,7 +1,6 @@
 using JalleRio.Retrieval.Data.Models;
 using JalleRio.Settings;
 using JalleRio.Statistics.DMS;
-using JalleRio.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +10,7 @@ namespace JalleRio.Statistics.DMS
     /// Chooses how Quality is computed: by ideal cycle time weighted by parts, or by plain
     /// good-part counts.
     /// </summary>
-    public enum OEEQualityMethod { Time,  UnitsGood}
+    public enum OEEQualityMethod { Time,  UnitsGood, Percent = Time, Value = UnitsGood }
     
     public class OEEStatsConfig : DPUOEEConfig
     {

@@ -2,7 +2,6 @@ using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data.Models;
 using JalleRio.Settings;
 using JalleRio.Statistics.DMS;
-using JalleRio.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,7 +9,7 @@ namespace JalleRio.Retrieval.Data.Models
         public bool spc;
         public StdList standards;
         public Period period;
-        public JalleRio.Retrieval.Data.Models.Filter.Filter filter;
+        public JalleRio.Retrieval.Data.Models.Filter filter;
         public int configID;
         public int count;
     }

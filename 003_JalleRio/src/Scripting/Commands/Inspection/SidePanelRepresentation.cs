@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using DRANEREL;
 
 namespace JalleRio.Scripting.Commands.Inspection {
     /// <summary>

@@ -1,6 +1,5 @@
 using IronPython.Runtime;
 using IronPython.Runtime.Operations;
-using JalleRio.ScriptErrorReport;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1080,7 +1079,7 @@ namespace JalleRio.Scripting.Commands.Inspection
         /// WriteError but still store it.
         /// </summary>
         private int ss, nc;
-        private IronPython.Runtime.List Defects;
+        private IronPython.Runtime.PythonList Defects;
         private List<String> origDefects;
         private bool forceNote, useSubiSettings;
         private int forceEvent;
@@ -1091,7 +1090,7 @@ namespace JalleRio.Scripting.Commands.Inspection
                                       Dictionary<int, String> trace, String eventStr, bool forceNote, int forceEvent, bool useSubiSettings)
             : base(TestType.DefectList, state, trace, eventStr)
         {
-            Defects = new IronPython.Runtime.List();
+            Defects = new IronPython.Runtime.PythonList();
             foreach (String tmp in defList)
                 Defects.Add(tmp);
 
@@ -1151,14 +1150,14 @@ namespace JalleRio.Scripting.Commands.Inspection
                 defectCounts[index] = value;
         }
 
-        public IronPython.Runtime.List defects
+        public IronPython.Runtime.PythonList defects
         {
             get { return this.Defects; }
             set
             {
                 // Assigning the list replaces every defect and resets all counts to 0, and marks
                 // the list as modified even for None.
-                this.Defects = new IronPython.Runtime.List();
+                this.Defects = new IronPython.Runtime.PythonList();
                 defectsmodified = true;
                 defectCounts.Clear();
 

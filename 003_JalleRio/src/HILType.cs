@@ -1,0 +1,60 @@
+namespace JalleRio
+{
+    /// <summary>
+    /// Points of the program guarded by a role right. A role's rights are stored under these
+    /// names, so the numbers carry no meaning; None needs no right.
+    /// </summary>
+    public enum HILType
+    {
+        None,
+        AddSpecification,
+        AuditTrail,
+        ChartGrouping,
+        ChartOverrides,
+        ChartStyle,
+        Client,
+        CompanyTitle,
+        CreateFilter,
+        DF_BypassReason,
+        DF_EditComplete,
+        DF_EditReason,
+        DF_EventReason,
+        DataAdmin,
+        DbCfgLocked,
+        DeleteData,
+        DeleteFilter,
+        DeleteReport,
+        DeleteReportColumns,
+        DeleteSpec,
+        DeleteStandards,
+        DeleteStandardsNoData,
+        Delete_Data,
+        EditData,
+        EditDesktopSettings,
+        EditFilter,
+        EditReportColumns,
+        EditStatReport,
+        Engineering,
+        HILUSER,
+        M_TraceGroup,
+        ModifySpecifications,
+        NewReportColumns,
+        New_Data,
+        RetrievalOverrides,
+        RetrieveSpecification,
+        ScriptsAdmin,
+        SendTo,
+        SpecificationReport,
+        StandardsOverrides,
+        StdOverride,
+        StdOverrides,
+        Url,
+        VF_AnchorReason,
+        VF_BypassReason,
+        charts,
+        eodSensorCal,
+        parcfgrecord,
+        spc_chart_tools,
+        spc_retrieval
+    }
+}

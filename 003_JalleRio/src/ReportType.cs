@@ -1,0 +1,60 @@
+namespace JalleRio
+{
+    /// <summary>
+    /// Report kinds that ChartOptions names per chart (Get/SetReportName). The settings keys are
+    /// "report" plus the member name (parsed back ignoring case). Distinct from HSIReportType.
+    /// </summary>
+    public enum ReportType
+    {
+        Report1,
+        Report2,
+        Report3,
+        Report4,
+        StatisticsListSPC,
+        StatisticsTableSPC,
+        DataTableSPC,
+        CtlDataGridStaticSPC,
+        CtlDataGridDynamicSPC,
+        MonitorTable,
+        StatisticsListDMS,
+        StatisticsTableDMS,
+        DataTableDMS,
+        ParetoDetail,
+        DPUDetail,
+        ControlDetail,
+        OEEDetail,
+        CtlDataGridStaticDMS,
+        CtlDataGridDynamicDMS,
+        /// <summary>
+        /// Names used by the chart library (002) and the dialogs (004); keys only.
+        /// </summary>
+        SPC,
+        NPC,
+        Blank,
+        PareParDetail,
+        XbarRDetail,
+        DMSDetail,
+        DMSData,
+        DMSRawData,
+        StatsList,
+        Stats,
+        SPCDataGrid,
+        CASDataGrid,
+        SPCFlexRows,
+        CASFlexRows,
+        DataTable,
+        DsnCtrlRule,
+        DPUPareto,
+        DataTableDPU,
+        DsnCtrlStatsList,
+        DsnCtrlStatsListDPU,
+        PerformanceList,
+        RunChart1,
+        RunChart2,
+        Attribute,
+        Attribute2,
+        ISOCDF,
+        ComponentHist,
+        HistProb
+    }
+}

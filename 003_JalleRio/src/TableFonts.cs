@@ -1,0 +1,32 @@
+namespace JalleRio
+{
+    /// <summary>
+    /// Fonts and colours of chart tables. The settings XML writes them as CfgItem tablefont,
+    /// tableforecolor, tablebackcolor and tablecoloralt plus the member name (read back with Enum.Parse).
+    /// </summary>
+    public enum TableFonts
+    {
+        Data,
+        StatList,
+        StatTable,
+        /// <summary>
+        /// Names used by the chart library (002) and the dialogs (004); keys only.
+        /// </summary>
+        General,
+        SPCValues,
+        CommonTable,
+        TableHeader,
+        TableData,
+        StatsForm,
+        Medium,
+        Small,
+        Title,
+        Stats,
+        StatisticsList,
+        PrimaryTable,
+        ExtraButtonPanel,
+        Datasheet,
+        StatsList,
+        NotesCalcs
+    }
+}
