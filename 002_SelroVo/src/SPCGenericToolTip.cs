@@ -279,7 +279,7 @@ namespace SelroVo {
 			}
 		}
 
-		public JalleRio.StringArray CAString
+		public SelroVo.StringArray CAString
 		{
 			get
 			{

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using JalleRio.Settings;
-using JalleRio.NETHooks;
 
 
 namespace JalleRio

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using JalleRio.Properties;
-using BelsavelPortal;
 
 namespace JalleRio
 {
@@ -194,7 +193,7 @@ namespace JalleRio
                             object[] arr = { uc, ucType, dataGrid.CurrentRow.Cells[1].Value.ToString() };
                             // The arguments are the license object, the product type read from the
                             // grid, then the row's physical ID.
-                            BelsavelPortal.Portal.PortalMethod(PortalType.Legacy, "bvczk", arr);
+                            Portal.PortalMethod(PortalType.Legacy, "bvczk", arr);
 
                             // Refresh the data
                             btnRefresh_Click(sender, e);

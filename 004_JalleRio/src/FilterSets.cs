@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using JalleRio.Properties;
-using DRANERELPack;
-using DRANERELPack.Sql;
-using Extensions = DRANERELPack.Extensions;
 
 namespace JalleRio {
     /// <summary>

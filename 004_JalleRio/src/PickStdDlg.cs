@@ -8,7 +8,6 @@ namespace JalleRio
     using System.Diagnostics;
     using System.Collections.Generic;
     using System.IO;
-    using HSIListView;
     using JalleRio.Retrieval.Data.Models;
     using System.Linq;
 

@@ -170,7 +170,7 @@ namespace JalleRio {
                         // not chosen, process analysis is turned on. This happens only outside
                         // silent mode and only when the DMSProcess setting is on.
                         if (HSIMath.AnyBitIsSet(val, 3) == false && Main.SilentMode() == false &&
-                            Settings.Default.DMSProcess && optPri.Checked == false) {
+                            Properties.Settings.Default.DMSProcess && optPri.Checked == false) {
                             optProc.Checked = true;
                         }
 

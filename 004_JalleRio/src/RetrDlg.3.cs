@@ -1,13 +1,10 @@
 using SelroVo;
 using Microsoft.VisualBasic;
 using NLog;
-using OpcLabs.EasyOpc;
-using OpcLabs.EasyOpc.DataAccess;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using DRANERELListView;
 
 namespace JalleRio
 {

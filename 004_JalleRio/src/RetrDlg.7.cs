@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using JalleRio.Retrieval;
-using ZXing;
 
 namespace JalleRio
 {

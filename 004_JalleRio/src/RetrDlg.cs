@@ -1,6 +1,5 @@
 using JalleRio.Charting;
 using JalleRio.Charting.Models;
-using JalleRio.Charting.Views;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,7 +7,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using JalleRio.Charting.ViewModels;
 
 namespace JalleRio
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using HSI;
 using Microsoft.Win32;
 using System.Diagnostics;
 

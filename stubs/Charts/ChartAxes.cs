@@ -480,11 +480,6 @@ namespace SelroVo
         /// <summary>0 draws every label; any other value skips a label that overlaps the previous one.</summary>
         public void SetOverlapLabelMode(int mode) { overlapLabelMode = mode; }
 
-        public override void SetColor(Color c)
-        {
-            chartObjAttributes.SetColor(c);
-        }
-
         /// <summary>Places the label beside the tick, justified away from the axis, and draws it unless it overlaps.</summary>
         public void OutAxisLabel(Graphics g2, ChartLabel label, TickMark tick)
         {

@@ -33,11 +33,9 @@ namespace SelroVo
         public bool coordinateSwap;
         public int stepMode;
         public double barWidth = 1.0;
-        public int barOrient = BarOrientEnum_VERTICAL;
+        public int barOrient = (int)BarOrientEnum.VERTICAL;
         public int barJust = 1;
         public double fillBaseValue;
-
-        internal const int BarOrientEnum_VERTICAL = 1;
 
         public ChartPlot()
         {

@@ -1,5 +1,6 @@
 using JalleRio;
 using JalleRio.Retrieval;
+using Properties = JalleRio.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

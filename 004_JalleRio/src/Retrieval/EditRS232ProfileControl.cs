@@ -12,7 +12,6 @@ using JalleRio.Scripting.Engines;
 using NLog;
 
 using System.IO.Ports;
-using ICSharpCode.AvalonEdit.Document;
 
 namespace JalleRio.Retrieval
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using JalleRio.Scripting.Display;
 using JalleRio.Scripting;
-using JalleRio.CustomType.Tree.View;
 
 namespace JalleRio.Scripting.Design
 {

@@ -1,7 +1,6 @@
 using JalleRio.Scripting.Design;
 using System;
 using System.Windows.Forms;
-using JalleRio.CustomType.Tree.View;
 using NLog;
 using System.Drawing;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms.Integration;
 using System.Windows.Interop;
 using JalleRio.Scripting.Design.Models;
 using System.Windows.Forms;
-using JalleRio.Import.Gage;
 
 namespace JalleRio.Scripting.Design {
     public partial class DesignSelectorWindow : Window {

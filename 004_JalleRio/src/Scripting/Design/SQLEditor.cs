@@ -1,5 +1,3 @@
-using JalleRio.Scripting.Deserialization;
-using JalleRio.Scripting.Design.Node;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using JalleRio.Scripting.Controls;
 
 namespace JalleRio.Scripting.Display
 {

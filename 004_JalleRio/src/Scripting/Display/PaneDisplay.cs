@@ -157,7 +157,7 @@ namespace JalleRio.Scripting.Display
             {
                 case ContainerType.Field: return GetField((FieldContainer)container);
                 case ContainerType.Browser: return new BrowserDisplay((BrowserContainer)container);
-                case ContainerType.Chart: return new Charts.ChartDisplay((ChartDescriptor)container);
+                case ContainerType.Chart: return new ChartDisplay((ChartDescriptor)container);
                 // Every console container shows the one console passed to the constructor.
                 case ContainerType.PyConsole: return new ConsoleDisplay(console);
                 default:

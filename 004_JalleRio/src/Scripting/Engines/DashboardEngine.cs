@@ -6,7 +6,6 @@ using JalleRio.Scripting.Base;
 using IronPython.Runtime;
 using JalleRio.Scripting.Display;
 using System.Windows.Forms;
-using JalleRio.Scripting.Commands.GSCharts.Charts;
 
 namespace JalleRio.Scripting.Engines
 {

@@ -4,10 +4,7 @@ using JalleRio.Scripting.Base;
 
 using IronPython.Runtime;
 using JalleRio.Scripting.Display;
-using JalleRio.Scripting.Commands.ExternalData;
 using System.Windows.Forms;
-using JalleRio.Scripting.Commands.ExternalData.Messages;
-using JalleRio.Scripting.Commands.ExternalData.Opc;
 
 namespace JalleRio.Scripting.Engines
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using JalleRio.Scripting.Base;
 using IronPython.Runtime;
 using JalleRio;
-using hdq = JalleRio.DataQuery;
 using JalleRio.Scripting.Commands.Inspection;
 
 namespace JalleRio.Scripting.Engines

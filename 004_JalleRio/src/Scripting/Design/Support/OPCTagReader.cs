@@ -1,5 +1,4 @@
 using JalleRio.Scripting.Commands;
-using IronPython.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

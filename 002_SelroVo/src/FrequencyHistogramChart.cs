@@ -1,0 +1,6 @@
+namespace SelroVo
+{
+    public class FrequencyHistogramChart : ChartView
+    {
+    }
+}
