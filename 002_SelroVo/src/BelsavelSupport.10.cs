@@ -21,7 +21,7 @@ namespace SelroVo
         {
             List<Group> periods = null;
 
-            periods = chtFamily.GroupLimits(0);
+            periods = (List<Group>)chtFamily.GroupLimits(0);
 
             // With no limit groups nothing is drawn, not even a single band across the whole
             // chart.

@@ -159,7 +159,7 @@ namespace SelroVo
 		/// Convert MaxSub and MinSub to integers.
 		/// </summary>
 		/// <returns></returns>
-		private int maxSubSize(int statIndex)
+		private int maxSubSize(int statIndex = 0)
 		{
 			int i = 0;
 			// A subgroup size stored as an integer statistic takes priority over scanning the
@@ -576,7 +576,7 @@ namespace SelroVo
 					// limits from ChartLimits.
 					if (num > 1 && chtEnum != ChartType.EWMA && chtEnum != ChartType.MovingAverageChart && ct != ChartType.MovingAverageChart)
 					{
-						List<Group> groups = chtFamily.GroupLimits(statIndex);
+						List<Group> groups = (List<Group>)chtFamily.GroupLimits(statIndex);
 						if (groups.Count > 0) groupLimits = groups[0];
 					}
 				}

@@ -157,7 +157,7 @@ namespace SelroVo {
 		/// </summary>
 		/// <param name="spc1"></param>
 		/// <param name="showHistoOnSide"></param>
-		void setDataLineAttributes(SPCChartBase spc1, bool showHistoOnSide) {
+		void setDataLineAttributes(SPCChartBase spc1, bool showHistoOnSide = false) {
 			// Marker colour and size are applied whether or not markers are shown; only the symbol
 			// itself depends on ShowMarkers below.
 			if (primaryChart) {

@@ -13,7 +13,7 @@ namespace SelroVo
     {
         #region Protected Methods
 
-        private void SetData(SPCChartBase spc1, DataTable dt, int subSize, int statIndex)
+        private void SetData(SPCChartBase spc1, DataTable dt, int subSize, int statIndex = 0)
         {
             if (chtFamily != null)
             {
@@ -57,8 +57,8 @@ namespace SelroVo
                             && gs > 1)
                         {
                             spc1.extraArrayFont = chartOptions.GetTableFont(JalleRio.TableFonts.General);
-                            groups = chtFamily.GroupLimits(statIndex);
-                            var groupDT = JalleRio.Group.GroupDataTable(this.chtEnum, cfg, chtFamily.StatsObj(statIndex), statLabels, false);
+                            groups = (List<JalleRio.Group>)chtFamily.GroupLimits(statIndex);
+                            var groupDT = JalleRio.Group.GroupDataTable(this.chtEnum, cfg, (JalleRio.VStats)chtFamily.StatsObj(statIndex), statLabels, false);
 
                             // Each row of the group table becomes one tab-separated string.
                             // Doubles use the statistic's decimal count. For example, with
@@ -202,7 +202,7 @@ namespace SelroVo
                     if (dt.Rows.Count == 1)
                     {
                         if (dt.Columns.Contains(dTimeColName))
-                        { t.SetDateTimeValue(JalleRio.HSIStrings.StrToDate(dt.Rows[0][dTimeColName].ToString()).AddDays(-1)); }
+                        { t.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[0][dTimeColName].ToString()).AddDays(-1)); }
                         else { t.SetDateTimeValue(DateTime.Now.AddDays(-1)); }
                         DoubleArray dataArray = new DoubleArray();
                         for (int dataIndex = 1; dataIndex <= subSize; dataIndex++) { dataArray.Add(double.MaxValue); }
@@ -215,7 +215,7 @@ namespace SelroVo
                     // real rows start at x = 1. The blank sample at the far date added after the
                     // loop closes the axis on the other side. The addBlank offset given to the
                     // line drawers has to match this leading blank.
-                    t.SetDateTimeValue(JalleRio.HSIStrings.StrToDate("1980010101010000"));
+                    t.SetDateTimeValue(HSIStrings.StrToDate("1980010101010000"));
                     DoubleArray dataArray = new DoubleArray();
                     for (int dataIndex = 1; dataIndex <= subSize; dataIndex++) { dataArray.Add(double.MaxValue); }
                     spc1.ChartData.AddNewSampleRecord(t, dataArray, string.Empty, double.MaxValue, double.MaxValue, double.MaxValue, Color.Transparent);
@@ -224,7 +224,7 @@ namespace SelroVo
                 {
                     var dataArray = new DoubleArray();
                     if (dt.Columns.Contains(dTimeColName))
-                    { t.SetDateTimeValue(JalleRio.HSIStrings.StrToDate(dt.Rows[i][dTimeColName].ToString())); }
+                    { t.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[i][dTimeColName].ToString())); }
                     else { t.SetDateTimeValue(DateTime.Now); }
                     double y = GetPlotPoint(dt.Rows[i][yCol]);
                     double y2 = double.MaxValue;
@@ -418,7 +418,7 @@ namespace SelroVo
                                 {
                                     spc1.XAxisStringLabelMode = 2;
                                     spc1.ChartData.AddAxisUserDefinedString(
-                                        JalleRio.HSIStrings.DataColumnHeader(("UDL" + chartOptions.TraceLabel).ToString(),
+                                        HSIStrings.DataColumnHeader(("UDL" + chartOptions.TraceLabel).ToString(),
                                                        JalleRio.DataColumnType.chartCfg, this.cfg));
                                 }
                                 else
@@ -443,7 +443,7 @@ namespace SelroVo
                 // gives the last real point room inside the axis.
                 if (!bTimeAxis)
                 {
-                    DateTime addDate = JalleRio.HSIStrings.StrToDate("2080010101010000");
+                    DateTime addDate = HSIStrings.StrToDate("2080010101010000");
                     t.SetDateTimeValue(addDate);
                     DoubleArray dataArray2 = new DoubleArray();
                     for (int dataIndex = 1; dataIndex <= subSize; dataIndex++) { dataArray2.Add(double.MaxValue); }
@@ -543,8 +543,8 @@ namespace SelroVo
                 t = dt.Rows[index][trkey].ToString().Trim();
                 switch (chartOptions.TraceStyle)
                 {
-                    case 1: t = JalleRio.HSIStrings.Left(t, chartOptions.TraceLen); break;
-                    case 2: t = JalleRio.HSIStrings.Right(t, chartOptions.TraceLen); break;
+                    case 1: t = HSIStrings.Left(t, chartOptions.TraceLen); break;
+                    case 2: t = HSIStrings.Right(t, chartOptions.TraceLen); break;
                     case 0:
                     default:
                         break;
@@ -593,7 +593,7 @@ namespace SelroVo
         /// When group statistics exist, group lines replace anchor lines. Tick strings are cleared
         /// first, so labels from an earlier draw do not stay.
         /// </summary>
-        private void drawAnchorLines(SPCChartBase spc1, DataTable dt, int addBlank, int statIndex)
+        private void drawAnchorLines(SPCChartBase spc1, DataTable dt, int addBlank, int statIndex = 0)
         {
             spc1.groupAxisLabels.userTickStrings.Clear();
             if (chtFamily != null)
@@ -635,7 +635,7 @@ namespace SelroVo
             var lineIndex = new List<int>();
             var groupName = new List<string>();
             int groupOffset = 1;
-            var groups = this.chtFamily.GroupLimits(statIndex);
+            var groups = (List<JalleRio.Group>)this.chtFamily.GroupLimits(statIndex);
 
             var groupIDcol = JalleRio.VDataColumn.GroupID.ToString();
             if (dt.Columns.Contains(groupIDcol))
@@ -691,7 +691,7 @@ namespace SelroVo
             if (bTimeAxis)
             {
                 var t = new ChartCalendar();
-                t.SetDateTimeValue(JalleRio.HSIStrings.StrToDate(dt.Rows[xvalue][JalleRio.VDataColumn.DTIME.ToString()].ToString()));
+                t.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[xvalue][JalleRio.VDataColumn.DTIME.ToString()].ToString()));
                 xvalues = new double[2] { t.GetCalendarMsecs(), t.GetCalendarMsecs() };
             }
             else

@@ -176,7 +176,7 @@ namespace SelroVo
             DoAxes(spcCC.PrimaryChart.XAxisLab, spcCC.PrimaryChart.YAxisLab, spcCC.PrimaryChart.XAxis, spcCC.PrimaryChart.YAxis1);
             DoAxes(spcCC.PrimaryChart.XAxisLab, spcCC.PrimaryChart.YAxisLab, spcCC.PrimaryChart.XAxis, spcCC.PrimaryChart.YAxis2);
             DoAxes(spcCC.PrimaryChart.FrequencyHistogramChart.XAxisLab, spcCC.PrimaryChart.FrequencyHistogramChart.YAxisLab, spcCC.PrimaryChart.FrequencyHistogramChart.XAxis, spcCC.PrimaryChart.FrequencyHistogramChart.YAxis);
-            DataTable dt = chtFamily.Data(0);
+            DataTable dt = chtFamily.Data(0, chtEnum);
 
             SetData(spcCC, dt, subSize);
             spcCC.ChartData.chartType = chtEnum;

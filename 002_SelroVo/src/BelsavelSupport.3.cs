@@ -359,7 +359,7 @@ namespace SelroVo
         {
             checkPSAC(PSACType.Collect);
             initStatsList(statsList, false, false);
-            int primeChartTypeId = hsiChartType(chtEnum);
+            int primeChartTypeId = dranerelChartType(chtEnum);
             spcCC = (SPCChartBase)uc;
             bool faded = false;
             this.secondaryChart = false;

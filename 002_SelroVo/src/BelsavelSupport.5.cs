@@ -14,7 +14,7 @@ namespace SelroVo
             checkPSAC(PSACType.Pareto);
             initStatsList(statsList, false, false);
 
-            int chart_type = hsiChartType(chtEnum);
+            int chart_type = dranerelChartType(chtEnum);
             spcP = (ParetoChart)uc;
             spcP.ChartType = chtEnum;
 
@@ -415,7 +415,7 @@ namespace SelroVo
             // BPL*2.
             int BPL = 1; // baseline points
 
-            int chart_type = hsiChartType(chtEnum);
+            int chart_type = dranerelChartType(chtEnum);
             spcCC = (SPCChartBase)uc;
             spcCC.postChartObjectsArrayList.Clear();
             spcCC.ChartType = chtEnum;

@@ -652,7 +652,7 @@ namespace SelroVo
       {
         if (chtFamily.StatStr(x, VStatItem.StatsUseAssigned) == JalleRio.Properties.Resources.Yes)
         {
-          numExps.Add(chtFamily.StatValue(x, VStatItem.AssignedExpectedSetting));
+          numExps.Add(Convert.ToInt32(chtFamily.StatValue(x, VStatItem.AssignedExpectedSetting)));
         }
         else
         {

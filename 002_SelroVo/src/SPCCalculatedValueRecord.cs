@@ -110,6 +110,43 @@ namespace SelroVo
         public const int SPC_PERCENT_DEFECTIVE_PARTS_VSS_CALC = 41;
         public const int SPC_FRACTION_DEFECTS_VSS_CALC = 42;
 
+        // Calculation types of the records SPCControlChartData creates for each chart type
+        public const int MEAN_SPC_CALC_TYPE = SPC_MEAN_CALC;
+        public const int RANGE_SPC_CALC_TYPE = SPC_RANGE_CALC;
+        public const int TOTAL_SPC_CALC_TYPE = SPC_SUM_CALC;
+        public const int MEDIAN_SPC_CALC_TYPE = SPC_MEDIAN_CALC;
+        public const int SIGMA_SPC_CALC_TYPE = SPC_STD_DEVIATION_CALC;
+        public const int VARIANCE_SPC_CALC_TYPE = SPC_VARIANCE_CALC;
+        public const int XBAR_LO_SPC_CALC_TYPE = SPC_MEAN_VSS_CALC;
+        public const int SIGMA_LO_SPC_CALC_TYPE = SPC_STD_DEVIATION_VSS_CALC;
+        public const int SAMPLE_VALUE_SPC_CALC_TYPE = SPC_INDIVIDUAL_COPY_VALUE;
+        public const int INDIV_RANGE_SPC_CALC_TYPE = SPC_INDIVIDUAL_ABS_RANGE_CALC;
+        public const int EWMA_CALC_TYPE = SPC_EWMA_CALC;
+        public const int MA_CALC_TYPE = SPC_MA_CALC;
+        public const int CUMSUM_HI_CALC_TYPE = SPC_CUSUM_CPLUS_CALC;
+        public const int CUMSUM_LO_CALC_TYPE = SPC_CUSUM_CMINUS_CALC;
+        public const int PERCENT_DEFECTIVE_PARTS_CALC_TYPE = SPC_PERCENT_DEFECTIVE_PARTS_CALC;
+        public const int FRACTION_DEFECTIVE_PARTS_CALC_TYPE = SPC_FRACTION_DEFECTIVE_PARTS_CALC;
+        public const int NUMBER_DEFECTIVE_PARTS_CALC_TYPE = SPC_TOTAL_DEFECTIVE_PARTS_CALC;
+        public const int NUMBER_DEFECTS_CALC_TYPE = SPC_TOTAL_DEFECTS_CALC;
+        public const int NUMBER_DEFECTS_PERUNIT_CALC_TYPE = SPC_FRACTION_DEFECTS_CALC;
+        // the variable sample size ones are also the group-size weighted history statistics
+        public const int PERCENT_DEFECTIVE_PARTS_CALC_TYPE_VSS = SPC_PERCENT_DEFECTIVE_PARTS_VSS_CALC;
+        public const int FRACTION_DEFECTIVE_PARTS_CALC_TYPE_VSS = SPC_FRACTION_DEFECTIVE_PARTS_VSS_CALC;
+        public const int NUMBER_DEFECTS_PERUNIT_CALC_TYPE_VSS = SPC_FRACTION_DEFECTS_VSS_CALC;
+
+        // Statistics of a record's history (GetCalculatedValueStatistic)
+        public const int XBAR_CALC_TYPE = SPC_MEAN_CALC;       // grand mean of the values
+        public const int MEAN_CALC_TYPE = SPC_MEAN_CALC;
+        public const int SPC_MEAN_STAT = SPC_MEAN_CALC;
+        public const int MEDIAN_CALC_TYPE = SPC_MEDIAN_CALC;
+        public const int SIGMA_CALC_TYPE = SPC_STD_DEVIATION_CALC;
+        public const int XBAR_LO_CALC_TYPE = SPC_MEAN_VSS_CALC;      // group-size weighted mean
+        public const int SIGMA_LO_CALC_TYPE = SPC_STD_DEVIATION_VSS_CALC;    // pooled sigma
+        // mean moving range: the first absolute range has no predecessor and is 0, so the sum is
+        // divided by one less than the count
+        public const int ABSRANGE_CALC_TYPE = SPC_MEAN_N_MINUS_1_CALC;
+
         /// <summary>
         /// Copy a definition of a calculation from another object
         /// </summary>

@@ -3185,7 +3185,7 @@ namespace SelroVo
 		#endregion
 
 		#region specs tables
-		public void UseNoTable(bool primary, bool secondary, bool histograms, String title)
+		public void UseNoTable(bool primary, bool secondary = false, bool histograms = false, String title = "")
 		{
 			HeaderStringsLevel = (int)SPCHeaderStringsLevels.NoHeaderLevel;
 

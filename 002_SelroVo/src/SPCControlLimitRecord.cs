@@ -14,6 +14,15 @@ namespace SelroVo
 		public  const int SPC_GREATERTHAN_LIMIT = 2;
 		public  const int SPC_LOWERTHAN_LIMIT = 1;
 		public	const int SPC_NOTA_LIMIT = 0;
+		/// <summary>
+		/// Limit kinds the chart data creates: the target line never alarms, the lower limit alarms
+		/// below, the upper limit above. The alarm types are the same directions.
+		/// </summary>
+		public const int SPC_CONTROL_TARGET_TYPE = SPC_NOTA_LIMIT;
+		public const int SPC_LOWER_CONTROL_LIMIT_TYPE = SPC_LOWERTHAN_LIMIT;
+		public const int SPC_UPPER_CONTROL_LIMIT_TYPE = SPC_GREATERTHAN_LIMIT;
+		public const int ALARM_LO = SPC_LOWERTHAN_LIMIT;
+		public const int ALARM_HI = SPC_GREATERTHAN_LIMIT;
 		public	const int SPC_DEFAULT_CONTROL_RULE = 1;
 		/// <summary>
 		/// Rule codes are powers of two from SPC_WE_2 up; SetRuleParameters maps each to a window

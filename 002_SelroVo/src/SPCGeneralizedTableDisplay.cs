@@ -71,6 +71,9 @@ namespace SelroVo
 		internal  int tableBackgroundMode = TABLE_STRIPED_COLOR_BACKGROUND;
 		
 		internal  CartesianCoordinates defaultCoordinates = new CartesianCoordinates();
+
+		/// <summary>The device-position coordinates the table cells are laid out in.</summary>
+		public CartesianCoordinates DefaultCoordinates { get { return defaultCoordinates; } }
 		
 		/// <summary>
 		/// Static, so it is shared by every table. The per-kind font fields take its value when

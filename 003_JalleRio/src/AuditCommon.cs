@@ -39,7 +39,7 @@ namespace JalleRio
             this.ado = ado;
 
             auditTableName = dbInfo.AuditTableName;
-            configTable = dbInfo.AuditTableName;
+            configTable = dbInfo.ConfigTableName;
         }
 
         public string ErrorMessage()
@@ -135,10 +135,10 @@ namespace JalleRio
             else
                 saveChanges = changes;
 
-            // Long change text is stored as consecutive rows sharing one idx, user, date and key,
-            // each holding at most changesMaxLen characters. With a limit of 1000 and 2500
-            // characters, three rows are written: 1000, 1000, then 500. An empty change text
-            // writes no row and still returns true.
+            // Long change text is stored as consecutive rows with consecutive idx values (IDX is
+            // a unique index) and one user, date and key, each holding at most changesMaxLen
+            // characters. With a limit of 1000 and 2500 characters, three rows are written: 1000,
+            // 1000, then 500. An empty change text writes no row and still returns true.
             while (changes.Length > 0)
             {
                 // Fields are cut to fixed lengths before quoting, so the cut applies to the
@@ -169,6 +169,7 @@ namespace JalleRio
                     // Drops the part just written. saveChanges is exactly changesMaxLen long here,
                     // so the remainder starts right after it.
                     changes = changes.Substring(saveChanges.Length);
+                    idx = (++maxIDX).ToString("D10");
                     if (changes.Length > changesMaxLen)
                         saveChanges = changes.Substring(0, changesMaxLen);
                     else

@@ -1217,6 +1217,12 @@ namespace JalleRio {
             }
         }
         
+        public static string GateLbl {
+            get {
+                return ResourceManager.GetString("GateLbl", resourceCulture);
+            }
+        }
+        
         public static string generalHeader {
             get {
                 return ResourceManager.GetString("generalHeader", resourceCulture);
@@ -1286,6 +1292,12 @@ namespace JalleRio {
         public static string indLimLabelDefault {
             get {
                 return ResourceManager.GetString("indLimLabelDefault", resourceCulture);
+            }
+        }
+        
+        public static string IndLimLbl {
+            get {
+                return ResourceManager.GetString("IndLimLbl", resourceCulture);
             }
         }
         
@@ -1406,6 +1418,24 @@ namespace JalleRio {
         public static string lowdatemodeitems {
             get {
                 return ResourceManager.GetString("lowdatemodeitems", resourceCulture);
+            }
+        }
+        
+        public static string LowerGateLbl {
+            get {
+                return ResourceManager.GetString("LowerGateLbl", resourceCulture);
+            }
+        }
+        
+        public static string LowerIndLimLbl {
+            get {
+                return ResourceManager.GetString("LowerIndLimLbl", resourceCulture);
+            }
+        }
+        
+        public static string LowerSpecLbl {
+            get {
+                return ResourceManager.GetString("LowerSpecLbl", resourceCulture);
             }
         }
         
@@ -2261,6 +2291,12 @@ namespace JalleRio {
             }
         }
         
+        public static string ProcedureLbl {
+            get {
+                return ResourceManager.GetString("ProcedureLbl", resourceCulture);
+            }
+        }
+        
         public static string processlistHeader {
             get {
                 return ResourceManager.GetString("processlistHeader", resourceCulture);
@@ -2837,6 +2873,12 @@ namespace JalleRio {
             }
         }
         
+        public static string SpecLbl {
+            get {
+                return ResourceManager.GetString("SpecLbl", resourceCulture);
+            }
+        }
+        
         public static string ssizelabel {
             get {
                 return ResourceManager.GetString("ssizelabel", resourceCulture);
@@ -2846,6 +2888,12 @@ namespace JalleRio {
         public static string ssizeLabelDefault {
             get {
                 return ResourceManager.GetString("ssizeLabelDefault", resourceCulture);
+            }
+        }
+        
+        public static string StandardPartNumberLbl {
+            get {
+                return ResourceManager.GetString("StandardPartNumberLbl", resourceCulture);
             }
         }
         
@@ -3185,6 +3233,24 @@ namespace JalleRio {
             }
         }
         
+        public static string UpperGateLbl {
+            get {
+                return ResourceManager.GetString("UpperGateLbl", resourceCulture);
+            }
+        }
+        
+        public static string UpperIndLimLbl {
+            get {
+                return ResourceManager.GetString("UpperIndLimLbl", resourceCulture);
+            }
+        }
+        
+        public static string UpperSpecLbl {
+            get {
+                return ResourceManager.GetString("UpperSpecLbl", resourceCulture);
+            }
+        }
+        
         public static string usegen2scripts {
             get {
                 return ResourceManager.GetString("usegen2scripts", resourceCulture);
@@ -3320,6 +3386,12 @@ namespace JalleRio {
         public static string webtableattrtooltip {
             get {
                 return ResourceManager.GetString("webtableattrtooltip", resourceCulture);
+            }
+        }
+        
+        public static string XBarLabel {
+            get {
+                return ResourceManager.GetString("XBarLabel", resourceCulture);
             }
         }
         

@@ -422,8 +422,11 @@ namespace JalleRio
 
         /// <summary>
         /// Normalizes the arguments by removing any beginning dashes.
+        /// logOn, when given, is asked for the user when the arguments and settings do not log in
+        /// by themselves; it returns false when the user cancels, and Login then returns null with
+        /// an empty error.
         /// </summary>
-        public static DRANERELMain Login(string[] args, out string error)
+        public static DRANERELMain Login(string[] args, out string error, Func<DRANERELUser, DRANERELSettings, bool> logOn = null)
         {
             // The process's own command-line arguments are appended after the given ones, with the
             // executable name skipped, so both sets reach the settings parser.
@@ -469,6 +472,12 @@ namespace JalleRio
 			if (usr.State() == LoginStatus.Error)
 			{
 				error = usr.ErrorMessage();
+				return null;
+			}
+
+			if (usr.State() == LoginStatus.NeedsUI && logOn != null && !logOn(usr, settings))
+			{
+				error = string.Empty;
 				return null;
 			}
 

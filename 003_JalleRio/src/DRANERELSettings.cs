@@ -98,7 +98,7 @@ namespace JalleRio
          var OS = Environment.OSVersion;
          return (OS.Platform == PlatformID.Win32NT && OS.Version.Major >= 5)
             ? System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Belsavel Systems"
-            : Environment.GetEnvironmentVariable("windir");
+            : Environment.GetEnvironmentVariable("windir") ?? string.Empty;
       }
 
       public bool IsDemoMode

@@ -38,14 +38,10 @@ namespace JalleRio
         }
         public static string Decode(string filename)
         {
-            // Reads every digit after '%', so encoded text followed by a literal digit decodes to
-            // a different character.
-            foreach (Match match in Regex.Matches(filename, @"(%)(\d+)"))
-            {
-                var c = (char)(Int32.Parse(match.Groups[2].Value));
-                filename = filename.Replace(match.Value, c.ToString());
-            }
-            return filename;
+            // Reads exactly as many digits as Encode writes, in one pass, so a literal digit after a
+            // code, or a '%' just decoded, is never read as part of another code.
+            int width = GetIllegalReplacements()["%"].Length - 1;
+            return Regex.Replace(filename, @"%(\d{" + width + "})", m => ((char)Int32.Parse(m.Groups[1].Value)).ToString());
         }
         /// <summary>
         /// Removes illegal characters, with no way to restore them, unlike Encode.

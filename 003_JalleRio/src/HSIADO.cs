@@ -995,7 +995,7 @@ namespace JalleRio
                             sql = "SELECT name FROM sys.indexes WHERE name = '" + idx + "'";
                             break;
                         case DatabaseProviders.MySQL:
-                            sql = "SELECT INDEX_NAME FROM information_schema.STATISTICS  WHERE INDEX_NAME = '" + idx + "'";
+                            sql = "SELECT INDEX_NAME FROM information_schema.STATISTICS  WHERE INDEX_NAME = '" + idx + "' AND TABLE_SCHEMA = DATABASE()";
                             break;
                         default:
                             sql = "SELECT Xe$Name FROM X$Field WHERE Xe$Name = '" + idx + "'";
@@ -1481,6 +1481,11 @@ namespace JalleRio
                         if (DBType() == DatabaseProviders.Oracle)
                         {
                             dt = getDataTableNativeOracle(keys[0]);
+                        }
+                        else if (DBType() == DatabaseProviders.MySQL)
+                        {
+                            // MySql.Data's "Indexes" collection throws on MariaDB; the same rows, one per index.
+                            dt = this.Query("SELECT DISTINCT INDEX_SCHEMA, INDEX_NAME FROM information_schema.STATISTICS WHERE TABLE_NAME = {0}", table);
                         }
                         else
                         {

@@ -3245,7 +3245,7 @@ namespace JalleRio
                 }
                 else
                 {
-                    traceLabels.Add(i + 1, Resources.NotSet + i.ToString());
+                    traceLabels.Add(i + 1, Resources.NotSet + (i + 1).ToString());
                 }
             }
 

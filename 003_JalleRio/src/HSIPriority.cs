@@ -51,7 +51,7 @@ namespace JalleRio
       List<string> oldPriL = new List<string>(GetList(ado, cfg, username, spc, true));
       // The duplicate test is a substring match, so an item whose part and process appear inside
       // an existing entry is not added. Existing entries are rewritten either way.
-      int count = oldPriL.Where(x => x.Contains(part)).Where(x => x.Contains(proc)).Count();
+      int count = oldPriL.Where(x => x.Contains(part.Trim())).Where(x => x.Contains(proc.Trim())).Count();
       if (count == 0)
       {
           oldPriL.Add(priItem);
@@ -129,11 +129,11 @@ namespace JalleRio
           if (spc)
           {
               //Remove any that contain part number
-              priL = priL.Where(x => !x.Contains(part)).ToArray();
+              priL = priL.Where(x => !x.Contains(part.Trim())).ToArray();
           }
           else
           {
-              priL = priL.Where(x => !x.Contains(part + '\t' + proc)).ToArray();
+              priL = priL.Where(x => !x.Contains(part.Trim() + '\t' + proc.Trim())).ToArray();
           }
           SetList(ado, cfg, username, spc, priL);
       }

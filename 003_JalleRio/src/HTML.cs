@@ -28,7 +28,7 @@ namespace JalleRio
         {
             if (tmp.Length == 0) return "&nbsp;";
 
-            tmp = tmp.Replace("\t\t", "\t&nbsp;\t");
+            tmp = tmp.Replace("\t\t", "\t&nbsp;\t").Replace("\t\t", "\t&nbsp;\t");
             if (tmp.Substring(tmp.Length - 1) == "\t") tmp += "&nbsp;";
             if (tmp.Substring(0, 1) == "\t") tmp = "&nbsp;" + tmp;
 

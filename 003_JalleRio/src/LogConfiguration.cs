@@ -41,6 +41,7 @@ namespace JalleRio
 		/// </summary>
 		public static void Init(LogLevel logLevel, string namePattern, bool consoleMode, bool doFileLog)
 		{
+			Debug = logLevel == LogLevel.Debug;
 			var logconfig = new LoggingConfiguration();
 
 			var troubleDebuggerTarget = new DebuggerTarget { Layout = (Layout)"${longdate}|${level}|${logger}|${message} ${exception:format=tostring}", Name = "debug" };

@@ -177,6 +177,10 @@ namespace JalleRio
         LNG1,
         LNG2,
         STR1,
-        STR2
+        STR2,
+        /// <summary>
+        /// Column of the raw SPC data that the notes-only (RTF) data table filters on (rows where it is not 0).
+        /// </summary>
+        GD25CallDefect
     }
 }

@@ -2079,12 +2079,13 @@ namespace JalleRio
 
         /// <summary>
         /// Mirrors dmsDefault, but inserts placeholder tokens such as "[P]" in place of the
-        /// configured terms. Stats 84 to 91 are again returned without caching. This method does
-        /// not call readDMSRaw, so dmsLabelsRaw must already exist before it runs. GetDefLabels
-        /// relies on the same requirement.
+        /// configured terms. Stats 84 to 91 are again returned without caching. Like dmsDefault,
+        /// it loads the raw labels first, since it caches into dmsLabelsRaw.
         /// </summary>
         private string dmsDefaultRaw(DStatItem stat)
         {
+            if (!this.gotDMSRaw)
+                this.readDMSRaw();
             var dstatResMgr = new ResourceManager(typeof(DStatStr));
             int templ = (int)stat;
 
@@ -2169,10 +2170,12 @@ namespace JalleRio
 
         /// <summary>
         /// Mirrors spcDefault, but inserts placeholders such as "[A]" and "[C]". Like
-        /// dmsDefaultRaw, it writes to spcLabelsRaw without loading it first.
+        /// dmsDefaultRaw, it loads spcLabelsRaw before caching into it.
         /// </summary>
         private string spcDefaultRaw(VStatItem stat)
         {
+            if (!this.gotSPCRaw)
+                this.readSPCRaw();
             var vstatResMgr = new ResourceManager(typeof(VStatStr));
             int templ = (int)stat;
 

@@ -172,7 +172,7 @@ namespace JalleRio
                         object output = Portal.PortalMethod(PortalType.ADO_ES, "drkst", parms);
                         // An insert result of 0 means no row was added, so the new file is deleted
                         // so that no list file stays without a table entry.
-                        if (output is int && (int)output == 0)
+                        if (Convert.ToInt64(output) == 0)
                         {
                             try { File.Delete(fileName); } catch (Exception) { }
                             return false;

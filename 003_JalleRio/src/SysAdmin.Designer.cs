@@ -560,6 +560,18 @@ namespace JalleRio {
             }
         }
         
+        public static string HSIReportDesc {
+            get {
+                return ResourceManager.GetString("HSIReportDesc", resourceCulture);
+            }
+        }
+        
+        public static string HSIScriptsDesc {
+            get {
+                return ResourceManager.GetString("HSIScriptsDesc", resourceCulture);
+            }
+        }
+        
         public static string InspectionUIDDeleteAll {
             get {
                 return ResourceManager.GetString("InspectionUIDDeleteAll", resourceCulture);

@@ -176,13 +176,11 @@ namespace JalleRio
         }//endmethod RootElement
 
         /// <summary>
-        /// Replaces only the two quote characters; every other character goes into the attribute
-        /// unchanged.
+        /// Escapes what an attribute value cannot hold as it is: both quotes, &amp;, &lt; and &gt;.
         /// </summary>
         public static string FixAttribute(string val)
         {
-            val = val.Replace ("\"", "&quot;");
-            val = val.Replace ("'", "&apos;");
+            val = System.Security.SecurityElement.Escape(val);
             return val;
         }//endmethod FixAttribute
 
@@ -502,7 +500,7 @@ namespace JalleRio
                     }//endif not inside sql string
                     // Resumes the search after the placeholder just written, or after the skipped
                     // occurrence, so a replacement is never scanned again.
-                    index = sql.IndexOf(rTable, index + name.Length);
+                    index = sql.IndexOf(rTable, index + (string.CompareOrdinal(sql, index, name, 0, name.Length) == 0 ? name.Length : rTable.Length));
                 }//wend
             }//end foreach
 
@@ -544,9 +542,9 @@ namespace JalleRio
                             }
                         }//endif notFieldOrAlias
                     }//endif not inside sql string
-                    // Skips past the real name just inserted, so a configured name that itself
-                    // contains a placeholder cannot be expanded again.
-                    index = sql.IndexOf(name, index + rTable.Length);
+                    // Skips past the real name just inserted, or past the skipped placeholder, so a
+                    // configured name that itself contains a placeholder cannot be expanded again.
+                    index = sql.IndexOf(name, index + (string.CompareOrdinal(sql, index, rTable, 0, rTable.Length) == 0 ? rTable.Length : name.Length));
                 }//wend
                 // Stops early once no underscore is left, since every placeholder contains one. A
                 // real table name that contains '_' keeps the loop going.

@@ -15,3 +15,4 @@ global using HSITrace = JalleRio.DRANERELTrace;
 global using DRANERELListView = JalleRio.HSIListView;
 global using DRANERELItem = JalleRio.HSIItem;
 global using List = IronPython.Runtime.PythonList;
+global using RelayCommand = CommunityToolkit.Mvvm.Input.RelayCommand;

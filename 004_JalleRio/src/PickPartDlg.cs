@@ -1155,7 +1155,7 @@ namespace JalleRio
             this.lvPN.ShowBorder = true;
             this.lvPN.ShowFocusRect = false;
             this.lvPN.Size = new System.Drawing.Size(643, 270);
-            this.lvPN.SortType = HSIListView.SortTypes.AutoSort;
+            this.lvPN.SortType = SortTypes.AutoSort;
             this.lvPN.SuperFlatHeaderColor = System.Drawing.Color.White;
             this.lvPN.TabIndex = 9;
             this.lvPN.DoubleClick += new System.EventHandler(this.lvPN_DoubleClick);
@@ -1163,7 +1163,7 @@ namespace JalleRio
             // 
             // colHdrPN
             // 
-            this.colHdrPN.ActivatedEmbeddedType = HSIColumn.HSIActivatedEmbeddedTypes.None;
+            this.colHdrPN.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.None;
             this.colHdrPN.CheckBoxes = false;
             this.colHdrPN.ImageIndex = -1;
             this.colHdrPN.Name = "Name";
@@ -1174,7 +1174,7 @@ namespace JalleRio
             // 
             // colHdrPN2
             // 
-            this.colHdrPN2.ActivatedEmbeddedType = HSIColumn.HSIActivatedEmbeddedTypes.None;
+            this.colHdrPN2.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.None;
             this.colHdrPN2.CheckBoxes = false;
             this.colHdrPN2.ImageIndex = -1;
             this.colHdrPN2.Name = "Name";
@@ -1289,14 +1289,14 @@ namespace JalleRio
             this.lvPri.ShowBorder = true;
             this.lvPri.ShowFocusRect = false;
             this.lvPri.Size = new System.Drawing.Size(643, 270);
-            this.lvPri.SortType = HSIListView.SortTypes.AutoSort;
+            this.lvPri.SortType = SortTypes.AutoSort;
             this.lvPri.SuperFlatHeaderColor = System.Drawing.Color.White;
             this.lvPri.TabIndex = 14;
             this.lvPri.DoubleClick += new System.EventHandler(this.lvPri_DoubleClick);
             // 
             // columnHeader1
             // 
-            this.columnHeader1.ActivatedEmbeddedType = HSIColumn.HSIActivatedEmbeddedTypes.None;
+            this.columnHeader1.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.None;
             this.columnHeader1.CheckBoxes = false;
             this.columnHeader1.ImageIndex = -1;
             this.columnHeader1.Name = "Name";
@@ -1307,7 +1307,7 @@ namespace JalleRio
             // 
             // columnHeader2
             // 
-            this.columnHeader2.ActivatedEmbeddedType = HSIColumn.HSIActivatedEmbeddedTypes.None;
+            this.columnHeader2.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.None;
             this.columnHeader2.CheckBoxes = false;
             this.columnHeader2.ImageIndex = -1;
             this.columnHeader2.Name = "Namex";

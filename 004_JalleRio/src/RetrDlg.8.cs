@@ -16,11 +16,11 @@ namespace JalleRio
         /// </summary>
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
-            HSIListView.HSIColumn hsiColumn1 = new HSIListView.HSIColumn();
-            HSIListView.HSIColumn hsiColumn2 = new HSIListView.HSIColumn();
-            HSIListView.HSIColumn hsiColumn3 = new HSIListView.HSIColumn();
-            HSIListView.HSIColumn hsiColumn4 = new HSIListView.HSIColumn();
-            HSIListView.HSIColumn hsiColumn5 = new HSIListView.HSIColumn();
+            HSIColumn hsiColumn1 = new HSIColumn();
+            HSIColumn hsiColumn2 = new HSIColumn();
+            HSIColumn hsiColumn3 = new HSIColumn();
+            HSIColumn hsiColumn4 = new HSIColumn();
+            HSIColumn hsiColumn5 = new HSIColumn();
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
@@ -319,7 +319,7 @@ namespace JalleRio
             this.lvPri.BackColor = System.Drawing.SystemColors.ControlLightLight;
             this.lvPri.BackgroundStretchToFit = true;
             this.lvPri.CausesValidation = false;
-            hsiColumn1.ActivatedEmbeddedType = HSIListView.HSIActivatedEmbeddedTypes.NotSet;
+            hsiColumn1.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.NotSet;
             hsiColumn1.CheckBoxes = false;
             hsiColumn1.ImageIndex = -1;
             hsiColumn1.Name = "Name";
@@ -327,7 +327,7 @@ namespace JalleRio
             hsiColumn1.Text = "[Process]";
             hsiColumn1.TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
             hsiColumn1.Width = 404;
-            hsiColumn2.ActivatedEmbeddedType = HSIListView.HSIActivatedEmbeddedTypes.NotSet;
+            hsiColumn2.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.NotSet;
             hsiColumn2.CheckBoxes = false;
             hsiColumn2.ImageIndex = -1;
             hsiColumn2.Name = "Namex";
@@ -335,15 +335,15 @@ namespace JalleRio
             hsiColumn2.Text = "[Desc]";
             hsiColumn2.TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
             hsiColumn2.Width = 100;
-            this.lvPri.Columns.AddRange(new HSIListView.HSIColumn[] {
+            this.lvPri.Columns.AddRange(new HSIColumn[] {
             hsiColumn1,
             hsiColumn2});
-            this.lvPri.ControlStyle = HSIListView.HSIControlStyles.DoubleBuffer;
+            this.lvPri.ControlStyle = HSIControlStyles.DoubleBuffer;
             this.lvPri.FullRowSelect = true;
             this.lvPri.GridColor = System.Drawing.Color.Transparent;
-            this.lvPri.GridLines = HSIListView.HSIGridLines.None;
-            this.lvPri.GridLineStyle = HSIListView.HSIGridLineStyles.Dot;
-            this.lvPri.GridTypes = HSIListView.HSIGridTypes.Rows;
+            this.lvPri.GridLines = HSIGridLines.None;
+            this.lvPri.GridLineStyle = HSIGridLineStyles.Dot;
+            this.lvPri.GridTypes = HSIGridTypes.Rows;
             this.lvPri.HeaderHeight = 22;
             this.lvPri.HeaderVisible = true;
             this.lvPri.HeaderWordWrap = false;
@@ -363,7 +363,7 @@ namespace JalleRio
             this.lvPri.ShowBorder = true;
             this.lvPri.ShowFocusRect = false;
             this.lvPri.Size = new System.Drawing.Size(558, 374);
-            this.lvPri.SortType = HSIListView.SortTypes.SortOnClick;
+            this.lvPri.SortType = SortTypes.SortOnClick;
             this.lvPri.SuperFlatHeaderColor = System.Drawing.Color.White;
             this.lvPri.TabIndex = 2;
             this.lvPri.KeyUp += new System.Windows.Forms.KeyEventHandler(this.lvPri_KeyUp);
@@ -427,7 +427,7 @@ namespace JalleRio
             this.lvPN.BackColor = System.Drawing.SystemColors.ControlLightLight;
             this.lvPN.BackgroundStretchToFit = true;
             this.lvPN.CausesValidation = false;
-            hsiColumn3.ActivatedEmbeddedType = HSIListView.HSIActivatedEmbeddedTypes.NotSet;
+            hsiColumn3.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.NotSet;
             hsiColumn3.CheckBoxes = false;
             hsiColumn3.ImageIndex = -1;
             hsiColumn3.Name = "Name";
@@ -435,7 +435,7 @@ namespace JalleRio
             hsiColumn3.Text = "[Process]";
             hsiColumn3.TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
             hsiColumn3.Width = 404;
-            hsiColumn4.ActivatedEmbeddedType = HSIListView.HSIActivatedEmbeddedTypes.NotSet;
+            hsiColumn4.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.NotSet;
             hsiColumn4.CheckBoxes = false;
             hsiColumn4.ImageIndex = -1;
             hsiColumn4.Name = "Namex";
@@ -443,15 +443,15 @@ namespace JalleRio
             hsiColumn4.Text = "[Desc]";
             hsiColumn4.TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
             hsiColumn4.Width = 100;
-            this.lvPN.Columns.AddRange(new HSIListView.HSIColumn[] {
+            this.lvPN.Columns.AddRange(new HSIColumn[] {
             hsiColumn3,
             hsiColumn4});
-            this.lvPN.ControlStyle = HSIListView.HSIControlStyles.DoubleBuffer;
+            this.lvPN.ControlStyle = HSIControlStyles.DoubleBuffer;
             this.lvPN.FullRowSelect = true;
             this.lvPN.GridColor = System.Drawing.Color.Transparent;
-            this.lvPN.GridLines = HSIListView.HSIGridLines.None;
-            this.lvPN.GridLineStyle = HSIListView.HSIGridLineStyles.Dot;
-            this.lvPN.GridTypes = HSIListView.HSIGridTypes.Rows;
+            this.lvPN.GridLines = HSIGridLines.None;
+            this.lvPN.GridLineStyle = HSIGridLineStyles.Dot;
+            this.lvPN.GridTypes = HSIGridTypes.Rows;
             this.lvPN.HeaderHeight = 22;
             this.lvPN.HeaderVisible = true;
             this.lvPN.HeaderWordWrap = false;
@@ -471,7 +471,7 @@ namespace JalleRio
             this.lvPN.ShowBorder = true;
             this.lvPN.ShowFocusRect = false;
             this.lvPN.Size = new System.Drawing.Size(558, 374);
-            this.lvPN.SortType = HSIListView.SortTypes.SortOnClick;
+            this.lvPN.SortType = SortTypes.SortOnClick;
             this.lvPN.SuperFlatHeaderColor = System.Drawing.Color.White;
             this.lvPN.TabIndex = 1;
             this.lvPN.KeyUp += new System.Windows.Forms.KeyEventHandler(this.lvPN_KeyUp);
@@ -489,7 +489,7 @@ namespace JalleRio
             this.lvProc.BackColor = System.Drawing.SystemColors.ControlLightLight;
             this.lvProc.BackgroundStretchToFit = true;
             this.lvProc.CausesValidation = false;
-            hsiColumn5.ActivatedEmbeddedType = HSIListView.HSIActivatedEmbeddedTypes.NotSet;
+            hsiColumn5.ActivatedEmbeddedType = HSIActivatedEmbeddedTypes.NotSet;
             hsiColumn5.CheckBoxes = false;
             hsiColumn5.ImageIndex = -1;
             hsiColumn5.Name = "Name";
@@ -497,14 +497,14 @@ namespace JalleRio
             hsiColumn5.Text = "[Process]";
             hsiColumn5.TextAlignment = System.Drawing.ContentAlignment.MiddleLeft;
             hsiColumn5.Width = 404;
-            this.lvProc.Columns.AddRange(new HSIListView.HSIColumn[] {
+            this.lvProc.Columns.AddRange(new HSIColumn[] {
             hsiColumn5});
-            this.lvProc.ControlStyle = HSIListView.HSIControlStyles.DoubleBuffer;
+            this.lvProc.ControlStyle = HSIControlStyles.DoubleBuffer;
             this.lvProc.FullRowSelect = true;
             this.lvProc.GridColor = System.Drawing.Color.Transparent;
-            this.lvProc.GridLines = HSIListView.HSIGridLines.None;
-            this.lvProc.GridLineStyle = HSIListView.HSIGridLineStyles.Dot;
-            this.lvProc.GridTypes = HSIListView.HSIGridTypes.Rows;
+            this.lvProc.GridLines = HSIGridLines.None;
+            this.lvProc.GridLineStyle = HSIGridLineStyles.Dot;
+            this.lvProc.GridTypes = HSIGridTypes.Rows;
             this.lvProc.HeaderHeight = 22;
             this.lvProc.HeaderVisible = true;
             this.lvProc.HeaderWordWrap = false;
@@ -524,7 +524,7 @@ namespace JalleRio
             this.lvProc.ShowBorder = true;
             this.lvProc.ShowFocusRect = false;
             this.lvProc.Size = new System.Drawing.Size(558, 374);
-            this.lvProc.SortType = HSIListView.SortTypes.SortOnClick;
+            this.lvProc.SortType = SortTypes.SortOnClick;
             this.lvProc.SuperFlatHeaderColor = System.Drawing.Color.White;
             this.lvProc.TabIndex = 0;
             this.lvProc.Visible = false;

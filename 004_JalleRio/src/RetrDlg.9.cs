@@ -55,7 +55,8 @@ namespace JalleRio
             radiotop,
             radioempty,
             radiofull,
-            listtop
+            listtop,
+            slider
         }
 
     }

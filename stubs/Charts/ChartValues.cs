@@ -230,9 +230,9 @@ namespace SelroVo
             return value;
         }
 
-        public double GetCalendarMsecs()
+        public long GetCalendarMsecs()
         {
-            return value.Ticks / (double)TimeSpan.TicksPerMillisecond;
+            return value.Ticks / TimeSpan.TicksPerMillisecond;
         }
 
         public void SetCalendarMsecs(double msecs)

@@ -1,9 +1,11 @@
 // Stands in for OPC Labs QuickOPC Classic (OpcLabs.EasyOpc.DataAccess): the OPC DA client.
 // This build has no OPC COM/DCOM client, so no OPC Classic server is ever reached: every item
-// read comes back as a failed result and every write throws, as with an unreachable server.
+// read comes back as a failed result and every write or browse throws, as with an unreachable
+// server.
 using System.Linq;
 using OpcLabs.BaseLib;
 using OpcLabs.BaseLib.Data;
+using OpcLabs.EasyOpc.DataAccess.AddressSpace;
 using OpcLabs.EasyOpc.DataAccess.OperationModel;
 
 namespace OpcLabs.EasyOpc.DataAccess
@@ -15,6 +17,30 @@ namespace OpcLabs.EasyOpc.DataAccess
         public DAVtqResult[] ReadMultipleItems(DAReadItemArguments[] argumentsArray)
         {
             return argumentsArray.Select(a => new DAVtqResult(NotReachable(a.MachineName, a.ServerClass))).ToArray();
+        }
+
+        /// <summary>
+        /// Lists the branches (or the leaves) at the top of the server's address space, or under
+        /// the given node. No server is reachable, so this fails like a browse of an absent server.
+        /// </summary>
+        public DANodeElementCollection BrowseBranches(ServerDescriptor serverDescriptor)
+        {
+            throw NotReachable(serverDescriptor.MachineName, serverDescriptor.ServerClass);
+        }
+
+        public DANodeElementCollection BrowseBranches(ServerDescriptor serverDescriptor, DANodeDescriptor parentNodeDescriptor)
+        {
+            throw NotReachable(serverDescriptor.MachineName, serverDescriptor.ServerClass);
+        }
+
+        public DANodeElementCollection BrowseLeaves(ServerDescriptor serverDescriptor)
+        {
+            throw NotReachable(serverDescriptor.MachineName, serverDescriptor.ServerClass);
+        }
+
+        public DANodeElementCollection BrowseLeaves(ServerDescriptor serverDescriptor, DANodeDescriptor parentNodeDescriptor)
+        {
+            throw NotReachable(serverDescriptor.MachineName, serverDescriptor.ServerClass);
         }
 
         internal static OpcException NotReachable(string machineName, string serverClass)

@@ -1,9 +1,10 @@
 // Stands in for OPC Labs QuickOPC-UA (OpcLabs.EasyOpc.UA): the OPC UA client. This build has
 // no OPC UA stack, so no server is ever reached: every node read comes back as a failed result
-// with a BadNotConnected status and every write throws, as with an unreachable server.
+// with a BadNotConnected status and every write or browse throws, as with an unreachable server.
 using System.Linq;
 using OpcLabs.BaseLib;
 using OpcLabs.BaseLib.Data;
+using OpcLabs.EasyOpc.UA.AddressSpace;
 using OpcLabs.EasyOpc.UA.OperationModel;
 
 namespace OpcLabs.EasyOpc.UA
@@ -16,6 +17,20 @@ namespace OpcLabs.EasyOpc.UA
             {
                 AttributeData = new UAAttributeData { StatusCode = UAStatusCode.BadNotConnected }
             }).ToArray();
+        }
+
+        /// <summary>
+        /// Lists the data nodes (objects and variables) under the Objects folder, or under the
+        /// given node. No server is reachable, so this fails like a browse of an absent server.
+        /// </summary>
+        public UANodeElementCollection BrowseDataNodes(string endpointDescriptor)
+        {
+            throw NotReachable(endpointDescriptor);
+        }
+
+        public UANodeElementCollection BrowseDataNodes(string endpointDescriptor, UANodeDescriptor parentNodeDescriptor)
+        {
+            throw NotReachable(endpointDescriptor);
         }
 
         internal static OpcException NotReachable(string endpoint)
@@ -35,7 +50,23 @@ namespace OpcLabs.EasyOpc.UA
 
     public class UANodeDescriptor
     {
+        public UANodeDescriptor()
+        {
+        }
+
+        public UANodeDescriptor(UANodeElement nodeElement) : this(nodeElement.NodeId, nodeElement.BrowsePath)
+        {
+        }
+
+        public UANodeDescriptor(UANodeId nodeId, UABrowsePath browsePath)
+        {
+            NodeId = nodeId;
+            BrowsePath = browsePath;
+        }
+
         public UANodeId NodeId { get; } = new UANodeId();
+
+        public UABrowsePath BrowsePath { get; }
     }
 
     public class UANodeId

@@ -180,7 +180,7 @@ int WritePrivateProfileString(const char *section, const char *key, const char *
 		}
 		if (in && !key) continue;
 		if (in && key && key_of(text, name, sizeof name) && strcasecmp(name, key) == 0) {
-			if (val && !done) fprintf(f, "%s=%s\n", key, val);
+			if (val && !done) fprintf(f, "%s=%s\n", name, val); /* the key keeps its spelling */
 			done = 1;
 			continue;
 		}

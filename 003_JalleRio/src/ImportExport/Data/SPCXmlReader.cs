@@ -9,8 +9,8 @@ namespace JalleRio.ImportExport.Data
     public static class XmlReaderHelpers
     {
         /// <summary>
-        /// Assumes every child is a single element holding one text node; an empty element would
-        /// shift the reads that follow by one node.
+        /// Assumes every child is a single element holding one text node or none (an empty
+        /// element, such as a missing Data_Value, gives "").
         /// </summary>
         public static void ProcessSingleEntry(XmlReader reader, Action<string, string> handleElement)
         {
@@ -25,6 +25,7 @@ namespace JalleRio.ImportExport.Data
                     break;
                 }
                 var key = reader.Name;
+                if (reader.IsEmptyElement) { handleElement(key, ""); continue; }
                 reader.Read();
                 var value = reader.Value;
                 reader.Read();

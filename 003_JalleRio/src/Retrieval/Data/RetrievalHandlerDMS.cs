@@ -64,10 +64,10 @@ namespace JalleRio.Retrieval.Data
                         var stds = choices.StandardSettings.Keys.Select(x =>
                         {
                             var stdset = new DMSPartProcKey();
-                            // Part-process keys are "process\tpartnumber"; a key without a tab
-                            // makes the index [1] throw.
-                            stdset.process = x.Split('\t')[0];
-                            stdset.partnumber = x.Split('\t')[1];
+                            // Part-process keys are "partnumber\tprocess", as the standard
+                            // retrievers give them; a key without a tab makes the index [1] throw.
+                            stdset.partnumber = x.Split('\t')[0];
+                            stdset.process = x.Split('\t')[1];
                             return stdset;
                         }).ToList();
                         this.Generator.AddWhereFragment(new DMSPartProcStdFragment(this.ado, this.cfg, stds));

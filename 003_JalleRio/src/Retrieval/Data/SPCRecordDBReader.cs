@@ -148,7 +148,9 @@ namespace JalleRio.Retrieval.Data
                                 record.Data.Add((double)value.Value);
                             }
                         }
-                        else
+                        // A subgroup without an aux row reads NULL for the aux columns of
+                        // a larger one in the same query; those are skipped too.
+                        else if (!reader.IsDBNull(dataLookup[i]))
                         {
                             double value = reader.GetDouble(dataLookup[i]);
                             if (!DRANERELMath.IsSentinel(value))

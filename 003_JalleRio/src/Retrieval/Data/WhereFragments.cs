@@ -237,9 +237,9 @@ namespace JalleRio.Retrieval.Data.Models
                     case BypassMode.All:
                         return null;
                     case BypassMode.Bypassed:
-                        return "EVENT <> '*'";
-                    case BypassMode.NotBypassed:
                         return "EVENT = '*'";
+                    case BypassMode.NotBypassed:
+                        return "EVENT <> '*'";
                     default:
                         throw new System.NotImplementedException();
                 }

@@ -193,22 +193,6 @@ namespace JalleRio.Scripting.Base
                 node = new TreeNode(key + " = Python Type");
             }
 
-            else if (value is OldInstance || value is OldClass)
-            {
-                if (value is OldInstance)
-                    node = new TreeNode(key + " = Python Instance");
-                else
-                    node = new TreeNode(key + " = Python Class");
-
-                // Instance and class attributes are listed from their __dict__, without brackets.
-                PythonDictionary dict = (PythonDictionary)((dynamic)value).__dict__;
-
-                // The placeholder child makes the expand glyph appear. Expand clears it before
-                // adding real children.
-                node.Nodes.Add(new TreeNode("Invisible text. If you can see this, the tree node expander has failed."));
-                node.Tag = new DictNodeAutoExpander(node, dict, false);
-            }
-
             else if (value is PythonDictionary)
             {
                 node = createDictNode(key, (PythonDictionary)value);
