@@ -5,9 +5,9 @@ using System.Drawing.Drawing2D;
 namespace SelroVo
 {
     /// <summary>
-    /// A GroupBarPlot for OEE and DPU bars that can label each bar with a caller-formatted string
-    /// (barLabelStrings[group, point], e.g. "85%") instead of the numeric value of the bar.
-    /// An empty or missing string falls back to the numeric value label.
+    /// A GroupBarPlot for OEE and DPU bars that labels each bar with a caller-formatted string
+    /// (barLabelStrings[group, point], e.g. "85%") instead of the numeric value of the bar; an
+    /// empty string leaves its bar unlabelled. Without label strings the numeric values are shown.
     /// </summary>
     public class GroupBarPlotOEE : GroupBarPlot
     {
@@ -103,11 +103,14 @@ namespace SelroVo
                     if (!showDatapointValue)
                         continue;
                     // the label strings are indexed by the point of the whole dataset
-                    string s = BarLabel(k, i + fastClipOffset);
-                    if (!string.IsNullOrEmpty(s))
-                        DrawBarLabelString(g2, x0 + k * w + w / 2, y, s);
-                    else
+                    if (barLabelStrings == null)
                         DrawSimpleDatapointValue(g2, x0 + k * w + w / 2, y, y);
+                    else
+                    {
+                        string s = BarLabel(k, i + fastClipOffset);
+                        if (!string.IsNullOrEmpty(s))
+                            DrawBarLabelString(g2, x0 + k * w + w / 2, y, s);
+                    }
                 }
             }
             chartObjScale.SetCurrentAttributes(chartObjAttributes);

@@ -1169,11 +1169,11 @@ namespace JalleRio
                     if (data.Rows[i][xBarCol] is double)
                     {
                         double xbar = Convert.ToDouble(data.Rows[i][xBarCol]);
-                        // Each output weights the current XBar by w and the previous raw XBar by 1
-                        // - w, seeded with the mean for the first row. Example: w 0.2, mean 10,
+                        // Each output weights the current XBar by w and the previous EWMA value by
+                        // 1 - w, seeded with the mean for the first row. Example: w 0.2, mean 10,
                         // xbar 12 gives 0.2*12 + 0.8*10 = 10.4.
                         data.Rows[i][columnName] = w * xbar + w2 * ewmaValue;
-                        ewmaValue = xbar;
+                        ewmaValue = (double)data.Rows[i][columnName];
                     }
                 }
             }

@@ -37,11 +37,6 @@ namespace JalleRio
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // The password prompt, if any, comes from HILWin; a refusal leaves the dialog open.
-            if (optStdAndData.Checked && !HILWin.Passed(HILType.DeleteData))
-            {
-                return;
-            }
             DialogResult = DialogResult.OK;
             Close();
         }

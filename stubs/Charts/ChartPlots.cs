@@ -103,6 +103,12 @@ namespace SelroVo
             for (int i = 0; i < n; i++) segmentAttributesArrayList.Add((ChartAttribute)(attrib ?? chartObjAttributes).Clone());
         }
 
+        /// <summary>Number of entries in the segment attribute list.</summary>
+        public int numSegments
+        {
+            get { return segmentAttributesArrayList == null ? 0 : segmentAttributesArrayList.Count; }
+        }
+
         public void ResizeSegmentAttributes(int n)
         {
             if (segmentAttributesArrayList == null) segmentAttributesArrayList = new ArrayList();
