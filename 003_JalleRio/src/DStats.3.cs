@@ -630,11 +630,11 @@ namespace JalleRio {
 					}
 				case DStatItem.Retr_DataType: {
 						string[] item = DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems);
-						// Only 1 to 4 select a specific label; every other value falls back to
-						// item[0].
+						// 1 to 4 select p, np, u or c; a type letter given as a string (DPULimits)
+						// is kept; every other value falls back to item[0].
 						if (isInt(oStat) && (Convert.ToInt32(oStat) > 0) && (Convert.ToInt32(oStat) <= 4))
 							return item[Convert.ToInt32(oStat)];
-						return item[0];
+						return oStat is string ? (string)oStat : item[0];
 					}
 				case DStatItem.LCL:
 				case DStatItem.UCL: {

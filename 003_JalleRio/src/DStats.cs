@@ -450,7 +450,7 @@ namespace JalleRio
                     // renamed to DEFECT1 and DEFECTCNT1, the defect dictionary and StatKey are
                     // cleared, and the data type is forced to u (DPU chart) or p, so that its
                     // limits describe the groups rather than the samples.
-                    DataTable dt = dpuDetail.Clone();
+                    DataTable dt = dpuDetail.Copy();
                     dt.Columns["Group"].ColumnName = DDataColumn.DEFECT1.ToString();
                     dt.Columns[DDataColumn.SUMDEFECTS.ToString()].ColumnName = DDataColumn.DEFECTCNT1.ToString();
                     Dictionary<string, object> stdInfo = new Dictionary<string, object>();
@@ -465,6 +465,7 @@ namespace JalleRio
                     DStatsOptions pptions = options.Copy();
                     pptions.ProcDefectsDict.Clear();
                     pptions.StatKey = "";
+                    pptions.RetrievalInfo[DRetrItem.DataType.ToString()] = stdInfo[DRetrItem.DataType.ToString()];
 
                     DStats controlDt = new DStats(pptions, dt);
                     lcl = controlDt.StatValue(DStatItem.LCL);

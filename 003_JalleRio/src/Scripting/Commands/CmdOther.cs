@@ -944,10 +944,11 @@ namespace JalleRio.Scripting.Commands
             catch (Exception e)
             {
                 log.Warn(e);
-                // A receive timeout is recognised by the text of the exception message and mapped
-                // to the "tcp timeout" sentinel. Other errors return the full exception text as if
-                // it were received data.
-                if (e.ToString().Contains("did not properly respond after a period of time"))
+                // A receive timeout is recognised by the text of the exception message (Windows) or
+                // by the would-block error a timed-out receive gives on Unix, and mapped to the
+                // "tcp timeout" sentinel. Other errors return the full exception text as if it were
+                // received data.
+                if (e.ToString().Contains("did not properly respond after a period of time") || (e.InnerException as SocketException)?.SocketErrorCode == SocketError.WouldBlock)
                 {
                     return "tcp timeout";
                 }
