@@ -396,7 +396,7 @@ namespace SelroVo
 		{
 			// When limits are disabled, no labels are placed and none of the gate, spec or
 			// individual limits are applied.
-			if ((bool)chtFamily.StatValue(statIndex, VStatItem.S_DisableLimits))
+			if (chtFamily.StatValue(statIndex, VStatItem.S_DisableLimits) is bool disableLimits && disableLimits)
 			{
 				// No areas
 				SPCControlPlotObjectData xS = spc1.PrimaryChart.GetControlLimitData(1);

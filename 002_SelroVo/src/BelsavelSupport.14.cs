@@ -21,9 +21,9 @@ namespace SelroVo
                 int grpCount = 0;
                 var dtformatStr = string.Empty;
                 var t = new ChartCalendar();
-                var cxsColName = JalleRio.VDataColumn.X.ToString();
-                var dTimeColName = JalleRio.VDataColumn.DTIME.ToString();
-                var chgImgColName = JalleRio.VDataColumn.ChgImg.ToString();
+                var cxsColName = JalleRio.VDataColumn.Note.ToString();
+                var dTimeColName = JalleRio.VDataColumn.DATETIME.ToString();
+                var chgImgColName = JalleRio.VDataColumn.RTF.ToString();
                 var hasCxs = dt.Columns.Contains(cxsColName);
 
                 SPCControlPlotObjectData primaryUCLCtlChart = null;
@@ -169,21 +169,21 @@ namespace SelroVo
                             }
                         }
 
-                        yCol = JalleRio.VDataColumn.Xn.ToString();
+                        yCol = JalleRio.VDataColumn.XBar.ToString();
                         if (chtEnum != JalleRio.ChartType.NPChart
                             && chtEnum != JalleRio.ChartType.NPPChart)
                         {
-                            if (this.rangeChart == 1) { yCol2 = JalleRio.VDataColumn.Rn.ToString(); }
-                            else if (this.rangeChart == 2) { yCol2 = JalleRio.VDataColumn.Sn.ToString(); }
-                            else { yCol2 = JalleRio.VDataColumn.R.ToString(); }
+                            if (this.rangeChart == 1) { yCol2 = JalleRio.VDataColumn.MRange.ToString(); }
+                            else if (this.rangeChart == 2) { yCol2 = JalleRio.VDataColumn.Sigma.ToString(); }
+                            else { yCol2 = JalleRio.VDataColumn.Range.ToString(); }
                         }
                         // The sigma chart always shows Rn on the third plot. If Rn was already
                         // picked for the second plot, the second plot falls back to plain R, so
                         // the same series is not plotted twice.
                         if (chtEnum == JalleRio.ChartType.XBarRSigmaChart)
                         {
-                            yCol3 = JalleRio.VDataColumn.Rn.ToString();
-                            if (yCol2 == JalleRio.VDataColumn.Rn.ToString()) { yCol2 = JalleRio.VDataColumn.R.ToString(); }
+                            yCol3 = JalleRio.VDataColumn.MRange.ToString();
+                            if (yCol2 == JalleRio.VDataColumn.MRange.ToString()) { yCol2 = JalleRio.VDataColumn.Range.ToString(); }
                         }
                         break;
                 }
@@ -684,14 +684,14 @@ namespace SelroVo
 
         private void drawVLine(SPCChartBase spc1, int xvalue, string lineType, DataTable dt)
         {
-            // On a time axis the x position comes from the row's DTIME. In that case xvalue
+            // On a time axis the x position comes from the row's DATETIME. In that case xvalue
             // indexes dt directly, so it must already be a valid row index.
             double[] yvalue = new double[2] { spc1.PrimaryChart.MinY, spc1.PrimaryChart.MaxY };
             double[] xvalues = null;
             if (bTimeAxis)
             {
                 var t = new ChartCalendar();
-                t.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[xvalue][JalleRio.VDataColumn.DTIME.ToString()].ToString()));
+                t.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[xvalue][JalleRio.VDataColumn.DATETIME.ToString()].ToString()));
                 xvalues = new double[2] { t.GetCalendarMsecs(), t.GetCalendarMsecs() };
             }
             else

@@ -17,7 +17,8 @@ namespace JalleRio
 		/// </summary>
 		public OfficeOutlook()
 		{
-			Type outlookType = Type.GetTypeFromProgID("Outlook.Application");
+			// ProgIDs are registered COM classes, which only Windows has; elsewhere no Outlook is installed.
+			Type outlookType = Environment.OSVersion.Platform == PlatformID.Win32NT ? Type.GetTypeFromProgID("Outlook.Application") : null;
 			if (outlookType != null)
 			{
 				try

@@ -146,11 +146,6 @@ namespace JalleRio
               error = ChartStr.EmailNoServer;
               return EmailResult.NoServer;
           }
-          if (!String.IsNullOrEmpty(From))
-          {
-              message.From = new System.Net.Mail.MailAddress(From);
-          }
-
           message.SubjectEncoding = System.Text.Encoding.UTF8;
           message.BodyEncoding = null;
           // The same body is attached twice, as plain text and as HTML, so clients can pick either
@@ -160,6 +155,10 @@ namespace JalleRio
 
           try
           {
+              if (!String.IsNullOrEmpty(From))
+              {
+                  message.From = new System.Net.Mail.MailAddress(From);
+              }
               System.Net.Mail.SmtpClient smtpClient = new System.Net.Mail.SmtpClient(Server, Port);
               // Credentials are set only when both a username and a password are present.
               // Otherwise the client keeps its default credential setting.

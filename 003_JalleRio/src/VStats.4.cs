@@ -237,6 +237,12 @@ namespace JalleRio {
                 case VStatItem.ZeroMinimumLCL:
                     setStat(VStatItem.ZeroMinimumLCL, zeroMinLCL());
                     break;
+                case VStatItem.A_SubGroupSize:
+                {   // the largest actual size of the charted subgroups (0 with none): the samples per chart record
+                    object maxSize = data.Compute("Max(ActualSubSize)", "ActualSubSize > 0 And Outlier > -1");
+                    setStat(statItem, maxSize is int ? (int)maxSize : 0);
+                    break;
+                }
                 case VStatItem.TotalAnchorPoints:
                 case VStatItem.DataGroups:
                     calcGroupAnchor();

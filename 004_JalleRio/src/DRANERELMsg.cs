@@ -227,6 +227,14 @@ namespace JalleRio
         }
 
         /// <summary>
+        /// Two custom buttons with the first one as the default.
+        /// </summary>
+        public static int ShowTwoButton(string msg, string button1Text, string button2Text, MessageBoxIcon icon)
+        {
+            return ShowTwoButton(msg, button1Text, button2Text, icon, MessageBoxDefaultButton.Button1);
+        }
+
+        /// <summary>
         /// Print a standard message with custom icon buttons and default button.
         /// </summary>
         public static int ShowTwoButton(string msg, string button1Text, string button2Text, MessageBoxIcon icon, MessageBoxDefaultButton defaultBtn)

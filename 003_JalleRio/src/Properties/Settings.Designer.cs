@@ -224,5 +224,23 @@ namespace JalleRio.Properties {
                 this["LastCameraIdx"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://telemetry.example")]
+        public string TelemetryUrl {
+            get {
+                return ((string)(this["TelemetryUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("ftp://ftp.scriptlibrary.example")]
+        public string ScriptLibraryUrl {
+            get {
+                return ((string)(this["ScriptLibraryUrl"]));
+            }
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace JalleRio.RemoteLib
 {
     public static class ErrorReporting
     {
-        public static readonly string ErrorReportingEndpoint = "https://telemetry.example";
+        public static string ErrorReportingEndpoint => Properties.Settings.Default.TelemetryUrl;
 
         public class DRANERELErrorReport
         {

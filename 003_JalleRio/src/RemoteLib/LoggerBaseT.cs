@@ -10,7 +10,7 @@ namespace JalleRio.RemoteLib
 {
     public abstract class LoggerBase<T, V> : LoggerBase where T : DRANERELAppLog, new() where V : DRANERELAppLog, new()
     {
-        private static readonly string LoggingEndpoint = "https://telemetry.example";
+        private static string LoggingEndpoint => Properties.Settings.Default.TelemetryUrl;
 
         private bool allowLogging;
         protected abstract string ApplicationName { get; }

@@ -109,8 +109,8 @@ namespace JalleRio.RemoteLib
 
     public class StatLibrary : ScriptLibraryBase
     {
-        private static readonly string AddressSPC = @"ftp://ftp.scriptlibrary.example/python/stats/spc";
-        private static readonly string AddressDMS = @"ftp://ftp.scriptlibrary.example/python/stats/dms";
+        private static string AddressSPC => Properties.Settings.Default.ScriptLibraryUrl + "/python/stats/spc";
+        private static string AddressDMS => Properties.Settings.Default.ScriptLibraryUrl + "/python/stats/dms";
         private bool spc;
 
         public StatLibrary(bool spc) : base(spc ? AddressSPC : AddressDMS)
@@ -137,10 +137,10 @@ namespace JalleRio.RemoteLib
 
     public class PyDashLibrary : ScriptLibraryBase
     {
-        private static readonly string DashAddress = @"ftp://ftp.scriptlibrary.example/python/dashboard";
-        private static readonly string InspectionAddress = @"ftp://ftp.scriptlibrary.example/python/inspection";
-        private static readonly string DMSRetrAddress = @"ftp://ftp.scriptlibrary.example/python/dmsretr";
-        private static readonly string SPCRetrAddress = @"ftp://ftp.scriptlibrary.example/python/spcretr";
+        private static string DashAddress => Properties.Settings.Default.ScriptLibraryUrl + "/python/dashboard";
+        private static string InspectionAddress => Properties.Settings.Default.ScriptLibraryUrl + "/python/inspection";
+        private static string DMSRetrAddress => Properties.Settings.Default.ScriptLibraryUrl + "/python/dmsretr";
+        private static string SPCRetrAddress => Properties.Settings.Default.ScriptLibraryUrl + "/python/spcretr";
 
         public PyDashLibrary(Scripting.Design.DesignType type) : base(getAddress(type))
         {

@@ -241,13 +241,13 @@ namespace RaldaZo
 			if (cboPriLstSPC.Text != Resources.Desktop)
 			{
 				if (DRANERELMsg.ShowTwoButton(DRANERELStrings.GetResourceString(Resources.DeletePrilist, "SPC " + cboPriLstSPC.Text, cboLogins.Text),
-				                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+				                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == 1)
 					DRANERELPriority.DeleteList(ado, cfg, cboLogins.Text, true);
 			}
 			else
 			{
 				if (DRANERELMsg.ShowTwoButton(DRANERELStrings.GetResourceString(Resources.DeletePrilist, cboPriLstSPC.Text, cboLogins.Text),
-				                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+				                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == 1)
 					DRANERELPriority.DeleteDesktopPriList(ado, cfg, cboLogins.Text);
 			}
 		}
@@ -255,7 +255,7 @@ namespace RaldaZo
 		private void btnDeleteDMS_Click(object sender, EventArgs e)
 		{
 			if (DRANERELMsg.ShowTwoButton(DRANERELStrings.GetResourceString(Resources.DeletePrilist, "DMS " + cboPriLstDMS.Text, cboLogins.Text),
-			                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+			                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == 1)
 				DRANERELPriority.DeleteList(ado, cfg, cboLogins.Text, false);
 		}
 

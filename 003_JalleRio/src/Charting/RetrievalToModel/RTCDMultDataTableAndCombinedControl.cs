@@ -860,8 +860,8 @@ namespace JalleRio.Charting.RetrievalToModel
             // if we can get the title from any other source, we should change - i don't like hardcoded locations like this.
             VStats stats = (VStats)family.StatsObj(0);
             charting.Title1 = RTCDBase.GetDefaultChartTitle1(request.chartinfo.type[0], cfg, stats);
-            charting.Title1 = RTCDBase.GetDefaultChartTitle2(request.chartinfo.type[0], cfg, stats);
-            charting.Title1 = RTCDBase.GetDefaultChartTitle3(request.chartinfo.type[0], cfg, stats);
+            charting.Title2 = RTCDBase.GetDefaultChartTitle2(request.chartinfo.type[0], cfg, stats);
+            charting.Title3 = RTCDBase.GetDefaultChartTitle3(request.chartinfo.type[0], cfg, stats);
             charting.XAxis = "";
             charting.YAxis = "";
 

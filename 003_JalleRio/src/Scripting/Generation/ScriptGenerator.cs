@@ -39,7 +39,7 @@ namespace JalleRio.Scripting.Generation
                     var stacktrace = ex.StackTrace.Replace("\n", "\r")
                         .Replace("\r\r", "\r").Split(new[] { '\r' })
                         .Aggregate((x, y) => x + "\r#" + y);
-                    code = "#Error generating script: " + ex.Message + "\r\n#" + stacktrace;
+                    code = "#Error generating script: " + ex.Message.Replace("\n", "\n#") + "\r\n#" + stacktrace;
                 }
             }
             return code;

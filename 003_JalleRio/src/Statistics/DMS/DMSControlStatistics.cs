@@ -132,9 +132,9 @@ namespace JalleRio.Statistics.DMS
                                 samplesize = record.SampleSize;
                                 break;
                             case DMSDataType.u:
-                                // u charts use the standard opportunities per unit, which default
-                                // to 1 when no standard is found.
-                                samplesize = Config.GetStandardOppsPerUnit(record.PartNumber, record.Process);
+                                // u charts use the record's units times the standard opportunities
+                                // per unit, which default to 1 when no standard is found.
+                                samplesize = record.SampleSize * Config.GetStandardOppsPerUnit(record.PartNumber, record.Process);
                                 break;
                             default:
                                 throw new NotImplementedException();
@@ -150,7 +150,7 @@ namespace JalleRio.Statistics.DMS
                 else
                 {
                     // else calculate as a single value
-                    calcControl(dataType, Mean, dmsStats.TotalUnits, simpleStats.Count, out double ucl, out double lcl);
+                    calcControl(dataType, Mean, dataType == DMSDataType.u ? dmsStats.TotalOpportunities : dmsStats.TotalUnits, simpleStats.Count, out double ucl, out double lcl);
                     UpperControlLimit.Add(ucl);
                     LowerControlLimit.Add(lcl);
                 }

@@ -156,22 +156,22 @@ namespace JalleRio.Statistics.DMS
                     case DateChunkSize.Week:
                     case DateChunkSize.Month:
                     case DateChunkSize.Quarter:
-                        // Dates are sampled once per day from the low date, and Distinct merges
-                        // days that fall in the same week, month or quarter. The range stops
-                        // before the final partial day, so periods reached only by the high date
-                        // may be left out. A span under one day gives no categories.
-                        return Enumerable.Range(0, timespan.Value.Days).Select(x => GetDateCategoryString(level, SharedStats.LowDateTime.Value.AddDays(x))).Distinct();
+                        // Dates are sampled once per day from the low date up to the high date,
+                        // which is sampled too, and Distinct merges days that fall in the same
+                        // week, month or quarter. A span under one day gives one category.
+                        return Enumerable.Range(0, timespan.Value.Days + 1).Select(x => GetDateCategoryString(level, SharedStats.LowDateTime.Value.AddDays(x))).Concat(new[] { GetDateCategoryString(level, SharedStats.HighDateTime.Value) }).Distinct();
                     case DateChunkSize.Hour:
                     case DateChunkSize.ShiftDay:
-                        return Enumerable.Range(0, timespan.Value.Days * 24 + timespan.Value.Hours).Select(x => GetDateCategoryString(level, SharedStats.LowDateTime.Value.AddHours(x))).Distinct();
+                        return Enumerable.Range(0, timespan.Value.Days * 24 + timespan.Value.Hours + 1).Select(x => GetDateCategoryString(level, SharedStats.LowDateTime.Value.AddHours(x))).Concat(new[] { GetDateCategoryString(level, SharedStats.HighDateTime.Value) }).Distinct();
                     case DateChunkSize.Minute5:
                     case DateChunkSize.Minute10:
                     case DateChunkSize.Minute15:
                     case DateChunkSize.Minute20:
                     case DateChunkSize.Minute30:
                         // Every minute chunk size samples in 5-minute steps, and Distinct removes
-                        // repeats at the coarser sizes. Example: a 1h7m span gives 13 samples.
-                        return Enumerable.Range(0, timespan.Value.Days * 24 * 12 + timespan.Value.Hours * 12 + timespan.Value.Minutes / 5).Select(x => GetDateCategoryString(level, SharedStats.LowDateTime.Value.AddMinutes(x * 5))).Distinct();
+                        // repeats at the coarser sizes. Example: a 1h7m span gives 14 samples
+                        // and the high date.
+                        return Enumerable.Range(0, timespan.Value.Days * 24 * 12 + timespan.Value.Hours * 12 + timespan.Value.Minutes / 5 + 1).Select(x => GetDateCategoryString(level, SharedStats.LowDateTime.Value.AddMinutes(x * 5))).Concat(new[] { GetDateCategoryString(level, SharedStats.HighDateTime.Value) }).Distinct();
                     default:
                         throw new NotImplementedException();
                 }

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JalleRio;
+using JalleRio.Charting.Models;
+using JalleRio.Charting.RetrievalToModel;
+using JalleRio.Retrieval;
+using Newtonsoft.Json;
+using Tests.Support;
+using Xunit;
+
+namespace Tests.Stats
+{
+    /// <summary>Purpose 17: chart families and chart models from data stored in the database.</summary>
+    public class ChartModelTests
+    {
+        readonly TestDb db = new TestDb("sb_charts");
+        readonly HSICfg cfg;
+        readonly DRANERELMain main;
+
+        public ChartModelTests()
+        {
+            cfg = CfgTables.Create(db, TableName.Vdata, TableName.Vdat_aux, TableName.Vnote, TableName.Vstds, TableName.Tracemst, TableName.Eventca,
+                TableName.Cause, TableName.Action, TableName.Filter, TableName.Ddata, TableName.Ddat_aux, TableName.Dnote, TableName.Dmdl,
+                TableName.Event, TableName.Dstds, TableName.Dproc, TableName.Dprocdl, TableName.Dfilter);
+            main = new DRANERELMain(db.Ado, cfg, new HSIUser(db.Ado, 1, db.Settings.ConfigTableName), new DRANERELSystem(db.Ado, db.Settings.ConfigTableName),
+                null, db.Settings, new StatLabels(db.Ado, cfg, new ConfigDBStorage(db.Ado, db.Settings as IDBInformation)));
+        }
+
+        // Yesterday, so the default period (configured low date to the end of today) holds it.
+        static string When(int minute) { return DateTime.Today.AddDays(-1).AddMinutes(minute).ToString("yyyyMMddHHmmss"); }
+
+        List<ChartFamily> Families(RetrChoices retr, params string[] keys)
+        {
+            retr.StandardSettings = new StandardSettings(keys.ToList());
+            retr.Period = "0|0|0|0";
+            return new ChartFamilyGen(main).GenerateChartFamilies(retr);
+        }
+
+        static ChartRequest Request(string json) { return JsonConvert.DeserializeObject<ChartRequest>(json); }
+
+        [Fact]
+        public void SpcRetrievalGivesControlHistogramCombinedAndPairedModels()
+        {
+            foreach (var part in new[] { "SHAFT-1", "SHAFT-2" })
+            {
+                Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 3, NumDecimals = 2, LowerSpec = 9.5, UpperSpec = 10.5 }.StoreStandard());
+                for (int i = 0; i < 10; i++)
+                {
+                    var d = new SPCData(db.Ado, cfg) { PartNo = part, Datetime = When(i) };
+                    double shift = part == "SHAFT-2" ? 0.5 : 0;
+                    d.SetData(1, 10 + 0.01 * i + shift);
+                    d.SetData(2, 10.1 + shift);
+                    d.SetData(3, 9.9 + shift);
+                    Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+                }
+            }
+            var retr = new RetrChoices(true);
+            retr.Charts.Add(ChartType.SpcControlChart);
+            retr.MultCharts.Add(ChartType.SpcMultCombinedControlChart);
+            retr.MultCharts.Add(ChartType.SpcPairedSample);
+            List<ChartFamily> families = Families(retr, "SHAFT-1", "SHAFT-2");
+
+            // One single-chart family per key, then one family holding both keys.
+            Assert.Equal(new[] { 1, 1, 2 }, families.Select(x => x.RetrievalCount()));
+            ChartFamily single = families[0];
+            Assert.Equal(10.015, (double)single.StatValue(VStatItem.Mean), 6);
+
+            Histogram histogram = RTCDHistogram.Convert(cfg, single, Request("{'retrieval':{'spc':true},'chartinfo':{'type':[2],'sigma':{}}}"));
+            Assert.Equal<double?>(30, histogram.Data.BarValues.Sum());
+
+            ChartFamily both = families[2];
+            CombinedControl combined = RTCDMultDataTableAndCombinedControl.ConvertCombinedControlChart(cfg, both, Request("{'chartinfo':{'type':[104]}}"));
+            Assert.Equal(new[] { "SHAFT-1", "SHAFT-2" }, combined.Standards);
+            Assert.Equal(10, combined.XData[1].Count);
+            // Each title comes from its own format (the date range is title 2).
+            Assert.Contains(" - ", combined.Title2);
+            Assert.NotNull(combined.Title3);
+
+            // Paired by position: SHAFT-2 is SHAFT-1 moved up by 0.5.
+            PairedSample paired = RTCDPairedSample.Convert(db.Ado, cfg, both, new ChartOptions(cfg, db.Ado, main.user, true));
+            Assert.Equal(1.0, paired.RegressionSlope, 6);
+            Assert.Equal(0.5, paired.RegressionYIntercept, 6);
+            Assert.Contains("\"R\":1.0", JsonConvert.SerializeObject(paired));
+        }
+
+        [Fact]
+        public void DmsRetrievalGivesParetoDpuAndOeeModels()
+        {
+            var defects = new DMDLManager(db.Ado, cfg);
+            defects.AddDefect(1, "Scratch", 2.5);
+            defects.AddDefect(2, "Dent", 1);
+            Assert.True(new DMSStandard(db.Ado, cfg, "PAINT").StoreStandard());
+            Assert.True(new DMSStandard(db.Ado, cfg, "BOX", "PAINT") { SampleSize = 50 }.StoreStandard());
+            cfg.SetInt("firstoeetrace", 1);
+            for (int i = 0; i < 6; i++)
+            {
+                var d = new DMSData(db.Ado, cfg) { PartNo = "BOX", Process = "PAINT", Datetime = When(i), SampleSize = 50 };
+                // OEE traces: available and scheduled time, good and total count, ideal cycle time.
+                string[] oee = { "6", "8", "45", "50", "1" };
+                for (int t = 0; t < 5; t++) d.SetUDL(t + 1, oee[t]);
+                d.SetDefectID(1, 1);
+                d.SetDefectCount(1, i % 3);
+                d.SetDefectID(2, 2);
+                d.SetDefectCount(2, 1 + i % 2);
+                Assert.Equal(StoreResult.Success, d.StoreData(DuplicateAction.Return));
+            }
+            var retr = new RetrChoices(false);
+            retr.Charts.Add(ChartType.DmsParetoDfctPctTotalDfct);
+            ChartFamily family = Families(retr, "BOX\tPAINT").Single();
+
+            Pareto pareto = RTCDPareto.Convert(cfg, family, Request("{'chartinfo':{'type':[204]}}"));
+            Assert.Equal(new[] { "Dent", "Scratch" }, pareto.Values.Select(x => x.SortValue));
+            Assert.Equal(new[] { 9.0, 6.0 }, pareto.Values.Select(x => x.Value));
+
+            DPU dpu = RTCDDpu.Convert(cfg, family, Request("{'chartinfo':{'type':[210],'dpu':{'index':'1'}}}"));
+            Assert.Equal(15.0 / 300 * 1e6, dpu.Values.Single().Y.Value, 6);
+
+            Assert.Equal(75, RTCDOee.Convert(cfg, family, ChartType.DmsOEEAvail).Values.Single().Value);
+            Assert.Equal(90, RTCDOee.Convert(cfg, family, ChartType.DmsOEEQual).Values.Single().Value);
+        }
+
+        [Fact]
+        public void KeyWithoutDataGivesAnEmptyFamilyAndNoGauge()
+        {
+            var retr = new RetrChoices(true);
+            retr.Charts.Add(ChartType.SpcControlChart);
+            ChartFamily family = Families(retr, "NOTHING").Single();
+            Assert.True(family.NoDataFound());
+            Assert.IsType<NA>(family.StatValue(VStatItem.UCLx));
+
+            // A gauge needs its value, minimum and maximum; the mean of no data has none.
+            var gauge = Request("{'retrieval':{'spc':true},'chartinfo':{'type':[500],'gauge':{'value':{'statindex':23},"
+                + "'min':{'statindex':-1,'uservalue':9},'max':{'statindex':-1,'uservalue':11}}}}");
+            Assert.Null(RTCDDialGauge.Convert(family, gauge));
+        }
+    }
+}
