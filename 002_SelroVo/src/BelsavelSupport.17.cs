@@ -148,7 +148,7 @@ namespace SelroVo
             spcCC.ChartType = ChartType.SparkIndLine;
 
             int chartType;
-            chtFamily.IsStatInt(0, VStatItem.ChartType, out chartType); // used only for line This determines IND X or CC - want 1 here
+            chtFamily.IsStatInt(0, VStatItem.TotalSubgroups, out chartType); // the subgroup count: the points in view besides the blanks
             int subSize = maxSubSize();
             int dcs = chartType + blank * 2;
             ((SparkLine)spcCC).InitSparkLine(1, subSize, chartType + blank * 2);

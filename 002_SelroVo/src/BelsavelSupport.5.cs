@@ -82,9 +82,9 @@ namespace SelroVo
             chtFamily.IsStatInt(0, DStatItem.NumDecs, ref num_decs);
             int cost_num_decs = 0;
             chtFamily.IsStatInt(0, DStatItem.CostNumDecs, ref cost_num_decs);
-            string col = DDetailColumn.Count.ToString();
-            string col_val = DDetailColumn.Percent.ToString();
-            string col_label = DDetailColumn.Defect.ToString();
+            string col = DDetailColumn.SUMDEFECTS.ToString();
+            string col_val = DDetailColumn.PctOfAllDefects.ToString();
+            string col_label = DDetailColumn.Category.ToString();
 
             string value_decs = "F0"; // Value
             string number_decs = "0";
@@ -157,7 +157,7 @@ namespace SelroVo
             }
             spcP.CountCol = col;
 
-            DataTable data = chtFamily.Data(0, ChartType.ParetoData, col);
+            DataTable data = chtFamily.Data(0, ChartType.DmsParetoDetail, col);
             int num_rows = data.Rows.Count;
             bool needothers = false;
             if (chartOptions.MaxCats > 0 && chartOptions.MaxCats < num_rows)
@@ -245,7 +245,7 @@ namespace SelroVo
                 string value_str = string.Empty;
                 if ((chtEnum == ChartType.Sigma || chtEnum == ChartType.IndivSigma) || hideothers)
                 {
-                    othersStr = data.Rows[num_rows][DDetailColumn.Defect.ToString()].ToString().Trim();
+                    othersStr = data.Rows[num_rows][col_label].ToString().Trim();
                     value_str = othersStr;
                     if (chartOptions.DisplayParetoValues)
                         value_str += "  " + others_val.ToString(value_decs);

@@ -46,7 +46,7 @@ namespace SelroVo
             spcCC.preChartObjectsArrayList.Clear();
 			spcCC.ChartType = chtEnum;
 			chtFamily.IsStatInt(statIndex, VStatItem.NumDecDisp, ref numDecs);
-			chtFamily.IsStatInt(statIndex, VStatItem.CtlChartType, ref rangeChart);
+			chtFamily.IsStatInt(statIndex, VStatItem.Std_RCHART, ref rangeChart);
 
 			bool drawBarChart = chartOptions.ControlDrawBarChart;
 			bool showTable = chartOptions.ControlShowDataTable;
@@ -71,7 +71,7 @@ namespace SelroVo
 
 			int dataCount = maxSubSize(statIndex);
 			int pointCount = 0;
-			chtFamily.IsStatInt(statIndex, VStatItem.NumBatches, ref pointCount);
+			chtFamily.IsStatInt(statIndex, VStatItem.TotalSubgroups, ref pointCount);
 
 			// Slots the chart must hold: batches plus one blank at each end on a batch axis, e.g.
 			// 20 batches gives 22 on a batch axis and 20 on a time axis.
@@ -89,8 +89,8 @@ namespace SelroVo
 
 				if (bTimeAxis)
 				{
-					DateTime startDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.BeginTime).ToString());
-					DateTime endDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.EndTime).ToString());
+					DateTime startDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.LowDateTimeRetrieved).ToString());
+					DateTime endDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.HighDateTimeRetrieved).ToString());
 					TimeSpan diff = endDate - startDate;
 
 					// A zero span would give a zero minutes-per-point division, so one day is used
@@ -144,8 +144,8 @@ namespace SelroVo
 			{
 				if (bTimeAxis)
 				{
-					DateTime startDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.BeginTime).ToString());
-					DateTime endDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.EndTime).ToString());
+					DateTime startDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.LowDateTimeRetrieved).ToString());
+					DateTime endDate = JalleRio.DRANERELStrings.StrToDate(chtFamily.StatValue(statIndex, VStatItem.HighDateTimeRetrieved).ToString());
 
 					TimeSpan diff = endDate - startDate;
 
@@ -459,7 +459,7 @@ namespace SelroVo
 			{
 				SPCChartObjects.AnnotationFont = chartOptions.GetChartFont(ChartFonts.Markers);
 				SPCChartObjects.AnnotationFontColor = chartOptions.GetChartFontColor(ChartFonts.Markers);
-				string colname = VDataColumn.dataflag.ToString();
+				string colname = VDataColumn.DataMarker.ToString();
 				// Rows flagged '+' or with a limit flag are skipped; every other flag is drawn as
 				// its own text above the point.
 				DataRow[] rows = dt.Select(colname + " <> '+' and " + colname + " <> '" + lcl + "' and " + colname + " <> '" + ucl + "' and " + colname + " <> '" + lsl + "' and " + colname + " <> '" + usl + "'");
@@ -474,19 +474,19 @@ namespace SelroVo
 						spcCC.PrimaryChart.AnnotationNudge = nudge;
 						// The batch index is moved by num so the note lands on the right slot past
 						// the leading blank.
-						spcCC.AddAnnotation(0, (int)row[VDataColumn.batchindex.ToString()] + num, desc);
+						spcCC.AddAnnotation(0, (int)row[VDataColumn.RowIndex.ToString()] + num, desc);
 					}
 
 					if (secondaryChart)
 					{
 						spcCC.SecondaryChart.AnnotationNudge = nudge;
-						spcCC.AddAnnotation(1, (int)row[VDataColumn.batchindex.ToString()] + num, desc);
+						spcCC.AddAnnotation(1, (int)row[VDataColumn.RowIndex.ToString()] + num, desc);
 					}
 
 					if (chtEnum == ChartType.XBarRCombo)
 					{
 						spcCC.TertiaryChart.AnnotationNudge = nudge;
-						spcCC.AddAnnotation(2, (int)row[VDataColumn.batchindex.ToString()] + num, desc);
+						spcCC.AddAnnotation(2, (int)row[VDataColumn.RowIndex.ToString()] + num, desc);
 					}
 				}
 			}

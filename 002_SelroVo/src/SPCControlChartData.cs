@@ -2570,8 +2570,8 @@ namespace SelroVo
 				int numval = calcvalue.CalculatedValues.Length;
 
 				target = dmean;
-				lcl =  SPCControlParameters.NumberDefectsPerUnitCalculateLCL(numval, dmean, sigmalevel);
-				ucl =  SPCControlParameters.NumberDefectsPerUnitCalculateUCL(numval, dmean, sigmalevel);
+				lcl =  SPCControlParameters.NumberDefectsPerUnitCalculateLCL(sampleSubgroupSize, dmean, sigmalevel);
+				ucl =  SPCControlParameters.NumberDefectsPerUnitCalculateUCL(sampleSubgroupSize, dmean, sigmalevel);
 			}
 			else if(spcChartType == NUMBER_DEFECTS_PERUNIT_CHART_VSS)
 			{
@@ -2883,8 +2883,8 @@ namespace SelroVo
 				{
 					curlevel = 3 - i;
 					cursigma = curlevel * sigmalevel/3.0;
-					lcl[i] =  SPCControlParameters.NumberDefectsPerUnitCalculateLCL(numval, dmean, cursigma);
-					ucl[i] =  SPCControlParameters.NumberDefectsPerUnitCalculateUCL(numval, dmean, cursigma);
+					lcl[i] =  SPCControlParameters.NumberDefectsPerUnitCalculateLCL(sampleSubgroupSize, dmean, cursigma);
+					ucl[i] =  SPCControlParameters.NumberDefectsPerUnitCalculateUCL(sampleSubgroupSize, dmean, cursigma);
 				}
 			}
 			else if(spcChartType == NUMBER_DEFECTS_PERUNIT_CHART_VSS)

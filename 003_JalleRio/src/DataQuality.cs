@@ -173,10 +173,11 @@ namespace JalleRio {
       //Build the query
       string query = "Select * From " + tableName;
       where = where.Trim();
+      // Stored date-times have 16 digits (to hundredths), so the bound is cut to 16 as well.
       if (where.Length > 0 && !HSIADO.DangerousQuery(where)) {
-        query = query + " Where (" + where + ") And (" + dateTimeColumn + " > " + DRANERELStrings.DateToStr(DateTime.Now.AddHours(addHours)) + ")";
+        query = query + " Where (" + where + ") And (" + dateTimeColumn + " > " + DRANERELStrings.DateToStr(DateTime.Now.AddHours(addHours)).Substring(0, 16) + ")";
       } else {
-        query = query + " Where " + dateTimeColumn + " > " + DRANERELStrings.DateToStr(DateTime.Now.AddHours(addHours));
+        query = query + " Where " + dateTimeColumn + " > " + DRANERELStrings.DateToStr(DateTime.Now.AddHours(addHours)).Substring(0, 16);
       }
       sql = query;
       if (dateTimeColumn.Length == 0) {

@@ -386,8 +386,8 @@ namespace SelroVo
 
     public enum ChartOrientation
     {
-        Vertical = 0,
-        Horizontal = 1
+        Horizontal = 0,
+        Vertical = 1
     }
 
     public enum chartsideconstants

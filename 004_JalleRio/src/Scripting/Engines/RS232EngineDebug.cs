@@ -32,6 +32,23 @@ namespace JalleRio.Scripting.Engines
             get { return false; }
         }
 
+        public void Execute(string code)
+        {
+            Execute(code, true);
+        }
+
+        /// <summary>
+        /// With reset false, variables from the previous run stay visible to the new code.
+        /// </summary>
+        public void Execute(string code, bool reset)
+        {
+            if (reset)
+            {
+                Reset();
+            }
+            Engine.Execute(code);
+        }
+
         public void Execute(RS232DeviceProfile profile)
         {
             // Reset before each run so state left by an earlier debug run does not leak in.
