@@ -320,8 +320,8 @@ namespace SelroVo
 						// The footer stat is always read from index 0, not from statIndex.
 						footTitleA = chtFamily.StatStr(0, VStatItem.UserSelectableFooterStatIndex_ValueA);
 
-						// Set the foot title name to empty if None , use resources strings not cfg
-						if (footTitleA == JalleRio.Properties.Resources.None)
+						// Set the foot title name to empty if None (or a stat the statistics do not keep), use resources strings not cfg
+						if (footTitleA == JalleRio.Properties.Resources.None || chtFamily.StatValue(0, VStatItem.UserSelectableFooterStatIndex_ValueA) is StatError)
 						{
 							footTitleA = string.Empty;
 						}

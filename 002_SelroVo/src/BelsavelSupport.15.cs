@@ -390,7 +390,7 @@ namespace SelroVo
 		private void DoHCurve(int statIndex)
 		{
 			int gp = 0;
-			if (chtFamily.IsStatInt(statIndex, VStatItem.HistogramCondition, ref gp) && gp != 1)
+			if (chtFamily.IsStatInt(statIndex, VStatItem.Distribution, ref gp) && gp != 1)
 			{
 				switch (gp)
 				{
@@ -418,7 +418,7 @@ namespace SelroVo
 				//,sigma
 				double s = 0;
 				bool ss = false;
-				ss = chtFamily.IsStatDbl(statIndex, VStatItem.StdDev, ref s);
+				ss = chtFamily.IsStatDbl(statIndex, VStatItem.StdDeviationSSD, ref s);
 
 				// If either statistic is missing, spcH keeps whatever Mean and StdDev it already
 				// had.
@@ -479,7 +479,7 @@ namespace SelroVo
 			chtFamily.IsStatDbl(statIndex, VStatItem.NonNormHigh, ref ulim);
             newX.Add(llim + meanOffset);
             newY.Add( 0);
-			chtFamily.IsStatInt(statIndex, VStatItem.HistogramCondition, ref gp);
+			chtFamily.IsStatInt(statIndex, VStatItem.Distribution, ref gp);
 			// Conditions 4 and 9 draw a flat box whose height is konstant * CurveMultiple / width.
 			// A zero-width range leaves only the two zero-height end points.
 			if (gp == 4 || gp == 9)
@@ -705,17 +705,17 @@ namespace SelroVo
 		private double[] getIndArray(int statIndex)
 		{
 			int numPoints = 0;
-			chtFamily.IsStatInt(statIndex, VStatItem.Points, ref numPoints);
+			chtFamily.IsStatInt(statIndex, VStatItem.TotalValues, ref numPoints);
 			// The array is sized by the Points statistic and filled from columns DATA1 to DATAn of
 			// each row. Empty cells are skipped, so unused trailing slots stay 0.
 			var results = new double[numPoints];
 			DataTable dt = chtFamily.Data(statIndex, chtEnum);
 			bool splitRow = false;
 			int perRow = 0;
-			string splitRowColumn = VDataColumn.SplitRows.ToString();
+			string splitRowColumn = VDataColumn.SUBSIZE.ToString();
 			// When SplittingRows is absent, the per-row count comes from each row's SplitRows
 			// column if present, otherwise from PointsInRow.
-			if (!chtFamily.IsStatInt(statIndex, VStatItem.SplittingRows, ref perRow))
+			if (!chtFamily.IsStatInt(statIndex, VStatItem.SubSize, ref perRow))
 			{
 				if (dt.Columns.Contains(splitRowColumn))
 				{
@@ -723,7 +723,7 @@ namespace SelroVo
 				}
 				else
 				{
-					chtFamily.IsStatInt(statIndex, VStatItem.PointsInRow, ref perRow);
+					chtFamily.IsStatInt(statIndex, VStatItem.Std_SUBSIZE, ref perRow);
 				}
 			}
 			int resultsIndex = 0;
@@ -779,13 +779,13 @@ namespace SelroVo
 				maxData = double.MinValue;
 
 				int hc = 0;
-				chtFamily.IsStatInt(statIndex, VStatItem.HistogramCondition, ref hc);
+				chtFamily.IsStatInt(statIndex, VStatItem.Distribution, ref hc);
 
 				//.Sigma
 				double sig4 = 0;
 				double meanX = 0;
 
-				bool ss = double.TryParse(chtFamily.StatValue(statIndex, VStatItem.StdDev).ToString(), out sig4);
+				bool ss = double.TryParse(chtFamily.StatValue(statIndex, VStatItem.StdDeviationSSD).ToString(), out sig4);
 				bool dblResult = double.TryParse(chtFamily.StatValue(statIndex, VStatItem.Mean).ToString(), out meanX);
 
 				// Condition 1 (normal) spans mean ± 4 sigma; other conditions span mean ± 3 sigma.
@@ -808,12 +808,12 @@ namespace SelroVo
 					}
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.Minimum, ref t))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.MinimumValue, ref t))
 				{
 					minData = Math.Min(minData, t);
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.Maximum, ref t))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.MaximumValue, ref t))
 				{
 					maxData = Math.Max(maxData, t);
 				}

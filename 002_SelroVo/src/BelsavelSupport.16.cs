@@ -763,7 +763,7 @@ namespace SelroVo
 
             bool isSPC = chtFamily.SPC;
             DataTable dt = new DataTable();
-            ReportType rType = isSPC ? ReportType.SPC : ReportType.NPC;
+            ReportType rType = isSPC ? ReportType.StatisticsTableSPC : ReportType.StatisticsTableDMS;
             string reportName = chartOptions.GetReportName(rType);
             // With no report set, the user is asked to pick one unless there is no dialog or the
             // program runs silently. A chosen report is saved so the question is not asked again.

@@ -428,7 +428,7 @@ namespace SelroVo
             double num_records = 0;
             int numRecords = 0;
 
-            if (chtFamily.IsStatDbl(0, DStatItem.Complete, ref num_records))
+            if (chtFamily.IsStatDbl(0, DStatItem.NumSamples, ref num_records))
                 numRecords = Convert.ToInt32(num_records);
 
             int numRecords2 = numRecords + (BPL * 2);
@@ -551,7 +551,7 @@ namespace SelroVo
                 SPCChartObjects.AnnotationFont = chartOptions.GetChartFont(ChartFonts.Mark1);
                 SPCChartObjects.AnnotationFontColor =chartOptions.GetChartFontColor(ChartFonts.Mark1);
 
-                var col = ""+DDataColumn.Data;
+                var col = ""+DDataColumn.DataMarker;
 
                 // Only rows whose data value is not "+" and not one of the four control characters
                 // get a text annotation; rows with those characters are drawn by DoMarkers
@@ -567,7 +567,7 @@ namespace SelroVo
                     string anno_str = shape_row[col].ToString();
                     spcCC.PrimaryChart.AnnotationNudge =  new Point2D(0, -1.15 * chartOptions.GetMarkerWidth(Markers.Custom_Mark1));
                     // The x position is shifted by BPL to allow for the leading blank point.
-                    spcCC.AddAnnotation(0, (int)shape_row[VDataColumn.Rec.ToString()] + BPL, anno_str);
+                    spcCC.AddAnnotation(0, (int)shape_row[VDataColumn.RowIndex.ToString()] + BPL, anno_str);
                 }
             }
 

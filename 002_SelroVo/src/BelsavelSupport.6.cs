@@ -21,11 +21,11 @@ namespace SelroVo
             double? d = null;
             object o = null, o2 = null;
 
-            o = chtFamily.StatValue(0, DStatItem.DPMAvg);
+            o = chtFamily.StatValue(0, DStatItem.Mean);
             if (o != null && o is double) d = (double)o;
 
-            o = chtFamily.StatValue(0, DStatItem.DPMLCL);
-            o2 = chtFamily.StatValue(0, DStatItem.DPMUCL);
+            o = chtFamily.StatValue(0, DStatItem.LCL);
+            o2 = chtFamily.StatValue(0, DStatItem.UCL);
 
             double? dplcl = null, dpucl = null;
 
@@ -133,22 +133,22 @@ namespace SelroVo
 
             ChartCalendar curDateTime = new ChartCalendar();
 
-            string Doctype = DDataColumn.DocType.ToString();
-            string calls = DDataColumn.Calls.ToString();
+            string Doctype = DDataColumn.DATETIME.ToString();
+            string calls = DDataColumn.RTF.ToString();
 
-            bool bCalls = dt.Columns.Contains(DDataColumn.Defects.ToString());
+            bool bCalls = dt.Columns.Contains(DDataColumn.Note.ToString());
 
             string labelFormat = String.Empty;
-            string defectsColName = DDataColumn.Defects.ToString();
+            string defectsColName = DDataColumn.Note.ToString();
 
-            string PLL = chtFamily.StatValue(0, DStatItem.PPMLargeSpec).ToString();
+            string PLL = chtFamily.StatValue(0, DStatItem.Retr_ScaleDMSCtrlData).ToString();
 
             object olcl = null, oucl = null;
             SPCControlPlotObjectData udata = null, ldata = null, xdata = null;
 
-            olcl = chtFamily.StatValue(0, DStatItem.DPMLCL);
-            oucl = chtFamily.StatValue(0, DStatItem.DPMUCL);
-            object oavg = chtFamily.StatValue(0, DStatItem.DPMAvg);
+            olcl = chtFamily.StatValue(0, DStatItem.LCL);
+            oucl = chtFamily.StatValue(0, DStatItem.UCL);
+            object oavg = chtFamily.StatValue(0, DStatItem.Mean);
 
             List<object> udataList = new List<object>();
             List<object> ldataList = new List<object>();
@@ -182,20 +182,20 @@ namespace SelroVo
 
             // The data transform picks both the column plotted and the y-axis title; anything
             // other than c, np or p is handled as u.
-            switch (chtFamily.StatStr(0, DStatItem.DataTransform))
+            switch (chtFamily.StatStr(0, DStatItem.DataType))
             {
-                case "c": { decPPMShift = DDataColumn.Quantity.ToString();
+                case "c": { decPPMShift = DDataColumn.SUMDEFECTS.ToString();
                             spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.Defect));
                             PLL = "1"; }
                     break;
 
-                case "np": { decPPMShift = DDataColumn.Units.ToString();
+                case "np": { decPPMShift = DDataColumn.NCU.ToString();
                              spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.DefectiveUnit));
                              PLL = "1"; }
                     break;
 
                 case "p":
-                    decPPMShift = DDataColumn.Proportion.ToString();
+                    decPPMShift = DDataColumn.p.ToString();
 
                     switch (PLL)
                     {
@@ -213,7 +213,7 @@ namespace SelroVo
                     break;
 
                 default: //u
-                    decPPMShift = DDataColumn.Defect.ToString();
+                    decPPMShift = DDataColumn.u.ToString();
 
                     switch (PLL)
                     {

@@ -285,25 +285,25 @@ namespace SelroVo
                 {
                     VStatItem statItem;
 
-                    statItem = VStatItem.NumItems;
+                    statItem = VStatItem.TotalValues;
                     if (chtFamily.StatStr(0, statItem) != Resources.NA)
                     {
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultSPC(statItem), ((int)statItem).ToString() });
-                        statItem = VStatItem.Sigma;
+                        statItem = VStatItem.StdDeviationSSD;
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultSPC(statItem), ((int)statItem).ToString() });
                     }
 
-                    statItem = VStatItem.USL;
+                    statItem = VStatItem.Std_INDUS;
                     if (chtFamily.StatStr(0, statItem) != CfgStr.notset)
                     {
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultSPC(statItem), ((int)statItem).ToString() });
-                        statItem = VStatItem.LSL;
+                        statItem = VStatItem.Std_INDLS;
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultSPC(statItem), ((int)statItem).ToString() });
                     }
 
                     statItem = VStatItem.Cpk;
                     sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultSPC(statItem), ((int)statItem).ToString() });
-                    statItem = VStatItem.ProcessGoal;
+                    statItem = VStatItem.Std_TARGETX;
                     if (chtFamily.StatStr(0, statItem) != "0")
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultSPC(statItem), ((int)statItem).ToString() });
                 }
@@ -335,8 +335,8 @@ namespace SelroVo
             else
             {
                 // Build up the list of statistics, ask the user for the report name, if requested.
-                PSACType psac = PSACType.First; 
-                ReportType rpt = ReportType.StatsList;
+                PSACType psac = PSACType.ControlSPC; 
+                ReportType rpt = ReportType.StatisticsListSPC;
 
                 // Custom handling for capability list ChartCapabilitySpec charts...
                 if (spc)
@@ -387,7 +387,7 @@ namespace SelroVo
                         break;
                     }
 
-                    rpt = ReportType.Stats;
+                    rpt = ReportType.StatisticsListDMS;
                 }
 
                 string rptName = string.Empty;

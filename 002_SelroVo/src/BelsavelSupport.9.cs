@@ -87,11 +87,11 @@ namespace SelroVo
             this.spcCC.ChartData.CalculatedValueDecimalPrecision = this.numDecs;
             if (doingSPC)
             {
-                dGotten = this.chartOptions.GetReportItems(ReportType.SPCDataGrid, ref isstored);
+                dGotten = this.chartOptions.GetReportItems(ReportType.CtlDataGridStaticSPC, ref isstored);
             }
             else
             {
-                dGotten = this.chartOptions.GetReportItems(ReportType.CASDataGrid, ref isstored);
+                dGotten = this.chartOptions.GetReportItems(ReportType.CtlDataGridStaticDMS, ref isstored);
             }
             // The twelve stored strings fill the 4×3 grid in row-major order. The stored array
             // must hold at least 12 entries, or indexing throws.

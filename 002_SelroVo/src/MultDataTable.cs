@@ -21,10 +21,10 @@ namespace SelroVo
     private readonly ChartFamily chtFamily;
     private readonly HSIADO ado;
 
-    private static readonly string dateTimeCol = VDataColumn.DateTime.ToString();
-    private static readonly string data1Col = VDataColumn.Data1.ToString();
+    private static readonly string dateTimeCol = VDataColumn.DATETIME.ToString();
+    private static readonly string data1Col = VDataColumn.DATA1.ToString();
     private static readonly string rangeCol = VDataColumn.Range.ToString();
-    private static readonly string rowCol = VDataColumn.Row.ToString();
+    private static readonly string rowCol = VDataColumn.RowIndex.ToString();
     private static readonly string orgRowCol = "OrgRowIndex";
 
     public MultDataTable(HSIADO ado, DRANERELCfg cfg, ChartOptions chartOptions, ChartFamily chtFamily)
@@ -165,7 +165,7 @@ namespace SelroVo
     public DataTable CreateCombinedControlDT(List<DataTable> retrievals, List<int> retrievalStatIndexes)
     {
       List<string> dataCols = new List<string>();
-      dataCols.Add(VDataColumn.Average.ToString());
+      dataCols.Add(VDataColumn.XBar.ToString());
       dataCols.Add(rangeCol);
 
       List<string> traceColumns = GetSharedTrace();
@@ -387,13 +387,13 @@ namespace SelroVo
           rCol = dataCol;
           // The range column follows the retrieval's test type: MovingRan for moving range,
           // StdDevData for sigma, otherwise Range.
-          if (chtFamily.StatStr(statIdx, VStatItem.TestType) == StatsStr.MovingRange)
+          if (chtFamily.StatStr(statIdx, VStatItem.Std_RCHART) == StatsStr.MovingRange)
           {
-            rCol = VDataColumn.MovingRan.ToString();
+            rCol = VDataColumn.MRange.ToString();
           }
-          else if (chtFamily.StatStr(statIdx, VStatItem.TestType) == StatsStr.Sigma)
+          else if (chtFamily.StatStr(statIdx, VStatItem.Std_RCHART) == StatsStr.Sigma)
           {
-            rCol = VDataColumn.StdDevData.ToString();
+            rCol = VDataColumn.Sigma.ToString();
           }
           newColumn = new DataColumn("R" + retrIdx.ToString() + rCol, typeof(double));
         }
@@ -598,7 +598,7 @@ namespace SelroVo
       int numRetrievals = chtFamily.RetrievalCount();
       for (int x = 0; x < numRetrievals; x++)
       {
-        keys.Add(chtFamily.StatStr(x, VStatItem.Key));
+        keys.Add(chtFamily.Key(x));
       }
       return keys;
     }
@@ -675,8 +675,8 @@ namespace SelroVo
         , mean = "mean", lcx = "lcx", ucx = "ucx", lcr = "lcr", ucr = "ucr";
 
       // Captions come from stat 0 only. They are shared by all retrievals.
-      string pLabel = chtFamily.StatLabel(0, VStatItem.DownSigmaX), pLabel2 = chtFamily.StatLabel(0, VStatItem.UpSigmaX)
-        , pLabelR = chtFamily.StatLabel(0, VStatItem.DownSigmaR), pLabelR2 = chtFamily.StatLabel(0, VStatItem.UpSigmaR);
+      string pLabel = chtFamily.StatLabel(0, VStatItem.LCLx), pLabel2 = chtFamily.StatLabel(0, VStatItem.UCLx)
+        , pLabelR = chtFamily.StatLabel(0, VStatItem.LCLr), pLabelR2 = chtFamily.StatLabel(0, VStatItem.UCLr);
 
       // CombinedX 2 uses percentiles, 3 uses Cpk, 4 uses Ppk and anything else uses sigma. The
       // same choice is repeated per row below.
@@ -721,14 +721,14 @@ namespace SelroVo
 
       xtraStuff.Columns["color"].Caption = "Color";
       xtraStuff.Columns["color2"].Caption = string.Empty;//extra info
-      xtraStuff.Columns[key].Caption = chtFamily.StatLabel(0, VStatItem.Key);
+      xtraStuff.Columns[key].Caption = chtFamily.StatLabel(0, VStatItem.Std_PARTNO);
       xtraStuff.Columns[desc].Caption = chtFamily.StatLabel(0, VStatItem.Desc);
       xtraStuff.Columns[filter].Caption = chtFamily.StatLabel(0, VStatItem.Filter);
       xtraStuff.Columns[column].Caption = chtFamily.StatLabel(0, VStatItem.Column);
       xtraStuff.Columns[lowdate].Caption = chtFamily.StatLabel(0, VStatItem.LowDate);
       xtraStuff.Columns[highdate].Caption = chtFamily.StatLabel(0, VStatItem.HighDate);
-      xtraStuff.Columns[subgroups].Caption = chtFamily.StatLabel(0, VStatItem.SubGroupSize);
-      xtraStuff.Columns[mean].Caption = chtFamily.StatLabel(0, VStatItem.MeanX);
+      xtraStuff.Columns[subgroups].Caption = chtFamily.StatLabel(0, VStatItem.TotalSubgroups);
+      xtraStuff.Columns[mean].Caption = chtFamily.StatLabel(0, VStatItem.Mean);
       xtraStuff.Columns[lcx].Caption = pLabel;
       xtraStuff.Columns[ucx].Caption = pLabel2;
       xtraStuff.Columns[lcr].Caption = pLabelR;
@@ -745,7 +745,7 @@ namespace SelroVo
         }
 
         DataRow newRow = xtraStuff.NewRow();
-        newRow[key] = chtFamily.StatStr(statIdx, VStatItem.Key);
+        newRow[key] = chtFamily.StatStr(statIdx, VStatItem.Std_PARTNO);
         string thisDesc = chtFamily.StatStr(statIdx, VStatItem.Desc);
         if (thisDesc == CfgStr.notset)
         {
@@ -773,8 +773,8 @@ namespace SelroVo
         {
           newRow[highdate] = chtFamily.StatStr(statIdx, VStatItem.RunHighDate);
         }
-        newRow[subgroups] = chtFamily.StatStr(statIdx, VStatItem.SubGroupSize);
-        newRow[mean] = chtFamily.StatStr(statIdx, VStatItem.MeanX);
+        newRow[subgroups] = chtFamily.StatStr(statIdx, VStatItem.TotalSubgroups);
+        newRow[mean] = chtFamily.StatStr(statIdx, VStatItem.Mean);
 
         if (chartOptions.CombinedX == 2)//percentiles
         {
@@ -793,8 +793,8 @@ namespace SelroVo
         }
         else
         {
-          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.DownSigmaX);
-          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.UpSigmaX);
+          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.LCLx);
+          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.UCLx);
         }
 
         if (chartOptions.CombinedR == 2)//percentiles
@@ -804,8 +804,8 @@ namespace SelroVo
         }
         else
         {
-          newRow[lcr] = chtFamily.StatStr(statIdx, VStatItem.DownSigmaR);
-          newRow[ucr] = chtFamily.StatStr(statIdx, VStatItem.UpSigmaR);
+          newRow[lcr] = chtFamily.StatStr(statIdx, VStatItem.LCLr);
+          newRow[ucr] = chtFamily.StatStr(statIdx, VStatItem.UCLr);
         }
 
         newRow["color2"] = curClr.ToArgb().ToString();

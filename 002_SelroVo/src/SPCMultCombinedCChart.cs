@@ -218,18 +218,18 @@ namespace SelroVo
             for (int i = 0; i < numGroups; i++)
             {
                 // Column names are the letter R, then the group index, then the enum member name.
-                // For example, group 2 reads "R2" followed by the X_CHART_MEAN name.
-                string xname = "R" + i.ToString() + JalleRio.VDataColumn.X_CHART_MEAN.ToString();
-                string rname = "R" + i.ToString() + JalleRio.VDataColumn.X_CHART_RANGE.ToString();
-                // The range column is chosen in order of preference: CODE3 first, then CODE2, and
-                // X_CHART_RANGE only when neither is present.
-                if (dt.Columns.Contains("R" + i.ToString() + JalleRio.VDataColumn.RANGE_CHART_CODE3.ToString()))
+                // For example, group 2 reads "R2" followed by the XBar name.
+                string xname = "R" + i.ToString() + JalleRio.VDataColumn.XBar.ToString();
+                string rname = "R" + i.ToString() + JalleRio.VDataColumn.Range.ToString();
+                // The range column is chosen in order of preference: MRange first, then Sigma, and
+                // Range only when neither is present.
+                if (dt.Columns.Contains("R" + i.ToString() + JalleRio.VDataColumn.MRange.ToString()))
                 {
-                    rname = "R" + i.ToString() + JalleRio.VDataColumn.RANGE_CHART_CODE3.ToString();
+                    rname = "R" + i.ToString() + JalleRio.VDataColumn.MRange.ToString();
                 }
-                else if (dt.Columns.Contains("R" + i.ToString() + JalleRio.VDataColumn.RANGE_CHART_CODE2.ToString()))
+                else if (dt.Columns.Contains("R" + i.ToString() + JalleRio.VDataColumn.Sigma.ToString()))
                 {
-                    rname = "R" + i.ToString() + JalleRio.VDataColumn.RANGE_CHART_CODE2.ToString();
+                    rname = "R" + i.ToString() + JalleRio.VDataColumn.Sigma.ToString();
                 }
 
                 if (doingX)

@@ -279,6 +279,39 @@ namespace JalleRio
         dailystatscapwarninglimit = 530,
         dplintervaldayslimit = 531,
         usl = 532,
-        lsl = 533
+        lsl = 533,
+
+        /// <summary>
+        /// Retrieval and standard override settings of the retrieval dialog (004 RetrDlg):
+        /// Retr_ + DRetrItem name and Std_ + DStdItem name; the keys and labels of its settings-tree nodes.
+        /// </summary>
+        Retr_CtrlBarCol = 534,
+        Retr_DataFlag = 535,
+        Retr_CPCPKCalc = 536,
+        Retr_DefaultDecimals = 537,
+        Retr_RoundingDecimals = 538,
+        Retr_ShowTimeWithDate = 539,
+        Retr_DPMCross = 540,
+        Retr_DPMUnits = 541,
+        Retr_DPMOutput = 542,
+        Retr_VerifyOCAP = 543,
+        Retr_ParetoCutoff = 544,
+        Retr_ParetoDyn = 545,
+        Retr_LotDef = 546,
+        Retr_TSTime = 547,
+        Retr_CtrlData = 548,
+        Retr_CtrlDataType = 549,
+        Std_TargetCost = 550,
+        Std_ParetoCounts = 551,
+        Std_DPMOpps = 552,
+        Std_TargetThroughput = 553,
+        Std_AvgYield = 554,
+        Std_TMS1 = 555,
+        Std_TMS2 = 556,
+        Std_PassOrFail = 557,
+        Std_GoalPrcntg = 558,
+        Std_AcceptPrcntg = 559,
+        Std_Store = 560,
+        Std_SampleCost = 561
     }
 }

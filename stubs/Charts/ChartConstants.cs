@@ -52,11 +52,11 @@ namespace SelroVo
         public const int POSITION_RELATIVE_Y = PhysicalTransform.PHYS_POS;
     }
 
-    /// <summary>x scale kind of the SPC charts (also the x scale type of a CartesianCoordinates).</summary>
+    /// <summary>x scale kind of the SPC charts (also the x scale type of a CartesianCoordinates: 0 linear, 1 log, 2 time; the time charts set XScaleMode = 2).</summary>
     public enum ChartModeSelect
     {
         LinearMode = 0,
-        TimeMode = 1
+        TimeMode = 2
     }
 
     /// <summary>y scale kind (the y scale type of a CartesianCoordinates).</summary>

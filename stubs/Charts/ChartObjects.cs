@@ -126,6 +126,7 @@ namespace SelroVo
         public int moveableType;
         public int chartObjClipping;
         public int chartObjEnable = 1;
+        // Paths are added to it only when they hold points: libgdiplus (Mono) crashes adding an empty path.
         public GraphicsPath thePath = new GraphicsPath();
         public GraphicsPath boundingBox = new GraphicsPath();
         public double resizeMultiplier = 1.0;
@@ -366,6 +367,8 @@ namespace SelroVo
         public ArrayList postChartObjectsArrayList = new ArrayList();
         public ArrayList addTextList = new ArrayList();
         public MultiMouseListener mouseListeners = new MultiMouseListener();
+        /// <summary>The one listener SetCurrentMouseListener sets; it gets the events before the added listeners.</summary>
+        public MouseListener currentMouseListener;
         public Size preferredSize = new Size(1000, 645);
         public Size minimumSize = new Size(10, 10);
         public double resizeMultiplier = 1.0;
@@ -407,7 +410,8 @@ namespace SelroVo
         /// <summary>Disables every mouse listener but keep, until TurnOnAllListners.</summary>
         public void TurnOffOtherListners(MouseListener keep)
         {
-            foreach (MouseListener ml in mouseListeners.mouseListeners)
+            ArrayList all = new ArrayList(mouseListeners.mouseListeners) { currentMouseListener };
+            foreach (MouseListener ml in all)
             {
                 if (ml == null || ml == keep || !ml.enabled) continue;
                 ml.enabled = false;
@@ -506,15 +510,16 @@ namespace SelroVo
             mouseListeners.AddMouseListener(ml);
         }
 
-        /// <summary>Makes ml the only mouse listener (null leaves none).</summary>
+        /// <summary>Makes ml the current mouse listener, replacing the previous one (null leaves none); the added listeners stay.</summary>
         public void SetCurrentMouseListener(MouseListener ml)
         {
-            mouseListeners.ResetArrayList();
-            AddMouseListener(ml);
+            if (ml != null) ml.chartObjComponent = ml.chartObjComponent ?? this;
+            currentMouseListener = ml;
         }
 
         public void ResetMouseListeners()
         {
+            currentMouseListener = null;
             mouseListeners.ResetArrayList();
         }
 
@@ -589,30 +594,35 @@ namespace SelroVo
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
+            if (currentMouseListener != null) currentMouseListener.OnMouseDown(e);
             mouseListeners.OnMouseDown(e);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            if (currentMouseListener != null) currentMouseListener.OnMouseMove(e);
             mouseListeners.OnMouseMove(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
+            if (currentMouseListener != null) currentMouseListener.OnMouseUp(e);
             mouseListeners.OnMouseUp(e);
         }
 
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
+            if (currentMouseListener != null) currentMouseListener.OnClick(e);
             mouseListeners.OnClick(e);
         }
 
         protected override void OnDoubleClick(EventArgs e)
         {
             base.OnDoubleClick(e);
+            if (currentMouseListener != null) currentMouseListener.OnDoubleClick(e);
             mouseListeners.OnDoubleClick(e);
         }
 
@@ -908,7 +918,7 @@ namespace SelroVo
                     m.Translate(p.X, p.Y);
                     shape.Transform(m);
                 }
-                thePath.AddPath(shape, false);
+                if (shape.PointCount > 0) thePath.AddPath(shape, false);
                 bool filled = symbolNumber == BOX || chartObjAttributes.FillFlag;
                 if (filled && symbolNumber != CROSS && symbolNumber != PLUS) g2.FillPath(chartObjAttributes.CurrentBrush, shape);
                 using (Pen pen = new Pen(chartObjAttributes.PrimaryColor, 1f)) g2.DrawPath(pen, shape);

@@ -330,7 +330,7 @@ namespace SelroVo
                 if (segmentColorMode && segmentAttributesArrayList != null) s.chartObjAttributes = GetSegmentAttributes(i + fastClipOffset);
                 else s.chartObjAttributes = attrib;
                 s.DrawAt(g2, chartObjScale.PhysToDevice(Xv(i), Yv(i)));
-                thePath.AddPath(s.thePath, false);
+                if (s.thePath.PointCount > 0) thePath.AddPath(s.thePath, false);
                 s.thePath.Reset();
                 if (showDatapointValue) DrawSimpleDatapointValue(g2, Xv(i), Yv(i), coordinateSwap ? Xv(i) : Yv(i));
             }
@@ -348,7 +348,7 @@ namespace SelroVo
                 path.Reset();
                 chartObjScale.WRectangle(path, r.X, r.Y, r.Width, r.Height);
                 chartObjScale.DrawFillPath(g2, path);
-                thePath.AddPath(path, false);
+                if (path.PointCount > 0) thePath.AddPath(path, false);
                 if (showDatapointValue) DrawBarDatapointValue(g2, Xv(i), Yv(i), r);
             }
             chartObjScale.SetCurrentAttributes(chartObjAttributes);
@@ -374,7 +374,7 @@ namespace SelroVo
             PrepareDisplayDataset();
             GraphicsPath path = new GraphicsPath();
             DrawLines(g2, path);
-            thePath.AddPath(path, false);
+            if (path.PointCount > 0) thePath.AddPath(path, false);
         }
     }
 
@@ -454,8 +454,8 @@ namespace SelroVo
             PrePlot(g2);
             PrepareDisplayDataset();
             GraphicsPath path = new GraphicsPath();
-            if (chartObjAttributes.LineWidth > 0 && chartObjAttributes.LineFlag) DrawLines(g2, path);
-            thePath.AddPath(path, false);
+            if (chartObjAttributes.LineFlag) DrawLines(g2, path);
+            if (path.PointCount > 0) thePath.AddPath(path, false);
             DrawSymbols(g2, LineMarkerSymbol, symbolAttributes);
         }
 
@@ -533,7 +533,7 @@ namespace SelroVo
                 path.Reset();
                 chartObjScale.WRectangle(path, cellDataset.XData[i], cellDataset.YGroupData[0, i], cellDataset.YGroupData[1, i], cellDataset.YGroupData[2, i]);
                 chartObjScale.DrawFillPath(g2, path);
-                thePath.AddPath(path, false);
+                if (path.PointCount > 0) thePath.AddPath(path, false);
             }
         }
     }
@@ -637,7 +637,7 @@ namespace SelroVo
             else chartObjScale.WRectangle(path, x, y, w, h);
             SegmentAttributesSet(group);
             chartObjScale.DrawFillPath(g2, path);
-            thePath.AddPath(path, false);
+            if (path.PointCount > 0) thePath.AddPath(path, false);
         }
 
         protected PointF Dev(double x, double y)
@@ -804,7 +804,7 @@ namespace SelroVo
                     if (showDatapointValue) DrawSimpleDatapointValue(g2, GroupX(i), y, GroupY(k, i));
                 }
                 using (Pen pen = GetSegmentAttributes(k).GetCurrentPen()) chartObjScale.DrawPath(g2, pen, path);
-                thePath.AddPath(path, false);
+                if (path.PointCount > 0) thePath.AddPath(path, false);
             }
         }
     }
@@ -843,7 +843,7 @@ namespace SelroVo
                 path.AddLine(Dev(x, GroupY(3, i)), Dev(x + hw, GroupY(3, i)));
             }
             using (Pen pen = chartObjAttributes.GetCurrentPen()) chartObjScale.DrawPath(g2, pen, path);
-            thePath.AddPath(path, false);
+            if (path.PointCount > 0) thePath.AddPath(path, false);
         }
     }
 
@@ -866,7 +866,7 @@ namespace SelroVo
                 FillRect(g2, path, x - barWidth / 2, Math.Min(o, c), barWidth, Math.Abs(c - o), c >= o ? 0 : Math.Min(1, DisplayDataset.GetNumberGroups() - 1));
             }
             using (Pen pen = chartObjAttributes.GetCurrentPen()) chartObjScale.DrawPath(g2, pen, wicks);
-            thePath.AddPath(wicks, false);
+            if (wicks.PointCount > 0) thePath.AddPath(wicks, false);
             chartObjScale.SetCurrentAttributes(chartObjAttributes);
         }
     }
@@ -926,7 +926,7 @@ namespace SelroVo
                     p.AddPie(r.X, r.Y, r.Width, r.Height, (float)start, (float)sweep);
                     g2.FillPath(a.CurrentBrush, p);
                     using (Pen pen = new Pen(Color.White)) g2.DrawPath(pen, p);
-                    thePath.AddPath(p, false);
+                    if (p.PointCount > 0) thePath.AddPath(p, false);
                 }
                 if (i < pieSlices.Length && pieSlices[i] != null)
                 {

@@ -36,6 +36,14 @@ namespace OpcLabs.EasyOpc.DataAccess
         {
             this.nodeElement = nodeElement;
         }
+
+        /// <summary>
+        /// The OPC item id of the node, the name a read asks for.
+        /// </summary>
+        public string ItemId
+        {
+            get { return nodeElement.ItemId; }
+        }
     }
 }
 
@@ -47,6 +55,7 @@ namespace OpcLabs.EasyOpc.DataAccess.AddressSpace
     public class DANodeElement
     {
         public string Name { get; set; }
+        public string ItemId { get; set; }
         public bool IsItem { get; set; }
     }
 

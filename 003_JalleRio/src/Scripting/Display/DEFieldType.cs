@@ -16,15 +16,21 @@ namespace JalleRio.Scripting.Display
         RadioBtn,
         Display,
         /// <summary>
-        /// Restricted drop-down (003 FormDescriptor) and the field types of the dialogs (004).
+        /// Restricted drop-down (003 FormDescriptor).
         /// </summary>
         DropDownRestricted,
-        String,
-        dropdown_field,
-        Text,
-        LocalDropdown,
-        DateTimePicker,
         HyperLink,
-        Text_Block
+        /// <summary>
+        /// The names the 004 displays and designer use for the same field types: a new designer
+        /// field (String) and the text box of a script form (Text) are TextBox, the list-only
+        /// drop-down (LocalDropdown, dropdown_field) is DropDownRestricted, the date picker is
+        /// DateTime and the display text (Text_Block) is Display.
+        /// </summary>
+        String = TextBox,
+        Text = TextBox,
+        dropdown_field = DropDownRestricted,
+        LocalDropdown = DropDownRestricted,
+        DateTimePicker = DateTime,
+        Text_Block = Display
     }
 }

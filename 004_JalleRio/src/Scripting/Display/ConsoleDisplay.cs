@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Windows.Forms;
 using JalleRio.Scripting.Base;
 
@@ -11,6 +12,7 @@ namespace JalleRio.Scripting.Display
     public class ConsoleDisplay : UserControl, IContainerDisplay, IContainerEditor
     {
         private PyConsole console;
+        private readonly StringBuilder pending = new StringBuilder();
 
         public ConsoleDisplay()
         {
@@ -26,29 +28,53 @@ namespace JalleRio.Scripting.Display
 
         /// <summary>
         /// Runs on the ticker's timer thread, so the text is handed to the UI thread. Text that
-        /// arrives before the control has a window, or after it is gone, is dropped.
+        /// arrives before the control has a window (a console on a tab not yet shown) is kept
+        /// until the window exists; text after the control is gone is dropped.
         /// </summary>
         private void Ticker_TextUpdate(string text)
         {
-            if (IsDisposed || !IsHandleCreated)
-                return;
+            lock (pending)
+            {
+                if (IsDisposed)
+                    return;
+                if (!IsHandleCreated)
+                {
+                    pending.Append(text);
+                    return;
+                }
+            }
             try
             {
-                BeginInvoke(new MethodInvoker(() =>
-                {
-                    // Past 100000 characters the box is cleared first, so a script printing in a
-                    // loop cannot grow it without bound.
-                    if (outputBox.TextLength > 100000)
-                        outputBox.Clear();
-                    outputBox.AppendText(text.Replace("\r\n", "\n").Replace("\n", "\r\n"));
-                    outputBox.SelectionStart = outputBox.TextLength;
-                    outputBox.ScrollToCaret();
-                }));
+                BeginInvoke(new MethodInvoker(() => Append(text)));
             }
             catch (InvalidOperationException)
             {
                 // The window was destroyed between the check and the call.
             }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            string text;
+            lock (pending)
+            {
+                text = pending.ToString();
+                pending.Clear();
+            }
+            if (text.Length > 0)
+                Append(text);
+        }
+
+        private void Append(string text)
+        {
+            // Past 100000 characters the box is cleared first, so a script printing in a loop
+            // cannot grow it without bound.
+            if (outputBox.TextLength > 100000)
+                outputBox.Clear();
+            outputBox.AppendText(text.Replace("\r\n", "\n").Replace("\n", "\r\n"));
+            outputBox.SelectionStart = outputBox.TextLength;
+            outputBox.ScrollToCaret();
         }
 
         #region IContainerDisplay Members

@@ -74,7 +74,7 @@ namespace JalleRio.Scripting.Display
         {
             if (field.multiselect)
             {
-                IronPython.Runtime.List selected = new IronPython.Runtime.List();
+                IronPython.Runtime.PythonList selected = new IronPython.Runtime.PythonList();
                 foreach (object item in listBox.SelectedItems)
                     selected.append(item);
                 field.value = selected;

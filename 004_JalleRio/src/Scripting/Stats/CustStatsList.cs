@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 using JalleRio;
 using JalleRio.RemoteLib;
+using JalleRio.Scripting.Base.Programming;
 
 namespace JalleRio.Scripting.Stats
 {

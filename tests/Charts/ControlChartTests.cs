@@ -1,0 +1,153 @@
+using System.Linq;
+using JalleRio;
+using SelroVo;
+using Xunit;
+using static Tests.Charts.ControlChartHost;
+
+namespace Tests.Charts
+{
+    /// <summary>
+    /// Variable control charts: X-bar/R, X-bar/S and individuals/moving range over time and by batch, filled by the chart
+    /// window's path from stored subgroups; median and CUSUM through the control's own calls; the spark line; and the
+    /// rules they rest on. Hand values use the tabulated constants (n = 4: A2 0.729, D4 2.282, A3 1.628, B4 2.266;
+    /// n = 2: E2 2.660, D4 3.267).
+    /// </summary>
+    public class ControlChartTests
+    {
+        const double Max = double.MaxValue;
+        // Means 2.5, 4, 4 (X-double-bar 3.5); ranges 3, 4, 2 (R-bar 3); s 1.291, 1.633, 1.155 (s-bar 1.3596).
+        static readonly double[][] Subgroups = { new[] { 1.0, 2, 3, 4 }, new[] { 2.0, 4, 4, 6 }, new[] { 3.0, 3, 5, 5 } };
+        static readonly ControlChartHost host = Make();
+
+        static ControlChartHost Make()
+        {
+            var h = new ControlChartHost("ca_control");
+            h.StoreSubgroups("SHAFT", 0, Subgroups);
+            h.StoreSubgroups("SIG", 2, Subgroups);
+            // Moving ranges 2, 1, 4, 2 (MR-bar 2.25); mean 12.2.
+            h.StoreSubgroups("IND", 1, new[] { 10.0 }, new[] { 12.0 }, new[] { 11.0 }, new[] { 15.0 }, new[] { 13.0 });
+            h.StoreSubgroups("VARY", 0, new[] { 1.0, 2, 3 }, new[] { 2.0, 4, 4, 6 });
+            return h;
+        }
+
+        SPCChartBase Fill(SPCChartBase control, string key)
+        {
+            return host.Fill(control, ChartType.SpcControlChart, host.Family(true, ChartType.SpcControlChart, key), host.Options(true));
+        }
+
+        [Fact]
+        public void XBarRTimeChartPlotsMeansAndRangesAgainstTheirLimits()
+        {
+            SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "SHAFT");
+
+            Assert.Equal(new[] { 2.5, 4, 4 }, Plotted(c.PrimaryChart));
+            Assert.Equal(new[] { 3.5, 3.5 - 0.729 * 3, 3.5 + 0.729 * 3 }, LimitValues(c.PrimaryChart), new Tolerance(2e-3));
+            Assert.Equal(new double[] { 3, 4, 2 }, Plotted(c.SecondaryChart));
+            // The range chart has no lower limit below n = 7 (D3 = 0): only centre and upper line are drawn.
+            Assert.Equal(new[] { 3, double.NaN, 2.282 * 3 }, LimitValues(c.SecondaryChart), new Tolerance(2e-3));
+            // A time axis holds every subgroup in view, one slot past the last.
+            Assert.Equal(4, c.ChartData.NumRecordsPerChart);
+        }
+
+        [Fact]
+        public void XBarRBatchChartKeepsABlankSlotAtEachEnd()
+        {
+            SPCChartBase c = Fill(new SPCBatchVariableControlChart(), "SHAFT");
+
+            Assert.Equal(new[] { Max, 2.5, 4, 4, Max }, Plotted(c.PrimaryChart));
+            Assert.Equal(new double[] { 0, 1, 2, 3, 4 }, c.PrimaryChart.ProcessVariableData.PlotSimpleDataset.XData.GetElements());
+            Assert.Equal(3.5 + 0.729 * 3, LimitValues(c.PrimaryChart)[2], 2e-3);
+        }
+
+        [Fact]
+        public void XBarSChartTakesTheSigmaChartOfTheStandard()
+        {
+            SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "SIG");
+
+            Assert.Equal(new[] { 1.291, 1.633, 1.155 }, Plotted(c.SecondaryChart), new Tolerance(1e-3));
+            Assert.Equal(new[] { 3.5, 3.5 - 1.628 * 1.3596, 3.5 + 1.628 * 1.3596 }, LimitValues(c.PrimaryChart), new Tolerance(2e-3));
+            Assert.Equal(2.266 * 1.3596, LimitValues(c.SecondaryChart)[2], 2e-3);
+        }
+
+        [Fact]
+        public void IndividualsChartPlotsMovingRanges()
+        {
+            SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "IND");
+
+            Assert.Equal(new double[] { 10, 12, 11, 15, 13 }, Plotted(c.PrimaryChart));
+            Assert.Equal(new[] { 12.2, 12.2 - 2.66 * 2.25, 12.2 + 2.66 * 2.25 }, LimitValues(c.PrimaryChart), new Tolerance(2e-3));
+            // The first value has no moving range.
+            Assert.Equal(new[] { Max, 2, 1, 4, 2 }, Plotted(c.SecondaryChart));
+            Assert.Equal(3.267 * 2.25, LimitValues(c.SecondaryChart)[2], 2e-3);
+        }
+
+        [Fact]
+        public void MedianChartCentresOnTheMedianOfMedians()
+        {
+            var c = new SPCTimeVariableControlChart();
+            c.InitSPCTimeVariableControlChart(SPCControlChartData.MEDIAN_RANGE_CHART, 4, 10, 60);
+            Feed(c, Subgroups);
+
+            Assert.Equal(new[] { 2.5, 4, 4 }, Plotted(c.PrimaryChart));
+            // Median range 3; for n = 4 the median of the range is 1.978 sigma and the median of 4 values
+            // varies by 0.546 sigma: 4 +/- 3 * 3 / 1.978 * 0.546.
+            Assert.Equal(new[] { 4, 4 - 2.484, 4 + 2.484 }, LimitValues(c.PrimaryChart), new Tolerance(5e-3));
+        }
+
+        [Fact]
+        public void CusumChartSumsDeviationsAgainstTheDecisionInterval()
+        {
+            var c = new SPCTimeVariableControlChart();
+            c.InitSPCTimeCusumControlChart(SPCControlChartData.TABCUSUM_CHART, 1, 10, 60, 10, 0.5, 5);
+            c.ChartData.AddNewSampleRecord(new ChartCalendar(System.DateTime.Today), new DoubleArray(new[] { 11.0 }));
+            c.ChartData.AddNewSampleRecord(new ChartCalendar(System.DateTime.Today.AddHours(1)), new DoubleArray(new[] { 12.0 }));
+            c.ChartData.AddNewSampleRecord(new ChartCalendar(System.DateTime.Today.AddHours(2)), new DoubleArray(new[] { 9.0 }));
+            c.RebuildChartUsingCurrentData();
+
+            // C+ = max(0, x - (10 + 0.5) + previous C+): 0.5, 2, 0.5.
+            Assert.Equal(new[] { 0.5, 2, 0.5 }, Plotted(c.PrimaryChart), new Tolerance(1e-9));
+            // The target line is off; the decision interval sits at -h and +h.
+            Assert.Equal(new[] { double.NaN, -5, 5 }, LimitValues(c.PrimaryChart), new Tolerance(0));
+        }
+
+        [Fact]
+        public void SparkLineShowsEverySubgroup()
+        {
+            var c = new SparkLine();
+            new BelsavelSupport(host.Main, true, null).InitializeSparkLine(new System.Windows.Forms.Form(), c,
+                host.Family(true, ChartType.SpcControlChart, "SHAFT"), host.Options(true), false);
+
+            Assert.Equal(new[] { Max, 2.5, 4, 4, Max }, Plotted(c.PrimaryChart));
+            Assert.Equal(5, c.ChartData.NumRecordsPerChart);
+            Assert.Equal(new[] { 3.5, 3.5 - 0.729 * 3, 3.5 + 0.729 * 3 }, LimitValues(c.PrimaryChart), new Tolerance(2e-3));
+        }
+
+        [Fact]
+        public void ControlChartConstantsForSubgroupsOfFour()
+        {
+            // A2, A3, d2, D3, D4, B3, B4, E2 as tabulated (to 3 decimals)
+            int[] parameter = { 0, 1, 2, 5, 6, 7, 8, 9 };
+            Assert.Equal(new[] { 0.729, 1.628, 2.059, 0, 2.282, 0, 2.266, 2.660 },
+                parameter.Select(k => SPCControlParameters.GetSPCControlParameter(4, k)), new Tolerance(2e-3));
+        }
+
+        [Fact]
+        public void EmptyDataSetPlotsNothingAndDrawsNoLimit()
+        {
+            SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "NOTHING");
+
+            Assert.Equal(0, c.ChartData.CurrentNumberRecords);
+            Assert.Empty(Plotted(c.PrimaryChart));
+            Assert.Equal(new[] { double.NaN, double.NaN, double.NaN }, LimitValues(c.PrimaryChart), new Tolerance(0));
+        }
+
+        [Fact]
+        public void VaryingSubgroupSizesSizeTheRecordsToTheLargest()
+        {
+            SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "VARY");
+
+            Assert.Equal(4, c.ChartData.SampleSubgroupSize);
+            Assert.Equal(new[] { 2, 4.0 }, Plotted(c.PrimaryChart));
+        }
+    }
+}
