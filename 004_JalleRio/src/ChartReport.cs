@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.ComponentModel;
 using Microsoft.Win32;
+using OpenFileDialog = System.Windows.Forms.OpenFileDialog;
 using Microsoft.VisualBasic;
 using System.Net.Mail;
 using System.Runtime.InteropServices;

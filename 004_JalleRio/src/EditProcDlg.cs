@@ -126,7 +126,7 @@ namespace JalleRio
             }
 
             defectstr = "";
-            string[] codes = DMSProcess.GetDefectLabelsForProcess(ado, cfg, process.Trim());
+            var codes = DMSProcess.GetDefectLabelsForProcess(ado, cfg, process.Trim());
 
             foreach (var tmp in codes)
             {

@@ -556,7 +556,7 @@ namespace JalleRio
             dt.Columns.Add("Filter", typeof(string));
 
             bool qpVis = false;
-            string period = buildPeriodStr(out qpVis);
+            string period = buildPeriodStr(ref qpVis);
             string sql = buildFilterStr();
             List<String> singleKeys = new List<string>();
 

@@ -81,6 +81,38 @@ namespace JalleRio.Retrieval
         DashRetrievalGroup = 69,
         DesktopRP = 70,
         MWK = 71,
-        MoneyBag = 72
+        MoneyBag = 72,
+        /// <summary>
+        /// Names used by the dialogs (004) and DraneRel (001) for kinds stored under an existing number:
+        /// the chart skins that ChartOptions reads, the static desktops beside DynamicDesktop, the stored
+        /// inspections, and a dashboard package's dashboard, retrievals and data columns.
+        /// </summary>
+        SPCChartSkin = ChtSkinSPC,
+        DMSChartSkin = ChtSkinDMS,
+        DynamicSkinSPC = ChtSkinSPC,
+        DynamicSkinSPCTop5 = ChtSkinDMS,
+        StaticDesktop = ChartDesktop,
+        Inspections = InspectionCombinedXML,
+        DashBoard = Dashboard,
+        SPCRetrieval = DashboardRetrSPC,
+        DMSRetrieval = DashboardRetrDMS,
+        SPCDataColumn = SPCDataColumns,
+        DMSDataColumn = DMSDataColumns,
+        /// <summary>
+        /// Further kinds named by the dialogs (004); each has its own value.
+        /// </summary>
+        RetrievablesReport = 73,
+        DataCollectionReport = 74,
+        DetailReports = 75,
+        LRDetail = 76,
+        TODetail = 77,
+        CODetail = 78,
+        CADetail = 79,
+        SPCRun1 = 80,
+        OMRun1 = 81,
+        ISOCDF = 82,
+        ComponentHist = 83,
+        HistProb = 84,
+        Traceall = 85
     }
 }

@@ -404,7 +404,7 @@ namespace JalleRio.Scripting.Base
                     DRANERELMsg.Show(strb);
                     return;
                 }
-                else if (!DebugEng.ContextEval(txt, true, localscache, ref err))
+                else if (!DebugEng.ContextEval(txt, true, localscache, out err))
                 {
                     DRANERELMsg.Show("An error occurred: " + err);
                 }

@@ -58,7 +58,7 @@ namespace JalleRio.Scripting.Engines
         {
             // Display and device objects are removed from the type list offered to scripts of this
             // engine.
-            List<DRANERELCmdObj> removeObjS = new List<DRANERELCmdObj>(new DRANERELCmdObj[] { DRANERELCmdObj.display, DRANERELCmdObj.device });
+            List<DRANERELCmdObj> removeObjS = new List<DRANERELCmdObj>(new DRANERELCmdObj[] { DRANERELCmdObj.display, DRANERELCmdObj.serial });
             return ScriptName.GetDRANERELObjTypeList(removeObjS);
         }
 
@@ -116,7 +116,7 @@ namespace JalleRio.Scripting.Engines
             string code = "";
             if (doSerialSetupCode)
             {
-                code += ActionGenerator.GenSerialSetupCode(profile, force_portcheck: true);
+                code += ActionGenerator.GenSerialSetupCode(profile, includeOpenCheck: true);
             }
 
             Engine.SetVariable("partno", partno);
@@ -126,7 +126,7 @@ namespace JalleRio.Scripting.Engines
 
             // The persist dictionary is pushed into the shell created in GetVariables, so each run
             // sees the caller's dictionary rather than the one passed at construction.
-            SerialShell serial = Engine.GetVariable("serial");
+            SerialShell serial = (SerialShell)Engine.GetVariable("serial");
             serial.UpdatePersist(persistDict);
 
             // The message is evaluated and shown before the profile code is generated, then

@@ -42,7 +42,7 @@ namespace JalleRio.Scripting.Engines
             {
                 Task.Factory.StartNew(() =>
                     {
-                        string code = ActionGenerator.GenSerialSetupCode(profile, force_portcheck: true);
+                        string code = ActionGenerator.GenSerialSetupCode(profile, includeOpenCheck: true);
                         Engine.Execute(code);
 
                         profileDict[profile.ProfileName].mre.Set();

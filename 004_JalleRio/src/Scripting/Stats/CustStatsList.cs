@@ -218,7 +218,7 @@ namespace JalleRio.Scripting.Stats
                 // Deletion needs an explicit Yes; any other answer leaves the stat untouched.
                 if (HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.DeleteScript, cs.Label), MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
-                    CustomStat.Writer.Delete(Main.ADO(), cs);
+                    CustomStat.Writer.Delete(Main.ADO(), cs, null);
                     ReloadStats();
                 }
             }

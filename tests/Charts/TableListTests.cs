@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using JalleRio;
+using SelroVo;
+using Xunit;
+
+namespace Tests.Charts
+{
+    /// <summary>
+    /// The tables and lists the chart window shows, filled by BelsavelSupport from stored subgroups: the data
+    /// table, the statistics list and table, the multi-retrieval table, the no-data chart and list, the desktop
+    /// note, and the rows of the table drawn above a control chart. Hand values: subgroups (1,2,3,4), (2,4,4,6),
+    /// (3,3,5,5): mean 3.5, R-bar 3, UCL X 3.5 + 0.729 * 3 = 5.687.
+    /// </summary>
+    public class TableListTests
+    {
+        static readonly ControlChartHost host = Make();
+
+        static ControlChartHost Make()
+        {
+            var h = new ControlChartHost("cc_tables");
+            h.StoreSubgroups("SHAFT", 0, new[] { 1.0, 2, 3, 4 }, new[] { 2.0, 4, 4, 6 }, new[] { 3.0, 3, 5, 5 });
+            Tests.Support.CfgTables.Create(h.Db, TableName.Hsirpt);
+            return h;
+        }
+
+        /// <summary>The statistics report picker answering "Default", as a user would.</summary>
+        sealed class PickDefault : IStatReportDlg
+        {
+            public bool ShowDialogOK(string title, bool allowSetAll) { return true; }
+            public object Selected() { return JalleRio.Properties.Resources.Default; }
+            public bool OkForAll() { return false; }
+        }
+
+        static BelsavelSupport Fill(object control, string key, StatisticsList list = null, IStatReportDlg dialog = null, ChartOptions options = null)
+        {
+            var bs = new BelsavelSupport(host.Main, dialog == null, dialog);
+            bs.InitializeChart(new Form(), control, ChartType.SpcControlChart, host.Family(true, ChartType.SpcControlChart, key), options ?? host.Options(true),
+                list ?? new StatisticsList(), new DataGridView(), false, new Size(800, 600), false);
+            return bs;
+        }
+
+        static Dictionary<string, string> Lines(StatisticsList list)
+        {
+            return list.StatsListView.Items.Cast<ListViewItem>().ToDictionary(i => i.SubItems[0].Text, i => i.SubItems[1].Text);
+        }
+
+        static HSIDataTable Table(DataColumnType type) { return new HSIDataTable(type, host.Cfg, 2, 2, 4, 0, host.Main.sys); }
+
+        [Fact]
+        public void DataTableListsEveryStoredSubgroupAndSelectsTheLast()
+        {
+            HSIDataTable t = Table(DataColumnType.Data);
+            Fill(t, "SHAFT");
+
+            DataGridView g = t.DataGrid();
+            Assert.Equal(3, g.Rows.Count);
+            Assert.Equal(new[] { "2", "4", "4", "6", "4", "4", "SHAFT" },
+                new[] { "DATA1", "DATA2", "DATA3", "DATA4", "XBar", "Range", "PARTNO" }.Select(c => Convert.ToString(g.Rows[1].Cells[c].Value).Trim()));
+            Assert.Equal("X-Bar", g.Columns["XBar"].HeaderText);
+            Assert.Equal(2, t.CurrentRowIndex());
+        }
+
+        [Fact]
+        public void StatisticsListBesideAControlChartShowsTheControlStatistics()
+        {
+            var list = new StatisticsList();
+            Fill(new SPCTimeVariableControlChart(), "SHAFT", list);
+
+            Dictionary<string, string> lines = Lines(list);
+            Assert.Equal("SHAFT", lines["Part"]);
+            Assert.Equal("3.500", lines["Mean"]);
+            Assert.Equal("3.000", lines["R-Bar"]);
+            Assert.Equal("5.687", lines["UCL X"]);
+            Assert.Equal("3", lines["Total Subgroups"]);
+        }
+
+        [Fact]
+        public void StatisticsListTakesTheChartsReportOrAsksForOneUnlessSilent()
+        {
+            ChartOptions options = host.Options(true);
+            options.SetReportName(ReportType.StatisticsListSPC, JalleRio.Properties.Resources.Default);
+            var list = new StatisticsList();
+            Fill(list, "SHAFT", list, null, options);
+            Assert.Equal("3.500", Lines(list)["Mean"]);
+
+            list = new StatisticsList();
+            Fill(list, "SHAFT", list, new PickDefault());
+            Assert.Equal("3.500", Lines(list)["Mean"]);
+
+            // Silent, with no dialog to ask: only the message.
+            list = new StatisticsList();
+            Fill(list, "SHAFT", list);
+            Assert.Equal(new[] { "No report is set." }, list.StatsListView.Items.Cast<ListViewItem>().Select(i => i.Text));
+        }
+
+        [Fact]
+        public void StatisticsTableHasAColumnPerStatisticAndARowPerRetrieval()
+        {
+            ChartOptions options = host.Options(true);
+            options.SetReportName(ReportType.StatisticsTableSPC, JalleRio.Properties.Resources.Default);
+            HSIDataTable t = Table(DataColumnType.SPCStat);
+            Fill(t, "SHAFT", null, null, options);
+
+            DataGridView g = t.DataGrid();
+            Assert.Equal(1, g.Rows.Count);
+            Assert.Equal("3.500", g.Rows[0].Cells["Mean"].Value);
+            Assert.Equal("5.687", g.Rows[0].Cells["UCL X"].Value);
+        }
+
+        [Fact]
+        public void MultiRetrievalTableHeadsTheDataWithTheRetrievalKey()
+        {
+            HSIDataTable t = Table(DataColumnType.MultSPC);
+            Fill(t, "SHAFT");
+
+            string[] lines = t.GetText().Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            Assert.Contains("SHAFT", lines[0].Split('\t'));
+            Assert.Equal(new[] { "2", "4", "4", "6" }, lines[3].Split('\t').Skip(2).Take(4));
+        }
+
+        [Fact]
+        public void NoDataChartSaysSoAndItsListKeepsTheBasicStatistics()
+        {
+            var chart = new NoDataChart();
+            var list = new StatisticsList();
+            Fill(chart, "NOPART", list);
+
+            Assert.Equal("No chart is available.", chart.DisplayMessage);
+            Assert.Equal("No data found.", list.StatsListView.Items[0].Text);
+            Assert.Equal("0", Lines(list)["Total Values"]);
+        }
+
+        [Fact]
+        public void NoDataListPutsEachNewKeyOnTopWithItsSortedEntries()
+        {
+            var l = new NoDataList(host.Main.sys);
+            BelsavelSupport bs = Fill(l, "SHAFT");
+            l.AddToList(new Dictionary<string, List<string>> { { "SHAFT", new List<string> { "b", "a" } } }, null);
+            l.AddToList(new Dictionary<string, List<string>> { { "GEAR", new List<string> { "c" } } }, null);
+
+            Assert.Equal("GEAR\r\n  c\r\n\r\nSHAFT\r\n  a\r\n  b\r\n", bs.GetText("caption"));
+        }
+
+        [Fact]
+        public void DesktopNoteGivesBackItsRichTextAndPlainText()
+        {
+            var note = new RtfDisplay();
+            var bs = new BelsavelSupport(host.Main, true, null);
+            bs.InitializeDesktopNote(new Form(), note);
+            note.Rtf = @"{\rtf1\ansi Hello {\b world}\par}";
+
+            Assert.StartsWith("Hello world", bs.HtmlBody(null, false));
+            string file = Path.Combine(host.Db.Folder, "note.rtf");
+            bs.SaveAsFile(file, "RTF", "caption", false);
+            Assert.Contains(@"\b world", File.ReadAllText(file));
+            bs.SaveAsFile(file, "TXT", "caption", false);
+            Assert.StartsWith("caption\r\n\r\nHello world", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void ControlChartTableShowsTheStoredGridRowsFilledFromTheStatistics()
+        {
+            new JalleRio.Retrieval.HSIReport(host.Db.Ado, host.Cfg, "SPC MANAGER").Upsert("Grid", JalleRio.Retrieval.HSIReportType.SPCDataGridTitles, "Part ^^010||n=~~000|||||||||");
+            ChartOptions options = host.Options(true);
+            options.ControlShowDataTable = true;
+            options.SetReportName(ReportType.CtlDataGridStaticSPC, "Grid");
+            var chart = new SPCTimeVariableControlChart();
+            Fill(chart, "SHAFT", null, null, options);
+
+            string[] texts = chart.chartObjectsArrayList.OfType<StringLabel>().Select(l => l.TextString).ToArray();
+            Assert.Equal(new[] { "Part SHAFT", "", "n=Subgroup Size: 4" }, texts.Take(3));
+            Assert.Same(chart.ChartTable.GetChartLabel(0), chart.chartObjectsArrayList.OfType<StringLabel>().First());
+        }
+    }
+}
