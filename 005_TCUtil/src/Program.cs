@@ -37,7 +37,7 @@ namespace TCUtil
             HC.Main.ShutDown();
             if ((errorMessage != null) && (errorMessage.Length > 0))
             {
-                HC.HSIMsg.Show(errorMessage);
+                HC.DRANERELMsg.Show(errorMessage);
             }
             Application.Exit();
             // The process ends with code 0 even when an error was shown.
