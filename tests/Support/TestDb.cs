@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using JalleRio;
 using MySql.Data.MySqlClient;
 
@@ -7,7 +8,8 @@ namespace Tests.Support
 {
     /// <summary>
     /// A fresh MariaDB database with the shipped base schema, and a settings folder whose
-    /// settings.dranerel points at it (no serial number: tests start behind the licence check).
+    /// settings.dranerel points at it (no serial number: tests start behind the licence check);
+    /// args are the program's command line (e.g. ConfigID=2) as the settings read it.
     /// The server is SPC_TEST_SERVER, by default the local MariaDB that .ci/run starts.
     /// </summary>
     public sealed class TestDb
@@ -19,7 +21,7 @@ namespace Tests.Support
         public readonly DRANERELSettings Settings;
         public readonly HSIADO Ado;
 
-        public TestDb(string name)
+        public TestDb(string name, params string[] args)
         {
             Name = "spc_test_" + name.ToLowerInvariant();
             Run("DROP DATABASE IF EXISTS " + Name + "; CREATE DATABASE " + Name, null);
@@ -30,7 +32,7 @@ namespace Tests.Support
             File.WriteAllText(Path.Combine(Folder, "settings.dranerel"),
                 "[CurrentConnection]\nCurrentConnectString=Local\n[ConnectStrings]\nLocal=" +
                 DRANERELStrings.Encrypt(Server + "Database=" + Name + ";HSIProvider=MySQL Data Provider;") + "\n");
-            Settings = new DRANERELSettings(new[] { "Redirect=" + Folder });
+            Settings = new DRANERELSettings(new[] { "Redirect=" + Folder }.Concat(args).ToArray());
             Ado = new HSIADO(Settings);
         }
 
