@@ -139,7 +139,7 @@ namespace DraneRel
                     else if (Ext == FileExtensions.PythonScript)
                     {
                         type = DashImportType.PythonScript;
-                        filename = importPythonScript(cfg, Name, text, exportPath, curDT, DesignType.Script, userName);
+                        filename = importPythonScript(cfg, Name, text, exportPath, curDT, DesignType.Dashboard, userName);
                     }
 
                     else if (Ext == FileExtensions.PythonRetrievalSPC)
@@ -395,9 +395,9 @@ namespace DraneRel
         {
             string filename = string.Empty;
 
-            // The existence check lists only Script-type names, while the lookup below uses the
+            // The existence check lists only dashboard script names, while the lookup below uses the
             // requested type.
-            List<string> names = ScriptStorage.GetNames(Main.ADO(), cfg, DesignType.Script);
+            List<string> names = ScriptStorage.GetNames(Main.ADO(), cfg, DesignType.Dashboard);
             if (names.Contains(name))
             {
                 ScriptEntry entry = new ScriptEntryManager(Main.ADO(), cfg).GetEntry(ScriptStorage.GetScriptType(type), name, 0, true);
@@ -514,16 +514,17 @@ namespace DraneRel
         }
  
         /// <summary>
-        /// Maps a legacy key to its storage folder. Keys without a case use the default folder.
+        /// Maps a legacy key to its storage folder: the DMS kinds to the DMS data folder, the others
+        /// to the SPC data folder, where LegacyFilterManager and StatsList read them.
         /// </summary>
         private static PathType GetPath(int type)
         {
             switch (type)
             {
-                case DRANERELKeys.DYNAMIC: return PathType.SPC_FILTER_FOLDERS;
-                case DRANERELKeys.MSF: return PathType.DMS_FILTER_FOLDERS;
-                case DRANERELKeys.DVSL: return PathType.DMS_FILTER_FOLDERS;
-                default: return PathType.FILENAME_DEFAULT;
+                case DRANERELKeys.MSF:
+                case DRANERELKeys.MVF:
+                case DRANERELKeys.DVSL: return PathType.DMSData;
+                default: return PathType.SPCData;
             }
         }
 
@@ -551,12 +552,12 @@ namespace DraneRel
             {
                 case DRANERELKeys.DYNAMIC: return cfg.GetTable(TableName.HSIX);
                 case DRANERELKeys.VRS_NV: return cfg.GetTable(TableName.VNV);
-                case DRANERELKeys.SSF: return cfg.GetTable(TableName.SSF);
-                case DRANERELKeys.SVF: return cfg.GetTable(TableName.SVF);
-                case DRANERELKeys.SVSL: return cfg.GetTable(TableName.SVSL);
-                case DRANERELKeys.MSF: return cfg.GetTable(TableName.MSF);
-                case DRANERELKeys.MVF: return cfg.GetTable(TableName.MMF);
-                case DRANERELKeys.DVSL: return cfg.GetTable(TableName.MVSL);
+                case DRANERELKeys.SSF: return cfg.GetTable(TableName.Filter);
+                case DRANERELKeys.SVF: return cfg.GetTable(TableName.Sfilter);
+                case DRANERELKeys.SVSL: return cfg.GetTable(TableName.Statlist);
+                case DRANERELKeys.MSF: return cfg.GetTable(TableName.Dfilter);
+                case DRANERELKeys.MVF: return cfg.GetTable(TableName.Dashsw);
+                case DRANERELKeys.DVSL: return cfg.GetTable(TableName.Dstats);
                 default: return string.Empty;
             }
         }

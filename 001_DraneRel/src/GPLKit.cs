@@ -33,7 +33,7 @@ namespace DraneRel
             HSIReport rpt = new HSIReport(Main.ADO(), tkDst, userName);
             HSICfg cfg = new HSICfg(Main.ADO(), intCFG.ToString(), Main.Settings(), Main.Settings(), false);
 
-            string importPath = Application.StartupPath + @"\Import\";
+            string importPath = Environment.CurrentDirectory + @"\Import\";
             // Without the Import folder nothing is imported, and this message is the whole result.
             if(!Directory.Exists(importPath)){ return "Unable to find the kit folders."; }
             List<string> cpzs = getfiles(importPath, "CPZ");
@@ -46,20 +46,29 @@ namespace DraneRel
 
             foreach (string file in cpzs)
             {
-                InspImportResult iir = ImportExportInspection.Import(file, getName(file), cfg.GetPath(PathType.Path5), Main.ADO(), cfg, userName);
-                if (iir.HasError) { strError += iir.error + "\r\n"; }
+                // A package that is no zip, or whose tables are missing, throws; that item fails
+                // and the other items are still imported.
+                try
+                {
+                    InspImportResult iir = ImportExportInspection.Import(file, getName(file), cfg.GetPath(PathType.Path5), Main.ADO(), cfg, userName);
+                    if (iir.HasError) { strError += Path.GetFileName(file) + ": " + iir.error + "\r\n"; }
+                }
+                catch (Exception ex)
+                {
+                    strError += Path.GetFileName(file) + ": " + ex.Message + "\r\n";
+                }
             }
 
             foreach (string file in cpx20)
             {
                 InspImportResult iir = ImportExportInspection.Import20(file, getName(file), cfg.GetPath(PathType.Path5), Main.ADO(), cfg, userName);
-                if (iir.HasError) { strError += iir.error + "\r\n"; }
+                if (iir.HasError) { strError += Path.GetFileName(file) + ": " + iir.error + "\r\n"; }
             }
 
             foreach (string file in cpx23)
             {
                 InspImportResult iir = ImportExportInspection.Import23(file, getName(file), cfg.GetPath(PathType.Path5), Main.ADO(), cfg, userName);
-                if (iir.HasError) { strError += iir.error + "\r\n"; }
+                if (iir.HasError) { strError += Path.GetFileName(file) + ": " + iir.error + "\r\n"; }
             }
 
             foreach (string file in dtxs)
@@ -68,9 +77,8 @@ namespace DraneRel
             }
             foreach (string file in dbzs)
             {
-                // The dashboard import result is not checked, so dashboard failures are not added
-                // to the error text.
                 DashImportResult dir = DashImport.ImportDBZ(cfg, file, getName(file), HSIStrings.GetUserDocFilePath(cfg, getName(file), GetExtensionDefault(18), DateTime.Now), rpt, userName);
+                if (dir.error.Length > 0) { strError += Path.GetFileName(file) + ": " + dir.error + "\r\n"; }
             }
             foreach(string file in pys)
             {
@@ -99,7 +107,7 @@ namespace DraneRel
             // to a file in the user's document path. Upsert then overwrites it.
             if(rpt.Exists(reportName, reportType))
             {
-                exportItem(reportType, reportName, HSIStrings.GetUserDocFilePath(cfg, reportName, GetExtensionDefault((int)reportType), dt));
+                exportItem(rpt, reportType, reportName, HSIStrings.GetUserDocFilePath(cfg, reportName, GetExtensionDefault((int)reportType), dt));
             }
             string text = File.ReadAllText(filePath);
             string retVal = rpt.Upsert(reportName, reportType, text);
@@ -107,15 +115,14 @@ namespace DraneRel
             // Upsert signals failure with non-empty text.
             if (retVal.Length > 0)
             {
-                return HSIStrings.GetResourceString(JalleRio.Properties.Resources.UnableToSave, retVal) + "\r\n"; 
+                return HSIStrings.GetResourceString(JalleRio.Properties.Resources.UnableToSave, reportName) + " " + retVal + "\r\n"; 
             }
 
            return string.Empty; 
         }
 
-        private static void exportItem(HSIReportType reportType, string reportName, string fileName)
+        private static void exportItem(HSIReport rpt, HSIReportType reportType, string reportName, string fileName)
         {
-            HSIReport rpt = Main.Report;
             string text = rpt.GetText(reportName, reportType, false);
 
             StreamWriter sw = File.CreateText(fileName);
@@ -176,13 +183,14 @@ namespace DraneRel
         }
 
         /// <summary>
-        /// The extension is used as a wildcard pattern, for example "*.CPZ". The search covers only
-        /// the top level of the folder, and Directory.GetFiles throws if the folder is missing.
+        /// Files whose extension matches in any case, as on Windows (for example "CPZ" also finds
+        /// a.cpz). The search covers only the top level of the folder, and Directory.GetFiles
+        /// throws if the folder is missing.
         /// </summary>
         private static List<string> getfiles(string basepath, string extension)
         {
             List<string> files = new List<string>();
-            string[] cpzs = Directory.GetFiles(basepath, "*." + extension);
+            string[] cpzs = Directory.GetFiles(basepath).Where(f => f.EndsWith("." + extension, StringComparison.OrdinalIgnoreCase)).ToArray();
             foreach(string file in cpzs)
             {
                 files.Add(file);
@@ -366,12 +374,34 @@ namespace DraneRel
             }
             return uids;
         }
+        /// <summary>
+        /// Copies the kit's DATA folder (beside Import and SCRIPTS) into the configuration's
+        /// folder, the path the data tables' file names are relative to. A kit without one has
+        /// no data files.
+        /// </summary>
         private static void CopyFiles(string suffix)
         {
+            DirectoryInfo source = new DirectoryInfo(Path.Combine(Environment.CurrentDirectory, "DATA"));
+            if (source.Exists)
+            {
+                CopyAllFiles(source, new DirectoryInfo(Main.Config().fullPath(suffix)));
+            }
         }
 
+        /// <summary>
+        /// Copies the folder tree, replacing files of the same name.
+        /// </summary>
         private static void CopyAllFiles(DirectoryInfo source, DirectoryInfo destination)
         {
+            destination.Create();
+            foreach (FileInfo file in source.GetFiles())
+            {
+                file.CopyTo(Path.Combine(destination.FullName, file.Name), true);
+            }
+            foreach (DirectoryInfo folder in source.GetDirectories())
+            {
+                CopyAllFiles(folder, destination.CreateSubdirectory(folder.Name));
+            }
         }
 
         private static int CreateOrUpdateCFGandUser(int cfgID, string CfgName, string UserName, int RoleID, string Suffix, string PathAppend)
@@ -522,8 +552,8 @@ namespace DraneRel
                 Directory.CreateDirectory(Main.Config().fullPath(frmM.txtPath.Text));
             }
             System.Diagnostics.Process p = new System.Diagnostics.Process();
-            p.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory + "TCUtil.exe";
-            p.StartInfo.Arguments = "UserName=\"SPC MANAGER\" -@ Password=\"ENCRYPTED_PASSWORD_PLACEHOLDER\" ConfigID=" + CfgID.ToString() + " Close";
+            p.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TCUtil.exe");
+            p.StartInfo.Arguments = "UserName=\"SPC MANAGER\" -@ Password=\"" + DRANERELStrings.Encrypt("-@SPC MANAGER") + "\" ConfigID=" + CfgID.ToString() + " Close";
             p.Start();
             // Blocks until the utility exits, so the tables exist before data is inserted. Its
             // exit code is not checked.
@@ -549,7 +579,7 @@ namespace DraneRel
             string strRetVal = string.Empty;
             // ScriptPath is static and shared by every RunScript variant, so it must be set before
             // any of them runs.
-            ScriptPath = Application.StartupPath + "\\SCRIPTS\\";
+            ScriptPath = Environment.CurrentDirectory + "\\SCRIPTS\\";
 
             // The numbers are progress percentages for the bar. They need not be unique:
             // DDAT_AUX_DATE and DDT share 23, and DNOTE and DNOTE_DATE share 29. A missing script
@@ -683,6 +713,7 @@ namespace DraneRel
                             sqlI = sqlI.Replace("char", " chr");
                         }
                         Main.ADO().ExecuteSQL(strSQL + sqlI);
+                        if (Main.ADO().HasError()) { return Main.ADO().ErrorMessage(false) + "\r\n"; }
                     }
                 }
                 catch (Exception ex)
@@ -720,6 +751,7 @@ namespace DraneRel
                     for (int i = 0; i < fileArray.Length; i++)
                     {
                         Main.ADO().ExecuteSQL(strSQL + fileArray[i]);
+                        if (Main.ADO().HasError()) { return Main.ADO().ErrorMessage(false) + "\r\n"; }
                         // Every 750 rows the progress bar steps and the message loop is pumped, so
                         // the progress form keeps repainting during long inserts. Row 0 is skipped
                         // so the bar does not step before any work is done.
@@ -774,6 +806,7 @@ namespace DraneRel
                         strSQLrep = strSQLrep.Replace("^@@2M^", d2);
                         
                         Main.ADO().ExecuteSQL(strSQL + strSQLrep);
+                        if (Main.ADO().HasError()) { return Main.ADO().ErrorMessage(false) + "\r\n"; }
                         if (i > 0 && i % 750 == 0)
                         {
                             frmP.IncrementStatus();

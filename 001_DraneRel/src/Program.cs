@@ -36,15 +36,14 @@ namespace DraneRel
 
                         //After installing, start PC Collect and run Generate Data script automatically for the user.
                         //This makes the data generation process a little simpler for the user.
-                        string dir = System.Environment.GetEnvironmentVariable("ProgramFiles(x86)");
-                        // On a system where the variable is undefined, dir is null and EndsWith
-                        // throws; this is caught by the handler below.
+                        // Where the variable is undefined (not Windows) the program is looked for at the root.
+                        string dir = System.Environment.GetEnvironmentVariable("ProgramFiles(x86)") ?? string.Empty;
                         if (!dir.EndsWith("\\")) {
                             dir += "\\";
                         }
                         String appPath = dir + "Belsavel Systems\\GainSeeker\\PCCollect.Exe";
                         if (!File.Exists(appPath)) {
-                            dir = System.Environment.GetEnvironmentVariable("ProgramFiles");
+                            dir = System.Environment.GetEnvironmentVariable("ProgramFiles") ?? string.Empty;
                             if (!dir.EndsWith("\\")) {
                                 dir += "\\";
                             }

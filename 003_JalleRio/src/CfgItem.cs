@@ -454,11 +454,8 @@ namespace JalleRio
         /// The expanded_db keys keep their underscores as part of the key name.
         /// </summary>
         expanded_db_psd,               
-        sizeDev = expanded_db_psd,
         expanded_db_pd,                
-        sizeAct = expanded_db_pd,
         expanded_db_u,                 
-        sizeHist = expanded_db_u,
         webcheckeditems,                 
         webrestrictlist,                 
         webrequireentry,                 
@@ -994,6 +991,9 @@ namespace JalleRio
         dms_Std_HideOtherList,
         dms_Gen_Col2Name,
         DLabel,
-        AltName
+        AltName,
+        sizeDev,
+        sizeAct,
+        sizeHist
     }
 }

@@ -62,8 +62,8 @@ namespace JalleRio
 
         /// <summary>
         /// The coarse check uses only whether the chart is SPC. Group, spec and individual-limit
-        /// label fonts need spc to be true, and every other font is accepted. A font value not
-        /// listed also returns true, so a new font is allowed here until it is handled explicitly.
+        /// label fonts need spc to be true, and every other listed font is accepted. A font not listed
+        /// is not an option.
         /// </summary>
         public bool ChartFontOK(ChartFonts chartFont, bool spc)
         {
@@ -86,7 +86,8 @@ namespace JalleRio
                 case ChartFonts.IndLimLabels:
                     return (spc == true);
             }
-            return true;
+            // The members not listed are the chart library's own names, with no configuration keys.
+            return false;
         }
 
         /// <summary>
@@ -247,7 +248,7 @@ namespace JalleRio
 
         /// <summary>
         /// Background, plot, data and grid row colours are accepted for any spc value. CuSum and
-        /// zone colours need spc true, and any unlisted colour value is accepted.
+        /// zone colours need spc true; no other colour is an option.
         /// </summary>
         public bool ChartColorOK(ChartColors chartColor, bool spc)
         {
@@ -266,7 +267,8 @@ namespace JalleRio
                 case ChartColors.Zone3:
                     return (spc == true);
             }
-            return true;
+            // The members not listed are the chart library's own names, with no configuration keys.
+            return false;
         }
 
         /// <summary>
@@ -386,7 +388,7 @@ namespace JalleRio
         /// <summary>
         /// Spec, individual-limit, part, anchor and histogram-curve lines need spc true. Ten-times
         /// and OEE goal and accept lines need spc false. Data, control, gate, axis and grid lines
-        /// are accepted for either, and an unlisted line is accepted too.
+        /// are accepted for either; a line not listed is not an option.
         /// </summary>
         public bool LineOK(Lines line, bool spc)
         {
@@ -409,7 +411,8 @@ namespace JalleRio
                 case Lines.OEEAccept:
                     return (spc == false);
             }
-            return true;
+            // The members not listed are the chart library's own names, with no configuration keys.
+            return false;
         }
 
         /// <summary>
@@ -597,7 +600,7 @@ namespace JalleRio
         /// <summary>
         /// Each report type belongs to one side. SPC reports need spc true, and DMS reports such as
         /// the detail reports and the DMS control data grids need spc false. A report not listed is
-        /// accepted.
+        /// not an option.
         /// </summary>
         public bool ReportOK(ReportType report, bool spc)
         {
@@ -621,7 +624,8 @@ namespace JalleRio
                 case ReportType.CtlDataGridDynamicDMS:
                     return (spc == false);
             }
-            return true;
+            // The members not listed are the chart library's own names, with no configuration keys.
+            return false;
         }
 
         /// <summary>
@@ -718,8 +722,8 @@ namespace JalleRio
         }
 
         /// <summary>
-        /// Only individual-data markers need spc true, and the four OEE markers need spc false. All
-        /// other markers, and any unlisted marker, are accepted.
+        /// Only individual-data markers need spc true, and the four OEE markers need spc false. The
+        /// other listed markers are accepted; a marker not listed is not an option.
         /// </summary>
         public bool MarkerOK(Markers marker, bool spc)
         {
@@ -741,7 +745,8 @@ namespace JalleRio
                 case Markers.OEEQ:
                     return (spc == false);
             }
-            return true;
+            // The members not listed are the chart library's own names, with no configuration keys.
+            return false;
         }
 
         /// <summary>

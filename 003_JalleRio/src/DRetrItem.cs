@@ -8,6 +8,9 @@ namespace JalleRio
         FilterName = 0,
         FilterContent = 1,
         Period = 2,
+        // The dialogs' other names of Period and Filter.
+        CtrlBarCol = Period,
+        dateperiod = Period,
         Query = 3,
         ExcludeOutliers = 4,
         NumDec = 5,
@@ -33,9 +36,9 @@ namespace JalleRio
         /// <summary>
         /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
         /// </summary>
-        Filter = 24,
-        CtrlBarCol = 25,
-        DataFlag = 26,
+        DataFlag = 24,
+        restrictfilter = DataFlag,
+        Filter = DataFlag,
         CPCPKCalc = 27,
         DefaultDecimals = 28,
         RoundingDecimals = 29,
@@ -52,8 +55,6 @@ namespace JalleRio
         CtrlDataType = 40,
         Limit = 41,
         Phase2 = 42,
-        SPCFilter = 43,
-        restrictfilter = 44,
-        dateperiod = 45
+        SPCFilter = 43
     }
 }

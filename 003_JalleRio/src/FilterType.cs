@@ -10,27 +10,27 @@ namespace JalleRio
         SPCStatistics,
         DMSStatistics,
         /// <summary>
-        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// The names the dialogs (004) use for the same four kinds, each file its own spelling.
         /// </summary>
-        Events,
-        Notes,
-        DataCollection,
-        Specs,
-        Stat,
-        Moni,
-        PSPCFilter,
-        PDMSFilter,
-        TraceFilter,
-        DMSFilter,
-        FileStat,
-        ChartStat,
-        FromChart,
-        ViewOnly,
-        Program,
-        Printer,
-        SPCPart,
-        Header,
-        QCS,
-        Trace
+        Events = SPCStatistics,
+        Notes = DMSStatistics,
+        DataCollection = SPC,
+        Specs = DMS,
+        Stat = SPCStatistics,
+        Moni = DMSStatistics,
+        PSPCFilter = SPCStatistics,
+        PDMSFilter = DMSStatistics,
+        TraceFilter = SPC,
+        DMSFilter = DMS,
+        FileStat = DMSStatistics,
+        ChartStat = SPCStatistics,
+        FromChart = SPC,
+        ViewOnly = DMS,
+        Program = SPC,
+        Printer = DMS,
+        SPCPart = SPC,
+        Header = DMS,
+        QCS = SPCStatistics,
+        Trace = DMSStatistics
     }
 }

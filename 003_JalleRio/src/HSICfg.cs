@@ -1493,6 +1493,11 @@ namespace JalleRio
                 case "tbltraceprimst":
                     return "TRPRIMST";
 
+                // Names the design manager and the compare dialog use for the script table.
+                case "tblscripts":
+                case "tbldranerel_config_scripts":
+                    return GetTable(TableName.Hsiscripts);
+
                 case "Hsict":
                     return "HSICT";
 
@@ -2930,7 +2935,8 @@ namespace JalleRio
 
         public string GetCfgStr(CfgItem item)
         {
-            return getAny(item.ToString());
+            // ConfigID is no stored key: it names this configuration's own ID.
+            return item == CfgItem.ConfigID ? ID.ToString() : getAny(item.ToString());
         }
 
         private string getAny(string key)

@@ -6,9 +6,14 @@ namespace JalleRio
     /// </summary>
     public enum TableFonts
     {
-        Data,
+        // Datasheet, StatsList and NotesCalcs are the dialogs' names of the three table fonts (ChartReport).
+        // Datasheet is listed first so that ToString() gives "Data".
+        Datasheet,
+        Data = Datasheet,
         StatList,
+        StatsList = StatList,
         StatTable,
+        NotesCalcs = StatTable,
         /// <summary>
         /// Names used by the chart library (002) and the dialogs (004); keys only.
         /// </summary>
@@ -24,9 +29,6 @@ namespace JalleRio
         Stats,
         StatisticsList,
         PrimaryTable,
-        ExtraButtonPanel,
-        Datasheet,
-        StatsList,
-        NotesCalcs
+        ExtraButtonPanel
     }
 }

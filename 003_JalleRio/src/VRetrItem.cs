@@ -10,8 +10,14 @@ namespace JalleRio
         Query,
         FilterName,
         FilterContent,
-        Period,
+        // The dialogs' other names of Period, Count and Filter; each name that ToString() must give
+        // sits where Enum.ToString finds its number.
+        CtrlBarCol,
+        Period = CtrlBarCol,
+        dateperiod = CtrlBarCol,
         Count,
+        CtrlBarSS = Count,
+        SPCCount = Count,
         Group,
         Column,
         ControlMethod,
@@ -41,10 +47,9 @@ namespace JalleRio
         /// <summary>
         /// Retrieval settings used by the dialogs (004).
         /// </summary>
-        Filter,
-        CtrlBarSS,
-        CtrlBarCol,
         DataFlag,
+        restrictfilter = DataFlag,
+        Filter = DataFlag,
         PairedSampleGroupOptions,
         CusumH,
         CusumK,
@@ -69,14 +74,11 @@ namespace JalleRio
         Limit,
         Phase2,
         Phase3,
-        SPCCount,
         PSSpec,
         vssenable,
         vssbooknumber,
         vssrecentelapsedhours,
         vss24hourclock,
-        forcelastdate,
-        restrictfilter,
-        dateperiod
+        forcelastdate
     }
 }

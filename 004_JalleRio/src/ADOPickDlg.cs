@@ -976,7 +976,7 @@ namespace JalleRio
             object[] o = {null, cs};
             cs = (string)Portal.PortalMethod(PortalType.PasswordUtils, "8hds6", o);
             //
-            bool b = settings.SaveSetting(chkSave.Checked, SettingsSections.Database, name, cs);
+            bool b = settings.SaveSetting(chkSave.Checked, SettingsSections.ConnectStrings, name, cs);
             if(!b) 
             { 
                 HSIMsg.Show(Properties.Resources.UnableSave);
@@ -1368,7 +1368,7 @@ namespace JalleRio
                     }
                     object[] o = {null, ConnectionStringParser.ConnectProviderString(cs, cboDBProvider.Text)};
                     cs = (string)Portal.PortalMethod(PortalType.PasswordUtils, "666uu",o);
-                    b = settings.SaveSetting(chkSave.Checked, SettingsSections.Database, name, cs);
+                    b = settings.SaveSetting(chkSave.Checked, SettingsSections.ConnectStrings, name, cs);
                 }
                 if(b)
                 {

@@ -54,8 +54,8 @@ namespace JalleRio
             bool bDel = false;
             HSIADO ado = Main.ADO();
 
-            string sSet = Main.Config().GetTable(TableName.hsiSpcData);
-            string sGoal = Main.Config().GetTable(TableName.hsiSpcGoal);
+            string sSet = Main.Config().GetTable(TableName.Vdata);
+            string sGoal = Main.Config().GetTable(TableName.Vdat_aux);
             // Goal rows are joined on the aux key columns so the rows read for the audit carry
             // them with each data row.
             string sFrom = sSet + " LEFT OUTER JOIN " + sGoal + " ON " + sSet + ".PARTNO = " + sGoal + ".PARTNOAUX" +
@@ -68,9 +68,9 @@ namespace JalleRio
             // and bFound stays true, and both uses below are skipped by their own flags.
             if (bAudit || savePN)
             {
-                string sEvent = Main.Config().GetTable(TableName.hsiSpcEvent);
-                string sCause = Main.Config().GetTable(TableName.hsiSpcCause);
-                string sAction = Main.Config().GetTable(TableName.hsiSpcAction);
+                string sEvent = Main.Config().GetTable(TableName.Eventca);
+                string sCause = Main.Config().GetTable(TableName.Cause);
+                string sAction = Main.Config().GetTable(TableName.Action);
                 string sLeft1 = " LEFT OUTER JOIN " + sEvent + " on " + sSet + ".EVENT = " + sEvent + ".CODENUM";
                 string sLeft2 = " LEFT OUTER JOIN " + sCause + " on " + sSet + ".CAUSE = " + sCause + ".CODENUM";
                 string sLeft3 = " LEFT OUTER JOIN " + sAction + " on " + sSet + ".ACTIONTAKEN = " + sAction + ".CODENUM";
@@ -92,7 +92,7 @@ namespace JalleRio
             // afterward.
             if (bAudit && bFound)
             {
-                GetAuditInfo(AuditType.MeasurementData, dt, out sTable, out sPN, out iUdl, out sFacets, out sNotes, out alSrch, out alAddl);
+                GetAuditInfo(AuditType.SPCData, dt, out sTable, out sPN, out iUdl, out sFacets, out sNotes, out alSrch, out alAddl);
             }
             if (savePN && bFound)
             {
@@ -110,7 +110,7 @@ namespace JalleRio
                 if (bAudit && bFound)
                 {
                     // The audit entry is set only after the delete succeeded.
-                    SetAuditInfo(AuditType.MeasurementData, sTable, null, iUdl, sFacets, sNotes, alSrch, alAddl);
+                    SetAuditInfo(AuditType.SPCData, sTable, null, iUdl, sFacets, sNotes, alSrch, alAddl);
                 }
                 deleteMon(where, whereAux, true);
             }
@@ -126,7 +126,7 @@ namespace JalleRio
             bool bDel = false;
             HSIADO ado = Main.ADO();
 
-            string sTable = Main.Config().GetTable(TableName.hsiSpcNote);
+            string sTable = Main.Config().GetTable(TableName.Vnote);
 
             bool bAudit = Main.Config().GetBool(CfgItem.AuditData);
             DataTable dt = null;
@@ -147,7 +147,7 @@ namespace JalleRio
             List<string> alAddl = null;
             if (bAudit && bFound)
             {
-                GetAuditInfo(AuditType.DataNote, dt, out sNoteTable, out sPN, out iUdl, out sUser, out sNote, out alSrch, out alAddl);
+                GetAuditInfo(AuditType.SPCNote, dt, out sNoteTable, out sPN, out iUdl, out sUser, out sNote, out alSrch, out alAddl);
             }
 
             string sSql = "Delete From " + sTable + " Where " + where;
@@ -157,7 +157,7 @@ namespace JalleRio
 
             if (bDel && bAudit && bFound)
             {
-                SetAuditInfo(AuditType.DataNote, sNoteTable, null, iUdl, sUser, sNote, alSrch, alAddl);
+                SetAuditInfo(AuditType.SPCNote, sNoteTable, null, iUdl, sUser, sNote, alSrch, alAddl);
             }
             return bDel;
         }
@@ -172,8 +172,8 @@ namespace JalleRio
             bool bDel = false;
             HSIADO ado = Main.ADO();
 
-            string sMon = Main.Config().GetTable(TableName.hsiMonitor);
-            string sMonLimit = Main.Config().GetTable(TableName.hsiMonitorLimits);
+            string sMon = Main.Config().GetTable(TableName.Vmon);
+            string sMonLimit = Main.Config().GetTable(TableName.Vmon_aux);
 
 
             List<string> alPN = new List<string>();
@@ -326,7 +326,7 @@ namespace JalleRio
             bool bDel = false;
             HSIADO ado = Main.ADO();
 
-            string sTable = Main.Config().GetTable(TableName.hsiStdPpk);
+            string sTable = Main.Config().GetTable(TableName.Vstds);
 
             bool bAudit = Main.Config().GetBool(CfgItem.AuditEntity);
             DataTable dt = null;
@@ -346,7 +346,7 @@ namespace JalleRio
             List<string> alAddl = null;
             if (bAudit && bFound)
             {
-                GetAuditInfo(AuditType.StdPPk, dt, out sTableAudit, out sPN, out iUdl, out sUser, out sNote, out alSrch, out alAddl);
+                GetAuditInfo(AuditType.SPCStandard, dt, out sTableAudit, out sPN, out iUdl, out sUser, out sNote, out alSrch, out alAddl);
             }
 
             string sSql = "Delete From " + sTable + " Where " + where;
@@ -354,7 +354,7 @@ namespace JalleRio
             bDel = (Convert.ToInt64(Portal.PortalMethod(PortalType.Data, "lsevy", args)) > 0);
             if (bDel && bAudit && bFound)
             {
-                SetAuditInfo(AuditType.StdPPk, sTableAudit, null, iUdl, sUser, sNote, alSrch, alAddl);
+                SetAuditInfo(AuditType.SPCStandard, sTableAudit, null, iUdl, sUser, sNote, alSrch, alAddl);
             }
             return bDel;
         }

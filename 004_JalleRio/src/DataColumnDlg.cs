@@ -51,7 +51,7 @@ namespace JalleRio
                 case DataColumnType.ViconStreaming: hsiRptType = HSIReportType.DDataColumnList; break;
             }
             // The report object is tied to the ViconData table and to the current user name.
-            rpt = new HSIReport(ado, cfg.GetTable(TableName.ViconData), Main.User().UserValue(UserItem.UserName));
+            rpt = new HSIReport(ado, cfg.GetTable(TableName.Hsirpt), Main.User().UserValue(UserItem.UserName));
             fillList();
             if (prompt.Length > 0)
             {

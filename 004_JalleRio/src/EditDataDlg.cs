@@ -312,29 +312,29 @@ namespace JalleRio
             string colName;
             if (this.spc)
             {
-                colName = VDataColumn.VA_PartNumber.ToString();
+                colName = VDataColumn.PARTNO.ToString();
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.lblPartNo.Text = this.dr[colName].ToString();
                 }
                 this.lblProcess.Text = Description;
-                colName = Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Datetime);
+                colName = Enum.GetName(typeof(VDataColumn), VDataColumn.DATETIME);
             }
             else
             {
                 this.tabPageData.Text = cfg.GetStr(CfgItem.CD_DataTabName);
                 this.chkMon.Visible = false;
-                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_PartNumber);
+                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.PARTNO);
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.lblPartNo.Text = this.dr[colName].ToString();
                 }
-                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_ProcLetter);
+                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.PROCESS);
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.lblProcess.Text = this.dr[colName].ToString();
                 }
-                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_DateTime);
+                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DATETIME);
             }
             int dtType = JalleRio.Main.Config().GetInt(CfgItem.CD_DateTimeFormat);
             if (((this.dr != null) && this.dt.Columns.Contains(colName)))
@@ -384,7 +384,7 @@ namespace JalleRio
 
         private int getNumDec(string partno, out string desc)
         {
-            string sql = "SELECT NUMDEC,DESCRIPT from " + this.cfg.GetTable(TableName.TN_ProdApp) + " WHERE PARTNO = '" + Main.ADO().FixQuotes(partno) + "' AND INDEXUDL = '0'";
+            string sql = "SELECT NUMDEC,DESCRIPT from " + this.cfg.GetTable(TableName.Vstds) + " WHERE PARTNO = '" + Main.ADO().FixQuotes(partno) + "' AND INDEXUDL = '0'";
             DataTable dt = Main.ADO().GetDataTable(sql);
             if ((dt.Rows.Count > 0))
             {
@@ -528,7 +528,7 @@ namespace JalleRio
             string colName;
             if (this.spc)
             {
-                colName = Enum.GetName(typeof(VDataColumn), VDataColumn.VA_PartNumber);
+                colName = Enum.GetName(typeof(VDataColumn), VDataColumn.PARTNO);
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.lblPartNo.Text = this.dr[colName].ToString();
@@ -538,14 +538,14 @@ namespace JalleRio
                     this.lblPartNo.Text = chtFam.StatStr(VStatItem.VS_PartNum);
                 }
                 this.lblProcess.Text = chtFam.StatStr(VStatItem.VS_Subgroup);
-                colName = Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Datetime);
+                colName = Enum.GetName(typeof(VDataColumn), VDataColumn.DATETIME);
             }
             else
             {
                 this.tabPageData.Text = cfg.GetStr(CfgItem.CD_DataTabName);
                 this.chkMon.Visible = false;
 
-                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_PartNumber);
+                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.PARTNO);
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.lblPartNo.Text = this.dr[colName].ToString();
@@ -555,7 +555,7 @@ namespace JalleRio
                     this.lblPartNo.Text = chtFam.StatStr(DStatItem.DS_PartNum);
                 }
 
-                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_ProcLetter);
+                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.PROCESS);
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.lblProcess.Text = this.dr[colName].ToString();
@@ -564,7 +564,7 @@ namespace JalleRio
                 {
                     this.lblProcess.Text = chtFam.StatStr(DStatItem.DS_Process);
                 }
-                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_DateTime);
+                colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DATETIME);
             }
             int dtType = JalleRio.Main.Config().GetInt(CfgItem.CD_DateTimeFormat);
 
@@ -621,11 +621,11 @@ namespace JalleRio
             List<Control> ctrls;
             if (this.spc)
             {
-                if ((this.dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_SubSizeData))))
+                if ((this.dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE))))
                 {
                     // The sub-size column, when present, sets how many DATA fields are shown.
                     // Otherwise the count is how many consecutive DATA1, DATA2, ... columns exist.
-                    i = Convert.ToInt32(this.dr[Enum.GetName(typeof(VDataColumn), VDataColumn.VA_SubSizeData)]);
+                    i = Convert.ToInt32(this.dr[Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE)]);
                 }
                 else
                 {
@@ -832,7 +832,7 @@ namespace JalleRio
             txt.Name = "txtSS";
             txt.Width = 120;
             txt.Location = new Point(25, line2);
-            colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_SampleSize);
+            colName = Enum.GetName(typeof(DDataColumn), DDataColumn.SSIZE);
             if (((this.dr != null) && this.dt.Columns.Contains(colName) && (this.dr[colName] is double)))
             {
                 ss = (double)this.dr[colName];
@@ -856,7 +856,7 @@ namespace JalleRio
             txt.Name = "txtNCU";
             txt.Width = 120;
             txt.Location = new Point(265, line2);
-            colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_NCUTotal);
+            colName = Enum.GetName(typeof(DDataColumn), DDataColumn.NCU);
             if (((this.dr != null) && this.dt.Columns.Contains(colName) && (this.dr[colName] is double)))
             {
                 ncu = (double)this.dr[colName];
@@ -880,7 +880,7 @@ namespace JalleRio
             txt.Name = "txtNumGood";
             txt.Width = 120;
             txt.Location = new Point(505, line2);
-            colName = Enum.GetName(typeof(DDataColumn), DDataColumn.DA_NumGood);
+            colName = Enum.GetName(typeof(DDataColumn), DDataColumn.NumberGood);
             if (((this.dr != null) && this.dt.Columns.Contains(colName) && (this.dr[colName] is double)))
             {
                 ng = (double)this.dr[colName];
@@ -1271,7 +1271,7 @@ namespace JalleRio
             if (this.spc)
             {
                 this.txtNote.TabIndex = this.cboEvent.TabIndex + 5;
-                colName = VDataColumn.VA_EventDesc.ToString();
+                colName = VDataColumn.EVENT.ToString();
                 // SPC event, cause and action lists each start with a blank item, so a selection
                 // can be cleared.
                 List<string> listEvents = Main.SPCEvent.ReadAll(Retrieval.ECATManager.ReadAllEcatType.LongDesc).Select(x => x.LongDesc).ToList();
@@ -1304,7 +1304,7 @@ namespace JalleRio
                 cb.Visible = true;
                 cb.Enabled = this.hil.Visible(HILType.DF_EventReason) && !this.disableEdit;
                 cb.TabIndex = this.cboEvent.TabIndex + 1;
-                colName = VDataColumn.VA_Cause.ToString();
+                colName = VDataColumn.CAUSE.ToString();
                 List<string> listCause = Main.SPCCause.ReadAll(Retrieval.ECATManager.ReadAllEcatType.LongDesc).Select(x => x.LongDesc).ToList();
                 listCause.Insert(0, "");
                 foreach (string s in listCause)
@@ -1335,7 +1335,7 @@ namespace JalleRio
                 cb.DropDownStyle = ComboBoxStyle.DropDownList;
                 cb.Enabled = this.hil.Visible(HILType.DF_EventReason) && !this.disableEdit;
                 cb.TabIndex = this.cboEvent.TabIndex + 2;
-                colName = VDataColumn.VA_Action.ToString();
+                colName = VDataColumn.ACTIONTAKEN.ToString();
                 List<string> listAction = Main.SPCAction.ReadAll(Retrieval.ECATManager.ReadAllEcatType.LongDesc).Select(x => x.LongDesc).ToList();
                 listAction.Insert(0, "");
                 foreach (string s in listAction)
@@ -1369,7 +1369,7 @@ namespace JalleRio
                 cb.Items.Add(JalleRio.Properties.Resources.BypassRecord);
                 cb.Enabled = this.hil.Visible(HILType.VF_BypassReason) && !this.disableEdit;
                 cb.TabIndex = this.cboEvent.TabIndex + 3;
-                colName = VDataColumn.VA_Bypass.ToString();
+                colName = VDataColumn.BYPASS.ToString();
                 // Bypass -2 selects "bypass record" and -1 selects "include chart only". Any other
                 // value, or a non-int value, falls back to "include record". These indexes must
                 // stay in step with the three Items.Add calls above and with the switch in
@@ -1396,7 +1396,7 @@ namespace JalleRio
                 chk.Visible = true;
                 chk.Enabled = this.hil.Visible(HILType.VF_AnchorReason) && !this.disableEdit;
                 chk.TabIndex = this.cboEvent.TabIndex + 4;
-                colName = VDataColumn.VA_Anchor.ToString();
+                colName = VDataColumn.Anchor.ToString();
                 if (((this.dr != null) && this.dt.Columns.Contains(colName) && (this.dr[colName] is bool)))
                 {
                     chk.Checked = (bool)this.dr[colName];
@@ -1409,7 +1409,7 @@ namespace JalleRio
                 this.lblNote.Top = (this.lblNote.Top + (onelinedown * 3));
                 this.txtNote.Top = (this.txtNote.Top + (onelinedown * 3));
                 this.txtNote.Height = (this.txtNote.Height - (onelinedown * 3));
-                colName = VDataColumn.VA_Note.ToString();
+                colName = VDataColumn.Note.ToString();
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.txtNote.Text = this.dr[colName].ToString().Trim();
@@ -1419,7 +1419,7 @@ namespace JalleRio
             }
             else
             {
-                colName = DDataColumn.DA_EventDesc.ToString();
+                colName = DDataColumn.EVENT.ToString();
                 //display event char + desc
                 List<string> collection = new DMSEventManager(Main.ADO(), Main.Config()).GetAll().Select(x => x.EventChar + " " + x.Description).ToList();
                 collection.Insert(0, "");
@@ -1433,7 +1433,7 @@ namespace JalleRio
                 string tag = "";
                 if ((this.dr != null))
                 {
-                    string evChar = DDataColumn.DA_EventChar.ToString();
+                    string evChar = DDataColumn.ShortEvent.ToString();
                     if ((this.dt.Columns.Contains(colName) && this.dt.Columns.Contains(evChar)))
                     {
                         tag = this.dr[evChar].ToString().Trim();
@@ -1459,7 +1459,7 @@ namespace JalleRio
                 lblNote.Top = (lblNote.Top + onelinedown);
                 txtNote.Top = (txtNote.Top + onelinedown);
                 txtNote.Height = (txtNote.Height - onelinedown);
-                colName = DDataColumn.DA_Note.ToString();
+                colName = DDataColumn.Note.ToString();
                 if (((this.dr != null) && this.dt.Columns.Contains(colName)))
                 {
                     this.txtNote.Text = this.dr[colName].ToString().Trim();
@@ -1936,7 +1936,7 @@ namespace JalleRio
                             }
                         }
                         sd.Datetime = dtstr;
-                        updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Datetime), dtstr, this.lblDateTime.Tag.ToString().Trim());
+                        updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.DATETIME), dtstr, this.lblDateTime.Tag.ToString().Trim());
                         foreach (Control c in this.tabPageTrace.Controls)
                         {
                             if (((c is ComboBox) && (c.Tag is string)))
@@ -1951,12 +1951,12 @@ namespace JalleRio
                             }
                         }
                         sd.Event = this.cboEvent.Text.Trim();
-                        updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_EventDesc), 
+                        updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.EVENT), 
                             this.cboEvent.Text.Trim(), 
                             this.cboEvent.Tag.ToString().Trim());
 
                         //save shortdesc
-                        if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_EventChar)))
+                        if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.ShortEvent)))
                         {
                             // The short code is looked up by the long description. If no row
                             // matches, the grid keeps its old code.
@@ -1964,25 +1964,25 @@ namespace JalleRio
                             DataTable dtevt = Main.ADO().GetDataTable(sqlevt);
                             if (dtevt.Rows.Count > 0 && dtevt.Columns.Contains("SHORTDESC"))
                             {
-                                dr[Enum.GetName(typeof(VDataColumn), VDataColumn.VA_EventChar)] = dtevt.Rows[0]["SHORTDESC"];
+                                dr[Enum.GetName(typeof(VDataColumn), VDataColumn.ShortEvent)] = dtevt.Rows[0]["SHORTDESC"];
                             }
                         }
                         Control ctrl = findControl(this.tabPageNote.Controls, "cboCause");
                         if (ctrl != null)
                         {
                             sd.Cause = ctrl.Text.Trim();
-                            updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Cause), 
+                            updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.CAUSE), 
                                 ctrl.Text.Trim(), 
                                 ctrl.Tag.ToString().Trim());
 
                             //save shortdesc
-                            if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_CauseChar)))
+                            if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.ShortCause)))
                             {
                                 string sqlevt = "Select * from " + cfg.GetTable(TableName.TN_Cause) + " where LONGDESC = '" + Main.ADO().FixQuotes(ctrl.Text.Trim()) + "'";
                                 DataTable dtevt = Main.ADO().GetDataTable(sqlevt);
                                 if (dtevt.Rows.Count > 0 && dtevt.Columns.Contains("SHORTDESC"))
                                 {
-                                    dr[Enum.GetName(typeof(VDataColumn), VDataColumn.VA_CauseChar)] = dtevt.Rows[0]["SHORTDESC"];
+                                    dr[Enum.GetName(typeof(VDataColumn), VDataColumn.ShortCause)] = dtevt.Rows[0]["SHORTDESC"];
                                 }
                             }
                         }
@@ -1990,26 +1990,26 @@ namespace JalleRio
                         if (ctrl != null)
                         {
                             sd.Action = ctrl.Text.Trim();
-                            updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Action), 
+                            updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.ACTIONTAKEN), 
                                 ctrl.Text.Trim(), 
                                 ctrl.Tag.ToString().Trim());
 
                             //save shortdesc
-                            if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_ActionChar)))
+                            if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.ShortAction)))
                             {
                                 string sqlevt = "Select * from " + cfg.GetTable(TableName.TN_Action) + " where LONGDESC = '" + Main.ADO().FixQuotes(ctrl.Text.Trim()) + "'";
                                 DataTable dtevt = Main.ADO().GetDataTable(sqlevt);
                                 if (dtevt.Rows.Count > 0 && dtevt.Columns.Contains("SHORTDESC"))
                                 {
-                                    dr[Enum.GetName(typeof(VDataColumn), VDataColumn.VA_ActionChar)] = dtevt.Rows[0]["SHORTDESC"];
+                                    dr[Enum.GetName(typeof(VDataColumn), VDataColumn.ShortAction)] = dtevt.Rows[0]["SHORTDESC"];
                                 }
                             }
                         }
                         ctrl = findControl(this.tabPageNote.Controls, "cboBypass");
                         if (ctrl != null)
                         {
-                            string by = Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Outlier);
-                            string by2 = Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Bypass);
+                            string by = Enum.GetName(typeof(VDataColumn), VDataColumn.Outlier);
+                            string by2 = Enum.GetName(typeof(VDataColumn), VDataColumn.BYPASS);
                             // Each index matches the order of the three items added in initNote.
                             // The grid row's bypass column is set to -1 only for "include chart
                             // only". It is reset from -1 to 0 otherwise, so other nonzero values
@@ -2072,7 +2072,7 @@ namespace JalleRio
                                 // filter built in WorkerThread_DoWork, or the new entries will not
                                 // appear in this dialog's audit tab.
                                 string key = "\"" + this.lblPartNo.Text.Trim() + "\"," + this.lblDateTime.Text;
-                                string changed = HSIStrings.DataColumnHeader(VDataColumn.VA_Outlier, DataColumnType.Spc, cfg);
+                                string changed = HSIStrings.DataColumnHeader(VDataColumn.Outlier, DataColumnType.Spc, cfg);
                                 // A bypass change is audited here, directly by display text, and
                                 // not through updateData. No grid column is written with the combo
                                 // text.
@@ -2086,7 +2086,7 @@ namespace JalleRio
                         if (ctrl != null)
                         {
                             sd.Anchor = ((CheckBox)ctrl).Checked;
-                            updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Anchor), 
+                            updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.Anchor), 
                                 ((CheckBox)ctrl).Checked, 
                                 (bool)ctrl.Tag);
                         }
@@ -2120,13 +2120,13 @@ namespace JalleRio
                             newNote = this.txtNote.Text.Trim();
                         }
                         sd.Note = newNote;
-                        updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Note), newNote, oldtxt);
+                        updateData(Enum.GetName(typeof(VDataColumn), VDataColumn.Note), newNote, oldtxt);
                         int subSize = 0;
                         // The sub-size count uses the same rule as initData, so SPCData receives
                         // as many values as were shown.
-                        if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_SubSizeData)))
+                        if (dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE)))
                         {
-                            subSize = Convert.ToInt32(dr[Enum.GetName(typeof(VDataColumn), VDataColumn.VA_SubSizeData)]);
+                            subSize = Convert.ToInt32(dr[Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE)]);
                         }
                         else
                         {
@@ -2223,7 +2223,7 @@ namespace JalleRio
                                 this.dr[colName] = 0d;
                             }
                         }
-                        colName = DDataColumn.DA_DefectsTotal.ToString();
+                        colName = DDataColumn.SUMDEFECTS.ToString();
                         if ((this.dt.Columns.Contains(colName)))
                         {
                             this.dr[colName] = dc;
@@ -2272,7 +2272,7 @@ namespace JalleRio
                         if (c4 != null)
                         {
                             d.SampleSize = Convert.ToDouble(c4.Text.Trim());
-                            updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.DA_SampleSize), Convert.ToDouble(c4.Text.Trim()), c4.Tag);
+                            updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.SSIZE), Convert.ToDouble(c4.Text.Trim()), c4.Tag);
                             // When the family does not use the SPC sum, the accepted count can be
                             // set from the sample size directly in the grid row. Otherwise the
                             // totals depend on the database, so needRefresh tells the caller
@@ -2297,7 +2297,7 @@ namespace JalleRio
                             // The NCU is saved from the text box. With summed NCU this is the
                             // capped defect total.
                             d.NCU = Convert.ToDouble(c1.Text.Trim()); ;
-                            updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.DA_NCUTotal), Convert.ToDouble(c1.Text.Trim()), c1.Tag);
+                            updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.NCU), Convert.ToDouble(c1.Text.Trim()), c1.Tag);
                         }
                         colName = DDataColumn.DA_PercentNCU.ToString();
                         if (dt.Columns.Contains(colName))
@@ -2305,9 +2305,9 @@ namespace JalleRio
                             string ssc = DDataColumn.DA_Accepted.ToString();
                             if ((!dt.Columns.Contains(ssc)))
                             {
-                                ssc = DDataColumn.DA_SampleSize.ToString();
+                                ssc = DDataColumn.SSIZE.ToString();
                             }
-                            string ncuc = DDataColumn.DA_DefectsTotal.ToString();
+                            string ncuc = DDataColumn.SUMDEFECTS.ToString();
                             if ((this.dt.Columns.Contains(ssc) && this.dt.Columns.Contains(ncuc)))
                             {
                                 // Percent NCU is recomputed for every row, not just the edited
@@ -2328,11 +2328,11 @@ namespace JalleRio
                                 }
                             }
                         }
-                        colName = DDataColumn.DA_NumGood.ToString();
+                        colName = DDataColumn.NumberGood.ToString();
                         if (dt.Columns.Contains(colName))
                         {
-                            string gc = DDataColumn.DA_SampleSize.ToString();
-                            string bc = DDataColumn.DA_NCUTotal.ToString();
+                            string gc = DDataColumn.SSIZE.ToString();
+                            string bc = DDataColumn.NCU.ToString();
                             if ((this.dt.Columns.Contains(gc) && this.dt.Columns.Contains(bc)))
                             {
                                 if ((HSIADO.IsNumericType(this.dr[gc]) && HSIADO.IsNumericType(this.dr[bc])))
@@ -2353,7 +2353,7 @@ namespace JalleRio
                             }
                         }
                         d.Datetime = dtstr;
-                        updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.DA_DateTime), dtstr, this.lblDateTime.Tag.ToString().Trim());
+                        updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.DATETIME), dtstr, this.lblDateTime.Tag.ToString().Trim());
                         foreach (Control c in this.tabPageTrace.Controls)
                         {
                             if (((c is ComboBox) && (c.Tag is string)))
@@ -2437,8 +2437,8 @@ namespace JalleRio
                             // only when the event changed
                             d.EventChar = newChar;
                             updateData(
-                                Enum.GetName(typeof(DDataColumn), DDataColumn.DA_EventDesc),
-                                Enum.GetName(typeof(DDataColumn), DDataColumn.DA_EventChar),
+                                Enum.GetName(typeof(DDataColumn), DDataColumn.EVENT),
+                                Enum.GetName(typeof(DDataColumn), DDataColumn.ShortEvent),
                                 longDesc,
                                 newChar,
                                 shortDesc,
@@ -2468,7 +2468,7 @@ namespace JalleRio
                             newNote = this.txtNote.Text.Trim();
                         }
                         d.Note = newNote; // new note
-                        updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.DA_Note), newNote, oldtxt);
+                        updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.Note), newNote, oldtxt);
                         d.Update(this.lblDateTime.Tag.ToString().Trim());
                     }
                 }
@@ -2535,7 +2535,7 @@ namespace JalleRio
             {
                 // Note columns go to the note table with note audit types. Every other column goes
                 // to the data table.
-                if (col == Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Note))
+                if (col == Enum.GetName(typeof(VDataColumn), VDataColumn.Note))
                 {
                     atype = AuditType.AT_ModifyNote_SPC;
                     tbl = cfg.GetTable(TableName.TN_SPCNote);
@@ -2546,7 +2546,7 @@ namespace JalleRio
                 }
                 // Only DATA columns, matched by their first four characters, have the sentinel
                 // replaced by "*" in the audit, matching what the dialog shows.
-                if (col.Substring(0, 4) == Enum.GetName(typeof(VDataColumn), VDataColumn.VA_DataValue).Substring(0, 4))
+                if (col.Substring(0, 4) == Enum.GetName(typeof(VDataColumn), VDataColumn.DATA1).Substring(0, 4))
                 {
                     if (newValue == HSIMath.Sentinel().ToString()) { newValue = "*"; }
                     if (oldValue == HSIMath.Sentinel().ToString()) { oldValue = "*"; }
@@ -2556,7 +2556,7 @@ namespace JalleRio
             }
             else
             {
-                if (col == Enum.GetName(typeof(DDataColumn), DDataColumn.DA_Note))
+                if (col == Enum.GetName(typeof(DDataColumn), DDataColumn.Note))
                 {
                     atype = AuditType.AT_ModifyNote_DMSData;
                     tbl = cfg.GetTable(TableName.TN_DMSNote);
@@ -2628,9 +2628,9 @@ namespace JalleRio
             string where = whereClause(date);
             if (this.spc)
             {
-                return Main.ADO().ExecuteCount(Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Datetime), cfg.GetTable(TableName.TN_SPCData), where) > 0;
+                return Main.ADO().ExecuteCount(Enum.GetName(typeof(VDataColumn), VDataColumn.DATETIME), cfg.GetTable(TableName.TN_SPCData), where) > 0;
             }
-            return Main.ADO().ExecuteCount(Enum.GetName(typeof(DDataColumn), DDataColumn.DA_DateTime), cfg.GetTable(TableName.TN_DMSData), where) > 0;
+            return Main.ADO().ExecuteCount(Enum.GetName(typeof(DDataColumn), DDataColumn.DATETIME), cfg.GetTable(TableName.TN_DMSData), where) > 0;
         }
 
         private string whereClause(DateTime date)
@@ -2638,16 +2638,16 @@ namespace JalleRio
             string dt = HSIStrings.DateToStr(date).Substring(0, 16); // yyyy-MM-dd HH:mm
             if (this.spc)
             {
-                return Enum.GetName(typeof(VDataColumn), VDataColumn.VA_PartNumber) +
+                return Enum.GetName(typeof(VDataColumn), VDataColumn.PARTNO) +
                     " = '" + Main.ADO().FixQuotes(this.lblPartNo.Text) + "' And " +
-                    Enum.GetName(typeof(VDataColumn), VDataColumn.VA_Datetime) +
+                    Enum.GetName(typeof(VDataColumn), VDataColumn.DATETIME) +
                     " = '" + dt + "'";
             }
-            return Enum.GetName(typeof(DDataColumn), DDataColumn.DA_PartNumber) +
+            return Enum.GetName(typeof(DDataColumn), DDataColumn.PARTNO) +
                 " = '" + Main.ADO().FixQuotes(this.lblPartNo.Text) + "' And " +
-                Enum.GetName(typeof(DDataColumn), DDataColumn.DA_ProcLetter) +
+                Enum.GetName(typeof(DDataColumn), DDataColumn.PROCESS) +
                 " = '" + Main.ADO().FixQuotes(this.lblProcess.Text) + "' And " +
-                Enum.GetName(typeof(DDataColumn), DDataColumn.DA_DateTime) +
+                Enum.GetName(typeof(DDataColumn), DDataColumn.DATETIME) +
                 " = '" + dt + "'";
         }
 

@@ -338,7 +338,7 @@ namespace JalleRio
             }
             if (newText.Length > 0 && newText != oldText)
             {
-                string Table = cfg.GetTable(TableName.TraceCfgData);
+                string Table = cfg.GetTable(TableName.Traceprimst);
 
                 DRANERELTrace Trace = new DRANERELTrace(Main.ADO(), cfg);
 
@@ -361,7 +361,7 @@ namespace JalleRio
             // set up for what has to happen
             string oldText = lstTrace.SelectedItem.ToString();
             int traceNum = (int)((ListItem)lstLabels.Items[lstLabels.SelectedIndex]).Data();
-            string Table = cfg.GetTable(TableName.TraceCfgData);
+            string Table = cfg.GetTable(TableName.Traceprimst);
 
             DRANERELTrace Trace = new DRANERELTrace(Main.ADO(), cfg);
 

@@ -67,7 +67,7 @@ namespace JalleRio {
             }
             // In the trace code table, UDLPOS 0 rows give a slot's label and UDLPOS above 0 rows
             // give its allowed values.
-            DataTable table = ado.GetDataTable("Select UDLVALUE, UDL, UDLPOS From " + cfg.GetTable(TableName.TraceCode));
+            DataTable table = ado.GetDataTable("Select UDLVALUE, UDL, UDLPOS From " + cfg.GetTable(TableName.Tracemst));
             foreach (DataRow row in table.Select("UDLPOS = 0", "UDL Asc")) {
                 string label = row["UDLVALUE"].ToString().Trim();
                 string udl = row["UDL"].ToString().Trim();
@@ -98,13 +98,13 @@ namespace JalleRio {
             display = Resources.Cause;
             SPCColumns.Add(display, new Field(VDataColumn.Cause.ToString(), display, FieldType.Integer));
             display = Resources.ActionTaken;
-            SPCColumns.Add(display, new Field(VDataColumn.Action.ToString(), display, FieldType.Integer));
+            SPCColumns.Add(display, new Field(VDataColumn.ACTIONTAKEN.ToString(), display, FieldType.Integer));
             display = Resources.Bypass;
             SPCColumns.Add(display, new Field(VDataColumn.Bypass.ToString(), display, FieldType.Integer));
             display = Resources.DateTime;
             SPCColumns.Add(display, new Field(VDataColumn.TimeStamp.ToString(), display, FieldType.String));
-            display = cfg.GetStr(CfgItem.TraceNo);
-            SPCColumns.Add(display, new Field(VDataColumn.Trace.ToString(), display, FieldType.String));
+            display = cfg.GetStr(CfgItem.partlabel);
+            SPCColumns.Add(display, new Field(VDataColumn.PARTNO.ToString(), display, FieldType.String));
             
             display = Resources.Event;
             DMSColumns.Add(display, new Field(DDataColumn.Event.ToString(), display, FieldType.String));
@@ -112,16 +112,16 @@ namespace JalleRio {
             DMSColumns.Add(display, new Field(DDataColumn.TimeStamp.ToString(), display, FieldType.String));
             // The same configured trace label is used for both the SPC and DMS sets, each under
             // its own data column.
-            display = cfg.GetStr(CfgItem.TraceNo);
-            DMSColumns.Add(display, new Field(DDataColumn.Trace.ToString(), display, FieldType.String));
-            display = cfg.GetStr(CfgItem.MachineNo);
-            DMSColumns.Add(display, new Field(DDataColumn.MachineNo.ToString(), display, FieldType.String));
-            display = cfg.GetStr(CfgItem.WidthAch);
-            DMSColumns.Add(display, new Field(DDataColumn.TargetWidth.ToString(), display, FieldType.Float));
-            display = cfg.GetStr(CfgItem.ThickAch);
-            DMSColumns.Add(display, new Field(DDataColumn.TargetThick.ToString(), display, FieldType.Float));
-            display = DRANERELStrings.GetResourceString(Resources.DefectCount, cfg.GetStr(CfgItem.DimName));
-            DMSColumns.Add(display, new Field(DDataColumn.MaxDimNo.ToString(), display, FieldType.Float));
+            display = cfg.GetStr(CfgItem.partlabel);
+            DMSColumns.Add(display, new Field(DDataColumn.PARTNO.ToString(), display, FieldType.String));
+            display = cfg.GetStr(CfgItem.proclabel);
+            DMSColumns.Add(display, new Field(DDataColumn.PROCESS.ToString(), display, FieldType.String));
+            display = cfg.GetStr(CfgItem.ssizelabel);
+            DMSColumns.Add(display, new Field(DDataColumn.SSIZE.ToString(), display, FieldType.Float));
+            display = cfg.GetStr(CfgItem.nculabel);
+            DMSColumns.Add(display, new Field(DDataColumn.NCU.ToString(), display, FieldType.Float));
+            display = DRANERELStrings.GetResourceString(Resources.DefectCount, cfg.GetStr(CfgItem.dfctlabel));
+            DMSColumns.Add(display, new Field(DDataColumn.SUMDEFECTS.ToString(), display, FieldType.Float));
 
             // The type is set again for every stat, so this start value is never used.
             FieldType t = FieldType.None;

@@ -36,7 +36,7 @@ namespace JalleRio
 
         private void Setup()
         {
-            string proc = cfg.GetTable(TableName.ProcessCapability);
+            string proc = cfg.GetTable(TableName.Dproc);
             string partno = cfg.GetStr(CfgItem.cfgPartNoName);
             string process = cfg.GetStr(CfgItem.cfgProcessName);
             lblPart.Text = partno;
@@ -57,7 +57,7 @@ namespace JalleRio
             else
             {
 
-                DataTable dt = ado.GetDataTable("PROCESS", cfg.GetTable(TableName.ProcessCapability), "", "PROCESS");
+                DataTable dt = ado.GetDataTable("PROCESS", cfg.GetTable(TableName.Dproc), "", "PROCESS");
                 foreach (DataRow dr in dt.Rows)
                 {
                     cboProc.Items.Add(dr[0].ToString().Trim());
@@ -427,7 +427,7 @@ namespace JalleRio
             {
                 // The name is embedded in the filter text after ado.FixQuotes.
                 string testWhere = "PROCESS = '" + ado.FixQuotes(process) + "'";
-                string psTable = cfg.GetTable(TableName.ProcessCapability);
+                string psTable = cfg.GetTable(TableName.Dproc);
                 // Counts as existing only when exactly one row matches.
                 return ado.ExecuteCount("PROCESS", psTable, testWhere) == 1;
             }

@@ -263,7 +263,7 @@ namespace JalleRio
             if (spc)
             {
                 // get SPC parts...
-                DataTable dt = ado.GetDataTable("SELECT PARTNO, DESCRIPT FROM " + cfg.GetTable(TableName.TraceDefLabels) + " WHERE " + sql + " INDEXUDL = '" + traceKey.ToString() + "' Order by PARTNO");
+                DataTable dt = ado.GetDataTable("SELECT PARTNO, DESCRIPT FROM " + cfg.GetTable(TableName.Vstds) + " WHERE " + sql + " INDEXUDL = '" + traceKey.ToString() + "' Order by PARTNO");
                 foreach (DataRow dr in dt.Rows)
                 {
                     HSIItem hi = new HSIItem();
@@ -282,7 +282,7 @@ namespace JalleRio
                 }
 
                 // get limits definitions...
-                DataTable dt = ado.GetDataTable("SELECT PARTNO, PROCESS FROM " + cfg.GetTable(TableName.LimitsDef) + " " + sql + " Order by PARTNO, PROCESS");
+                DataTable dt = ado.GetDataTable("SELECT PARTNO, PROCESS FROM " + cfg.GetTable(TableName.Dstds) + " " + sql + " Order by PARTNO, PROCESS");
                 foreach (DataRow dr in dt.Rows)
                 {
                     HSIItem hi = new HSIItem();
@@ -369,7 +369,7 @@ namespace JalleRio
             btnShowSelPN.Text = Properties.Resources.ShowSelected;
 
             // set Title and Part Number / Process header text based on options...
-            string partlabel = cfg.GetCfgStr(CfgItem.CFG_PartNumberLabel);
+            string partlabel = cfg.GetCfgStr(CfgItem.partlabel);
             
             this.Text = this.Text.Replace("[Part Number]", partlabel);
             lvPN.Columns[0].Text = partlabel;
@@ -384,7 +384,7 @@ namespace JalleRio
             }
             else
             {
-                lvPN.Columns[1].Text = cfg.GetCfgStr(CfgItem.CFG_PartProcessLabel);
+                lvPN.Columns[1].Text = cfg.GetCfgStr(CfgItem.proclabel);
             }
 
             // set lvPri headers...
@@ -392,7 +392,7 @@ namespace JalleRio
             lvPri.Columns[1].Text = lvPN.Columns[1].Text;
 
             // if configured to prepopulate with prioritized list, don't allow rdFull check.
-            bool fillFull = spc ? cfg.GetBool(CfgItem.CFG_SPCUsePriorityListOnly) : cfg.GetBool(CfgItem.CFG_SearchUsePriorityListOnly);
+            bool fillFull = spc ? cfg.GetBool(CfgItem.hideotherlistspc) : cfg.GetBool(CfgItem.hideotherlistdms);
             // When only the priority list may be used, the list choice group is disabled.
             if (fillFull)
             {
@@ -400,7 +400,7 @@ namespace JalleRio
             }
 
             // make lvPri visible if configured...
-            bool showFull = spc ? cfg.GetBool(CfgItem.CFG_SPCChoosePartShowFullList) : cfg.GetBool(CfgItem.CFG_SearchChooseLimitsShowFullList);
+            bool showFull = spc ? cfg.GetBool(CfgItem.showstdspc) : cfg.GetBool(CfgItem.showstddms);
             rdFull.Checked = showFull;
             rdPrior.Checked = !showFull;
 
@@ -408,7 +408,7 @@ namespace JalleRio
             lvPri.Visible = !showFull;
 
             // decide when to populate pick list...
-            bool fillAll = spc ? cfg.GetBool(CfgItem.CFG_SPCFillFullPickList) : cfg.GetBool(CfgItem.CFG_SearchFillLimitsPickList);
+            bool fillAll = spc ? cfg.GetBool(CfgItem.fillstdspc) : cfg.GetBool(CfgItem.fillstddms);
             if (fillAll)
             {
                 fillPri(false);
@@ -568,7 +568,7 @@ namespace JalleRio
 
         private void btnFill_Click(object sender, System.EventArgs e)
         {
-            string lbl = cfg.GetStr(CfgItem.CFG_PartNumberLabel);
+            string lbl = cfg.GetStr(CfgItem.partlabel);
             string promptFull = HSIStrings.GetResourceString(Properties.Resources.FillPartProcList, lbl);
             string promptBeginsWith = HSIStrings.GetResourceString(Properties.Resources.FillPartProcBeginsWith, lbl);
             SearchDlg searchDlg = new SearchDlg(promptFull, promptBeginsWith, fillText, fillMatch);

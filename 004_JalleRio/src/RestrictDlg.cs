@@ -45,7 +45,7 @@ namespace JalleRio
             if (this.period.Length == 0)
             {
                 // Starts from the configured default period, as the retrieval period does.
-                this.period = cfg.GetCfgStr(spc ? CfgItem.PeriodSPCDefault : CfgItem.PeriodDMSDefault);
+                this.period = cfg.GetCfgStr(spc ? CfgItem.periodspc : CfgItem.perioddms);
             }
             chkPeriod.Checked = usePeriod;
             chkFilter.Checked = useFilter;

@@ -19,7 +19,7 @@ namespace JalleRio
         /// Adds the settings node of one item, with no help topic of its own. Retrieval ("Retr_") and
         /// standard override ("Std_") items take their type from the value: a bool becomes a check box,
         /// a number can be limited by min/max (errMsg for entries out of range). Without a value a
-        /// standard override starts unset (empty for text items) and the data flag starts off.
+        /// standard override starts unset (empty for text items) and the retrieval filter starts empty.
         /// Config and statistic items are filled as their own types say.
         /// </summary>
         private TreeNode fillItem(TreeNode node, String key, Object orgVal = null, Object min = null, Object max = null, String errMsg = null)
@@ -36,7 +36,7 @@ namespace JalleRio
 
             if (orgVal == null && (!std || stdTextItems.Contains(key.Substring(4))))
             {
-                orgVal = std ? (object)string.Empty : false;
+                orgVal = string.Empty;
             }
 
             NodeData v;

@@ -195,13 +195,13 @@ namespace JalleRio {
                 if (spc) {
                     nodeKey = "Retr_" + VRetrItem.Period.ToString();
                     if (options.Mode == RetrDlgOptions.RetrMode.Inspection) {
-                        cfgItem = CfgItem.InspRetr_Period;
+                        cfgItem = CfgItem.perioddespc;
                     } else {
-                        cfgItem = CfgItem.Retr_Period;
+                        cfgItem = CfgItem.periodspc;
                     }
                 } else {
                     nodeKey = "Retr_" + DRetrItem.Period.ToString();
-                    cfgItem = CfgItem.HSIRetr_Period;
+                    cfgItem = CfgItem.perioddms;
                 }
 
                 TreeNode node = findNode(nodeKey);
@@ -241,9 +241,9 @@ namespace JalleRio {
                         if (nodeData != null) {
                             nodeData.Value = count;
                             if (options.Mode == RetrDlgOptions.RetrMode.Inspection) {
-                                nodeData.OrgValue = Main.Config().GetInt(CfgItem.InspRetr_Count);
+                                nodeData.OrgValue = Main.Config().GetInt(CfgItem.deretrievalcount);
                             } else {
-                                nodeData.OrgValue = Main.Config().GetInt(CfgItem.Retr_Count);
+                                nodeData.OrgValue = Main.Config().GetInt(CfgItem.maxcount);
                             }
 
                             node.Text = displayString(nodeKey, nodeData.Value);

@@ -35,13 +35,13 @@ namespace JalleRio
                     // keys; every other mode reads the general keys.
                     if (options.Mode == RetrDlgOptions.RetrMode.Inspection)
                     {
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.insctrlbarss));
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.insctrlbarcol));
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.deretrievalcount));
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.perioddespc));
                     }
                     else
                     {
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.ctrlbarss));
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.ctrlbarcol));
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.maxcount));
+                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.periodspc));
                     }
 
                     // Passing no value lets fillItem use its own default for the data flag.
@@ -53,11 +53,11 @@ namespace JalleRio
                     // it reads the order column key.
                     if (options.Mode == RetrDlgOptions.RetrMode.Inspection)
                     {
-                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.insctrlbarcol));
+                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.perioddespc));
                     }
                     else
                     {
-                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.orderctrlbarcol));
+                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.perioddms));
                     }
                     fillItem(null, "Retr_" + DRetrItem.DataFlag.ToString());
                 }
@@ -390,9 +390,9 @@ namespace JalleRio
                     }
                 }
 
-                // Table fonts have no OK check, so every TableFonts value is added and each one
-                // needs all four tablefont, tableforecolor, tablebackcolor and tablecoloralt keys.
-                foreach (TableFonts t in Enum.GetValues(typeof(TableFonts)))
+                // Table fonts have no OK check: the three table fonts with the four tablefont,
+                // tableforecolor, tablebackcolor and tablecoloralt keys are added.
+                foreach (TableFonts t in new[] { TableFonts.Data, TableFonts.StatList, TableFonts.StatTable })
                 {
                     string s = ChartReport.TableFontDesc(t, spc);
                     TreeNode n;

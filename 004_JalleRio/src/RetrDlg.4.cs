@@ -53,7 +53,7 @@ namespace JalleRio
                 {
                     sql = " Where " + sql;
                 }
-                string table = spc ? Main.Config().GetTable(TableName.UTBLPARTGENSPC) : Main.Config().GetTable(TableName.TBLPARTGENDATA);
+                string table = spc ? Main.Config().GetTable(TableName.Vdata) : Main.Config().GetTable(TableName.Ddata);
                 // The "_DATA." placeholder becomes the data table name when data is joined, and is
                 // removed when the info table is queried alone.
                 sql = sql.Replace("_DATA.", table + ".");
@@ -65,7 +65,7 @@ namespace JalleRio
             lvPN.Items.Clear();
             if (spc)
             {
-                string pn = cfg.GetTable(TableName.UTBLPARTGENINDEX);
+                string pn = cfg.GetTable(TableName.Vstds);
                 SearchByColumn searchByColumn;
                 // Combo indexes 0 and 1 both mean DESCRIPT. Any higher index is shifted down by
                 // one to get the enum value, so index 3 gives the SearchByColumn with value 2.
@@ -80,7 +80,7 @@ namespace JalleRio
                 string mySql = string.Empty;
                 if (restrictSql.Length > 0)
                 {
-                    string data = cfg.GetTable(TableName.UTBLPARTGENSPC);
+                    string data = cfg.GetTable(TableName.Vdata);
                     // INDEXUDL '0' rows are the part rows. The condition is joined with And when
                     // sql already holds a Where clause.
                     string where = " Where INDEXUDL = '0'";
@@ -116,10 +116,10 @@ namespace JalleRio
             }
             else
             {
-                string part = cfg.GetTable(TableName.TBLPARTGENINFO);
+                string part = cfg.GetTable(TableName.Dstds);
                 if (restrictSql.Length > 0)
                 {
-                    string data = cfg.GetTable(TableName.TBLPARTGENDATA);
+                    string data = cfg.GetTable(TableName.Ddata);
                     string auxSql = joinAuxSql(false, data);
                     dt = ado.GetDataTable("SELECT Distinct " + data + ".PARTNO, " + data +
                                           ".PROCESS FROM " + data + auxSql + " Left Outer Join " + part + " On " + data +
@@ -187,13 +187,13 @@ namespace JalleRio
             {
                 if (spc)
                 {
-                    string spcAux = cfg.GetTable(TableName.UTBLPARTGENAUX);
+                    string spcAux = cfg.GetTable(TableName.Vdat_aux);
                     return " Left Outer Join " + spcAux + " On " + dataTbl + ".PARTNO = " + spcAux +
                            ".PARTNOAUX AND " + dataTbl + ".DATETIME = " + spcAux + ".DATETIMEAUX";
                 }
                 else
                 {
-                    string dmsAux = cfg.GetTable(TableName.TBLPARTGENAUX);
+                    string dmsAux = cfg.GetTable(TableName.Ddat_aux);
                     return " Left Outer Join " + dmsAux + " On " + dataTbl + ".PARTNO = " + dmsAux +
                            ".PARTNOAUX AND " + dataTbl + ".PROCESS = " + dmsAux + ".PROCESSAUX AND " + dataTbl +
                            ".DATETIME = " + dmsAux + ".DATETIMEAUX";
@@ -276,7 +276,7 @@ namespace JalleRio
                 // Index values above '0' are the sub-process traces. Only the traces that the
                 // config shows are offered.
                 DataTable dt = ado.GetDataTable("SELECT DISTINCT INDEXUDL FROM " + 
-                    cfg.GetTable(TableName.UTBLPARTGENINDEX) + " Where INDEXUDL > '0' Order by INDEXUDL");
+                    cfg.GetTable(TableName.Vstds) + " Where INDEXUDL > '0' Order by INDEXUDL");
                 if (dt.Rows.Count > 0)
                 {
                     foreach (DataRow dr in dt.Rows)
@@ -316,7 +316,7 @@ namespace JalleRio
             DataTable dt;
             if (restrictSql.Length > 0)
             {
-                string data = cfg.GetTable(TableName.TBLPARTGENDATA);
+                string data = cfg.GetTable(TableName.Ddata);
                 string where = restrictSql;
                 if (where.Length > 0)
                 {
@@ -329,7 +329,7 @@ namespace JalleRio
             else
             {
                 dt = ado.GetDataTable("SELECT PROCESS FROM " + cfg.GetTable(
-                    TableName.TBLPROCESSINFO) + " Order by PROCESS");
+                    TableName.Dproc) + " Order by PROCESS");
             }
 
             lvProc.Items.Clear();
@@ -361,7 +361,7 @@ namespace JalleRio
                 // sel is the trace number. It picks the UDL column, for example UDL7 when sel is
                 // 7, and the INDEXUDL rows.
                 string sel = ((ListItem)cboProc.SelectedItem).Data().ToString();
-                string pn = cfg.GetTable(TableName.UTBLPARTGENINDEX);
+                string pn = cfg.GetTable(TableName.Vstds);
                 string column;
                 DataTable dt;
                 SearchByColumn searchByColumn;
@@ -377,7 +377,7 @@ namespace JalleRio
                 string mySql = string.Empty;
                 if (restrictSql.Length > 0)
                 {
-                    string data = cfg.GetTable(TableName.UTBLPARTGENSPC);
+                    string data = cfg.GetTable(TableName.Vdata);
                     string where = restrictSql;
                     if (where.Length > 0)
                     {

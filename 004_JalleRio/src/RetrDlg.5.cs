@@ -64,11 +64,11 @@ namespace JalleRio
                             {
                                 if(spc)
                                 {
-                                    spec = cfg.GetCfgStr(CfgItem.PeriodSPCDefault);
+                                    spec = cfg.GetCfgStr(CfgItem.periodspc);
                                 }
                                 else
                                 {
-                                    spec = cfg.GetCfgStr(CfgItem.PeriodDMSDefault);
+                                    spec = cfg.GetCfgStr(CfgItem.perioddms);
                                 }
                             }
                         }

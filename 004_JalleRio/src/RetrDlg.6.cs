@@ -187,6 +187,8 @@ namespace JalleRio
 
         private void RetrDlg_SizeChanged(object sender, System.EventArgs e)
         {
+            // Mono scales the form inside InitializeComponent, before the choices are set; Shown lays it out.
+            if (this.retrChoices == null) return;
             // sizeLastColumn has an empty body, so these three calls have no effect.
             sizeLastColumn(this.lvProc);
             sizeLastColumn(this.lvPN);

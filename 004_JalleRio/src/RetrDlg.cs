@@ -710,10 +710,10 @@ namespace JalleRio
             this.Text = options.GetCaption(spc);
             btnShowSelPN.Text = Properties.Resources.ShowSelected;
 
-            tabCntrl.TabPages[0].Text = cfg.GetCfgStr(CfgItem.RetrPartLabel);
-            lvProc.Columns[0].Text = cfg.GetCfgStr(CfgItem.RetrProcLabel);
-            lvPN.Columns[0].Text = cfg.GetCfgStr(CfgItem.RetrPartLabel);
-            lvPri.Columns[0].Text = cfg.GetCfgStr(CfgItem.RetrPartLabel);
+            tabCntrl.TabPages[0].Text = cfg.GetCfgStr(CfgItem.partlabel);
+            lvProc.Columns[0].Text = cfg.GetCfgStr(CfgItem.proclabel);
+            lvPN.Columns[0].Text = cfg.GetCfgStr(CfgItem.partlabel);
+            lvPri.Columns[0].Text = cfg.GetCfgStr(CfgItem.partlabel);
             if (spc)
             {
                 lvPN.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Desc);
@@ -724,8 +724,8 @@ namespace JalleRio
             }
             else
             {
-                lvPN.Columns[1].Text = cfg.GetCfgStr(CfgItem.RetrProcLabel);
-                lvPri.Columns[1].Text = cfg.GetCfgStr(CfgItem.RetrProcLabel);
+                lvPN.Columns[1].Text = cfg.GetCfgStr(CfgItem.proclabel);
+                lvPri.Columns[1].Text = cfg.GetCfgStr(CfgItem.proclabel);
             }
 
             if (!options.Tabs.Contains(RetrDlgOptions.DlgTabs.Summary))
@@ -825,7 +825,7 @@ namespace JalleRio
                     else
                     {
                         lblList.Visible = true;
-                        optPN.Text = cfg.GetStr(CfgItem.RetrPartLabel);
+                        optPN.Text = cfg.GetStr(CfgItem.partlabel);
                         optPN.Visible = true;
                     }
                     fillPri(false);
@@ -845,7 +845,7 @@ namespace JalleRio
                     else
                     {
                         lblList.Visible = true;
-                        optPN.Text = cfg.GetStr(CfgItem.RetrPartLabel);
+                        optPN.Text = cfg.GetStr(CfgItem.partlabel);
                         optPN.Visible = true;
                         optPri.Visible = true;
                         fillPri(false);

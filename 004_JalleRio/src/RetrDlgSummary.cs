@@ -278,7 +278,7 @@ namespace JalleRio
                 // long, which is what lets masks with more than 31 bits fit.
                 case int _:
                 case LimitsToDisplay _:
-                    v = new NodeData(Convert.ToInt32(value), key);
+                    v = new NodeData(value is LimitsToDisplay ? (int)(LimitsToDisplay)value : Convert.ToInt32(value), key);
                     isInt = true;
                     break;
                 default:

@@ -70,7 +70,7 @@ namespace JalleRio
             this.cboDefects.Items.Add(DRANERELStrings.GetResourceString(ChartStr.IncludeAll, this.defectsLabel));
             this.cboDefects.Items.Add(DRANERELStrings.GetResourceString(ChartStr.SelectSpecific, this.defectsLabel));
             DataTable dtTemp;
-            dtTemp = this.ado.GetDataTable("SELECT PROCESS FROM " + this.cfg.GetTable(TableName.Process) + " Order by PROCESS");
+            dtTemp = this.ado.GetDataTable("SELECT PROCESS FROM " + this.cfg.GetTable(TableName.Dproc) + " Order by PROCESS");
             foreach (DataRow dr in dtTemp.Rows)
             {
                 this.cboDefects.Items.Add(DRANERELStrings.GetResourceString(ChartStr.ProcessOnly, dr[0].ToString().Trim(), this.defectsLabel));
@@ -174,7 +174,7 @@ namespace JalleRio
             this.cboDefects.Items.Add(DRANERELStrings.GetResourceString(ChartStr.SelectSpecific, this.defectsLabel));
             DataTable dtTemp;
             // curProc passes through FixQuotes before it is embedded in the string literal.
-            dtTemp = this.ado.GetDataTable("SELECT PROCESS FROM " + this.cfg.GetTable(TableName.Process) + " WHERE PROCESS='" + this.ado.FixQuotes(curProc) + "' Order by PROCESS");
+            dtTemp = this.ado.GetDataTable("SELECT PROCESS FROM " + this.cfg.GetTable(TableName.Dproc) + " WHERE PROCESS='" + this.ado.FixQuotes(curProc) + "' Order by PROCESS");
             foreach (DataRow dr in dtTemp.Rows)
             {
                 this.cboDefects.Items.Add(DRANERELStrings.GetResourceString(ChartStr.ProcessOnly, dr[0].ToString().Trim(), this.defectsLabel));

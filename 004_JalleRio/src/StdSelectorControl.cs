@@ -177,10 +177,10 @@ namespace JalleRio
                     switch (Fill)
                     {
                         case FillType.SPCPartno:
-                            tableName = Cfg.GetTable(TableName.StandardSpcDb);
+                            tableName = Cfg.GetTable(TableName.Vstds);
                             break;
                         case FillType.DMSPartnoProc:
-                            tableName = Cfg.GetTable(TableName.DmsPartInfo);
+                            tableName = Cfg.GetTable(TableName.Dstds);
                             break;
                         case FillType.ProcessSpec:
                             break;
@@ -251,9 +251,9 @@ namespace JalleRio
             switch(filltype)
             {
                 case FillType.SPCPartno:
-                    fillstdlist = cfg.GetBool(CfgItem.std_Std_FillPart);
-                    defaultfulllist = cfg.GetBool(CfgItem.std_Std_DefaultFull);
-                    hideotherlist = cfg.GetBool(CfgItem.std_Std_HideOtherList);
+                    fillstdlist = cfg.GetBool(CfgItem.fillstdspc);
+                    defaultfulllist = cfg.GetBool(CfgItem.showstdspc);
+                    hideotherlist = cfg.GetBool(CfgItem.hideotherlistspc);
                     break;
                 case FillType.ProcessSpec:
                     fillstdlist = true;
@@ -261,9 +261,9 @@ namespace JalleRio
                     hideotherlist = true;
                     break;
                 case FillType.DMSPartnoProc:
-                    fillstdlist = cfg.GetBool(CfgItem.dms_Std_FillPartProc);
-                    defaultfulllist = cfg.GetBool(CfgItem.dms_Std_DefaultFull);
-                    hideotherlist = cfg.GetBool(CfgItem.dms_Std_HideOtherList);
+                    fillstdlist = cfg.GetBool(CfgItem.fillstddms);
+                    defaultfulllist = cfg.GetBool(CfgItem.showstddms);
+                    hideotherlist = cfg.GetBool(CfgItem.hideotherlistdms);
                     break;
                 case FillType.DMSProc:
                     fillstdlist = true;
@@ -603,7 +603,7 @@ namespace JalleRio
         {
             // Rows are limited to the given index, so part numbers (index 0) and process specs
             // (nonzero) come from the same table.
-            string sql = "Select PARTNO, DESCRIPT from " + Cfg.GetTable(TableName.StandardSpcDb) + " Where INDEXUDL = '" + indexUdl + "' " + andWhere + " Order By PARTNO";
+            string sql = "Select PARTNO, DESCRIPT from " + Cfg.GetTable(TableName.Vstds) + " Where INDEXUDL = '" + indexUdl + "' " + andWhere + " Order By PARTNO";
             FillFullList(sql, false);
         }
 
@@ -611,13 +611,13 @@ namespace JalleRio
         {
             if (andWhere.Trim().Length > 0)
                 andWhere = " Where " + andWhere;
-            string sql = "Select PARTNO, PROCESS from " + Cfg.GetTable(TableName.DmsPartInfo) + andWhere + " Order By PARTNO, PROCESS";
+            string sql = "Select PARTNO, PROCESS from " + Cfg.GetTable(TableName.Dstds) + andWhere + " Order By PARTNO, PROCESS";
             FillFullList(sql, false);
         }
 
         private void FillFullDMSProc()
         {
-            string sql = "Select PROCESS from " + Cfg.GetTable(TableName.DmsProcessInfo) + " Order By PROCESS";
+            string sql = "Select PROCESS from " + Cfg.GetTable(TableName.Dproc) + " Order By PROCESS";
             FillFullList(sql, true);
         }
 

@@ -383,9 +383,9 @@ namespace TCUtil
             tn.Add(TableName.TradeWork, cfg.GetTable(TableName.TradeWork));
 
             Dictionary<CfgItem, int> sizes = new Dictionary<CfgItem, int>();
-            sizes.Add(CfgItem.sizeDev, cfg.GetInt(CfgItem.sizeDev));
-            sizes.Add(CfgItem.sizeAct, cfg.GetInt(CfgItem.sizeAct));
-            sizes.Add(CfgItem.sizeHist, cfg.GetInt(CfgItem.sizeHist));
+            sizes.Add(CfgItem.expanded_db_psd, cfg.GetInt(CfgItem.expanded_db_psd));
+            sizes.Add(CfgItem.expanded_db_pd, cfg.GetInt(CfgItem.expanded_db_pd));
+            sizes.Add(CfgItem.expanded_db_u, cfg.GetInt(CfgItem.expanded_db_u));
 
             // If any expected column lengths disagree with the configured sizes, this
             // configuration is skipped entirely: no paths, tables or indexes are checked. The

@@ -11,7 +11,8 @@ namespace Tests.Support
     {
         public static DRANERELMain Main(TestDb db, HSICfg cfg = null)
         {
-            var usr = new HSIUser(db.Ado, db.Settings, db.Settings, db.Settings);
+            // Found as Login finds a user named on the command line.
+            var usr = new HSIUser(db.Ado, new DRANERELSettings(new[] { "Redirect=" + db.Folder, "UserName=SPC MANAGER" }), db.Settings, db.Settings);
             var storage = new ConfigDBStorage(db.Ado, db.Settings);
             cfg = cfg ?? new HSICfg(db.Ado, usr.UserValue(UserItem.cfg), db.Settings, db.Settings);
             db.Ado.SetCFG(cfg);

@@ -222,11 +222,21 @@ namespace JalleRio.ImportExport {
             }
             return result;
         }
+        // A CPX file holds one inspection: XML whose root element is <inspection>.
+        static bool isInspectionXml(string filePath) {
+            try {
+                XmlDocument doc = new XmlDocument();
+                doc.Load(filePath);
+                return doc.DocumentElement.Name == "inspection";
+            } catch (XmlException) {
+                return false;
+            }
+        }
         public static InspImportResult Import20(String filePath, String inspName, String userDocs1Path, HSIADO ado, HSICfg cfg, String username) {
             var report = new HSIReport(ado, cfg, username);
             var result = new InspImportResult(userDocs1Path, inspName);
             DateTime time = DateTime.Now;
-            if (filePath.ToLower().EndsWith(CPXExt)) {
+            if (filePath.ToLower().EndsWith(CPXExt) && isInspectionXml(filePath)) {
                 importInspectionCpxFile20(filePath, inspName, report, result, cfg, time);
             } else {
                 result.error = "Not a valid CPX file";
@@ -237,7 +247,7 @@ namespace JalleRio.ImportExport {
             var report = new HSIReport(ado, cfg, username);
             var result = new InspImportResult(userDocs1Path, inspName);
             DateTime time = DateTime.Now;
-            if (filePath.ToLower().EndsWith(CPXExt)) {
+            if (filePath.ToLower().EndsWith(CPXExt) && isInspectionXml(filePath)) {
                 importInspectionCpxFile23(filePath, inspName, report, result, cfg, time);
             } else {
                 result.error = "Not a valid CPX file";

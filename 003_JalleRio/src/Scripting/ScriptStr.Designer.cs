@@ -638,7 +638,7 @@ namespace JalleRio.Scripting {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files differ. Overwrite?.
+        ///   Looks up a localized string similar to Select a design to compare with.
         /// </summary>
         public static string SelectCompareTitle {
             get {

@@ -120,7 +120,7 @@ namespace RaldaZo
 			}
 			else if (thetype >= 1007 && thetype <= 1048)
 			{
-				sql = "Select UDLVALUE From " + cfg.GetTable(TableName.UdlList) + " Where UDLPOS > 0 and UDL = " + (thetype - 1000).ToString() + " Order By UDLVALUE";
+				sql = "Select UDLVALUE From " + cfg.GetTable(TableName.Tracemst) + " Where UDLPOS > 0 and UDL = " + (thetype - 1000).ToString() + " Order By UDLVALUE";
 				priorlist = DRANERELPriority.GetTracePriList(ado, cfg, cboLogins.Text, thetype - 1000);
 			}
 			else
@@ -128,7 +128,7 @@ namespace RaldaZo
 				switch (thetype)
 				{
 				case 0:
-					sql = "Select PARTNO,DESCRIPT from " + cfg.GetTable(TableName.ProdData) + " Where INDEXUDL = '0' Order By PARTNO";
+					sql = "Select PARTNO,DESCRIPT from " + cfg.GetTable(TableName.Vstds) + " Where INDEXUDL = '0' Order By PARTNO";
 					label = Main.StatsLabels().LabelSPC(VStatItem.PartNo);
 					priorlist = DRANERELPriority.GetList(ado, cfg, cboLogins.Text, true);
 					break;
@@ -201,7 +201,7 @@ namespace RaldaZo
 			switch (thetype)
 			{
 			case 101:
-				sql = "Select PARTNO, PROCESS From " + cfg.GetTable(TableName.PrtProc) + " Order By PARTNO, PROCESS";
+				sql = "Select PARTNO, PROCESS From " + cfg.GetTable(TableName.Dstds) + " Order By PARTNO, PROCESS";
 				label = cfg.GetCfgStr(CfgItem.PartData2);
 				priorlist = DRANERELPriority.GetList(ado, cfg, cboLogins.Text, false);
 				break;

@@ -32,9 +32,10 @@ namespace JalleRio.Scripting.Design
             /// </summary>
             While,
             /// <summary>
-            /// Names used by the dialogs (004) and DraneRel (001); own values.
+            /// The type a conditional picked from the action selector (004) starts with: an if.
+            /// The editor and the generator know only the four types above.
             /// </summary>
-            Conditional
+            Conditional = If
         }
 
         /// <summary>

@@ -282,6 +282,8 @@ namespace JalleRio.Scripting.Base
                 case "__file__":
                 case "__name__":
                 case "__doc__":
+                case "__package__": // set by IronPython 3 in every module
+                case "__spec__":
                     return false;
             }
 
