@@ -33,6 +33,7 @@ namespace DraneRel
             HSIReport rpt = new HSIReport(Main.ADO(), tkDst, userName);
             HSICfg cfg = new HSICfg(Main.ADO(), intCFG.ToString(), Main.Settings(), Main.Settings(), false);
 
+            // The kit's folders are in the folder DraneRel starts in, beside configuration.xml.
             string importPath = Environment.CurrentDirectory + @"\Import\";
             // Without the Import folder nothing is imported, and this message is the whole result.
             if(!Directory.Exists(importPath)){ return "Unable to find the kit folders."; }
@@ -77,7 +78,7 @@ namespace DraneRel
             }
             foreach (string file in dbzs)
             {
-                DashImportResult dir = DashImport.ImportDBZ(cfg, file, getName(file), HSIStrings.GetUserDocFilePath(cfg, getName(file), GetExtensionDefault(18), DateTime.Now), rpt, userName);
+                DashImportResult dir = DashImport.ImportDBZ(cfg, file, getName(file), cfg.GetPath(PathType.UserDoc1), rpt, userName);
                 if (dir.error.Length > 0) { strError += Path.GetFileName(file) + ": " + dir.error + "\r\n"; }
             }
             foreach(string file in pys)

@@ -611,7 +611,7 @@ namespace JalleRio
         StatSubSizeItem = 655,
         Characteristic = 656,
         RangeItem = 657,
-        StatsProc = Std_DESCRIPT,
+        StatsProc = 658,
         SpecIndex = 659,
         CodeMethod = 660,
         RChart = 661,

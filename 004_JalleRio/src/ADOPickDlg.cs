@@ -941,8 +941,9 @@ namespace JalleRio
                 // Filling the fields fires the text-changed handlers, so dirty is cleared only
                 // afterwards.
                 dirty = false;
-                current = cboConnectString.Text;
             }
+            // The new entry becomes current too, so saving it asks for its name.
+            current = cboConnectString.Text;
         }
         /// <summary>
         /// If user is a reader, set all fields to read only

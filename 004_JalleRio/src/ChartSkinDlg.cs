@@ -59,7 +59,7 @@ namespace JalleRio
         private void buildSkinList()
         {
             this.skinListBox.Items.Clear();
-            string table = Main.Config().GetTable(TableName.Layout);
+            string table = Main.Config().GetTable(TableName.Reports);
             string sql = string.Empty;
             if (spc)
             {
@@ -156,10 +156,10 @@ namespace JalleRio
             // Doubling single quotes keeps names valid inside the SQL literals, so O'Neil becomes
             // O''Neil.
             string sqlStatement = "Insert into "
-                + Main.Config().GetTable(TableName.Layout) 
+                + Main.Config().GetTable(TableName.Reports) 
                 + " (HSITYPE, HSIPOS, HSINAME, LASTUSED, LASTEDIT, LASTEDITBY, BONUS, HSIFILE) " +
                 "select HSITYPE, HSIPOS, '" + newSkinName.Replace("'", "''") + "', LASTUSED, LASTEDIT, LASTEDITBY, BONUS, HSIFILE " +
-                " from " + Main.Config().GetTable(TableName.Layout) + " where HSINAME = '" + skin.Replace("'", "''") + "'";
+                " from " + Main.Config().GetTable(TableName.Reports) + " where HSINAME = '" + skin.Replace("'", "''") + "'";
             if (spc)
             {
                 Portal.PortalMethod(PortalType.ADO_NonQuere, "hilty", new object[] { Main.ADO(), sqlStatement });

@@ -23,7 +23,7 @@ namespace JalleRio
         private void buildSkinList(bool spc, string selectedSkin, HSICfg cfg)
         {
 
-            string table = cfg.GetTable(TableName.Layout);
+            string table = cfg.GetTable(TableName.Reports);
             string sql = string.Empty;
             if (spc)
             {

@@ -97,7 +97,7 @@ namespace JalleRio
                lstTrace.SelectedIndex = lstTrace.FindStringExact(label);
             }
          newTrc = "PARTNO";
-         label = cfg.GetStr(CfgItem.PART_NUMBER);
+         label = cfg.GetStr(CfgItem.partlabel);
          lstTrace.Items.Add(new ListItem(label, newTrc));
          if (trc == newTrc)
             lstTrace.SelectedIndex = lstTrace.FindStringExact(label);

@@ -475,7 +475,7 @@ namespace JalleRio
 		{
 			DRANERELPeriod hsp = new DRANERELPeriod(Main.Config());
 			txtMsg.Text = DRANERELStrings.CrLf()
-				+ DRANERELStrings.GetResourceString(Resources.ForEachPartFilter, Main.Config().GetCfgStr(CfgItem.LABEL_PART_NUMBER))
+				+ DRANERELStrings.GetResourceString(Resources.ForEachPartFilter, Main.Config().GetCfgStr(CfgItem.partlabel))
 				+ DRANERELStrings.CrLfx2() + hsp.MultiplePeriodExpression(Period());
 		}
 

@@ -380,7 +380,7 @@ namespace JalleRio
                 {
                     lvPN.Columns[0].Text = cfg.TraceLabel(traceKey);
                 }
-                lvPN.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.StatsProc);
+                lvPN.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT);
             }
             else
             {

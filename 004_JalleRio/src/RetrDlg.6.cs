@@ -18,9 +18,9 @@ namespace JalleRio
             // The process label is used only for non-SPC data with the Process option checked;
             // every other case uses the part-number label.
             if (!this.spc && this.optProc.Checked)
-                nm = cfg.GetStr(CfgItem.DMSProcess);
+                nm = cfg.GetStr(CfgItem.proclabel);
             else
-                nm = cfg.GetStr(CfgItem.PartNumber);
+                nm = cfg.GetStr(CfgItem.partlabel);
             string tt = HSIStrings.GetResourceString(Properties.Resources.FillPartProcList, nm);
             string lb =  HSIStrings.GetResourceString(Properties.Resources.FillPartProcBeginsWith, nm);
             SearchDlg dlg = new SearchDlg(tt, lb, fillText, fillMatch);
@@ -544,13 +544,13 @@ namespace JalleRio
         /// </summary>
         private void fillSummary()
         {
-            string displayCol = cfg.GetStr(CfgItem.PartNumber);
+            string displayCol = cfg.GetStr(CfgItem.partlabel);
             // The key column holds a process when Process is chosen. Outside SPC mode, part and
             // priority keys also carry a process, so the heading reads "part/process".
             if (!this.optPN.Checked && !this.optPri.Checked)
-                displayCol = cfg.GetStr(CfgItem.DMSProcess);
+                displayCol = cfg.GetStr(CfgItem.proclabel);
             else if (!this.spc)
-                displayCol = displayCol + "/" + cfg.GetStr(CfgItem.DMSProcess);
+                displayCol = displayCol + "/" + cfg.GetStr(CfgItem.proclabel);
 
             DataTable dt = new DataTable();
             dt.Columns.Add(displayCol, typeof(string));
@@ -628,9 +628,9 @@ namespace JalleRio
                     keys = singleKeys[0];
                 else
                     if (this.spc || this.optPN.Checked)
-                        keys = HSIStrings.GetResourceString(Properties.Resources.MultKeys, cfg.GetStr(CfgItem.PartNumber));
+                        keys = HSIStrings.GetResourceString(Properties.Resources.MultKeys, cfg.GetStr(CfgItem.partlabel));
                     else
-                        keys = HSIStrings.GetResourceString(Properties.Resources.MultKeys, cfg.GetStr(CfgItem.DMSProcess));
+                        keys = HSIStrings.GetResourceString(Properties.Resources.MultKeys, cfg.GetStr(CfgItem.proclabel));
                 if (periods.Count == 1)
                     periodVal = periodDisplayStr(period, dateCol, new MultRetrieval(string.Empty, string.Empty, new MultDate(string.Empty, period), null));
                 else

@@ -28,6 +28,11 @@ namespace Tests.Programs
         private static string Kit(TestDb db)
         {
             string kit = Path.Combine(db.Folder, "kit");
+            // The settings folder outlives the database: a new kit and no configuration folder yet.
+            foreach (string dir in new[] { kit, Path.Combine(db.Folder, "TOURMFG") })
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
             foreach (string dir in new[] { "SCRIPTS", "DATA", "Import/20", "Import/23" })
             {
                 Directory.CreateDirectory(Path.Combine(kit, dir));
@@ -40,7 +45,8 @@ namespace Tests.Programs
             File.WriteAllText(Path.Combine(kit, "SCRIPTS/FILTER.sql"), "('Shift A', 'SHIFT01')\n");
             File.WriteAllText(Path.Combine(kit, "SCRIPTS/HSICFG.sql"), "partlabel~Part Number\n");
             File.WriteAllText(Path.Combine(kit, "DATA/SHIFT01.vfl"), "\"SHIFT = 'A'\"\n");
-            File.WriteAllText(Path.Combine(kit, "Import/Line Desktop.DTX"), "desktop 1");
+            // Extensions match in any case, as on Windows.
+            File.WriteAllText(Path.Combine(kit, "Import/Line Desktop.dtx"), "desktop 1");
             File.WriteAllText(Path.Combine(kit, "Import/Tour Script.pydash"), "{\"Name\":\"Tour Script\",\"Version\":1,\"Stages\":[]}");
             File.WriteAllText(Path.Combine(kit, "Import/20/Published.CPX"), "<inspection name=\"x\"><step/></inspection>");
             using (var zip = new ZipFile())
@@ -51,6 +57,9 @@ namespace Tests.Programs
             using (var zip = new ZipFile())
             {
                 zip.AddEntry("Board.dbx", "<dashboard name=\"z\"/>");
+                zip.AddEntry("Night.vfl", "\"SHIFT = 'N'\"\r\n");
+                zip.AddEntry("Scrap.dsf", "\"DEFECT = 'S'\"\r\n");
+                zip.AddEntry("Board Script.pydash", "{\"Name\":\"Board Script\",\"Version\":1,\"Stages\":[]}");
                 zip.Save(Path.Combine(kit, "Import/Tour Board.DBZ"));
             }
             return kit;
@@ -240,10 +249,13 @@ namespace Tests.Programs
                 Assert.Equal("Part Number", Scalar(db, "SELECT HSIVALUE FROM HSICFG WHERE HSITYPE = 3 AND HSIID = 0 AND HSIKEY = 'partlabel'"));
                 Assert.Equal("6 Line Desktop,18 Tour Board,20 Published,21 Line check", Scalar(db, "SELECT GROUP_CONCAT(CONCAT(HSITYPE, ' ', HSINAME) ORDER BY HSITYPE) FROM HSIRPT_TOUR"));
                 Assert.Equal("<inspection name=\"Published\"><step/></inspection>", Scalar(db, "SELECT HSIFILE FROM HSIRPT_TOUR WHERE HSITYPE = 20"));
-                Assert.Equal("2 Tour Script", Scalar(db, "SELECT GROUP_CONCAT(CONCAT(HSITYPE, ' ', HSIID)) FROM HSISCRIPTS_TOUR"));
-                // The filter row and the DATA file it names are read where the SPC filters are kept.
-                var cfg = new HSICfg(db.Ado, 0, db.Settings, db.Settings);
-                Assert.Equal("\"SHIFT = 'A'\"\n", new JalleRio.Retrieval.LegacyFilterManager(db.Ado, cfg).GetText("Shift A", FilterType.SPC));
+                Assert.Equal("2 Board Script,2 Tour Script", Scalar(db, "SELECT GROUP_CONCAT(CONCAT(HSITYPE, ' ', HSIID) ORDER BY HSIID) FROM HSISCRIPTS_TOUR"));
+                // The filter row with its DATA file, and the dashboard's SPC filter and DMS statistics
+                // filter, are read where the configuration keeps its filters.
+                var filters = new JalleRio.Retrieval.LegacyFilterManager(db.Ado, new HSICfg(db.Ado, 0, db.Settings, db.Settings));
+                Assert.Equal("\"SHIFT = 'A'\"\n", filters.GetText("Shift A", FilterType.SPC));
+                Assert.Equal("\"SHIFT = 'N'\"\r\n", filters.GetText("Night", FilterType.SPC));
+                Assert.Equal("\"DEFECT = 'S'\"\r\n", filters.GetText("Scrap", FilterType.DMSStatistics));
             });
         }
 
@@ -258,7 +270,7 @@ namespace Tests.Programs
                 Installed(out tcutil);
                 Install(out tcutil);
 
-                File.WriteAllText(Path.Combine(kit, "Import/Line Desktop.DTX"), "desktop 2");
+                File.WriteAllText(Path.Combine(kit, "Import/Line Desktop.dtx"), "desktop 2");
                 File.WriteAllText(Path.Combine(kit, "Import/23/Broken.CPX"), "<inspection name=\"b\">");
                 string message = Install(out tcutil);
 
@@ -266,13 +278,15 @@ namespace Tests.Programs
                 Assert.Equal("1", Scalar(db, "SELECT COUNT(*) FROM HSICFG WHERE HSITYPE = 3 AND HSIKEY = 'name'"));
                 Assert.Equal("1", Scalar(db, "SELECT COUNT(*) FROM HSICFG WHERE HSITYPE = 1 AND HSIKEY = 'name' AND HSIVALUE = 'TOUR USER'"));
                 Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM ACTION_TOUR"));
-                Assert.Equal("1", Scalar(db, "SELECT COUNT(*) FROM FILTER_TOUR"));
+                Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM FILTER_TOUR"));
                 Assert.Equal("4", Scalar(db, "SELECT COUNT(*) FROM HSIRPT_TOUR"));
-                Assert.Equal("1", Scalar(db, "SELECT COUNT(*) FROM HSISCRIPTS_TOUR"));
+                Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM HSISCRIPTS_TOUR"));
                 Assert.Equal("desktop 2", Scalar(db, "SELECT HSIFILE FROM HSIRPT_TOUR WHERE HSINAME = 'Line Desktop'"));
-                // The replaced desktop was saved first, from the kit's report table.
+                // The replaced desktop was saved first, from the kit's report table, and so was the
+                // dashboard's DMS statistics filter file, in the configuration's user documents folder.
                 string backup = Directory.GetFiles(Path.Combine(db.Folder, "TOURMFG"), "Line Desktop_*.dsk").Single();
                 Assert.Equal("desktop 1", File.ReadAllText(backup).TrimEnd());
+                Assert.Single(Directory.GetFiles(Path.Combine(db.Folder, "TOURMFG"), "Scrap000_*.dsf"));
             });
         }
     }

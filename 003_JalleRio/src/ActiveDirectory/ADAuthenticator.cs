@@ -136,8 +136,8 @@ namespace JalleRio.ActiveDirectory {
     /// True only if the domain can be resolved, and any failure returns false.
     /// </summary>
     public static bool TryValidateDomain(string domainStr) {
-      System.DirectoryServices.ActiveDirectory.DirectoryContext context = new System.DirectoryServices.ActiveDirectory.DirectoryContext(System.DirectoryServices.ActiveDirectory.DirectoryContextType.Domain, domainStr);
       try {
+      System.DirectoryServices.ActiveDirectory.DirectoryContext context = new System.DirectoryServices.ActiveDirectory.DirectoryContext(System.DirectoryServices.ActiveDirectory.DirectoryContextType.Domain, domainStr);
         System.DirectoryServices.ActiveDirectory.Domain.GetDomain(context);
       } catch (Exception) {
         return false;

@@ -168,7 +168,7 @@ namespace JalleRio.ActiveDirectory
 					}
 				}
 
-				groupLoader.Hide();
+				if (grps == null) groupLoader.Show(IconDisplay.SymbolType.Error); else groupLoader.Hide();
 			});
 
 			bw.RunWorkerAsync();
@@ -225,7 +225,8 @@ namespace JalleRio.ActiveDirectory
 						}
 					}
 
-					userLoader.Hide();
+					// No list at all means the directory could not be searched; the error symbol says so.
+					if (users == null) userLoader.Show(IconDisplay.SymbolType.Error); else userLoader.Hide();
 				});
 
 			bw.RunWorkerAsync();
