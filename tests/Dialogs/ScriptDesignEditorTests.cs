@@ -49,7 +49,7 @@ namespace Tests.Dialogs
         public void RetrievalEditorTakesThePickedPartAndCount()
         {
             var retr = new SetRetrievalSPC(session.Main.cfg);
-            List<string> seen = Edit(retr, editor =>
+            Edit(retr, editor =>
             {
                 Field<NumericUpDown>(editor, "countBox").Value = 40;
                 Field<Button>(editor, "editPNBtn").PerformClick();

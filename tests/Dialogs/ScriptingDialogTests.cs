@@ -7,13 +7,15 @@ using JalleRio.Scripting.Base;
 using JalleRio.Scripting.Design;
 using JalleRio.Scripting.Engines;
 using JalleRio.Scripting.Stats;
-using Tests.Support;
 using Xunit;
 using static Tests.Dialogs.ScriptingUi;
 
 namespace Tests.Dialogs
 {
-    /// <summary>Scripting: the Python code editor, its code box, the debugger and the script error dialog.</summary>
+    /// <summary>
+    /// Scripting: the Python code editor and its code box, the debugger and its variable tree, the
+    /// script error dialog, the custom statistics list and the design compare.
+    /// </summary>
     [Collection("ds scripting")]
     public class ScriptingDialogTests
     {

@@ -479,6 +479,9 @@ namespace JalleRio.Scripting.Design.Models
             clearVariableCache();
             exceptionEncountered = false;
             ErrorMessage = null;
+            // Set before the run starts, so a pause, an error or the end it reports is not
+            // overwritten.
+            Status = DebuggerStatus.Running;
 
             // If the engine wants to be run threaded
             // e.g. PythonRevo remote
@@ -498,10 +501,6 @@ namespace JalleRio.Scripting.Design.Models
                 }));
                 _engThread.Start();
             }
-
-            // Set only after the thread is started. A trace callback may already have set Running
-            // or Paused by then, in which case this assignment overwrites that value.
-            Status = DebuggerStatus.Running;
         }
 
         /// <summary>
