@@ -73,11 +73,13 @@ namespace JalleRio.Scripting.Base
             if (Status != EngineStatus.Running)
                 return;
 
+            // The task is failed before the abort, so the thread's finally block cannot complete
+            // it first.
+            tcs.TrySetException(new Exception("Python engine was aborted."));
             // The base Execute catches the abort and calls ResetAbort, so the thread's finally
             // block still runs and sets Stopped again.
             EngineThread.Abort();
             Status = EngineStatus.Stopped;
-            tcs.TrySetException(new Exception("Python engine was aborted."));
         }
 
         private void ThreadStart(Thread thread)
