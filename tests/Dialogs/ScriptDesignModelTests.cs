@@ -43,7 +43,8 @@ namespace Tests.Dialogs
             debugger.Code = "a = 1\nb = a + 1\nprint(b)\nnewstat = b * 3\n";
             debugger.DebuggingBreakpoints.Add(3);
             debugger.Start();
-            WaitFor(() => debugger.Status == DebuggerModel.DebuggerStatus.Paused);
+            // The status turns Paused just before the line and variables are filled in.
+            WaitFor(() => debugger.Status == DebuggerModel.DebuggerStatus.Paused && debugger.Variables.ContainsKey("b"));
             Assert.Equal(3, debugger.CurrentLine);
             Assert.Equal(3, editor.HighlightLine);
             Assert.True(editor.Readonly);
