@@ -226,6 +226,21 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void CachedSerialSetupWithoutThePortShowsItsErrorOnTheCallersThread()
+        {
+            var engine = new RS232EngineCached(session.Main, new Dictionary<string, object>());
+            var profile = new JalleRio.Retrieval.RS232DeviceProfile { ProfileName = "Gauge", PortNumber = 9, Message = "" };
+            List<string> seen = Answering(() =>
+            {
+                engine.TryRegister(profile);
+                engine.Execute("Gauge", "SHAFT-1", "Shaft", 1, "Data 1", new Dictionary<string, object>());
+            }, f => f.Close());
+            // The setup ran on a pool thread; its error waits for the reading, as the debug engine shows it.
+            Assert.StartsWith("GainSeeker: Runtime error at line: ", seen.Single());
+            Assert.Null(engine.GetResult());
+        }
+
+        [Fact]
         public void CompareWritesBothScriptsForTheCompareTool()
         {
             HSICfg cfg = session.Main.cfg;

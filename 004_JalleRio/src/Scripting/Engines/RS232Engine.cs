@@ -35,11 +35,19 @@ namespace JalleRio.Scripting.Engines
 
         protected override void RuntimeError(int line, string func, string exceptionmsg, string exceptiondetail)
         {
-            DRANERELMsg.Show("Runtime error at line: " + line + " with error message:" + exceptionmsg);
+            ShowError("Runtime error at line: " + line + " with error message:" + exceptionmsg);
         }
         protected override void SyntaxError(string code, int line, int column, string message)
         {
-            DRANERELMsg.Show("Error Line: " + line + " Message:" + message);
+            ShowError("Error Line: " + line + " Message:" + message);
+        }
+
+        /// <summary>
+        /// Shows a script error on the thread that ran the script.
+        /// </summary>
+        protected virtual void ShowError(string msg)
+        {
+            DRANERELMsg.Show(msg);
         }
 
         /// <summary>

@@ -18,6 +18,14 @@ namespace JalleRio.Scripting.Engines
     public class RS232EngineCached : RS232Engine
     {
         Dictionary<string, Registration> profileDict;
+
+        /// <summary>
+        /// The registration whose port setup runs on this thread, a pool thread: a message box
+        /// opened there kills the process, so its errors are kept for Execute to show.
+        /// </summary>
+        [ThreadStatic]
+        static Registration settingUp;
+
         public RS232EngineCached(DRANERELMain main, Dictionary<string, object> persistDict) : base(main, persistDict)
         {
             // AutoCleanup is turned off so script state, including the configured port, survives
@@ -43,7 +51,15 @@ namespace JalleRio.Scripting.Engines
                 Task.Factory.StartNew(() =>
                     {
                         string code = ActionGenerator.GenSerialSetupCode(profile, includeOpenCheck: true);
-                        Engine.Execute(code);
+                        settingUp = profileDict[profile.ProfileName];
+                        try
+                        {
+                            Engine.Execute(code);
+                        }
+                        finally
+                        {
+                            settingUp = null;
+                        }
 
                         profileDict[profile.ProfileName].mre.Set();
                     }
@@ -69,6 +85,14 @@ namespace JalleRio.Scripting.Engines
 
                     reg.mre.WaitOne();
 
+                    // A failed port setup is shown here, on the caller's thread, and ends the
+                    // reading as it ends the debug engine's run.
+                    if (reg.setupError != null)
+                    {
+                        ShowError(reg.setupError);
+                        return;
+                    }
+
                     Execute(reg.profile, partno, descript, subgroup, celllabel, false, false, persistDict);
                 }
                 catch (Exception e)
@@ -78,6 +102,14 @@ namespace JalleRio.Scripting.Engines
                     throw new Exception("Failed to execute device profile: " + e.Message);
                 }
             }
+        }
+
+        protected override void ShowError(string msg)
+        {
+            if (settingUp != null)
+                settingUp.setupError = msg;
+            else
+                base.ShowError(msg);
         }
 
         /// <summary>
@@ -97,6 +129,10 @@ namespace JalleRio.Scripting.Engines
             /// Starts unsignalled; it is set once the port is ready and never reset.
             /// </summary>
             public ManualResetEvent mre = new ManualResetEvent(false);
+            /// <summary>
+            /// The error of a failed port setup, shown by each Execute of this profile.
+            /// </summary>
+            public string setupError;
             public Registration(RS232DeviceProfile profile)
             {
                 this.profile = profile;

@@ -512,7 +512,7 @@ namespace JalleRio.Scripting.Design.Models
 
                 if( existingScripts.Contains( name ) )
                 {
-                    HSIMsg.Show( DlgStr.PyDesignExists );
+                    HSIMsg.Show( HSIStrings.GetResourceString( DlgStr.PyDesignExists, name ) );
                 }
             }
 
