@@ -2114,9 +2114,8 @@ namespace JalleRio {
       }
 
 
-      // Only the first 16 digits of the long date are used. The long date value must therefore
-      // have at least 16 digits.
-      return tblArgtoSQL + " >= '" + DRANERELStrings.DateToLong(this.startDateTime).ToString().Substring(0, 16) + "' AND " + tblArgtoSQL + " <= '" + DRANERELStrings.DateToLong(endDateTime).ToString().Substring(0, 16) + "'";
+      // Only the first 16 digits of the packed date text are used.
+      return tblArgtoSQL + " >= '" + DRANERELStrings.DateToStr(this.startDateTime).Substring(0, 16) + "' AND " + tblArgtoSQL + " <= '" + DRANERELStrings.DateToStr(endDateTime).Substring(0, 16) + "'";
     } // PeriodSQL
 
 
@@ -2136,14 +2135,14 @@ namespace JalleRio {
       // PeriodSQL format are left as they are. LastIndexOf picks the last matching clause.
       if (loc >= 0 && ret.Substring(loc + look.Length + 16, 1) == "'")
       {
-        ret = ret.Substring(0, loc + look.Length) + DRANERELStrings.DateToLong(this.startDateTime).ToString().Substring(0, 16) + ret.Substring(loc + look.Length + 16);
+        ret = ret.Substring(0, loc + look.Length) + DRANERELStrings.DateToStr(this.startDateTime).Substring(0, 16) + ret.Substring(loc + look.Length + 16);
       }
 
       look = tblArg + " <= '";
       loc = ret.LastIndexOf(look);
       if (loc >= 0 && ret.Substring(loc + look.Length + 16, 1) == "'")
       {
-        ret = ret.Substring(0, loc + look.Length) + DRANERELStrings.DateToLong(this.endDateTime).ToString().Substring(0, 16) + ret.Substring(loc + look.Length + 16);
+        ret = ret.Substring(0, loc + look.Length) + DRANERELStrings.DateToStr(this.endDateTime).Substring(0, 16) + ret.Substring(loc + look.Length + 16);
       }
 
       return ret;

@@ -438,13 +438,14 @@ namespace JalleRio {
     public static string PervasiveCheck(HSIADO ado, string tableName, string fn) {
       string result = string.Empty;
       //Get DDFRecLen
-      long btrRecLen = BtrVers.GetBTRRecordLength(fn);
+      short status;
+      long btrRecLen = BtrVers.GetBTRRecordLength(fn, out status);
       //Get ODBCRecLen
       long odbcrecLen = ado.DDFRecordLength(tableName);
-      if (btrRecLen == odbcrecLen)
+      if (status == 0 && btrRecLen == odbcrecLen)
         result = SysAdmin.PervasivePassed;
       else
-        result = SysAdmin.PervasiveFailed;
+        result = SysAdmin.PervasiveFailed + (status != 0 ? " (status " + status + ")" : "");
       return DRANERELStrings.GetResourceString(SysAdmin.PervasiveCheck, btrRecLen.ToString(),odbcrecLen.ToString(), result);
     } // Q#11
 
@@ -499,13 +500,13 @@ namespace JalleRio {
           return pData.LocalClntVersion + (pData.LocalClntRevision / 100.0);
       }
 
-      public static short GetBTRRecordLength(string fn) {
+      public static short GetBTRRecordLength(string fn, out short retCode) {
         short retSpecs = 0;
         bool success = false;
+        retCode = 0;
 
         if (fn == string.Empty || fn.Length == 0) return 0;
 
-        short retCode = 0;
         byte[] posBlk = new byte[128];
         posBlk.Initialize();
         byte[] keyBuf = new byte[128];
@@ -535,7 +536,7 @@ namespace JalleRio {
           retCode = BTRCALL(15, posBlk, ref pData, ref dataLen, keyBuf, keyLen, keyNum);
           if (retCode == 0)
             retSpecs = pData.RecLen;
-          retCode = BTRCALL(1, posBlk, ref pDatax, ref dataLen, keyBuf, keyLen, keyNum);
+          BTRCALL(1, posBlk, ref pDatax, ref dataLen, keyBuf, keyLen, keyNum);
         }
         return retSpecs;
       }

@@ -3124,8 +3124,8 @@ namespace JalleRio
             }
             else if (uName.StartsWith("UDL"))
             {
-                var trace = Convert.ToInt32(name.Substring(3));
-                if (traceLabels.ContainsKey(trace))
+                int trace;
+                if (int.TryParse(name.Substring(3), out trace) && traceLabels.ContainsKey(trace))
                 {
                     return traceLabels[trace];
                 }

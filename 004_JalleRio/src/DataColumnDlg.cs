@@ -49,6 +49,10 @@ namespace JalleRio
                 case DataColumnType.Kevistar: hsiRptType = HSIReportType.KDataColumnList; break;
                 case DataColumnType.ViconTCP: hsiRptType = HSIReportType.VDataColumnList; break;
                 case DataColumnType.ViconStreaming: hsiRptType = HSIReportType.DDataColumnList; break;
+                case DataColumnType.SPCData: hsiRptType = HSIReportType.SPCDataColumns; break;
+                case DataColumnType.SPCGrid: hsiRptType = HSIReportType.SPCDataGridRows; break;
+                case DataColumnType.DMSData: hsiRptType = HSIReportType.DMSDataColumns; break;
+                case DataColumnType.DMSGrid: hsiRptType = HSIReportType.DMSDataGridRows; break;
             }
             // The report object is tied to the ViconData table and to the current user name.
             rpt = new HSIReport(ado, cfg.GetTable(TableName.Hsirpt), Main.User().UserValue(UserItem.UserName));
@@ -232,8 +236,8 @@ namespace JalleRio
         {
             string header = string.Empty;
             List<ListItem> allColumns = new List<ListItem>(); 
-            bool onlyVdata = (dcType == DataColumnType.DulcetCntrl || dcType == DataColumnType.ViconTCP || dcType == DataColumnType.GroverSP);
-            bool onlyGdata = (dcType == DataColumnType.Kevistar || dcType == DataColumnType.ViconStreaming);
+            bool onlyVdata = (dcType == DataColumnType.DulcetCntrl || dcType == DataColumnType.ViconTCP || dcType == DataColumnType.GroverSP || dcType == DataColumnType.SPCData || dcType == DataColumnType.SPCGrid);
+            bool onlyGdata = (dcType == DataColumnType.Kevistar || dcType == DataColumnType.ViconStreaming || dcType == DataColumnType.DMSData || dcType == DataColumnType.DMSGrid);
             if (onlyVdata)
             {
                 foreach (VDataColumn column in Enum.GetValues(typeof(VDataColumn)))

@@ -79,7 +79,7 @@ namespace JalleRio
                 cfg = Main.Config();
             }
 
-            String tmpListStr = cfg.GetCfgStr(CfgItem.TraceQuick);
+            String tmpListStr = cfg.GetCfgStr(CfgItem.traceonoff);
             foreach (char ch in tmpListStr)
             {
                 traceOnOff.Add(ch.ToString());
@@ -92,7 +92,7 @@ namespace JalleRio
             // afterwards.
             oldTraceOnOff = new List<string>(traceOnOff);
 
-            tmpListStr = cfg.GetCfgStr(CfgItem.TraceDMSRestrict);
+            tmpListStr = cfg.GetCfgStr(CfgItem.drestricts);
             foreach (char ch in tmpListStr)
             {
                 dRestricts.Add(ch.ToString());
@@ -100,7 +100,7 @@ namespace JalleRio
             dRestricts = need48Chars(dRestricts);
             oldDRestricts = new List<string>(dRestricts);
 
-            tmpListStr = cfg.GetCfgStr(CfgItem.TraceDNMRequire);
+            tmpListStr = cfg.GetCfgStr(CfgItem.drequires);
             foreach (char ch in tmpListStr)
             {
                 dRequires.Add(ch.ToString());
@@ -728,7 +728,7 @@ namespace JalleRio
             {
                 trace = "";
             }
-            cfg.Update(cfg.ID, CfgItem.TraceQuick, trace);
+            cfg.Update(cfg.ID, CfgItem.traceonoff, trace);
 
             // save the dms restrict list
             trace = string.Join("", dRestricts.ToArray());
@@ -736,7 +736,7 @@ namespace JalleRio
             {
                 trace = "";
             }
-            cfg.Update(cfg.ID, CfgItem.TraceDMSRestrict, trace);
+            cfg.Update(cfg.ID, CfgItem.drestricts, trace);
 
             // save the required to enter list
             trace = string.Join("", dRequires.ToArray());
@@ -744,7 +744,7 @@ namespace JalleRio
             {
                 trace = "";
             }
-            cfg.Update(cfg.ID, CfgItem.TraceDNMRequire, trace);
+            cfg.Update(cfg.ID, CfgItem.drequires, trace);
         }
 
         private void doAuditTrail()

@@ -687,16 +687,16 @@ namespace JalleRio
                 string currSelection = data.Value.ToString();
 
                 // In SPC mode only the dynamic grid gets its own column type. In DMS mode every
-                // key other than the dynamic grid uses Demo.
-                DataColumnType ct = DataColumnType.Checkbox;
+                // key other than the dynamic grid uses DMSData.
+                DataColumnType ct = DataColumnType.SPCData;
                 if (spc)
                 {
-                    if (data.Key.StartsWith("reportctldatagriddynamic")) { ct = DataColumnType.VDynamic; }
+                    if (data.Key.StartsWith("reportctldatagriddynamic")) { ct = DataColumnType.SPCGrid; }
                 }
                 else 
                 {
-                    if (data.Key.StartsWith("reportctldatagriddynamic")) { ct = DataColumnType.DDynamic; }
-                    else { ct = DataColumnType.Demo; }
+                    if (data.Key.StartsWith("reportctldatagriddynamic")) { ct = DataColumnType.DMSGrid; }
+                    else { ct = DataColumnType.DMSData; }
                 }
                 DataColumnDlg d = new DataColumnDlg(ado, cfg, hil, ct, title, label, currSelection);
 

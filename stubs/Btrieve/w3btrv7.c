@@ -2,7 +2,7 @@
  * Stands in for the Btrieve client library (w3btrv7.dll of Pervasive PSQL) that the data-quality
  * checks call through DllImport; winapi.dll.config maps the DLL name here under Mono. No Btrieve
  * engine comes with this build, so every call answers status 20: the MicroKernel (record manager)
- * is inactive. The caller then reports no record length.
+ * is inactive. The record-length check then reports that it failed, with this status.
  */
 #define B_RECORD_MANAGER_INACTIVE 20
 

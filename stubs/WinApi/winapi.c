@@ -202,7 +202,7 @@ long SendMessage(void *hwnd, int msg, long wparam, void *lparam) { return 0; }
 int SetForegroundWindow(void *hwnd) { return 0; }
 int ShowWindow(void *hwnd, int cmd) { return 0; }
 int IsIconic(void *hwnd) { return 0; }
-int AnimateWindow(void *hwnd, int msec, int flags) { return 0; }
+int AnimateWindow(void *hwnd, int msec, int flags) { return 1; }
 int SetWindowsHookEx(int id, void *proc, void *instance, int thread) { return 0; }
 int UnhookWindowsHookEx(int hook) { return 0; }
 int CallNextHookEx(int hook, int code, void *wparam, void *lparam) { return 0; }

@@ -34,7 +34,7 @@ namespace Tests.Scripting
             DataQuality.FutureDates(db.Ado, "VDATA", "DATETIME", "", ref dt, ref error, 1, ref sql);
             Assert.Equal("2099010110000000", dt.Rows.Cast<DataRow>().Single()["DATETIME"]);
 
-            Assert.Equal("Btrieve record length: 0  ODBC record length: 0  Passed", DataQuality.PervasiveCheck(db.Ado, "VDATA", db.Folder + "/VDATA.DAT"));
+            Assert.Equal("Btrieve record length: 0  ODBC record length: 0  Failed (status 20)", DataQuality.PervasiveCheck(db.Ado, "VDATA", db.Folder + "/VDATA.DAT"));
         }
     }
 }

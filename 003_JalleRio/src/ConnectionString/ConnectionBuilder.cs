@@ -112,7 +112,7 @@ namespace JalleRio.ConnectionString
         {
             get
             {
-                return this.GetElementValue("DRANERELProvider");
+                return this.GetElementValue("HSIProvider");
             }
         }
 
@@ -177,10 +177,6 @@ namespace JalleRio.ConnectionString
 
     public class MySqlConnectionBuilder : DRANERELConnectionBuilder
     {
-        /// <summary>
-        /// The properties below read Uid and Pwd, which are not in KnownKeys. Those values
-        /// therefore end up in Options.
-        /// </summary>
         public override IEnumerable<String> KnownKeys { get { return new string[] { "Server", "Database", "User Id", "Password" }; } }
 
         public string Server
@@ -209,22 +205,22 @@ namespace JalleRio.ConnectionString
         {
             get
             {
-                return this.GetElementValue("Uid");
+                return this.GetElementValue("User Id");
             }
             set
             {
-                this.UpdateConnStrElement("Uid", value);
+                this.UpdateConnStrElement("User Id", value);
             }
         }
         public string Pwd
         {
             get
             {
-                return this.GetElementValue("Pwd");
+                return this.GetElementValue("Password");
             }
             set
             {
-                this.UpdateConnStrElement("Pwd", value);
+                this.UpdateConnStrElement("Password", value);
             }
         }
 

@@ -8,7 +8,7 @@ namespace JalleRio.Settings
     {
         public static string ParseDRANERELProvider(string connStr)
         {
-            //"DRANERELProvider=0;" The semicolon isn't required at the end, but we wanted to keep consistent.
+            //"HSIProvider=0;" The semicolon isn't required at the end, but we wanted to keep consistent.
             int idx = connStr.ToUpper().IndexOf("HSIPROVIDER");
             if (idx < 0)
             {

@@ -25,6 +25,8 @@ namespace JalleRio.Utilities {
         private static int[] effmap = new int[] {
 			0,
 			AW_SLIDE,
+			0,
+			0,
 			AW_CENTER,
 			AW_BLEND
 		};
