@@ -36,6 +36,8 @@ namespace Tests.Core
             Assert.Equal(new[] { "Server", "Database", "User Id", "Password" }, known.Keys);
             Assert.Equal("Port=3307", options);
             Assert.Equal("Server=h;Database=d;User Id=u;Password=p;Port=3307", ConnectionStringHelper.GetConnectionStringForProviderName("MySql.Data.MySqlClient", known, options));
+            var mysql = new MySqlConnectionBuilder { ConnectionString = "Server=h;User Id=u;Password=p;HSIProvider=X" };
+            Assert.Equal(new[] { "u", "p", "X" }, new[] { mysql.Uid, mysql.Pwd, mysql.Provider });
 
             string passwordKey;
             Assert.Equal(new[] { "Data Source", "User Id", "Password" }, ConnectionStringHelper.GetKnownProviderKeys("System.Data.OracleClient", out passwordKey));

@@ -64,6 +64,9 @@ namespace Tests.Core
             var dflt = new DRANERELPeriod(cfg, "0|0|0|0", Now);
             Assert.Equal(dflt.startdatetime, bad.startdatetime);
             Assert.Equal(new DateTime(2024, 5, 15, 23, 59, 59, 999), bad.enddatetime);
+            // The default low date and an unreadable fixed low date both give the earliest date.
+            Assert.Equal("DATETIME >= '0001010100000000' AND DATETIME <= '2024051523595999'", new DRANERELPeriod(new CalendarConfig(), "0|0|0|0", Now).PeriodSQL());
+            Assert.StartsWith("DATETIME >= '0001010100000000'", new DRANERELPeriod(new CalendarConfig(), "12288|0|bad|20240515235959", Now).PeriodSQL());
 
             Assert.Contains("x:3:1", new DRANERELPeriod(cfg, "4096|0|0|0", Now).MultiplePeriodExpression("x:3:1"));
             Assert.Throws<ArgumentException>(() => new PeriodFragment(cfg, true, "d:3:1:t:0:0:20240510"));

@@ -216,6 +216,31 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void ANewColumnListOfTheDataTableIsStoredAndListed()
+        {
+            HSICfg cfg = JalleRio.Main.Config();
+            using (var dlg = new DataColumnDlg(session.Db.Ado, cfg, JalleRio.Main.HIL(), DataColumnType.SPCData, "", "", ""))
+            {
+                dlg.Show();
+                Answering(() => Field<Button>(dlg, "btnNew").PerformClick(), f =>
+                {
+                    if (f is MultiListDlg)
+                    {
+                        ListBox all = Field<ListBox>(f, "lstAll");
+                        all.SelectedItem = all.Items.Cast<ListItem>().First(x => x.Data().ToString() == "PARTNO");
+                        Field<Button>(f, "btnAdd").PerformClick();
+                    }
+                    else
+                        Field<TextBox>(f, "txtInput").Text = "Short";
+                    Field<Button>(f, "btnOK").PerformClick();
+                });
+                Assert.Contains("Short", Field<ListBox>(dlg, "lstX").Items.Cast<object>().Select(x => x.ToString()));
+            }
+            var rpt = new HSIReport(session.Db.Ado, cfg.GetTable(TableName.Hsirpt), "SPC MANAGER");
+            Assert.Equal(new[] { "PARTNO" }, DRANERELStrings.SplitPipes(rpt.GetText("Short", HSIReportType.SPCDataColumns, true)));
+        }
+
+        [Fact]
         public void MultiListAddsNewAndEditedItemsAndWantsASelection()
         {
             var all = new List<ListItem> { new ListItem("Scratch\t1.5", 1), new ListItem("Dent\t2", 2) };
@@ -315,6 +340,14 @@ namespace Tests.Dialogs
             try { act(); }
             finally { timer.Stop(); timer.Dispose(); }
             return shown;
+        }
+
+        [Fact]
+        public void ALoginPasswordLevelWithoutTheSystemSettingChecksTheUsersPassword()
+        {
+            // No AllowAltLoginPassword row: the plain check, and SPC MANAGER has no password.
+            JalleRio.Main.SetMain(Role("dc_rights_login", "New_Data=4"));
+            Assert.Equal(0, Typing(() => Assert.True(HILWin.Passed(HILType.New_Data))));
         }
 
         [Fact]

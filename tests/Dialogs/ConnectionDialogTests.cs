@@ -1,10 +1,12 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using JalleRio;
 using JalleRio.ActiveDirectory;
 using JalleRio.Camera;
 using JalleRio.Retrieval;
+using JalleRio.Settings;
 using Tests.Support;
 using Xunit;
 using static Tests.Dialogs.RetrievalUi;
@@ -70,6 +72,26 @@ namespace Tests.Dialogs
             Assert.Equal("MySQL Data Provider", provider);
             Assert.Contains("Database=" + db.Name, cs);
             Assert.True(new HSIADO(settings).TableExists(settings.ConfigTableName));
+        }
+
+        [Fact]
+        public void ConnectionDialogReadsTheUserAndPasswordOfTheReadmesConnectionString()
+        {
+            File.WriteAllText(Path.Combine(db.Folder, "settings.dranerel"), "[CurrentConnection]\nCurrentConnectString=Local\n[ConnectStrings]\nLocal="
+                + ConnectionStringParser.EncodedConnectString("Server=localhost;Database=" + db.Name + ";User Id=spc;Password=spc;", "MySQL Data Provider") + "\n");
+            var dlg = new ADOPickDlg(db.Ado, new DRANERELSettings(new[] { "Redirect=" + db.Folder }), false, true);
+            string user = null, password = null, test = null;
+            Next<ADOPickDlg>(d =>
+            {
+                user = Field<TextBox>(d, "txtUserID").Text;
+                password = Field<TextBox>(d, "txtPassword").Text;
+                NextMessage("OK", m => test = m);
+                Field<Button>(d, "btnTest").PerformClick();
+                Field<Button>(d, "btnClose").PerformClick();
+            });
+            Show(dlg);
+            Assert.Equal(new[] { "spc", "spc" }, new[] { user, password });
+            Assert.Equal(JalleRio.Properties.Resources.TestSucceeded, test);
         }
 
         [Theory]

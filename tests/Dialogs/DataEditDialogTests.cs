@@ -192,5 +192,36 @@ namespace Tests.Dialogs
                 Assert.True(e.Cancel);
             }
         }
+
+        [Fact]
+        public void TraceListsStoreTheHiddenLabelWhenClosed()
+        {
+            var dlg = new EditTraceListsDlg(false);
+            dlg.Show();
+            Field<ListBox>(dlg, "lstLabels").SelectedIndex = 1;
+            Field<CheckBox>(dlg, "chkTrace").Checked = false;
+            Raise(dlg, "chkTrace_Click", null, EventArgs.Empty);
+            dlg.Close();
+            // Closing reloads the configuration from the stored flags.
+            Assert.Equal(new[] { true, false }, new[] { JalleRio.Main.Config().TraceIsShown(1), JalleRio.Main.Config().TraceIsShown(2) });
+            session.Db.Run("DELETE FROM HSICFG WHERE HSIKEY = 'traceonoff'", session.Db.Name);
+            session.Db.Ado.SetCFG(session.Cfg);
+        }
+
+        [Fact]
+        public void AConversionExampleGivesItsMultiplierAndUnit()
+        {
+            using (var dlg = new ConvertDlg(1, ""))
+            {
+                dlg.Show();
+                Answering(() => Field<Button>(dlg, "btnEx").PerformClick(), f =>
+                {
+                    Field<ListBox>(f, "lstConv").SelectedIndex = 0;
+                    Field<Button>(f, "btnPaste").PerformClick();
+                });
+                Assert.Equal(25.4, dlg.Multiplier());
+                Assert.Equal("Millimeters", dlg.Unit());
+            }
+        }
     }
 }
