@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using JalleRio;
 using JalleRio.ActiveDirectory;
@@ -77,8 +78,11 @@ namespace Tests.Dialogs
         [Fact]
         public void ConnectionDialogReadsTheUserAndPasswordOfTheReadmesConnectionString()
         {
+            // The string the README encodes into its settings file, on this test's database.
+            string readme = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../README.md"));
+            string cs = Regex.Match(readme, "EncodedConnectString\\(\"([^\"]*)\"").Groups[1].Value.Replace("Database=spc;", "Database=" + db.Name + ";");
             File.WriteAllText(Path.Combine(db.Folder, "settings.dranerel"), "[CurrentConnection]\nCurrentConnectString=Local\n[ConnectStrings]\nLocal="
-                + ConnectionStringParser.EncodedConnectString("Server=localhost;Database=" + db.Name + ";User Id=spc;Password=spc;", "MySQL Data Provider") + "\n");
+                + ConnectionStringParser.EncodedConnectString(cs, "MySQL Data Provider") + "\n");
             var dlg = new ADOPickDlg(db.Ado, new DRANERELSettings(new[] { "Redirect=" + db.Folder }), false, true);
             string user = null, password = null, test = null;
             Next<ADOPickDlg>(d =>
