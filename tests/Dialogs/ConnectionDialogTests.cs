@@ -1,10 +1,13 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using JalleRio;
 using JalleRio.ActiveDirectory;
 using JalleRio.Camera;
 using JalleRio.Retrieval;
+using JalleRio.Settings;
 using Tests.Support;
 using Xunit;
 using static Tests.Dialogs.RetrievalUi;
@@ -70,6 +73,29 @@ namespace Tests.Dialogs
             Assert.Equal("MySQL Data Provider", provider);
             Assert.Contains("Database=" + db.Name, cs);
             Assert.True(new HSIADO(settings).TableExists(settings.ConfigTableName));
+        }
+
+        [Fact]
+        public void ConnectionDialogReadsTheUserAndPasswordOfTheReadmesConnectionString()
+        {
+            // The string the README encodes into its settings file, on this test's database.
+            string readme = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../README.md"));
+            string cs = Regex.Match(readme, "EncodedConnectString\\(\"([^\"]*)\"").Groups[1].Value.Replace("Database=spc;", "Database=" + db.Name + ";");
+            File.WriteAllText(Path.Combine(db.Folder, "settings.dranerel"), "[CurrentConnection]\nCurrentConnectString=Local\n[ConnectStrings]\nLocal="
+                + ConnectionStringParser.EncodedConnectString(cs, "MySQL Data Provider") + "\n");
+            var dlg = new ADOPickDlg(db.Ado, new DRANERELSettings(new[] { "Redirect=" + db.Folder }), false, true);
+            string user = null, password = null, test = null;
+            Next<ADOPickDlg>(d =>
+            {
+                user = Field<TextBox>(d, "txtUserID").Text;
+                password = Field<TextBox>(d, "txtPassword").Text;
+                NextMessage("OK", m => test = m);
+                Field<Button>(d, "btnTest").PerformClick();
+                Field<Button>(d, "btnClose").PerformClick();
+            });
+            Show(dlg);
+            Assert.Equal(new[] { "spc", "spc" }, new[] { user, password });
+            Assert.Equal(JalleRio.Properties.Resources.TestSucceeded, test);
         }
 
         [Theory]
