@@ -14,8 +14,8 @@ namespace JalleRio
     /// "6008" when working offline is allowed. Rows with HSIPOS 1 and up are seats taken by a
     /// workstation for the product HSITYPE: the first text holds the workstation's physical ID,
     /// the second "user name|Windows user|reserved|active" (flags "1" or "0"), the date the last
-    /// activity. This class only counts and releases what the table holds; it never writes
-    /// licence or seat rows, and an unreadable row grants nothing.
+    /// activity. This class counts, takes (ConsumeSeat) and releases seats; it never writes
+    /// licence rows, and an unreadable row grants nothing.
     /// </summary>
     public class HSIUC
     {
@@ -124,6 +124,35 @@ namespace JalleRio
                     seat.Activity == DateTime.MinValue ? string.Empty : seat.Activity.ToString(), seat.Active);
             }
             return dt;
+        }
+
+        /// <summary>
+        /// Takes a seat of this product for this workstation and userName: LicenseError without a
+        /// readable licence row, LicenseAlreadyConsumed when this workstation holds one already,
+        /// AllLicensesInUse when the active seats reach the licensed number; otherwise writes the
+        /// active seat row at the product's next position (Success).
+        /// </summary>
+        public ConsumeSeatResult ConsumeSeat(string userName)
+        {
+            int total = TotalLicenses();
+            if (total == 0)
+            {
+                return ConsumeSeatResult.LicenseError;
+            }
+            List<Seat> taken = seats().Where(x => x.Type == ucType).ToList();
+            if (taken.Any(x => x.PhysID == physID))
+            {
+                return ConsumeSeatResult.LicenseAlreadyConsumed;
+            }
+            if (taken.Count(x => x.Active) >= total)
+            {
+                return ConsumeSeatResult.AllLicensesInUse;
+            }
+            int pos = readTable().Rows.Cast<DataRow>().Where(x => Convert.ToInt32(x[0]) == ucType)
+                .Select(x => Convert.ToInt32(x[1])).DefaultIfEmpty(licencePos).Max() + 1;
+            ado.Execute("INSERT INTO " + ucTable + " VALUES ({0}, {1}, {2}, {3}, {4})", ucType, pos, HSIStrings.Encrypt(physID),
+                HSIStrings.Encrypt(string.Join("|", userName, Environment.UserName, "0", "1")), HSIStrings.DateToLong(DateTime.Now));
+            return ConsumeSeatResult.Success;
         }
 
         /// <summary>

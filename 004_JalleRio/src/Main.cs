@@ -23,9 +23,9 @@ namespace JalleRio
 
         /// <summary>
         /// Logs in with the command line and the settings, asking for the user with LogonDlg when
-        /// they do not name one that can log in, then checks the right hilType (none for
-        /// HILType.None). Returns null when the program can go on, "" when the user cancelled and
-        /// otherwise the message to show.
+        /// they do not name one that can log in, then checks the trial and the seat (LicenseErr)
+        /// and the right hilType (none for HILType.None). Returns null when the program can go on,
+        /// "" when the user cancelled and otherwise the message to show.
         /// </summary>
         public static string StartUpErr(string[] args, UCType ucType, string appName, HILType hilType)
         {
@@ -40,6 +40,12 @@ namespace JalleRio
             }
             SetMain(loggedIn);
 
+            string licenseError = LicenseErr(ucType);
+            if (licenseError != null)
+            {
+                return licenseError;
+            }
+
             if (hilType != HILType.None)
             {
                 bool cancelled = false;
@@ -48,11 +54,38 @@ namespace JalleRio
                     return cancelled ? string.Empty : Properties.Resources.NoRights;
                 }
             }
-
-            // UCType.Console asks for a concurrent-user seat. HSIUC only counts and releases the
-            // seats the table holds and has no way to take one, so the request succeeds without a
-            // seat row until it has.
             return null;
+        }
+
+        /// <summary>
+        /// The licence checks of a start that follow the serial-number check (Login) on the
+        /// session SetMain gave: the trial's message when it has run out or cannot be read, then,
+        /// for a UCType other than None, this workstation's concurrent-user seat (HSIUC.ConsumeSeat),
+        /// refused without a readable licence row or when every licence is in use. Returns null
+        /// when the program can go on, otherwise the message to show.
+        /// </summary>
+        public static string LicenseErr(UCType ucType)
+        {
+            Main.ucType = ucType;
+            if (License.HasDemoError())
+            {
+                return License.DemoMessage();
+            }
+            if (ucType == UCType.None)
+            {
+                return null;
+            }
+            HSIUC uc = UserCount();
+            switch (uc.ConsumeSeat(User().Name))
+            {
+                case ConsumeSeatResult.LicenseError:
+                    // No licence row at all, or one that does not read.
+                    return uc.GetCreateDate() == DateTime.MinValue ? Properties.Resources.LicenseNone : Properties.Resources.LicenseErr;
+                case ConsumeSeatResult.AllLicensesInUse:
+                    return Properties.Resources.LicenseFull;
+                default:
+                    return null;
+            }
         }
 
         /// <summary>
@@ -65,11 +98,15 @@ namespace JalleRio
         }
 
         /// <summary>
-        /// Ends the session; safe after a start that stopped part way. No seat is ever taken (see
-        /// StartUpErr), so there is none to release; the logs are flushed.
+        /// Ends the session; safe after a start that stopped part way. Releases this workstation's
+        /// seat of the program's kind (see LicenseErr) and flushes the logs.
         /// </summary>
         public static void ShutDown()
         {
+            if (main != null && ucType != UCType.None)
+            {
+                UserCount().Clear(false);
+            }
             NLog.LogManager.Flush();
         }
 

@@ -87,7 +87,7 @@ namespace Tests.Programs
 
         /// <summary>
         /// Runs act while a timer answers the message boxes it opens with their first button (Yes,
-        /// OK), returning their texts, and closes TCUtil's result window.
+        /// OK), returning their texts, and closes TCUtil's result window, returning its text too.
         /// </summary>
         private static List<string> Answering(Action act)
         {
@@ -105,6 +105,7 @@ namespace Tests.Programs
                         }
                         else if (f is ViewTextDlg)
                         {
+                            shown.Add(f.Controls.OfType<TextBox>().Single().Text);
                             ((Button)f.Controls.Find("btnClose", false)[0]).PerformClick();
                         }
                     }
@@ -170,7 +171,9 @@ namespace Tests.Programs
             using (var form = new TCUtil.frmMain())
             {
                 form.Show();
-                Answering(() => ((Button)form.Controls.Find("btnStart", false)[0]).PerformClick());
+                // Only the list of what it created: the configuration folder comes from the kit folder's
+                // cms.ini, so no folder "" is asked about or fails.
+                Assert.StartsWith("Created table", Assert.Single(Answering(() => ((Button)form.Controls.Find("btnStart", false)[0]).PerformClick())));
             }
             return message;
         }

@@ -29,6 +29,17 @@ namespace Tests.Programs
         }
 
         [Fact]
+        public void BehindTheCheckASeatIsRefusedWithoutALicenceRowAndNoneIsWritten()
+        {
+            var db = new TestDb("p9_seat");
+            JalleRio.Main.SetMain(BehindLicence.Main(db));
+
+            // TCUtil's kind (UCType.Console) takes a seat; the concurrent-user table is empty.
+            Assert.Equal(Resources.LicenseNone, JalleRio.Main.LicenseErr(UCType.Console));
+            Assert.Equal("0", db.Ado.ExecuteScalarString("SELECT COUNT(*) FROM HSIUC"));
+        }
+
+        [Fact]
         public void BothProgramFormsOpenBehindTheCheck()
         {
             var db = new TestDb("p9_forms");
