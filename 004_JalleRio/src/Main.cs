@@ -31,6 +31,8 @@ namespace JalleRio
         {
             Main.ucType = ucType;
             Main.appName = appName;
+            // A start that stops before the login leaves no session, so ShutDown releases no seat.
+            main = null;
 
             string error;
             DRANERELMain loggedIn = DRANERELMain.Login(args, out error, logOnAtStart);
