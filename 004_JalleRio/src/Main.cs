@@ -56,6 +56,7 @@ namespace JalleRio
                     return cancelled ? string.Empty : Properties.Resources.NoRights;
                 }
             }
+
             return null;
         }
 
