@@ -522,7 +522,8 @@ namespace SelroVo
 			{
 				if (chartOptions.ShowMarkers || chtEnum == ChartType.XBarP)
 				{
-					DoMarkers(dt, lcl, ucl, lsl, usl, num);
+					// A single row on a time axis follows the blank sample SetData puts before it.
+					DoMarkers(dt, lcl, ucl, lsl, usl, bTimeAxis && dt.Rows.Count == 1 ? 1 : num);
 				}
 				
 				if (chtEnum == ChartType.Histo)

@@ -1788,7 +1788,7 @@ namespace SelroVo
 				{
 					SPCControlPlotObjectData pobjdata = chartobjects.GetControlLimitData(i);
 
-					// In time mode, limits in None mode get no dataset and no say in the scale.
+					// In time mode, limits in None mode get no dataset; only enabled ones have a say in the scale.
 					if (pobjdata.limitMode != (int)SPCControlLimitMode.NoneMode)
 					{
 						double[] yvals = new double[n];
@@ -1809,7 +1809,8 @@ namespace SelroVo
 						}
 						pobjdata.plotTimeSimpleDataset = new TimeSimpleDataset("Limit", tarray, yvals);
 						pobjdata.plotSimpleDataset = pobjdata.plotTimeSimpleDataset;
-						chartobjects.autoScaleArrayList.Add(pobjdata.plotTimeSimpleDataset);
+						if (pobjdata.Enable)
+							chartobjects.autoScaleArrayList.Add(pobjdata.plotTimeSimpleDataset);
 					}
 				}
 				#endregion

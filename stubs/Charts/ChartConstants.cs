@@ -370,7 +370,7 @@ namespace SelroVo
 
     public static class SpecialSymbols
     {
-        public const int SolidDiamond = ChartSymbol.DIAMOND;
+        public const int SolidDiamond = ChartSymbol.DIAMOND + 1;
     }
 
     public enum TextRotationEnum

@@ -195,7 +195,10 @@ namespace SelroVo
         public DashStyle LineStyle { get; set; } = DashStyle.Solid;
         public bool LineFlag { get; set; } = true;
         public bool FillFlag { get; set; }
-        public int LineMarkerSymbol { get; set; }
+        private int? lineMarkerSymbol;
+        /// <summary>The marker symbol; a plot in segment mode draws a point with its segment's symbol once one is set.</summary>
+        public int LineMarkerSymbol { get { return lineMarkerSymbol ?? 0; } set { lineMarkerSymbol = value; } }
+        public bool LineMarkerSymbolSet { get { return lineMarkerSymbol.HasValue; } }
         public double SymbolSize { get; set; } = 6;
 
         /// <summary>The brush fills use: one set here, else a solid brush of the fill colour.</summary>
@@ -244,7 +247,7 @@ namespace SelroVo
             LineStyle = source.LineStyle;
             LineFlag = source.LineFlag;
             FillFlag = source.FillFlag;
-            LineMarkerSymbol = source.LineMarkerSymbol;
+            lineMarkerSymbol = source.lineMarkerSymbol;
             SymbolSize = source.SymbolSize;
             currentBrush = source.currentBrush;
         }

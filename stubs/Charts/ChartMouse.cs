@@ -220,7 +220,7 @@ namespace SelroVo
             if (g2 == null || selectedCoordinateSystem == null) return;
             string s = MakeDefaultDataToolTipString();
             if (s.Length == 0) return;
-            if (toolTipSymbol != null && toolTipSymbol.SymbolNumber > 0)
+            if (toolTipSymbol != null && toolTipSymbol.SymbolNumber >= 0)
             {
                 toolTipSymbol.SetChartObjScale(selectedCoordinateSystem);
                 toolTipSymbol.SetLocation(nearestPoint.nearestPoint.X, nearestPoint.nearestPoint.Y, PhysicalTransform.PHYS_POS);

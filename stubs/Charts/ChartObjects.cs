@@ -814,19 +814,21 @@ namespace SelroVo
     /// <summary>A marker symbol at a location.</summary>
     public class ChartSymbol : GraphObj
     {
-        public const int NOSYMBOL = 0;
-        public const int SQUARE = 1;
+        // The numbers of the product's marker types (004 ChartSymbolListBox): -1 none, 0 plus,
+        // 1 cross, each outline shape followed by its solid one, then star, line and the bars.
+        public const int NOSYMBOL = -1;
+        public const int PLUS = 0;
+        public const int CROSS = 1;
         public const int TRIANGLE = 2;
-        public const int DIAMOND = 3;
-        public const int CROSS = 4;
-        public const int PLUS = 5;
-        public const int CIRCLE = 6;
+        public const int TRIANGLE_DOWN = 4;
+        public const int SQUARE = 6;
         /// <summary>A filled box, used for legend entries of bars.</summary>
         public const int BOX = 7;
-        public const int HBAR = 8;
-        public const int VBAR = 9;
-        public const int TRIANGLE_DOWN = 10;
-        public const int STAR = 11;
+        public const int DIAMOND = 8;
+        public const int CIRCLE = 12;
+        public const int STAR = 14;
+        public const int HBAR = 16;
+        public const int VBAR = 17;
 
         public int symbolNumber;
 
@@ -858,34 +860,47 @@ namespace SelroVo
             float s = (float)(chartObjAttributes.SymbolSize * resizeMultiplier) / 2f;
             if (s <= 0) s = 3;
             GraphicsPath p = new GraphicsPath();
-            int kind = symbol <= 0 ? NOSYMBOL : (symbol - 1) % STAR + 1;
-            switch (kind)
+            switch (symbol)
             {
                 case SQUARE:
                 case BOX:
                     p.AddRectangle(new RectangleF(-s, -s, 2 * s, 2 * s));
                     break;
+                case 10:
+                    p.AddRectangle(new RectangleF(-s, -s, 2 * s, 2 * s));
+                    goto case CROSS;
                 case TRIANGLE:
+                case TRIANGLE + 1:
                     p.AddPolygon(new[] { new PointF(0, -s), new PointF(s, s), new PointF(-s, s) });
                     break;
                 case TRIANGLE_DOWN:
+                case TRIANGLE_DOWN + 1:
                     p.AddPolygon(new[] { new PointF(0, s), new PointF(s, -s), new PointF(-s, -s) });
                     break;
                 case DIAMOND:
+                case DIAMOND + 1:
+                case 11:
                     p.AddPolygon(new[] { new PointF(0, -s), new PointF(s, 0), new PointF(0, s), new PointF(-s, 0) });
+                    if (symbol == 11) goto case PLUS;
                     break;
                 case CROSS:
+                    p.StartFigure();
                     p.AddLine(-s, -s, s, s);
                     p.StartFigure();
                     p.AddLine(-s, s, s, -s);
                     break;
                 case PLUS:
+                    p.StartFigure();
                     p.AddLine(-s, 0, s, 0);
                     p.StartFigure();
                     p.AddLine(0, -s, 0, s);
                     break;
                 case CIRCLE:
+                case CIRCLE + 1:
                     p.AddEllipse(-s, -s, 2 * s, 2 * s);
+                    break;
+                case 15:
+                    p.AddLine(-s, 0, s, 0);
                     break;
                 case HBAR:
                     p.AddRectangle(new RectangleF(-s, -s / 3, 2 * s, 2 * s / 3));
@@ -919,8 +934,9 @@ namespace SelroVo
                     shape.Transform(m);
                 }
                 if (shape.PointCount > 0) thePath.AddPath(shape, false);
-                bool filled = symbolNumber == BOX || chartObjAttributes.FillFlag;
-                if (filled && symbolNumber != CROSS && symbolNumber != PLUS) g2.FillPath(chartObjAttributes.CurrentBrush, shape);
+                // The solid kinds (3, 5, 7, 9, 13) and the bars are always filled.
+                bool filled = (symbolNumber % 2 == 1 && symbolNumber > 2 && symbolNumber < 14 && symbolNumber != 11) || symbolNumber >= HBAR || chartObjAttributes.FillFlag;
+                if (filled && symbolNumber > CROSS && symbolNumber != 15) g2.FillPath(chartObjAttributes.CurrentBrush, shape);
                 using (Pen pen = new Pen(chartObjAttributes.PrimaryColor, 1f)) g2.DrawPath(pen, shape);
             }
         }

@@ -319,7 +319,8 @@ namespace SelroVo
 
         protected void DrawSymbols(Graphics g2, int symbol, ChartAttribute attrib)
         {
-            if (symbol <= 0) return;
+            bool segments = segmentColorMode && segmentAttributesArrayList != null;
+            if (symbol < 0 && !segments) return;
             ChartSymbol s = new ChartSymbol(chartObjScale, symbol, attrib);
             s.resizeMultiplier = resizeMultiplier;
             s.chartObjClipping = chartObjClipping;
@@ -327,8 +328,8 @@ namespace SelroVo
             for (int i = 0; i < n; i++)
             {
                 if (!DisplayDataset.CheckValidData(chartObjScale, i)) continue;
-                if (segmentColorMode && segmentAttributesArrayList != null) s.chartObjAttributes = GetSegmentAttributes(i + fastClipOffset);
-                else s.chartObjAttributes = attrib;
+                s.chartObjAttributes = segments ? GetSegmentAttributes(i + fastClipOffset) : attrib;
+                s.symbolNumber = segments && s.chartObjAttributes.LineMarkerSymbolSet ? s.chartObjAttributes.LineMarkerSymbol : symbol;
                 s.DrawAt(g2, chartObjScale.PhysToDevice(Xv(i), Yv(i)));
                 if (s.thePath.PointCount > 0) thePath.AddPath(s.thePath, false);
                 s.thePath.Reset();

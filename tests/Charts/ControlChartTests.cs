@@ -27,6 +27,7 @@ namespace Tests.Charts
             // Moving ranges 2, 1, 4, 2 (MR-bar 2.25); mean 12.2.
             h.StoreSubgroups("IND", 1, new[] { 10.0 }, new[] { 12.0 }, new[] { 11.0 }, new[] { 15.0 }, new[] { 13.0 });
             h.StoreSubgroups("VARY", 0, new[] { 1.0, 2, 3 }, new[] { 2.0, 4, 4, 6 });
+            h.StoreSubgroups("ONE", 0, new[] { 10.1, 10.3, 9.9, 10.0 });
             return h;
         }
 
@@ -47,6 +48,29 @@ namespace Tests.Charts
             Assert.Equal(new[] { 3, double.NaN, 2.282 * 3 }, LimitValues(c.SecondaryChart), new Tolerance(2e-3));
             // A time axis holds every subgroup in view, one slot past the last.
             Assert.Equal(4, c.ChartData.NumRecordsPerChart);
+        }
+
+        [Fact]
+        public void LimitLinesNotDrawnLeaveTheScaleToTheData()
+        {
+            SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "SHAFT");
+
+            // Means 2.5 to 4, limits 1.31 to 5.69: the lines not drawn (value 0) do not pull the axis down to 0.
+            Assert.InRange(c.PrimaryChart.MinY, 0.5, 1.31);
+            Assert.InRange(c.PrimaryChart.MaxY, 5.69, 7);
+        }
+
+        [Fact]
+        public void SingleSubgroupOnATimeAxisGetsItsMarker()
+        {
+            ChartOptions options = host.Options(true);
+            options.ShowMarkers = true;
+            options.SetMarkerType(Markers.BlockMean, ChartSymbol.SQUARE);
+            SPCChartBase c = host.Fill(new SPCTimeVariableControlChart(), ChartType.SpcControlChart, host.Family(true, ChartType.SpcControlChart, "ONE"), options);
+
+            // A blank sample a day earlier comes first; the subgroup's own point carries the marker of a plain point.
+            Assert.Equal(new[] { Max, 10.075 }, Plotted(c.PrimaryChart), new Tolerance(1e-9));
+            Assert.Equal(ChartSymbol.SQUARE, c.PrimaryChart.ProcessVariableData.LineMarkerPlot.GetSegmentAttributes(1).LineMarkerSymbol);
         }
 
         [Fact]

@@ -70,7 +70,8 @@ namespace Tests.Charts
             SPCDataToolTip tip = chart.PrimaryChart.Datatooltip;
 
             Mouse(chart, "OnMouseDown", new PointF(second.X + 2, second.Y + 1));
-            Assert.EndsWith(", 4.00\ntool changed", tip.TextTemplate.TextString);
+            // Two decimals more than the y axis labels (one decimal on the axis over the limits 1.3 to 5.7).
+            Assert.EndsWith(", 4.000\ntool changed", tip.TextTemplate.TextString);
             Assert.Equal(1, chart.ChartData.ClickIndex);
             Mouse(chart, "OnMouseUp", second);
             Assert.False(tip.TooltipActive);
