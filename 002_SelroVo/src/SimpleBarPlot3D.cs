@@ -181,10 +181,11 @@ namespace SelroVo
 
                         if (barOrient == 1)
                         {
-                            // The top face is slanted by shrink across and by 2% of the y scale
-                            // range up. Example: barWidth 0.6 and y scale 0..100 give shrink 0.2
-                            // and offset 2. Each polygon repeats its first point to close it.
-                            shrink = (1 - barWidth) / 2;
+                            // The top face is slanted by 2% of the x scale range across and by 2%
+                            // of the y scale range up. Example: x scale 0..10 and y scale 0..100
+                            // give shrink 0.2 and offset 2. Each polygon repeats its first point to
+                            // close it.
+                            shrink = (chartObjScale.ScaleStopX - chartObjScale.ScaleStartX) * 0.02;
                             offset = (chartObjScale.ScaleStopY - chartObjScale.ScaleStartY) * 0.02;
 
                             xcoor.Add(barrect.X);  //bottom left

@@ -1145,6 +1145,9 @@ namespace SelroVo
 
         public StandardLegend(double x, double y, ChartAttribute attrib, int orientation)
         {
+            // A legend comes with a transform of its own for its normalized position, which a hover
+            // tooltip on it converts through.
+            SetChartObjScale(new CartesianCoordinates());
             SetLocation(x, y, PhysicalTransform.NORM_GRAPH_POS);
             if (attrib != null) chartObjAttributes = (ChartAttribute)attrib.Clone();
             legendOrientation = orientation;

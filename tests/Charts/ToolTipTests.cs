@@ -157,7 +157,9 @@ namespace Tests.Charts
         public void HoverToolTipShowsItsHintOnlyWhileTheMouseIsOverTheObject()
         {
             var view = new ChartView { Size = new Size(400, 300) };
-            var legend = new ChartText(new CartesianCoordinates(), new Font("Arial", 10), "Legend", 40, 40, PhysicalTransform.DEV_POS);
+            // A legend as the script displays' charts make it: placed in normalized units, with no transform given.
+            var legend = new StandardLegend(0.1, 0.1, new ChartAttribute(Color.Black), 1);
+            legend.AddLegendItem("Legend", ChartSymbol.SQUARE, new ChartAttribute(Color.Blue), new Font("Arial", 10));
             view.AddChartObject(legend);
             var hover = new HoverToolTip(view) { ToolTipText = "Drag to different location", selectedPlotObj = legend };
             hover.SetEnable(true);

@@ -134,5 +134,24 @@ namespace Tests.Stats
                 + "'min':{'statindex':-1,'uservalue':9},'max':{'statindex':-1,'uservalue':11}}}}");
             Assert.Null(RTCDDialGauge.Convert(family, gauge));
         }
+
+        [Fact]
+        public void GaugeWithoutTargetShowsANegativeMean()
+        {
+            Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = "NEG", SubGroupSize = 3, NumDecimals = 2 }.StoreStandard());
+            var d = new SPCData(db.Ado, cfg) { PartNo = "NEG", Datetime = When(0) };
+            d.SetData(1, -1.9);
+            d.SetData(2, -2.0);
+            d.SetData(3, -2.1);
+            Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+            var retr = new RetrChoices(true);
+            retr.Charts.Add(ChartType.SpcControlChart);
+            var gauge = Request("{'retrieval':{'spc':true},'chartinfo':{'type':[500],'gauge':{'value':{'statindex':23},"
+                + "'min':{'statindex':-1,'uservalue':-5},'max':{'statindex':-1,'uservalue':5}}}}");
+
+            Gauge model = RTCDDialGauge.Convert(Families(retr, "NEG").Single(), gauge);
+            Assert.Equal(-2.0, model.Value.Value, 6);
+            Assert.Null(model.TargetValue);
+        }
     }
 }

@@ -32,7 +32,7 @@ namespace JalleRio.Charting.RetrievalToModel
                 return null;
             }
 
-            model.TargetValue = GetStatValueDouble(family, request.chartinfo.gauge.target);
+            model.TargetValue = request.chartinfo.gauge.target == null ? null : GetStatValueDouble(family, request.chartinfo.gauge.target);
 
             if (request.chartinfo.gauge.bands != null && request.chartinfo.gauge.bands.Count > 0)
             {
@@ -106,9 +106,9 @@ namespace JalleRio.Charting.RetrievalToModel
             if(statValue != null)
             {
                 strValue = statValue.ToString();
-                // Only digits and dots are kept before parsing, so signs, exponents and units are
-                // dropped; for example "-12.5%" parses as 12.5.
-                strValue = new String(strValue.Where(x => Char.IsDigit(x) || x == '.').ToArray());
+                // Only digits, dots and minus signs are kept before parsing, so exponents and units
+                // are dropped; for example "-12.5%" parses as -12.5.
+                strValue = new String(strValue.Where(x => Char.IsDigit(x) || x == '.' || x == '-').ToArray());
 
                 if(strValue.Length > 0)
                 {
