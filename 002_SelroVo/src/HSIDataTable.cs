@@ -1671,6 +1671,7 @@ namespace SelroVo {
                             switch ((VDataColumn)Enum.Parse(typeof(VDataColumn), col.Name)) {
                                 case VDataColumn.XBar:
                                 case VDataColumn.FirstRange:
+                                case VDataColumn.Range:
                                 case VDataColumn.RawXBar:
                                 case VDataColumn.RawMRange:
                                 case VDataColumn.RawFirstRange:

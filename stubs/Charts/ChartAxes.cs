@@ -525,6 +525,8 @@ namespace SelroVo
         public override void Draw(Graphics g2)
         {
             if (ErrorCheck(0) != 0 || baseAxis == null) return;
+            // The labels follow the transform their axis has now (an axis may be given a new one).
+            SetChartObjScale(baseAxis.GetChartObjScale());
             PrePlot(g2);
             boundingBox.Reset();
             lastLabelBoundingBox.SetFrame(0, 0, 0, 0);

@@ -66,6 +66,20 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void VariablesTableShowsMeansAndRangesToOneDecimalMoreThanTheData()
+        {
+            HSIDataTable t = Table(DataColumnType.Variables);
+            var dt = new System.Data.DataTable();
+            dt.Columns.Add("XBar", typeof(double));
+            dt.Columns.Add("Range", typeof(double));
+            dt.Rows.Add(5.0180000000001, 0.06999999999999);
+            t.FillGrid(dt, String.Empty);
+
+            DataGridViewRow row = t.DataGrid().Rows[0];
+            Assert.Equal(new[] { "5.018", "0.070" }, new[] { "XBar", "Range" }.Select(c => row.Cells[c].FormattedValue.ToString()));
+        }
+
+        [Fact]
         public void StatisticsListBesideAControlChartShowsTheControlStatistics()
         {
             var list = new StatisticsList();
