@@ -70,7 +70,8 @@ namespace Tests.Charts
             SPCDataToolTip tip = chart.PrimaryChart.Datatooltip;
 
             Mouse(chart, "OnMouseDown", new PointF(second.X + 2, second.Y + 1));
-            Assert.EndsWith(", 4.00\ntool changed", tip.TextTemplate.TextString);
+            // Two decimals more than the y axis labels (one decimal on the axis over the limits 1.3 to 5.7).
+            Assert.EndsWith(", 4.000\ntool changed", tip.TextTemplate.TextString);
             Assert.Equal(1, chart.ChartData.ClickIndex);
             Mouse(chart, "OnMouseUp", second);
             Assert.False(tip.TooltipActive);
@@ -156,7 +157,9 @@ namespace Tests.Charts
         public void HoverToolTipShowsItsHintOnlyWhileTheMouseIsOverTheObject()
         {
             var view = new ChartView { Size = new Size(400, 300) };
-            var legend = new ChartText(new CartesianCoordinates(), new Font("Arial", 10), "Legend", 40, 40, PhysicalTransform.DEV_POS);
+            // A legend as the script displays' charts make it: placed in normalized units, with no transform given.
+            var legend = new StandardLegend(0.1, 0.1, new ChartAttribute(Color.Black), 1);
+            legend.AddLegendItem("Legend", ChartSymbol.SQUARE, new ChartAttribute(Color.Blue), new Font("Arial", 10));
             view.AddChartObject(legend);
             var hover = new HoverToolTip(view) { ToolTipText = "Drag to different location", selectedPlotObj = legend };
             hover.SetEnable(true);
