@@ -18,19 +18,15 @@ namespace JalleRio
         DPUVAL = 10,
         DPUDATE = 11,
         /// <summary>
-        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// Names the retrieval dialog's standard overrides (004) use with no field of the standard behind them;
+        /// each has its own value.
         /// </summary>
-        ImprovementDate = 12,
-        DataValue = 13,
         TargetCost = 14,
         ParetoCounts = 15,
-        DPMOpps = 16,
         TargetThroughput = 17,
-        AvgYield = 18,
         TMS1 = 19,
         TMS2 = 20,
         PassOrFail = 21,
-        GoalPrcntg = 22,
         AcceptPrcntg = 23,
         Store = 24,
         SampleCost = 25

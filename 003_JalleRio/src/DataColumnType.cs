@@ -5,18 +5,12 @@ namespace JalleRio
     /// </summary>
     public enum DataColumnType
     {
-        // Same number as SPCData; listed first so that ToString() gives "SPCData".
-        Spc = 0,
-        SPCData = Spc,
-        SPC = SPCData,
+        SPCData = 0,
         DMSData = 1,
-        Dms = DMSData,
         SPCGrid = 2,
         DMSGrid = 3,
         ControlDetail = 4,
-        // Same number as DPUDetail; listed first so that ToString() gives "DPUDetail".
-        dpuDetail = 5,
-        DPUDetail = dpuDetail,
+        DPUDetail = 5,
         ParetoDetail = 6,
         OEEDetail = 7,
         SPCStatTable = 8,
@@ -56,10 +50,6 @@ namespace JalleRio
         FullControlLimits = 39,
         FullCapability = 40,
         CpkControlDetail = 41,
-        detail = 42,
-        dcRule = 43,
-        dcPareto = 44,
-        dcDPU = 45,
         ViconStreaming = 46,
         ViconTCP = 47,
         DulcetCntrl = 48,

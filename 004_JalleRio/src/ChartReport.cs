@@ -1201,8 +1201,8 @@ namespace JalleRio
             // get the relevant data for the command being requested
             DataTable data;
             ReportType rptType = ReportType.DataTable;
-            HSIReportType hsiRpt = HSIReportType.DataTableStd;
-            DataColumnType dcType = DataColumnType.detail;
+            HSIReportType hsiRpt = HSIReportType.SPCDataColumns;
+            DataColumnType dcType = DataColumnType.SPCData;
             string matchDate = string.Empty;
 
             switch (chtType)
@@ -1210,22 +1210,22 @@ namespace JalleRio
                 case ChartType.DsnCtrlDetail:
                     data = ((DStats)chtFamily.StatsObj()).ControlDetail();
                     rptType = ReportType.DsnCtrlRule;
-                    hsiRpt = HSIReportType.DsnCtrlRuleStd;
-                    dcType = DataColumnType.dcRule;
+                    hsiRpt = HSIReportType.ControlDetailCol;
+                    dcType = DataColumnType.ControlDetail;
                     break;
                 case ChartType.DMSParetoDetail:
                 case ChartType.ParetoDetail:
                     data = ((DStats)chtFamily.StatsObj()).ParetoDetail();
                     rptType = ReportType.DPUPareto;
-                    hsiRpt = HSIReportType.DPUParetoStd;
-                    dcType = DataColumnType.dcPareto;
+                    hsiRpt = HSIReportType.ParetoDetailCol;
+                    dcType = DataColumnType.ParetoDetail;
                     break;
                 case ChartType.DMSDefectDetail:
                 case ChartType.DefectDetail:
                     data = ((DStats)chtFamily.StatsObj()).DPUDetail(true);
                     rptType = ReportType.DPUDetail;
-                    hsiRpt = HSIReportType.DPUDetailStd;
-                    dcType = DataColumnType.dcDPU;
+                    hsiRpt = HSIReportType.DPUDetailCol;
+                    dcType = DataColumnType.DPUDetail;
                     break;
                 // SPC data matches on VDataColumn.DATE. Non-SPC data switches to the DPU report
                 // and matches on DDataColumn.DATE.
@@ -1238,8 +1238,8 @@ namespace JalleRio
                     else
                     {
                         rptType = ReportType.DataTableDPU;
-                        hsiRpt = HSIReportType.DataTableDPUStd;
-                        dcType = DataColumnType.dpuDetail;
+                        hsiRpt = HSIReportType.DMSDataColumns;
+                        dcType = DataColumnType.DMSData;
                         matchDate = DDataColumn.DATE.ToString();
                     }
                     break;
@@ -1266,7 +1266,7 @@ namespace JalleRio
             int count = 0;
 
             // Add the data values that are outside the standard columns for a chart
-            bool addDataColumns = dcType == DataColumnType.detail && columns.Contains(VDataColumn.DATA1.ToString()) && data.Columns.Contains("DATA2");
+            bool addDataColumns = dcType == DataColumnType.SPCData && columns.Contains(VDataColumn.DATA1.ToString()) && data.Columns.Contains("DATA2");
             if (addDataColumns)
             {
                 // The count starts at 2 because DATA2 is known to exist. It is then raised while
@@ -1293,7 +1293,7 @@ namespace JalleRio
             }
             // Defect rows can carry several DEFECTn/DEFECTCNTn pairs. They are only expanded when
             // DEFECT is among the report columns and at least DEFECTCNT2 exists.
-            bool addDefectCnt = dcType == DataColumnType.dpuDetail && columns.Contains(DDataColumn.DEFECT.ToString()) && data.Columns.Contains("DEFECTCNT2");
+            bool addDefectCnt = dcType == DataColumnType.DMSData && columns.Contains(DDataColumn.DEFECT.ToString()) && data.Columns.Contains("DEFECTCNT2");
             if (addDefectCnt)
             {
                 count = 2;
@@ -1324,7 +1324,7 @@ namespace JalleRio
                     // For the DEFECT column, a parallel count column is filled row for row. It is
                     // sent to the sheet right after the defect names.
                     List<object> defCnts = null;
-                    if (dcType == DataColumnType.dpuDetail && hdr == DDataColumn.DEFECT.ToString())
+                    if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT.ToString())
                     {
                         defCnts = new List<object>();
                     }
@@ -1483,11 +1483,11 @@ namespace JalleRio
                     mtbSheet.Columns.Add(null, null, 1);
                     int addedCol = mtbSheet.Columns.Count;
                     string colName;
-                    if (dcType == DataColumnType.detail && hdr == VDataColumn.DATA1.ToString())
+                    if (dcType == DataColumnType.SPCData && hdr == VDataColumn.DATA1.ToString())
                     {
                         colName = Resources.Data;
                     }
-                    else if (dcType == DataColumnType.dpuDetail && hdr == DDataColumn.DEFECT.ToString())
+                    else if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT.ToString())
                     {
                         colName = Main.Config().GetCfgStr(CfgItem.DefectCap);
                     }
@@ -1678,13 +1678,13 @@ namespace JalleRio
                 case ChartType.DiscreteMultipleLimits:
                 case ChartType.UnStdSixpack:
                     ReportType rptType = ReportType.DataTable;
-                    HSIReportType hsiRpt = HSIReportType.DataTableStd;
-                    DataColumnType dcType = DataColumnType.detail;
+                    HSIReportType hsiRpt = HSIReportType.SPCDataColumns;
+                    DataColumnType dcType = DataColumnType.SPCData;
                     if (!chtFamily.SPC)
                     {
                         rptType = ReportType.DataTableDPU;
-                        hsiRpt = HSIReportType.DataTableDPUStd;
-                        dcType = DataColumnType.dpuDetail;
+                        hsiRpt = HSIReportType.DMSDataColumns;
+                        dcType = DataColumnType.DMSData;
                     }
                     string cols = chtOptions.GetReportName(rptType);
                     HSIReport report = Main.Report;
@@ -1844,22 +1844,22 @@ namespace JalleRio
                     break;
                 case ChartType.DsnCtrlDetail:
                     rptType = ReportType.DsnCtrlRule;
-                    hsiRpt = HSIReportType.DsnCtrlRuleStd;
-                    dcType = DataColumnType.dcRule;
+                    hsiRpt = HSIReportType.ControlDetailCol;
+                    dcType = DataColumnType.ControlDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
                 case ChartType.DMSParetoDetail:
                 case ChartType.ParetoDetail:
                     rptType = ReportType.DPUPareto;
-                    hsiRpt = HSIReportType.DPUParetoStd;
-                    dcType = DataColumnType.dcPareto;
+                    hsiRpt = HSIReportType.ParetoDetailCol;
+                    dcType = DataColumnType.ParetoDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
                 case ChartType.DMSDefectDetail:
                 case ChartType.DefectDetail:
                     rptType = ReportType.DPUDetail;
-                    hsiRpt = HSIReportType.DPUDetailStd;
-                    dcType = DataColumnType.dcDPU;
+                    hsiRpt = HSIReportType.DPUDetailCol;
+                    dcType = DataColumnType.DPUDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
             }
@@ -2105,13 +2105,13 @@ namespace JalleRio
             ReportType rptType;
             if (spc)
             {
-                type = DataColumnType.detail;
+                type = DataColumnType.SPCData;
                 rptType = ReportType.DataTable;
                 list = CfgStr.ResourceManager.GetString(CfgItem.DetailTblStd.ToString());
             }
             else
             {
-                type = DataColumnType.dpuDetail;
+                type = DataColumnType.DMSData;
                 rptType = ReportType.DataTableDPU;
                 list = CfgStr.ResourceManager.GetString(CfgItem.DetailTblDPU.ToString());
             }
@@ -2424,7 +2424,7 @@ namespace JalleRio
                 RetrChoices retr = cf.GetRetrChoices(co);
                 // Baselines are only applied when the retrieval lacks an improvement date or
                 // value. Existing overrides are never replaced here.
-                if (!retr.StandardOverrides.ContainsKey(DStdItem.ImprovementDate.ToString()) || !retr.StandardOverrides.ContainsKey(DStdItem.DataValue.ToString()))
+                if (!retr.StandardOverrides.ContainsKey(DStdItem.DPUDATE.ToString()) || !retr.StandardOverrides.ContainsKey(DStdItem.DPUVAL.ToString()))
                 {
                     DataTable dt = cf.Data(0, type);
                     string retrStr = (HSIStrings.GetResourceString(Resources.Retrieved, "")).Trim();
@@ -2516,8 +2516,8 @@ namespace JalleRio
             RetrChoices rcs = cf.GetRetrChoices(co);
 
             // The date is stored in the long form that the retrieval overrides expect.
-            rcs.StandardOverrides[DStdItem.ImprovementDate.ToString()] = HSIStrings.DateToLong(startDate);
-            rcs.StandardOverrides[DStdItem.DataValue.ToString()] = startVal;
+            rcs.StandardOverrides[DStdItem.DPUDATE.ToString()] = HSIStrings.DateToLong(startDate);
+            rcs.StandardOverrides[DStdItem.DPUVAL.ToString()] = startVal;
             cf.UpdateRetrChoices(rcs, co, Charts.ChartScope(chartType));
             ((DStats)cf.StatsObj()).Recalculate(rcs.RetrievalOverrides, rcs.StandardOverrides, overrides);
         }

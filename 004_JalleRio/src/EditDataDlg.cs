@@ -2072,7 +2072,7 @@ namespace JalleRio
                                 // filter built in WorkerThread_DoWork, or the new entries will not
                                 // appear in this dialog's audit tab.
                                 string key = "\"" + this.lblPartNo.Text.Trim() + "\"," + this.lblDateTime.Text;
-                                string changed = HSIStrings.DataColumnHeader(VDataColumn.Outlier, DataColumnType.Spc, cfg);
+                                string changed = HSIStrings.DataColumnHeader(VDataColumn.Outlier, DataColumnType.SPCData, cfg);
                                 // A bypass change is audited here, directly by display text, and
                                 // not through updateData. No grid column is written with the combo
                                 // text.
@@ -2299,7 +2299,7 @@ namespace JalleRio
                             d.NCU = Convert.ToDouble(c1.Text.Trim()); ;
                             updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.NCU), Convert.ToDouble(c1.Text.Trim()), c1.Tag);
                         }
-                        colName = DDataColumn.DA_PercentNCU.ToString();
+                        colName = DDataColumn.PercentDefects.ToString();
                         if (dt.Columns.Contains(colName))
                         {
                             string ssc = DDataColumn.DA_Accepted.ToString();
@@ -2552,7 +2552,7 @@ namespace JalleRio
                     if (oldValue == HSIMath.Sentinel().ToString()) { oldValue = "*"; }
                 }
                 key = "\"" + this.lblPartNo.Text.Trim() + "\"," + this.lblDateTime.Text;
-                changed = HSIStrings.DataColumnHeader(col, DataColumnType.Spc, cfg);
+                changed = HSIStrings.DataColumnHeader(col, DataColumnType.SPCData, cfg);
             }
             else
             {
@@ -2567,7 +2567,7 @@ namespace JalleRio
                     tbl = cfg.GetTable(TableName.TN_DMSData);
                 }
                 key = "\"" + this.lblPartNo.Text.Trim() + "\",\"" + this.lblProcess.Text.Trim() + "\"," + this.lblDateTime.Text;
-                changed = HSIStrings.DataColumnHeader(col, DataColumnType.Dms, cfg);
+                changed = HSIStrings.DataColumnHeader(col, DataColumnType.DMSData, cfg);
             }
             // Nothing is written when the trimmed old and new text are equal. Calling updateData
             // for every field on save therefore audits only real changes.

@@ -78,8 +78,8 @@ namespace JalleRio
         /// Column names are the DDataColumn member names; the SPC path also finds its part number
         /// column through pnCol.
         /// </summary>
-        private static readonly string pnCol = DDataColumn.PartNo.ToString();
-        private static readonly string procCol = DDataColumn.Process.ToString();
+        private static readonly string pnCol = DDataColumn.PARTNO.ToString();
+        private static readonly string procCol = DDataColumn.PROCESS.ToString();
 
         /// <summary>
         /// Requires a Data1 column. Only one part number is checked against the standards: the
@@ -388,13 +388,13 @@ namespace JalleRio
 
                     switch (dc)
                     {
-                        case DDataColumn.PartNo: dmsData.PartNo = row[dn].ToString(); break;
-                        case DDataColumn.Process: dmsData.Process = row[dn].ToString(); break;
-                        case DDataColumn.Datetime: dmsData.Datetime = row[dn].ToString(); break;
-                        case DDataColumn.Event: dmsData.Event = row[dn].ToString(); break;
-                        // Direct unboxing: SampleSize and NCU cells must hold doubles; DBNull or
+                        case DDataColumn.PARTNO: dmsData.PartNo = row[dn].ToString(); break;
+                        case DDataColumn.PROCESS: dmsData.Process = row[dn].ToString(); break;
+                        case DDataColumn.DATETIME: dmsData.Datetime = row[dn].ToString(); break;
+                        case DDataColumn.EVENT: dmsData.Event = row[dn].ToString(); break;
+                        // Direct unboxing: SSIZE and NCU cells must hold doubles; DBNull or
                         // an int throws InvalidCastException.
-                        case DDataColumn.SampleSize: dmsData.SampleSize = (double)row[dn]; break;
+                        case DDataColumn.SSIZE: dmsData.SampleSize = (double)row[dn]; break;
                         case DDataColumn.NCU: dmsData.NCU = (double)row[dn]; break;
                         case DDataColumn.Note: dmsData.Note = row[dn].ToString(); break;
                         default: break;
@@ -572,9 +572,9 @@ namespace JalleRio
                 if (var is double) dm.NCUCost = Convert.ToDouble(var);
                 var = stats.StatValue(DStatItem.NumOpp);
                 if (var is double) dm.NumOpp = Convert.ToDouble(var);
-                string col = DDataColumn.SampleSize.ToString();
+                string col = DDataColumn.SSIZE.ToString();
                 // Sample size comes from the NumHours stat. Failing that, it comes from the
-                // SampleSize column, but only when every row holds the same value: 50, 50, 50
+                // SSIZE column, but only when every row holds the same value: 50, 50, 50
                 // gives 50, while 50 and 60 leave it unset.
                 var = stats.StatValue(DStatItem.NumHours);
                 if (var is double) dm.SampleSize = Convert.ToDouble(var);

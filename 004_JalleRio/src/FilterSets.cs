@@ -107,7 +107,7 @@ namespace JalleRio {
             SPCColumns.Add(display, new Field(VDataColumn.PARTNO.ToString(), display, FieldType.String));
             
             display = Resources.Event;
-            DMSColumns.Add(display, new Field(DDataColumn.Event.ToString(), display, FieldType.String));
+            DMSColumns.Add(display, new Field(DDataColumn.EVENT.ToString(), display, FieldType.String));
             display = Resources.DateTime;
             DMSColumns.Add(display, new Field(DDataColumn.TimeStamp.ToString(), display, FieldType.String));
             // The same configured trace label is used for both the SPC and DMS sets, each under

@@ -219,7 +219,7 @@ namespace JalleRio
         //is SPC?
         ReportType rptType = ReportType.RunChart1;
         DRANERELReportType dranerelRpt = DRANERELReportType.SPCRun1;
-        DataColumnType dcType = DataColumnType.SPC;
+        DataColumnType dcType = DataColumnType.SPCData;
         if (! chtFamily.SPC)
         {
           rptType = ReportType.RunChart2;

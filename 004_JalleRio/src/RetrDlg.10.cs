@@ -11,7 +11,7 @@ namespace JalleRio
         // Standard overrides that hold text; every other standard override is a number that starts unset.
         private static readonly string[] stdTextItems =
         {
-            VStdItem.UOM.ToString(), VStdItem.PackID.ToString(), VStdItem.ResourceID.ToString(),
+            VStdItem.MEASUNIT.ToString(), VStdItem.PackID.ToString(), VStdItem.ResourceID.ToString(),
             VStdItem.TimeStamp.ToString(), VStdItem.Labels.ToString(), DStdItem.Store.ToString()
         };
 

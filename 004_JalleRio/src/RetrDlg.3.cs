@@ -595,17 +595,17 @@ namespace JalleRio
                     TreeNode limitsNode = StdGrp.Nodes.Add(StdStr.Limits);
                     // Standard override items pass no value, so fillItem uses its defaults for
                     // them.
-                    fillItem(limitsNode, "Std_" + VStdItem.ControlUpper.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.INDUG.ToString());
                     fillItem(limitsNode, "Std_" + VStdItem.ControlUpperComp.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.ControlLower.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.INDLG.ToString());
                     fillItem(limitsNode, "Std_" + VStdItem.ControlLowerComp.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.XBarUpper.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.XBarLower.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.RangeUpper.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.RangeLower.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.SpecUpper.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.SUBUG.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.SUBLG.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.RNGUG.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.RNGLG.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.INDUS.ToString());
                     fillItem(limitsNode, "Std_" + VStdItem.SpecUpperComp.ToString());
-                    fillItem(limitsNode, "Std_" + VStdItem.SpecLower.ToString());
+                    fillItem(limitsNode, "Std_" + VStdItem.INDLS.ToString());
                     fillItem(limitsNode, "Std_" + VStdItem.SpecLowerComp.ToString());
                     TreeNode variableNode = StdGrp.Nodes.Add(StdStr.StdVar);
                     fillItem(variableNode, "Std_" + VStdItem.BarSize.ToString());
@@ -616,7 +616,7 @@ namespace JalleRio
                     fillItem(scalingNode, "Std_" + VStdItem.SigmaCountDPM.ToString());
                     fillItem(scalingNode, "Std_" + VStdItem.SigmaCountOPPM.ToString());
                     fillItem(scalingNode, "Std_" + VStdItem.SigmaCount.ToString());
-                    fillItem(StdGrp, "Std_" + VStdItem.UOM.ToString());
+                    fillItem(StdGrp, "Std_" + VStdItem.MEASUNIT.ToString());
                     fillItem(StdGrp, "Std_" + VStdItem.DataForRoundingMetric.ToString());
                     fillItem(StdGrp, "Std_" + VStdItem.DataForRoundingMetricOld.ToString());
                     fillItem(StdGrp, "Std_" + VStdItem.DataForRoundingMetricP.ToString());
@@ -640,13 +640,13 @@ namespace JalleRio
                 {
                     fillItem(StdGrp, "Std_" + DStdItem.TargetCost.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.ParetoCounts.ToString());
-                    fillItem(StdGrp, "Std_" + DStdItem.DPMOpps.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.NUMOPP.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.TargetThroughput.ToString());
-                    fillItem(StdGrp, "Std_" + DStdItem.AvgYield.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.AYIELD.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.TMS1.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.TMS2.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.PassOrFail.ToString());
-                    fillItem(StdGrp, "Std_" + DStdItem.GoalPrcntg.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.GYIELD.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.AcceptPrcntg.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.Store.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.SampleCost.ToString());

@@ -877,48 +877,48 @@ namespace JalleRio
             switch (stdItem)
             {
                 case VStdItem.CntrlLimCnntBLtZero:
-                case VStdItem.Metric:
-                case VStdItem.MeasUnit:
-                case VStdItem.NumDecimals:
-                case VStdItem.UseExponent:
+                case VStdItem.METRIC:
+                case VStdItem.MEASUNIT:
+                case VStdItem.NUMDEC:
+                case VStdItem.USEEXP:
                 case VStdItem.DisableMovRange:
-                case VStdItem.DisableRange:
-                case VStdItem.SubGroupSize:
-                case VStdItem.SRmethod:
+                case VStdItem.RCHART:
+                case VStdItem.SUBSIZE:
+                case VStdItem.CODEM:
                     tabControl1.SelectedIndex = 0;
                     break;
-                case VStdItem.UpperReasLim:
-                case VStdItem.LowerReasLim:
-                case VStdItem.DEConstant:
+                case VStdItem.REASHI:
+                case VStdItem.REASLO:
+                case VStdItem.DECONST:
                 case VStdItem.MonitorSetting:
-                case VStdItem.RTChk:
+                case VStdItem.RTCHK:
                     tabControl1.SelectedIndex = 1;
                     break;
-                case VStdItem.DMSPart:
-                case VStdItem.DMSProc:
+                case VStdItem.DMSPN:
+                case VStdItem.DMSPROC:
                     tabControl1.SelectedIndex = 2;
                     break;
-                case VStdItem.LowerIndLim:
-                case VStdItem.LowerGate:
-                case VStdItem.UpperIndLim:
-                case VStdItem.UpperGate:
-                case VStdItem.LowerSpec:
-                case VStdItem.UpperSpec:
-                case VStdItem.TargetX:
-                case VStdItem.TargetR:
-                case VStdItem.LowerRangeGate:
-                case VStdItem.UpperRangeGate:
+                case VStdItem.INDLG:
+                case VStdItem.SUBLG:
+                case VStdItem.INDUG:
+                case VStdItem.SUBUG:
+                case VStdItem.INDLS:
+                case VStdItem.INDUS:
+                case VStdItem.TARGETX:
+                case VStdItem.TARGETR:
+                case VStdItem.RNGLG:
+                case VStdItem.RNGUG:
                     tabControl1.SelectedIndex = 3;
                     break;
-                case VStdItem.ScaleLow:
-                case VStdItem.ScaleHigh:
-                case VStdItem.ScaleRange:
+                case VStdItem.SCALELO:
+                case VStdItem.SCALEHI:
+                case VStdItem.SCALER:
                     tabControl1.SelectedIndex = 4;
                     break;
-                case VStdItem.StdVar1:
-                case VStdItem.StdVar2:
-                case VStdItem.StdVar3:
-                case VStdItem.StdVar4:
+                case VStdItem.STDVAR1:
+                case VStdItem.STDVAR2:
+                case VStdItem.STDVAR3:
+                case VStdItem.STDVAR4:
                     tabControl1.SelectedIndex = 5;
                     break;
             }

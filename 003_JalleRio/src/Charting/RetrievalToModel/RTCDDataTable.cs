@@ -87,7 +87,7 @@ namespace JalleRio.Charting.RetrievalToModel
                 numDec = tempNumDec;
             }
 
-            RTCDBase.FillDataTable(model, data, request.retrieval.spc, cfg, isSPC ? DataColumnType.Spc : DataColumnType.Dms, numDec, expo, null);
+            RTCDBase.FillDataTable(model, data, request.retrieval.spc, cfg, isSPC ? DataColumnType.SPCData : DataColumnType.DMSData, numDec, expo, null);
 
             if(!request.retrieval.spc)
             {
