@@ -25,23 +25,6 @@ namespace JalleRio {
     Dashboard,
     DashboardRetrieval,
     Inspection,
-    PlannedInspection,
-    /// <summary>
-    /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
-    /// </summary>
-    MeasurementData,
-    DataNote,
-    StdPPk,
-    string_value,
-    CONFIG,
-    StdFunc,
-    AT_ModifyData_SPC,
-    AT_ModifyData_DMSDefect,
-    AT_ModifyNote_SPC,
-    AT_ModifyNote_DMSData,
-    Data,
-    Standard,
-    System,
-    DESIGN
+    PlannedInspection
   }
 }

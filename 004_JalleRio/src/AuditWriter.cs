@@ -93,9 +93,6 @@ namespace JalleRio
             switch (type)
             {
                 case AuditType.Configuration:
-                case AuditType.CONFIG:
-                case AuditType.string_value:
-                case AuditType.System:
                 case AuditType.HIL:
                 case AuditType.User:
                     return Main.SystemWide().GetBool("auditreasoncfg");

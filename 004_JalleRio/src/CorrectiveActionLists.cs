@@ -377,7 +377,7 @@ namespace JalleRio
             cfg.Update(cfg.ID, cfgE, value);
             if (cfg.GetBool(CfgItem.AUDITING))
             {
-                Main.Audit().WriteChange(AuditType.string_value, Main.User().UserValue(UserItem.ID), cfg.ID.ToString(),
+                Main.Audit().WriteChange(AuditType.Configuration, Main.User().UserValue(UserItem.ID), cfg.ID.ToString(),
                     Main.DB.ConfigTableName, CfgItem.DMSDISPLAYEV.ToString(), dmsdisplayeventChkBox.Text,
                     (!dmsdisplayeventChkBox.Checked).ToString(), dmsdisplayeventChkBox.Checked.ToString());
             }

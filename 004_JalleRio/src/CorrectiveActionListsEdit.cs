@@ -139,7 +139,7 @@ namespace JalleRio
                 if (before.ShortDesc != record.ShortDesc)
                 {
                     msg = DRANERELStrings.GetResourceString(ChartStr.CorrectiveActionListAudit, headers[0], before.ShortDesc, record.ShortDesc);
-                    Main.Audit().WriteChange(AuditType.CONFIG,
+                    Main.Audit().WriteChange(AuditType.Configuration,
                                               Main.User().UserValue(UserItem.TITLE),
                                               cfg.ID.ToString(), reffile, ChartStr.CorrectiveActionListEdit + " " + headers[0] + ". CODENUM = " + record.Codenum, msg);
                 }
@@ -147,7 +147,7 @@ namespace JalleRio
                 if (before.LongDesc != record.LongDesc)
                 {
                     msg = DRANERELStrings.GetResourceString(ChartStr.CorrectiveActionListAudit, headers[1], before.LongDesc, record.LongDesc);
-                    Main.Audit().WriteChange(AuditType.CONFIG,
+                    Main.Audit().WriteChange(AuditType.Configuration,
                                               Main.User().UserValue(UserItem.TITLE),
                                               cfg.ID.ToString(), reffile, ChartStr.CorrectiveActionListEdit + " " + headers[1] + ". CODENUM = " + record.Codenum, msg);
                 }
@@ -155,7 +155,7 @@ namespace JalleRio
                 if (before.SHOWINDE != record.SHOWINDE)
                 {
                     msg = DRANERELStrings.GetResourceString(ChartStr.CorrectiveActionListAudit, headers[2], before.SHOWINDE.ToString(), record.SHOWINDE.ToString());
-                    Main.Audit().WriteChange(AuditType.CONFIG,
+                    Main.Audit().WriteChange(AuditType.Configuration,
                                               Main.User().UserValue(UserItem.TITLE),
                                               cfg.ID.ToString(), reffile, ChartStr.CorrectiveActionListEdit + " " + headers[2] + ". CODENUM = " + record.Codenum, msg);
                 }

@@ -172,7 +172,7 @@ namespace JalleRio
 
 					if (valueChanged(ti.OrgValue, c.Text))
 					{
-						AuditType atype = AuditType.StdFunc;
+						AuditType atype = AuditType.DMSStandard;
 						string user = Main.User().UserValue(UserItem.OperName);
 						string userID = Main.User().UserValue(UserItem.OperNum);
 						string table = cfg.GetTable(TableName.DStds);

@@ -2066,7 +2066,7 @@ namespace JalleRio
                             {
                                 string user = Main.User().UserValue(UserItem.UD_Name);
                                 string login = Main.User().UserValue(UserItem.UD_Login);
-                                AuditType atype = AuditType.AT_ModifyData_SPC;
+                                AuditType atype = AuditType.SPCData;
                                 string tbl = cfg.GetTable(TableName.TN_SPCData);
                                 // This key format ("part",datetime) must match the AUDIT_KEY
                                 // filter built in WorkerThread_DoWork, or the new entries will not
@@ -2233,7 +2233,7 @@ namespace JalleRio
                         {
                             string user = Main.User().UserValue(UserItem.UD_Name);
                             string login = Main.User().UserValue(UserItem.UD_Login);
-                            AuditType atype = AuditType.AT_ModifyData_DMSDefect;
+                            AuditType atype = AuditType.DMSData;
                             string tbl = cfg.GetTable(TableName.TN_DMSData);
                             // The DMS key also carries the process: "part","process",datetime.
                             // This matches the DMS branch of the audit query.
@@ -2527,7 +2527,7 @@ namespace JalleRio
         {
             string user = Main.User().UserValue(UserItem.UD_Name);
             string login = Main.User().UserValue(UserItem.UD_Login);
-            AuditType atype = AuditType.AT_ModifyData_SPC;
+            AuditType atype = AuditType.SPCData;
             string tbl = string.Empty;
             string key = string.Empty;
             string changed = string.Empty;
@@ -2537,7 +2537,7 @@ namespace JalleRio
                 // to the data table.
                 if (col == Enum.GetName(typeof(VDataColumn), VDataColumn.Note))
                 {
-                    atype = AuditType.AT_ModifyNote_SPC;
+                    atype = AuditType.SPCNote;
                     tbl = cfg.GetTable(TableName.TN_SPCNote);
                 }
                 else
@@ -2558,12 +2558,12 @@ namespace JalleRio
             {
                 if (col == Enum.GetName(typeof(DDataColumn), DDataColumn.Note))
                 {
-                    atype = AuditType.AT_ModifyNote_DMSData;
+                    atype = AuditType.DMSNote;
                     tbl = cfg.GetTable(TableName.TN_DMSNote);
                 }
                 else
                 {
-                    atype = AuditType.AT_ModifyData_DMSDefect;
+                    atype = AuditType.DMSData;
                     tbl = cfg.GetTable(TableName.TN_DMSData);
                 }
                 key = "\"" + this.lblPartNo.Text.Trim() + "\",\"" + this.lblProcess.Text.Trim() + "\"," + this.lblDateTime.Text;

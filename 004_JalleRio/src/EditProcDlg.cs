@@ -208,7 +208,7 @@ namespace JalleRio
 
         private void writeChangedDefectsToAuditTrail(string oldDesc, string oldCost, string newDesc, string newCost)
         {
-            AuditType type = AuditType.Data;
+            AuditType type = AuditType.DMSDefect;
             string username = Main.User().UserValue(UserItem.Username);
             string appname = Main.User().UserValue(UserItem.AppName);
             string table = cfg.GetTable(TableName.DMDL);
@@ -303,7 +303,7 @@ namespace JalleRio
                     TagItem ti = (TagItem)control.Tag;
                     if (valueChanged(ti.OrgValue, control.Text))
                     {
-                        AuditType type = AuditType.Standard;
+                        AuditType type = AuditType.DMSProcess;
                         string username = Main.User().UserValue(UserItem.Username);
                         string appname = Main.User().UserValue(UserItem.AppName);
                         string table = cfg.GetTable(TableName.DMProc);
@@ -325,7 +325,7 @@ namespace JalleRio
 
         private void writeDefectsToAuditTrail()
         {
-            AuditType type = AuditType.Standard;
+            AuditType type = AuditType.DMSProcess;
             string username = Main.User().UserValue(UserItem.Username);
             string appname = Main.User().UserValue(UserItem.AppName);
             string ptable = cfg.GetTable(TableName.DMProc);

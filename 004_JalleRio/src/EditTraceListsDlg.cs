@@ -269,7 +269,7 @@ namespace JalleRio
                     {
                         ok = true;
 
-                        AuditType type = AuditType.System;
+                        AuditType type = AuditType.Configuration;
                         Main.Audit().WriteChange(type, Main.User().UserValue(UserItem.ID), Main.User().UserValue(UserItem.Initials), Main.DB.ConfigTableName, DRANERELStrings.GetResourceString(Resources.audittraceconfigkey, Main.User().UserValue(UserItem.Initials)), DRANERELStrings.GetResourceString(Resources.audittraceeditdata, (lstLabels.SelectedIndex + 1).ToString(), oldText, temp));
                     }
                     else
@@ -749,7 +749,7 @@ namespace JalleRio
 
         private void doAuditTrail()
         {
-            AuditType type = AuditType.System;
+            AuditType type = AuditType.Configuration;
             // There is one audit entry per flag that changed. Position i is reported as i+1.
             for (int i = 0; i < oldTraceOnOff.Count; i++)
             {

@@ -811,7 +811,7 @@ namespace JalleRio
 
         private void DoAudit(String key, String data)
         {
-            Main.Audit().WriteChange(AuditType.Standard, username, this.cfg.ID.ToString(), cfg.GetTable(TableName.Standard), key, data);
+            Main.Audit().WriteChange(AuditType.SPCStandard, username, this.cfg.ID.ToString(), cfg.GetTable(TableName.Standard), key, data);
         }
 
         /// <summary>

@@ -300,7 +300,7 @@ namespace JalleRio.Scripting.Design.Models
                 this.DesignList.CollectionView.MoveCurrentToNext();
                 this._designList.Remove(td);
 
-                Main.Audit().WriteDelete(AuditType.DESIGN, Main.User().Name, Main.Config().ID.ToString(), Main.Config().GetTable(TableName.SCRIPTS), designName, text);
+                Main.Audit().WriteDelete(AuditType.PythonScript, Main.User().Name, Main.Config().ID.ToString(), Main.Config().GetTable(TableName.SCRIPTS), designName, text);
             }
         }
 
