@@ -74,10 +74,32 @@ namespace Tests.Dialogs
                 List<string> seen = Answering(() => Field<Button>(dlg, "okBtn").PerformClick(), f => Click(f, "No"));
                 Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
                 Assert.Single(seen);
+                Assert.Equal(3, Field<TabControl>(dlg, "tabControl1").SelectedIndex);
             }
             Assert.NotEqual(9.0, new SPCStandard(session.Db.Ado, session.Cfg, "SHAFT-1").UpperSpec);
         }
     
+        [Fact]
+        public void VStdDlgAuditsAnEditedLimitAsAnSpcStandardChange()
+        {
+            session.Db.Run("DELETE FROM AUDITTRL", session.Db.Name);
+            session.Cfg.SetBool(CfgItem.auditstd.ToString(), true);
+            try
+            {
+                using (VStdDlg dlg = OpenShaft())
+                {
+                    dlg.Show();
+                    Field<TextBox>(dlg, "upperSpecBox").Text = "10.7";
+                    Answering(() => Field<Button>(dlg, "okBtn").PerformClick(), f => Click(f, "Yes"));
+                }
+            }
+            finally
+            {
+                session.Cfg.SetBool(CfgItem.auditstd.ToString(), false);
+            }
+            Assert.Equal("SPC Standard", session.Db.Ado.GetDataTable("SELECT * FROM AUDITTRL").Rows[0][3]);
+        }
+
         [Fact]
         public void EditDStdDlgChecksTheGatesAndStoresTheDmsStandard()
         {
