@@ -707,7 +707,7 @@ namespace SelroVo
                     cuSumText = HSIStrings.GetResourceString(ChartStr.NotSetCuSum3, missingItems[0], missingItems[1], missingItems[2]);
 
 
-                Font cuSumNotSetFont = chartOptions.GetChartFont(ChartFonts.ChartMessageFont);
+                Font cuSumNotSetFont = chartOptions.GetChartFont(ChartFonts.AddText);
                 // The message is anchored at the x of the row count and at the top of the chart,
                 // with justification 2 on both axes.
                 ChartText cusumNotSet = new ChartText(spcCC.PrimaryChart.PPhysTransform1, cuSumNotSetFont, cuSumText, dt.Rows.Count, spcCC.PrimaryChart.MaxY, 1);

@@ -35,26 +35,26 @@ namespace SelroVo
 				}
 				else
 				{
-					spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetChartColor(ChartColors._ProcessVariableData);
+					spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetChartColor(ChartColors.Data);
 				}
-				spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors._ProcessVariableData);
+				spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors.Data);
 				spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillFlag = true;
 
 				// Percent90 counts as a solid fill. Any other pattern draws hatch in the data
 				// color over the background color.
 				if (chartOptions.DataPattern == HatchStyle.Percent90)
 				{
-					spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors._ProcessVariableData));
+					spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.Data));
 				}
 				else
 				{
-					spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new System.Drawing.Drawing2D.HatchBrush(chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors._ProcessVariableData), chartOptions.GetChartColor(ChartColors.Background));
+					spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new System.Drawing.Drawing2D.HatchBrush(chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.Data), chartOptions.GetChartColor(ChartColors.Background));
 				}
 
 				if (doDataValues)
 				{
-					spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts._ProcessVariableData));
-					spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts._ProcessVariableData));
+					spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts.DataLabels));
+					spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 				}
 			}
 			else
@@ -118,20 +118,20 @@ namespace SelroVo
 			// Pareto bars always get a black border and value labels, unlike DoDPULines where both
 			// are optional.
 			spcP.BarPlot.ChartObjAttributes.PrimaryColor = Color.Black;
-			spcP.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors._ProcessVariableData);
+			spcP.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors.Data);
 			spcP.BarPlot.ChartObjAttributes.FillFlag = true;
 
 			if (chartOptions.DataPattern == HatchStyle.Percent90)
 			{
-				spcP.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors._ProcessVariableData));
+				spcP.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.Data));
 			}
 			else
 			{
-				spcP.BarPlot.ChartObjAttributes.CurrentBrush = new System.Drawing.Drawing2D.HatchBrush(chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors._ProcessVariableData), chartOptions.GetChartColor(ChartColors.Background));
+				spcP.BarPlot.ChartObjAttributes.CurrentBrush = new System.Drawing.Drawing2D.HatchBrush(chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.Data), chartOptions.GetChartColor(ChartColors.Background));
 			}
 
-			spcP.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts._ProcessVariableData));
-			spcP.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts._ProcessVariableData));
+			spcP.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts.DataLabels));
+			spcP.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
 			#endregion
 
@@ -710,19 +710,19 @@ namespace SelroVo
 
 				// Get the Line Attributes (All Charts)
 				string lineLabel = chartOptions.GetLabel(Labels._LCL);
-				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
+				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
 
 				lineLabel = chartOptions.GetLabel(Labels._UCL);
-				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
+				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
 
 				lineLabel = chartOptions.GetLabel(Labels._CL);
-				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
+				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
 
 				#region Primary Chart
 				int limitValue = (int)chartOptions.GetLimits(xCht);

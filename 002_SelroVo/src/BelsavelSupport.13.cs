@@ -274,12 +274,12 @@ namespace SelroVo {
 					// colour. Any other pattern becomes a HatchBrush drawn in the fill colour over
 					// the text colour.
 					if (chartOptions.DataPattern == HatchStyle.Percent90)
-						spc1.PrimaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.FillColor));	// That is, if the data bars are solid filled
+						spc1.PrimaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.Data));	// That is, if the data bars are solid filled
 					else	// HatchBrush is when Hatched or cross-hatched is selected
 						spc1.PrimaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush =
-							new HatchBrush(chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.FillColor), chartOptions.GetChartColor(ChartColors.TextColor));
+							new HatchBrush(chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.Data), chartOptions.GetChartColor(ChartColors.TextColor));
 					// BarFillColor is set apart from the brush, so both are updated each time.
-					spc1.PrimaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.FillColor);
+					spc1.PrimaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.Data);
 					// The automatic normal curve is only switched off when this is not a
 					// combination; combination charts keep their current setting.
 					if (spc1.PrimaryChart.DoingCombo == false)
@@ -290,13 +290,13 @@ namespace SelroVo {
 					// the primary block must run first. If primaryChart is false, whatever brush
 					// PrimaryChart already holds gets copied.
 					spc1.SecondaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush = spc1.PrimaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush;
-					spc1.SecondaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.FillColor);
+					spc1.SecondaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.Data);
 					if (spc1.PrimaryChart.DoingCombo == false)
 						spc1.SecondaryChart.FrequencyHistogramChart.AutoNormalCurve = false;
 				}
 				if (chtEnum == ChartType.Combination) {
 					spc1.TertiaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush = spc1.PrimaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush;
-					spc1.TertiaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.FillColor);
+					spc1.TertiaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.Data);
 					// The Tertiary histogram always turns off its automatic normal curve, whether
 					// or not DoingCombo is set.
 					spc1.TertiaryChart.FrequencyHistogramChart.AutoNormalCurve = false;

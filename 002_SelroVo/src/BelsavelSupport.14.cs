@@ -652,24 +652,24 @@ namespace SelroVo
                     groupOffset++;
                 }
             }
-            spc1.groupAxisLabels.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID));
-            spc1.groupAxisLabels.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.GroupID));
-            spc1.groupAxisLabels.ChartObjScale.SetCurrentFont(chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID));
+            spc1.groupAxisLabels.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels));
+            spc1.groupAxisLabels.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.GrpLabels));
+            spc1.groupAxisLabels.ChartObjScale.SetCurrentFont(chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels));
             // When the ID, mean and sigma fonts differ in size, the tooltip uses the ID font face
             // at the largest of the three sizes.
             Font GroupToolTipFont=null;
-            if (chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID).Size == chartOptions.GetChartFont(JalleRio.ChartFonts.GroupMean).Size &&
-                chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID).Size == chartOptions.GetChartFont(JalleRio.ChartFonts.GroupSigma).Size)
+            if (chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size == chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size &&
+                chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size == chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size)
             {
-                GroupToolTipFont = chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID);
+                GroupToolTipFont = chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels);
             }
             else
             {
-                float tempsize=Math.Max(chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID).Size,chartOptions.GetChartFont(JalleRio.ChartFonts.GroupMean).Size);
-                tempsize=Math.Max(tempsize,chartOptions.GetChartFont(JalleRio.ChartFonts.GroupSigma).Size);
-                GroupToolTipFont = new Font(chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID).Name,
+                float tempsize=Math.Max(chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size,chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size);
+                tempsize=Math.Max(tempsize,chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Size);
+                GroupToolTipFont = new Font(chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Name,
                     tempsize,
-                    chartOptions.GetChartFont(JalleRio.ChartFonts.GroupID).Style);
+                    chartOptions.GetChartFont(JalleRio.ChartFonts.GrpLabels).Style);
             }
             spc1.groupAxisLabels.GroupToolTipFont = GroupToolTipFont;
             if (groups.Count > 0 && !(spc1 is SparkLine))

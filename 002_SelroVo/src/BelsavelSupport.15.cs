@@ -226,7 +226,7 @@ namespace SelroVo
 			spcH.ClearControlLimits();
 
 			spcH.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
-			spcH.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Graph);
+			spcH.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 			spcH.YAxisTitle.ChartObjEnable = 0;
 			spcH.XAxisTitle.ChartObjEnable = 0;
 
@@ -264,21 +264,21 @@ namespace SelroVo
 			// Only the first chart of a multiple set sets the shared main title.
 			if (chartCounter == 0)
 			{
-				spcH.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Main));
-				spcH.MainTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Main));
+				spcH.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
+				spcH.MainTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
 				spcH.MainTitle.ChartObjEnable = 1;
 
 				spcH.MainTitle.TextString = ChartStr.MultipleCharts + "  /  " + ChartStr.MultiHistogramCharts;
 			}
 
 			spcH.MultiHead1.TextString = chtFamily.StatStr(statIndex, VStatItem.HeadingFromPSAC);
-			spcH.MultiHead1.SetColor(chartOptions.GetChartFontColor(ChartFonts.SubHead));
-			spcH.MultiHead1.SetTextFont(chartOptions.GetChartFont(ChartFonts.SubHead));
+			spcH.MultiHead1.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
+			spcH.MultiHead1.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
 			spcH.MultiHead1.ChartObjEnable = 1;
 
 			spcH.MultiHead2.TextString = string.Empty;
-			spcH.MultiHead2.SetColor(chartOptions.GetChartFontColor(ChartFonts.SubHead2));
-			spcH.MultiHead2.SetTextFont(chartOptions.GetChartFont(ChartFonts.SubHead2));
+			spcH.MultiHead2.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title3));
+			spcH.MultiHead2.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title3));
 			spcH.MultiHead2.ChartObjEnable = 1;
 		}
 
@@ -320,10 +320,10 @@ namespace SelroVo
 			{
 				xAxLab.ChartObjEnable = 1;
 				yAxLab.ChartObjEnable = 1;
-				xAxLab.SetTextFont(chartOptions.GetChartFont(ChartFonts.XAxis));
-				yAxLab.SetTextFont(chartOptions.GetChartFont(ChartFonts.YAxis));
-				xAxLab.SetColor(chartOptions.GetChartFontColor(ChartFonts.XAxis));
-				yAxLab.SetColor(chartOptions.GetChartFontColor(ChartFonts.YAxis));
+				xAxLab.SetTextFont(chartOptions.GetChartFont(ChartFonts.XAxisLabels));
+				yAxLab.SetTextFont(chartOptions.GetChartFont(ChartFonts.YAxisLabels));
+				xAxLab.SetColor(chartOptions.GetChartFontColor(ChartFonts.XAxisLabels));
+				yAxLab.SetColor(chartOptions.GetChartFontColor(ChartFonts.YAxisLabels));
 			}
 
 			xAx.LineColor = chartOptions.GetLineColor(JalleRio.Lines.XAxis);
@@ -349,7 +349,7 @@ namespace SelroVo
 			}else
 			{
 				spcH.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush = new HatchBrush(chartOptions.DataPattern,
-					chartOptions.GetChartColor(ChartColors.Data), chartOptions.GetChartColor(ChartColors.Graph));
+					chartOptions.GetChartColor(ChartColors.Data), chartOptions.GetChartColor(ChartColors.Background));
 			}
 			for (var i = 0; i < spcH.FrequencyHistogramPlot.numSegments; i++)
 			{
@@ -533,8 +533,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 1))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.ESL), chartOptions.GetLineWidth(JalleRio.Lines.ESL), chartOptions.GetLineType(JalleRio.Lines.ESL));
-				Font fon = chartOptions.GetChartFont(ChartFonts.ESLLSL);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.ESLLSL);
+				Font fon = chartOptions.GetChartFont(ChartFonts.SpecLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.ESL, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -551,8 +551,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 2))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.ESL), chartOptions.GetLineWidth(JalleRio.Lines.ESL), chartOptions.GetLineType(JalleRio.Lines.ESL));
-				Font fon = chartOptions.GetChartFont(ChartFonts.ESLLSL);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.ESLLSL);
+				Font fon = chartOptions.GetChartFont(ChartFonts.SpecLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Mean, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -563,8 +563,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 4))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
-				Font fon = chartOptions.GetChartFont(ChartFonts.LSNANSNA);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSNANSNA);
+				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.ConfidenceHigh, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -581,8 +581,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 8))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
-				Font fon = chartOptions.GetChartFont(ChartFonts.LSNANSNA);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSNANSNA);
+				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.FixedValue, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -593,8 +593,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 16))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LAD), chartOptions.GetLineWidth(JalleRio.Lines.LAD), chartOptions.GetLineType(JalleRio.Lines.LAD));
-				Font fon = chartOptions.GetChartFont(ChartFonts.LADUAD);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.LADUAD);
+				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.AvgLow, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -611,8 +611,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 32))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LAD), chartOptions.GetLineWidth(JalleRio.Lines.LAD), chartOptions.GetLineType(JalleRio.Lines.LAD));
-				Font fon = chartOptions.GetChartFont(ChartFonts.LADUAD);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.LADUAD);
+				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.FixedValUSL, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -623,8 +623,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 64))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSD), chartOptions.GetLineWidth(JalleRio.Lines.LSD), chartOptions.GetLineType(JalleRio.Lines.LSD));
-				Font fon = chartOptions.GetChartFont(ChartFonts.LSDUSD);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSDUSD);
+				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.ThreeSigmaLow, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
@@ -641,8 +641,8 @@ namespace SelroVo
 			if (HSIMath.BitIsSet(hlims, 128))
 			{
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSD), chartOptions.GetLineWidth(JalleRio.Lines.LSD), chartOptions.GetLineType(JalleRio.Lines.LSD));
-				Font fon = chartOptions.GetChartFont(ChartFonts.LSDUSD);
-				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSDUSD);
+				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
+				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.FixedStdDev, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,

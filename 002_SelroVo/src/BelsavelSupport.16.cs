@@ -32,7 +32,7 @@ namespace SelroVo
             this.DoNPPLimits();
             this.SetDataNPP(0);
 
-            spcNPP.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.FrameDef);
+            spcNPP.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             spcNPP.YAxisTitle.ChartObjEnable = 0;
             spcNPP.XAxisTitle.ChartObjEnable = 0;
 
@@ -78,104 +78,104 @@ namespace SelroVo
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.SpecLimitDef), chartOptions.GetLineWidth(Lines.SpecLimitDef),
                     chartOptions.GetLineType(Lines.SpecLimitDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.FrameLimits);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPSLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecUL),
-                        chartOptions.GetChartFont(ChartFonts.FrameLimits), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPSLLo, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecLL),
-                        chartOptions.GetChartFont(ChartFonts.FrameLimits), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 2)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.SpecLimitDef), chartOptions.GetLineWidth(Lines.SpecLimitDef),
                     chartOptions.GetLineType(Lines.SpecLimitDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.FrameLimits);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stSLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighSpec),
-                        chartOptions.GetChartFont(ChartFonts.FrameLimits), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 4)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.Limit1SigDef), chartOptions.GetLineWidth(Lines.Limit1SigDef),
                     chartOptions.GetLineType(Lines.Limit1SigDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit1SigLabels);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit1SigUp),
-                        chartOptions.GetChartFont(ChartFonts.Limit1SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLLo, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit1SigLow),
-                        chartOptions.GetChartFont(ChartFonts.Limit1SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 8)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.Limit1SigDef), chartOptions.GetLineWidth(Lines.Limit1SigDef),
                     chartOptions.GetLineType(Lines.Limit1SigDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit1SigLabels);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stStdLimUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighCtrl1Sig),
-                        chartOptions.GetChartFont(ChartFonts.Limit1SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 16)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.Limit2SigDef), chartOptions.GetLineWidth(Lines.Limit2SigDef),
                     chartOptions.GetLineType(Lines.Limit2SigDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit2SigLabels);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLLo, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit2SigLow),
-                        chartOptions.GetChartFont(ChartFonts.Limit2SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit2SigUp),
-                        chartOptions.GetChartFont(ChartFonts.Limit2SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 32)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.Limit2SigDef), chartOptions.GetLineWidth(Lines.Limit2SigDef),
                     chartOptions.GetLineType(Lines.Limit2SigDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit2SigLabels);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPP2SLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighCtrl2SigDef),
-                        chartOptions.GetChartFont(ChartFonts.Limit2SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 64)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.Limit3SigDef), chartOptions.GetLineWidth(Lines.Limit3SigDef),
                     chartOptions.GetLineType(Lines.Limit3SigDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit3SigLabels);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPP3SLLo, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit3SigLow),
-                        chartOptions.GetChartFont(ChartFonts.Limit3SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPP3SLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit3SigUp),
-                        chartOptions.GetChartFont(ChartFonts.Limit3SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 128)) {
                 ChartAttribute cAtt = new ChartAttribute(
                     chartOptions.GetLineColor(Lines.Limit3SigDef), chartOptions.GetLineWidth(Lines.Limit3SigDef),
                     chartOptions.GetLineType(Lines.Limit3SigDef));
-                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit3SigLabels);
+                Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stStd3LimUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighCtrl3SigDef),
-                        chartOptions.GetChartFont(ChartFonts.Limit3SigLabels), limFontColor);
+                        chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
         }
@@ -368,8 +368,8 @@ namespace SelroVo
             switch (titleType) {
                 case Labels.Maintitle:
                     chtTitle.TextString = chartOptions.GetLabel(Labels.Maintitle);
-                    chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.MainTitle));
-                    chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.MainTitle));
+                    chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
+                    chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
                     break;
 
                 case Labels.SubHead:
@@ -377,8 +377,8 @@ namespace SelroVo
                     if (offset > 0) {
                         chtTitle.SetTitleOffset(offset);
                     }
-                    chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Subhead));
-                    chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Subhead));
+                    chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
+                    chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
                     break;
 
                 case Labels.SubHead3:
@@ -389,8 +389,8 @@ namespace SelroVo
                     if (offset > 0) {
                         chtTitle.SetTitleOffset(offset);
                     }
-                    chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Subhead3));
-                    chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Subhead3));
+                    chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title3));
+                    chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title3));
                     break;
             }
 
@@ -436,14 +436,14 @@ namespace SelroVo
 
             footer.ChartObjEnable = 1;
             footer.TextString = title;
-            footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.Footer));
+            footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.AddText));
 
             if (chartOptions.ControlScrollData) {
                 footer.SetTitleOffset(1.2 * spcCC.ScrollBarPixelHeight);
             } else {
                 footer.SetTitleOffset(2.0);
             }
-            footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.Footer));
+            footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.AddText));
 
             // The footer's reserved height includes the gap below the scroll bar plus one and a
             // half scroll-bar heights, turned into a fraction of the chart height.
@@ -757,7 +757,7 @@ namespace SelroVo
                             chartOptions.GetTableForeColor(TableFonts.CommonTable),
                             chartOptions.GetTableFont(TableFonts.CommonTable),
                             chartOptions.GetTableColorAlt(TableFonts.CommonTable),
-                            chartOptions.GetChartColor(ChartColors.GridBackground),
+                            chartOptions.GetChartColor(ChartColors.Plot),
                             chartOptions.GetChartColor(ChartColors.GridLines));
             dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Maintitle);
 

@@ -123,7 +123,7 @@ namespace SelroVo
             chartOptions.SmartLimits = (int)SmartLimitEnum.XShowRM;
             chartOptions.XGrid = false;
             chartOptions.YGrid = false;
-            chartOptions.SetLineColor(Lines.IndividualData, chartOptions.GetChartColor(ChartColors.LineColor)); // change data line color from blue to chart color
+            chartOptions.SetLineColor(Lines.IndividualData, chartOptions.GetChartColor(ChartColors.Data)); // change data line color from blue to chart color
             if (hideLimits)
             {
                 chartOptions.SetLimits(Limits.SpecCenterLine, LimitsToDisplay.None);
@@ -156,8 +156,8 @@ namespace SelroVo
             spcCC.PrimaryChart.DisplayChart = true;
             spcCC.HScrollBar1.Value = 0;
 
-            spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.PlotBackgroundColor);
-            spcCC.PrimaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.GraphBackgroundColor);
+            spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
+            spcCC.PrimaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             spcCC.PrimaryChart.YAxisTitle.ChartObjEnable = 0;
 
             // Gate limits are copied only when the statistic is a double; null or any other type

@@ -64,7 +64,7 @@ namespace SelroVo
                 if (dgView != null)
                     dgView.DataSource = null;
 
-                spcPC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Graph);
+                spcPC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
                 spcPC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
                 setChartTitle(spcPC.MainTitle, Labels.MainTitle, 0, 0, spcPC);
@@ -157,8 +157,8 @@ namespace SelroVo
                 {
                     spcPC.Footer.ChartObjEnable = 1;
                     spcPC.Footer.TextString = chtFamily.StatLabel(0, VStatItem.SourceReportName) + ": " + chtFamily.StatStr(0, VStatItem.SourceReportName);
-                    spcPC.Footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.Footer));
-                    spcPC.Footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.Footer));
+                    spcPC.Footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.AddText));
+                    spcPC.Footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.AddText));
                     spcPC.Footer.SetTitleOffset(2);
                 }
 
@@ -307,7 +307,7 @@ namespace SelroVo
                     }
                 }
 
-                spcPC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Graph);
+                spcPC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
                 spcPC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
                 // Set up the chart title
@@ -345,14 +345,14 @@ namespace SelroVo
 
                 spcPC.TopSpace = titleOffset;
 
-                spcPC.XAxisLabBottom.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisText));
-                spcPC.XAxisLabBottom.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisText));
+                spcPC.XAxisLabBottom.SetColor(chartOptions.GetChartFontColor(ChartFonts.XAxisLabels));
+                spcPC.XAxisLabBottom.SetTextFont(chartOptions.GetChartFont(ChartFonts.XAxisLabels));
 
-                spcPC.XAxisLabTop.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisText));
-                spcPC.XAxisLabTop.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisText));
+                spcPC.XAxisLabTop.SetColor(chartOptions.GetChartFontColor(ChartFonts.XAxisLabels));
+                spcPC.XAxisLabTop.SetTextFont(chartOptions.GetChartFont(ChartFonts.XAxisLabels));
 
-                spcPC.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.SpecLimit);
-                spcPC.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.SpecLimit);
+                spcPC.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
+                spcPC.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.SpecLabels);
                 spcPC.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.SpecLine);
                 spcPC.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.SpecLine);
                 spcPC.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.SpecLine);
@@ -360,8 +360,8 @@ namespace SelroVo
                 spcPC.UpperSpecLabel = chartOptions.GetLabel(Labels.UpperSpec);
                 spcPC.NominalSpecLabel = chartOptions.GetLabel(Labels.NominalSpec);
 
-                spcPC.GateLabelColor = chartOptions.GetChartFontColor(ChartFonts.GateLimit);
-                spcPC.GateLabelFont = chartOptions.GetChartFont(ChartFonts.GateLimit);
+                spcPC.GateLabelColor = chartOptions.GetChartFontColor(ChartFonts.GateLabels);
+                spcPC.GateLabelFont = chartOptions.GetChartFont(ChartFonts.GateLabels);
                 spcPC.GateLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.GateLine);
                 spcPC.GateLineAttr.LineStyle = chartOptions.GetLineType(Lines.GateLine);
                 spcPC.GateLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.GateLine);
@@ -370,8 +370,8 @@ namespace SelroVo
                 spcPC.UpperGateLabel = chartOptions.GetLabel(Labels.UpperGate);
                 spcPC.NominalGateLabel = chartOptions.GetLabel(Labels.NominalGate);
 
-                spcPC.CtrlLabelColor = chartOptions.GetChartFontColor(ChartFonts.CtrlLimit);
-                spcPC.CtrlLabelFont = chartOptions.GetChartFont(ChartFonts.CtrlLimit);
+                spcPC.CtrlLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
+                spcPC.CtrlLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
                 spcPC.CtrlLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.CtrlLine);
                 spcPC.CtrlLineAttr.LineStyle = chartOptions.GetLineType(Lines.CtrlLine);
                 spcPC.CtrlLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.CtrlLine);
@@ -380,8 +380,8 @@ namespace SelroVo
                 spcPC.UpperCtrlLabel = chartOptions.GetLabel(Labels.UpperCtrl);
                 spcPC.NominalCtrlLabel = chartOptions.GetLabel(Labels.NominalCtrl);
 
-                spcPC.IndLabelColor = chartOptions.GetChartFontColor(ChartFonts.IndLimit);
-                spcPC.IndLabelFont = chartOptions.GetChartFont(ChartFonts.IndLimit);
+                spcPC.IndLabelColor = chartOptions.GetChartFontColor(ChartFonts.IndLimLabels);
+                spcPC.IndLabelFont = chartOptions.GetChartFont(ChartFonts.IndLimLabels);
                 spcPC.IndLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.IndividualLine);
                 spcPC.IndLineAttr.LineStyle = chartOptions.GetLineType(Lines.IndividualLine);
                 spcPC.IndLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.IndividualLine);
@@ -394,8 +394,8 @@ namespace SelroVo
                 spcPC.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.PerfCht);
                 spcPC.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.PerfCht));
 
-                spcPC.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.PlotValue);
-                spcPC.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.PlotValue));
+                spcPC.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.DataLabels);
+                spcPC.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
                 spcPC.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.PerfCht);
                 spcPC.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.PerfCht);

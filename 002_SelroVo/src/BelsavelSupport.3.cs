@@ -39,13 +39,13 @@ namespace SelroVo
             // The chart count passed here must equal the number of tables in userdts.
             spcMCCC.Init(userdts.Count, chartOptions.CombinedChart, chartOptions.CombinedMean, chartOptions.CombinedX, chartOptions.CombinedR, chartOptions.SmartLimits);
 
-            spcMCCC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.PlotBackground);
+            spcMCCC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             spcMCCC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 
             setChartTitle(spcMCCC.MainTitle, JalleRio.Labels.Title, 0.0d, 0, spcMCCC);
             spcMCCC.SubHead.TextString = ChartStr.CombinedControlTitle2;
-            spcMCCC.SubHead.SetColor(chartOptions.GetChartFontColor((JalleRio.ChartFonts.ChartSubTitle)));
-            spcMCCC.SubHead.SetTextFont(chartOptions.GetChartFont((JalleRio.ChartFonts.ChartSubTitle)));
+            spcMCCC.SubHead.SetColor(chartOptions.GetChartFontColor((JalleRio.ChartFonts.Title2)));
+            spcMCCC.SubHead.SetTextFont(chartOptions.GetChartFont((JalleRio.ChartFonts.Title2)));
             spcMCCC.OriginalColor = chartOptions.GetLineColor(JalleRio.Lines.DataLine);
             spcMCCC.ChartColor = chartOptions.GetLineColor(JalleRio.Lines.DataLine);
             spcMCCC.LineAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.DataLine), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.DataLine)), chartOptions.GetLineType(JalleRio.Lines.DataLine));
@@ -53,17 +53,17 @@ namespace SelroVo
             spcMCCC.LineMarkerSymbol = chartOptions.GetMarkerType(JalleRio.Markers.DataPoint);
             spcMCCC.AxisAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Axis), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.Axis)), chartOptions.GetLineType(JalleRio.Lines.Axis));
             spcMCCC.ChartLineType = chartOptions.GetLineType(JalleRio.Lines.DataLine);
-            spcMCCC.XAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.XAxisLabel));
-            spcMCCC.XAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.XAxisLabel));
-            spcMCCC.YAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.YAxisLabel));
-            spcMCCC.YAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.YAxisLabel));
+            spcMCCC.XAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.XAxisLabels));
+            spcMCCC.XAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.XAxisLabels));
+            spcMCCC.YAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.YAxisLabels));
+            spcMCCC.YAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.YAxisLabels));
             DoGridLines(spcMCCC.XGridX, spcMCCC.YGridX);
             DoGridLines(spcMCCC.XGridR, spcMCCC.YGridR);
             spcMCCC.MeanLineColor = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
             spcMCCC.MeanLineWidth = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
             spcMCCC.MeanLineType = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
-            spcMCCC.MeanLineFont = chartOptions.GetChartFont(JalleRio.ChartFonts.MeanLabel);
-            spcMCCC.MeanLineFontColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.MeanLabel);
+            spcMCCC.MeanLineFont = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
+            spcMCCC.MeanLineFontColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
             spcMCCC.MeanLineLabel = chartOptions.GetLabel(JalleRio.Labels.Mean);
             // The X-chart limit lines take their style from the line kind that matches the chosen
             // limit type. Any unrecognised type falls back to the mean-line style with the CL1
@@ -73,8 +73,8 @@ namespace SelroVo
                 spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.LimitLine);
                 spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.LimitLine);
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.LimitLine);
-                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.LimitLabel);
-                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.LimitLabel);
+                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
+                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LLabel);
                 spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.ULabel);
             }
@@ -83,8 +83,8 @@ namespace SelroVo
                 spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.SpecLine);
                 spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.SpecLine);
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabel);
-                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabel);
+                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
+                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LSL);
                 spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.USL);
             }
@@ -93,8 +93,8 @@ namespace SelroVo
                 spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.ControlLine3);
                 spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.ControlLine3);
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.ControlLine3);
-                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.CILabel);
-                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.CILabel);
+                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
+                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LCL);
                 spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UCL);
             }
@@ -103,8 +103,8 @@ namespace SelroVo
                 spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
                 spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.MeanLabel);
-                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.MeanLabel);
+                spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
+                spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.CL1a);
                 spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.CL1b);
             }
@@ -115,8 +115,8 @@ namespace SelroVo
                 spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.SpecLine);
                 spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.SpecLine);
                 spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabel);
-                spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabel);
+                spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
+                spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LSL);
                 spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.USL);
             }
@@ -125,8 +125,8 @@ namespace SelroVo
                 spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
                 spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
                 spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.MeanLabel);
-                spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.MeanLabel);
+                spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
+                spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.CL1a);
                 spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.CL1b);
             }
@@ -422,7 +422,7 @@ namespace SelroVo
             spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(JalleRio.Labels.Title));
             DoTitles(spcCC, faded, 0, false);
             spcCC.graphStartPosX = .12;
-            spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.PlotBackground);
+            spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             spcCC.PrimaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             spcCC.EnableScrollBar = true;
 
@@ -461,8 +461,8 @@ namespace SelroVo
                 spcCC.PrimaryChart.ProcessVariableData.BarPlot.ShowDatapointValue = chartOptions.DPUDisplayValues;
             }
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateNumericFormat = (int)ChartObj.NumberFormats.StandardNotation;
-            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.BarLabel));
-            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.BarLabel));
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.DataLabels));
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.DataLabels));
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.LineWidth = 1.0f;
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.LineStyle = DashStyle.Solid;
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.XJust = (int)TextObj.eXJustType.XJUST_LEFT;
@@ -524,7 +524,7 @@ namespace SelroVo
             setAcceptAndGoal(out limitAccptLevel, out limitGoalLevel, chtEnum);
             SetDataOEE(spcOEE, dt, limitAccptLevel, limitGoalLevel);
             spcOEE.GraphBackground.EnableBorder = true;
-            spcOEE.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.PlotBackground);
+            spcOEE.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             spcOEE.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             // A sentinel scale bound is passed through unchanged. Any other value is first
             // converted by OEEScale.
@@ -555,10 +555,10 @@ namespace SelroVo
 
             spcOEE.Datatooltip.XValueTemplate.SetDecimalPos(numDecs);
             spcOEE.Datatooltip.YValueTemplate.SetDecimalPos(numDecs);
-            spcOEE.LegendFont = chartOptions.GetChartFont(JalleRio.ChartFonts.Standard);
-            spcOEE.LegendColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.Standard);
-            spcOEE.DataLabelColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.BarLabel);
-            spcOEE.DataLabelFont = chartOptions.GetChartFont(JalleRio.ChartFonts.BarLabel);
+            spcOEE.LegendFont = chartOptions.GetChartFont(JalleRio.ChartFonts.AddText);
+            spcOEE.LegendColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.AddText);
+            spcOEE.DataLabelColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.DataLabels);
+            spcOEE.DataLabelFont = chartOptions.GetChartFont(JalleRio.ChartFonts.DataLabels);
             spcOEE.preChartObjectsArrayList.Clear();
             // OEEColorOptions value 1 draws colour bands and value 2 colours the bars. Any other
             // value gets neither.

@@ -37,7 +37,7 @@ namespace SelroVo
 
             //  Color stuff
             spcP.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
-            spcP.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Graph);
+            spcP.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 
             //  set grid line appearance
             DoGridLines(spcP.XGrid, spcP.YGrid);
@@ -306,8 +306,8 @@ namespace SelroVo
 
             //  Titles stuff
             spcSP.MainTitle.TextString = getTitle(Labels.MainTitle, 0);
-            spcSP.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.MainTitle));
-            Font fnt = chartOptions.GetChartFont(ChartFonts.MainTitle); ;
+            spcSP.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
+            Font fnt = chartOptions.GetChartFont(ChartFonts.Title1); ;
             // All three scatter titles use half the configured font size.
             Font gft = new Font(fnt.FontFamily, fnt.Size / 2f, fnt.Style);
             spcSP.MainTitle.SetTextFont(gft);
@@ -328,8 +328,8 @@ namespace SelroVo
 
             spcSP.SubHead.TextString = getTitle(Labels.SubTitle, 0);
             spcSP.SubHead.SetTitleOffset(2);
-            spcSP.SubHead.SetColor(chartOptions.GetChartFontColor(ChartFonts.SubTitle));
-            fnt = chartOptions.GetChartFont(ChartFonts.SubTitle);
+            spcSP.SubHead.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
+            fnt = chartOptions.GetChartFont(ChartFonts.Title2);
             gft = new Font(fnt.FontFamily, fnt.Size / 2f, fnt.Style);
             spcSP.SubHead.SetTextFont(gft);
             spcSP.SubHead.ChartObjEnable = 1;
@@ -338,15 +338,15 @@ namespace SelroVo
 
             spcSP.SubHead3.TextString = getTitle(Labels.DMSSubTitle3, 0);
             spcSP.SubHead3.SetTitleOffset(8);
-            spcSP.SubHead3.SetColor(chartOptions.GetChartFontColor(ChartFonts.FilterTitle));
-            fnt = chartOptions.GetChartFont(ChartFonts.FilterTitle);
+            spcSP.SubHead3.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title3));
+            fnt = chartOptions.GetChartFont(ChartFonts.Title3);
             gft = new Font(fnt.FontFamily, fnt.Size / 2f, fnt.Style);
             spcSP.SubHead3.SetTextFont(gft);
             spcSP.SubHead3.ChartObjEnable = 1;
 
             //  Color stuff
             spcSP.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
-            spcSP.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Graph);
+            spcSP.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 
             //  set grid line appearance
             DoGridLines(spcSP.XGrid, spcSP.YGrid);
@@ -488,7 +488,7 @@ namespace SelroVo
 
             //  Color stuff
             spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
-            spcCC.PrimaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Graph);
+            spcCC.PrimaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             spcCC.EnableScrollBar = true;
 
             //  set grid line appearance.  Unlike variables and some attributes, we only need to  
@@ -548,8 +548,8 @@ namespace SelroVo
             // add annotation?
             if (chartOptions.ShowMarkers)
             {
-                SPCChartObjects.AnnotationFont = chartOptions.GetChartFont(ChartFonts.Mark1);
-                SPCChartObjects.AnnotationFontColor =chartOptions.GetChartFontColor(ChartFonts.Mark1);
+                SPCChartObjects.AnnotationFont = chartOptions.GetChartFont(ChartFonts.AddText);
+                SPCChartObjects.AnnotationFontColor =chartOptions.GetChartFontColor(ChartFonts.AddText);
 
                 var col = ""+DDataColumn.DataMarker;
 
@@ -615,8 +615,8 @@ namespace SelroVo
             else
             {
                 at.ChartObjEnable = 1;
-                at.SetColor(chartOptions.GetChartFontColor(ChartFonts.TitleAttributes));
-                at.SetTextFont(chartOptions.GetChartFont(ChartFonts.TitleAttributes));
+                at.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
+                at.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
             }
         }
 
@@ -710,7 +710,7 @@ namespace SelroVo
                         // This trailing double.MaxValue point ends the curve after the last
                         // sample.
                         curveArray.Add(double.MaxValue);
-                        setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, string.Empty, Lines.Solid, ChartFonts.Mark1);
+                        setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, string.Empty, Lines.Solid, ChartFonts.AddText);
                         ((SPCControlPlotObjectData)spcCC.PrimaryChart.ControlLimitData[(int)Limits.BarGoal]).PlotLineStepMode = 0;
                     }
                 }
@@ -772,15 +772,15 @@ namespace SelroVo
 
             string limit_str = chartOptions.GetLabel(Labels.LowerSpec);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlLower, (int)Limits.BarGateLower, yGateLo, limit_str, numDecs);
-            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateLower, null, Lines.LongDash, ChartFonts.Limits);
+            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateLower, null, Lines.LongDash, ChartFonts.ControlLabels);
 
             limit_str = chartOptions.GetLabel(Labels.UpperSpec);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlUpper, (int)Limits.BarGateUpper, yGateHi, limit_str, numDecs);
-            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateUpper, null, Lines.LongDash, ChartFonts.Limits);
+            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateUpper, null, Lines.LongDash, ChartFonts.ControlLabels);
 
             limit_str = chartOptions.GetLabel(Labels.TargetCenter);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlMiddle, (int)Limits.BarGoal, yGate, limit_str, numDecs);
-            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, null, Lines.LongDash, ChartFonts.Limits);
+            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, null, Lines.LongDash, ChartFonts.ControlLabels);
 
             // get our limits, and remove the ones we shouldn't show
             int iLimits = (int)chartOptions.GetLimits(xCht);

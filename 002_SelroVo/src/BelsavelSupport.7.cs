@@ -254,8 +254,8 @@ namespace SelroVo
                     }
                 }
             }
-            noDataChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.GraphBackground);
-            noDataChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.PlotBackground);
+            noDataChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
+            noDataChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             setChartTitle(noDataChart.MainTitle, Labels.Title, 0.0, 0, noDataChart);
             setChartTitle(noDataChart.SubHead, Labels.SubTitle, 2.0, 0, noDataChart);
             setChartTitle(noDataChart.ChartTitle3, Labels.Title3, 8.0, 0, noDataChart);

@@ -219,7 +219,7 @@ namespace SelroVo
 				spcCC.HScrollBar1.Value = 0;
 			}
 
-			spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
+			spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 			spcCC.PrimaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 
 			if ( chtEnum == ChartType.Histo)
@@ -230,7 +230,7 @@ namespace SelroVo
 			if (primaryChart)
 			{
 				spcCC.PrimaryChart.YAxisTitle.ChartObjEnable = 0;
-				spcCC.PrimaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
+				spcCC.PrimaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
 				// The stat value may not be a double; in that case the sigma limit is cleared
 				// rather than cast.
@@ -255,9 +255,9 @@ namespace SelroVo
 			if (secondaryChart)
 			{
 				spcCC.SecondaryChart.YAxisTitle.ChartObjEnable = 0;
-				spcCC.SecondaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
+				spcCC.SecondaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 				spcCC.SecondaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
-				spcCC.SecondaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
+				spcCC.SecondaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
 				if (chtFamily.StatValue(statIndex, VStatItem.RangeUCL) is double)
 				{
@@ -281,9 +281,9 @@ namespace SelroVo
 
 				spcCC.TertiaryChart.DisplayFrequencyHistogram = drawBarChart;
 				spcCC.TertiaryChart.YAxisTitle.ChartObjEnable = 0;
-				spcCC.TertiaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
+				spcCC.TertiaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 				spcCC.TertiaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
-				spcCC.TertiaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
+				spcCC.TertiaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 				spcCC.TertiaryChart.DisplayChart = true;
 				if (chtFamily.StatValue(statIndex, VStatItem.RangeUCL) is double)
 				{
@@ -457,8 +457,8 @@ namespace SelroVo
 
 			if ((chartOptions.ShowMarkers || chtEnum == ChartType.XBarP) && chartOptions.SmartLimits != SmartLimitType.LimitsOnly)
 			{
-				SPCChartObjects.AnnotationFont = chartOptions.GetChartFont(ChartFonts.Markers);
-				SPCChartObjects.AnnotationFontColor = chartOptions.GetChartFontColor(ChartFonts.Markers);
+				SPCChartObjects.AnnotationFont = chartOptions.GetChartFont(ChartFonts.AddText);
+				SPCChartObjects.AnnotationFontColor = chartOptions.GetChartFontColor(ChartFonts.AddText);
 				string colname = VDataColumn.DataMarker.ToString();
 				// Rows flagged '+' or with a limit flag are skipped; every other flag is drawn as
 				// its own text above the point.
@@ -548,8 +548,8 @@ namespace SelroVo
 			{
                 if (chartOptions.MultChart == 1 || chartOptions.MultChart == 5)
 				{
-					spcCC.SecondaryChart.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.ChartTitle));
-					spcCC.SecondaryChart.MainTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.ChartTitle));
+					spcCC.SecondaryChart.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
+					spcCC.SecondaryChart.MainTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
 
 					spcCC.SecondaryChart.MainTitle.ChartObjEnable = 1;
 
@@ -564,8 +564,8 @@ namespace SelroVo
 				}
 				else
 				{
-					spcCC.PrimaryChart.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.ChartTitle));
-					spcCC.PrimaryChart.MainTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.ChartTitle));
+					spcCC.PrimaryChart.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
+					spcCC.PrimaryChart.MainTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
 
 					spcCC.PrimaryChart.MainTitle.ChartObjEnable = 1;
 					
@@ -592,14 +592,14 @@ namespace SelroVo
 			}
 
 			spcCC.MultiHead1.TextString = chtFamily.StatStr(statIndex, VStatItem.PartID);
-			spcCC.MultiHead1.SetColor(chartOptions.GetChartFontColor(ChartFonts.Subtitle));
-			spcCC.MultiHead1.SetTextFont(chartOptions.GetChartFont(ChartFonts.Subtitle));
+			spcCC.MultiHead1.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
+			spcCC.MultiHead1.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
 			spcCC.MultiHead1.ChartObjEnable = 1;
 
 			// The second heading is turned on but left empty.
 			spcCC.MultiHead2.TextString = string.Empty;
-			spcCC.MultiHead2.SetColor(chartOptions.GetChartFontColor(ChartFonts.MultiSubtitle));
-			spcCC.MultiHead2.SetTextFont(chartOptions.GetChartFont(ChartFonts.MultiSubtitle));
+			spcCC.MultiHead2.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
+			spcCC.MultiHead2.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
 			spcCC.MultiHead2.ChartObjEnable = 1;
 		}
 

@@ -630,8 +630,8 @@ namespace SelroVo
                 }
             }
 
-            spcBW.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.GraphBackground);
-            spcBW.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.PlotBackground);
+            spcBW.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
+            spcBW.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
             setChartTitle(spcBW.MainTitle, Labels.Mean, 0.0, 0, spcBW);
 
@@ -652,20 +652,20 @@ namespace SelroVo
 					spcBW.SubHead.TextString = ChartStr.BoxandWhiskerChart;
                     break;
             }
-            spcBW.SubHead.SetColor(chartOptions.GetChartFontColor(ChartFonts.SubHead));
-            spcBW.SubHead.SetTextFont(chartOptions.GetChartFont(ChartFonts.SubHead));
+            spcBW.SubHead.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
+            spcBW.SubHead.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
 
             spcBW.SubHead3.TextString = chtFamily.StatLabel(chartOptions.MultCapValue);
-            spcBW.SubHead3.SetColor(chartOptions.GetChartFontColor(ChartFonts.SubHead3));
-            spcBW.SubHead3.SetTextFont(chartOptions.GetChartFont(ChartFonts.SubHead3));
+            spcBW.SubHead3.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title3));
+            spcBW.SubHead3.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title3));
 
-            spcBW.XAxisLabBottom.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisLegend));
-            spcBW.XAxisLabBottom.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisLegend));
-            spcBW.XAxisLabTop.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisLegend));
-            spcBW.XAxisLabTop.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisLegend));
+            spcBW.XAxisLabBottom.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisTitle));
+            spcBW.XAxisLabBottom.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisTitle));
+            spcBW.XAxisLabTop.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisTitle));
+            spcBW.XAxisLabTop.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisTitle));
 
-            spcBW.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.LimitLabel);
-            spcBW.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.LimitLabel);
+            spcBW.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
+            spcBW.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
             spcBW.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Specification);
             spcBW.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Specification);
             spcBW.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Specification);
@@ -674,8 +674,8 @@ namespace SelroVo
             spcBW.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Point);
             spcBW.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.Point));
 
-            spcBW.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.PlotLabel);
-            spcBW.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.PlotLabel));
+            spcBW.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.DataLabels);
+            spcBW.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
             spcBW.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.BoxWhisker);
             spcBW.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.BoxWhisker);

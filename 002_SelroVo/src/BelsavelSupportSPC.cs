@@ -41,8 +41,8 @@ namespace SelroVo
 
             spcOEE.Footer.ChartObjEnable = 1;
             spcOEE.Footer.TextString = footerStr;
-            spcOEE.Footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.Data));
-            spcOEE.Footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.Data));
+            spcOEE.Footer.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
+            spcOEE.Footer.SetTextFont(chartOptions.GetChartFont(ChartFonts.DataLabels));
 
         }
 
@@ -174,11 +174,11 @@ namespace SelroVo
                 spcCC.PrimaryChart.YAxisLab,
                 spcCC.PrimaryChart.XAxis, spcCC.PrimaryChart.YAxis2);
 
-            spcCC.PrimaryChart.XAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.XAxisTitle));
-            spcCC.PrimaryChart.YAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.YAxisTitle));
+            spcCC.PrimaryChart.XAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisTitle));
+            spcCC.PrimaryChart.YAxisTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.AxisTitle));
 
-            spcCC.PrimaryChart.XAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.XAxisTitle));
-            spcCC.PrimaryChart.YAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.YAxisTitle));
+            spcCC.PrimaryChart.XAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisTitle));
+            spcCC.PrimaryChart.YAxisTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.AxisTitle));
 
 
             // SmartLimits 2 hides the y-axis title.
@@ -492,7 +492,7 @@ namespace SelroVo
                         }
                         setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_LCL,
                             1, 1);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.CC_LCL), Lines.DASHNO34, ChartFonts.LimitFont);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.CC_LCL), Lines.DASHNO34, ChartFonts.ControlLabels);
                     }
                     //UCL
                     if (ucl is List<object> || ucl is double )
@@ -524,7 +524,7 @@ namespace SelroVo
                         }
                         setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_UCL,
                             2, 2);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.CC_UCL), Lines.DASHNO34, ChartFonts.LimitFont);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.CC_UCL), Lines.DASHNO34, ChartFonts.ControlLabels);
                     }
                     //Mean
                     if (mean is List<object> || mean is double )
@@ -556,7 +556,7 @@ namespace SelroVo
                         }
                         setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_MEAN,
                             0, 0);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.CC_MEAN), Lines.DASHNO34, ChartFonts.LimitFont);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.CC_MEAN), Lines.DASHNO34, ChartFonts.ControlLabels);
                     }
                     //Put in disables for LCL, UCL
                     if (!DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_LCL))
@@ -638,7 +638,7 @@ namespace SelroVo
             if (!DRANERELMath.IsSentinel(accept))
             {
                 setLimitLineAttributesOEE(true, 1, chartOptions.GetLabel( Labels.MR_ACCEPT),
-                        Lines.OEELIMIT, ChartFonts.GoalFont);
+                        Lines.OEELIMIT, ChartFonts.ControlLabels);
 
             }
 
@@ -650,7 +650,7 @@ namespace SelroVo
             if (!DRANERELMath.IsSentinel(goal))
             {
                 setLimitLineAttributesOEE(false, 2, chartOptions.GetLabel( Labels.MR_GOAL),
-                    Lines.OEEGOAL, ChartFonts.LimitFont);
+                    Lines.OEEGOAL, ChartFonts.ControlLabels);
             }
 
            //put Goal and Accept in order, if accept > goal, they are probably reversed so swap them
@@ -665,17 +665,17 @@ namespace SelroVo
         //set colors for bar or dot charts
         private void DoDPUColors(int numSamples)
         {
-            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetChartColor(ChartColors.Sample);
-            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors.Sample);
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetChartColor(ChartColors.Data);
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillColor = chartOptions.GetChartColor(ChartColors.Data);
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.FillFlag = true;
 
             //set color for mean
             if (chartOptions.DataPattern == System.Drawing.Drawing2D.HatchStyle.Percent90) //not possible to make a hatched Mean nice..
-                spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.Sample));
+                spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush = new SolidBrush(chartOptions.GetChartColor(ChartColors.Data));
             else
                 spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes.CurrentBrush =
                     new System.Drawing.Drawing2D.HatchBrush(
-                    chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.Sample),
+                    chartOptions.DataPattern, chartOptions.GetChartColor(ChartColors.Data),
                     chartOptions.GetChartColor(ChartColors.Background));
 
             // Segment attributes are applied to numSamples + 2 segments, two more than the number
@@ -685,8 +685,8 @@ namespace SelroVo
                 spcCC.PrimaryChart.ProcessVariableData.BarPlot.SetSegmentAttributes(ix, spcCC.PrimaryChart.ProcessVariableData.BarPlot.ChartObjAttributes);
             }
 
-            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts.Data));
-            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.Data));
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetTextFont(chartOptions.GetChartFont(ChartFonts.DataLabels));
+            spcCC.PrimaryChart.ProcessVariableData.BarPlot.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
         }
     }
 }

@@ -195,8 +195,8 @@ namespace SelroVo
             var limits = options.GetLimits(Limits.A);
             if (limits.ControlLines)
             {
-                Color upperColor = options.GetChartFontColor(ChartFonts.UcLimit);
-                Font upperFont = options.GetChartFont(ChartFonts.UcLimit);
+                Color upperColor = options.GetChartFontColor(ChartFonts.ControlLabels);
+                Font upperFont = options.GetChartFont(ChartFonts.ControlLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Upper, options.GetLabel(Labels.UcLimit), upperColor, upperFont);
                 addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Lower, options.GetLabel(Labels.LcLimit), upperColor, upperFont);
@@ -207,16 +207,16 @@ namespace SelroVo
             // bounds, and the reverse.
             if (limits.ControlCenter)
             {
-                Color centerColor = options.GetChartFontColor(ChartFonts.UcLimit);
-                Font centerFont = options.GetChartFont(ChartFonts.UcLimit);
+                Color centerColor = options.GetChartFontColor(ChartFonts.ControlLabels);
+                Font centerFont = options.GetChartFont(ChartFonts.ControlLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Mean, options.GetLabel(Labels.CcLimit), centerColor, centerFont);
                 addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Mean, options.GetLabel(Labels.CcLimit), centerColor, centerFont);
             }
             if (limits.SpecLines)
             {
-                Color upperColor = options.GetChartFontColor(ChartFonts.USpec);
-                Font upperFont = options.GetChartFont(ChartFonts.USpec);
+                Color upperColor = options.GetChartFontColor(ChartFonts.SpecLabels);
+                Font upperFont = options.GetChartFont(ChartFonts.SpecLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisStd.UpperSpec, options.GetLabel(Labels.USpec), upperColor, upperFont);
                 addXLimitLineWithLabel(pairedSample.XAxisStd.LowerSpec, options.GetLabel(Labels.LSpec), upperColor, upperFont);
@@ -225,16 +225,16 @@ namespace SelroVo
             }
             if (limits.SpecCenter)
             {
-                Color centerColor = options.GetChartFontColor(ChartFonts.USpec);
-                Font centerFont = options.GetChartFont(ChartFonts.USpec);
+                Color centerColor = options.GetChartFontColor(ChartFonts.SpecLabels);
+                Font centerFont = options.GetChartFont(ChartFonts.SpecLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisStd.CenterSpec, options.GetLabel(Labels.CSpec), centerColor, centerFont);
                 addYLimitLineWithLabel(pairedSample.YAxisStd.CenterSpec, options.GetLabel(Labels.CSpec), centerColor, centerFont);
             }
             if (limits.GateLines)
             {
-                Color upperColor = options.GetChartFontColor(ChartFonts.UGate);
-                Font upperFont = options.GetChartFont(ChartFonts.UGate);
+                Color upperColor = options.GetChartFontColor(ChartFonts.GateLabels);
+                Font upperFont = options.GetChartFont(ChartFonts.GateLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisStd.UpperGate, options.GetLabel(Labels.UGate), upperColor, upperFont);
                 addXLimitLineWithLabel(pairedSample.XAxisStd.LowerGate, options.GetLabel(Labels.LGate), upperColor, upperFont);
@@ -243,16 +243,16 @@ namespace SelroVo
             }
             if (limits.GateCenter)
             {
-                Color centerColor = options.GetChartFontColor(ChartFonts.UGate);
-                Font centerFont = options.GetChartFont(ChartFonts.UGate);
+                Color centerColor = options.GetChartFontColor(ChartFonts.GateLabels);
+                Font centerFont = options.GetChartFont(ChartFonts.GateLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisStd.CenterGate, options.GetLabel(Labels.CGate), centerColor, centerFont);
                 addYLimitLineWithLabel(pairedSample.YAxisStd.CenterGate, options.GetLabel(Labels.CGate), centerColor, centerFont);
             }
             if (limits.IndLimitLines)
             {
-                Color upperColor = options.GetChartFontColor(ChartFonts.IndLimit);
-                Font upperFont = options.GetChartFont(ChartFonts.IndLimit);
+                Color upperColor = options.GetChartFontColor(ChartFonts.IndLimLabels);
+                Font upperFont = options.GetChartFont(ChartFonts.IndLimLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisStd.UpperIndLim, options.GetLabel(Labels.UIL), upperColor, upperFont);
                 addXLimitLineWithLabel(pairedSample.XAxisStd.LowerIndLim, options.GetLabel(Labels.LIL), upperColor, upperFont);
@@ -261,8 +261,8 @@ namespace SelroVo
             }
             if (limits.IndLimitCenter)
             {
-                Color centerColor = options.GetChartFontColor(ChartFonts.IndLimit);
-                Font centerFont = options.GetChartFont(ChartFonts.IndLimit);
+                Color centerColor = options.GetChartFontColor(ChartFonts.IndLimLabels);
+                Font centerFont = options.GetChartFont(ChartFonts.IndLimLabels);
 
                 addXLimitLineWithLabel(pairedSample.XAxisStd.CenterIndLim, options.GetLabel(Labels.CIL), centerColor, centerFont);
                 addYLimitLineWithLabel(pairedSample.YAxisStd.CenterIndLim, options.GetLabel(Labels.CIL), centerColor, centerFont);
@@ -278,8 +278,8 @@ namespace SelroVo
         {
             // axis labels
             var xAxisLabels = new NumericAxisLabels();
-            xAxisLabels.SetColor(options.GetChartFontColor(ChartFonts.AxisLabel));
-            xAxisLabels.SetTextFont(options.GetChartFont(ChartFonts.AxisLabel));
+            xAxisLabels.SetColor(options.GetChartFontColor(ChartFonts.XAxisLabels));
+            xAxisLabels.SetTextFont(options.GetChartFont(ChartFonts.XAxisLabels));
             xAxisLabels.SetBaseAxis(xAxis);
             // Labels are computed from the axis, so this must come after the axis's own
             // CalcAutoAxis.
@@ -288,53 +288,53 @@ namespace SelroVo
 
             var xAxisTitle = new AxisTitle();
             xAxisTitle.SetTitleAxis(xAxis);
-            xAxisTitle.SetColor(options.GetChartFontColor(ChartFonts.AxisLabel));
-            xAxisTitle.SetTextFont(options.GetChartFont(ChartFonts.AxisLabel));
+            xAxisTitle.SetColor(options.GetChartFontColor(ChartFonts.XAxisLabels));
+            xAxisTitle.SetTextFont(options.GetChartFont(ChartFonts.XAxisLabels));
             xAxisTitle.SetTextString(pairedSample.XAxisStd.PartNo);
             AddChartObject(xAxisTitle);
 
             var yAxisLabels = new NumericAxisLabels();
-            yAxisLabels.SetColor(options.GetChartFontColor(ChartFonts.AxisLabel2));
-            yAxisLabels.SetTextFont(options.GetChartFont(ChartFonts.AxisLabel2));
+            yAxisLabels.SetColor(options.GetChartFontColor(ChartFonts.YAxisLabels));
+            yAxisLabels.SetTextFont(options.GetChartFont(ChartFonts.YAxisLabels));
             yAxisLabels.SetBaseAxis(yAxis);
             yAxisLabels.CalcAutoAxisLabels();
             AddChartObject(yAxisLabels);
 
             var yAxisTitle = new AxisTitle();
             yAxisTitle.SetTitleAxis(yAxis);
-            yAxisTitle.SetColor(options.GetChartFontColor(ChartFonts.AxisLabel2));
-            yAxisTitle.SetTextFont(options.GetChartFont(ChartFonts.AxisLabel2));
+            yAxisTitle.SetColor(options.GetChartFontColor(ChartFonts.YAxisLabels));
+            yAxisTitle.SetTextFont(options.GetChartFont(ChartFonts.YAxisLabels));
             yAxisTitle.SetTextString(pairedSample.YAxisStd.PartNo);
             AddChartObject(yAxisTitle);
 
             // header
             var header1 = new ChartTitle();
-            header1.SetColor(options.GetChartFontColor(ChartFonts.Top1));
-            header1.SetTextFont(options.GetChartFont(ChartFonts.Top1));
+            header1.SetColor(options.GetChartFontColor(ChartFonts.Title1));
+            header1.SetTextFont(options.GetChartFont(ChartFonts.Title1));
             header1.SetTextString(pairedSample.Title1);
             header1.ChartObjScale = coordinateSystem;
             header1.TitleType = 0;
             AddChartObject(header1);
 
             var header2 = new ChartTitle();
-            header2.SetColor(options.GetChartFontColor(ChartFonts.Top2));
-            header2.SetTextFont(options.GetChartFont(ChartFonts.Top2));
+            header2.SetColor(options.GetChartFontColor(ChartFonts.Title2));
+            header2.SetTextFont(options.GetChartFont(ChartFonts.Title2));
             header2.SetTextString(pairedSample.Title2);
             header2.ChartObjScale = coordinateSystem;
             header2.TitleType = 1;
             AddChartObject(header2);
 
             var header3 = new ChartTitle();
-            header3.SetColor(options.GetChartFontColor(ChartFonts.Top3));
-            header3.SetTextFont(options.GetChartFont(ChartFonts.Top3));
+            header3.SetColor(options.GetChartFontColor(ChartFonts.Title3));
+            header3.SetTextFont(options.GetChartFont(ChartFonts.Title3));
             header3.SetTextString(pairedSample.Title3);
             header3.ChartObjScale = coordinateSystem;
             header3.TitleType = 3;
             AddChartObject(header3);
 
             var footer = new ChartTitle();
-            footer.SetColor(options.GetChartFontColor(ChartFonts.Footer));
-            footer.SetTextFont(options.GetChartFont(ChartFonts.Footer));
+            footer.SetColor(options.GetChartFontColor(ChartFonts.AddText));
+            footer.SetTextFont(options.GetChartFont(ChartFonts.AddText));
             footer.SetTextString(pairedSample.Footer);
             footer.ChartObjScale = coordinateSystem;
             footer.TitleType = 2;

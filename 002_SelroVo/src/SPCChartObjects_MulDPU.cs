@@ -121,7 +121,7 @@ namespace SelroVo
             }
 
             // Set the attribute for the legend.
-            dataColor = chartOptions.GetChartFontColor(ChartFonts.LEGEND_FONT);
+            dataColor = chartOptions.GetChartFontColor(ChartFonts.AddText);
             dataSelSpacerAttribute = new ChartAttribute(dataColor, 1.0, DashStyle.Solid);
             dataSelSpacerAttribute.SetLineFlag(true);
 
@@ -130,7 +130,7 @@ namespace SelroVo
             parentSPCChartBase.legend = new StandardLegend(0.84, 0.03, 1.5, 1.0, dataSelSpacerAttribute, 1);
             for (int y = 0; y < chartattribarry.Length; y++)
             {
-                parentSPCChartBase.legend.AddLegendItem(dpuLineNames[y], chartattribarry[y].LineMarkerSymbol, chartattribarry[y], chartOptions.GetChartFont(ChartFonts.LEGEND_FONT));
+                parentSPCChartBase.legend.AddLegendItem(dpuLineNames[y], chartattribarry[y].LineMarkerSymbol, chartattribarry[y], chartOptions.GetChartFont(ChartFonts.AddText));
                 parentSPCChartBase.legend.GetLegendItem(y).ChartObjType = 3;
                 parentSPCChartBase.legend.GetLegendItem(y).SetLegendItemSymbol(new ChartSymbol(PPhysTransform1, 7, chartattribarry[y]));
             }

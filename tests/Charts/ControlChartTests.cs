@@ -142,6 +142,16 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void ControlChartPlotAreaTakesTheChartsPlotColour()
+        {
+            ChartOptions options = host.Options(true);
+            options.SetChartColor(ChartColors.Plot, System.Drawing.Color.Khaki);
+            SPCChartBase c = host.Fill(new SPCTimeVariableControlChart(), ChartType.SpcControlChart, host.Family(true, ChartType.SpcControlChart, "SHAFT"), options);
+
+            Assert.Equal(System.Drawing.Color.Khaki.ToArgb(), c.PrimaryChart.PlotBackground.FillColor.ToArgb());
+        }
+
+        [Fact]
         public void VaryingSubgroupSizesSizeTheRecordsToTheLargest()
         {
             SPCChartBase c = Fill(new SPCTimeVariableControlChart(), "VARY");

@@ -88,7 +88,7 @@ namespace JalleRio.Scripting.Display.Charts
                 view.AddChartObject(CreateLinePlot(cc, dataset, options, datacolor, out markerattribs[i]));
                 // Each series takes the next colour after the previous one, checked against the
                 // plot background, so neighbouring series differ in colour.
-                datacolor = HSLColor.NextColor(datacolor, options.GetChartColor(ChartColors.PlotBackground), cfg);
+                datacolor = HSLColor.NextColor(datacolor, options.GetChartColor(ChartColors.Plot), cfg);
             }
 
             view.AddChartObject(CreateLegend(view, cc, descript.YData.Select(x => x.Label).ToArray(), markerattribs, options));
@@ -171,12 +171,12 @@ namespace JalleRio.Scripting.Display.Charts
                 }
                 else
                 {
-                    attrib.CurrentBrush = new HatchBrush(options.DataPattern, datacolor, options.GetChartColor(ChartColors.PlotBackground));
+                    attrib.CurrentBrush = new HatchBrush(options.DataPattern, datacolor, options.GetChartColor(ChartColors.Plot));
                 }
 
                 attribs[i] = attrib;
                 // The colour moves on per group, the same way as for line series.
-                datacolor = HSLColor.NextColor(datacolor, options.GetChartColor(ChartColors.PlotBackground), cfg);
+                datacolor = HSLColor.NextColor(datacolor, options.GetChartColor(ChartColors.Plot), cfg);
             }
 
             return attribs;
@@ -305,7 +305,7 @@ namespace JalleRio.Scripting.Display.Charts
 
         private static StandardLegend CreateLegend(ChartView cv, CartesianCoordinates cc, string[] text, ChartAttribute[] attribs, ChartOptions options)
         {
-            Color fontcolor = options.GetChartFontColor(ChartFonts.Legend);
+            Color fontcolor = options.GetChartFontColor(ChartFonts.AddText);
             ChartAttribute legendattrib = new ChartAttribute(fontcolor, 1, DashStyle.Solid);
             legendattrib.SetLineFlag(true);
 
@@ -354,7 +354,7 @@ namespace JalleRio.Scripting.Display.Charts
 
             public Background GetPlotBackground()
             {
-                return new Background(cc, 1, options.GetChartColor(ChartColors.PlotBackground));
+                return new Background(cc, 1, options.GetChartColor(ChartColors.Plot));
             }
 
             public bool TryGetChartImage(out ChartImage chtImage)
@@ -389,18 +389,18 @@ namespace JalleRio.Scripting.Display.Charts
                 {
                     case TitleType.Header:
                         title.SetTitleType(0);
-                        title.SetTextFont(options.GetChartFont(ChartFonts.Title));
-                        title.SetColor(options.GetChartFontColor(ChartFonts.Title));
+                        title.SetTextFont(options.GetChartFont(ChartFonts.Title1));
+                        title.SetColor(options.GetChartFontColor(ChartFonts.Title1));
                         break;
                     case TitleType.SubHeader:
                         title.SetTitleType(1);
-                        title.SetTextFont(options.GetChartFont(ChartFonts.SubTitle));
-                        title.SetColor(options.GetChartFontColor(ChartFonts.SubTitle));
+                        title.SetTextFont(options.GetChartFont(ChartFonts.Title2));
+                        title.SetColor(options.GetChartFontColor(ChartFonts.Title2));
                         break;
                     case TitleType.SubHeader2:
                         title.SetTitleType(3);
-                        title.SetTextFont(options.GetChartFont(ChartFonts.SubTitle2));
-                        title.SetColor(options.GetChartFontColor(ChartFonts.SubTitle2));
+                        title.SetTextFont(options.GetChartFont(ChartFonts.Title3));
+                        title.SetColor(options.GetChartFontColor(ChartFonts.Title3));
                         break;
                     default:
                         throw new NotSupportedException();
@@ -506,8 +506,8 @@ namespace JalleRio.Scripting.Display.Charts
                 AxisTitle title = new AxisTitle();
                 title.SetTitleAxis(axis);
                 title.TextString = text;
-                title.SetTextFont(options.GetChartFont(ChartFonts.AxisTitles));
-                title.SetColor(options.GetChartFontColor(ChartFonts.AxisTitles));
+                title.SetTextFont(options.GetChartFont(ChartFonts.AxisTitle));
+                title.SetColor(options.GetChartFontColor(ChartFonts.AxisTitle));
                 return title;
             }
 
