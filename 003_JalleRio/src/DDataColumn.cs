@@ -140,8 +140,6 @@ namespace JalleRio
         UDL01 = 143,
         UDL02 = 144,
         UDL03 = 145,
-        TIMESTAMP = 146,
-        TimeStamp = 147,
         CountColumn = 153,
         PLNumber = 154,
         Stream = 155,

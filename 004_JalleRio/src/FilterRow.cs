@@ -327,7 +327,7 @@ namespace JalleRio
 					name != DDataColumn.UDL03.ToString() &&
 					name != DDataColumn.SPCPARTID.ToString() &&
 					name != DDataColumn.PROCEDURENAME.ToString() &&
-					name != DDataColumn.TIMESTAMP.ToString();
+					name != DDataColumn.DATETIME.ToString();
 			}
 		}
 		private bool fieldIsTraceOrECAT()
@@ -346,7 +346,7 @@ namespace JalleRio
 				name != DDataColumn.UDL03.ToString() &&
 				name != DDataColumn.SPCPARTID.ToString() &&
 				name != DDataColumn.PROCEDURENAME.ToString() &&
-				name != DDataColumn.TIMESTAMP.ToString();
+				name != DDataColumn.DATETIME.ToString();
 			}
 		}
 
@@ -1164,7 +1164,7 @@ namespace JalleRio
 			}
 			values.Add(test);
 			if (field == VDataColumn.TIMESTAMP.ToString() ||
-				field == DDataColumn.TIMESTAMP.ToString())
+				field == DDataColumn.DATETIME.ToString())
 			{
 				// "CO" and "DC" are passed on for partial date matching.
 				values.Add(FilterStatus.DateValue(this.values.Text, test == "CO" || test == "DC"));
@@ -1374,7 +1374,7 @@ namespace JalleRio
 			{
 				string valu = values[2];
 				if (field == VDataColumn.TIMESTAMP.ToString() ||
-					field == DDataColumn.TIMESTAMP.ToString())
+					field == DDataColumn.DATETIME.ToString())
 				{
 					// Only 16-character stored timestamps are converted to display form. Other
 					// text is shown as it is.

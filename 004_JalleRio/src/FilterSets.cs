@@ -109,7 +109,7 @@ namespace JalleRio {
             display = Resources.Event;
             DMSColumns.Add(display, new Field(DDataColumn.EVENT.ToString(), display, FieldType.String));
             display = Resources.DateTime;
-            DMSColumns.Add(display, new Field(DDataColumn.TimeStamp.ToString(), display, FieldType.String));
+            DMSColumns.Add(display, new Field(DDataColumn.DATETIME.ToString(), display, FieldType.String));
             // The same configured trace label is used for both the SPC and DMS sets, each under
             // its own data column.
             display = cfg.GetStr(CfgItem.partlabel);

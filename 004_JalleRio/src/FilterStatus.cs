@@ -313,7 +313,7 @@ namespace JalleRio
                 if (r.values.Text == string.Empty && hasLookup == false && fld.DataType != FieldType.None)
                 {
                     if (!(fld.DataType == FieldType.String && fld.FieldName != VDataColumn.UTS.ToString()
-                        && fld.FieldName != DDataColumn.TIMESTAMP.ToString()) || fld.FieldName == VDataColumn.UDL79.ToString())
+                        && fld.FieldName != DDataColumn.DATETIME.ToString()) || fld.FieldName == VDataColumn.UDL79.ToString())
                     {
                         r.values.BackColor = Color.FromArgb(255, 240, 200, 200);
                         filterForm.SetStatusText(Filter.MissingValue);
@@ -471,7 +471,7 @@ namespace JalleRio
 
             // Timestamp columns are converted to the stored digit format before any other
             // handling.
-            if (fName == VDataColumn.UTS.ToString() || fName == DDataColumn.TIMESTAMP.ToString())
+            if (fName == VDataColumn.UTS.ToString() || fName == DDataColumn.DATETIME.ToString())
             {
                 val = DateValue(val, contains);
             }
