@@ -108,8 +108,6 @@ namespace JalleRio
         OUT = 99,
         CA = 100,
         CA_LONG = 101,
-        DATE = 102,
-        DEFECT = 103,
         TOTALDEFECT = 104,
         SORT = 105,
         FREQUENCY = 106,

@@ -1228,7 +1228,7 @@ namespace JalleRio
                     dcType = DataColumnType.DPUDetail;
                     break;
                 // SPC data matches on VDataColumn.DATE. Non-SPC data switches to the DPU report
-                // and matches on DDataColumn.DATE.
+                // and matches on DDataColumn.DATETIME.
                 default:  // everything else can get the same treatment
                     data = chtFamily.Data(0, chtType);
                     if(chtFamily.SPC)
@@ -1240,7 +1240,7 @@ namespace JalleRio
                         rptType = ReportType.DataTableDPU;
                         hsiRpt = HSIReportType.DMSDataColumns;
                         dcType = DataColumnType.DMSData;
-                        matchDate = DDataColumn.DATE.ToString();
+                        matchDate = DDataColumn.DATETIME.ToString();
                     }
                     break;
             }
@@ -1293,7 +1293,7 @@ namespace JalleRio
             }
             // Defect rows can carry several DEFECTn/DEFECTCNTn pairs. They are only expanded when
             // DEFECT is among the report columns and at least DEFECTCNT2 exists.
-            bool addDefectCnt = dcType == DataColumnType.DMSData && columns.Contains(DDataColumn.DEFECT.ToString()) && data.Columns.Contains("DEFECTCNT2");
+            bool addDefectCnt = dcType == DataColumnType.DMSData && columns.Contains(DDataColumn.DEFECT1.ToString()) && data.Columns.Contains("DEFECTCNT2");
             if (addDefectCnt)
             {
                 count = 2;
@@ -1324,7 +1324,7 @@ namespace JalleRio
                     // For the DEFECT column, a parallel count column is filled row for row. It is
                     // sent to the sheet right after the defect names.
                     List<object> defCnts = null;
-                    if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT.ToString())
+                    if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT1.ToString())
                     {
                         defCnts = new List<object>();
                     }
@@ -1450,7 +1450,7 @@ namespace JalleRio
                                 if (data.Columns.Contains("DEFECTCNT" + i.ToString()) && double.TryParse(data.Rows[r]["DEFECTCNT" + i.ToString()].ToString(), out cnt) && cnt > 0)
                                 {
                                     // Minitab doesn't like to have an empty string, even when there are characters both before and after it, so a space is used instead.
-                                    if (hdr == DDataColumn.DEFECT.ToString())
+                                    if (hdr == DDataColumn.DEFECT1.ToString())
                                     {
                                         if (data.Rows[r]["DEFECT" + i.ToString()] is string && data.Rows[r]["DEFECT" + i.ToString()].ToString().Length > 0)
                                         {
@@ -1487,7 +1487,7 @@ namespace JalleRio
                     {
                         colName = Resources.Data;
                     }
-                    else if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT.ToString())
+                    else if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT1.ToString())
                     {
                         colName = Main.Config().GetCfgStr(CfgItem.DefectCap);
                     }
@@ -1743,7 +1743,7 @@ namespace JalleRio
                             {
                                 // DEFECT gives two columns in the export, a numeric one followed
                                 // by a text one, so two flags are added.
-                                case DDataColumn.DEFECT:
+                                case DDataColumn.DEFECT1:
                                     strCol.Add(false);
                                     strCol.Add(true);
                                     break;
