@@ -24,10 +24,10 @@ namespace JalleRio
         TargetCost = 14,
         ParetoCounts = 15,
         TargetThroughput = 17,
+        AvgYield = 18,
         TMS1 = 19,
         TMS2 = 20,
         PassOrFail = 21,
-        AcceptPrcntg = 23,
         Store = 24,
         SampleCost = 25
     }

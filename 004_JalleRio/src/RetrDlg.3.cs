@@ -642,12 +642,12 @@ namespace JalleRio
                     fillItem(StdGrp, "Std_" + DStdItem.ParetoCounts.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.NUMOPP.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.TargetThroughput.ToString());
-                    fillItem(StdGrp, "Std_" + DStdItem.AYIELD.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.AvgYield.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.TMS1.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.TMS2.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.PassOrFail.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.GYIELD.ToString());
-                    fillItem(StdGrp, "Std_" + DStdItem.AcceptPrcntg.ToString());
+                    fillItem(StdGrp, "Std_" + DStdItem.AYIELD.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.Store.ToString());
                     fillItem(StdGrp, "Std_" + DStdItem.SampleCost.ToString());
                 }
