@@ -710,7 +710,7 @@ namespace SelroVo
                         // This trailing double.MaxValue point ends the curve after the last
                         // sample.
                         curveArray.Add(double.MaxValue);
-                        setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, string.Empty, Lines.Solid, ChartFonts.AddText);
+                        setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, string.Empty, Lines.Solid, ChartFonts.ControlLabels);
                         ((SPCControlPlotObjectData)spcCC.PrimaryChart.ControlLimitData[(int)Limits.BarGoal]).PlotLineStepMode = 0;
                     }
                 }
