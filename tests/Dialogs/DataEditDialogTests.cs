@@ -24,7 +24,7 @@ namespace Tests.Dialogs
             Cfg = CfgTables.Create(Db, TableName.Vdata, TableName.Vdat_aux, TableName.Vnote, TableName.Vmon, TableName.Vmon_aux, TableName.Vstds,
                 TableName.Tracemst, TableName.Udl1, TableName.Udl2, TableName.Udl3, TableName.Udl4, TableName.Udl5, TableName.Udl6, TableName.Eventca, TableName.Cause, TableName.Action, TableName.Audittrl,
                 TableName.Ddata, TableName.Ddat_aux, TableName.Dnote, TableName.Dmdl, TableName.Event, TableName.Dproc, TableName.Dprocdl,
-                TableName.Dstds, TableName.Hsiscripts, TableName.Traceprimst, TableName.Hsirpt);
+                TableName.Dstds, TableName.Hsiscripts, TableName.Traceprimst, TableName.Hsirpt, TableName.Dfilter);
             Cfg.resetTrace("Line|Shift||||");
             Assert.True(new SPCStandard(Db.Ado, Cfg, false) { PartNo = "SHAFT-1", Description = "Shaft", SubGroupSize = 3, NumDecimals = 1 }.StoreStandard());
             Assert.True(new DMSStandard(Db.Ado, Cfg, "PAINT").StoreStandard());
@@ -96,6 +96,24 @@ namespace Tests.Dialogs
             Assert.Equal(3, back.Defects.Single().Count);
         }
     
+        [Fact]
+        public void ExternalDataSaveStoresTheDmsRowsWithTheirSampleSize()
+        {
+            Assert.True(new DMSStandard(session.Db.Ado, session.Cfg, "CRATE", "PAINT") { SampleSize = 20 }.StoreStandard());
+            var dms = new DMSData(session.Db.Ado, session.Cfg) { PartNo = "CRATE", Process = "PAINT", Datetime = DateTime.Today.AddDays(-1).ToString("yyyyMMddHHmmss"), SampleSize = 20 };
+            Assert.Equal(StoreResult.Success, dms.StoreData(DuplicateAction.Return));
+            var retr = new RetrChoices(false) { Period = "0|0|0|0", StandardSettings = new JalleRio.Charting.Models.StandardSettings(new List<string> { "CRATE\tPAINT" }) };
+            retr.Charts.Add(ChartType.DmsControlChart);
+            ChartFamily family = new ChartFamilyGen(session.Main).GenerateChartFamilies(retr).Last();
+
+            bool started = false;
+            Answering(() => started = new ExternalDataSaveWin(session.Db.Ado, session.Cfg, session.Main.user).Start(family), f => { Click(f, "Yes"); Click(f, "OK"); });
+            Assert.True(started);
+            // The row is stored again beside the first (a duplicate key moves on), with its sample size.
+            var sizes = session.Db.Ado.GetDataTable("SELECT SSIZE FROM " + session.Cfg.GetTable(TableName.Ddata) + " WHERE PARTNO = 'CRATE'").Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDouble(r[0])).ToArray();
+            Assert.Equal(new[] { 20.0, 20.0 }, sizes);
+        }
+
         [Fact]
         public void CorrectiveActionListsAddsANewCauseThroughItsEditor()
         {
