@@ -2066,13 +2066,13 @@ namespace JalleRio
                             {
                                 string user = Main.User().UserValue(UserItem.UD_Name);
                                 string login = Main.User().UserValue(UserItem.UD_Login);
-                                AuditType atype = AuditType.AT_ModifyData_SPC;
+                                AuditType atype = AuditType.SPCData;
                                 string tbl = cfg.GetTable(TableName.TN_SPCData);
                                 // This key format ("part",datetime) must match the AUDIT_KEY
                                 // filter built in WorkerThread_DoWork, or the new entries will not
                                 // appear in this dialog's audit tab.
                                 string key = "\"" + this.lblPartNo.Text.Trim() + "\"," + this.lblDateTime.Text;
-                                string changed = HSIStrings.DataColumnHeader(VDataColumn.Outlier, DataColumnType.Spc, cfg);
+                                string changed = HSIStrings.DataColumnHeader(VDataColumn.Outlier, DataColumnType.SPCData, cfg);
                                 // A bypass change is audited here, directly by display text, and
                                 // not through updateData. No grid column is written with the combo
                                 // text.
@@ -2233,7 +2233,7 @@ namespace JalleRio
                         {
                             string user = Main.User().UserValue(UserItem.UD_Name);
                             string login = Main.User().UserValue(UserItem.UD_Login);
-                            AuditType atype = AuditType.AT_ModifyData_DMSDefect;
+                            AuditType atype = AuditType.DMSData;
                             string tbl = cfg.GetTable(TableName.TN_DMSData);
                             // The DMS key also carries the process: "part","process",datetime.
                             // This matches the DMS branch of the audit query.
@@ -2299,7 +2299,7 @@ namespace JalleRio
                             d.NCU = Convert.ToDouble(c1.Text.Trim()); ;
                             updateData(Enum.GetName(typeof(DDataColumn), DDataColumn.NCU), Convert.ToDouble(c1.Text.Trim()), c1.Tag);
                         }
-                        colName = DDataColumn.DA_PercentNCU.ToString();
+                        colName = DDataColumn.PercentDefects.ToString();
                         if (dt.Columns.Contains(colName))
                         {
                             string ssc = DDataColumn.DA_Accepted.ToString();
@@ -2527,7 +2527,7 @@ namespace JalleRio
         {
             string user = Main.User().UserValue(UserItem.UD_Name);
             string login = Main.User().UserValue(UserItem.UD_Login);
-            AuditType atype = AuditType.AT_ModifyData_SPC;
+            AuditType atype = AuditType.SPCData;
             string tbl = string.Empty;
             string key = string.Empty;
             string changed = string.Empty;
@@ -2537,7 +2537,7 @@ namespace JalleRio
                 // to the data table.
                 if (col == Enum.GetName(typeof(VDataColumn), VDataColumn.Note))
                 {
-                    atype = AuditType.AT_ModifyNote_SPC;
+                    atype = AuditType.SPCNote;
                     tbl = cfg.GetTable(TableName.TN_SPCNote);
                 }
                 else
@@ -2552,22 +2552,22 @@ namespace JalleRio
                     if (oldValue == HSIMath.Sentinel().ToString()) { oldValue = "*"; }
                 }
                 key = "\"" + this.lblPartNo.Text.Trim() + "\"," + this.lblDateTime.Text;
-                changed = HSIStrings.DataColumnHeader(col, DataColumnType.Spc, cfg);
+                changed = HSIStrings.DataColumnHeader(col, DataColumnType.SPCData, cfg);
             }
             else
             {
                 if (col == Enum.GetName(typeof(DDataColumn), DDataColumn.Note))
                 {
-                    atype = AuditType.AT_ModifyNote_DMSData;
+                    atype = AuditType.DMSNote;
                     tbl = cfg.GetTable(TableName.TN_DMSNote);
                 }
                 else
                 {
-                    atype = AuditType.AT_ModifyData_DMSDefect;
+                    atype = AuditType.DMSData;
                     tbl = cfg.GetTable(TableName.TN_DMSData);
                 }
                 key = "\"" + this.lblPartNo.Text.Trim() + "\",\"" + this.lblProcess.Text.Trim() + "\"," + this.lblDateTime.Text;
-                changed = HSIStrings.DataColumnHeader(col, DataColumnType.Dms, cfg);
+                changed = HSIStrings.DataColumnHeader(col, DataColumnType.DMSData, cfg);
             }
             // Nothing is written when the trimmed old and new text are equal. Calling updateData
             // for every field on save therefore audits only real changes.
