@@ -28,19 +28,19 @@ namespace SelroVo
 
             // numDecs is passed by ref and changes only if the statistic exists as an int.
             // Otherwise it keeps its prior value.
-            chtFamily.IsStatInt(0, VStatItem.NumDecimals, ref numDecs);
+            chtFamily.IsStatInt(0, VStatItem.Std_NUMDEC, ref numDecs);
 
             // Set the performance item conversion variables
             spcPC.Init(chartOptions.PerfChtGraph, chartOptions.PerfChtValue, grps.Count, chartOptions.PerfChtShowData,
                 chartOptions.SmartLimits, chartOptions.PerfChtShowAll, chartOptions.PerfChtBoxValues, numDecs, chartOptions.PerfChtDispSpecValues,
-                allPopStats.StatValue(VStatItem.UpperSpec), allPopStats.StatValue(VStatItem.LowerSpec));
+                allPopStats.StatValue(VStatItem.Std_INDUS), allPopStats.StatValue(VStatItem.Std_INDLS));
 
             // Default to using the mean
             spcPC.UseMedian = false;
 
             // Pass total mean for calculating percent off mean
-            if (allPopStats.StatValue(VStatItem.MeanX) != null && allPopStats.StatValue(VStatItem.MeanX) is double)
-                spcPC.TotalMean = (double)allPopStats.StatValue(VStatItem.MeanX);
+            if (allPopStats.StatValue(VStatItem.Mean) != null && allPopStats.StatValue(VStatItem.Mean) is double)
+                spcPC.TotalMean = (double)allPopStats.StatValue(VStatItem.Mean);
 
 
             // Stats List - define headers
@@ -173,37 +173,37 @@ namespace SelroVo
                 // Each limit is added only when its bit is set and the overall statistic is
                 // actually a double. A missing or non-numeric statistic just leaves that line off
                 // the chart.
-                if (HSIMath.BitIsSet(limits, 1) && allPopStats.StatValue(VStatItem.ProcessLCL) != null && allPopStats.StatValue(VStatItem.ProcessLCL) is double)
-                    dictLimits.Add("LCLx", (double)allPopStats.StatValue(VStatItem.ProcessLCL));
-                if (HSIMath.BitIsSet(limits, 1) && allPopStats.StatValue(VStatItem.ProcessUCL) != null && allPopStats.StatValue(VStatItem.ProcessUCL) is double)
-                    dictLimits.Add("UCLx", (double)allPopStats.StatValue(VStatItem.ProcessUCL));
+                if (HSIMath.BitIsSet(limits, 1) && allPopStats.StatValue(VStatItem.LCLx) != null && allPopStats.StatValue(VStatItem.LCLx) is double)
+                    dictLimits.Add("LCLx", (double)allPopStats.StatValue(VStatItem.LCLx));
+                if (HSIMath.BitIsSet(limits, 1) && allPopStats.StatValue(VStatItem.UCLx) != null && allPopStats.StatValue(VStatItem.UCLx) is double)
+                    dictLimits.Add("UCLx", (double)allPopStats.StatValue(VStatItem.UCLx));
 
-                if (HSIMath.BitIsSet(limits, 2) && allPopStats.StatValue(VStatItem.MeanX) != null && allPopStats.StatValue(VStatItem.MeanX) is double)
-                    dictLimits.Add("Mean", (double)allPopStats.StatValue(VStatItem.MeanX));
+                if (HSIMath.BitIsSet(limits, 2) && allPopStats.StatValue(VStatItem.Mean) != null && allPopStats.StatValue(VStatItem.Mean) is double)
+                    dictLimits.Add("Mean", (double)allPopStats.StatValue(VStatItem.Mean));
 
-                if (HSIMath.BitIsSet(limits, 4) && allPopStats.StatValue(VStatItem.LowerGate) != null && allPopStats.StatValue(VStatItem.LowerGate) is double)
-                    dictLimits.Add("LG", (double)allPopStats.StatValue(VStatItem.LowerGate));
-                if (HSIMath.BitIsSet(limits, 4) && allPopStats.StatValue(VStatItem.UpperGate) != null && allPopStats.StatValue(VStatItem.UpperGate) is double)
-                    dictLimits.Add("UG", (double)allPopStats.StatValue(VStatItem.UpperGate));
+                if (HSIMath.BitIsSet(limits, 4) && allPopStats.StatValue(VStatItem.Std_SUBLG) != null && allPopStats.StatValue(VStatItem.Std_SUBLG) is double)
+                    dictLimits.Add("LG", (double)allPopStats.StatValue(VStatItem.Std_SUBLG));
+                if (HSIMath.BitIsSet(limits, 4) && allPopStats.StatValue(VStatItem.Std_SUBUG) != null && allPopStats.StatValue(VStatItem.Std_SUBUG) is double)
+                    dictLimits.Add("UG", (double)allPopStats.StatValue(VStatItem.Std_SUBUG));
 
                 if (HSIMath.BitIsSet(limits, 8) && allPopStats.StatValue(VStatItem.NominalGate) != null && allPopStats.StatValue(VStatItem.NominalGate) is double)
                     dictLimits.Add("NG", (double)allPopStats.StatValue(VStatItem.NominalGate));
 
-                if (HSIMath.BitIsSet(limits, 16) && allPopStats.StatValue(VStatItem.LowerSpec) != null && allPopStats.StatValue(VStatItem.LowerSpec) is double)
-                    dictLimits.Add("LS", (double)allPopStats.StatValue(VStatItem.LowerSpec));
-                if (HSIMath.BitIsSet(limits, 16) && allPopStats.StatValue(VStatItem.UpperSpec) != null && allPopStats.StatValue(VStatItem.UpperSpec) is double)
-                    dictLimits.Add("US", (double)allPopStats.StatValue(VStatItem.UpperSpec));
+                if (HSIMath.BitIsSet(limits, 16) && allPopStats.StatValue(VStatItem.Std_INDLS) != null && allPopStats.StatValue(VStatItem.Std_INDLS) is double)
+                    dictLimits.Add("LS", (double)allPopStats.StatValue(VStatItem.Std_INDLS));
+                if (HSIMath.BitIsSet(limits, 16) && allPopStats.StatValue(VStatItem.Std_INDUS) != null && allPopStats.StatValue(VStatItem.Std_INDUS) is double)
+                    dictLimits.Add("US", (double)allPopStats.StatValue(VStatItem.Std_INDUS));
 
                 if (HSIMath.BitIsSet(limits, 32) && allPopStats.StatValue(VStatItem.NominalSpec) != null && allPopStats.StatValue(VStatItem.NominalSpec) is double)
                     dictLimits.Add("NS", (double)allPopStats.StatValue(VStatItem.NominalSpec));
 
-                if (HSIMath.BitIsSet(limits, 64) && allPopStats.StatValue(VStatItem.LowerSpecLimit) != null && allPopStats.StatValue(VStatItem.LowerSpecLimit) is double)
-                    dictLimits.Add("LI", (double)allPopStats.StatValue(VStatItem.LowerSpecLimit));
-                if (HSIMath.BitIsSet(limits, 64) && allPopStats.StatValue(VStatItem.UpperSpecLimit) != null && allPopStats.StatValue(VStatItem.UpperSpecLimit) is double)
-                    dictLimits.Add("UI", (double)allPopStats.StatValue(VStatItem.UpperSpecLimit));
+                if (HSIMath.BitIsSet(limits, 64) && allPopStats.StatValue(VStatItem.Std_INDLG) != null && allPopStats.StatValue(VStatItem.Std_INDLG) is double)
+                    dictLimits.Add("LI", (double)allPopStats.StatValue(VStatItem.Std_INDLG));
+                if (HSIMath.BitIsSet(limits, 64) && allPopStats.StatValue(VStatItem.Std_INDUG) != null && allPopStats.StatValue(VStatItem.Std_INDUG) is double)
+                    dictLimits.Add("UI", (double)allPopStats.StatValue(VStatItem.Std_INDUG));
 
-                if (HSIMath.BitIsSet(limits, 128) && allPopStats.StatValue(VStatItem.NominalSpecLimit) != null && allPopStats.StatValue(VStatItem.NominalSpecLimit) is double)
-                    dictLimits.Add("NI", (double)allPopStats.StatValue(VStatItem.NominalSpecLimit));
+                if (HSIMath.BitIsSet(limits, 128) && allPopStats.StatValue(VStatItem.NominalIndLim) != null && allPopStats.StatValue(VStatItem.NominalIndLim) is double)
+                    dictLimits.Add("NI", (double)allPopStats.StatValue(VStatItem.NominalIndLim));
 
                 spcPC.SetLimits(dictLimits);
 
@@ -217,15 +217,15 @@ namespace SelroVo
 
                     if (Double.TryParse(grps[i].StatStr(VStatItem.IQR), out tmpVal)) dictItems.Add(66, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.IQM), out tmpVal)) dictItems.Add(65, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.Q1), out tmpVal)) dictItems.Add(229, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.Q3), out tmpVal)) dictItems.Add(230, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.MeanX), out tmpVal)) dictItems.Add(23, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.FirstQuartile), out tmpVal)) dictItems.Add(229, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.ThirdQuartile), out tmpVal)) dictItems.Add(230, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.Mean), out tmpVal)) dictItems.Add(23, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.PredIntervalPC), out tmpVal)) dictItems.Add(67, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.ProcessSigma), out tmpVal)) dictItems.Add(27, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.StdDeviationSSD), out tmpVal)) dictItems.Add(27, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.LowerWhisker), out tmpVal)) dictItems.Add(87, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.UpperWhisker), out tmpVal)) dictItems.Add(88, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.ProcessLCL), out tmpVal)) dictItems.Add(100, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.ProcessUCL), out tmpVal)) dictItems.Add(101, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.LCLx), out tmpVal)) dictItems.Add(100, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.UCLx), out tmpVal)) dictItems.Add(101, tmpVal.ToString());
 
                     // If the IsDiscrete value does not parse, TryParse leaves bDiscrete at 0, and
                     // the proportion items below are then still added.

@@ -462,114 +462,113 @@ namespace SelroVo
                 // lines.
                 double test = Double.MaxValue;
                 double test2 = test;
-                bool success1 = Double.TryParse(chtFamily.StatStr(i, VStatItem.USL), out test);
-                bool success2 = Double.TryParse(chtFamily.StatStr(i, VStatItem.LSL), out test2);
+                bool success1 = Double.TryParse(chtFamily.StatStr(i, VStatItem.Std_INDUS), out test);
+                bool success2 = Double.TryParse(chtFamily.StatStr(i, VStatItem.Std_INDLS), out test2);
                 if (success1 && success2)
                 {
                     if (test != test2)
                     {
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.USL));   // Upper Specification Limits
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.LSL));   // Lower Specification Limits
+                        dict.Add(43, chtFamily.StatStr(i, VStatItem.Std_INDUS));   // Upper Specification Limits
+                        dict.Add(42, chtFamily.StatStr(i, VStatItem.Std_INDLS));   // Lower Specification Limits
                     }
                 }
                 else if (success1 && 
-                        Double.TryParse(chtFamily.StatStr(i, VStatItem.LEPXLVSL), out test2))
+                        Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanMinus4SD), out test2))
                 {
-                    // USL is good so see if LEPXLVSL is good as well
+                    // upper spec is good so see if mean - 4 SD is good as well
                     if (test != test2)
                     {
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.USL));   // Upper Specification Limits
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.LEPXLVSL));   // Lower Specification Limits
+                        dict.Add(43, chtFamily.StatStr(i, VStatItem.Std_INDUS));   // Upper Specification Limits
+                        dict.Add(42, chtFamily.StatStr(i, VStatItem.MeanMinus4SD));   // Lower Specification Limits
                     }
                 }
                 else if (success2 &&
-                        Double.TryParse(chtFamily.StatStr(i, VStatItem.REPXLVSL), out test))
+                        Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanPlus4SD), out test))
                 {
-                    // LSL is good so see if REPXLVSL is good as well
+                    // lower spec is good so see if mean + 4 SD is good as well
                     if (test != test2)
                     {
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.REPXLVSL));   // Upper Specification Limits
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.LSL));   // Lower Specification Limits
+                        dict.Add(43, chtFamily.StatStr(i, VStatItem.MeanPlus4SD));   // Upper Specification Limits
+                        dict.Add(42, chtFamily.StatStr(i, VStatItem.Std_INDLS));   // Lower Specification Limits
                     }
                 }
-                else if (Double.TryParse(chtFamily.StatStr(i, VStatItem.LEPXLVSL), out test2) &&
-                         Double.TryParse(chtFamily.StatStr(i, VStatItem.REPXLVSL), out test))
+                else if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanMinus4SD), out test2) &&
+                         Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanPlus4SD), out test))
                 {
-                    // See if LEPXLVSL and REPXLVSL are both good
+                    // See if mean - 4 SD and mean + 4 SD are both good
                     if (test != test2)
                     {
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.REPXLVSL));   // Upper Specification Limits
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.LEPXLVSL));   // Lower Specification Limits
+                        dict.Add(43, chtFamily.StatStr(i, VStatItem.MeanPlus4SD));   // Upper Specification Limits
+                        dict.Add(42, chtFamily.StatStr(i, VStatItem.MeanMinus4SD));   // Lower Specification Limits
                     }
                 }
 
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.USLControl),out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MinimumGoodValue),out test))
                 {
-                    dict.Add(66, chtFamily.StatStr(i, VStatItem.USLControl));   // USL Control
+                    dict.Add(66, chtFamily.StatStr(i, VStatItem.MinimumGoodValue));   // Minimum good value
                 }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.LSLControl), out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MaximumGoodValue), out test))
                 {
-                    dict.Add(65, chtFamily.StatStr(i, VStatItem.LSLControl));   // LSL Control  
+                    dict.Add(65, chtFamily.StatStr(i, VStatItem.MaximumGoodValue));   // Maximum good value
                 }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.USLWarning), out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.FirstQuartile), out test))
                 {
-                    dict.Add(229, chtFamily.StatStr(i, VStatItem.USLWarning));   // USL Warning
+                    dict.Add(229, chtFamily.StatStr(i, VStatItem.FirstQuartile));   // First quartile
                 }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.LSLWarning), out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.ThirdQuartile), out test))
                 {
-                    dict.Add(230, chtFamily.StatStr(i, VStatItem.LSLWarning));   // LSL Warning
+                    dict.Add(230, chtFamily.StatStr(i, VStatItem.ThirdQuartile));   // Third quartile
                 }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.XBar), out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.Mean), out test))
                 {
-                    dict.Add(23, chtFamily.StatStr(i, VStatItem.XBar));   // Mean  
-                }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanZScore), out test))
-                {
-                    dict.Add(67, chtFamily.StatStr(i, VStatItem.MeanZScore));
+                    dict.Add(23, chtFamily.StatStr(i, VStatItem.Mean));   // Mean  
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.Median), out test))
                 {
-                    dict.Add(27, chtFamily.StatStr(i, VStatItem.Median));   // Median  
+                    dict.Add(67, chtFamily.StatStr(i, VStatItem.Median));   // Median
                 }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.TargetMean), out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.StdDeviationSSD), out test))
                 {
-                    dict.Add(87, chtFamily.StatStr(i, VStatItem.TargetMean));   // Target (XBar Control Chart)  
+                    dict.Add(27, chtFamily.StatStr(i, VStatItem.StdDeviationSSD));   // Standard deviation
                 }
-                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.Target), out test))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanPlus3SD), out test))
                 {
-                    dict.Add(88, chtFamily.StatStr(i, VStatItem.Target));   // Target  
+                    dict.Add(87, chtFamily.StatStr(i, VStatItem.MeanPlus3SD));   // Mean + 3 SD
                 }
-
-                int subgroupSize;
-                if (Int32.TryParse(chtFamily.StatValue(i, VStatItem.SubgroupSizeConstant).ToString(), out subgroupSize))
+                if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanMinus3SD), out test))
                 {
-                    dict.Add(117, chtFamily.StatValue(i, VStatItem.SubgroupSizeConstant).ToString());   // SubgroupSizeConstant
+                    dict.Add(88, chtFamily.StatStr(i, VStatItem.MeanMinus3SD));   // Mean - 3 SD
                 }
 
-                // If SubgroupSizeConstant did not parse, TryParse left subgroupSize at 0, so the
-                // XBar limit lines are still added. Only a parsed size of exactly 1 leaves them
-                // out.
-                if (subgroupSize != 1)
+                int distribution;
+                if (Int32.TryParse(chtFamily.StatValue(i, VStatItem.Distribution).ToString(), out distribution))
                 {
-                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.XBarLowerControl), out test))
+                    dict.Add(117, chtFamily.StatValue(i, VStatItem.Distribution).ToString());   // Distribution
+                }
+
+                // The non-normal curve parameters are added unless the distribution is normal (1);
+                // if it did not parse, TryParse left distribution at 0 and they are still added.
+                if (distribution != 1)
+                {
+                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.A1), out test))
                     {
-                        dict.Add(110, chtFamily.StatStr(i, VStatItem.XBarLowerControl));   // XBar Lower Control
+                        dict.Add(110, chtFamily.StatStr(i, VStatItem.A1));   // A1
                     }
-                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.XBarUpperControl), out test))
+                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.A2), out test))
                     {
-                        dict.Add(111, chtFamily.StatStr(i, VStatItem.XBarUpperControl));   // XBar Upper Control
+                        dict.Add(111, chtFamily.StatStr(i, VStatItem.A2));   // A2
                     }
-                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.XBarLowerWarning), out test))
+                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.M1), out test))
                     {
-                        dict.Add(112, chtFamily.StatStr(i, VStatItem.XBarLowerWarning));   // XBar Lower Warning
+                        dict.Add(112, chtFamily.StatStr(i, VStatItem.M1));   // M1
                     }
-                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.XBarUpperWarning), out test))
+                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.M2), out test))
                     {
-                        dict.Add(113, chtFamily.StatStr(i, VStatItem.XBarUpperWarning));   // XBar Upper Warning
+                        dict.Add(113, chtFamily.StatStr(i, VStatItem.M2));   // M2
                     }
-                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.IndividualXBarLines), out test))
+                    if (Double.TryParse(chtFamily.StatStr(i, VStatItem.NonNormalArea), out test))
                     {
-                        dict.Add(114, chtFamily.StatStr(i, VStatItem.IndividualXBarLines));   // Individual XBar Lines
+                        dict.Add(114, chtFamily.StatStr(i, VStatItem.NonNormalArea));   // Non-normal area
                     }
                 }
 

@@ -142,7 +142,7 @@ namespace SelroVo
 
 				// A population without both limits cannot be normalized, so it is left unplotted
 				// and adds no scatter points.
-				if (!bw.ContainsKey((int)VStatItem.PD_min) || !bw.ContainsKey((int)VStatItem.PD_max))
+				if (!bw.ContainsKey((int)VStatItem.Std_INDLS) || !bw.ContainsKey((int)VStatItem.Std_INDUS))
 				{
 					drawArray.Add("False");
 					continue;
@@ -153,8 +153,8 @@ namespace SelroVo
 
 				// If a limit fails to parse, TryParse leaves it at 0. With both limits at 0,
 				// normalizeData returns 0 for every value.
-				double.TryParse((string)bw[(int)VStatItem.PD_min], out pdLo);
-				double.TryParse((string)bw[(int)VStatItem.PD_max], out pdHi);
+				double.TryParse((string)bw[(int)VStatItem.Std_INDLS], out pdLo);
+				double.TryParse((string)bw[(int)VStatItem.Std_INDUS], out pdHi);
 
 				// plot out the datapoints as a simple scatter plot on the index
 				DoubleArray pop = (DoubleArray)populationArray[i];
@@ -219,7 +219,7 @@ namespace SelroVo
 		{
 			int dist;
 
-			if (bw.ContainsKey((int)VStatItem.BW_dist) && int.TryParse((string)bw[(int)VStatItem.BW_dist], out dist) && dist != 1)
+			if (bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse((string)bw[(int)VStatItem.Distribution], out dist) && dist != 1)
 			{
 				// When this returns false it leaves the flag "NormalNoMean". The check at the end
 				// keeps that flag, so the fallback curve is drawn without its mean line.
@@ -230,12 +230,12 @@ namespace SelroVo
 			}
 
 			double lowPoint,midPoint,highPoint,stdDev;
-			if (bw.ContainsKey((int)VStatItem.Arith_max) && bw.ContainsKey((int)VStatItem.Arith_min) && bw.ContainsKey((int)VStatItem.Arith_mean) && bw.ContainsKey((int)VStatItem.Arith_std))
+			if (bw.ContainsKey((int)VStatItem.MaximumGoodValue) && bw.ContainsKey((int)VStatItem.MinimumGoodValue) && bw.ContainsKey((int)VStatItem.Mean) && bw.ContainsKey((int)VStatItem.StdDeviationSSD))
 			{
-				if (!double.TryParse((string)bw[(int)VStatItem.Arith_max], out highPoint) ||
-					!double.TryParse((string)bw[(int)VStatItem.Arith_min], out lowPoint) ||
-					!double.TryParse((string)bw[(int)VStatItem.Arith_mean], out midPoint) ||
-					!double.TryParse((string)bw[(int)VStatItem.Arith_std], out stdDev))
+				if (!double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out highPoint) ||
+					!double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out lowPoint) ||
+					!double.TryParse((string)bw[(int)VStatItem.Mean], out midPoint) ||
+					!double.TryParse((string)bw[(int)VStatItem.StdDeviationSSD], out stdDev))
 				{
 					drawArray[idx+1] = "False";
 					return;
@@ -272,22 +272,22 @@ namespace SelroVo
 		private bool setNNHistoCurve(double[,] groupArray, double[,] nonnormalArray, int idx, Dictionary<int, string> bw, double pdLo, double pdHi, int dist)
 		{
 			/* for any non-normal set of parameters to be valid, we must have the following:
-				ln_mean
-				ln_std
-				ad_min
-				ad_max
-				arith_mean
-				pd_mean
+				A1
+				A2
+				M1
+				M2
+				Mean
+				NonNormalArea
 
 				otherwise the normal distribution should be used.
 			 */
 
-			if (!bw.ContainsKey((int)VStatItem.ln_mean) ||
-				!bw.ContainsKey((int)VStatItem.ln_std) ||
-				!bw.ContainsKey((int)VStatItem.ad_min) ||
-				!bw.ContainsKey((int)VStatItem.ad_max) ||
-				!bw.ContainsKey((int)VStatItem.Arith_mean) ||
-				!bw.ContainsKey((int)VStatItem.PD_mean))
+			if (!bw.ContainsKey((int)VStatItem.A1) ||
+				!bw.ContainsKey((int)VStatItem.A2) ||
+				!bw.ContainsKey((int)VStatItem.M1) ||
+				!bw.ContainsKey((int)VStatItem.M2) ||
+				!bw.ContainsKey((int)VStatItem.Mean) ||
+				!bw.ContainsKey((int)VStatItem.NonNormalArea))
 			{
 				drawArray[idx+1] = "NormalNoMean"; // indicates cannot/does not want to draw curve wihout mean
 				return false;
@@ -300,23 +300,23 @@ namespace SelroVo
 
 			adminLo = adminHi = adminMin = adminMax = 0;
 
-			if (!double.TryParse((string)bw[(int)VStatItem.ln_mean], out meanPtr) ||
-				!double.TryParse((string)bw[(int)VStatItem.ln_std], out stdPtr) ||
-				!double.TryParse((string)bw[(int)VStatItem.Arith_mean], out midPoint) ||
-				!double.TryParse((string)bw[(int)VStatItem.PD_mean], out pdMean))
+			if (!double.TryParse((string)bw[(int)VStatItem.A1], out meanPtr) ||
+				!double.TryParse((string)bw[(int)VStatItem.A2], out stdPtr) ||
+				!double.TryParse((string)bw[(int)VStatItem.Mean], out midPoint) ||
+				!double.TryParse((string)bw[(int)VStatItem.NonNormalArea], out pdMean))
 			{
 				drawArray[idx+1] = "NormalNoMean";
 				return false;
 			}
-			if (bw.ContainsKey((int)VStatItem.ad_min) && bw.ContainsKey((int)VStatItem.ad_max))
+			if (bw.ContainsKey((int)VStatItem.M1) && bw.ContainsKey((int)VStatItem.M2))
 			{
-				double.TryParse((string)bw[(int)VStatItem.ad_min], out adminLo);
-				double.TryParse((string)bw[(int)VStatItem.ad_max], out adminHi);
+				double.TryParse((string)bw[(int)VStatItem.M1], out adminLo);
+				double.TryParse((string)bw[(int)VStatItem.M2], out adminHi);
 			}
-			if (bw.ContainsKey((int)VStatItem.Arith_min) && bw.ContainsKey((int)VStatItem.Arith_max))
+			if (bw.ContainsKey((int)VStatItem.MinimumGoodValue) && bw.ContainsKey((int)VStatItem.MaximumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Arith_min], out adminMin);
-				double.TryParse((string)bw[(int)VStatItem.Arith_max], out adminMax);
+				double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out adminMin);
+				double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out adminMax);
 			}
 			groupArray[0,idx+1] = normalizeData(adminMin,pdLo,pdHi);		// arithMin
 			groupArray[1,idx+1] = normalizeData(adminMax,pdLo,pdHi);		// arithMax
@@ -351,10 +351,10 @@ namespace SelroVo
 
 			double arithMin,arithMax;
 
-			if (bw.ContainsKey((int)VStatItem.Arith_max) && bw.ContainsKey((int)VStatItem.Arith_min))
+			if (bw.ContainsKey((int)VStatItem.MaximumGoodValue) && bw.ContainsKey((int)VStatItem.MinimumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Arith_max], out arithMax);
-				double.TryParse((string)bw[(int)VStatItem.Arith_min], out arithMin);
+				double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out arithMin);
 			}
 			else
 			{
@@ -374,18 +374,18 @@ namespace SelroVo
 			unGroupArray[2,idx+1] = rBadDataValue;
 
 			double median = rBadDataValue;
-			if (useMedian && bw.ContainsKey((int)VStatItem.BW_dist) && int.TryParse((string)bw[(int)VStatItem.BW_dist], out dist) && dist != 1)
+			if (useMedian && bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse((string)bw[(int)VStatItem.Distribution], out dist) && dist != 1)
 			{
-				if (bw.ContainsKey((int)VStatItem.Hyb_medi))
+				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Hyb_medi], out median);
+					double.TryParse((string)bw[(int)VStatItem.Median], out median);
 				}
 			}
 			else
 			{
-				if (bw.ContainsKey((int)VStatItem.Arith_mean))
+				if (bw.ContainsKey((int)VStatItem.Mean))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Arith_mean], out median);
+					double.TryParse((string)bw[(int)VStatItem.Mean], out median);
 				}
 			}
 			if (median != rBadDataValue)
@@ -411,9 +411,9 @@ namespace SelroVo
 		{
 			double arithMax;
 
-			if (bw.ContainsKey((int)VStatItem.Arith_max))
+			if (bw.ContainsKey((int)VStatItem.MaximumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Arith_max], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out arithMax);
 				groupArray[0,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				groupArray[1,idx+1] = groupArray[0,idx+1];	// median line
 				unGroupArray[0,idx+1] = arithMax;
@@ -421,28 +421,28 @@ namespace SelroVo
 			}
 
 			int dist;
-			if (useMedian && bw.ContainsKey((int)VStatItem.BW_dist) && int.TryParse((string)bw[(int)VStatItem.BW_dist], out dist) && dist != 1)
+			if (useMedian && bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse((string)bw[(int)VStatItem.Distribution], out dist) && dist != 1)
 			{
-				if (bw.ContainsKey((int)VStatItem.Hyb_medi))
+				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Hyb_medi], out arithMax);
+					double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
 					groupArray[2,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[2,idx+1] = arithMax;
 				}
 			}
 			else
 			{
-				if (bw.ContainsKey((int)VStatItem.Arith_mean))
+				if (bw.ContainsKey((int)VStatItem.Mean))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Arith_mean], out arithMax);
+					double.TryParse((string)bw[(int)VStatItem.Mean], out arithMax);
 					groupArray[2,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[2,idx+1] = arithMax;
 				}
 			}
 
-			if (bw.ContainsKey((int)VStatItem.Arith_min))
+			if (bw.ContainsKey((int)VStatItem.MinimumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Arith_min], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out arithMax);
 				groupArray[3,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				groupArray[4,idx+1] = groupArray[3,idx+1];
 				unGroupArray[3,idx+1] = arithMax;
@@ -457,54 +457,54 @@ namespace SelroVo
 		{
 			double arithMax;
 
-			if (bw.ContainsKey((int)VStatItem.Whis_top))
+			if (bw.ContainsKey((int)VStatItem.MeanPlus3SD))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Whis_top], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.MeanPlus3SD], out arithMax);
 				groupArray[0,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[0,idx+1] = arithMax;
 			}
 			else
 			{
-				if (bw.ContainsKey((int)VStatItem.Hyb_medi))
+				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Hyb_medi], out arithMax);
+					double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
 					groupArray[0,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[0,idx+1] = arithMax;
 				}
 			}
 
-			if (bw.ContainsKey((int)VStatItem.Box_70))
+			if (bw.ContainsKey((int)VStatItem.ThirdQuartile))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Box_70], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.ThirdQuartile], out arithMax);
 				groupArray[1,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[1,idx+1] = arithMax;
 			}
 
-			if (bw.ContainsKey((int)VStatItem.Hyb_medi))
+			if (bw.ContainsKey((int)VStatItem.Median))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Hyb_medi], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
 				groupArray[2,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[2,idx+1] = arithMax;
 			}
 
-			if (bw.ContainsKey((int)VStatItem.Box_30))
+			if (bw.ContainsKey((int)VStatItem.FirstQuartile))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Box_30], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.FirstQuartile], out arithMax);
 				groupArray[3,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[3,idx+1] = arithMax;
 			}
 
-			if (bw.ContainsKey((int)VStatItem.Whis_btm))
+			if (bw.ContainsKey((int)VStatItem.MeanMinus3SD))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Whis_btm], out arithMax);
+				double.TryParse((string)bw[(int)VStatItem.MeanMinus3SD], out arithMax);
 				groupArray[4,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[4,idx+1] = arithMax;
 			}
 			else
 			{
-				if (bw.ContainsKey((int)VStatItem.Hyb_medi))
+				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Hyb_medi], out arithMax);
+					double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
 					groupArray[4,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[4,idx+1] = arithMax;
 				}

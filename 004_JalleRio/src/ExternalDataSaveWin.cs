@@ -105,10 +105,10 @@ namespace JalleRio
             }
             else
             {
-                if (stats.StatStr(VStatItem.PartNo).Length > 0)
+                if (stats.StatStr(VStatItem.Std_PARTNO).Length > 0)
                 {
                     log.Info("Using single standard for all records");
-                    pn = stats.StatStr(VStatItem.PartNo);
+                    pn = stats.StatStr(VStatItem.Std_PARTNO);
                 }
                 else
                 {
@@ -129,66 +129,66 @@ namespace JalleRio
                     SPCStandard vstd = new SPCStandard(ado, cfg, false);
                     vstd.PartNo = pn;
 
-                    object var = stats.StatValue(VStatItem.Description);
+                    object var = stats.StatValue(VStatItem.Std_DESCRIPT);
                     if (var is string) vstd.Description = var.ToString();
-                    vstd.NumDecimals = Convert.ToInt32(stats.StatValue(VStatItem.NumDecimals));
-                    vstd.RangeChart = Convert.ToInt32(stats.StatValue(VStatItem.RangeChart));
+                    vstd.NumDecimals = Convert.ToInt32(stats.StatValue(VStatItem.Std_NUMDEC));
+                    vstd.RangeChart = Convert.ToInt32(stats.StatValue(VStatItem.Std_RCHART));
 
-                    var = stats.StatValue(VStatItem.SubGroupSize);
+                    var = stats.StatValue(VStatItem.Std_SUBSIZE);
                     // Falls back to the maximum subgroup size when the fixed size is not an int.
-                    if (!(var is int)) var = stats.StatValue(VStatItem.SubGroupSizeMax);
+                    if (!(var is int)) var = stats.StatValue(VStatItem.A_SubGroupSize);
                     if (var is int) vstd.SubGroupSize = (int)var;
 
-                    var = stats.StatValue(VStatItem.MeasUnit);
+                    var = stats.StatValue(VStatItem.Std_MEASUNIT);
                     if (var is string) vstd.MeasUnit = var.ToString();
 
-                    var = stats.StatValue(VStatItem.DEConstant);
+                    var = stats.StatValue(VStatItem.Std_DECONST);
                     if (var is string) vstd.DEConstant = var.ToString();
 
-                    vstd.RTChk = Convert.ToInt32(stats.StatValue(VStatItem.RTChk));
-                    var = stats.StatValue(VStatItem.LowerSpecLim);
+                    vstd.RTChk = Convert.ToInt32(stats.StatValue(VStatItem.Std_RTCHK));
+                    var = stats.StatValue(VStatItem.Std_INDLS);
                     if (var is double) vstd.LowerSpec = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.UpperSpecLim);
+                    var = stats.StatValue(VStatItem.Std_INDUS);
                     if (var is double) vstd.UpperSpec = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.LowerProcGate);
+                    var = stats.StatValue(VStatItem.Std_SUBLG);
                     if (var is double) vstd.LowerGate = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.UpperProcGate);
+                    var = stats.StatValue(VStatItem.Std_SUBUG);
                     if (var is double) vstd.UpperGate = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.LowerRangeGate);
+                    var = stats.StatValue(VStatItem.Std_RNGLG);
                     if (var is double) vstd.LowerRangeGate = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.UpperRangeGate);
+                    var = stats.StatValue(VStatItem.Std_RNGUG);
                     if (var is double) vstd.UpperRangeGate = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.LowerIndLim);
+                    var = stats.StatValue(VStatItem.Std_INDLG);
                     if (var is double) vstd.LowerIndLim = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.UpperIndLim);
+                    var = stats.StatValue(VStatItem.Std_INDUG);
                     if (var is double) vstd.UpperIndLim = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.LowerReasLim);
+                    var = stats.StatValue(VStatItem.Std_REASLO);
                     if (var is double) vstd.LowerReasLim = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.UpperReasLim);
+                    var = stats.StatValue(VStatItem.Std_REASHI);
                     if (var is double) vstd.UpperReasLim = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.SRYLow);
+                    var = stats.StatValue(VStatItem.Std_SCALELO);
                     if (var is double) vstd.ScaleLow = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.SRYHigh);
+                    var = stats.StatValue(VStatItem.Std_SCALEHI);
                     if (var is double) vstd.ScaleHigh = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.ScaleRange);
+                    var = stats.StatValue(VStatItem.Std_SCALER);
                     if (var is double) vstd.ScaleRange = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.TargetX);
+                    var = stats.StatValue(VStatItem.Std_TARGETX);
                     if (var is double) vstd.TargetX = Convert.ToDouble(var);
-                    var = stats.StatValue(VStatItem.TargetR);
+                    var = stats.StatValue(VStatItem.Std_TARGETR);
                     if (var is double) vstd.TargetR = Convert.ToDouble(var);
 
-                    vstd.VFlags = Convert.ToInt32(stats.StatValue(VStatItem.VFlags));
-                    vstd.IndexUDL = stats.StatStr(VStatItem.IndexUDL);
-                    vstd.SRMethod = Convert.ToInt32(stats.StatValue(VStatItem.SRMethod));
-                    vstd.Metric = Convert.ToInt32(stats.StatValue(VStatItem.OMetric));
-                    vstd.UseExponent = Convert.ToInt32(stats.StatValue(VStatItem.UseExponent));
-                    vstd.Exponent = Convert.ToInt32(stats.StatValue(VStatItem.Exponent));
-                    vstd.DMSPart = stats.StatStr(VStatItem.DMSPart);
-                    vstd.DMSProc = stats.StatStr(VStatItem.DMSProc);
-                    vstd.StdVar1 = stats.StatStr(VStatItem.StdVar1);
-                    vstd.StdVar2 = stats.StatStr(VStatItem.StdVar2);
-                    vstd.StdVar3 = stats.StatStr(VStatItem.StdVar3);
-                    vstd.StdVar4 = stats.StatStr(VStatItem.StdVar4);
+                    vstd.VFlags = Convert.ToInt32(stats.StatValue(VStatItem.Std_VFLAGS));
+                    vstd.IndexUDL = stats.StatStr(VStatItem.Std_INDEXUDL);
+                    vstd.SRMethod = Convert.ToInt32(stats.StatValue(VStatItem.Std_CODEM));
+                    vstd.Metric = Convert.ToInt32(stats.StatValue(VStatItem.Std_METRIC));
+                    vstd.UseExponent = Convert.ToInt32(stats.StatValue(VStatItem.Std_USEEXP));
+                    vstd.Exponent = Convert.ToInt32(stats.StatValue(VStatItem.Std_EXPO));
+                    vstd.DMSPart = stats.StatStr(VStatItem.Std_DMSPN);
+                    vstd.DMSProc = stats.StatStr(VStatItem.Std_DMSPROC);
+                    vstd.StdVar1 = stats.StatStr(VStatItem.Std_STDVAR1);
+                    vstd.StdVar2 = stats.StatStr(VStatItem.Std_STDVAR2);
+                    vstd.StdVar3 = stats.StatStr(VStatItem.Std_STDVAR3);
+                    vstd.StdVar4 = stats.StatStr(VStatItem.Std_STDVAR4);
 
                     // The dialog shows the prefilled standard; the log line below runs whatever
                     // the dialog result.

@@ -135,15 +135,30 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void BoxWhiskerChartFillsEachKeyFromItsStatistics()
+        {
+            var chart = new SPCBoxWhisker();
+            var options = new ChartOptions(cfg, db.Ado, main.user, true) { MultCapGraph = 3 };
+            new BelsavelSupport(main, true, null).InitializeChart(new Form(), chart, ChartType.SpcMultBoxWhisker, Family(ChartType.SpcMultBoxWhisker, true, "SHAFT-1", "SHAFT-2"),
+                options, new StatisticsList(), new DataGridView(), false, new Size(800, 600), false);
+
+            // Spec 9..11 maps to -1..1; quartiles 9.9 and 10.2 and median 10.0 of SHAFT-1, each 0.5 higher for SHAFT-2.
+            GroupDataset boxes = chart.chartObjectsArrayList.OfType<DRANERELBoxWhiskerPlot>().Single().GroupDataset;
+            Assert.Equal(new[] { 0.2, 0, -0.1 }, R(Enumerable.Range(1, 3).Select(g => boxes.YGroupData[g, 1])));
+            Assert.Equal(new[] { 0.7, 0.5, 0.4 }, R(Enumerable.Range(1, 3).Select(g => boxes.YGroupData[g, 2])));
+            Assert.True(boxes.YGroupData[0, 1] > 0.2 && boxes.YGroupData[4, 1] < -0.1);
+        }
+
+        [Fact]
         public void BoxWhiskerNormalizesEachPopulationToItsLimits()
         {
             var chart = new SPCBoxWhisker();
-            chart.Init(3, (int)VStatItem.Hyb_medi, 2, false, "LSL", "Nominal", "USL", 0, false, false);
-            var stats = new Dictionary<int, string> { { (int)VStatItem.PD_min, "9" }, { (int)VStatItem.PD_max, "11" }, { (int)VStatItem.Whis_top, "10.8" },
-                { (int)VStatItem.Box_70, "10.3" }, { (int)VStatItem.Hyb_medi, "10.1" }, { (int)VStatItem.Box_30, "9.9" }, { (int)VStatItem.Whis_btm, "9.5" } };
+            chart.Init(3, (int)VStatItem.Median, 2, false, "LSL", "Nominal", "USL", 0, false, false);
+            var stats = new Dictionary<int, string> { { (int)VStatItem.Std_INDLS, "9" }, { (int)VStatItem.Std_INDUS, "11" }, { (int)VStatItem.MeanPlus3SD, "10.8" },
+                { (int)VStatItem.ThirdQuartile, "10.3" }, { (int)VStatItem.Median, "10.1" }, { (int)VStatItem.FirstQuartile, "9.9" }, { (int)VStatItem.MeanMinus3SD, "9.5" } };
             chart.AddPopulationItem(stats, new DoubleArray(new[] { 9.5, 10.5 }), "SHAFT-1");
             // Without its limits a population cannot be normalized and is left out.
-            chart.AddPopulationItem(new Dictionary<int, string> { { (int)VStatItem.Hyb_medi, "5" } }, new DoubleArray(), "SHAFT-2");
+            chart.AddPopulationItem(new Dictionary<int, string> { { (int)VStatItem.Median, "5" } }, new DoubleArray(), "SHAFT-2");
             chart.BuildChart();
 
             // Limits 9..11 map to -1..1 around the nominal 10; rows run from the top whisker down.
