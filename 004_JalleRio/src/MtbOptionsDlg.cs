@@ -82,14 +82,14 @@ namespace JalleRio
       if (chtFamily.SPC)
       {
         //spec limits from chart
-        if (chtFamily.StatValue(VStatItem.StatLSLItem) is double)
-          txtLS.Text = chtFamily.StatStr(VStatItem.StatLSLItem);
-        if (chtFamily.StatValue(VStatItem.StatUSLItem) is double)
-          txtUS.Text = chtFamily.StatStr(VStatItem.StatUSLItem);
+        if (chtFamily.StatValue(VStatItem.Std_INDLS) is double)
+          txtLS.Text = chtFamily.StatStr(VStatItem.Std_INDLS);
+        if (chtFamily.StatValue(VStatItem.Std_INDUS) is double)
+          txtUS.Text = chtFamily.StatStr(VStatItem.Std_INDUS);
 
         //subgroup size from chart
-        if (chtFamily.StatValue(VStatItem.StatSubSizeItem) is int)
-          txtSS.Text = chtFamily.StatStr(VStatItem.StatSubSizeItem);
+        if (chtFamily.StatValue(VStatItem.Std_SUBSIZE) is int)
+          txtSS.Text = chtFamily.StatStr(VStatItem.Std_SUBSIZE);
       }
       else
       {   //not SPC case
@@ -204,9 +204,9 @@ namespace JalleRio
         for (int rptLine = 0; rptLine < chtFamily.RetrievalCount(); rptLine++)
           foreach (string statTitle in dataStatTitles)
           {
-            string title = chtFamily.StatStr(rptLine, VStatItem.Characteristic) + " ";
+            string title = chtFamily.StatStr(rptLine, VStatItem.Std_PARTNO) + " ";
             if (statTitle == rangeCaption)
-              title += chtFamily.StatStr(rptLine, VStatItem.RangeItem);
+              title += chtFamily.StatStr(rptLine, VStatItem.Std_RCHART);
             else
               title += statTitle;
             addComboItem(title);

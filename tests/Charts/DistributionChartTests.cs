@@ -120,6 +120,8 @@ namespace Tests.Charts
             double grand = means.Average();
             Assert.Equal(grand + 1.023 * 0.38, lines[1].XData[0], 6);
             Assert.Equal(grand - 1.023 * 0.38, lines[2].XData[0], 6);
+            // The footer counts the paired points.
+            Assert.EndsWith("n = 5", chart.chartObjectsArrayList.OfType<ChartTitle>().Single(t => t.TitleType == 2).TextString);
         }
 
         [Fact]

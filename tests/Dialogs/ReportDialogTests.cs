@@ -70,6 +70,8 @@ namespace Tests.Dialogs
                     Click(f, "OK");
                     return;
                 }
+                // The subgroup size comes from the chart's standard.
+                Assert.Equal("3", Field<TextBox>(f, "txtSS").Text);
                 Field<RadioButton>(f, "optAct").Checked = true;
                 ListBox cmds = Field<ListBox>(f, "lstCmds");
                 cmds.SetSelected(cmds.Items.IndexOf("Histogram\tHistogram %C1."), true);

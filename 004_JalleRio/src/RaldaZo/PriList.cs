@@ -129,7 +129,7 @@ namespace RaldaZo
 				{
 				case 0:
 					sql = "Select PARTNO,DESCRIPT from " + cfg.GetTable(TableName.Vstds) + " Where INDEXUDL = '0' Order By PARTNO";
-					label = Main.StatsLabels().LabelSPC(VStatItem.PartNo);
+					label = Main.StatsLabels().LabelSPC(VStatItem.Std_PARTNO);
 					priorlist = DRANERELPriority.GetList(ado, cfg, cboLogins.Text, true);
 					break;
 				case 1:

@@ -68,7 +68,7 @@ namespace JalleRio.Charting.RetrievalToModel
                 Title3 = DRANERELStrings.GetResourceString(ChartStr.PairedSampleYAxisTitle, RTCDBase.GetChartTitle(ChartType.SpcPairedSample, cfg, family.StatsObj(1), options.GetLabel(Labels.Title2))),
                 Footer = DRANERELStrings.GetResourceString(ChartStr.PairedSampleFooter, string.Format("y = {0}x + {1}", regression.Item2.ToString("0.#####"), regression.Item1.ToString("0.#####")), 
                     r.ToString("0.#####"),
-                    options.PairedSampleTrace == 0 ? Properties.Resources.Count : cfg.TraceLabel((int)options.PairedSampleTrace)),
+                    options.PairedSampleTrace == 0 ? points.TotalPoints.ToString() : cfg.TraceLabel((int)options.PairedSampleTrace)),
                 Data = points,
                 RegressionYIntercept = regression.Item1,
                 RegressionSlope = regression.Item2,
