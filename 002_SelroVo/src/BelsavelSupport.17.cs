@@ -162,8 +162,8 @@ namespace SelroVo
 
             // Gate limits are copied only when the statistic is a double; null or any other type
             // leaves StdLow and StdHigh unchanged.
-            if (chtFamily.StatValue(0, VStatItem.VSIGateLCL) is double) spcCC.PrimaryChart.StdLow = (double)chtFamily.StatValue(0, VStatItem.VSIGateLCL);
-            if (chtFamily.StatValue(0, VStatItem.VSIGateUCL) is double) spcCC.PrimaryChart.StdHigh = (double)chtFamily.StatValue(0, VStatItem.VSIGateUCL);
+            if (chtFamily.StatValue(0, VStatItem.Std_SUBLG) is double) spcCC.PrimaryChart.StdLow = (double)chtFamily.StatValue(0, VStatItem.Std_SUBLG);
+            if (chtFamily.StatValue(0, VStatItem.Std_SUBUG) is double) spcCC.PrimaryChart.StdHigh = (double)chtFamily.StatValue(0, VStatItem.Std_SUBUG);
             spcCC.TertiaryChart.DisplayChart = false;
             spcCC.PrimaryChart.PlotMeasurementValues = false;
             spcCC.EnableScrollBar = false;

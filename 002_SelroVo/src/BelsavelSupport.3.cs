@@ -347,7 +347,7 @@ namespace SelroVo
         /// </summary>
         private string getStdDesc(int index)
         {
-            string str = this.chtFamily.StatStr(index, VStatItem.StdDesc);
+            string str = this.chtFamily.StatStr(index, VStatItem.Std_DESCRIPT);
             if (str == CfgStr.notset)
             {
                 str = "";

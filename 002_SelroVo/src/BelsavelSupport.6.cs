@@ -708,7 +708,7 @@ namespace SelroVo
                 if (bSPC)
                 {
                     // Even with no data, SPC grids get their decimal places.
-                    dataTbl.SetNumDecNoData((int)chtFamily.StatValue(VStatItem.DecimalPlaces));
+                    dataTbl.SetNumDecNoData((int)chtFamily.StatValue(VStatItem.Std_NUMDEC));
                 }
 
                 return;
@@ -720,14 +720,14 @@ namespace SelroVo
             {
                 int n = 0;
 
-                if (chtFamily.IsStatInt(0, VStatItem.DecimalPlaces, ref n))
+                if (chtFamily.IsStatInt(0, VStatItem.Std_NUMDEC, ref n))
                     dataTbl.SetNumDec(n);
 
                 int x = 0;
                 // The exponent stays 0 unless scientific notation is switched on and the statistic
                 // is an integer.
-                if (chtFamily.StatStr(VStatItem.ScientificNotation) == global::JalleRio.Properties.Resources.Yes)
-                    chtFamily.IsStatInt(0, VStatItem.SigDigDecimalPlaces, ref x);
+                if (chtFamily.StatStr(VStatItem.Std_USEEXP) == global::JalleRio.Properties.Resources.Yes)
+                    chtFamily.IsStatInt(0, VStatItem.Std_EXPO, ref x);
 
                 dataTbl.SetNumExp(x);
 

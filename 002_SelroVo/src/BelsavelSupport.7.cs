@@ -37,7 +37,7 @@ namespace SelroVo
                 dataTbl.SetMessage(ChartStr.NoDataFound);
                 if (spc)
                 {
-                    int numdec = Convert.ToInt32(chtFamily.StatValue(VStatItem.NumDecimals));
+                    int numdec = Convert.ToInt32(chtFamily.StatValue(VStatItem.Std_NUMDEC));
                     dataTbl.SetNumDecNoData(numdec);
                 }
             }
@@ -53,17 +53,17 @@ namespace SelroVo
                 for (int i = 0; i < chtFamily.RetrievalCount(); i++)
                 {
                     // Get the item statistics first.
-                    int numDec = Convert.ToInt32(chtFamily.StatValue(i, VStatItem.NumDecimals));
+                    int numDec = Convert.ToInt32(chtFamily.StatValue(i, VStatItem.Std_NUMDEC));
                     int maxLT = 0;
-                    int.TryParse(chtFamily.StatValue(i, VStatItem.MaxLT).ToString(), out maxLT);
+                    int.TryParse(chtFamily.StatValue(i, VStatItem.A_SubGroupSize).ToString(), out maxLT);
                         
                     numDecs.Add(numDec);
                     subSizes.Add(maxLT);
 
                     // Now the exponents.
-                    if (chtFamily.StatStr(i, VStatItem.Exponential) == Resources.Yes)
+                    if (chtFamily.StatStr(i, VStatItem.Std_USEEXP) == Resources.Yes)
                     {
-                        int numExp = Convert.ToInt32(chtFamily.StatValue(i, VStatItem.Exponent));
+                        int numExp = Convert.ToInt32(chtFamily.StatValue(i, VStatItem.Std_EXPO));
                         numExps.Add(numExp);
                     }
                     else

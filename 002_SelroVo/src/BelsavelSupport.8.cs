@@ -45,7 +45,7 @@ namespace SelroVo
             spcCC.postChartObjectsArrayList.Clear();
             spcCC.preChartObjectsArrayList.Clear();
 			spcCC.ChartType = chtEnum;
-			chtFamily.IsStatInt(statIndex, VStatItem.NumDecDisp, ref numDecs);
+			chtFamily.IsStatInt(statIndex, VStatItem.Std_NUMDEC, ref numDecs);
 			chtFamily.IsStatInt(statIndex, VStatItem.Std_RCHART, ref rangeChart);
 
 			bool drawBarChart = chartOptions.ControlDrawBarChart;
@@ -232,19 +232,19 @@ namespace SelroVo
 				spcCC.PrimaryChart.YAxisTitle.ChartObjEnable = 0;
 				spcCC.PrimaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
 
-				// The stat value may not be a double; in that case the sigma limit is cleared
+				// The stat value may not be a double; in that case the scale limit is cleared
 				// rather than cast.
-				if (chtFamily.StatValue(statIndex, VStatItem.SigmaLCL) is double)
+				if (chtFamily.StatValue(statIndex, VStatItem.Std_SCALELO) is double)
 				{
-					spcCC.PrimaryChart.StdLow = (double)chtFamily.StatValue(statIndex, VStatItem.SigmaLCL);
+					spcCC.PrimaryChart.StdLow = (double)chtFamily.StatValue(statIndex, VStatItem.Std_SCALELO);
 				}
 				else
 				{
 					spcCC.PrimaryChart.StdLow = null;
 				}
-				if (chtFamily.StatValue(statIndex, VStatItem.SigmaUCL) is double)
+				if (chtFamily.StatValue(statIndex, VStatItem.Std_SCALEHI) is double)
 				{
-					spcCC.PrimaryChart.StdHigh = (double)chtFamily.StatValue(statIndex, VStatItem.SigmaUCL);
+					spcCC.PrimaryChart.StdHigh = (double)chtFamily.StatValue(statIndex, VStatItem.Std_SCALEHI);
 				}
 				else
 				{
@@ -259,9 +259,9 @@ namespace SelroVo
 				spcCC.SecondaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 				spcCC.SecondaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
 
-				if (chtFamily.StatValue(statIndex, VStatItem.RangeUCL) is double)
+				if (chtFamily.StatValue(statIndex, VStatItem.Std_SCALER) is double)
 				{
-					spcCC.SecondaryChart.StdHigh = (double)chtFamily.StatValue(statIndex, VStatItem.RangeUCL);
+					spcCC.SecondaryChart.StdHigh = (double)chtFamily.StatValue(statIndex, VStatItem.Std_SCALER);
 				}
 				else
 				{
@@ -285,9 +285,9 @@ namespace SelroVo
 				spcCC.TertiaryChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 				spcCC.TertiaryChart.FrequencyHistogramChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Border);
 				spcCC.TertiaryChart.DisplayChart = true;
-				if (chtFamily.StatValue(statIndex, VStatItem.RangeUCL) is double)
+				if (chtFamily.StatValue(statIndex, VStatItem.Std_SCALER) is double)
 				{
-					spcCC.TertiaryChart.StdHigh = (double)chtFamily.StatValue(statIndex, VStatItem.RangeUCL);
+					spcCC.TertiaryChart.StdHigh = (double)chtFamily.StatValue(statIndex, VStatItem.Std_SCALER);
 				}
 
 			}

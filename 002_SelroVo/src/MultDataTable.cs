@@ -610,7 +610,7 @@ namespace SelroVo
       for (int x = 0; x < numRetrievals; x++)
       {
         int res;
-        string str = chtFamily.StatStr(x, VStatItem.NumDecDisplay);
+        string str = chtFamily.StatStr(x, VStatItem.Std_NUMDEC);
         if (int.TryParse(str, out res))
         {
           numDecs.Add(res);
@@ -631,7 +631,7 @@ namespace SelroVo
       for (int x = 0; x < numRetrievals; x++)
       {
         int res;
-        string str = chtFamily.StatStr(x, VStatItem.SSize);
+        string str = chtFamily.StatStr(x, VStatItem.SubSize);
         if (int.TryParse(str, out res))
         {
           ssize.Add(res);
@@ -722,11 +722,11 @@ namespace SelroVo
       xtraStuff.Columns["color"].Caption = "Color";
       xtraStuff.Columns["color2"].Caption = string.Empty;//extra info
       xtraStuff.Columns[key].Caption = chtFamily.StatLabel(0, VStatItem.Std_PARTNO);
-      xtraStuff.Columns[desc].Caption = chtFamily.StatLabel(0, VStatItem.Desc);
-      xtraStuff.Columns[filter].Caption = chtFamily.StatLabel(0, VStatItem.Filter);
-      xtraStuff.Columns[column].Caption = chtFamily.StatLabel(0, VStatItem.Column);
-      xtraStuff.Columns[lowdate].Caption = chtFamily.StatLabel(0, VStatItem.LowDate);
-      xtraStuff.Columns[highdate].Caption = chtFamily.StatLabel(0, VStatItem.HighDate);
+      xtraStuff.Columns[desc].Caption = chtFamily.StatLabel(0, VStatItem.Std_DESCRIPT);
+      xtraStuff.Columns[filter].Caption = chtFamily.StatLabel(0, VStatItem.Retr_FilterName);
+      xtraStuff.Columns[column].Caption = chtFamily.StatLabel(0, VStatItem.Retr_Column);
+      xtraStuff.Columns[lowdate].Caption = chtFamily.StatLabel(0, VStatItem.LowDateTimeQueried);
+      xtraStuff.Columns[highdate].Caption = chtFamily.StatLabel(0, VStatItem.HighDateTimeQueried);
       xtraStuff.Columns[subgroups].Caption = chtFamily.StatLabel(0, VStatItem.TotalSubgroups);
       xtraStuff.Columns[mean].Caption = chtFamily.StatLabel(0, VStatItem.Mean);
       xtraStuff.Columns[lcx].Caption = pLabel;
@@ -746,32 +746,32 @@ namespace SelroVo
 
         DataRow newRow = xtraStuff.NewRow();
         newRow[key] = chtFamily.StatStr(statIdx, VStatItem.Std_PARTNO);
-        string thisDesc = chtFamily.StatStr(statIdx, VStatItem.Desc);
+        string thisDesc = chtFamily.StatStr(statIdx, VStatItem.Std_DESCRIPT);
         if (thisDesc == CfgStr.notset)
         {
           thisDesc = "";
         }
         newRow[desc] = thisDesc;
-        newRow[filter] = chtFamily.StatStr(statIdx, VStatItem.Filter);
+        newRow[filter] = chtFamily.StatStr(statIdx, VStatItem.Retr_FilterName);
         if (newRow[filter].ToString().ToLower() == JalleRio.Properties.Resources.NotSet.ToLower())
         {
           newRow[filter] = JalleRio.Properties.Resources.None;
         }
-        newRow[column] = chtFamily.StatStr(statIdx, VStatItem.Column);
+        newRow[column] = chtFamily.StatStr(statIdx, VStatItem.Retr_Column);
         if ((string)newRow[column] == JalleRio.Properties.Resources.NA)
         {
           newRow[column] = SysAdmin.All;
         }
-        newRow[lowdate] = chtFamily.StatStr(statIdx, VStatItem.LowDate);
+        newRow[lowdate] = chtFamily.StatStr(statIdx, VStatItem.LowDateTimeQueried);
         // Only x stats know their low and high date. The run dates are used otherwise.
         if ((string)newRow[lowdate] == JalleRio.Properties.Resources.NA) //only x stats know their low/high date
         {
-          newRow[lowdate] = chtFamily.StatStr(statIdx, VStatItem.RunLowDate);
+          newRow[lowdate] = chtFamily.StatStr(statIdx, VStatItem.LowDateTimeRetrieved);
         }
-        newRow[highdate] = chtFamily.StatStr(statIdx, VStatItem.HighDate);
+        newRow[highdate] = chtFamily.StatStr(statIdx, VStatItem.HighDateTimeQueried);
         if ((string)newRow[highdate] == JalleRio.Properties.Resources.NA)
         {
-          newRow[highdate] = chtFamily.StatStr(statIdx, VStatItem.RunHighDate);
+          newRow[highdate] = chtFamily.StatStr(statIdx, VStatItem.HighDateTimeRetrieved);
         }
         newRow[subgroups] = chtFamily.StatStr(statIdx, VStatItem.TotalSubgroups);
         newRow[mean] = chtFamily.StatStr(statIdx, VStatItem.Mean);

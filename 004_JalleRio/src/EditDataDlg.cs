@@ -61,7 +61,7 @@ namespace JalleRio
             {
                 // A positive decimal count from the family extends the "0" format. For example, 2
                 // gives "0.00".
-                object _v1 = chtFam.StatValue(retrIndex, VStatItem.VA_NumDecData);
+                object _v1 = chtFam.StatValue(retrIndex, VStatItem.Std_NUMDEC);
                 if (((_v1 is int) && ((int)_v1 > 0)))
                 {
                     this.format = (this.format + ("." + new string('0', ((int)_v1))));
@@ -535,9 +535,9 @@ namespace JalleRio
                 }
                 else
                 {
-                    this.lblPartNo.Text = chtFam.StatStr(VStatItem.VS_PartNum);
+                    this.lblPartNo.Text = chtFam.StatStr(VStatItem.Std_PARTNO);
                 }
-                this.lblProcess.Text = chtFam.StatStr(VStatItem.VS_Subgroup);
+                this.lblProcess.Text = chtFam.StatStr(VStatItem.Std_DESCRIPT);
                 colName = Enum.GetName(typeof(VDataColumn), VDataColumn.DATETIME);
             }
             else

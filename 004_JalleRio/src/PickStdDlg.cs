@@ -856,106 +856,106 @@ namespace JalleRio
                             result += partLbl;
                             break;
                         case "DESCRIPT":
-                            result += labels.LabelSPC(VStatItem.Description);
+                            result += labels.LabelSPC(VStatItem.Std_DESCRIPT);
                             break;
                         case "SUBSIZE":
                             result += CfgStr.stddefsubsize;
                             break;
                         case "INDEXUDL":
-                            result += labels.LabelSPC(VStatItem.SpecIndex);
+                            result += labels.LabelSPC(VStatItem.Std_INDEXUDL);
                             break;
                         case "CODEM":
-                            result += labels.LabelSPC(VStatItem.CodeMethod);
+                            result += labels.LabelSPC(VStatItem.Std_CODEM);
                             break;
                         case "RCHART":
-                            result += labels.LabelSPC(VStatItem.RChart);
+                            result += labels.LabelSPC(VStatItem.Std_RCHART);
                             break;
                         case "NUMDEC":
-                            result += labels.LabelSPC(VStatItem.NumDec);
+                            result += labels.LabelSPC(VStatItem.Std_NUMDEC);
                             break;
                         case "EXPO":
-                            result += labels.LabelSPC(VStatItem.StdFormat);
+                            result += labels.LabelSPC(VStatItem.Std_EXPO);
                             break;
                         case "USEEXP":
-                            result += labels.LabelSPC(VStatItem.StdFormFlag);
+                            result += labels.LabelSPC(VStatItem.Std_USEEXP);
                             break;
                         case "METRIC":
-                            result += labels.LabelSPC(VStatItem.SetupUnits);
+                            result += labels.LabelSPC(VStatItem.Std_METRIC);
                             break;
                         case "MEASUNIT":
-                            result += labels.LabelSPC(VStatItem.MeasureUnit);
+                            result += labels.LabelSPC(VStatItem.Std_MEASUNIT);
                             break;
                         case "DECONST":
-                            result += labels.LabelSPC(VStatItem.DataUnitFactor);
+                            result += labels.LabelSPC(VStatItem.Std_DECONST);
                             break;
                         case "VFLAGS-MONITOR":
                             result += SysAdmin.Monitor;
                             break;
                         case "DMSPN":
-                            result += labels.LabelSPC(VStatItem.DMSPNo);
+                            result += labels.LabelSPC(VStatItem.Std_DMSPN);
                             break;
                         case "DMSPROC":
-                            result += labels.LabelSPC(VStatItem.DMSProcess);
+                            result += labels.LabelSPC(VStatItem.Std_DMSPROC);
                             break;
                         case "RTCHK":
-                            result += labels.LabelSPC(VStatItem.RealTimeEval);
+                            result += labels.LabelSPC(VStatItem.Std_RTCHK);
                             break;
                         case "INDLS":
-                            result += labels.LabelSPC(VStatItem.IndSL);
+                            result += labels.LabelSPC(VStatItem.Std_INDLS);
                             break;
                         case "INDUS":
-                            result += labels.LabelSPC(VStatItem.IndSU);
+                            result += labels.LabelSPC(VStatItem.Std_INDUS);
                             break;
                         case "SUBLG":
-                            result += labels.LabelSPC(VStatItem.SubLSL);
+                            result += labels.LabelSPC(VStatItem.Std_SUBLG);
                             break;
                         case "SUBUG":
-                            result += labels.LabelSPC(VStatItem.SubUSL);
+                            result += labels.LabelSPC(VStatItem.Std_SUBUG);
                             break;
                         case "RNGLG":
-                            result += labels.LabelSPC(VStatItem.MbarLSL);
+                            result += labels.LabelSPC(VStatItem.Std_RNGLG);
                             break;
                         case "RNGUG":
-                            result += labels.LabelSPC(VStatItem.MbarUSL);
+                            result += labels.LabelSPC(VStatItem.Std_RNGUG);
                             break;
                         case "INDLG":
-                            result += labels.LabelSPC(VStatItem.IndLSL);
+                            result += labels.LabelSPC(VStatItem.Std_INDLG);
                             break;
                         case "INDUG":
-                            result += labels.LabelSPC(VStatItem.IndUSL);
+                            result += labels.LabelSPC(VStatItem.Std_INDUG);
                             break;
                         case "REASLO":
-                            result += labels.LabelSPC(VStatItem.ReasLo);
+                            result += labels.LabelSPC(VStatItem.Std_REASLO);
                             break;
                         case "REASHI":
-                            result += labels.LabelSPC(VStatItem.ReasHi);
+                            result += labels.LabelSPC(VStatItem.Std_REASHI);
                             break;
                         case "SCALELO":
-                            result += labels.LabelSPC(VStatItem.XBarXAxLo);
+                            result += labels.LabelSPC(VStatItem.Std_SCALELO);
                             break;
                         case "SCALEHI":
-                            result += labels.LabelSPC(VStatItem.XBarXAxHi);
+                            result += labels.LabelSPC(VStatItem.Std_SCALEHI);
                             break;
                         case "SCALER":
-                            result += labels.LabelSPC(VStatItem.XBarMbarAxHi);
+                            result += labels.LabelSPC(VStatItem.Std_SCALER);
                             break;
                         case "TARGETX":
-                            result += labels.LabelSPC(VStatItem.TargetX);
+                            result += labels.LabelSPC(VStatItem.Std_TARGETX);
                             break;
                         case "TARGETR":
-                            result += labels.LabelSPC(VStatItem.TargetMbar);
+                            result += labels.LabelSPC(VStatItem.Std_TARGETR);
                             break;
                         case "STDVAR1":
-                            result += labels.LabelSPC(VStatItem.StdVar1);
+                            result += labels.LabelSPC(VStatItem.Std_STDVAR1);
                             break;
                         case "STDVAR2":
-                            result += labels.LabelSPC(VStatItem.StdVar2);
+                            result += labels.LabelSPC(VStatItem.Std_STDVAR2);
                             break;
                         case "STDVAR3":
-                            result += labels.LabelSPC(VStatItem.StdVar3);
+                            result += labels.LabelSPC(VStatItem.Std_STDVAR3);
                             break;
                         case "STDVAR4":
-                            result += labels.LabelSPC(VStatItem.StdVar4);
+                            result += labels.LabelSPC(VStatItem.Std_STDVAR4);
                             break;
                         case "VFLAGS-ZEROLCL":
                             result += SysAdmin.LCLGreaterThanZero;
@@ -1669,7 +1669,7 @@ namespace JalleRio
             string query = string.Format("Select PARTNO, DESCRIPT From {0} " +
                 "Where INDEXUDL = '{1}' and PARTNO not in (Select Distinct PARTNO From {2}) " +
                 "Order By PARTNO", spcStds, indexUDL, spcData);
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.PartLabel), Main.StatsLabels().LabelSPC(VStatItem.Description));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.PartLabel), Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT));
         }
 
         /// <summary>

@@ -716,8 +716,8 @@ namespace JalleRio
             lvPri.Columns[0].Text = cfg.GetCfgStr(CfgItem.partlabel);
             if (spc)
             {
-                lvPN.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Desc);
-                lvPri.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Desc);
+                lvPN.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT);
+                lvPri.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT);
                 // In SPC mode the process list shares the description column header from the part
                 // list; this runs after lvPN's column text has been set so the label carries over.
                 lvProc.Columns.Add(lvPN.Columns[1]);

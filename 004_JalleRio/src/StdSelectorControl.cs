@@ -564,7 +564,7 @@ namespace JalleRio
             else if (Fill == FillType.SPCPartno || Fill == FillType.ProcessSpec)
             {
                 stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.dms_Gen_Col1Name));
-                stdList.Columns[1].Text = stdList.Columns[1].Text.Replace("[Col2]", Main.StatsLabels().LabelSPC(VStatItem.Specification));
+                stdList.Columns[1].Text = stdList.Columns[1].Text.Replace("[Col2]", Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT));
 
             }
             else

@@ -41,10 +41,10 @@ namespace JalleRio
             var1Box.MaxLength = var2Box.MaxLength = var3Box.MaxLength = var4Box.MaxLength = cfg.GetInt(CfgInt.MaxStateTextLength);
             descriptionBox.MaxLength = cfg.GetInt(CfgInt.MaxTableNoteLength);
             StatLabels labels = new StatLabels(ado, cfg, Main.ConfigStorage);
-            label23.Text = labels.LabelSPC(VStatItem.OperationVar1);
-            label24.Text = labels.LabelSPC(VStatItem.OperationVar2);
-            label25.Text = labels.LabelSPC(VStatItem.OperationVar3);
-            label26.Text = labels.LabelSPC(VStatItem.OperationVar4);
+            label23.Text = labels.LabelSPC(VStatItem.Std_STDVAR1);
+            label24.Text = labels.LabelSPC(VStatItem.Std_STDVAR2);
+            label25.Text = labels.LabelSPC(VStatItem.Std_STDVAR3);
+            label26.Text = labels.LabelSPC(VStatItem.Std_STDVAR4);
         }
 
         public VStdDlg(HSIADO ado, HSICfg cfg, String username, SPCStandard vStd) : this(ado, cfg, username)
@@ -99,7 +99,7 @@ namespace JalleRio
             DoHeader();
 
             // General Tab
-            descriptLbl.Text = Main.StatsLabels().LabelSPC(VStatItem.Description);
+            descriptLbl.Text = Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT);
             descriptionBox.Text = Std.Description;
             // For short-run standards, the subgroup, measurement and data-entry constant controls
             // are hidden, and limit targets are labelled as centre lines.
