@@ -297,7 +297,7 @@ namespace SelroVo
 			{
 				if (chtEnum == ChartType.Trend)
 				{
-					string trendLineString = DRANERELStrings.GetResourceString(CS.RegressionLine, chtFamily.StatStr(statIndex, VStatItem.Y_Coeff), chtFamily.StatStr(statIndex, VStatItem.X_Coeff));
+					string trendLineString = DRANERELStrings.GetResourceString(CS.RegressionLine, chtFamily.StatStr(statIndex, VStatItem.YIntercept), chtFamily.StatStr(statIndex, VStatItem.Slope));
 					if (chtFamily.BrushedData) trendLineString = ChartStr.BrushedData + "   " + trendLineString;
 					spcCC.BottomLabelMargin = setChartFooter(spcCC.PrimaryChart.Footer, trendLineString);
 				}
@@ -305,11 +305,11 @@ namespace SelroVo
 				{
 					string footTitleNumDec = string.Empty;
 					int num = 0;
-					if (chtFamily.IsStatInt(statIndex, VStatItem.Decs, ref num))
+					if (chtFamily.IsStatInt(statIndex, VStatItem.DataGroups, ref num))
 					{
 						if (num > 1)
 						{
-							footTitleNumDec = chtFamily.StatLabel(statIndex, VStatItem.DecGroups) + ": " + chtFamily.StatStr(statIndex, VStatItem.DecGroups);
+							footTitleNumDec = chtFamily.StatLabel(statIndex, VStatItem.DataGroups) + ": " + chtFamily.StatStr(statIndex, VStatItem.DataGroups);
 						}
 					}
 
@@ -569,7 +569,7 @@ namespace SelroVo
 
 				// Refresh Groups (updated since stats obj created for Groups)
 				int num = 0;
-				if (chtFamily.IsStatInt(statIndex, VStatItem.Decs, ref num))
+				if (chtFamily.IsStatInt(statIndex, VStatItem.DataGroups, ref num))
 				{
 					// Grouped limits apply only when there is more than one decimal group. EWMA
 					// and moving-average charts, including MultiCharts modes above 3, keep the

@@ -30,7 +30,7 @@ namespace SelroVo
 
 			double slope = 0;
 			// With no slope for this statistic, no trend lines are added at all.
-			if(!chtFamily.IsStatDbl(statIndex, VStatItem.isRG, ref slope))
+			if(!chtFamily.IsStatDbl(statIndex, VStatItem.Slope, ref slope))
 			{
 				return;
 			}
@@ -50,7 +50,7 @@ namespace SelroVo
 			//HCL
 			if(DRANERELMath.BitIsSet(indexEnabled, 1)) //HCL on
 			{
-				if(chtFamily.IsStatDbl(statIndex, VStatItem.isSlopeHigh, ref temp))
+				if(chtFamily.IsStatDbl(statIndex, VStatItem.YInterceptUCLx, ref temp))
 				{
 					y1 = temp;
 					y2 = temp;
@@ -63,7 +63,7 @@ namespace SelroVo
                     spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trendh));
 				}
 
-				if(chtFamily.IsStatDbl(statIndex, VStatItem.isSlopeLow, ref temp))
+				if(chtFamily.IsStatDbl(statIndex, VStatItem.YInterceptLCLx, ref temp))
 				{
 					y1 = temp;
 					y2 = temp;
@@ -77,7 +77,7 @@ namespace SelroVo
 			//NL
 			if(DRANERELMath.BitIsSet(indexEnabled, 2)) //NZ on
 			{
-				if(chtFamily.IsStatDbl(statIndex, VStatItem.isSlope0, ref temp))
+				if(chtFamily.IsStatDbl(statIndex, VStatItem.YIntercept, ref temp))
 				{
 					y1 = temp;
 					y2 = temp;
@@ -111,22 +111,22 @@ namespace SelroVo
 			xCLv = val;
 			// The seed goes in before the call because IsStatDbl writes through ref. When the
 			// value is missing, the seed is what remains.
-			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWCL, ref xCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.NominalGate, ref xCLv);
 			xUCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWUCL, ref xUCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBUG, ref xUCLv);
 			xLCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWLCL, ref xLCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBLG, ref xLCLv);
 
 
 			val = 0;
 			chtFamily.IsStatDbl(statIndex, VStatItem.isRbarW, ref val);
 
 			rCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isRbarWCL, ref rCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.NominalRangeGate, ref rCLv);
 			rUCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isRbarWUCL, ref rUCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_RNGUG, ref rUCLv);
 			rLCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isRbarWLCL, ref rLCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_RNGLG, ref rLCLv);
 			
 			label = chartOptions.GetLabel(Labels.lim_xbarucl);
 			// The range chart limits below reuse this x-bar label text.
@@ -213,11 +213,11 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWUCL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBUG, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 3);
 				}
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWLCL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBLG, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 4);
 				}
@@ -228,7 +228,7 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWCL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.NominalGate, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 5);
 				}
@@ -245,12 +245,12 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isRbarWUCL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_RNGUG, ref val))
 				{
 					disableLimit(spc1.SecondaryChart, 3);
 					disableLimit(spc1.TertiaryChart, 3);
 				}
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isRbarWLCL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_RNGLG, ref val))
 				{
 					disableLimit(spc1.SecondaryChart, 4);
 					disableLimit(spc1.TertiaryChart, 4);
@@ -264,7 +264,7 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isRbarWCL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.NominalRangeGate, ref val))
 				{
 					disableLimit(spc1.SecondaryChart, 5);
 					disableLimit(spc1.TertiaryChart, 5);
@@ -287,11 +287,11 @@ namespace SelroVo
 			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaW, ref val);
 
 			xCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWTar, ref xCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.NominalSpec, ref xCLv);
 			xUCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWUSL, ref xUCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUS, ref xUCLv);
 			xLCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWLSL, ref xLCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref xLCLv);
 
 
 			label = chartOptions.GetLabel(Labels.lim_uspec);
@@ -316,11 +316,11 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWUSL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUS, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 6);
 				}
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaXbarWLSL, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 7);
 				}
@@ -331,9 +331,8 @@ namespace SelroVo
 			}
 			else
 			{
-				// The target slot's visibility depends on the isOEEAccept statistic rather than on
-				// the target value that was drawn.
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isOEEAccept, ref val))
+				// The target slot is shown only when the nominal spec exists.
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.NominalSpec, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 8);
 				}
@@ -354,11 +353,11 @@ namespace SelroVo
 			chtFamily.IsStatDbl(statIndex, VStatItem.isSigmaW, ref val);
 
 			xCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isxbarwcl, ref xCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.NominalIndLim, ref xCLv);
 			xUCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isxbarwucl, ref xUCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUG, ref xUCLv);
 			xLCLv = val;
-			chtFamily.IsStatDbl(statIndex, VStatItem.isxbarwlcl, ref xLCLv);
+			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLG, ref xLCLv);
 
 			// The label for slot 9, the upper value, comes from lim_indxl, and the label for slot
 			// 10 comes from lim_indxu.
@@ -383,11 +382,11 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isxbarwucl, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUG, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 9);
 				}
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isxbarwlcl, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLG, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 10);
 				}
@@ -398,7 +397,7 @@ namespace SelroVo
 			}
 			else
 			{
-				if(!chtFamily.IsStatDbl(statIndex, VStatItem.isxbarwcl, ref val))
+				if(!chtFamily.IsStatDbl(statIndex, VStatItem.NominalIndLim, ref val))
 				{
 					disableLimit(spc1.PrimaryChart, 11);
 				}

@@ -74,7 +74,7 @@ namespace SelroVo
                             spc1.ExtraArray.Add(dataStr);
                             spc1.ExtraArrayColor.Add(Color.Black);
 
-                            string strFormat = "F" + chtFamily.StatStr(statIndex, JalleRio.VStatItem.Decimals);
+                            string strFormat = "F" + chtFamily.StatStr(statIndex, JalleRio.VStatItem.Std_NUMDEC);
                             foreach (DataRow r in groupDT.Rows)
                             {
                                 dataStr = string.Empty;

@@ -271,7 +271,7 @@ namespace SelroVo
 				spcH.MainTitle.TextString = ChartStr.MultipleCharts + "  /  " + ChartStr.MultiHistogramCharts;
 			}
 
-			spcH.MultiHead1.TextString = chtFamily.StatStr(statIndex, VStatItem.HeadingFromPSAC);
+			spcH.MultiHead1.TextString = chtFamily.StatStr(statIndex, VStatItem.Std_PARTNO);
 			spcH.MultiHead1.SetColor(chartOptions.GetChartFontColor(ChartFonts.SubHead));
 			spcH.MultiHead1.SetTextFont(chartOptions.GetChartFont(ChartFonts.SubHead));
 			spcH.MultiHead1.ChartObjEnable = 1;
@@ -433,15 +433,15 @@ namespace SelroVo
 		}
 
 		/// <summary>
-		/// Scales the custom curve to the bar counts: konstant = DataCount * hc / CurveMultiple.
-		/// For example, 200 points with hc 0.5 and CurveMultiple 0.25 give 400.
+		/// Scales the custom curve to the bar counts: konstant = GoodValues * hc / NonNormalArea.
+		/// For example, 200 points with hc 0.5 and area 0.25 give 400.
 		/// </summary>
 		private void drawNNCurve(int statIndex)
 		{
 			double cm = 0;
-			if (chtFamily.IsStatDbl(statIndex, VStatItem.CurveMultiple, ref cm))
+			if (chtFamily.IsStatDbl(statIndex, VStatItem.NonNormalArea, ref cm))
 			{
-				// A zero CurveMultiple would divide by zero, so no curve is drawn.
+				// A zero area would divide by zero, so no curve is drawn.
 				if (cm == 0) return;
 
 				double cmg = 0;
@@ -449,7 +449,7 @@ namespace SelroVo
 				// A zero value here would flatten the curve to nothing, so 1 is used instead.
 				if (hc == 0) hc = 1;
 
-				chtFamily.IsStatDbl(statIndex, VStatItem.DataCount, ref cmg);
+				chtFamily.IsStatDbl(statIndex, VStatItem.GoodValues, ref cmg);
 				var konstant = cmg * hc / cm;
 
 				double meanOffset = 0;
@@ -459,7 +459,7 @@ namespace SelroVo
 		}
 
 		/// <summary>
-		/// The curve is built between NonNormLow and NonNormHigh, shifted by the mean, and always
+		/// The curve is built between A1 and A2, shifted by the mean, and always
 		/// starts and ends at height zero so it closes on the axis.
 		/// </summary>
 		private void lsubDraw_LG(double konstant, double meanOffset, int statIndex)
@@ -475,18 +475,18 @@ namespace SelroVo
 			var newX = new DoubleArray();
 			var newY = new DoubleArray();
 
-			chtFamily.IsStatDbl(statIndex, VStatItem.NonNormLow, ref llim);
-			chtFamily.IsStatDbl(statIndex, VStatItem.NonNormHigh, ref ulim);
+			chtFamily.IsStatDbl(statIndex, VStatItem.A1, ref llim);
+			chtFamily.IsStatDbl(statIndex, VStatItem.A2, ref ulim);
             newX.Add(llim + meanOffset);
             newY.Add( 0);
 			chtFamily.IsStatInt(statIndex, VStatItem.Distribution, ref gp);
-			// Conditions 4 and 9 draw a flat box whose height is konstant * CurveMultiple / width.
+			// Conditions 4 and 9 draw a flat box whose height is konstant * NonNormalArea / width.
 			// A zero-width range leaves only the two zero-height end points.
 			if (gp == 4 || gp == 9)
 			{
 				if ((ulim - llim) != 0)
 				{
-					chtFamily.IsStatDbl(statIndex, VStatItem.CurveMultiple, ref nufy);
+					chtFamily.IsStatDbl(statIndex, VStatItem.NonNormalArea, ref nufy);
 
 					newX.Add(llim + meanOffset);
 					newY.Add(konstant*nufy/(ulim - llim));
@@ -565,13 +565,13 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
 				Font fon = chartOptions.GetChartFont(ChartFonts.LSNANSNA);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSNANSNA);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.ConfidenceHigh, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUS, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.UpperSpecLimit), fon, fc);
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.ConfidenceLow, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.LowerSpecLimit), fon, fc);
@@ -625,13 +625,13 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSD), chartOptions.GetLineWidth(JalleRio.Lines.LSD), chartOptions.GetLineType(JalleRio.Lines.LSD));
 				Font fon = chartOptions.GetChartFont(ChartFonts.LSDUSD);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSDUSD);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.ThreeSigmaLow, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanMinus3SD, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.LowerStatDev), fon, fc);
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.ThreeSigmaHigh, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanPlus3SD, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.UpperStatDev), fon, fc);
@@ -643,7 +643,7 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSD), chartOptions.GetLineWidth(JalleRio.Lines.LSD), chartOptions.GetLineType(JalleRio.Lines.LSD));
 				Font fon = chartOptions.GetChartFont(ChartFonts.LSDUSD);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.LSDUSD);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.FixedStdDev, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Mean, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.StatDevCenter), fon, fc);

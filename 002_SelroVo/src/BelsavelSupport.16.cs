@@ -51,7 +51,7 @@ namespace SelroVo
             int decPos = 0;
             // A whole-number statistic shows its tooltip x values with the decimal places the
             // statistic reports, instead of the default template.
-            bool isInt = chtFamily.IsStatInt(0, VStatItem.stNPPValue, out decPos);
+            bool isInt = chtFamily.IsStatInt(0, VStatItem.Std_NUMDEC, out decPos);
             if (isInt) {
                 spcNPP.xValueTemplate.DecimalPos = decPos;
                 spcNPP.Datatooltip.SetXValueTemplate(spcNPP.xValueTemplate);
@@ -80,11 +80,11 @@ namespace SelroVo
                     chartOptions.GetLineType(Lines.SpecLimitDef));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.FrameLimits);
 
-                if (chtFamily.IsStatDbl(0, VStatItem.stNPPSLUp, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecUL),
                         chartOptions.GetChartFont(ChartFonts.FrameLimits), limFontColor);
                 }
-                if (chtFamily.IsStatDbl(0, VStatItem.stNPPSLLo, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.Std_INDLS, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecLL),
                         chartOptions.GetChartFont(ChartFonts.FrameLimits), limFontColor);
                 }
@@ -95,7 +95,7 @@ namespace SelroVo
                     chartOptions.GetLineType(Lines.SpecLimitDef));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.FrameLimits);
 
-                if (chtFamily.IsStatDbl(0, VStatItem.stSLUp, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighSpec),
                         chartOptions.GetChartFont(ChartFonts.FrameLimits), limFontColor);
                 }
@@ -121,7 +121,7 @@ namespace SelroVo
                     chartOptions.GetLineType(Lines.Limit1SigDef));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit1SigLabels);
 
-                if (chtFamily.IsStatDbl(0, VStatItem.stStdLimUp, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighCtrl1Sig),
                         chartOptions.GetChartFont(ChartFonts.Limit1SigLabels), limFontColor);
                 }
@@ -147,7 +147,7 @@ namespace SelroVo
                     chartOptions.GetLineType(Lines.Limit2SigDef));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit2SigLabels);
 
-                if (chtFamily.IsStatDbl(0, VStatItem.stNPP2SLUp, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLUp, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighCtrl2SigDef),
                         chartOptions.GetChartFont(ChartFonts.Limit2SigLabels), limFontColor);
                 }
@@ -158,11 +158,11 @@ namespace SelroVo
                     chartOptions.GetLineType(Lines.Limit3SigDef));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit3SigLabels);
 
-                if (chtFamily.IsStatDbl(0, VStatItem.stNPP3SLLo, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.MeanMinus3SD, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit3SigLow),
                         chartOptions.GetChartFont(ChartFonts.Limit3SigLabels), limFontColor);
                 }
-                if (chtFamily.IsStatDbl(0, VStatItem.stNPP3SLUp, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.MeanPlus3SD, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.Limit3SigUp),
                         chartOptions.GetChartFont(ChartFonts.Limit3SigLabels), limFontColor);
                 }
@@ -173,7 +173,7 @@ namespace SelroVo
                     chartOptions.GetLineType(Lines.Limit3SigDef));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.Limit3SigLabels);
 
-                if (chtFamily.IsStatDbl(0, VStatItem.stStd3LimUp, out statValue)) {
+                if (chtFamily.IsStatDbl(0, VStatItem.MeanPlus3SD, out statValue)) {
                     spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighCtrl3SigDef),
                         chartOptions.GetChartFont(ChartFonts.Limit3SigLabels), limFontColor);
                 }

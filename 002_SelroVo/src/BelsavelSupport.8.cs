@@ -591,7 +591,7 @@ namespace SelroVo
 				}
 			}
 
-			spcCC.MultiHead1.TextString = chtFamily.StatStr(statIndex, VStatItem.PartID);
+			spcCC.MultiHead1.TextString = chtFamily.StatStr(statIndex, VStatItem.Std_PARTNO);
 			spcCC.MultiHead1.SetColor(chartOptions.GetChartFontColor(ChartFonts.Subtitle));
 			spcCC.MultiHead1.SetTextFont(chartOptions.GetChartFont(ChartFonts.Subtitle));
 			spcCC.MultiHead1.ChartObjEnable = 1;

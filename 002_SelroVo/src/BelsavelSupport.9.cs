@@ -139,7 +139,7 @@ namespace SelroVo
         /// <summary>
         /// Paints red, yellow and green zone stripes behind the primary chart, and behind the
         /// secondary and tertiary charts when present. sigmaStripesBasedOn picks the limit source:
-        /// 1 uses the Y control statistics, 2 uses LCL/UCL with SpecialAvg as centre, anything else
+        /// 1 uses the gate limits, 2 the spec limits with the nominal spec as centre, anything else
         /// uses the chart limits group. EWMA charts get no stripes.
         /// </summary>
         private void DoSigmaStripes(int sigmaStripesBasedOn, int totalSG, System.Data.DataTable dt, int addBlank)
@@ -177,8 +177,8 @@ namespace SelroVo
             switch (sigmaStripesBasedOn)
             {
                 case 1:
-                    hadLCLx = chtFamily.IsStatDbl(0, VStatItem.YLowerControl, ref LCLx);
-                    hadUCLx = chtFamily.IsStatDbl(0, VStatItem.YUpperControl, ref UCLx);
+                    hadLCLx = chtFamily.IsStatDbl(0, VStatItem.Std_SUBLG, ref LCLx);
+                    hadUCLx = chtFamily.IsStatDbl(0, VStatItem.Std_SUBUG, ref UCLx);
                     if (hadLCLx && hadUCLx)
                     {
                         hadCenter = true;
@@ -188,15 +188,15 @@ namespace SelroVo
                     }
                     if (secondaryChart)
                     {
-                        hadLCLr = chtFamily.IsStatDbl(0, VStatItem.RLowerControl, ref LCLr);
-                        hadUCLr = chtFamily.IsStatDbl(0, VStatItem.RUpperControl, ref UCLr);
+                        hadLCLr = chtFamily.IsStatDbl(0, VStatItem.Std_RNGLG, ref LCLr);
+                        hadUCLr = chtFamily.IsStatDbl(0, VStatItem.Std_RNGUG, ref UCLr);
                         hadRbar = chtFamily.IsStatDbl(0, VStatItem.RBar, ref Rbar);
                     }
                     break;
                 case 2:
-                    hadLCLx = chtFamily.IsStatDbl(0, VStatItem.LCL, ref LCLx);
-                    hadUCLx = chtFamily.IsStatDbl(0, VStatItem.UCL, ref UCLx);
-                    hadCenter = chtFamily.IsStatDbl(0, VStatItem.SpecialAvg, ref center);
+                    hadLCLx = chtFamily.IsStatDbl(0, VStatItem.Std_INDLS, ref LCLx);
+                    hadUCLx = chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, ref UCLx);
+                    hadCenter = chtFamily.IsStatDbl(0, VStatItem.NominalSpec, ref center);
                     if (!hadCenter && hadLCLx && hadUCLx)
                     {
                         hadCenter = true;

@@ -259,6 +259,16 @@ namespace JalleRio {
                     // the predicted share inside the specification, as a plain number for the performance chart
                     setStat(statItem, StatValue(VStatItem.InsideSpecPredPct));
                     break;
+                case VStatItem.stNPPCLLo:
+                case VStatItem.stNPPCLUp:
+                case VStatItem.stNPPDirLLo:
+                case VStatItem.stNPPDirLUp:
+                {   // the probability plot's 1- and 2-sigma lines: a third and two thirds of the way from the mean to mean -+ 3 SD
+                    double k = statItem == VStatItem.stNPPCLLo || statItem == VStatItem.stNPPCLUp ? 1 / 3.0 : 2 / 3.0;
+                    VStatItem end = statItem == VStatItem.stNPPCLLo || statItem == VStatItem.stNPPDirLLo ? VStatItem.MeanMinus3SD : VStatItem.MeanPlus3SD;
+                    setStat(statItem, isDbl(VStatItem.Mean) && isDbl(end) ? (object)(cDbl(VStatItem.Mean) + k * (cDbl(end) - cDbl(VStatItem.Mean))) : new NA());
+                    break;
+                }
                 case VStatItem.UseMedian:
                     // the box-whisker's median-for-non-normal switch is the retrieval's NonNormalMedian setting
                     setStat(statItem, Convert.ToBoolean(StatValue(VStatItem.Retr_NonNormalMedian)));
