@@ -215,33 +215,33 @@ namespace SelroVo
                     // Only a successful parse adds an item.
                     double tmpVal = Double.MaxValue;
 
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.IQR), out tmpVal)) dictItems.Add(66, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.IQM), out tmpVal)) dictItems.Add(65, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.MinimumGoodValue), out tmpVal)) dictItems.Add(66, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.MaximumGoodValue), out tmpVal)) dictItems.Add(65, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.FirstQuartile), out tmpVal)) dictItems.Add(229, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.ThirdQuartile), out tmpVal)) dictItems.Add(230, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.Mean), out tmpVal)) dictItems.Add(23, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.PredIntervalPC), out tmpVal)) dictItems.Add(67, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.Median), out tmpVal)) dictItems.Add(67, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.StdDeviationSSD), out tmpVal)) dictItems.Add(27, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.LowerWhisker), out tmpVal)) dictItems.Add(87, tmpVal.ToString());
-                    if (Double.TryParse(grps[i].StatStr(VStatItem.UpperWhisker), out tmpVal)) dictItems.Add(88, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.MeanPlus3SD), out tmpVal)) dictItems.Add(87, tmpVal.ToString());
+                    if (Double.TryParse(grps[i].StatStr(VStatItem.MeanMinus3SD), out tmpVal)) dictItems.Add(88, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.LCLx), out tmpVal)) dictItems.Add(100, tmpVal.ToString());
                     if (Double.TryParse(grps[i].StatStr(VStatItem.UCLx), out tmpVal)) dictItems.Add(101, tmpVal.ToString());
 
-                    // If the IsDiscrete value does not parse, TryParse leaves bDiscrete at 0, and
-                    // the proportion items below are then still added.
+                    // If the distribution does not parse, TryParse leaves bDiscrete at 0, and the
+                    // non-normal curve parameters below are then still added.
                     int bDiscrete;
-                    if (Int32.TryParse(grps[i].StatValue(VStatItem.IsDiscrete).ToString(), out bDiscrete))
+                    if (Int32.TryParse(grps[i].StatValue(VStatItem.Distribution).ToString(), out bDiscrete))
                         dictItems.Add(117, bDiscrete.ToString());
 
-                    // The proportion statistics are passed only when the group is not discrete,
-                    // that is, when IsDiscrete is anything but 1.
+                    // The non-normal curve parameters are passed only when the distribution is not
+                    // normal, that is, anything but 1.
                     if (bDiscrete != 1)
                     {
-                        if (Double.TryParse(grps[i].StatStr(VStatItem.ProportionLSL), out tmpVal)) dictItems.Add(110, tmpVal.ToString());
-                        if (Double.TryParse(grps[i].StatStr(VStatItem.ProportionLGL), out tmpVal)) dictItems.Add(111, tmpVal.ToString());
-                        if (Double.TryParse(grps[i].StatStr(VStatItem.ProportionGOOD), out tmpVal)) dictItems.Add(112, tmpVal.ToString());
-                        if (Double.TryParse(grps[i].StatStr(VStatItem.ProportionUGL), out tmpVal)) dictItems.Add(113, tmpVal.ToString());
-                        if (Double.TryParse(grps[i].StatStr(VStatItem.ProportionUSL), out tmpVal)) dictItems.Add(114, tmpVal.ToString());
+                        if (Double.TryParse(grps[i].StatStr(VStatItem.A1), out tmpVal)) dictItems.Add(110, tmpVal.ToString());
+                        if (Double.TryParse(grps[i].StatStr(VStatItem.A2), out tmpVal)) dictItems.Add(111, tmpVal.ToString());
+                        if (Double.TryParse(grps[i].StatStr(VStatItem.M1), out tmpVal)) dictItems.Add(112, tmpVal.ToString());
+                        if (Double.TryParse(grps[i].StatStr(VStatItem.M2), out tmpVal)) dictItems.Add(113, tmpVal.ToString());
+                        if (Double.TryParse(grps[i].StatStr(VStatItem.NonNormalArea), out tmpVal)) dictItems.Add(114, tmpVal.ToString());
                     }
 
                     // The chosen performance value is added as its raw string only when the fixed

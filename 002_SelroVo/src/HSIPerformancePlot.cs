@@ -135,7 +135,7 @@ namespace SelroVo
 			int distribution;
 			// A distribution value of 1, a missing entry or an unparsable entry all take the
 			// normal path below.
-			if (bw.ContainsKey(VStatItem.VSTAT_BW_NONNORMAL_DIST.GetHashCode()) && int.TryParse(bw[VStatItem.VSTAT_BW_NONNORMAL_DIST.GetHashCode()], out distribution) && distribution != 1)
+			if (bw.ContainsKey(VStatItem.Distribution.GetHashCode()) && int.TryParse(bw[VStatItem.Distribution.GetHashCode()], out distribution) && distribution != 1)
 			{
 				// On failure setNNHistoCurve marks the entry "NormalNoMean"; the normal path then
 				// keeps that mark so the mean line is left out.
@@ -143,7 +143,7 @@ namespace SelroVo
 					return;
 			}
 
-			if(!bw.ContainsKey(VStatItem.VSTAT_HISTO_YMAX.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_HISTO_YMIN.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_BW_MEAN.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_BW_STDDEV.GetHashCode()))
+			if(!bw.ContainsKey(VStatItem.MinimumGoodValue.GetHashCode()) || !bw.ContainsKey(VStatItem.MaximumGoodValue.GetHashCode()) || !bw.ContainsKey(VStatItem.Mean.GetHashCode()) || !bw.ContainsKey(VStatItem.StdDeviationSSD.GetHashCode()))
 			{
 				drawArray[idx+1] = "False";
 				return;
@@ -152,10 +152,10 @@ namespace SelroVo
 			double mean, std;
 			double max, min;
 
-			if(!double.TryParse(bw[VStatItem.VSTAT_HISTO_YMAX.GetHashCode()], out max) ||
-				!double.TryParse(bw[VStatItem.VSTAT_HISTO_YMIN.GetHashCode()], out min) ||
-				!double.TryParse(bw[VStatItem.VSTAT_BW_MEAN.GetHashCode()], out mean) ||
-				!double.TryParse(bw[VStatItem.VSTAT_BW_STDDEV.GetHashCode()], out std))
+			if(!double.TryParse(bw[VStatItem.MinimumGoodValue.GetHashCode()], out max) ||
+				!double.TryParse(bw[VStatItem.MaximumGoodValue.GetHashCode()], out min) ||
+				!double.TryParse(bw[VStatItem.Mean.GetHashCode()], out mean) ||
+				!double.TryParse(bw[VStatItem.StdDeviationSSD.GetHashCode()], out std))
 			{
 				drawArray[idx+1] = "False";
 				return;
@@ -183,9 +183,9 @@ namespace SelroVo
 
 		private bool setNNHistoCurve(double[,] groupArray, double[,] nonnormalArray, int idx, Dictionary<int,string> bw, int dist)
 		{
-			// PARAM6 and PARAM7 are required here even though the parse below treats them as
+			// M1 and M2 are required here even though the parse below treats them as
 			// optional and leaves them at zero on failure.
-			if(!bw.ContainsKey(VStatItem.VSTAT_BW_PARAM4.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_BW_PARAM5.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_BW_PARAM6.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_BW_PARAM7.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_BW_MEAN.GetHashCode()) || !bw.ContainsKey(VStatItem.VSTAT_NONNORMAL_LAMBDA.GetHashCode()))
+			if(!bw.ContainsKey(VStatItem.A1.GetHashCode()) || !bw.ContainsKey(VStatItem.A2.GetHashCode()) || !bw.ContainsKey(VStatItem.M1.GetHashCode()) || !bw.ContainsKey(VStatItem.M2.GetHashCode()) || !bw.ContainsKey(VStatItem.Mean.GetHashCode()) || !bw.ContainsKey(VStatItem.NonNormalArea.GetHashCode()))
 			{
 				drawArray[idx+1] = "NormalNoMean";
 				return false;
@@ -200,31 +200,31 @@ namespace SelroVo
 			omega = 0;
 			histoMin = 0;
 			histoMax = 0;
-			if(!double.TryParse(bw[VStatItem.VSTAT_BW_PARAM4.GetHashCode()], out SK) ||
-				!double.TryParse(bw[VStatItem.VSTAT_BW_PARAM5.GetHashCode()], out K) ||
-				!double.TryParse(bw[VStatItem.VSTAT_BW_MEAN.GetHashCode()], out mean) ||
-				!double.TryParse(bw[VStatItem.VSTAT_NONNORMAL_LAMBDA.GetHashCode()], out omega))
+			if(!double.TryParse(bw[VStatItem.A1.GetHashCode()], out SK) ||
+				!double.TryParse(bw[VStatItem.A2.GetHashCode()], out K) ||
+				!double.TryParse(bw[VStatItem.Mean.GetHashCode()], out mean) ||
+				!double.TryParse(bw[VStatItem.NonNormalArea.GetHashCode()], out omega))
 			{
 				drawArray[idx+1] = "NormalNoMean";
 				return false;
 			}
 
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_PARAM6.GetHashCode()) && bw.ContainsKey(VStatItem.VSTAT_BW_PARAM7.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.M1.GetHashCode()) && bw.ContainsKey(VStatItem.M2.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_PARAM6.GetHashCode()], out param6);
-				double.TryParse(bw[VStatItem.VSTAT_BW_PARAM7.GetHashCode()], out param7);
+				double.TryParse(bw[VStatItem.M1.GetHashCode()], out param6);
+				double.TryParse(bw[VStatItem.M2.GetHashCode()], out param7);
 			}
 
-			if(bw.ContainsKey(VStatItem.VSTAT_HISTO_YMAX.GetHashCode()) && bw.ContainsKey(VStatItem.VSTAT_HISTO_YMIN.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.MinimumGoodValue.GetHashCode()) && bw.ContainsKey(VStatItem.MaximumGoodValue.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_HISTO_YMAX.GetHashCode()], out param4);
-				double.TryParse(bw[VStatItem.VSTAT_HISTO_YMIN.GetHashCode()], out param5);
+				double.TryParse(bw[VStatItem.MinimumGoodValue.GetHashCode()], out param4);
+				double.TryParse(bw[VStatItem.MaximumGoodValue.GetHashCode()], out param5);
 			}
 
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_SD_MAX.GetHashCode()) && bw.ContainsKey(VStatItem.VSTAT_BW_SD_MIN.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.MeanPlus3SD.GetHashCode()) && bw.ContainsKey(VStatItem.MeanMinus3SD.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_SD_MAX.GetHashCode()], out histoMin);
-				double.TryParse(bw[VStatItem.VSTAT_BW_SD_MIN.GetHashCode()], out histoMax);
+				double.TryParse(bw[VStatItem.MeanPlus3SD.GetHashCode()], out histoMin);
+				double.TryParse(bw[VStatItem.MeanMinus3SD.GetHashCode()], out histoMax);
 			}
 
 			// Rows 0 to 4 here feed the tooltip rectangle in CheckIntersection, while the
@@ -259,15 +259,15 @@ namespace SelroVo
 		{
 			double max, min;
 			double peakEstimate = rBadDataValue;
-			if (bw.ContainsKey(VStatItem.VSTAT_BW_MEAN.GetHashCode()))
+			if (bw.ContainsKey(VStatItem.Mean.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MEAN.GetHashCode()], out peakEstimate);
+				double.TryParse(bw[VStatItem.Mean.GetHashCode()], out peakEstimate);
 			}
 			else return;
-			if (bw.ContainsKey(VStatItem.VSTAT_BW_MAX.GetHashCode()) && bw.ContainsKey(VStatItem.VSTAT_BW_MIN.GetHashCode()))
+			if (bw.ContainsKey(VStatItem.MaximumGoodValue.GetHashCode()) && bw.ContainsKey(VStatItem.MinimumGoodValue.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MAX.GetHashCode()], out max);
-				double.TryParse(bw[VStatItem.VSTAT_BW_MIN.GetHashCode()], out min);
+				double.TryParse(bw[VStatItem.MaximumGoodValue.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.MinimumGoodValue.GetHashCode()], out min);
 			}
 			else return;
 			// totalMean starts at double.MaxValue, so it must be set through TotalMean before
@@ -304,23 +304,23 @@ namespace SelroVo
 		private void setBox(double[,] groupArray, int idx, Dictionary<int,string> bw)
 		{
 			double max;
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_MIN.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.MinimumGoodValue.GetHashCode()))
 			{
 				// A failed parse writes zero into the row, since TryParse sets its out value to
 				// zero on failure.
-				double.TryParse(bw[VStatItem.VSTAT_BW_MIN.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.MinimumGoodValue.GetHashCode()], out max);
 				groupArray[0,idx+1] = max;
 				groupArray[1,idx+1] = groupArray[0,idx+1];
 			}
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_MEAN.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.Mean.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MEAN.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.Mean.GetHashCode()], out max);
 				groupArray[2,idx+1] = max;
 			}
 			// Rows 3 and 4 both take the max, so the box edge and whisker end coincide.
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_MAX.GetHashCode()))     // We only need 1 value here so use Max
+			if(bw.ContainsKey(VStatItem.MaximumGoodValue.GetHashCode()))     // We only need 1 value here so use Max
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MAX.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.MaximumGoodValue.GetHashCode()], out max);
 				groupArray[3,idx+1] = max;
 				groupArray[4,idx+1] = groupArray[3,idx+1];
 			}
@@ -333,46 +333,46 @@ namespace SelroVo
 		private void setBoxWhisker(double[,] groupArray, int idx, Dictionary<int,string> bw)
 		{
 			double max;
-			// Each outer whisker end falls back to VSTAT_BW_SD when its own SD bound is absent;
+			// Each outer whisker end falls back to the median when its own mean -+ 3 SD is absent;
 			// keys that are missing leave the row at zero.
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_SD_MIN.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.MeanMinus3SD.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_SD_MIN.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.MeanMinus3SD.GetHashCode()], out max);
 				groupArray[0,idx+1] = max;
 			}
 			else
 			{
-				if(bw.ContainsKey(VStatItem.VSTAT_BW_SD.GetHashCode()))
+				if(bw.ContainsKey(VStatItem.Median.GetHashCode()))
 				{
-					double.TryParse(bw[VStatItem.VSTAT_BW_SD.GetHashCode()], out max);
+					double.TryParse(bw[VStatItem.Median.GetHashCode()], out max);
 					groupArray[0,idx+1] = max;
 				}
 			}
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_MIN_10.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.FirstQuartile.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MIN_10.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.FirstQuartile.GetHashCode()], out max);
 				groupArray[1,idx+1] = max;
 			}
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_MEAN.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.Mean.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MEAN.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.Mean.GetHashCode()], out max);
 				groupArray[2,idx+1] = max;
 			}
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_MAX_10.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.ThirdQuartile.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_MAX_10.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.ThirdQuartile.GetHashCode()], out max);
 				groupArray[3,idx+1] = max;
 			}
-			if(bw.ContainsKey(VStatItem.VSTAT_BW_SD_MAX.GetHashCode()))
+			if(bw.ContainsKey(VStatItem.MeanPlus3SD.GetHashCode()))
 			{
-				double.TryParse(bw[VStatItem.VSTAT_BW_SD_MAX.GetHashCode()], out max);
+				double.TryParse(bw[VStatItem.MeanPlus3SD.GetHashCode()], out max);
 				groupArray[4,idx+1] = max;
 			}
 			else
 			{
-				if(bw.ContainsKey(VStatItem.VSTAT_BW_SD.GetHashCode()))
+				if(bw.ContainsKey(VStatItem.Median.GetHashCode()))
 				{
-					double.TryParse(bw[VStatItem.VSTAT_BW_SD.GetHashCode()], out max);
+					double.TryParse(bw[VStatItem.Median.GetHashCode()], out max);
 					groupArray[4,idx+1] = max;
 				}
 			}

@@ -101,11 +101,6 @@ namespace JalleRio {
                 case VStatItem.CountBelowIndLim:
                 case VStatItem.CountInsideIndLim:
                 case VStatItem.CountOutsideIndLim:
-                case VStatItem.IQR:
-                case VStatItem.IQM:
-                case VStatItem.LowerWhisker:
-                case VStatItem.UpperWhisker:
-                case VStatItem.IsDiscrete:
                     calcValueSort();
                     break;
                 case VStatItem.BelowSpecPredPct:
@@ -248,17 +243,6 @@ namespace JalleRio {
                     setStat(statItem, maxSize is int ? (int)maxSize : 0);
                     break;
                 }
-                case VStatItem.ProportionLSL:
-                case VStatItem.ProportionLGL:
-                case VStatItem.ProportionGOOD:
-                case VStatItem.ProportionUGL:
-                case VStatItem.ProportionUSL:
-                    calcProportions();
-                    break;
-                case VStatItem.PredIntervalPC:
-                    // the predicted share inside the specification, as a plain number for the performance chart
-                    setStat(statItem, StatValue(VStatItem.InsideSpecPredPct));
-                    break;
                 case VStatItem.stNPPCLLo:
                 case VStatItem.stNPPCLUp:
                 case VStatItem.stNPPDirLLo:
@@ -319,26 +303,6 @@ namespace JalleRio {
                         setStat(VStatItem.Retr_Name, new NA());
                     break;
             }
-        }
-
-        /// <summary>
-        /// The shares (0..1) of the readings below the lower specification, between it and the
-        /// lower individual gate, between the gates, between the upper gate and the upper
-        /// specification, and above it. NA when a limit is not set.
-        /// </summary>
-        private void calcProportions() {
-            VStatItem[] pcts = { VStatItem.BelowSpecPct, VStatItem.BelowIndLimPct, VStatItem.InsideIndLimPct, VStatItem.AboveIndLimPct, VStatItem.AboveSpecPct };
-            VStatItem[] shares = { VStatItem.ProportionLSL, VStatItem.ProportionLGL, VStatItem.ProportionGOOD, VStatItem.ProportionUGL, VStatItem.ProportionUSL };
-            if (!pcts.All(isDbl)) {
-                foreach (VStatItem share in shares)
-                    setStat(share, new NA());
-                return;
-            }
-            setStat(VStatItem.ProportionLSL, cDbl(VStatItem.BelowSpecPct) / 100);
-            setStat(VStatItem.ProportionLGL, (cDbl(VStatItem.BelowIndLimPct) - cDbl(VStatItem.BelowSpecPct)) / 100);
-            setStat(VStatItem.ProportionGOOD, cDbl(VStatItem.InsideIndLimPct) / 100);
-            setStat(VStatItem.ProportionUGL, (cDbl(VStatItem.AboveIndLimPct) - cDbl(VStatItem.AboveSpecPct)) / 100);
-            setStat(VStatItem.ProportionUSL, cDbl(VStatItem.AboveSpecPct) / 100);
         }
 
         /// <summary>	Calculates the last value. </summary>

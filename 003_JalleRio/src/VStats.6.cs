@@ -472,9 +472,6 @@ namespace JalleRio
       }
 
       int goodValues = list.Count;
-      // The quartile spread needs the quartiles; it stays NA with fewer than four readings.
-      foreach (VStatItem spread in new[] { VStatItem.IQR, VStatItem.IQM, VStatItem.LowerWhisker, VStatItem.UpperWhisker })
-        setStat(spread, new NA());
       if (goodValues == 0)
       {
         setStat(VStatItem.Median, new NA());
@@ -537,14 +534,6 @@ namespace JalleRio
             int tqdex = Convert.ToInt32((double)(3 * (list.Count + 1)) / 4.0) - 1;
             setStat(VStatItem.FirstQuartile, list[fqdex]);
             setStat(VStatItem.ThirdQuartile, list[tqdex]);
-            // The spread between the quartiles, the mean of the readings inside it, and the
-            // whiskers: the outermost readings within 1.5 IQR of the quartiles (Tukey).
-            double q1 = list[fqdex], q3 = list[tqdex], iqr = q3 - q1;
-            List<double> inner = list.FindAll(v => v >= q1 && v <= q3);
-            setStat(VStatItem.IQR, iqr);
-            setStat(VStatItem.IQM, inner.Average());
-            setStat(VStatItem.LowerWhisker, list.Find(v => v >= q1 - 1.5 * iqr));
-            setStat(VStatItem.UpperWhisker, list.FindLast(v => v <= q3 + 1.5 * iqr));
           }
           else
           {
@@ -552,8 +541,6 @@ namespace JalleRio
             setStat(VStatItem.ThirdQuartile, new NA());
           }
         }
-        // 1 when every reading is a whole number (counts), else 0.
-        setStat(VStatItem.IsDiscrete, list.TrueForAll(v => v == Math.Floor(v)) ? 1 : 0);
 
         calcInOut(list, StatValue(VStatItem.Std_INDUS), StatValue(VStatItem.Std_INDLS), out objHigh, out objLow, out objIn, out objOut);
         setStat(VStatItem.CountAboveSpec, objHigh);

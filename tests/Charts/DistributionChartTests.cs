@@ -152,6 +152,18 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void PerformanceChartFillsEachGroupFromItsStatistics()
+        {
+            var chart = Show(new SPCPerformanceChart(), ChartType.SpcPerformance, false, "SHAFT-1");
+
+            HSIPerformancePlot boxes = chart.chartObjectsArrayList.OfType<HSIPerformancePlot>().Single();
+            // Upward: mean - 3 SD, first quartile, mean, third quartile, mean + 3 SD.
+            double[] box = Enumerable.Range(0, 5).Select(g => boxes.GroupDataset.YGroupData[g, 1]).ToArray();
+            Assert.Equal(new[] { 9.9, Math.Round(Values.Average(), 3), 10.2 }, box.Skip(1).Take(3));
+            Assert.True(box[0] < 9.9 && box[4] > 10.2);
+        }
+
+        [Fact]
         public void BoxWhiskerNormalizesEachPopulationToItsLimits()
         {
             var chart = new SPCBoxWhisker();

@@ -54,10 +54,10 @@ namespace Tests.Charts
         {
             var chart = new SPCPerformanceChart();
             chart.Init(3, 0, 2, false, 0, false, false, 2, false, StatsStr.NONE, StatsStr.NONE);
-            chart.AddPopulationItem(Stats((VStatItem.VSTAT_BW_SD_MIN, "9.4"), (VStatItem.VSTAT_BW_MIN_10, "9.8"), (VStatItem.VSTAT_BW_MEAN, "10"),
-                (VStatItem.VSTAT_BW_MAX_10, "10.2"), (VStatItem.VSTAT_BW_SD_MAX, "10.6")), new DoubleArray(new[] { 9.9, 10.1 }), "Day");
-            // Without its own whisker ends a group falls back to the plain standard-deviation bound.
-            chart.AddPopulationItem(Stats((VStatItem.VSTAT_BW_SD, "10.9"), (VStatItem.VSTAT_BW_MEAN, "10.5")), new DoubleArray(), "Night");
+            chart.AddPopulationItem(Stats((VStatItem.MeanMinus3SD, "9.4"), (VStatItem.FirstQuartile, "9.8"), (VStatItem.Mean, "10"),
+                (VStatItem.ThirdQuartile, "10.2"), (VStatItem.MeanPlus3SD, "10.6")), new DoubleArray(new[] { 9.9, 10.1 }), "Day");
+            // Without its own whisker ends a group falls back to the median.
+            chart.AddPopulationItem(Stats((VStatItem.Median, "10.9"), (VStatItem.Mean, "10.5")), new DoubleArray(), "Night");
             chart.SetLimits(new Dictionary<string, double> { { "LS", 9 }, { "US", 11 } });
             chart.BuildChart();
 
@@ -74,7 +74,7 @@ namespace Tests.Charts
             var chart = new SPCPerformanceChart();
             chart.Init(2, 0, 1, false, 0, false, false, 1, false, StatsStr.NONE, StatsStr.NONE);
             chart.TotalMean = 10;
-            chart.AddPopulationItem(Stats((VStatItem.VSTAT_BW_MIN, "7.5"), (VStatItem.VSTAT_BW_MEAN, "8"), (VStatItem.VSTAT_BW_MAX, "8.756")), new DoubleArray(), "Day");
+            chart.AddPopulationItem(Stats((VStatItem.MinimumGoodValue, "7.5"), (VStatItem.Mean, "8"), (VStatItem.MaximumGoodValue, "8.756")), new DoubleArray(), "Day");
             chart.BuildChart();
 
             // Shifted by +2 and cut to numDecs + 1 = 2 decimals.

@@ -65,22 +65,6 @@ namespace Tests.Stats
         }
 
         [Fact]
-        public void PerformanceChartSpreadAndSharesComeFromTheValues()
-        {
-            VStats v = Stats(new Dictionary<string, object> { { "INDLS", 10.5 }, { "INDUS", 13.5 }, { "INDLG", 11.5 }, { "INDUG", 12.5 } }, null, Five);
-
-            // The 20 values: three 10s, six 11s, five 12s, four 13s, two 14s; quartiles 11 and 13.
-            Assert.Equal(2.0, D(v, VStatItem.IQR), 6);
-            Assert.Equal(178.0 / 15, D(v, VStatItem.IQM), 6);
-            Assert.Equal(10.0, D(v, VStatItem.LowerWhisker), 6);
-            Assert.Equal(14.0, D(v, VStatItem.UpperWhisker), 6);
-            Assert.Equal(1, v.StatValue(VStatItem.IsDiscrete));
-            // Below 10.5, 10.5..11.5, 11.5..12.5, 12.5..13.5, above 13.5.
-            Assert.Equal(new[] { 0.15, 0.3, 0.25, 0.2, 0.1 }, new[] { VStatItem.ProportionLSL, VStatItem.ProportionLGL, VStatItem.ProportionGOOD,
-                VStatItem.ProportionUGL, VStatItem.ProportionUSL }.Select(x => Math.Round(D(v, x), 9)));
-        }
-
-        [Fact]
         public void SigmaChartUsesSBarWithA3AndB4()
         {
             VStats v = Stats(new Dictionary<string, object> { { "RCHART", 2 } }, null, Five);
