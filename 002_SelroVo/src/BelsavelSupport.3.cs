@@ -365,17 +365,17 @@ namespace SelroVo
             this.secondaryChart = false;
             spcCC.ChartType = chtEnum;
 
-            string grpCol = DDetailColumn.GroupName.ToString();
-            string grp2Col = DDetailColumn.Inspector.ToString();
+            string grpCol = DDetailColumn.Group.ToString();
+            string grp2Col = DDetailColumn.Group2.ToString();
 
             string subTitleString = this.GetSubTitle(ref this.secondaryChart, ref this.primaryChart);
 
-            DataTable dt = this.chtFamily.Data(0, ChartType.ChartDPU);
+            DataTable dt = this.chtFamily.Data(0, ChartType.DmsDPUDetail);
 
-            // PerfLimits is read as "first|second". The first part must convert to an integer or
+            // The DPU grouping is read as "group|group2". The first part must convert to an integer or
             // Convert.ToInt32 throws. The second part is optional, and tenX stays -1 when it is
             // absent or does not parse.
-            string[] opLimitType_tenX = this.chtFamily.StatValue(DStatItem.PerfLimits).ToString().Split('|');
+            string[] opLimitType_tenX = this.chtFamily.StatValue(DStatItem.Retr_DPUGroup).ToString().Split('|');
             int tenX = -1;
             int wbo = Convert.ToInt32(opLimitType_tenX[0]);
             if (opLimitType_tenX.Length > 1)
@@ -398,7 +398,7 @@ namespace SelroVo
                 {
                     minInspsPerOp = row.Count();
                     spcCC.primaryChart.DPULineNames = row.Select(y => y.Field<string>(grp2Col)).ToList();
-                    // When either performance value exceeds 1000, the first group that reaches the
+                    // When either grouping exceeds 1000, the first group that reaches the
                     // current maximum is taken and the scan stops. In that case minInspsPerOp may
                     // be smaller than the true maximum.
                     if (wbo > 1000 || tenX > 1000)
@@ -509,14 +509,14 @@ namespace SelroVo
             spcOEE.IsThreeD = chartOptions.Bar3D;
             spcOEE.IsBarPlot = chartOptions.OEEDispBars;
             spcOEE.ShowDataLabels = chartOptions.OEEDispVals;
-            chtFamily.IsStatInt(0, DStatItem.CurPrec, ref numDecs);
-            DataTable dt = chtFamily.Data(0, ChartType.ChartOEE);
+            chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref numDecs);
+            DataTable dt = chtFamily.Data(0, ChartType.DmsOEEDetail);
 
             List<String> lnNames = new List<string>() {
-                                    chtFamily.StatLabel(DStatItem.AvailLabel),
-                                    chtFamily.StatLabel(DStatItem.PerfLabel),
-                                    chtFamily.StatLabel(DStatItem.QualifyLabel),
-                                    chtFamily.StatLabel(DStatItem.OeeLabel)
+                                    chtFamily.StatLabel(DStatItem.Availability),
+                                    chtFamily.StatLabel(DStatItem.Performance),
+                                    chtFamily.StatLabel(DStatItem.Quality),
+                                    chtFamily.StatLabel(DStatItem.OEE)
             };
             spcOEE.OeeNames = lnNames;
             double limitAccptLevel = 0.0d;
@@ -608,12 +608,12 @@ namespace SelroVo
                 // With more than 12 groups the labels are rotated. The bottom margin is sized by
                 // the longest group name. dt has at least 13 rows here, so row 0 exists.
                 spcOEE.XAxisLabelRotation = 270;
-                string label = dt.Rows[0][(DDetailColumn.GroupName).ToString()].ToString();
+                string label = dt.Rows[0][(DDetailColumn.Group).ToString()].ToString();
                 for (int i = 1; i < dt.Rows.Count; i++)
                 {
-                    if (dt.Rows[i][(DDetailColumn.GroupName).ToString()].ToString().Length > label.Length)
+                    if (dt.Rows[i][(DDetailColumn.Group).ToString()].ToString().Length > label.Length)
                     {
-                        label = dt.Rows[i][(DDetailColumn.GroupName).ToString()].ToString();
+                        label = dt.Rows[i][(DDetailColumn.Group).ToString()].ToString();
                     }
                 }
                 StringLabel lable = new StringLabel(spcOEE.CoordinateSystem, spcOEE.XAxisLabels.TextFont, label, 0.0, 0.0, (int)ChartObj.Rotation90);

@@ -64,19 +64,19 @@ namespace SelroVo
                 {
                     case ChartType.SCRAN:
                     case ChartType.DPUSCRAN:
-                        dpu = DDetailColumn.Scrapped.ToString();
-                        chtFamily.IsStatInt(0, DStatItem.Scrap, ref dec);
+                        dpu = DDetailColumn.Yield.ToString();
+                        chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref dec);
                         spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateNumericFormat = (int)NumberFormat.FixedPoint_1E;
                         spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateDecimalPos = dec;
-                        if (chtFamily.StatValue(DStatItem.ScrapUCL) != null && chtFamily.StatValue(DStatItem.ScrapUCL) is double)
+                        if (chtFamily.StatValue(DStatItem.Std_GYIELD) != null && chtFamily.StatValue(DStatItem.Std_GYIELD) is double)
                         {
                             // The stat is divided by 100 here. For example, a stored 2.5 gives a
                             // limit of 0.025.
-                            usl = (double)chtFamily.StatValue(DStatItem.ScrapUCL) / 100.0;
+                            usl = (double)chtFamily.StatValue(DStatItem.Std_GYIELD) / 100.0;
                         }
-                        if (chtFamily.StatValue(DStatItem.ScrapLCL) != null && chtFamily.StatValue(DStatItem.ScrapLCL) is double)
+                        if (chtFamily.StatValue(DStatItem.Std_AYIELD) != null && chtFamily.StatValue(DStatItem.Std_AYIELD) is double)
                         {
-                            lsl = (double)chtFamily.StatValue(DStatItem.ScrapLCL) / 100.0;
+                            lsl = (double)chtFamily.StatValue(DStatItem.Std_AYIELD) / 100.0;
                         }
                         // dec is set again after it has already been applied to the label template
                         // above. From here on it only affects later code in this method, not the
@@ -89,13 +89,13 @@ namespace SelroVo
                         // cost per unit.
                         if (chtFamily.GetCostValue() == 0)
                         {
-                            dpu = DDetailColumn.Reworked.ToString();
+                            dpu = DDetailColumn.NCUCOST.ToString();
                         }
                         else
                         {
-                            dpu = DDetailColumn.TotalReworkCostPerUnit.ToString();
+                            dpu = DDetailColumn.DefectCost.ToString();
                         }
-                        chtFamily.IsStatInt(0, DStatItem.Rework, ref dec);
+                        chtFamily.IsStatInt(0, DStatItem.Retr_CostNumDec, ref dec);
                         spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateDecimalPos = dec;
                         break;
                     default:
@@ -103,7 +103,7 @@ namespace SelroVo
                         // Only a value of exactly 3 also sets the fixed-point label format.
                         if (chartOptions.YAxisLabel >= 3)
                         {
-                            chtFamily.IsStatInt(0, DStatItem.Scrap, ref dec);
+                            chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref dec);
                         }
                         if (chartOptions.YAxisLabel == 3)
                         {
@@ -111,23 +111,23 @@ namespace SelroVo
                         }
                         if (chartOptions.DPUData == 0)
                         {
-                            dpu = DDetailColumn.DefectPartsInGr.ToString();
+                            dpu = DDetailColumn.Ppm.ToString();
                             spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateDecimalPos = dec;
                         }
                         else
                         {
-                            dpu = DDetailColumn.TotalQualityCostPerUnit.ToString();
+                            dpu = DDetailColumn.Dpm.ToString();
                             spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateDecimalPos = dec;
                         }
-                        if (chtFamily.StatValue(DStatItem.ScrapUCL) != null && chtFamily.StatValue(DStatItem.ScrapUCL) is double)
+                        if (chtFamily.StatValue(DStatItem.Std_GYIELD) != null && chtFamily.StatValue(DStatItem.Std_GYIELD) is double)
                         {
                             // The limit is scaled from a percent to a per-million complement. For
                             // example, a stored 2.5 gives (1 - 0.025) * 1,000,000 = 975,000.
-                            usl = (1 - ((double)chtFamily.StatValue(DStatItem.ScrapUCL) / 100.0)) * 1000000;
+                            usl = (1 - ((double)chtFamily.StatValue(DStatItem.Std_GYIELD) / 100.0)) * 1000000;
                         }
-                        if (chtFamily.StatValue(DStatItem.ScrapLCL) != null && chtFamily.StatValue(DStatItem.ScrapLCL) is double)
+                        if (chtFamily.StatValue(DStatItem.Std_AYIELD) != null && chtFamily.StatValue(DStatItem.Std_AYIELD) is double)
                         {
-                            lsl = (1 - ((double)chtFamily.StatValue(DStatItem.ScrapLCL) / 100.0)) * 1000000;
+                            lsl = (1 - ((double)chtFamily.StatValue(DStatItem.Std_AYIELD) / 100.0)) * 1000000;
                         }
                         // As in the scrap case, this reset comes after the label template has
                         // already received dec.
@@ -135,8 +135,8 @@ namespace SelroVo
                         break;
                 }
 
-                string groupcol = DDetailColumn.Furnace.ToString();
-                string part = DDetailColumn.PartDescription.ToString();
+                string groupcol = DDetailColumn.Group.ToString();
+                string part = DDetailColumn.Group2.ToString();
                 spcCLPODUSL.ControlLimitRecord.SetControlLimitValue(usl);
                 spcCLPODLSL.ControlLimitRecord.SetControlLimitValue(lsl);
                 int disable = chartOptions.GetLimits(Limits.Limit_Chart_Style);
@@ -188,13 +188,13 @@ namespace SelroVo
                     spcCC.XAxisLabelRotation = 270;
                     // This reads row 0, so the table needs at least one row whenever numSamples is
                     // over 12.
-                    string maxLengthPart = dt.Rows[0][DDetailColumn.PartDescription.ToString()].ToString();
+                    string maxLengthPart = dt.Rows[0][DDetailColumn.Group2.ToString()].ToString();
 
                     for (int r = 1; r < dt.Rows.Count; r++)
                     {
-                        if (dt.Rows[r][DDetailColumn.PartDescription.ToString()].ToString().Length > maxLengthPart.Length)
+                        if (dt.Rows[r][DDetailColumn.Group2.ToString()].ToString().Length > maxLengthPart.Length)
                         {
-                            maxLengthPart = dt.Rows[r][DDetailColumn.PartDescription.ToString()].ToString();
+                            maxLengthPart = dt.Rows[r][DDetailColumn.Group2.ToString()].ToString();
                         }
                     }
 
@@ -462,14 +462,14 @@ namespace SelroVo
         }
 
         /// <summary>
-        /// The OEETopN stat is read as "total|groups". The first part must parse as an integer. A
+        /// The OEE grouping is read as "group|group2". The first part must parse as an integer. A
         /// missing or unparsable second part leaves tempVal at -1, and that turns off multi-group
         /// mode.
         /// </summary>
         void SetDataOEE(OEEChart spcOEE, DataTable dt, double accept, double goal)
         {
             string[] valCols;
-            string[] oeeRes = chtFamily.StatValue(DStatItem.OEETopN).ToString().Split('|');
+            string[] oeeRes = chtFamily.StatValue(DStatItem.Retr_OEEGroup).ToString().Split('|');
             int tempVal = -1;
             int totLimit = Convert.ToInt32(oeeRes[0]);
             int topNs = chartOptions.OEETopN;
@@ -480,7 +480,7 @@ namespace SelroVo
                     tempVal = -1;
                 }
             }
-            // multiGroup is true only when the second part of the OEETopN stat parsed.
+            // multiGroup is true only when the second part of the OEE grouping parsed.
             bool multiGroup = tempVal == -1 ? false : true;
 
             int dec = 0;
@@ -492,30 +492,30 @@ namespace SelroVo
             {
                 case ChartType.AVAIL:
                 case ChartType.ODAVAIL:
-                    valCols = new string[] { DDetailColumn.Available.ToString() };
+                    valCols = new string[] { DDetailColumn.OeeAvail.ToString() };
                     break;
                 case ChartType.QUAL:
                 case ChartType.ODQUAL:
-                    valCols = new string[] { DDetailColumn.Quality.ToString() };
+                    valCols = new string[] { DDetailColumn.OeeQual.ToString() };
                     break;
                 case ChartType.PERFORM:
                 case ChartType.ODPERFORM:
-                    valCols = new string[] { DDetailColumn.Produced.ToString() };
+                    valCols = new string[] { DDetailColumn.OeePerf.ToString() };
                     break;
                 case ChartType.EFF:
                 case ChartType.ODEFF:
-                    valCols = new string[] { DDetailColumn.Utilization.ToString() };
+                    valCols = new string[] { DDetailColumn.Oee.ToString() };
                     break;
                 default:
                     // Any other chart type plots all four measures as separate series, which turns
                     // on multiBar.
-                    valCols = new string[] { DDetailColumn.Available.ToString(), DDetailColumn.Quality.ToString(), DDetailColumn.Produced.ToString(), DDetailColumn.Utilization.ToString() };
+                    valCols = new string[] { DDetailColumn.OeeAvail.ToString(), DDetailColumn.OeeQual.ToString(), DDetailColumn.OeePerf.ToString(), DDetailColumn.Oee.ToString() };
                     multiBar = true;
                     break;
             }
 
-            string groupcol = DDetailColumn.Furnace.ToString();
-            string group2col = DDetailColumn.TimeWorkCenter.ToString();
+            string groupcol = DDetailColumn.Group.ToString();
+            string group2col = DDetailColumn.Group2.ToString();
             double[,] data;
             string[,] dataLab;
             string[] strLab;

@@ -56,10 +56,10 @@ namespace SelroVo
             setAxisTitleAttributes(spcP.HxAxisTitleCumulative);
             setAxisTitleAttributes(spcP.VyAxisTitleCounts);
             setAxisTitleAttributes(spcP.VyAxisTitleCumulative);
-            spcP.VyAxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.StatsName) + " " + ChartStr.Count;
+            spcP.VyAxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.Retr_ParetoSort) + " " + ChartStr.Count;
             spcP.HxAxisTitleCounts.TextString = spcP.VyAxisTitleCounts.TextString;
 
-            string statStr = chtFamily.StatStr(0, DStatItem.SampleTime);
+            string statStr = chtFamily.StatStr(0, DStatItem.DrillDown);
             // A sample time other than None replaces the cumulative axis title, with "|"
             // separators turned into "; ".
             bool yellow = statStr != JalleRio.Properties.Resources.None;
@@ -79,9 +79,9 @@ namespace SelroVo
             ////  Do labels; handle number of decimal places
             spcP.BarPlot.LabelTemplateDecimalPos = 2;
             int num_decs = 0;
-            chtFamily.IsStatInt(0, DStatItem.NumDecs, ref num_decs);
+            chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref num_decs);
             int cost_num_decs = 0;
-            chtFamily.IsStatInt(0, DStatItem.CostNumDecs, ref cost_num_decs);
+            chtFamily.IsStatInt(0, DStatItem.Retr_CostNumDec, ref cost_num_decs);
             string col = DDetailColumn.SUMDEFECTS.ToString();
             string col_val = DDetailColumn.PctOfAllDefects.ToString();
             string col_label = DDetailColumn.Category.ToString();
@@ -96,7 +96,7 @@ namespace SelroVo
             {
                 case ChartType.Pareto:
                 case ChartType.IndivPareto:
-                    col_val = DDetailColumn.CountPercent.ToString();
+                    col_val = DDetailColumn.PctOfAllDefects.ToString();
                     spcP.NumFmt = 5;
                     number_decs += "%";
                     break;
@@ -106,16 +106,16 @@ namespace SelroVo
                     value_decs = "C" + cost_num_decs;
                     if (chartOptions.DMSCost == (int)DMSCost.SQCost)
                     {
-                        col = DDetailColumn.TotCost.ToString();
-                        col_val = DDetailColumn.CostPercent.ToString();
+                        col = DDetailColumn.DefectCost.ToString();
+                        col_val = DDetailColumn.PctOfTotalDefectCost.ToString();
                     }
                     else
                     {
-                        col = DDetailColumn.DMSSCrapCost.ToString();
-                        col_val = DDetailColumn.DMSSCrapCostPercent.ToString();
+                        col = DDetailColumn.NCUCOST.ToString();
+                        col_val = DDetailColumn.PctOfTotalNCUCost.ToString();
                     }
                     spcP.NumFmt = 5;
-                    spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.StatsName) + " " + DetColumnHeader.Cost;
+                    spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.Retr_ParetoSort) + " " + DetColumnHeader.Cost;
                     number_decs += "%";
                     break;
 
@@ -124,30 +124,30 @@ namespace SelroVo
                     value_decs = "C" + cost_num_decs;
                     if (chartOptions.DMSCost == (int)DMSCost.SQCost)
                     {
-                        col = DDetailColumn.TotCost.ToString();
-                        col_val = DDetailColumn.WtCostPercent.ToString();
+                        col = DDetailColumn.DefectCost.ToString();
+                        col_val = DDetailColumn.PctOfTotalCost.ToString();
                     }
                     else
-                        col = DDetailColumn.DMSSCrapCost.ToString();
-                    // This runs after the if/else, so WtCostPareto always takes WtCostPercent as
+                        col = DDetailColumn.NCUCOST.ToString();
+                    // This runs after the if/else, so WtCostPareto always takes PctOfTotalCost as
                     // its value column, whichever cost option is set.
-                    col_val = DDetailColumn.WtCostPercent.ToString();
+                    col_val = DDetailColumn.PctOfTotalCost.ToString();
                     spcP.NumFmt = 5;
-                    spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.StatsName) + " " + DetColumnHeader.Cost;
+                    spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.Retr_ParetoSort) + " " + DetColumnHeader.Cost;
                     number_decs += "%";
                     break;
 
                 case ChartType.DefPerUnit:
                 case ChartType.IndivDefPerUnit:
-                    col_val = DDetailColumn.CountPercent.ToString();
+                    col_val = DDetailColumn.PctOfAllUnits.ToString();
                     spcP.AxisTitleCumulative.TextString = HSIStrings.GetResourceString(ChartStr.DefectsperUnit, cfg.GetStr(CfgItem.MeasureDMS), cfg.GetStr(CfgItem.ScrapSQCost));
                     break;
 
                 case ChartType.Sigma:
                 case ChartType.IndivSigma:
-                    col = DDetailColumn.DPMO.ToString();
-                    col_val = DDetailColumn.SigmaLevel.ToString();
-                    spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.StatsName) + " " + ChartStr.SigmaLevel;
+                    col = DDetailColumn.Dpm.ToString();
+                    col_val = DDetailColumn.Sigma.ToString();
+                    spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.Retr_ParetoSort) + " " + ChartStr.SigmaLevel;
                     break;
 
                 default:
@@ -407,7 +407,7 @@ namespace SelroVo
         {
             checkPSAC(PSACType.Control);
 
-            defChartTitle = chtFamily.StatStr(0, DStatItem.DMSStatsName) + " " + defChartTitle;
+            defChartTitle = chtFamily.StatStr(0, DStatItem.DataType) + " " + defChartTitle;
 
             initStatsList(statsList, false, false);
 
@@ -448,7 +448,7 @@ namespace SelroVo
 
                 spcCC.GraphStartPosX = .2;
 
-                object val = ((DStats)chtFamily.StatsObj(0)).StatValue(DStatItem.NumDecs);
+                object val = ((DStats)chtFamily.StatsObj(0)).StatValue(DStatItem.Retr_NumDec);
                 // If the stat cannot be parsed, TryParse sets numDecs to 0.
                 int.TryParse(val.ToString(), out numDecs);
                 setupDataGrid(false);
@@ -648,8 +648,8 @@ namespace SelroVo
             {
                 //  We use the stats value here since it's calculated in the stat engine, which has the
                 //  current value of goingByLabel.
-                object startdate_obj = chtFamily.StatValue(0, DStatItem.StartTime);
-                object enddate_obj = chtFamily.StatValue(0, DStatItem.EndTime);
+                object startdate_obj = chtFamily.StatValue(0, DStatItem.Std_DPUDATE);
+                object enddate_obj = chtFamily.StatValue(0, DStatItem.LowDateTimeRetrieved);
 
                 HSIPeriod hsiP = new HSIPeriod(cfg);
 
@@ -661,12 +661,12 @@ namespace SelroVo
                 else
                     startPeriod = hsiP.PeriodNumber(startdate_obj, enddate_obj, groupBy);
                 double startGoal = 0;
-                double improvementGoal = Convert.ToDouble(chtFamily.StatValue(DStatItem.ImprovementGoal));
+                double improvementGoal = Convert.ToDouble(chtFamily.StatValue(DStatItem.Retr_TenXGoal));
 
                 // The curve is drawn only when a start period exists, a start goal stat is
                 // present, and groupBy is at most 1000 and not 5; otherwise the goal line is
                 // disabled.
-                if (startPeriod != 0 && chtFamily.IsStatDbl(0, DStatItem.StartGoal, ref startGoal) && groupBy <= 1000 && groupBy != 5)
+                if (startPeriod != 0 && chtFamily.IsStatDbl(0, DStatItem.Std_DPUVAL, ref startGoal) && groupBy <= 1000 && groupBy != 5)
                 {
                     // handle specials (Yield, Scrap Rate = Okay)
                     bool doingYield = chtEnum == ChartType.Yield || chtEnum == ChartType.IndivYield;
@@ -758,15 +758,15 @@ namespace SelroVo
         {
             double shape = 0;
             double avg = 0;
-            chtFamily.IsStatDbl(0, DStatItem.HardAverageDMS, ref avg);
+            chtFamily.IsStatDbl(0, DStatItem.Mean, ref avg);
 
             // A spec limit whose stat is missing falls back to the hard average, and the target is
             // the midpoint between the two limits. Example: limits 2 and 8 put the target at 5.
             double yGateLo = avg;
-            chtFamily.IsStatDbl(0, DStatItem.Lower, ref yGateLo);
+            chtFamily.IsStatDbl(0, DStatItem.Std_LGATE, ref yGateLo);
 
             double yGateHi = avg;
-            chtFamily.IsStatDbl(0, DStatItem.Upper, ref yGateHi);
+            chtFamily.IsStatDbl(0, DStatItem.Std_UGATE, ref yGateHi);
 
             double yGate = yGateLo + ((yGateHi - yGateLo) / 2.0);
 
@@ -794,9 +794,9 @@ namespace SelroVo
             }
             else
             {
-                if (!chtFamily.IsStatDbl(0, DStatItem.Lower, ref shape))
+                if (!chtFamily.IsStatDbl(0, DStatItem.Std_LGATE, ref shape))
                     disableLimit(spcCC.PrimaryChart, (int)Limits.BarGateLower);
-                if (!chtFamily.IsStatDbl(0, DStatItem.Upper, ref shape))
+                if (!chtFamily.IsStatDbl(0, DStatItem.Std_UGATE, ref shape))
                     disableLimit(spcCC.PrimaryChart, (int)Limits.BarGateUpper);
             }
 
@@ -805,7 +805,7 @@ namespace SelroVo
                 disableLimit(spcCC.PrimaryChart, (int)Limits.BarGoal);
             else
             {
-                if (!chtFamily.IsStatDbl(0, DStatItem.Lower, ref shape) || !chtFamily.IsStatDbl(0, DStatItem.Upper, ref shape))
+                if (!chtFamily.IsStatDbl(0, DStatItem.Std_LGATE, ref shape) || !chtFamily.IsStatDbl(0, DStatItem.Std_UGATE, ref shape))
                     disableLimit(spcCC.PrimaryChart, (int)Limits.BarGoal);
             }
         }

@@ -454,7 +454,7 @@ namespace SelroVo
                     bool meanSet = false;
                     // The extreme-average setting is passed to DPUScale as ctlScale: 1 divides by
                     // a further 100 and 2 multiplies by 10000.
-                    DPUCalc.ExtremeAvgItems avgItemsCalc = (DPUCalc.ExtremeAvgItems) chtFamily.StatValue(0, DStatItem.SPC_EXTREME_AVG_ITEMS);
+                    DPUCalc.ExtremeAvgItems avgItemsCalc = (DPUCalc.ExtremeAvgItems) chtFamily.StatValue(0, DStatItem.Retr_ScaleDMSCtrlData);
 
                     //LCL
                     if (lcl is List<object> || lcl is double )

@@ -15,13 +15,6 @@ namespace JalleRio
         StatLabelDMS = 8,
         SensitivityTest = 9,
         MtbCmdsSPC = 10,
-        MtbCmdsDMS = 11,
-        /// <summary>
-        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
-        /// </summary>
-        Minitab = 12,
-        MinitabDPU = 13,
-        CriticalSPC = 14,
-        CriticalDMS = 15
+        MtbCmdsDMS = 11
     }
 }

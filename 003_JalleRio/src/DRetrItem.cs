@@ -29,7 +29,6 @@ namespace JalleRio
         SelectedDefects = 18,
         DataType = 19,
         ScaleDMSCtrlData = 20,
-        ScaledMSCtrlData = ScaleDMSCtrlData,
         OEEGroup = 21,
         CostCalculation = 22,
         Name = 23,

@@ -2240,10 +2240,10 @@ namespace JalleRio
         // if is not default commands set, add to storage
         public static void MinitabSetCommands(List<string> cmds, bool spc)
         {
-            CfgType t = CfgType.Minitab;
+            CfgType t = CfgType.MtbCmdsSPC;
             if (!spc)
             {
-                t = CfgType.MinitabDPU;
+                t = CfgType.MtbCmdsDMS;
             }
             Main.ConfigStorage.DeleteType(t);
             List<string> defaults = MinitabDefaultCommands(spc);
@@ -2293,10 +2293,10 @@ namespace JalleRio
         public static List<string> MinitabGetCommands(bool spc)
         {
             List<string> retrs = new List<string>();
-            CfgType t = CfgType.Minitab;
+            CfgType t = CfgType.MtbCmdsSPC;
             if (!spc)
             {
-                t = CfgType.MinitabDPU;
+                t = CfgType.MtbCmdsDMS;
             }
             var entries = Main.ConfigStorage.All(null, t, null).OrderBy(x => x.HSIID);
             foreach (var entry in entries)

@@ -90,9 +90,9 @@ namespace JalleRio
           // Remove the old list
           CfgType t;
           if (spc)
-            t = CfgType.CriticalSPC;
+            t = CfgType.ShortStatSPC;
           else
-            t = CfgType.CriticalDMS;
+            t = CfgType.ShortStatDMS;
 
           // The whole stored type is removed before the new entries are written, so the saved list
           // contains exactly the new selection.

@@ -182,7 +182,7 @@ namespace JalleRio
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlData.ToString(), cfg.GetBool(CfgItem.controltogether));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlDataType.ToString(), cfg.GetInt(CfgItem.controldatatype), false, DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems));
-                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ScaledMSCtrlData.ToString(), cfg.GetInt(CfgItem.scaledmsctrldata), false, DRANERELStrings.SplitPipes(CfgStr.scaledmsctrldataitems));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ScaleDMSCtrlData.ToString(), cfg.GetInt(CfgItem.scaledmsctrldata), false, DRANERELStrings.SplitPipes(CfgStr.scaledmsctrldataitems));
                     // A separator item with an empty value.
                     fillItem(CfgGroupSection, DStatItem.DetailSep.ToString(), string.Empty);
                     //DMS Cost
