@@ -8,9 +8,6 @@ namespace JalleRio
         FilterName = 0,
         FilterContent = 1,
         Period = 2,
-        // The dialogs' other names of Period and Filter.
-        CtrlBarCol = Period,
-        dateperiod = Period,
         Query = 3,
         ExcludeOutliers = 4,
         NumDec = 5,
@@ -35,9 +32,7 @@ namespace JalleRio
         /// <summary>
         /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
         /// </summary>
-        DataFlag = 24,
-        restrictfilter = DataFlag,
-        Filter = DataFlag,
+        Filter = 24,
         CPCPKCalc = 27,
         DefaultDecimals = 28,
         RoundingDecimals = 29,

@@ -53,13 +53,13 @@ namespace JalleRio
                     // it reads the order column key.
                     if (options.Mode == RetrDlgOptions.RetrMode.Inspection)
                     {
-                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.perioddespc));
+                        fillItem(null, "Retr_" + DRetrItem.Period.ToString(), cfg.GetStr(CfgItem.perioddespc));
                     }
                     else
                     {
-                        fillItem(null, "Retr_" + DRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.perioddms));
+                        fillItem(null, "Retr_" + DRetrItem.Period.ToString(), cfg.GetStr(CfgItem.perioddms));
                     }
-                    fillItem(null, "Retr_" + DRetrItem.DataFlag.ToString());
+                    fillItem(null, "Retr_" + DRetrItem.Filter.ToString());
                 }
             }
 

@@ -1049,7 +1049,7 @@ namespace JalleRio
             }
             else
             {
-                key = "Retr_" + DRetrItem.restrictfilter.ToString();
+                key = "Retr_" + DRetrItem.Filter.ToString();
             }
             NodeData data = this.foundNodeData(key);
             if (data != null && data.IsString() && ((string)data.Value).ToString().Length > 0)
@@ -1068,7 +1068,7 @@ namespace JalleRio
             }
             else
             {
-                key = "Retr_" + DRetrItem.dateperiod.ToString();
+                key = "Retr_" + DRetrItem.Period.ToString();
             }
             NodeData data = this.foundNodeData(key);
             if (data != null && data.IsString() && ((string)data.Value).ToString().Length > 0)

@@ -1,0 +1,50 @@
+using System.Linq;
+using JalleRio;
+using SelroVo;
+using Xunit;
+using static Tests.Charts.ControlChartHost;
+
+namespace Tests.Charts
+{
+    /// <summary>
+    /// DMS charts that read retrieval settings, standard values and detail columns through DStats: the DPU chart
+    /// (its grouping and the scale of its limits) and the cost Pareto (its cost columns and axis titles).
+    /// </summary>
+    public class DefectChartStatTests
+    {
+        // Two defects of cost 1 each over samples of 5 units: defect 1 counts 10, defect 2 counts 14.
+        static readonly double[][] Counts = { new[] { 1.0, 3 }, new[] { 2.0, 4 }, new[] { 3.0, 2 }, new[] { 4.0, 5 } };
+        static readonly ControlChartHost host = Make();
+
+        static ControlChartHost Make()
+        {
+            var h = new ControlChartHost("cs_dstat");
+            h.StoreDefectSamples("BOX", "PAINT", 5, Counts);
+            return h;
+        }
+
+        [Fact]
+        public void DpuChartPlotsTheGroupsOfTheDpuDetail()
+        {
+            ChartFamily family = host.Family(false, ChartType.DmsDPUChart, "BOX\tPAINT");
+            var c = host.Fill(new DMSDPUChart(), ChartType.DmsDPUChart, family, host.Options(false));
+
+            // One group between the blank slots: 24 defects in 20 units, per million.
+            Assert.Equal(new[] { double.MaxValue, 1200000, double.MaxValue }, Plotted(c.PrimaryChart));
+        }
+
+        [Fact]
+        public void CostParetoPlotsDefectCostsUnderTheParetoSortTitle()
+        {
+            ChartFamily family = host.Family(false, ChartType.DmsParetoCostPctDfctCost, "BOX\tPAINT");
+            var options = host.Options(false);
+            options.ParetoBarOrientation = 1;
+            options.DMSCost = (int)DMSCost.SQCost;
+            var c = host.Fill(new ParetoChart(), ChartType.CostPareto, family, options);
+
+            Assert.Equal(new[] { 14.0, 10 }, c.FrequencyDataset.YData.GetElements());
+            Assert.Equal(host.Cfg.GetStr(CfgItem.dfctlabel) + " " + DetColumnHeader.Cost, c.AxisTitleCounts.TextString);
+            Assert.Equal(ChartStr.CumulativePercent, c.AxisTitleCumulative.TextString);
+        }
+    }
+}
