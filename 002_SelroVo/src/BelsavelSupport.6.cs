@@ -499,7 +499,7 @@ namespace SelroVo
 
                 // The statistic holds "groupBy|groupName"; a second part of "-1" means there is no
                 // group name.
-                string[] gbser = chtFamily.StatValue(DStatItem.SPCBasic).ToString().Split('|');
+                string[] gbser = chtFamily.StatValue(DStatItem.Retr_DPUGroup).ToString().Split('|');
 
                 groupBy = HSIStrings.GroupByText(gbser[0], cfg);
 
@@ -515,7 +515,7 @@ namespace SelroVo
             {
                 checkPSAC(PSACType.DMSDetail);
 
-                string[] gbdms = chtFamily.StatValue(DStatItem.Numerator).ToString().Split('|');
+                string[] gbdms = chtFamily.StatValue(DStatItem.Retr_DPUGroup).ToString().Split('|');
 
                 groupBy = HSIStrings.GroupByText(gbdms[0], cfg);
 
@@ -585,7 +585,7 @@ namespace SelroVo
             }
             else
             {
-                object defects = chtFamily.StatValue(DStatItem.DefectCount);
+                object defects = chtFamily.StatValue(DStatItem.TotalDefects);
                 if (defects is double && (double)defects == 0)
                 {
                     dataTbl.SetMessage(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.CatDefect)));
@@ -663,7 +663,7 @@ namespace SelroVo
             // otherwise; only the last match is removed.
             for (int i = 0; i < dt.Columns.Count; i++)
             {
-                if (dt.Columns[i].ColumnName == DDetailColumn.GroupByName.ToString())
+                if (dt.Columns[i].ColumnName == DDetailColumn.Group2.ToString())
                 {
                     if (groupName.Length > 0)
                     {
@@ -739,10 +739,10 @@ namespace SelroVo
             else
             {
                 int nc = 0;
-                if (chtFamily.IsStatInt(0, DStatItem.SigDecimalPlacesCosts, ref nc)) dataTbl.SetNumDecCost(nc);
+                if (chtFamily.IsStatInt(0, DStatItem.Retr_CostNumDec, ref nc)) dataTbl.SetNumDecCost(nc);
 
                 int n = 0;
-                if (chtFamily.IsStatInt(0, DStatItem.SigDecimalPlaces, ref n)) dataTbl.SetNumDec(n);
+                if (chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref n)) dataTbl.SetNumDec(n);
 
                 dt = chtFamily.Data(0, ChartType.DMS_DMSData).Copy();
             }

@@ -310,23 +310,23 @@ namespace SelroVo
                 else
                 {
                     DStatItem statItem;
-                    statItem = DStatItem.NumDefects;
+                    statItem = DStatItem.TotalDefects;
                     if (chtFamily.StatStr(0, statItem) != Resources.NA)
                     {
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultDMS(statItem), ((int)statItem).ToString() });
-                        statItem = DStatItem.SubGroupSize;
+                        statItem = DStatItem.Std_SSIZE;
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultDMS(statItem), ((int)statItem).ToString() });
                     }
-                    statItem = DStatItem.UpperLimit;
+                    statItem = DStatItem.Std_UGATE;
                     if (chtFamily.StatStr(0, statItem) != CfgStr.notset)
                     {
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultDMS(statItem), ((int)statItem).ToString() });
-                        statItem = DStatItem.LowerLimit;
+                        statItem = DStatItem.Std_LGATE;
                         sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultDMS(statItem), ((int)statItem).ToString() });
                     }
-                    statItem = DStatItem.MaxValue;
+                    statItem = DStatItem.MaximumValue;
                     if (chtFamily.StatStr(0, statItem) != Resources.NA) sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultDMS(statItem), ((int)statItem).ToString() });
-                    statItem = DStatItem.MinValue;
+                    statItem = DStatItem.MinimumValue;
                     if (chtFamily.StatStr(0, statItem) != Resources.NA) sl.Add(new String[] { chtFamily.StatLabel(0, statItem).Trim(), chtFamily.StatStr(0, statItem).Trim(), statLabels.DefaultDMS(statItem), ((int)statItem).ToString() });
                 }
 

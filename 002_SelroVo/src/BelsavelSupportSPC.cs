@@ -15,10 +15,10 @@ namespace SelroVo
             List<string> items = new List<string>();
             string footerText = "Average ";
 
-            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_OA) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_OA));
-            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_A) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_A));
-            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_Q) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_Q));
-            items.Add(chtFamily.StatLabel(DStatItem.SPC_CA_P) + " = " + chtFamily.StatStr(DStatItem.SPC_CA_P));
+            items.Add(chtFamily.StatLabel(DStatItem.OEE) + " = " + chtFamily.StatStr(DStatItem.OEE));
+            items.Add(chtFamily.StatLabel(DStatItem.Availability) + " = " + chtFamily.StatStr(DStatItem.Availability));
+            items.Add(chtFamily.StatLabel(DStatItem.Quality) + " = " + chtFamily.StatStr(DStatItem.Quality));
+            items.Add(chtFamily.StatLabel(DStatItem.Performance) + " = " + chtFamily.StatStr(DStatItem.Performance));
 
             // The chart type is matched by its enum name, so renaming an enum member changes which
             // average is shown. Any type not matched falls back to the overall average.
@@ -300,8 +300,8 @@ namespace SelroVo
             if (YBasedOn == "")
                 YBasedOn = spcCC.PrimaryChart.YAxisTitle.TextString;
 
-            spcCC.PrimaryChart.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.DPUXAxisTitle, YBasedOn, chtFamily.StatStr(0, DStatItem.SPC_START_DATE),
-                chtFamily.StatStr(0, DStatItem.SPC_DATA_PT_COUNT));
+            spcCC.PrimaryChart.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.DPUXAxisTitle, YBasedOn, chtFamily.StatStr(0, DStatItem.LowDateTimeRetrieved),
+                chtFamily.StatStr(0, DStatItem.HighDateTimeRetrieved));
 
             if (chtFamily.BrushedData)
             {
@@ -340,17 +340,17 @@ namespace SelroVo
             // These checks are independent ifs. A chart type that matches none of them leaves the
             // interval name empty.
             if(chtEnum == ChartType.CHT_OEE6_PERF || chtEnum == ChartType.CHT_OEE1_PERF)
-                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_OA); //Perf
+                oeeinterval = chtFamily.StatLabel(DStatItem.OEE); //Perf
             if(chtEnum == ChartType.CHT_OEE7_AVAIL || chtEnum == ChartType.CHT_OEE2_AVAIL)
-                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_A); //Avail
+                oeeinterval = chtFamily.StatLabel(DStatItem.Availability); //Avail
             if(chtEnum == ChartType.CHT_OEE8_QUAL || chtEnum == ChartType.CHT_OEE3_QUAL)
-                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_Q); //Quality
+                oeeinterval = chtFamily.StatLabel(DStatItem.Quality); //Quality
             if(chtEnum == ChartType.CHT_OEE9_PERF_AVAIL || chtEnum == ChartType.CHT_OEE4_PERF_AVAIL)
-                oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_P); //PerfAvail
+                oeeinterval = chtFamily.StatLabel(DStatItem.Performance); //PerfAvail
             if(chtEnum == ChartType.CHT_OEE11_COMBINED || chtEnum == ChartType.CHT_OEE5_COMBINED)
-                oeeinterval = "Combined " + chtFamily.StatLabel(DStatItem.SPC_CA_OA); //Combined native chart
+                oeeinterval = "Combined " + chtFamily.StatLabel(DStatItem.OEE); //Combined native chart
 
-            spcOEE.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.OEEXAxisTitle, oeeinterval, chtFamily.StatStr(0, DStatItem.SPC_OEE_START_DATE));
+            spcOEE.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.OEEXAxisTitle, oeeinterval, chtFamily.StatStr(0, DStatItem.LowDateTimeRetrieved));
         }
 
         //dpuScale - scale values for dpu charts

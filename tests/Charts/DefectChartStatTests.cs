@@ -31,6 +31,9 @@ namespace Tests.Charts
 
             // One group between the blank slots: 24 defects in 20 units, per million.
             Assert.Equal(new[] { double.MaxValue, 1200000, double.MaxValue }, Plotted(c.PrimaryChart));
+            // The x title names the retrieved span: "<y title> <first date> to <last date>".
+            Assert.EndsWith(family.StatStr(0, DStatItem.LowDateTimeRetrieved) + " to " + family.StatStr(0, DStatItem.HighDateTimeRetrieved),
+                c.PrimaryChart.XAxisTitle.TextString);
         }
 
         [Fact]
