@@ -101,8 +101,8 @@ namespace SelroVo
                     number_decs += "%";
                     break;
 
-                case ChartType.CostPareto:
-                case ChartType.IndivCostPareto:
+                case ChartType.DmsParetoCostPctDfctCost:
+                case ChartType.DmsMultParetoCostPctDfctCost:
                     value_decs = "C" + cost_num_decs;
                     if (chartOptions.DMSCost == (int)DMSCost.SQCost)
                     {

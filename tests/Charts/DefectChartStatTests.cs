@@ -43,7 +43,7 @@ namespace Tests.Charts
             var options = host.Options(false);
             options.ParetoBarOrientation = 1;
             options.DMSCost = (int)DMSCost.SQCost;
-            var c = host.Fill(new ParetoChart(), ChartType.CostPareto, family, options);
+            var c = host.Fill(new ParetoChart(), ChartType.DmsParetoCostPctDfctCost, family, options);
 
             Assert.Equal(new[] { 14.0, 10 }, c.FrequencyDataset.YData.GetElements());
             Assert.Equal(host.Cfg.GetStr(CfgItem.dfctlabel) + " " + DetColumnHeader.Cost, c.AxisTitleCounts.TextString);
