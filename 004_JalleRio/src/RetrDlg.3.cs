@@ -166,7 +166,7 @@ namespace JalleRio
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ShowTimeWithDate.ToString(), cfg.GetBool(CfgItem.showtimedate));
                     //DPM Options
                     TreeNode dpmNode = CfgGroupSection.Nodes.Add(CfgStr.dpmHeader);
-                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMCross.ToString(), cfg.GetInt(CfgItem.crossprocessdpm), false, DRANERELStrings.SplitPipes(CfgStr.dpmacrossprocessitems));
+                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMAcrossProcess.ToString(), cfg.GetInt(CfgItem.crossprocessdpm), false, DRANERELStrings.SplitPipes(CfgStr.dpmacrossprocessitems));
                     // DPM method is a boolean shown as a two-item list, so the list order has to
                     // match false then true.
                     fillItem(dpmNode, "Retr_" + DRetrItem.DPMMethod.ToString(), cfg.GetBool(CfgItem.defectspermillion), false, DRANERELStrings.SplitPipes(CfgStr.dpmmethoditems));
@@ -179,9 +179,9 @@ namespace JalleRio
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoDyn.ToString(), cfg.GetStr(CfgItem.paretodynset));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.LotDef.ToString(), cfg.GetStr(CfgItem.ordlotdef));
                     //Time Series Display Items
-                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ShowTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlData.ToString(), cfg.GetBool(CfgItem.controltogether));
-                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlDataType.ToString(), cfg.GetInt(CfgItem.controldatatype), false, DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.DataType.ToString(), cfg.GetInt(CfgItem.controldatatype), false, DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ScaleDMSCtrlData.ToString(), cfg.GetInt(CfgItem.scaledmsctrldata), false, DRANERELStrings.SplitPipes(CfgStr.scaledmsctrldataitems));
                     // A separator item with an empty value.
                     fillItem(CfgGroupSection, DStatItem.DetailSep.ToString(), string.Empty);

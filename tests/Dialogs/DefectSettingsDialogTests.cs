@@ -27,7 +27,7 @@ namespace Tests.Dialogs
         }
 
         [Fact]
-        public void DmsRetrievalDialogOpensAndGivesThePartProcessAndChartChosen()
+        public void DmsRetrievalDialogOpensAndGivesThePartProcessChartAndSettingsChosen()
         {
             var retr = new RetrChoices(false);
             // The saved key is listed (and kept) by the part list of the DMS tab.
@@ -38,6 +38,8 @@ namespace Tests.Dialogs
                 Field<ListBox>(d, "lstSingle").SelectedIndex = 0;
                 Field<RadioButton>(d, "optPN").Checked = true;
                 Field<HSIListView>(d, "lvPN").Items[0].Selected = true;
+                // DPM across process, changed to "1": returned under the key DStats reads.
+                ((NodeData)Field<TreeView>(d, "tvSettings").Nodes.Find("Retr_DPMAcrossProcess", true).Single().Tag).Value = 1;
                 Field<Button>(d, "btnOK").PerformClick();
             });
 
@@ -45,6 +47,7 @@ namespace Tests.Dialogs
             RetrChoices choices = dlg.RetrChoices();
             Assert.Equal(new[] { "ROD-1\tGRIND" }, choices.StandardSettings.Keys.ToArray());
             Assert.Equal(new[] { ChartType.DmsParetoDetail }, choices.Charts.ToArray());
+            Assert.Equal(1, choices.RetrievalOverrides[DRetrItem.DPMAcrossProcess.ToString()]);
         }
 
         [Fact]
