@@ -245,7 +245,7 @@ namespace SelroVo {
             List<string> removeColumnsNoCaption = new List<string>();
             foreach (DataGridViewColumn dgvc in dataGrid.Columns) {
                 // A non-empty hdr replaces the header text of the subgroup or supplier column.
-                if (hdr.Length > 0 && (dgvc.Name == DDetailColumn.Subgroup.ToString() || dgvc.Name == DDetailColumn.Supplier.ToString())) {
+                if (hdr.Length > 0 && (dgvc.Name == DDetailColumn.Group.ToString() || dgvc.Name == DDetailColumn.Supplier.ToString())) {
                     dgvc.HeaderText = hdr;
                 }
                 else if (dcType == DataColumnType.FullControlLimits || dcType == DataColumnType.FullCapability) {
@@ -638,35 +638,35 @@ namespace SelroVo {
             }
             else if (dcType == DataColumnType.CpkControlDetail || dcType == DataColumnType.DPUDetail || dcType == DataColumnType.ParetoDetail) {
                 switch ((DDetailColumn)Enum.Parse(typeof(DDetailColumn), col.Name)) {
-                    case DDetailColumn.State:
-                    case DDetailColumn.PartNo:
-                    case DDetailColumn.PartDesc:
-                    case DDetailColumn.Assignable:
-                    case DDetailColumn.DateTime:
-                    case DDetailColumn.Location:
+                    case DDetailColumn.SUMDEFECTS:
+                    case DDetailColumn.NCU:
+                    case DDetailColumn.NUMOPP:
+                    case DDetailColumn.SSIZE:
+                    case DDetailColumn.Dpm:
+                    case DDetailColumn.Ppm:
                         frmt = true;
                         break;
-                    case DDetailColumn.UnitCost:
-                    case DDetailColumn.UnitsCost:
+                    case DDetailColumn.NCUCOST:
+                    case DDetailColumn.DefectCost:
                         frmt = true;
                         dec = "c" + (numDecCost > 0 ? numDecCost.ToString() : string.Empty);
                         break;
-                    case DDetailColumn.Samples:
-                    case DDetailColumn.Sum:
-                    case DDetailColumn.Value:
-                    case DDetailColumn.DPU:
-                    case DDetailColumn.UPM:
-                    case DDetailColumn.PercentInType:
-                    case DDetailColumn.PercentTotal:
-                    case DDetailColumn.PercentCumulative:
-                    case DDetailColumn.Defects:
-                    case DDetailColumn.Units:
-                    case DDetailColumn.PercentUnits:
+                    case DDetailColumn.PctOfAllDefects:
+                    case DDetailColumn.PctOfAllUnits:
+                    case DDetailColumn.PctOfTotalDefectCost:
+                    case DDetailColumn.PctOfTotalCost:
+                    case DDetailColumn.PctOfTotalNCU:
+                    case DDetailColumn.Yield:
+                    case DDetailColumn.PctOfTotalNCUCost:
+                    case DDetailColumn.OeeAvail:
+                    case DDetailColumn.OeePerf:
+                    case DDetailColumn.OeeQual:
+                    case DDetailColumn.Oee:
                         frmt = true;
                         // The same literal-percent format is applied to these detail columns.
                         dec += ".00'%";
                         break;
-                    case DDetailColumn.Windows:
+                    case DDetailColumn.Sigma:
                         break;
                 }
             }

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using JalleRio;
 using SelroVo;
 using Xunit;
@@ -48,6 +50,19 @@ namespace Tests.Charts
             Assert.Equal(new[] { 14.0, 10 }, c.FrequencyDataset.YData.GetElements());
             Assert.Equal(host.Cfg.GetStr(CfgItem.dfctlabel) + " " + DetColumnHeader.Cost, c.AxisTitleCounts.TextString);
             Assert.Equal(ChartStr.CumulativePercent, c.AxisTitleCumulative.TextString);
+        }
+    
+        [Fact]
+        public void ParetoDetailTableFormatsCostsAndPercents()
+        {
+            ChartFamily family = host.Family(false, ChartType.DmsParetoDetail, "BOX\tPAINT");
+            var table = new HSIDataTable(DataColumnType.ParetoDetail, host.Cfg, 1, 2, 5, 0, host.Main.sys);
+            table.FillGrid(family.Data(0, ChartType.DmsParetoDetail), "");
+
+            var grid = (DataGridView)typeof(HSIDataTable).GetField("dataGrid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(table);
+            Assert.Equal("0", grid.Columns[DDetailColumn.SUMDEFECTS.ToString()].DefaultCellStyle.Format);
+            Assert.Equal("c2", grid.Columns[DDetailColumn.DefectCost.ToString()].DefaultCellStyle.Format);
+            Assert.Equal("0.00'%", grid.Columns[DDetailColumn.PctOfAllDefects.ToString()].DefaultCellStyle.Format);
         }
     }
 }
