@@ -21,7 +21,7 @@ namespace JalleRio
 
     #region Construction
     /// <summary>
-    /// Shows the selection dialog immediately; spc chooses the SPC statistic labels and CriticalSPC
+    /// Shows the selection dialog immediately; spc chooses the SPC statistic labels and ShortStatSPC
     /// storage, otherwise the DMS ones.
     /// </summary>
     public DefineShortList(bool spc)
