@@ -92,7 +92,7 @@ namespace DraneRel
         private void PrepConfigs() {
             bool foundIt = false;
             ComboListItem selCombo = new ComboListItem(config);
-            IEnumerable<ConfigEntry> colCfg = Main.ConfigStorage.EveryConfig(CfgItem.GenConfig);
+            IEnumerable<ConfigEntry> colCfg = Main.ConfigStorage.EveryConfig(CfgItem.name);
             foreach (ConfigEntry oCfg in colCfg) {
                 ComboListItem dranerelItem = new ComboListItem(oCfg.DRANERELValue);
                 dranerelItem.ID = oCfg.HSIID;

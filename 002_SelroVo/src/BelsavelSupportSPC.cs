@@ -224,22 +224,22 @@ namespace SelroVo
                     {
                         // For DPU charts, the "based on" text replaces the y title in the x-axis
                         // title below.
-                        YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.CFG_DPU1_LAB);
+                        YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.dfctlabel_p);
                     }
                     else
                     {
-                        YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.CFG_DPU2_LAB);
+                        YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.nculabel_abv);
                     }
                 }
                 else
                 {
                     if (chartOptions.DPUData == 1)
                     {
-                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " " + cfg.GetStr(CfgItem.CFG_DPU1_LAB);
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " " + cfg.GetStr(CfgItem.dfctlabel_p);
                     }
                     else
                     {
-                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " " + cfg.GetStr(CfgItem.CFG_DPU2_LAB);
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + " " + cfg.GetStr(CfgItem.nculabel_abv);
                     }
                 }
                 if (titleInd == 3)
@@ -255,7 +255,7 @@ namespace SelroVo
                 // '/' uses the part before it when DPUData is 1 and the part after it otherwise.
                 if (items.Length < 2)
                 {
-                    string[] dpuItemsArr = DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.CFG_DPU2_LAB), cfg.GetStr(CfgItem.CFG_DPU1_LAB)).Split(new char[] { '|' });//SCR 26565
+                    string[] dpuItemsArr = DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.nculabel_abv), cfg.GetStr(CfgItem.dfctlabel_p)).Split(new char[] { '|' });//SCR 26565
                     if (dpuItemsArr.Length > 1)//SCR 26565
                     {   
                         // DPUData indexes the split resource list directly, so it must be less
@@ -264,7 +264,7 @@ namespace SelroVo
                     }
                     else
                     {
-                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + "(" + DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.CFG_DPU2_LAB), cfg.GetStr(CfgItem.CFG_DPU1_LAB)) + ")"; 
+                        spcCC.PrimaryChart.YAxisTitle.TextString = YDataTitle + label + "(" + DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.nculabel_abv), cfg.GetStr(CfgItem.dfctlabel_p)) + ")"; 
                     }
                 }
                 else

@@ -5,10 +5,6 @@ namespace JalleRio
     /// auditreason is 0, auditdata 1, auditstd 2, auditlastused 3 and lasthr 4. Inserting, removing
     /// or reordering a member changes the number of every member after it. Append new keys at the
     /// end unless every place that holds these numbers is changed as well.
-    /// Other spellings of a key (AuditData, ShowTime, Name, GenConfig, PartLabel, ...) sit next to the
-    /// key with its number and take no position of their own. Where one of them comes first, the key
-    /// line reads "key = Other"; that order makes ToString() give the stored key name (the values
-    /// ascend, so Enum.ToString finds the duplicated number by binary search over declaration order).
     /// </summary>
     public enum CfgItem
     {
@@ -17,9 +13,7 @@ namespace JalleRio
         /// whole list below.
         /// </summary>
         auditreason,                   
-        // Same number as auditdata; listed first so that ToString() gives "auditdata".
-        AuditData,
-        auditdata = AuditData,
+        auditdata,                     
         auditstd,                      
         auditlastused,                 
         lasthr,                        
@@ -32,9 +26,7 @@ namespace JalleRio
         perioddespc,                   
         periodspc,                     
         showtime,                      
-        ShowTime = showtime,
         calendarmode,                 
-        Calendarmode = calendarmode,
         defaultlowdate,                
         lowdatemode,                   
         subtrdateval,                  
@@ -228,10 +220,8 @@ namespace JalleRio
         skipnodata,                     
         skipnodatamultcharts,           
         bar3d,                         
-        bar3D = bar3d,
         chtbackgroundpic,               
         maxcats,                       
-        MaxCats = maxcats,
         showstats,                     
         tickstyle,                     
         allowdashimport,               
@@ -392,8 +382,6 @@ namespace JalleRio
         inspchartsrightclick,            
         appendnote,                    
         name,                          
-        Name = name,
-        GenConfig = name,
         usernumber,                    
         fillstddms,                    
         showstddms,                    
@@ -469,12 +457,9 @@ namespace JalleRio
         lglabel,                       
         mclabel,                       
         mglabel,                       
-        // Same number as partlabel; listed first so that ToString() gives "partlabel".
-        PartLabel,
-        partlabel = PartLabel,
+        partlabel,                    
         partlabel_p,                    
         proclabel,                     
-        ProcLabel = proclabel,
         proclabel_p,                    
         printtitle,                    
         uclabel,                       

@@ -146,7 +146,7 @@ namespace JalleRio
             }
             xml = new List<string>();
             dates = new List<string>();
-            int showTime = Main.Config().GetInt(CfgItem.ShowTime);
+            int showTime = Main.Config().GetInt(CfgItem.showtime);
             int traceDec = Main.Config().MaxTrace(true);
             // Records are listed one by one only while this batch plus those already queued stays
             // at five or fewer. For example, 3 queued and 2 new gives 5 entries, but 3 queued and
@@ -424,7 +424,7 @@ namespace JalleRio
             }
             if (auditLst.Count > 0)
             {
-                int showTime = Main.Config().GetInt(CfgItem.ShowTime);
+                int showTime = Main.Config().GetInt(CfgItem.showtime);
                 if (auditLst.Count <= 5)
                 {
                     if (reverse)

@@ -61,7 +61,7 @@ namespace JalleRio
             string sFrom = sSet + " LEFT OUTER JOIN " + sGoal + " ON " + sSet + ".PARTNO = " + sGoal + ".PARTNOAUX" +
                 " AND " + sSet + ".DATETIME = " + sGoal + ".DATETIMEAUX";
 
-            bool bAudit = Main.Config().GetBool(CfgItem.AuditData);
+            bool bAudit = Main.Config().GetBool(CfgItem.auditdata);
             DataTable dt = null;
             bool bFound = true;
             // Rows are read only when the audit or SaveKeys needs them; otherwise dt stays null
@@ -128,7 +128,7 @@ namespace JalleRio
 
             string sTable = Main.Config().GetTable(TableName.Vnote);
 
-            bool bAudit = Main.Config().GetBool(CfgItem.AuditData);
+            bool bAudit = Main.Config().GetBool(CfgItem.auditdata);
             DataTable dt = null;
             bool bFound = true;
             if (bAudit)

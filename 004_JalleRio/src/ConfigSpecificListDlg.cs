@@ -35,7 +35,7 @@ namespace JalleRio
             // Maps configuration names to IDs; ToDictionary throws if two configurations share a
             // name.
             configDict = Main.ConfigStorage
-                              .EveryConfig(CfgItem.Name)
+                              .EveryConfig(CfgItem.name)
                               .ToDictionary(x => x.HSIValue, x => x.HSIID);
             configCombo.Items.AddRange(
                                 configDict.Select(x => x.Key).ToArray()

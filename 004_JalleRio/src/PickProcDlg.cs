@@ -24,7 +24,7 @@ namespace JalleRio
             InitializeComponent();
             this.allowNone = allowNone;
             HSICfg cfg = Main.Config();
-            Text = HSIStrings.GetResourceString(Properties.Resources.SelectItem, cfg.GetStr(CfgItem.ProcLabel));
+            Text = HSIStrings.GetResourceString(Properties.Resources.SelectItem, cfg.GetStr(CfgItem.proclabel));
             stdSelector.MultiSelect = false;
             stdSelector.FillControl(Main.ADO(), cfg, StdSelectorControl.FillType.DMSProc, Main.User().UserValue(UserItem.Init));
             stdSelector.LV.DoubleClick += new EventHandler(this.btnOK_Click);

@@ -126,9 +126,9 @@ namespace JalleRio
             }
 
             /// Get Part Labels and such
-            partLbl = cfg.GetStr(CfgItem.PartLabel);
+            partLbl = cfg.GetStr(CfgItem.partlabel);
             /// Get Process Labels
-            procLbl = cfg.GetStr(CfgItem.ProcLabel);
+            procLbl = cfg.GetStr(CfgItem.proclabel);
 
             // The title template contains "[PN]". It is replaced by the part label, or by the
             // process label when this dialog lists DMS processes.
@@ -140,7 +140,7 @@ namespace JalleRio
             else
             {
                 /// Set Title
-                this.Text = this.Text.Replace("[PN]", cfg.GetStr(CfgItem.ProcLabel));
+                this.Text = this.Text.Replace("[PN]", cfg.GetStr(CfgItem.proclabel));
             }
 
             /// Get User
@@ -1656,7 +1656,7 @@ namespace JalleRio
             string query = string.Format("Select PROCESS From {0} Where PROCESS " +
                 "not in (Select Distinct PROCESS From {1}) or PROCESS " +
                 "not in (Select Distinct PROCESS From {2}) Order By PROCESS", dmsProcTbl, dmsStdTbl, dmsDataTbl);
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.ProcLabel));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.proclabel));
         }
 
         /// <summary>
@@ -1669,7 +1669,7 @@ namespace JalleRio
             string query = string.Format("Select PARTNO, DESCRIPT From {0} " +
                 "Where INDEXUDL = '{1}' and PARTNO not in (Select Distinct PARTNO From {2}) " +
                 "Order By PARTNO", spcStds, indexUDL, spcData);
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.PartLabel), Main.StatsLabels().LabelSPC(VStatItem.Description));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.partlabel), Main.StatsLabels().LabelSPC(VStatItem.Description));
         }
 
         /// <summary>
@@ -1699,7 +1699,7 @@ namespace JalleRio
                 query = query.Replace("(PARTNO + PROCESS)", "(PARTNO || PROCESS)");
             }
 
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.PartLabel), cfg.GetStr(CfgItem.ProcLabel));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.partlabel), cfg.GetStr(CfgItem.proclabel));
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace JalleRio
             string crlf = HSIStrings.CrLf();
             string defectLbl = cfg.GetStr(CfgItem.DMSDefectLbl);
             string text = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString() + crlf;
-            text += cfg.GetStr(CfgItem.ProcLabel) + ": " + proc.Trim() + crlf + crlf;
+            text += cfg.GetStr(CfgItem.proclabel) + ": " + proc.Trim() + crlf + crlf;
             text += defectLbl;
             if (chkCost.Checked)
             {

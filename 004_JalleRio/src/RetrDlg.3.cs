@@ -99,34 +99,34 @@ namespace JalleRio
                     //CUSUM Options
                     TreeNode cusumOptionsNode = CfgGroupSection.Nodes.Add(CfgStr.cusumHeader);
                     // CUSUM h is limited to 0 through 10, and k to 0 through 1.
-                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumH.ToString(), cfg.GetDbl(CfgItem.cusumCpH), 0.0, 10.0);
-                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumK.ToString(), cfg.GetDbl(CfgItem.cusumCpK), 0.0, 1.0);
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumH.ToString(), cfg.GetDbl(CfgItem.cusum_h), 0.0, 10.0);
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumK.ToString(), cfg.GetDbl(CfgItem.cusum_k), 0.0, 1.0);
                     // The CUSUM type list is built by putting three severity marks into a
                     // pipe-separated resource string and then splitting it on the pipes.
-                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumType.ToString(), cfg.GetDbl(CfgItem.cusumCpType), false,
-                        DRANERELStrings.SplitPipes(string.Format(CfgStr.cusumlitemsP3, cfg.GetStr(CfgItem.marksevcu), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl))));
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumType.ToString(), cfg.GetInt(CfgItem.cusum_l), false,
+                        DRANERELStrings.SplitPipes(string.Format(CfgStr.cusumlitemsP3, cfg.GetStr(CfgItem.indlimlabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel))));
                     //Non-Normal Options
                     TreeNode nonNormalNode = CfgGroupSection.Nodes.Add(CfgStr.nonnormalHeader);
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormal.ToString(), cfg.GetBool(CfgItem.TestNonNormal));
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalInd.ToString(), cfg.GetBool(CfgItem.Testind));
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalXBR.ToString(), cfg.GetBool(CfgItem.Testxbr));
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalR.ToString(), cfg.GetBool(CfgItem.Testr));
-                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalAlg.ToString(), cfg.GetInt(CfgItem.mincpnonnormal), false, DRANERELStrings.SplitPipes(CfgStr.nnmethoditems));
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalAlg.ToString(), cfg.GetInt(CfgItem.nnmethod), false, DRANERELStrings.SplitPipes(CfgStr.nnmethoditems));
                     //Sigma Determination
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaDetAlg.ToString(), cfg.GetInt(CfgItem.sigmaalg), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaDetAlg.ToString(), cfg.GetInt(CfgItem.sdmethod), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
                     // The Winsor value is a fraction limited to 0 through 1.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.WinsorVal.ToString(), cfg.GetDbl(CfgItem.cdwinsorval), 0.0, 1.0);
                     //Defaults
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SkipNoData.ToString(), cfg.GetInt(CfgItem.mnskip), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.defaultoutitemsP1, cfg.GetStr(CfgItem.marksevm))));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SkipNoData.ToString(), cfg.GetInt(CfgItem.defaultouts), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.defaultoutitemsP1, cfg.GetStr(CfgItem.ctrllabel))));
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.ChangeWarning.ToString(), cfg.GetInt(CfgItem.cdwarn));
                     // The sigma column is limited to 6 through 8.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaHigh.ToString(), cfg.GetInt(CfgItem.sigmaoutcol), 6, 8);
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SelectX.ToString(), cfg.GetInt(CfgItem.selectx), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.runvalueitemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SelectX.ToString(), cfg.GetInt(CfgItem.runvalue), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.runvalueitemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     // Variance calculation reuses the same choice list as sigma determination.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.VarianceCalc.ToString(), cfg.GetInt(CfgItem.varcalcoption), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
                     // The true flag here is passed where other list items pass false; the list
                     // holds four severity marks.
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.LowYAxis.ToString(), cfg.GetInt(CfgItem.IMRChartLimits), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.LowYAxis.ToString(), cfg.GetInt(CfgItem.IMRChartLimits), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     //Time Series Display Items
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
                     //Location
@@ -166,7 +166,7 @@ namespace JalleRio
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ShowTimeWithDate.ToString(), cfg.GetBool(CfgItem.showtimedate));
                     //DPM Options
                     TreeNode dpmNode = CfgGroupSection.Nodes.Add(CfgStr.dpmHeader);
-                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMCross.ToString(), cfg.GetInt(CfgItem.crossprocessdpm), false, DRANERELStrings.SplitPipes(CfgStr.dpmacrossprocessitems));
+                    fillItem(dpmNode, "Retr_" + DRetrItem.DPMCross.ToString(), cfg.GetInt(CfgItem.dpmacrossprocess), false, DRANERELStrings.SplitPipes(CfgStr.dpmacrossprocessitems));
                     // DPM method is a boolean shown as a two-item list, so the list order has to
                     // match false then true.
                     fillItem(dpmNode, "Retr_" + DRetrItem.DPMMethod.ToString(), cfg.GetBool(CfgItem.defectspermillion), false, DRANERELStrings.SplitPipes(CfgStr.dpmmethoditems));
@@ -175,19 +175,19 @@ namespace JalleRio
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.VerifyOCAP.ToString(), cfg.GetBool(CfgItem.verifyocap));
                     // The Pareto cutoff is a percentage limited to 1 through 100.
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoCutoff.ToString(), cfg.GetDbl(CfgItem.paretotail), 1.0, 100.0);
-                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoSort.ToString(), cfg.GetLong(CfgItem.parsortopt), false, cfg.ParetoSortOptions());
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoSort.ToString(), cfg.GetLong(CfgItem.defaultsortby), false, cfg.ParetoSortOptions());
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ParetoDyn.ToString(), cfg.GetStr(CfgItem.paretodynset));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.LotDef.ToString(), cfg.GetStr(CfgItem.ordlotdef));
                     //Time Series Display Items
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlData.ToString(), cfg.GetBool(CfgItem.controltogether));
-                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlDataType.ToString(), cfg.GetInt(CfgItem.controldatatype), false, DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems));
+                    fillItem(CfgGroupSection, "Retr_" + DRetrItem.CtrlDataType.ToString(), cfg.GetInt(CfgItem.ctrldatatype), false, DRANERELStrings.SplitPipes(CfgStr.ctrldatatypeitems));
                     fillItem(CfgGroupSection, "Retr_" + DRetrItem.ScaledMSCtrlData.ToString(), cfg.GetInt(CfgItem.scaledmsctrldata), false, DRANERELStrings.SplitPipes(CfgStr.scaledmsctrldataitems));
                     // A separator item with an empty value.
                     fillItem(CfgGroupSection, DStatItem.DetailSep.ToString(), string.Empty);
                     //DMS Cost
                     fillItem(CfgGroupSection, CfgItem.dmscost.ToString(), cfg.GetInt(CfgItem.dmscost), false,
-                        DRANERELStrings.SplitPipes(string.Format(CfgStr.dmscostitemsP1, cfg.GetStr(CfgItem.ordrefsym))));
+                        DRANERELStrings.SplitPipes(string.Format(CfgStr.dmscostitemsP1, cfg.GetStr(CfgItem.dfctlabel))));
                     // This is the node fillItem just added for DMS cost, because it is the last
                     // child of the section. Anything added between the two lines would break this
                     // lookup.
@@ -242,15 +242,15 @@ namespace JalleRio
                     // The trace subgroup is created before the x label items are added, so it is
                     // listed ahead of them under the x labels node.
                     TreeNode labelTraceInside = GetOrCreateNode(XLabelsNode, ChartStr.XAxisLabelTrace);
-                    fillChtItem(XLabelsNode, CfgItem.chtxchoice, co.XLabel, false, DRANERELStrings.SplitPipes(CfgStr.xlabitems));
+                    fillChtItem(XLabelsNode, CfgItem.xlab, co.XLabel, false, DRANERELStrings.SplitPipes(CfgStr.xlabitems));
                     // The label angle is limited to 0 through 360 degrees.
-                    fillChtItem(XLabelsNode, CfgItem.chtxangle, co.LabelAngle, 0, 360);
-                    fillChtItem(XLabelsNode, CfgItem.chtxfreq, co.LabelFrequency, false, DRANERELStrings.SplitPipes(CfgStr.labelfrequencyitems));
-                    fillChtItem(XLabelsNode, CfgItem.partlabel, co.DispSegments);
+                    fillChtItem(XLabelsNode, CfgItem.labelangle, co.LabelAngle, 0, 360);
+                    fillChtItem(XLabelsNode, CfgItem.labelfrequency, co.LabelFrequency, false, DRANERELStrings.SplitPipes(CfgStr.labelfrequencyitems));
+                    fillChtItem(XLabelsNode, CfgItem.dateformat, co.DispSegments);
                     fillChtItem(labelTraceInside, CfgItem.tracelabel, co.TraceLabel);
                     // The trace label length is limited to 0 through 100.
-                    fillChtItem(labelTraceInside, CfgItem.tracelabellen, co.TraceLen, 0, 100);
-                    fillChtItem(labelTraceInside, CfgItem.ptstyle, co.TraceStyle, false, DRANERELStrings.SplitPipes(CfgStr.tracestyleitems));
+                    fillChtItem(labelTraceInside, CfgItem.tracelen, co.TraceLen, 0, 100);
+                    fillChtItem(labelTraceInside, CfgItem.tracestyle, co.TraceStyle, false, DRANERELStrings.SplitPipes(CfgStr.tracestyleitems));
                 }
 
                 TreeNode limitLabelsNode = GetOrCreateNode(G8Grp, ChartStr.LimitLabels);
@@ -276,7 +276,7 @@ namespace JalleRio
                     TreeNode reportsNode = GetOrCreateNode(chartsNode, ChartStr.DefaultReport);
                     TreeNode controlSettingNode = GetOrCreateNode(chartsNode, ChartStr.ControlChartHeader);
 
-                fillChtItem(markersNode, CfgItem.chtmarkervalue, co.MarkerPri);
+                fillChtItem(markersNode, CfgItem.markerpri, co.MarkerPri);
                 fillChtItem(limitLabelsNode, CfgItem.labelspri, co.GetLabel(Labels.Primary));
                 fillChtItem(limitLabelsNode, CfgItem.labelszero, co.GetLabel(Labels.Zero));
                 fillChtItem(limitLabelsNode, CfgItem.labelscl, co.GetLabel(Labels.CL));
@@ -284,22 +284,22 @@ namespace JalleRio
                 fillChtItem(limitLabelsNode, CfgItem.labelssl, co.GetLabel(Labels.SL));
                 fillChtItem(limitLabelsNode, CfgItem.labelsst, co.GetLabel(Labels.ST));
                 fillChtItem(titlesNode, CfgItem.labelstitle, co.GetLabel(Labels.MainTitle));
-                fillChtItem(LineDividersNode, CfgItem.chtxgrid, co.XGrid);
-                fillChtItem(LineDividersNode, CfgItem.chtygrid, co.YGrid);
+                fillChtItem(LineDividersNode, CfgItem.xgrid, co.XGrid);
+                fillChtItem(LineDividersNode, CfgItem.ygrid, co.YGrid);
                 fillChtItem(markersNode, CfgItem.showmarkers, co.ShowMarkers);
-                fillChtItem(G8Grp, CfgItem.showlimittrace, co.SmartLimits, false, DRANERELStrings.SplitPipes(CfgStr.smartlimititems));
-                fillChtItem(chartColorsNode, CfgItem.behindDataPatternBox, co.DataPattern);
-                fillChtItem(chartColorsNode, CfgItem.bar3D, co.Bar3D);
-                fillChtItem(chartsNode, CfgItem.showchartstats, co.ShowStats);
-                fillChtItem(chartsNode, CfgItem.skipnodataval, co.SkipNoData);
-                fillChtItem(chartsNode, CfgItem.skipnodataval_charts, co.SkipNoDataMultCharts);
-                fillChtItem(LinesNode, CfgItem.dottedtype, co.TickStyle, false, DRANERELStrings.SplitPipes(CfgStr.tickstyleitems));
-                fillChtItem(controlSettingNode, CfgItem.showchartdata, co.ControlShowDataTable);
-                fillChtItem(controlSettingNode, CfgItem.scrollchartdata, co.ControlScrollData);
+                fillChtItem(G8Grp, CfgItem.smartlimits, co.SmartLimits, false, DRANERELStrings.SplitPipes(CfgStr.smartlimititems));
+                fillChtItem(chartColorsNode, CfgItem.datapattern, co.DataPattern);
+                fillChtItem(chartColorsNode, CfgItem.bar3d, co.Bar3D);
+                fillChtItem(chartsNode, CfgItem.showstats, co.ShowStats);
+                fillChtItem(chartsNode, CfgItem.skipnodata, co.SkipNoData);
+                fillChtItem(chartsNode, CfgItem.skipnodatamultcharts, co.SkipNoDataMultCharts);
+                fillChtItem(LinesNode, CfgItem.tickstyle, co.TickStyle, false, DRANERELStrings.SplitPipes(CfgStr.tickstyleitems));
+                fillChtItem(controlSettingNode, CfgItem.controlshowdatatable, co.ControlShowDataTable);
+                fillChtItem(controlSettingNode, CfgItem.controlscrolldata, co.ControlScrollData);
                 // The scroll quantity has a minimum of 2 and no upper limit.
                 fillChtItem(controlSettingNode, CfgItem.scrollquantity, co.ScrollQuantity, 2, null);
-                fillChtItem(chartColorsNode, CfgItem.backpic, co.ChartBackgroundPicture);
-                fillChtItem(chartColorsNode, CfgItem.colorRTFdat, co.ColorDataWithRTF);
+                fillChtItem(chartColorsNode, CfgItem.chtbackgroundpic, co.ChartBackgroundPicture);
+                fillChtItem(chartColorsNode, CfgItem.colordatawithrtf, co.ColorDataWithRTF);
 
                 // Each colour's config key is built as "chartcolor" plus the enum name and parsed
                 // without regard to case. An enum value with no matching CfgItem makes Enum.Parse
@@ -445,7 +445,7 @@ namespace JalleRio
                     fillChtItem(monitorTableNode, CfgItem.monitortablemode, co.MonitorTableMode, false,
                         DRANERELStrings.SplitPipes(string.Format(CfgStr.monitortablemodeitems, cfg.GetStr(CfgItem.marksevmon))));
                     // The monitor max count has a minimum of 0 and no upper limit.
-                    fillChtItem(monitorTableNode, CfgItem.monitormaxcount, co.MonitorMaxCountStd, 0, null);
+                    fillChtItem(monitorTableNode, CfgItem.monitormaxcountstd, co.MonitorMaxCountStd, 0, null);
 
                     if (!options.SettingsOnly || !options.MultChart)
                     {
@@ -458,70 +458,70 @@ namespace JalleRio
                     }
 
                     fillChtItem(multiChartsNode, CfgItem.multchart, co.MultChart, false, DRANERELStrings.SplitPipes(CfgStr.multchtitems));
-                    fillChtItem(multiChartCapGraph, CfgItem.multcap, co.ShowMultCapData);
+                    fillChtItem(multiChartCapGraph, CfgItem.showmultcapdata, co.ShowMultCapData);
                     fillChtItem(multiChartCapGraph, CfgItem.multcapgraph, co.MultCapGraph, false, DRANERELStrings.SplitPipes(CfgStr.multcapgraphitems));
                     fillChtItem(multiChartCapGraph, CfgItem.multcapvalue, co.MultCapValue);
-                    fillChtItem(multiChartCapGraph, CfgItem.multcapbox, co.MultCapBoxValues);
+                    fillChtItem(multiChartCapGraph, CfgItem.multcapboxvalues, co.MultCapBoxValues);
                     fillChtItem(multiChartCapGraph, CfgItem.multcapshowall, co.MultCapShowAll);
-                    fillChtItem(LineDividersNode, CfgItem.anchorlines, co.AnchorLines);
-                    fillChtItem(LineDividersNode, CfgItem.partlines, co.PartLines);
-                    fillChtItem(controlSettingNode, CfgItem.sigmastripesbasedon, co.SigmaStripesBasedOn, false, DRANERELStrings.SplitPipes(string.Format(CfgStr.sigmastripeitemsP3, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl))));
+                    fillChtItem(LineDividersNode, CfgItem.anchorline, co.AnchorLines);
+                    fillChtItem(LineDividersNode, CfgItem.partline, co.PartLines);
+                    fillChtItem(controlSettingNode, CfgItem.sigmastripesbasedon, co.SigmaStripesBasedOn, false, DRANERELStrings.SplitPipes(string.Format(CfgStr.sigmastripeitemsP3, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel))));
                     fillChtItem(limitLabelsNode, CfgItem.labelswhiskermean, co.GetLabel(Labels.WhiskerMean));
                     fillChtItem(limitLabelsNode, CfgItem.labelswhiskerul, co.GetLabel(Labels.WhiskerUL));
                     fillChtItem(limitLabelsNode, CfgItem.labelswhiskersl, co.GetLabel(Labels.WhiskerSL));
                     fillChtItem(limitLabelsNode, CfgItem.labelcusumcp, co.GetLabel(Labels.CUSUMCP));
                     fillChtItem(limitLabelsNode, CfgItem.labelcusumcpul, co.GetLabel(Labels.CUSUMCPUL));
                     fillChtItem(limitLabelsNode, CfgItem.labelcusumcpsl, co.GetLabel(Labels.CUSUMCPSL));
-                    fillChtItem(controlLimits, CfgItem.controlChartLimits, co.GetLimits(Limits.Control), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(controlLimits, CfgItem.rangeChartLimits, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillChtItem(controlLimits, CfgItem.ctrllimx, co.GetLimits(Limits.Control), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(controlLimits, CfgItem.ctrllimr, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     // The control, CUSUM, EWMA and moving average limits each get their own sigma
                     // stripes item, taken from the matching chart type.
-                    fillChtItem(controlLimits, CfgItem.controlSigmaStripes, co.GetSigmaStripes(ChartType.Control));
-                    fillChtItem(LimitLinesNode, CfgItem.xBarAndRBarLimits, co.GetLimits(Limits.XBarAndRBar), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(LimitLinesNode, CfgItem.IMRChartLimits, co.GetLimits(Limits.IMRChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(LimitLinesNode, CfgItem.regeochartlimits, co.GetLimits(Limits.RegEoXChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(LimitLinesNode, CfgItem.weibullchartlimits, co.GetLimits(Limits.Weibull), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(cusumLimits, CfgItem.cusumLimits, co.GetLimits(Limits.CUSUM), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
+                    fillChtItem(controlLimits, CfgItem.ctrllimstripes, co.GetSigmaStripes(ChartType.Control));
+                    fillChtItem(LimitLinesNode, CfgItem.xBarAndRBarLimits, co.GetLimits(Limits.XBarAndRBar), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.IMRChartLimits, co.GetLimits(Limits.IMRChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.regeochartlimits, co.GetLimits(Limits.RegEoXChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.weibullchartlimits, co.GetLimits(Limits.Weibull), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(cusumLimits, CfgItem.cusumlimx, co.GetLimits(Limits.CUSUM), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     // CUSUM range limits read the same Range value as the control range limits,
                     // but save to a separate key.
-                    fillChtItem(cusumLimits, CfgItem.cusumControlRangeChartLimits, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
-                    fillChtItem(cusumLimits, CfgItem.cusumSigmaStripes, co.GetSigmaStripes(ChartType.CUSUM));
-                    fillChtItem(cusumLimits, CfgItem.cusumc1c2bar, co.CusumC1C2Bar);
-                    fillChtItem(ewmaLimits, CfgItem.ewmaLimits, co.GetLimits(Limits.EWMA), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(ewmaLimits, CfgItem.ewmaSigmaStripes, co.GetSigmaStripes(ChartType.EWMA));
-                    fillChtItem(movingAveLimits, CfgItem.movingAveLimits, co.GetLimits(Limits.MovingAverage), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(movingAveLimits, CfgItem.movingAveRangeChartLimits, co.GetLimits(Limits.MovingAveRange), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
-                    fillChtItem(movingAveLimits, CfgItem.movingAveSigmaStripes, co.GetSigmaStripes(ChartType.MovingAverage));
-                    fillChtItem(controlSettingNode, CfgItem.showbarcharts, co.ControlDrawBarChart);
-                    fillChtItem(controlSettingNode, CfgItem.showindivdata, co.ControlDrawIndData);
-                    fillChtItem(controlSettingNode, CfgItem.showrangecharts, co.ControlDrawRangeChart);
+                    fillChtItem(cusumLimits, CfgItem.cusumlimr, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(cusumLimits, CfgItem.cusumlimstripes, co.GetSigmaStripes(ChartType.CUSUM));
+                    fillChtItem(cusumLimits, CfgItem.cusumc1c2, co.CusumC1C2Bar);
+                    fillChtItem(ewmaLimits, CfgItem.ewmalim, co.GetLimits(Limits.EWMA), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(ewmaLimits, CfgItem.ewmastripes, co.GetSigmaStripes(ChartType.EWMA));
+                    fillChtItem(movingAveLimits, CfgItem.malimx, co.GetLimits(Limits.MovingAverage), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(movingAveLimits, CfgItem.malimr, co.GetLimits(Limits.MovingAveRange), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(movingAveLimits, CfgItem.malimstripes, co.GetSigmaStripes(ChartType.MovingAverage));
+                    fillChtItem(controlSettingNode, CfgItem.controldrawbarchart, co.ControlDrawBarChart);
+                    fillChtItem(controlSettingNode, CfgItem.controldrawinddata, co.ControlDrawIndData);
+                    fillChtItem(controlSettingNode, CfgItem.controldrawrangechart, co.ControlDrawRangeChart);
                     fillChtItem(combinedChartSettings, CfgItem.combinedchart, co.CombinedChart, false, DRANERELStrings.SplitPipes(CfgStr.combinedchartitems));
                     fillChtItem(combinedChartSettings, CfgItem.combinedmean, co.CombinedMean);
                     // These lists are built with GetResourceString instead of string.Format; the
                     // severity marks come in a different order than in the chtlimititems lists.
-                    fillChtItem(combinedChartSettings, CfgItem.combinedx, co.CombinedX, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedxitems, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevcl), cfg.GetStr(CfgItem.marksevul), cfg.GetStr(CfgItem.marksevcu))));
-                    fillChtItem(combinedChartSettings, CfgItem.combinedr, co.CombinedR, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedritems, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
+                    fillChtItem(combinedChartSettings, CfgItem.combinedx, co.CombinedX, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedxitems, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(combinedChartSettings, CfgItem.combinedr, co.CombinedR, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedritems, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     fillChtItem(reportsNode, CfgItem.reportcap, co.GetPSACName(PSACType.CAP));
                     fillChtItem(reportsNode, CfgItem.reportcpvind, co.GetPSACName(PSACType.Standard));
                     fillChtItem(reportsNode, CfgItem.reporttext, co.GetPSACName(PSACType.Text));
                     fillChtItem(reportsNode, CfgItem.reportweibull, co.GetPSACName(PSACType.Weibull));
                     // The data table date span has a minimum of 0 and no upper limit.
-                    fillChtItem(combinedAndMultData, CfgItem.multdttable, co.MultDataTableDateSpan, 0, null);
-                    fillChtItem(combinedAndMultData, CfgItem.multdtmatch, co.MultDataTableMatch, true, cfg.MultDataTraceOptions());
-                    fillChtItem(multDataNode, CfgItem.multdtcolumns, co.MultDataTableColumns, true, DRANERELStrings.SplitPipes(CfgStr.mdtcolumnitems));
-                    fillChtItem(multDataNode, CfgItem.multdtrows, co.MultDataTableRow);
-                    fillChtItem(performanceChartNode, CfgItem.perfshowdata, co.PerfChtShowData);
-                    fillChtItem(performanceChartNode, CfgItem.perfgraph, co.PerfChtGraph, false, DRANERELStrings.SplitPipes(CfgStr.perfchtgraphitems));
-                    fillChtItem(performanceChartNode, CfgItem.perfvalue, co.PerfChtValue);
-                    fillChtItem(performanceChartNode, CfgItem.perfbox, co.PerfChtBoxValues);
-                    fillChtItem(performanceChartNode, CfgItem.perfshowall, co.PerfChtShowAll);
-                    fillChtItem(performanceChartNode, CfgItem.perfspecvalues, co.PerfChtDispSpecValues);
+                    fillChtItem(combinedAndMultData, CfgItem.mdtdatespan, co.MultDataTableDateSpan, 0, null);
+                    fillChtItem(combinedAndMultData, CfgItem.mdtmatch, co.MultDataTableMatch, true, cfg.MultDataTraceOptions());
+                    fillChtItem(multDataNode, CfgItem.mdtcolumns, co.MultDataTableColumns, true, DRANERELStrings.SplitPipes(CfgStr.mdtcolumnitems));
+                    fillChtItem(multDataNode, CfgItem.mdtrow, co.MultDataTableRow);
+                    fillChtItem(performanceChartNode, CfgItem.perfchtshowdata, co.PerfChtShowData);
+                    fillChtItem(performanceChartNode, CfgItem.perfchtgraph, co.PerfChtGraph, false, DRANERELStrings.SplitPipes(CfgStr.perfchtgraphitems));
+                    fillChtItem(performanceChartNode, CfgItem.perfchtvalue, co.PerfChtValue);
+                    fillChtItem(performanceChartNode, CfgItem.perfchtboxvalues, co.PerfChtBoxValues);
+                    fillChtItem(performanceChartNode, CfgItem.perfchtshowall, co.PerfChtShowAll);
+                    fillChtItem(performanceChartNode, CfgItem.perfchtdispspecvalues, co.PerfChtDispSpecValues);
                     TreeNode rtfMinMaxNode = GetOrCreateNode(chartsNode, CfgStr.rtfborder);
                     // The border mode enum is cast to int so it can be used as an index into the
                     // option list.
-                    fillChtItem(rtfMinMaxNode, CfgItem.rtfborders, (int)(co.RTFBorderMode), false, DRANERELStrings.SplitPipes(CfgStr.rtfbordermodeoptions));
-                    fillChtItem(rtfMinMaxNode, CfgItem.rtfbordrecs, co.RTFBorderRecordsToInclude);
-                    fillChtItem(rtfMinMaxNode, CfgItem.rtfbordwidth, co.RTFBorderWidth);
+                    fillChtItem(rtfMinMaxNode, CfgItem.rtfbordermode, (int)(co.RTFBorderMode), false, DRANERELStrings.SplitPipes(CfgStr.rtfbordermodeoptions));
+                    fillChtItem(rtfMinMaxNode, CfgItem.rtfborderrecordcount, co.RTFBorderRecordsToInclude);
+                    fillChtItem(rtfMinMaxNode, CfgItem.rtfborderwidth, co.RTFBorderWidth);
                 }
                 else
                 {
@@ -533,36 +533,36 @@ namespace JalleRio
                     fillChtItem(limitLabelsNode, CfgItem.defectspareto, co.GetLabel(Labels.ParetoLabel));
                     fillChtItem(limitLabelsNode, CfgItem.stackfaultspareto, co.GetLabel(Labels.ParetoStackLabel));
                     fillChtItem(dpuChartNode, CfgItem.dpubar, co.DPUBar);
-                    fillChtItem(dpuChartNode, CfgItem.dpudata, co.DPUData, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.ordmarksevul), cfg.GetStr(CfgItem.ordmarksevm))));
+                    fillChtItem(dpuChartNode, CfgItem.dpudata, co.DPUData, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.nculabel_abv), cfg.GetStr(CfgItem.dfctlabel_p))));
                     fillChtItem(dpuChartNode, CfgItem.dpucostbar, co.DPUCostBar);
                     fillChtItem(dpuChartNode, CfgItem.dpudispvals, co.DPUDisplayValues);
-                    fillChtItem(LimitLinesNode, CfgItem.attributelimits, co.GetLimits(Limits.Attribute), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.atrlimititemsP2, cfg.GetStr(CfgItem.marksevm), cfg.GetStr(CfgItem.marksevul))));
-                    fillChtItem(LimitLinesNode, CfgItem.dpulimits, co.GetLimits(Limits.DPU), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.dpulimititemsP1, cfg.GetStr(CfgItem.marksevm))));
-                    fillChtItem(LimitLinesNode, CfgItem.oeelimits, co.OEEChcartLimits, true, DRANERELStrings.SplitPipes(CfgStr.oeechartlimitsitems));
-                    fillChtItem(paretoNode, CfgItem.ordshowvalues, co.DisplayParetoValues);
-                    fillChtItem(dpuChartNode, CfgItem.dpulogaxis, co.LogDPUAxis);
-                    fillChtItem(dpuChartNode, CfgItem.dputenx, co.TenX);
-                    fillChtItem(dpuChartNode, CfgItem.dpulabel, co.YAxisLabel, false, DRANERELStrings.SplitPipes(CfgStr.ylabitems));
-                    fillChtItem(reportsNode, CfgItem.reportdpu, co.GetPSACName(PSACType.DPU));
+                    fillChtItem(LimitLinesNode, CfgItem.atrlimits, co.GetLimits(Limits.Attribute), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.atrlimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.dpulimits, co.GetLimits(Limits.DPU), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.dpulimititemsP1, cfg.GetStr(CfgItem.ctrllabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.oeechartlimits, co.OEEChcartLimits, true, DRANERELStrings.SplitPipes(CfgStr.oeechartlimitsitems));
+                    fillChtItem(paretoNode, CfgItem.displayparetovalues, co.DisplayParetoValues);
+                    fillChtItem(dpuChartNode, CfgItem.logdpuaxis, co.LogDPUAxis);
+                    fillChtItem(dpuChartNode, CfgItem.tenx, co.TenX);
+                    fillChtItem(dpuChartNode, CfgItem.ylab, co.YAxisLabel, false, DRANERELStrings.SplitPipes(CfgStr.ylabitems));
+                    fillChtItem(reportsNode, CfgItem.psacdpu, co.GetPSACName(PSACType.DPU));
                     fillChtItem(reportsNode, CfgItem.reportdpumu, co.GetPSACName(PSACType.DPUCost));
-                    fillChtItem(reportsNode, CfgItem.reportoee, co.GetPSACName(PSACType.OEE));
-                    fillChtItem(reportsNode, CfgItem.reportpareto, co.GetPSACName(PSACType.Pareto));
+                    fillChtItem(reportsNode, CfgItem.psacoee, co.GetPSACName(PSACType.OEE));
+                    fillChtItem(reportsNode, CfgItem.psacpareto, co.GetPSACName(PSACType.Pareto));
                     fillChtItem(reportsNode, CfgItem.reportparetovalues, co.GetPSACName(PSACType.ParetoWithValues));
-                    fillChtItem(paretoNode, CfgItem.paretoOrientation, co.ParetoBarOrientation, false, DRANERELStrings.SplitPipes(CfgStr.paretobarorientationitems));
+                    fillChtItem(paretoNode, CfgItem.paretobarorientation, co.ParetoBarOrientation, false, DRANERELStrings.SplitPipes(CfgStr.paretobarorientationitems));
                     // The maximum number of categories is limited to 0 through 100.
-                    fillChtItem(paretoNode, CfgItem.MaxCats, co.MaxCats, 0, 100);
+                    fillChtItem(paretoNode, CfgItem.maxcats, co.MaxCats, 0, 100);
                     // The item is shown for paretoshowother, but the value comes from
                     // ParetoHideOther.
-                    fillChtItem(paretoNode, CfgItem.paretoshowother, co.ParetoHideOther);
-                    fillChtItem(paretoNode, CfgItem.paretocum, co.ParetoCumulativeLineOn);
+                    fillChtItem(paretoNode, CfgItem.paretohideother, co.ParetoHideOther);
+                    fillChtItem(paretoNode, CfgItem.paretocumulativelineon, co.ParetoCumulativeLineOn);
                     fillChtItem(oeeChartOptions, CfgItem.oeecoloroptions, co.OEEColorOptions, false, DRANERELStrings.SplitPipes(CfgStr.oeecoloroptionsitems));
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarmincolor, co.OEEScaleLower);
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarmaxcolor, co.OEEScaleUpper);
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarvalues, co.OEEDispVals);
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolors, co.OEEDispBars);
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolorabove, co.OEEColorAbove);
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolorbetween, co.OEEColorBetween);
-                    fillChtItem(oeeChartOptions, CfgItem.oeebarcolorbelow, co.OEEColorBelow);
+                    fillChtItem(oeeChartOptions, CfgItem.oeescalelower, co.OEEScaleLower);
+                    fillChtItem(oeeChartOptions, CfgItem.oeescaleupper, co.OEEScaleUpper);
+                    fillChtItem(oeeChartOptions, CfgItem.oeedispvals, co.OEEDispVals);
+                    fillChtItem(oeeChartOptions, CfgItem.oeedispbars, co.OEEDispBars);
+                    fillChtItem(oeeChartOptions, CfgItem.oeecolorabove, co.OEEColorAbove);
+                    fillChtItem(oeeChartOptions, CfgItem.oeecolorbetween, co.OEEColorBetween);
+                    fillChtItem(oeeChartOptions, CfgItem.oeecolorbelow, co.OEEColorBelow);
                     // The top N value can be negative, and is limited to -100 through 100.
                     fillChtItem(oeeChartOptions, CfgItem.oeetopn, co.OEETopN, -100, 100);
                     TreeNode oeeGoalAndAcceptValues = GetOrCreateNode(oeeChartOptions, ChartStr.OEEGoalandAcceptValuesHeader);
@@ -632,7 +632,7 @@ namespace JalleRio
                     fillItem(StdGrp, "Std_" + VStdItem.DataForRounding.ToString());
                     // The flag list holds one severity mark, and the true flag is passed here as
                     // on the limit lists.
-                    fillItem(StdGrp, "Std_" + VStdItem.VFlag.ToString(), 0, true, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(StdStr.VFlagOptions, cfg.GetStr(CfgItem.marksevm))));
+                    fillItem(StdGrp, "Std_" + VStdItem.VFlag.ToString(), 0, true, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(StdStr.VFlagOptions, cfg.GetStr(CfgItem.ctrllabel))));
                     fillItem(StdGrp, "Std_" + VStdItem.BatchSize.ToString());
                     fillItem(StdGrp, "Std_" + VStdItem.Labels.ToString());
                 }

@@ -935,7 +935,7 @@ namespace JalleRio
                     resetNodes(nodes[0], false);
             }
 
-            nodes = this.tvSettings.Nodes.Find(CfgItem.Calendarmode.ToString(), false);
+            nodes = this.tvSettings.Nodes.Find(CfgItem.calendarmode.ToString(), false);
             if (nodes.Length == 1)
                 resetNodes(nodes[0], false);
 

@@ -156,10 +156,6 @@ namespace Tests.Core
         {
             foreach (string name in StoredConfigKeys)
                 Assert.Equal(name, Enum.Parse(typeof(CfgItem), name).ToString());
-            Assert.Equal("name", CfgItem.GenConfig.ToString());
-            Assert.Equal("auditdata", CfgItem.AuditData.ToString());
-            Assert.Equal("showtime", CfgItem.ShowTime.ToString());
-            Assert.Equal("partlabel", CfgItem.PartLabel.ToString());
             Assert.Equal(1, (int)CfgItem.auditdata);
             Assert.Equal("tracekey", ((CfgItem)416).ToString());
         }
