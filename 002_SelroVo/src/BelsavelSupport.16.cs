@@ -840,9 +840,9 @@ namespace SelroVo
                         if (chtFamily.SPC && rc.ProcID > 0) {
                             procTrace = cfg.TraceLabel(rc.ProcID);
                         } else if (!chtFamily.SPC && rc.Process) {
-                            procTrace = cfg.GetCfgStr(CfgItem.LblProdLine);
+                            procTrace = cfg.GetCfgStr(CfgItem.proclabel);
                         } else {
-                            procTrace = cfg.GetCfgStr(CfgItem.LblSPCChart);
+                            procTrace = cfg.GetCfgStr(CfgItem.partlabel);
                         }
                         dataTbl.SetMessage(DRANERELStrings.GetResourceString(ChartStr.NoDataRowsForReport, procTrace));
                     }

@@ -140,7 +140,7 @@ namespace SelroVo
                 case ChartType.DefPerUnit:
                 case ChartType.IndivDefPerUnit:
                     col_val = DDetailColumn.CountPercent.ToString();
-                    spcP.AxisTitleCumulative.TextString = HSIStrings.GetResourceString(ChartStr.DefectsperUnit, cfg.GetStr(CfgItem.MeasureDMS), cfg.GetStr(CfgItem.ScrapSQCost));
+                    spcP.AxisTitleCumulative.TextString = HSIStrings.GetResourceString(ChartStr.DefectsperUnit, cfg.GetStr(CfgItem.dfctlabel_p), cfg.GetStr(CfgItem.unitlabel));
                     break;
 
                 case ChartType.Sigma:
@@ -516,7 +516,7 @@ namespace SelroVo
             if (showdata)
             {
                 spcCC.ChartData.dataTable = dt;
-                spcCC.ChartData.controlLabel = cfg.GetStr(CfgItem.DMSMeasure);
+                spcCC.ChartData.controlLabel = cfg.GetStr(CfgItem.ctrllabel);
                 spcCC.ChartData.colimnLabels = getColumnLabelsDMS();
                 spcCC.ChartData.outReasons = getOutReasons();
                 spcCC.ChartData.DoingSPC = false;

@@ -579,7 +579,7 @@ namespace SelroVo
             {
                 if (dt.Rows.Count == 0)
                 {
-                    dataTbl.SetMessage(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.CatDefect)));
+                    dataTbl.SetMessage(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.dfctlabel_p)));
                     return;
                 }
             }
@@ -588,7 +588,7 @@ namespace SelroVo
                 object defects = chtFamily.StatValue(DStatItem.DefectCount);
                 if (defects is double && (double)defects == 0)
                 {
-                    dataTbl.SetMessage(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.CatDefect)));
+                    dataTbl.SetMessage(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.dfctlabel_p)));
                     return;
                 }
             }

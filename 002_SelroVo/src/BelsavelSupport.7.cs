@@ -246,7 +246,7 @@ namespace SelroVo
                     object numDefCount = chtFamily.StatValue(DStatItem.TotalDefects);
                     if (numDefCount is double && (double)numDefCount == 0)
                     {
-                        noDataChart.InitNoData(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.NoDefectValueString)));
+                        noDataChart.InitNoData(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.dfctlabel_p)));
                     }
                     else
                     {

@@ -403,7 +403,7 @@ namespace SelroVo
 			if (showTable)
 			{
 				spcCC.ChartData.dataTable = dt;
-				spcCC.ChartData.controlLabel = cfg.GetStr(CfgItem.STAT_Status_Control);
+				spcCC.ChartData.controlLabel = cfg.GetStr(CfgItem.ctrllabel);
 				spcCC.ChartData.colimnLabels = getColumnLabelsSPC();
 				spcCC.ChartData.outReasons = getOutReasons();
 			}

@@ -1304,7 +1304,7 @@ namespace SelroVo {
                         if (dgvc.Name == (DDataColumn.Defect.ToString())) { // original defect column only
                             // The configured defect label is used as the header of the first
                             // defect column.
-                            txt = cfg.GetCfgStr(CfgItem.DefectLabel);   // minitab - use name of the first defect column
+                            txt = cfg.GetCfgStr(CfgItem.dfctlabel);   // minitab - use name of the first defect column
                         }
                     }
                     else {

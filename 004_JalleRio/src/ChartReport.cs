@@ -88,14 +88,14 @@ namespace JalleRio
                 // For these fonts, the configured label is put into the resource text. Non-SPC OEE
                 // fonts also get an extra suffix.
                 case ChartFonts.OEEGoal:
-                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEGoalLbl));
+                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelgoal));
                     if (!spc)
                     {
                         desc += ChartStr.CFOEEGoal;
                     }
                     break;
                 case ChartFonts.OEEAccept:
-                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEAcceptLbl));
+                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelaccept));
                     if (!spc)
                     {
                         desc += ChartStr.CFOEEAccept;
@@ -157,9 +157,9 @@ namespace JalleRio
                 case (Lines.Service):
                     return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.ServiceabilityLbl));
                 case (Lines.OEEGoal):
-                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEGoalLbl));
+                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelgoal));
                 case (Lines.OEEAccept):
-                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEAcceptLbl));
+                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelaccept));
                 // The Target line uses the tolerance label and FixedCenter uses the target label.
                 // These pairs are deliberately crossed relative to the enum names.
                 case (Lines.Target):
@@ -1489,7 +1489,7 @@ namespace JalleRio
                     }
                     else if (dcType == DataColumnType.dpuDetail && hdr == DDataColumn.DEFECT.ToString())
                     {
-                        colName = Main.Config().GetCfgStr(CfgItem.DefectCap);
+                        colName = Main.Config().GetCfgStr(CfgItem.dfctlabel);
                     }
                     else
                     {
@@ -1946,11 +1946,11 @@ namespace JalleRio
             {
                 if (chtFamily.Charts.Count > 0)
                 {
-                    if (Charts.DMSSingleCharts(Main.Config().GetInt(CfgItem.CriticalValue), false).Contains(chtFamily.Charts[0]))
+                    if (Charts.DMSSingleCharts(Main.Config().GetInt(CfgItem.paretoviewavailable), false).Contains(chtFamily.Charts[0]))
                     {
                         return ChartType.DiscreteIndividualsDataLimits;
                     }
-                    else if (Charts.DMSSingleMultCharts(Main.Config().GetInt(CfgItem.CriticalValue), false).Contains(chtFamily.Charts[0]))
+                    else if (Charts.DMSSingleMultCharts(Main.Config().GetInt(CfgItem.paretoviewavailable), false).Contains(chtFamily.Charts[0]))
                     {
                         return ChartType.DiscreteMultipleLimits;
                     }
@@ -2227,7 +2227,7 @@ namespace JalleRio
             }
             else
             {
-                string type = Main.Config().GetCfgStr(CfgItem.DMSDefectLbl).ToLower();
+                string type = Main.Config().GetCfgStr(CfgItem.dfctlabel).ToLower();
                 Cmds.Add("C chart - " + type + "\tCChart %C1.");
                 Cmds.Add("U - " + type + " and sample size\tUChart %C1 %C2.");
                 Cmds.Add("P - " + type + " and sample size\tPChart %C1 %C2.");
@@ -2364,7 +2364,7 @@ namespace JalleRio
             }
             else
             {
-                HSIMsg.Show(HSIStrings.GetResourceString(ChartStr.NoDpuValues, Main.Config().GetStr(CfgItem.DMSDefectType)));
+                HSIMsg.Show(HSIStrings.GetResourceString(ChartStr.NoDpuValues, Main.Config().GetStr(CfgItem.proclabel)));
                 return false;
             }
         }
@@ -2377,7 +2377,7 @@ namespace JalleRio
             DataTable use = dt.Copy();
             foreach (DataColumn column in use.Columns)
             {
-                if (column.ColumnName == @"PROCESS") { column.ColumnName = Main.Config().GetStr(CfgItem.DMSDefectType); }
+                if (column.ColumnName == @"PROCESS") { column.ColumnName = Main.Config().GetStr(CfgItem.proclabel); }
                 if (column.ColumnName == @"DPUDATE")
                 {
                     column.ColumnName = cf.StatLabel(DStatItem.DPU_ImprovementDate);

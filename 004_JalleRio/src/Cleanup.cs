@@ -660,7 +660,7 @@ namespace JalleRio
                     }
                     // The heading for the combined entry comes from the configured process
                     // heading.
-                    key = "Multiple DMS " + Main.Config().GetStr(CfgItem.ProcessHeading);
+                    key = "Multiple DMS " + Main.Config().GetStr(CfgItem.proclabel);
                     Main.Audit().WriteDelete(auditType, Main.User().UserValue(UserItem.ID), Main.User().UserValue(UserItem.Code), Main.DB.AuditTableName,
                         key, reason);
                 }

@@ -68,10 +68,10 @@ namespace JalleRio
             lblPN.Text = std.PartNo.Trim() + " - " + std.Process.Trim();
             
             //Defects
-			btnDefects.Text = cfg.GetStr(CfgItem.Defects) + "...";
+			btnDefects.Text = cfg.GetStr(CfgItem.dfctlabel_p) + "...";
             
             //SSize
-			lblSSize.Text = cfg.GetStr(CfgItem.NFS);
+			lblSSize.Text = cfg.GetStr(CfgItem.ssizelabel);
 			// A sentinel sample size shows as a blank box, and a blank box is saved back as the
 			// sentinel.
 			txtSSize.Text = std.SampleSize == DRANERELMath.Sentinel() ? "" : std.SampleSize.ToString("0");
@@ -125,7 +125,7 @@ namespace JalleRio
                 rdoYield.Checked = true;
             }
 
-            rdoGate.Text = cfg.GetStr(CfgItem.Gates);
+            rdoGate.Text = cfg.GetStr(CfgItem.gatelabel);
         }
 
 		/// <summary>
@@ -147,7 +147,7 @@ namespace JalleRio
 
 			// Only existing standards are audited; a new one has no prior values to compare
 			// against.
-			if (!newStd && cfg.GetBool(CfgItem.AuditFunc))
+			if (!newStd && cfg.GetBool(CfgItem.auditstd))
 				writeToAuditTrail();
 
 			return;
@@ -375,7 +375,7 @@ namespace JalleRio
         {
             string nl = "\r\n";
 
-            string data = cfg.GetStr(CfgItem.PartNo) + " = " + lblPN.Text;
+            string data = cfg.GetStr(CfgItem.partlabel) + " = " + lblPN.Text;
 
             // The snapshot holds the part and process, the print time, then one "label = text"
             // line per tagged box.
@@ -417,11 +417,11 @@ namespace JalleRio
 					.ToCache();
 			}
 
-			string defectStr = "If you want to change the " + cfg.GetStr(CfgItem.Causes) + " list, you must edit the " + cfg.GetStr(CfgItem.Defects) + " for this " + cfg.GetStr(CfgItem.Process) + ".\r\n\r\n";
+			string defectStr = "If you want to change the " + cfg.GetStr(CfgItem.Causes) + " list, you must edit the " + cfg.GetStr(CfgItem.dfctlabel_p) + " for this " + cfg.GetStr(CfgItem.proclabel) + ".\r\n\r\n";
 
 			var defects = DMSProcess.GetDefectsForProcess(Main.ADO(), cfg, std.Process.Trim());
 			if (defects.Count == 0)
-				defectStr += "No " + cfg.GetStr(CfgItem.Defects) + " selected for this " + cfg.GetStr(CfgItem.Process);
+				defectStr += "No " + cfg.GetStr(CfgItem.dfctlabel_p) + " selected for this " + cfg.GetStr(CfgItem.proclabel);
 			else
 			{
 				string NcuDigits = "0.";
@@ -441,7 +441,7 @@ namespace JalleRio
 				}
 			}
 
-			var d = new ViewTextDlg(defectStr, cfg.GetStr(CfgItem.Defects), true, true);
+			var d = new ViewTextDlg(defectStr, cfg.GetStr(CfgItem.dfctlabel_p), true, true);
 			// Doubled width leaves room for the tab-separated description and cost columns.
 			d.Width = d.Width * 2;
 			d.ShowDialog();

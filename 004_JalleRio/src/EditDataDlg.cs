@@ -48,7 +48,7 @@ namespace JalleRio
             this.InitializeComponent();
             this.spc = chtFam.SPC;
             this.externalData = chtFam.ExternalData;
-            this.audit = !this.externalData && (this.cfg.GetBool(CfgItem.CFG_Auditing));
+            this.audit = !this.externalData && (this.cfg.GetBool(CfgItem.auditdata));
             dashMessage = dashmsg;
             // The dashboard hint is shown one timer tick after opening, so it appears after the
             // dialog is visible.
@@ -69,7 +69,7 @@ namespace JalleRio
             }
             else
             {
-                this.sumNCU = this.cfg.GetBool(CfgItem.CD_SumNCU);
+                this.sumNCU = this.cfg.GetBool(CfgItem.sumncu);
             }
 
             // Out-of-range indexes leave dt empty and dr null. The init methods check for a null
@@ -105,7 +105,7 @@ namespace JalleRio
             this.InitializeComponent();
             this.spc = spcCheck;
             this.externalData = false;
-            this.audit = !this.externalData && (this.cfg.GetBool(CfgItem.CFG_Auditing));
+            this.audit = !this.externalData && (this.cfg.GetBool(CfgItem.auditdata));
 
             string desc = string.Empty;
             if (this.spc)
@@ -120,7 +120,7 @@ namespace JalleRio
             }
             else
             {
-                this.sumNCU = this.cfg.GetBool(CfgItem.CD_SumNCU);
+                this.sumNCU = this.cfg.GetBool(CfgItem.sumncu);
             }
             string sql = HSIADO.buildSelectWithJoin(this.spc, partno, process, dateTime, this.cfg, Main.ADO());
             this.dt = Main.ADO().GetDataTable(sql);
@@ -691,7 +691,7 @@ namespace JalleRio
                         {
                             // A defect with no name gets a placeholder made of the configured
                             // defect name and its row number.
-                            ctrls[0].Text = "[" + cfg.GetCfgStr(CfgItem.CD_DefectName) + " " + ((this.defectPanel.Controls.Count / 2) + 1).ToString() + "]";
+                            ctrls[0].Text = "[" + cfg.GetCfgStr(CfgItem.dfctlabel) + " " + ((this.defectPanel.Controls.Count / 2) + 1).ToString() + "]";
                         }
                         if (((this.dr != null) && this.dt.Columns.Contains(defectCount) && (this.dr[defectCount] is double)))
                         {
@@ -731,7 +731,7 @@ namespace JalleRio
             Label dl10 = new Label();
             dl10.Name = "lblDefect";
             dl10.UseMnemonic = false;
-            dl10.Text = cfg.GetCfgStr(CfgItem.CD_DefectName);
+            dl10.Text = cfg.GetCfgStr(CfgItem.dfctlabel);
             dl10.AutoSize = true;
             dl10.Location = new Point(25, 15);
             tabPageData.Controls.Add((Control)dl10);
@@ -823,7 +823,7 @@ namespace JalleRio
 
             Label dl10 = new Label();
             dl10.Name = "lblSS";
-            dl10.Text = cfg.GetCfgStr(CfgItem.CD_SSName);
+            dl10.Text = cfg.GetCfgStr(CfgItem.ssizelabel);
             dl10.AutoSize = true;
             dl10.Location = new Point(25, offset);
             tabPageData.Controls.Add((Control)dl10);
@@ -847,7 +847,7 @@ namespace JalleRio
 
             dl10 = new Label();
             dl10.Name = "lblNCU";
-            dl10.Text = cfg.GetCfgStr(CfgItem.CD_NCUName);
+            dl10.Text = cfg.GetCfgStr(CfgItem.nculabel);
             dl10.AutoSize = true;
             dl10.Location = new Point(265, offset);
             tabPageData.Controls.Add((Control)dl10);
@@ -871,7 +871,7 @@ namespace JalleRio
 
             dl10 = new Label();
             dl10.Name = "lblNumGood";
-            dl10.Text = cfg.GetCfgStr(CfgItem.CD_GoodSSName);
+            dl10.Text = cfg.GetCfgStr(CfgItem.numgoodlabel);
             dl10.AutoSize = true;
             dl10.Location = new Point(505, offset);
             tabPageData.Controls.Add((Control)dl10);
@@ -1391,7 +1391,7 @@ namespace JalleRio
 
                 CheckBox chk = new CheckBox();
                 chk.Name = "chkAnchor";
-                chk.Text = cfg.GetCfgStr(CfgItem.GC_Anchor);
+                chk.Text = cfg.GetCfgStr(CfgItem.anchorlabel);
                 chk.Location = new Point(this.cboEvent.Left + this.cboEvent.Width + 10, this.cboEvent.Top + onelinedown * 3);
                 chk.Visible = true;
                 chk.Enabled = this.hil.Visible(HILType.VF_AnchorReason) && !this.disableEdit;
@@ -1470,7 +1470,7 @@ namespace JalleRio
             // fullnote keeps the complete stored note before append mode empties txtNote. Link
             // scanning below relies on it, so links in the old note are still found.
             string fullnote = this.txtNote.Text; // save the original before appending
-            this.append = this.cfg.GetBool(CfgItem.CFG_AppendNote);
+            this.append = this.cfg.GetBool(CfgItem.appendnote);
             // if no bypass reason, no edit reason, but signing reason, allow append
             if ((!append && !chgNote && Main.HIL().Visible(HILType.DF_EditComplete)))
             {
@@ -1825,7 +1825,7 @@ namespace JalleRio
                 Control cntrl = findControl(this.tabPageData.Controls, "txtNCU");
                 if (cntrl != null && (cntrl.Text.Length == 0))
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.NoEntryFound, cfg.GetStr(CfgItem.CD_NCUName)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.NoEntryFound, cfg.GetStr(CfgItem.nculabel)));
                     this.tabL.SelectedIndex = 0;
                     cntrl.Focus();
                     return;
@@ -1834,7 +1834,7 @@ namespace JalleRio
                 cntrl = findControl(this.tabPageData.Controls, "txtSS");
                 if (cntrl != null && (cntrl.Text.Length == 0))
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.NoEntryFound, cfg.GetStr(CfgItem.CD_SSName)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.NoEntryFound, cfg.GetStr(CfgItem.ssizelabel)));
                     this.tabL.SelectedIndex = 0;
                     cntrl.Focus();
                     return;
@@ -1844,7 +1844,7 @@ namespace JalleRio
                 // refused, and focus goes to the sample-size box found by the previous lookup.
                 if (!syncOK())
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.Value1GreaterThanValue2, cfg.GetStr(CfgItem.CD_SSName), cfg.GetStr(CfgItem.CD_NCUName)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(JalleRio.Properties.Resources.Value1GreaterThanValue2, cfg.GetStr(CfgItem.ssizelabel), cfg.GetStr(CfgItem.nculabel)));
                     this.tabL.SelectedIndex = 0;
                     cntrl.Focus();
                     return;
@@ -2242,7 +2242,7 @@ namespace JalleRio
                             {
                                 if (this.orgDefects.ContainsKey(k))
                                 {
-                                    string changed = cfg.GetStr(CfgItem.CD_DefectName) + " '" + k + "'";
+                                    string changed = cfg.GetStr(CfgItem.dfctlabel) + " '" + k + "'";
                                     Main.Audit().WriteChange(atype, user, login, tbl, key, changed, orgDefects[k].ToString(), currentDefects[k].ToString());
 
                                 }
@@ -2250,7 +2250,7 @@ namespace JalleRio
                                 {
                                     string changed = HSIStrings.GetResourceString(JalleRio.Properties.Resources.AuditDefectAdded,
                                         currentDefects[k].ToString("0"),
-                                        cfg.GetStr(CfgItem.CD_DefectName),
+                                        cfg.GetStr(CfgItem.dfctlabel),
                                         k);
                                     Main.Audit().WriteChange(atype, user, login, tbl, key, changed);
                                 }
@@ -2261,7 +2261,7 @@ namespace JalleRio
                                 {
                                     string changed = HSIStrings.GetResourceString(JalleRio.Properties.Resources.AuditDefectRemoved,
                                         orgDefects[k].ToString(),
-                                        cfg.GetStr(CfgItem.CD_DefectName),
+                                        cfg.GetStr(CfgItem.dfctlabel),
                                         k);
                                     Main.Audit().WriteChange(atype, user, login, tbl, key, changed);
                                 }

@@ -66,8 +66,8 @@ namespace JalleRio
 
             this.std = std;
             lblProc.Text = std.Process;
-            btnDefects.Text = cfg.GetStr(CfgItem.Defects) + "...";
-            this.Text = DRANERELStrings.GetResourceString(JalleRio.Properties.Resources.EditItem, cfg.GetStr(CfgItem.Process));
+            btnDefects.Text = cfg.GetStr(CfgItem.dfctlabel_p) + "...";
+            this.Text = DRANERELStrings.GetResourceString(JalleRio.Properties.Resources.EditItem, cfg.GetStr(CfgItem.proclabel));
 
             // DPU DATE
             lblDpuDate.Text = Main.StatsLabels().LabelOrDefaultDMS(DStatItem.DpuDate);
@@ -145,7 +145,7 @@ namespace JalleRio
             std.StoreStandard();
 
             // If this is a new record, no need to write to audit, it will just create a MOST RECENT ADDED entry...
-            if (!newStd && cfg.GetBool(CfgItem.AuditStds))
+            if (!newStd && cfg.GetBool(CfgItem.auditstd))
             {
                 writeToAuditTrail();
             }
@@ -159,7 +159,7 @@ namespace JalleRio
                 if (dmdlChange.Count > 0) { changeDefects(); }
                 if (orgDefects != defectstr) { storeDefects(); }
 
-                if (!newStd && cfg.GetBool(CfgItem.AuditStds))
+                if (!newStd && cfg.GetBool(CfgItem.auditstd))
                 {
                     writeDefectsToAuditTrail();
                 }
@@ -215,7 +215,7 @@ namespace JalleRio
 
             string recordDetail = "\"" + oldDesc + "\"";
 
-            string resStr = cfg.GetStr(CfgItem.Defect);
+            string resStr = cfg.GetStr(CfgItem.dfctlabel);
             string pinfo = resStr + " changed: ";
             if (oldDesc != newDesc)
             {
@@ -330,7 +330,7 @@ namespace JalleRio
             string appname = Main.User().UserValue(UserItem.AppName);
             string ptable = cfg.GetTable(TableName.DMProc);
             string recordDetail = "\"" + std.Process + "\"";
-            string pinfo = cfg.GetStr(CfgItem.Defects);
+            string pinfo = cfg.GetStr(CfgItem.dfctlabel_p);
             // This is a multiset difference between the new and the original tab-separated lists.
             // Names found in both are removed once from each side. Whatever is left in defs was
             // added, and whatever is left in orgDefs was removed.
@@ -347,7 +347,7 @@ namespace JalleRio
                 }
             }
 
-            string resStr = cfg.GetStr(CfgItem.Defect);
+            string resStr = cfg.GetStr(CfgItem.dfctlabel);
             foreach (var def in defs)
             {
                 string outstr = DRANERELStrings.GetResourceString(StdStr.DefectAdded, def, resStr);
@@ -442,7 +442,7 @@ namespace JalleRio
         private void btnPrint_Click(System.Object sender, System.EventArgs e)
         {
             string crlf = "\r\n";
-            string outstr = cfg.GetStr(CfgItem.Process) + " = " + lblProc.Text;
+            string outstr = cfg.GetStr(CfgItem.proclabel) + " = " + lblProc.Text;
             outstr += crlf + DRANERELStrings.GetResourceString(JalleRio.Properties.Resources.PrintedOn, DateTime.Now.ToShortDateString(), DateTime.Now.ToShortTimeString());
 
             outstr += crlf;
@@ -501,7 +501,7 @@ namespace JalleRio
                 }
             }
 
-            string title = cfg.GetStr(CfgItem.Defects);
+            string title = cfg.GetStr(CfgItem.dfctlabel_p);
             string msg = DRANERELStrings.GetResourceString(StdStr.DefectsForProc, title, std.Process);
             MultiListDlg selector = new MultiListDlg(msg, title, true, true, true, true, poss, sels, true, true, true, std.Process);
             DialogResult dr = selector.ShowDialog();

@@ -120,7 +120,7 @@ namespace JalleRio
 
             if (!SPCStandard.Exists(ado, cfg, pn, 0))
             {
-                if (HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.PNDoesNotExist, cfg.GetStr(CfgItem.objStd), pn),
+                if (HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.PNDoesNotExist, cfg.GetStr(CfgItem.partlabel), pn),
                     MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     // A stats value is copied only when it holds the expected runtime type; other

@@ -68,7 +68,7 @@ namespace JalleRio
                }
             optManual.Enabled = false;
             }
-         optAnchor.Text = cfg.GetStr(CfgItem.ANCHOR); 
+         optAnchor.Text = cfg.GetStr(CfgItem.anchorlabel); 
          lstDate.Items.Add(new ListItem(DateStr.Year, 11));
          if (dt == 11)
             lstDate.SelectedIndex = lstDate.FindStringExact(DateStr.Year);

@@ -37,8 +37,8 @@ namespace JalleRio
         private void Setup()
         {
             string proc = cfg.GetTable(TableName.Dproc);
-            string partno = cfg.GetStr(CfgItem.cfgPartNoName);
-            string process = cfg.GetStr(CfgItem.cfgProcessName);
+            string partno = cfg.GetStr(CfgItem.partlabel);
+            string process = cfg.GetStr(CfgItem.proclabel);
             lblPart.Text = partno;
             lblProc.Text = process;
             Text = Text.Replace("[part]", partno);
@@ -69,8 +69,8 @@ namespace JalleRio
             }
 
             bool goodLenFormat = false;
-            string lenString = cfg.GetStr(CfgItem.cfgPnLengths);
-            string frmtString = cfg.GetStr(CfgItem.cfgPnFormats);
+            string lenString = cfg.GetStr(CfgItem.partlens);
+            string frmtString = cfg.GetStr(CfgItem.partchars);
             if (!string.IsNullOrEmpty(lenString) && !string.IsNullOrEmpty(frmtString))
             {
                 // The separator is the first character that is not a digit or space in the
@@ -393,7 +393,7 @@ namespace JalleRio
         {
             if (!HILWin.Passed(HILType.Engineering))
                 return;
-            string itemName = cfg.GetStr(CfgItem.cfgProcessName);
+            string itemName = cfg.GetStr(CfgItem.proclabel);
             string itemNew = HSIStrings.GetResourceString(Properties.Resources.NewItem, itemName);
             string process = Process;
             InputBoxDlg dlg = new InputBoxDlg(itemNew, itemNew, process, true, cfg.GetInt(CfgItem.cfgMaxPart2));

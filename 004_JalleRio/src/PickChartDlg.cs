@@ -51,14 +51,14 @@ namespace JalleRio
 
                 if (noPl && noSt)
                 {
-                    charts = Charts.DMSSingleCharts(Main.Config().GetInt(CfgItem.cfgMaxThreshold), false);
+                    charts = Charts.DMSSingleCharts(Main.Config().GetInt(CfgItem.paretoviewavailable), false);
                     // With one PL and one stream, a requested item-stream chart is preselected as
                     // individuals instead.
                     if (chtType == ChartType.CToCItemStream)
                         chtType = ChartType.CToCIndividuals;
                 }
                 else
-                    charts = Charts.DMSSingleMultCharts(Main.Config().GetInt(CfgItem.cfgMaxThreshold), false);
+                    charts = Charts.DMSSingleMultCharts(Main.Config().GetInt(CfgItem.paretoviewavailable), false);
             }
             ListItem defaultItem = null;
             foreach (ChartType cht in charts)

@@ -1257,7 +1257,7 @@ namespace JalleRio
                             case "NCUCOST":
                                 if (Double.TryParse(val2, out val))
                                 {
-                                    int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                    int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                     if (prec == 0)
                                     {
                                         val2 = val.ToString("0");
@@ -1281,7 +1281,7 @@ namespace JalleRio
                                     // columns instead.
                                     if (val >= 0)
                                     {
-                                        int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                        int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                         if (prec == 0)
                                         {
                                             val2 = val.ToString("0");
@@ -1312,7 +1312,7 @@ namespace JalleRio
                                     if (val < 0)
                                     {
                                         val = val * -1;
-                                        int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                        int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                         if (prec == 0)
                                         {
                                             val2 = val.ToString("0");
@@ -1340,7 +1340,7 @@ namespace JalleRio
                                     if (val < 0)
                                     {
                                         val = val * -1;
-                                        int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                        int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                         if (prec == 0)
                                         {
                                             val2 = val.ToString("0");
@@ -1384,7 +1384,7 @@ namespace JalleRio
                 // standards use it and nothing is removed.
                 if (standardsExist(Process(), out stdCount))
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteProcMsg, stdCount.ToString(), Process().Trim(), cfg.GetCfgStr(CfgItem.ProcsLabel)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteProcMsg, stdCount.ToString(), Process().Trim(), cfg.GetCfgStr(CfgItem.proclabel_p)));
                     return;
                 }
                 else
@@ -1599,7 +1599,7 @@ namespace JalleRio
                             {
                                 missed += p + "\r\n";
                             }
-                            HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteMultProcMsg, cfg.GetCfgStr(CfgItem.ProcsLabel), missed));
+                            HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteMultProcMsg, cfg.GetCfgStr(CfgItem.proclabel_p), missed));
                         }
                     }
                 }
@@ -1612,11 +1612,11 @@ namespace JalleRio
                 {
                     // The message uses the plural process or part label, depending on what was
                     // searched.
-                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.ProcsLabel)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.proclabel_p)));
                 }
                 else
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.PartsLabel)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.partlabel_p)));
                 }
             }
         }

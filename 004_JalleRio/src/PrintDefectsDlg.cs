@@ -44,7 +44,7 @@ namespace JalleRio
         {
             HSICfg cfg = Main.Config();
             string crlf = HSIStrings.CrLf();
-            string defectLbl = cfg.GetStr(CfgItem.DMSDefectLbl);
+            string defectLbl = cfg.GetStr(CfgItem.dfctlabel);
             string text = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString() + crlf;
             text += cfg.GetStr(CfgItem.proclabel) + ": " + proc.Trim() + crlf + crlf;
             text += defectLbl;

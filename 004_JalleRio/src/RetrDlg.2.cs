@@ -151,17 +151,17 @@ namespace JalleRio {
                     int val;
 
                     if (spc) {
-                        val = cfg.GetInt(CfgItem.Retr_SPCChartView);
+                        val = cfg.GetInt(CfgItem.singleviewspc);
                         if (val > 0) {
                             selectCharts(lstSingle, val, 1);
                         }
 
-                        val = cfg.GetInt(CfgItem.Retr_SPCMultChartView);
+                        val = cfg.GetInt(CfgItem.multviewspc);
                         if (val > 0 && options.ExternalData == false) {
                             selectCharts(lstMult, val, 100);
                         }
                     } else {
-                        val = cfg.GetInt(CfgItem.Retr_DMSChartView);
+                        val = cfg.GetInt(CfgItem.singleviewdms);
                         if (val > 0 && options.ExternalData == false) {
                             selectCharts(lstSingle, val, 200);
                         }
@@ -174,12 +174,12 @@ namespace JalleRio {
                             optProc.Checked = true;
                         }
 
-                        val = cfg.GetInt(CfgItem.Retr_DMSSingleMultChartView);
+                        val = cfg.GetInt(CfgItem.singlemultviewdms);
                         if (val > 0) {
                             selectCharts(lstSingleMult, val, 300);
                         }
 
-                        val = cfg.GetInt(CfgItem.Retr_DMSMultChartView);
+                        val = cfg.GetInt(CfgItem.multviewdms);
                         if (val > 0 && options.ExternalData == false) {
                             selectCharts(lstMult, val, 400);
                         }
@@ -431,7 +431,7 @@ namespace JalleRio {
             } else {
                 // The contribution setting decides which DMS charts are offered in the single and
                 // single/multiple lists.
-                int contribution = cfg.GetInt(CfgItem.HSIRetr_Contribution);
+                int contribution = cfg.GetInt(CfgItem.paretoviewavailable);
                 List<ChartType> lst = Charts.DMSSingleCharts(contribution, false);
                 foreach (ChartType i in lst) {
                     li = hsiChart(i);

@@ -293,9 +293,9 @@ namespace JalleRio
                     {
                         lvProc.AllowMultiselect = options.AllowMultSPCStandards;
                         lblList.Visible = true;
-                        optPN.Text = cfg.GetStr(CfgItem.PARTNO);
+                        optPN.Text = cfg.GetStr(CfgItem.partlabel);
                         optPN.Visible = true;
-                        optProc.Text = HSIStrings.GetResourceString(Properties.Resources.ShortRunProcList, cfg.GetStr(CfgItem.PROCESS));
+                        optProc.Text = HSIStrings.GetResourceString(Properties.Resources.ShortRunProcList, cfg.GetStr(CfgItem.proclabel));
                         optProc.Visible = true;
                         // The trace chooser is hidden when there is only one choice. Setting index
                         // 0 still selects it.
@@ -341,9 +341,9 @@ namespace JalleRio
             // option.
             lvProc.AllowMultiselect = true;
             lblList.Visible = true;
-            optPN.Text = cfg.GetStr(CfgItem.PARTNO);
+            optPN.Text = cfg.GetStr(CfgItem.partlabel);
             optPN.Visible = true;
-            optProc.Text = cfg.GetStr(CfgItem.PROCESS);
+            optProc.Text = cfg.GetStr(CfgItem.proclabel);
             optProc.Visible = true;
             allProc = new HSIItem[lvProc.Items.Count];
             lvProc.Items.CopyTo(ref allProc, 0);
@@ -860,11 +860,11 @@ namespace JalleRio
                 string label = string.Empty;
                 if (optProc.Checked)
                 {
-                    label = cfg.GetStr(CfgItem.PROCESS);
+                    label = cfg.GetStr(CfgItem.proclabel);
                 }
                 else
                 {
-                    label = cfg.GetStr(CfgItem.PARTNO);
+                    label = cfg.GetStr(CfgItem.partlabel);
                 }
                 HSIMsg.Show(HSIStrings.GetResourceString(Properties.Resources.NoPartsSelected, label));
                 if (tabCntrl.SelectedIndex != 0)

@@ -360,9 +360,9 @@ namespace JalleRio
                         else
                         {
                             if (spc)
-                                nd.Value = cfg.GetStr(CfgItem.PeriodsV);
+                                nd.Value = cfg.GetStr(CfgItem.periodspc);
                             else
-                                nd.Value = cfg.GetStr(CfgItem.PeriodsD);
+                                nd.Value = cfg.GetStr(CfgItem.perioddms);
                         }
                         // The node text is rebuilt and recolored after the value changes, so the
                         // tree shows the new setting.
@@ -516,7 +516,7 @@ namespace JalleRio
             // Indexes 0 and 1 show the plain description header. Higher indexes show a numbered
             // variable, so index 3 gives "<StdVar> 2".
             if (searchByComboBox.SelectedIndex <= 1 && spc)
-                hl.Columns[1].Text = spc ? Properties.Resources.Description : cfg.GetCfgStr(CfgItem.Part);
+                hl.Columns[1].Text = spc ? Properties.Resources.Description : cfg.GetCfgStr(CfgItem.partlabel);
             else if (spc)
                 hl.Columns[1].Text = string.Format("{0} {1}", StdStr.StdVar, searchByComboBox.SelectedIndex - 1);
             // An active search is reapplied against the snapshot of the list now shown.
@@ -676,14 +676,14 @@ namespace JalleRio
                 string qname = name;
                 // An empty name falls back to the default skin configured for the current mode.
                 if (name == string.Empty)
-                    qname = Main.Config().GetStr(CfgItem.ChartSkinSPC);
+                    qname = Main.Config().GetStr(CfgItem.chtskindefaultspc);
                 doc = rpt.GetText(qname, DRANERELReportType.SPCChartSkin, false);
             }
             else
             {
                 string qname = name;
                 if (name == string.Empty)
-                    qname = Main.Config().GetStr(CfgItem.ChartSkinDMS);
+                    qname = Main.Config().GetStr(CfgItem.chtskindefaultdms);
                 doc = rpt.GetText(qname, DRANERELReportType.DMSChartSkin, false);
             }
             // An empty text means no stored skin matched the name. The dialog is left as it was.
@@ -846,7 +846,7 @@ namespace JalleRio
             if(string.IsNullOrEmpty(chartskin))
             {
                 // A null or empty skin name falls back to the default configured for the mode.
-                chartskin = spc ? Main.Config().GetStr(CfgItem.ChartSkinSPC) : Main.Config().GetStr(CfgItem.ChartSkinDMS);
+                chartskin = spc ? Main.Config().GetStr(CfgItem.chtskindefaultspc) : Main.Config().GetStr(CfgItem.chtskindefaultdms);
             }
             retrChoices.ChartSkin = chartskin;
             RetrDlgOptions options = new RetrDlgOptions(RetrDlgOptions.RetrMode.ExistingChart);

@@ -198,7 +198,7 @@ namespace JalleRio
             if (!string.IsNullOrEmpty(retrChoices.ChartSkin)) { applyChartSkin(retrChoices.ChartSkin); }
             else if (spc && !options.SettingsOnly)
             {
-                string defaultChartSkin = Main.Config().GetStr(CfgItem.ChartSkin);
+                string defaultChartSkin = Main.Config().GetStr(CfgItem.chtskindefaultspc);
                 if (defaultChartSkin != CfgStr.chtskinnone)
                 {
                     applyChartSkin(defaultChartSkin);
@@ -206,7 +206,7 @@ namespace JalleRio
             }
             else if (!spc && !options.SettingsOnly)
             {
-                string defaultChartSkin = Main.Config().GetStr(CfgItem.DMSChartSkin);
+                string defaultChartSkin = Main.Config().GetStr(CfgItem.chtskindefaultdms);
                 if (defaultChartSkin != CfgStr.chtskinnone)
                 {
                     applyChartSkin(defaultChartSkin);

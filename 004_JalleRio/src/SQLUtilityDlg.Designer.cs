@@ -34,8 +34,8 @@ namespace JalleRio {
         public SQLUtilityDlg(string rtf) {
             InitializeComponent();
             rtb.Text = rtf;
-            lblPart.Text = "[[part]] - " + Main.Config().GetCfgStr(CfgItem.PartNumberLabel367);
-            lblProc.Text = "[[proc]] - " + Main.Config().GetCfgStr(CfgItem.OperationLabel369);
+            lblPart.Text = "[[part]] - " + Main.Config().GetCfgStr(CfgItem.partlabel);
+            lblProc.Text = "[[proc]] - " + Main.Config().GetCfgStr(CfgItem.proclabel);
             List<int> show = Main.Config().DefinedTrace(false);
             String tmp = String.Empty; 
             foreach (int i in show) {

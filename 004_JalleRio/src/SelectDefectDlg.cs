@@ -46,8 +46,8 @@ namespace JalleRio
         {
             InitializeComponent();
             
-            Text = HSIStrings.GetResourceString(Resources.AddItem, Main.Config().GetStr(CfgItem.ItemCaption));
-            lblD.Text = HSIStrings.GetResourceString(Resources.SelectItem, Main.Config().GetStr(CfgItem.ItemCaption));
+            Text = HSIStrings.GetResourceString(Resources.AddItem, Main.Config().GetStr(CfgItem.dfctlabel));
+            lblD.Text = HSIStrings.GetResourceString(Resources.SelectItem, Main.Config().GetStr(CfgItem.dfctlabel));
 
             // fillList adds every listed description to the caller's list, so that list grows.
             fillList(process, selected);

@@ -34,14 +34,14 @@ namespace JalleRio
 
         private HSIADO ado = Main.ADO();
         private DRANERELCfg cfg = Main.Config();
-        private string defectsLabel = Main.Config().GetStr(CfgItem.Defects);
+        private string defectsLabel = Main.Config().GetStr(CfgItem.dfctlabel_p);
         private List<ListItem> fullAvailableList = new List<ListItem>();  // list of ListItems representing all available defects
         private System.ComponentModel.IContainer components = null;
 
         public SelectedDefectsDlg(string comboSel)
         {
             InitializeComponent();
-            this.lblSelDfct.Text = this.lblSelDfct.Text.Replace("[defects]", this.cfg.GetCfgStr(CfgItem.Defects));
+            this.lblSelDfct.Text = this.lblSelDfct.Text.Replace("[defects]", this.cfg.GetCfgStr(CfgItem.dfctlabel_p));
             this.Text = DRANERELStrings.GetResourceString(Properties.Resources.SelectItem, this.defectsLabel);
             this.lblAll.Text = DRANERELStrings.GetResourceString(Properties.Resources.Available, this.defectsLabel);
             this.lblSel.Text = DRANERELStrings.GetResourceString(Properties.Resources.Selected, this.defectsLabel);
@@ -128,7 +128,7 @@ namespace JalleRio
                 this.btnDown.Visible = true;
                 // The label is filled with the lower-cased defect label here and with the TaRoot
                 // label in single mode.
-                this.lblSelDfct.Text = this.lblSelDfct.Text.Replace("[defects]", this.cfg.GetCfgStr(CfgItem.Defects).ToLower());
+                this.lblSelDfct.Text = this.lblSelDfct.Text.Replace("[defects]", this.cfg.GetCfgStr(CfgItem.dfctlabel_p).ToLower());
             }
             else
             {

@@ -157,7 +157,7 @@ namespace JalleRio
         private void fillBtn_Click(object sender, EventArgs e)
         {
             bool matchCase = false;
-            string partStr = Cfg.GetStr(CfgItem.dms_Gen_Col1Name);
+            string partStr = Cfg.GetStr(CfgItem.partlabel);
             string msgToUse = HSIStrings.GetResourceString(Resources.FillPartProcList, partStr);
             string captionToUse = HSIStrings.GetResourceString(Resources.FillPartProcBeginsWith, partStr);
             SearchDlg dlg = new SearchDlg(msgToUse,captionToUse,"",matchCase);
@@ -558,18 +558,18 @@ namespace JalleRio
         {
             if (Fill == FillType.DMSPartnoProc)
             {
-                stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.dms_Gen_Col1Name));
-                stdList.Columns[1].Text = stdList.Columns[1].Text.Replace("[Col2]", Cfg.GetStr(CfgItem.dms_Gen_Col2Name));
+                stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.partlabel));
+                stdList.Columns[1].Text = stdList.Columns[1].Text.Replace("[Col2]", Cfg.GetStr(CfgItem.proclabel));
             }
             else if (Fill == FillType.SPCPartno || Fill == FillType.ProcessSpec)
             {
-                stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.dms_Gen_Col1Name));
+                stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.partlabel));
                 stdList.Columns[1].Text = stdList.Columns[1].Text.Replace("[Col2]", Main.StatsLabels().LabelSPC(VStatItem.Specification));
 
             }
             else
             {
-                stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.dms_Gen_Col2Name));
+                stdList.Columns[0].Text = stdList.Columns[0].Text.Replace("[Col1]", Cfg.GetStr(CfgItem.proclabel));
                 // Process-only mode has one column. Removing the second column makes the Load
                 // handler give the first column four fifths of the width.
                 stdList.Columns.RemoveAt(1);

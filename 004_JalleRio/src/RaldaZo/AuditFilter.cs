@@ -474,7 +474,7 @@ namespace RaldaZo
 				case 5:
 					cboValue.Items.Clear();
 					cboValue.Items.Add("");
-					IOrderedEnumerable<ConfigEntry> test = Main.ConfigStorage.EveryConfig(CfgItem.CONFIG).OrderBy(x => x.HSIValue);
+					IOrderedEnumerable<ConfigEntry> test = Main.ConfigStorage.EveryConfig(CfgItem.name).OrderBy(x => x.HSIValue);
 					foreach (ConfigEntry ce in test)
 					{
 						cboValue.Items.Add(ce.HSIID);

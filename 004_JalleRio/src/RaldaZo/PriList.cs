@@ -75,7 +75,7 @@ namespace RaldaZo
 		private void ResetLists()
 		{
 			cboPriLstSPC.Items.Clear();
-			ListItem li = new ListItem(cfg.GetCfgStr(CfgItem.PartData), 0);
+			ListItem li = new ListItem(cfg.GetCfgStr(CfgItem.partlabel), 0);
 			cboPriLstSPC.Items.Add(li);
 			li = new ListItem(Resources.Desktop, 1);
 			cboPriLstSPC.Items.Add(li);
@@ -97,7 +97,7 @@ namespace RaldaZo
 			cboPriLstSPC.SelectedIndex = 0;
 
 			cboPriLstDMS.Items.Clear();
-			li = new ListItem(cfg.GetCfgStr(CfgItem.PartData) + '\\' + cfg.GetCfgStr(CfgItem.PartData2), 101);
+			li = new ListItem(cfg.GetCfgStr(CfgItem.partlabel) + '\\' + cfg.GetCfgStr(CfgItem.proclabel), 101);
 			cboPriLstDMS.Items.Add(li);
 			cboPriLstDMS.SelectedIndex = 0;
 		}
@@ -202,7 +202,7 @@ namespace RaldaZo
 			{
 			case 101:
 				sql = "Select PARTNO, PROCESS From " + cfg.GetTable(TableName.Dstds) + " Order By PARTNO, PROCESS";
-				label = cfg.GetCfgStr(CfgItem.PartData2);
+				label = cfg.GetCfgStr(CfgItem.proclabel);
 				priorlist = DRANERELPriority.GetList(ado, cfg, cboLogins.Text, false);
 				break;
 			}

@@ -29,8 +29,8 @@ namespace JalleRio.Scripting.Design
             this.retr = retr;
             this.main = main;
 
-            partlbl = main.cfg.GetStr(CfgItem.partlbl);
-            proclbl = main.cfg.GetStr(CfgItem.proclbl);
+            partlbl = main.cfg.GetStr(CfgItem.partlabel);
+            proclbl = main.cfg.GetStr(CfgItem.proclabel);
             procRdo.Text = proclbl;
             // The designer text holds the [Proc] and [PN] placeholders, so this must run before
             // SetDisplay copies the radio text into the group caption.

@@ -219,7 +219,7 @@ namespace JalleRio.Scripting.Engines
                                 priority = pndlg.AddToPriority();
 
                                 if (SPCStandard.Exists(Main.ADO(), Main.Config(), Part, 0))
-                                    DRANERELMsg.Show(DRANERELStrings.GetResourceString(Properties.Resources.ItemAlreadyExists, Main.Config().GetStr(CfgItem.PartLbl), Part));
+                                    DRANERELMsg.Show(DRANERELStrings.GetResourceString(Properties.Resources.ItemAlreadyExists, Main.Config().GetStr(CfgItem.partlabel), Part));
                                 else break;
                             }
                             else
@@ -245,7 +245,7 @@ namespace JalleRio.Scripting.Engines
                                 priority = dmdlg.AddToPriority();
 
                                 if (DMSStandard.Exists(Main.ADO(), Main.Config(), Part, proc))
-                                    DRANERELMsg.Show(DRANERELStrings.GetResourceString(Properties.Resources.ItemAlreadyExists, Main.Config().GetStr(CfgItem.PartLbl), Part + " " + proc));
+                                    DRANERELMsg.Show(DRANERELStrings.GetResourceString(Properties.Resources.ItemAlreadyExists, Main.Config().GetStr(CfgItem.partlabel), Part + " " + proc));
                                 else break;
                             }
                             else
