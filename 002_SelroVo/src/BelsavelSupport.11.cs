@@ -208,9 +208,9 @@ namespace SelroVo
 				case ChartType.Pxbarr:
 				case ChartType.PXdbR:
 					return 25;
-				case ChartType.Scatter:
-				case ChartType.Trend:
-				case ChartType.EWMA:
+				case ChartType.SpcScatterChart:
+				case ChartType.SpcTrendChart:
+				case ChartType.SpcEwmaChart:
 					return 10;
 				default: return 1;
 			}
@@ -233,16 +233,16 @@ namespace SelroVo
 			{
 				// For Xbarr, rangeChart 1 selects the XMR subtitle, 2 selects the X-bar sigma
 				// subtitle, and any other value selects X-bar R.
-				case ChartType.Xbarr: if (rangeChart == 1) return CS.XMRSubTitle; if (rangeChart == 2) return CS.XBarSigmaSubTitle; return CS.XBarRSubTitle;
-				case ChartType.ColumnChart: return CS.CombinationChart;
-				case ChartType.Cusum: return CS.CusumXBarRSubTitle;
-				case ChartType.EWMA: secondaryChart = false; return CS.EWMAChart;
-				case ChartType.MovingAverageChart: return CS.MovingAverageChart;
-				case ChartType.Scatter: secondaryChart = false; return CS.ScatterChart;
-				case ChartType.Timeaxis: return CS.TimeAxisChart;
-				case ChartType.Trend: secondaryChart = false; return CS.TrendChart;
-				case ChartType.XBarMR: if (rangeChart == 2) return CS.XBarMRSigma; return CS.XBarMRRange;
-				case ChartType.MultiCharts:
+				case ChartType.SpcControlChart: if (rangeChart == 1) return CS.XMRSubTitle; if (rangeChart == 2) return CS.XBarSigmaSubTitle; return CS.XBarRSubTitle;
+				case ChartType.SpcCombinationChart: return CS.CombinationChart;
+				case ChartType.SpcCusumChart: return CS.CusumXBarRSubTitle;
+				case ChartType.SpcEwmaChart: secondaryChart = false; return CS.EWMAChart;
+				case ChartType.SpcMovingAverageChart: return CS.MovingAverageChart;
+				case ChartType.SpcScatterChart: secondaryChart = false; return CS.ScatterChart;
+				case ChartType.SpcTimeAxisChart: return CS.TimeAxisChart;
+				case ChartType.SpcTrendChart: secondaryChart = false; return CS.TrendChart;
+				case ChartType.SpcXBarMRRange: if (rangeChart == 2) return CS.XBarMRSigma; return CS.XBarMRRange;
+				case ChartType.SpcMultCharts:
 					{
 						// MultChart 0 and 4 show no secondary chart, 1 and 5 show no primary
 						// chart, and 3 shows neither. Values 2 and above 5 keep both.
@@ -295,7 +295,7 @@ namespace SelroVo
 			spcCC.PrimaryChart.Footer.ChartObjEnable = 0;
 			if (chartOptions.SmartLimits != SmartChartStyle.Removed)
 			{
-				if (chtEnum == ChartType.Trend)
+				if (chtEnum == ChartType.SpcTrendChart)
 				{
 					string trendLineString = DRANERELStrings.GetResourceString(CS.RegressionLine, chtFamily.StatStr(statIndex, VStatItem.Y_Coeff), chtFamily.StatStr(statIndex, VStatItem.X_Coeff));
 					if (chtFamily.BrushedData) trendLineString = ChartStr.BrushedData + "   " + trendLineString;
@@ -427,21 +427,21 @@ namespace SelroVo
 				// Control Limits
 				Limits xCht = Limits.Xchart;
 				Limits rCht = Limits.Rchart;
-				if (chtEnum == ChartType.Cusum)
+				if (chtEnum == ChartType.SpcCusumChart)
 				{
 					xCht = Limits.CusumXChart;
 					rCht = Limits.CusumRChart;
 				}
-				else if (chtEnum == ChartType.EWMA)
+				else if (chtEnum == ChartType.SpcEwmaChart)
 				{
 					xCht = Limits.EwmaChart;
 				}
-				else if (chtEnum == ChartType.MovingAverageChart || (chtEnum == ChartType.MultiCharts && chartOptions.MultChart > 3))
+				else if (chtEnum == ChartType.SpcMovingAverageChart || (chtEnum == ChartType.SpcMultCharts && chartOptions.MultChart > 3))
 				{
 					xCht = Limits.MovingAverageChart;
 					rCht = Limits.MARangeChart;
 				}
-				else if (chtEnum == ChartType.Trend)
+				else if (chtEnum == ChartType.SpcTrendChart)
 				{
 					xCht = Limits.ScatterChart;
 				}
@@ -457,7 +457,7 @@ namespace SelroVo
 				DoIndLimits(spc1, xCht, statIndex);
 
 				// Label positioning is skipped for MultiCharts.
-				if (chtEnum != ChartType.MultiCharts)    // IR23339
+				if (chtEnum != ChartType.SpcMultCharts)    // IR23339
 				{
 					positionLimitLabels(spc1);
 				}
@@ -553,7 +553,7 @@ namespace SelroVo
 		private void DoControlLimits(SPCChartBase spc1, Limits xCht, Limits rCht, int totalSG, int statIndex)
 		{
 			// Trend Chart
-			if (chtEnum == ChartType.Trend)
+			if (chtEnum == ChartType.SpcTrendChart)
 			{
 				DoTrendLimits(spc1, xCht, totalSG, statIndex);
 			}
@@ -562,7 +562,7 @@ namespace SelroVo
 				ChartType ct = chtEnum;
 				// MultiCharts modes greater than 3 take their limits as a moving-average chart,
 				// matching the choice made in DoLimits.
-				if (chtEnum == ChartType.MultiCharts && chartOptions.MultChart > 3) ct = ChartType.MovingAverageChart;
+				if (chtEnum == ChartType.SpcMultCharts && chartOptions.MultChart > 3) ct = ChartType.SpcMovingAverageChart;
 
 				// Grouping
 				Group groupLimits = chtFamily.ChartLimits(statIndex, ct);
@@ -574,7 +574,7 @@ namespace SelroVo
 					// Grouped limits apply only when there is more than one decimal group. EWMA
 					// and moving-average charts, including MultiCharts modes above 3, keep the
 					// limits from ChartLimits.
-					if (num > 1 && chtEnum != ChartType.EWMA && chtEnum != ChartType.MovingAverageChart && ct != ChartType.MovingAverageChart)
+					if (num > 1 && chtEnum != ChartType.SpcEwmaChart && chtEnum != ChartType.SpcMovingAverageChart && ct != ChartType.SpcMovingAverageChart)
 					{
 						List<Group> groups = (List<Group>)chtFamily.GroupLimits(statIndex);
 						if (groups.Count > 0) groupLimits = groups[0];
@@ -628,7 +628,7 @@ namespace SelroVo
 				}
 
 				// Range
-				if (chtEnum == ChartType.XBarMR)
+				if (chtEnum == ChartType.SpcXBarMRRange)
 				{
 					// This condition decides which range set goes to the secondary chart and which
 					// to the tertiary chart. The limit indexes 3 to 5 always belong to the
@@ -712,17 +712,17 @@ namespace SelroVo
 				string lineLabel = chartOptions.GetLabel(Labels._LCL);
 				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
 				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
 
 				lineLabel = chartOptions.GetLabel(Labels._UCL);
 				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
 				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
 
 				lineLabel = chartOptions.GetLabel(Labels._CL);
 				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
 				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
-				if (chtEnum == ChartType.XBarMR) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts._ControlLimits);
 
 				#region Primary Chart
 				int limitValue = (int)chartOptions.GetLimits(xCht);
@@ -763,7 +763,7 @@ namespace SelroVo
 				}
 				else
 				{
-					if (chtEnum == ChartType.XBarMR)
+					if (chtEnum == ChartType.SpcXBarMRRange)
 					{
 						// This condition must stay identical to the one used when the range limits
 						// were set, or a limit could be hidden on the chart that actually received
@@ -800,7 +800,7 @@ namespace SelroVo
 					// the group subgroup size is 1, the secondary chart gets the LCLr/UCLr/RBar
 					// set and the tertiary gets the r2 set; otherwise they trade places. These
 					// checks must mirror the assignments made earlier in this method.
-					if (chtEnum == ChartType.XBarMR)
+					if (chtEnum == ChartType.SpcXBarMRRange)
 					{
 						if (rangeChart == 1 || groupLimits.GroupSS == 1)
 						{
@@ -827,7 +827,7 @@ namespace SelroVo
 				}
 				else
 				{
-					if (chtEnum == ChartType.XBarMR)
+					if (chtEnum == ChartType.SpcXBarMRRange)
 					{
 						if (rangeChart == 1 || groupLimits.GroupSS == 1)
 						{

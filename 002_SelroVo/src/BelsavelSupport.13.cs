@@ -27,24 +27,24 @@ namespace SelroVo {
 			colors.Add(new Color());
 			colors.Add(new Color());
 			switch (ct) {
-				case ChartType.OEEOEEDetails:
-				case ChartType.OEEOEEwithAvail:
+				case ChartType.DmsOEE:
+				case ChartType.DmsMultOEE:
 					markers[0] = Markers.OEETotalOEE;
 					break;
-				case ChartType.OEEAvailDetails:
-				case ChartType.OEEAvailwithOEE:
+				case ChartType.DmsOEEAvail:
+				case ChartType.DmsMultOEEAvail:
 					markers[0] = Markers.OEEAvailability;
 					break;
-				case ChartType.OEEPerfDetails:
-				case ChartType.OEEPerfwithOEE:
+				case ChartType.DmsOEEPerf:
+				case ChartType.DmsMultOEEPerf:
 					markers[0] = Markers.OEEEfficiency;
 					break;
-				case ChartType.OEEQualDetails:
-				case ChartType.OEEQualwithOEE:
+				case ChartType.DmsOEEQual:
+				case ChartType.DmsMultOEEQual:
 					markers[0] = Markers.Quality;
 					break;
-				case ChartType.OEEAllDetails:
-				case ChartType.OEEAllwithOEE: {
+				case ChartType.DmsOEECombined:
+				case ChartType.DmsMultOEECombined: {
 					markers[0] = Markers.Quality;
 					markers[1] = Markers.OEETotalOEE;
 					markers[2] = Markers.OEEAvailability;

@@ -234,7 +234,7 @@ namespace SelroVo
 
 			spcH.ThreeD = chartOptions.Bar3D;
 
-			if (chtEnum == ChartType.ChartMultiple)
+			if (chtEnum == ChartType.SpcMultCharts)
 			{
 				DoHTitlesMulti(statIndex, chartCounter);
 			}
@@ -253,7 +253,7 @@ namespace SelroVo
 
 			DoHCurve(statIndex);
 			// In multiple-chart mode the chart is not built here; building is left to the caller.
-			if (chtEnum != ChartType.ChartMultiple)
+			if (chtEnum != ChartType.SpcMultCharts)
 			{
 				spcH.BuildChart();
 			}

@@ -96,7 +96,7 @@ namespace SelroVo
         {
             parentForm = pf;
             dashboard = new Dashboard(pf);
-            chtEnum = ChartType.DashBoard;
+            chtEnum = ChartType.Dashboard;
             chtFamily = null;
             chartOptions = null;
             dgView = null;

@@ -370,7 +370,7 @@ namespace SelroVo
 
             string subTitleString = this.GetSubTitle(ref this.secondaryChart, ref this.primaryChart);
 
-            DataTable dt = this.chtFamily.Data(0, ChartType.ChartDPU);
+            DataTable dt = this.chtFamily.Data(0, ChartType.DmsDPUChart);
 
             // PerfLimits is read as "first|second". The first part must convert to an integer or
             // Convert.ToInt32 throws. The second part is optional, and tenX stays -1 when it is
@@ -441,8 +441,8 @@ namespace SelroVo
             DoGridLines(spcCC.PrimaryChart.XGrid, spcCC.PrimaryChart.YGrid);
             spcCC.ThreeD = chartOptions.Bar3D;
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.ShowDatapointValue = false;
-            if (chtEnum == ChartType.ChartDPUActual ||
-                chtEnum == ChartType.DMSDPU ||
+            if (chtEnum == ChartType.DmsDPUChart ||
+                chtEnum == ChartType.DmsMultDPUChart ||
                 chtEnum == ChartType.ChartDPUAdjustActual ||
                 chtEnum == ChartType.DMSDPUAdjustActual)
             {
@@ -452,7 +452,7 @@ namespace SelroVo
                 }
                 spcCC.PrimaryChart.ProcessVariableData.BarPlot.ShowDatapointValue = chartOptions.DPUDisplayValues;
             }
-            if (chtEnum == ChartType.ChartDPUCost || chtEnum == ChartType.DMSDPUCost)// DPU COST FORMAT
+            if (chtEnum == ChartType.DmsCostChart || chtEnum == ChartType.DmsMultCostChart)// DPU COST FORMAT
             {
                 if (chartOptions.DPUCostBar)
                 {
@@ -510,7 +510,7 @@ namespace SelroVo
             spcOEE.IsBarPlot = chartOptions.OEEDispBars;
             spcOEE.ShowDataLabels = chartOptions.OEEDispVals;
             chtFamily.IsStatInt(0, DStatItem.CurPrec, ref numDecs);
-            DataTable dt = chtFamily.Data(0, ChartType.ChartOEE);
+            DataTable dt = chtFamily.Data(0, ChartType.DmsOEE);
 
             List<String> lnNames = new List<string>() {
                                     chtFamily.StatLabel(DStatItem.AvailLabel),

@@ -490,20 +490,20 @@ namespace SelroVo
             bool multiBar = false;
             switch (chtEnum)
             {
-                case ChartType.AVAIL:
-                case ChartType.ODAVAIL:
+                case ChartType.DmsOEEAvail:
+                case ChartType.DmsMultOEEAvail:
                     valCols = new string[] { DDetailColumn.Available.ToString() };
                     break;
-                case ChartType.QUAL:
-                case ChartType.ODQUAL:
+                case ChartType.DmsOEEQual:
+                case ChartType.DmsMultOEEQual:
                     valCols = new string[] { DDetailColumn.Quality.ToString() };
                     break;
-                case ChartType.PERFORM:
-                case ChartType.ODPERFORM:
+                case ChartType.DmsOEEPerf:
+                case ChartType.DmsMultOEEPerf:
                     valCols = new string[] { DDetailColumn.Produced.ToString() };
                     break;
-                case ChartType.EFF:
-                case ChartType.ODEFF:
+                case ChartType.DmsOEE:
+                case ChartType.DmsMultOEE:
                     valCols = new string[] { DDetailColumn.Utilization.ToString() };
                     break;
                 default:

@@ -101,8 +101,8 @@ namespace SelroVo
                     number_decs += "%";
                     break;
 
-                case ChartType.CostPareto:
-                case ChartType.IndivCostPareto:
+                case ChartType.DmsParetoCostPctDfctCost:
+                case ChartType.DmsMultParetoCostPctDfctCost:
                     value_decs = "C" + cost_num_decs;
                     if (chartOptions.DMSCost == (int)DMSCost.SQCost)
                     {
@@ -119,8 +119,8 @@ namespace SelroVo
                     number_decs += "%";
                     break;
 
-                case ChartType.WtCostPareto:
-                case ChartType.IndivWtCostPareto:
+                case ChartType.DmsParetoCostPctTotalCost:
+                case ChartType.DmsMultParetoCostPctTotalCost:
                     value_decs = "C" + cost_num_decs;
                     if (chartOptions.DMSCost == (int)DMSCost.SQCost)
                     {
@@ -137,14 +137,14 @@ namespace SelroVo
                     number_decs += "%";
                     break;
 
-                case ChartType.DefPerUnit:
-                case ChartType.IndivDefPerUnit:
+                case ChartType.DmsParetoDfctPerUnit:
+                case ChartType.DmsMultParetoDfctPerUnit:
                     col_val = DDetailColumn.CountPercent.ToString();
                     spcP.AxisTitleCumulative.TextString = HSIStrings.GetResourceString(ChartStr.DefectsperUnit, cfg.GetStr(CfgItem.dfctlabel_p), cfg.GetStr(CfgItem.unitlabel));
                     break;
 
-                case ChartType.Sigma:
-                case ChartType.IndivSigma:
+                case ChartType.DmsParetoSigma:
+                case ChartType.DmsMultParetoSigma:
                     col = DDetailColumn.DPMO.ToString();
                     col_val = DDetailColumn.SigmaLevel.ToString();
                     spcP.AxisTitleCounts.TextString = chtFamily.StatStr(0, DStatItem.StatsName) + " " + ChartStr.SigmaLevel;
@@ -170,7 +170,7 @@ namespace SelroVo
             }
 
             // The cumulative line needs two or more categories and is never shown on sigma charts.
-            if (chartOptions.ParetoCumulativeLineOn && chtEnum != ChartType.Sigma && chtEnum != ChartType.IndivSigma && data.Rows.Count != 1 && chartOptions.MaxCats != 1)
+            if (chartOptions.ParetoCumulativeLineOn && chtEnum != ChartType.DmsParetoSigma && chtEnum != ChartType.DmsMultParetoSigma && data.Rows.Count != 1 && chartOptions.MaxCats != 1)
             {
                 spcP.AxisCumulative.ChartObjEnable = 1;
                 spcP.AxisLabCumulative.ChartObjEnable = 1;
@@ -209,7 +209,7 @@ namespace SelroVo
                     valuestr += "  " + count.ToString(value_decs);
                 // Sigma charts plot the sigma level as the bar height; the other types turn the
                 // percent column into a fraction, to match the "%" number format.
-                if (chtEnum == ChartType.Sigma || chtEnum == ChartType.IndivSigma)
+                if (chtEnum == ChartType.DmsParetoSigma || chtEnum == ChartType.DmsMultParetoSigma)
                     count = value;
                 else
                     value /= 100.0;
@@ -224,7 +224,7 @@ namespace SelroVo
                 bool hideothers = chartOptions.ParetoHideOther;
                 // For sigma charts, or when the other bar is hidden, only the single next row is
                 // used and it is shown under its own defect name instead of being summed.
-                if ((chtEnum == ChartType.Sigma || chtEnum == ChartType.IndivSigma) || hideothers)
+                if ((chtEnum == ChartType.DmsParetoSigma || chtEnum == ChartType.DmsMultParetoSigma) || hideothers)
                     others_rows = num_rows + 1;
                 string othersStr = ChartStr.OtherBar;
                 double others_val = 0;
@@ -243,13 +243,13 @@ namespace SelroVo
                         others_count += Convert.ToDouble(others_valuestr);
                 }
                 string value_str = string.Empty;
-                if ((chtEnum == ChartType.Sigma || chtEnum == ChartType.IndivSigma) || hideothers)
+                if ((chtEnum == ChartType.DmsParetoSigma || chtEnum == ChartType.DmsMultParetoSigma) || hideothers)
                 {
                     othersStr = data.Rows[num_rows][col_label].ToString().Trim();
                     value_str = othersStr;
                     if (chartOptions.DisplayParetoValues)
                         value_str += "  " + others_val.ToString(value_decs);
-                    if (chtEnum == ChartType.Sigma || chtEnum == ChartType.IndivSigma)
+                    if (chtEnum == ChartType.DmsParetoSigma || chtEnum == ChartType.DmsMultParetoSigma)
                         others_val = others_count;
                     else
                         others_count /= 100.0;
@@ -268,7 +268,7 @@ namespace SelroVo
                 spcP.AddCategoryItem(others_val, value_str, others_count, numberstr);
             }
 
-            if (chartOptions.DisplayParetoValues || chtEnum == ChartType.Sigma || chtEnum == ChartType.IndivSigma)
+            if (chartOptions.DisplayParetoValues || chtEnum == ChartType.DmsParetoSigma || chtEnum == ChartType.DmsMultParetoSigma)
             {
                 spcP.AxisCount.ChartObjEnable = 1;
                 spcP.AxisLabCounts.ChartObjEnable = 1;
@@ -367,7 +367,7 @@ namespace SelroVo
             spcSP.ScatterSymbol = chartOptions.GetMarkerType(Markers.DataPoint);
             spcSP.ScatterSymbolColor = chartOptions.GetMarkerColor(Markers.DataPoint);
             spcSP.ScatterSymbolSize = chartOptions.GetMarkerWidth(Markers.DataPoint);
-            DataTable data = chtFamily.Data(0, ChartType.Scatter);
+            DataTable data = chtFamily.Data(0, ChartType.SpcScatterChart);
 
             //  Set the chart values
             int count = data.Rows.Count;
@@ -669,7 +669,7 @@ namespace SelroVo
                 if (startPeriod != 0 && chtFamily.IsStatDbl(0, DStatItem.StartGoal, ref startGoal) && groupBy <= 1000 && groupBy != 5)
                 {
                     // handle specials (Yield, Scrap Rate = Okay)
-                    bool doingYield = chtEnum == ChartType.Yield || chtEnum == ChartType.IndivYield;
+                    bool doingYield = chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart;
 
                     // if there's no sampling at all
                     if (startPeriod < 0)

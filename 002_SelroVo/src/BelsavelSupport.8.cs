@@ -19,7 +19,7 @@ namespace SelroVo
 		private void initSPCControl(object uc, bool ta, int statIndex, int chartCounter  = 0 )
 		{
 			// initialize control
-			if ( chtEnum != ChartType.XBarRMultiple)
+			if ( chtEnum != ChartType.SpcMultCharts)
 			{
 				checkPSAC(PSACType.NA);
 			}
@@ -56,7 +56,7 @@ namespace SelroVo
 			string chartTitle = GetSubTitle(ref secondaryChart, ref primaryChart);
 			defChartTitle = chartTitle;
 
-			if ( chtEnum == ChartType.XBarRMultiple )
+			if ( chtEnum == ChartType.SpcMultCharts )
 			{
 				spcCC.PrimaryChart.MainTitle.TextString = chartTitle;
 				spcCC.SecondaryChart.MainTitle.TextString = chartTitle;
@@ -64,7 +64,7 @@ namespace SelroVo
 
 			// The combo and multiple charts always keep their range chart; other kinds show it
 			// only when the range-chart option is on.
-			if (secondaryChart && chtEnum != ChartType.XBarRCombo && chtEnum != ChartType.XBarRMultiple)
+			if (secondaryChart && chtEnum != ChartType.SpcCombinationChart && chtEnum != ChartType.SpcMultCharts)
 			{
 				secondaryChart = chartOptions.ControlDrawRangeChart;
 			}
@@ -178,7 +178,7 @@ namespace SelroVo
 				if (chartOptions.XLabel !=  XLabelType.Off) spcCC.GraphStartPosX = 0.12;
 			}
 
-			if ( chtEnum == ChartType.XBarRMultiple)
+			if ( chtEnum == ChartType.SpcMultCharts)
 			{
 				DoTitlesMulti(spcCC, statIndex, chartCounter);
 			}
@@ -271,7 +271,7 @@ namespace SelroVo
 
 			// Three limit records are added here for the combo chart, one slot for each of the
 			// three charts in it; the same record object fills all three slots.
-			if (chtEnum == ChartType.XBarRCombo)
+			if (chtEnum == ChartType.SpcCombinationChart)
 			{
 				SPCControlLimitRecord record = new SPCControlLimitRecord();
 
@@ -322,7 +322,7 @@ namespace SelroVo
 				DoGridLines(spcCC.SecondaryChart.FrequencyHistogramChart.XGrid, spcCC.SecondaryChart.FrequencyHistogramChart.YGrid);
 			}
 
-			if (chtEnum == ChartType.XBarRCombo)
+			if (chtEnum == ChartType.SpcCombinationChart)
 			{
 				// In the combo chart the secondary chart plots the range column and the tertiary
 				// chart plots the stat column of the same source, per the index comments below.
@@ -365,7 +365,7 @@ namespace SelroVo
 
                 // Only multiple-chart modes 1 and 5 label the range chart's x axis; other modes
                 // leave it off.
-                if (chtEnum == ChartType.XBarRMultiple && (chartOptions.MultChart == 1 || chartOptions.MultChart == 5))
+                if (chtEnum == ChartType.SpcMultCharts && (chartOptions.MultChart == 1 || chartOptions.MultChart == 5))
 				{
 					spcCC.SecondaryChart.XAxisLab.ChartObjEnable = 1;
 				}
@@ -375,7 +375,7 @@ namespace SelroVo
 				}
 			}
 
-			if (chtEnum == ChartType.XBarRCombo)
+			if (chtEnum == ChartType.SpcCombinationChart)
 			{
 				DoAxes(spcCC.TertiaryChart.XAxisLab, spcCC.TertiaryChart.YAxisLab, spcCC.TertiaryChart.XAxis, spcCC.TertiaryChart.YAxis1);
 				DoAxes(spcCC.TertiaryChart.XAxisLab, spcCC.TertiaryChart.YAxisLab, spcCC.TertiaryChart.XAxis, spcCC.TertiaryChart.YAxis2);
@@ -388,7 +388,7 @@ namespace SelroVo
 			ChartType ct = chtEnum;
 			// Multiple-chart modes above 3 read their data as a simple or multi chart instead of
 			// the multiple chart type.
-			if (chtEnum == ChartType.XBarRMultiple && chartOptions.MultChart > 3)// muliple tertiary or double
+			if (chtEnum == ChartType.SpcMultCharts && chartOptions.MultChart > 3)// muliple tertiary or double
 			{
 				ct = ChartType.SimpleOrMultiChart;
 			}
@@ -418,7 +418,7 @@ namespace SelroVo
 				spcCC.AutoScaleSecondaryChartYRange();
 			}
 
-			if (chtEnum == ChartType.XBarRCombo)
+			if (chtEnum == ChartType.SpcCombinationChart)
 			{
 				spcCC.AutoScaleTertiaryChartYRange();
 			}
@@ -483,7 +483,7 @@ namespace SelroVo
 						spcCC.AddAnnotation(1, (int)row[VDataColumn.RowIndex.ToString()] + num, desc);
 					}
 
-					if (chtEnum == ChartType.XBarRCombo)
+					if (chtEnum == ChartType.SpcCombinationChart)
 					{
 						spcCC.TertiaryChart.AnnotationNudge = nudge;
 						spcCC.AddAnnotation(2, (int)row[VDataColumn.RowIndex.ToString()] + num, desc);
@@ -491,19 +491,19 @@ namespace SelroVo
 				}
 			}
 
-			if (chartOptions.GetSigmaStripes(chtEnum) && chtEnum != ChartType.XBarRMultiple)
+			if (chartOptions.GetSigmaStripes(chtEnum) && chtEnum != ChartType.SpcMultCharts)
 			{
 
 				DoSigmaStripes(chartOptions.SigmaStripesBasedOn, pointCount, dt, num);
 			}
 
-			if (chtEnum == ChartType.CuSum)
+			if (chtEnum == ChartType.SpcCusumChart)
 			{
 				DoCuSum(dt, pointCount, num);
 
 			}
 
-			if (chtEnum == ChartType.XBarRCombo) checkRangeCharts(statIndex);
+			if (chtEnum == ChartType.SpcCombinationChart) checkRangeCharts(statIndex);
 
 			//3/4/09 to get to rollover notes for points on a Y axis, there must be at least one object with an Notes string
 			//turn on for all points
@@ -511,7 +511,7 @@ namespace SelroVo
 
 			// The multiple chart is not rebuilt or redrawn here; the caller does that once all its
 			// charts are set up.
-			if ( chtEnum != ChartType.XBarRMultiple)
+			if ( chtEnum != ChartType.SpcMultCharts)
 			{
 				spcCC.RebuildChartUsingCurrentData();
 			}
@@ -530,7 +530,7 @@ namespace SelroVo
 					DrawDivider();
 				}
 
-				if ( chtEnum != ChartType.XBarRMultiple)
+				if ( chtEnum != ChartType.SpcMultCharts)
 				{
 					spcCC.UpdateDraw();
 				}
@@ -690,7 +690,7 @@ namespace SelroVo
 			dict.Add(VDataColumn.CL.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.CL.ToString(), DataColumnType.WithSpaces, cfg));
 
 			string c1 = VDataColumn.Stat.ToString();
-			if (chtEnum == ChartType.EWMA)
+			if (chtEnum == ChartType.SpcEwmaChart)
 			{
 				c1 = VDataColumn.EWMAValue.ToString();
 			}
@@ -719,7 +719,7 @@ namespace SelroVo
 			dict.Add(VDataColumn.StatRange.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(c2, DataColumnType.WithSpaces, cfg));
 
 
-			if (chtEnum == ChartType.XBarRCombo)
+			if (chtEnum == ChartType.SpcCombinationChart)
 			{
 				dict.Add(VDataColumn.StatR.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.StatR.ToString(), DataColumnType.WithSpaces, cfg));
 			}

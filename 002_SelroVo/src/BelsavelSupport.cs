@@ -584,7 +584,7 @@ namespace SelroVo
 
                 if (chartOptions.ShowMultCapData)
                 {
-                    DataTable dtm = chtFamily.Data(i, ChartType.Monitor);
+                    DataTable dtm = chtFamily.Data(i, ChartType.SpcMonitorTable);
                     if (dtm.Columns.Contains(VDataColumn.SetUpValue.ToString()))
                     {
                         foreach (DataRow dr in dtm.Rows)

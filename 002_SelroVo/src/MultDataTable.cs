@@ -133,7 +133,7 @@ namespace SelroVo
     public DataTable CreateMultDataTableDT()
     {
       // Uses the Control-chart data of every retrieval, in retrieval order.
-      List<DataTable> retrievals = Enumerable.Range(0, chtFamily.RetrievalCount()).Select(x => chtFamily.Data(x, ChartType.Control)).ToList();
+      List<DataTable> retrievals = Enumerable.Range(0, chtFamily.RetrievalCount()).Select(x => chtFamily.Data(x, ChartType.SpcControlChart)).ToList();
       return CreateMultDataTableDT(retrievals);
     }
 

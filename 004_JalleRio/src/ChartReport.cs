@@ -1207,21 +1207,21 @@ namespace JalleRio
 
             switch (chtType)
             {
-                case ChartType.DsnCtrlDetail:
+                case ChartType.DmsControlDetail:
                     data = ((DStats)chtFamily.StatsObj()).ControlDetail();
                     rptType = ReportType.DsnCtrlRule;
                     hsiRpt = HSIReportType.DsnCtrlRuleStd;
                     dcType = DataColumnType.dcRule;
                     break;
-                case ChartType.DMSParetoDetail:
-                case ChartType.ParetoDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsMultParetoDetail:
                     data = ((DStats)chtFamily.StatsObj()).ParetoDetail();
                     rptType = ReportType.DPUPareto;
                     hsiRpt = HSIReportType.DPUParetoStd;
                     dcType = DataColumnType.dcPareto;
                     break;
-                case ChartType.DMSDefectDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultDPUDetail:
                     data = ((DStats)chtFamily.StatsObj()).DPUDetail(true);
                     rptType = ReportType.DPUDetail;
                     hsiRpt = HSIReportType.DPUDetailStd;
@@ -1842,21 +1842,21 @@ namespace JalleRio
                         }
                     }
                     break;
-                case ChartType.DsnCtrlDetail:
+                case ChartType.DmsControlDetail:
                     rptType = ReportType.DsnCtrlRule;
                     hsiRpt = HSIReportType.DsnCtrlRuleStd;
                     dcType = DataColumnType.dcRule;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
-                case ChartType.DMSParetoDetail:
-                case ChartType.ParetoDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsMultParetoDetail:
                     rptType = ReportType.DPUPareto;
                     hsiRpt = HSIReportType.DPUParetoStd;
                     dcType = DataColumnType.dcPareto;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
-                case ChartType.DMSDefectDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultDPUDetail:
                     rptType = ReportType.DPUDetail;
                     hsiRpt = HSIReportType.DPUDetailStd;
                     dcType = DataColumnType.dcDPU;
@@ -2083,11 +2083,11 @@ namespace JalleRio
                 case ChartType.DiscreteIndividualsDataLimits:
                 case ChartType.DiscreteMultipleLimits:
                     return changeDataColumns(chtOptions, chtFamily.SPC);
-                case ChartType.DsnCtrlDetail:
-                case ChartType.DMSParetoDetail:
-                case ChartType.DMSDefectDetail:
-                case ChartType.ParetoDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsControlDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultParetoDetail:
+                case ChartType.DmsMultDPUDetail:
                     return changeDetailColumns(chtOptions, chtFamily.SPC, chartType);
                 case ChartType.Pareto:
                 case ChartType.DMSPareto:
@@ -2135,17 +2135,17 @@ namespace JalleRio
             ReportType rptType = ReportType.DsnCtrlRule;
             switch (chtType)
             {
-                case ChartType.DsnCtrlDetail:
+                case ChartType.DmsControlDetail:
                     cfgIndex = CfgItem.DCSDetailTblStd.ToString();
                     rptType = ReportType.DsnCtrlRule;
                     break;
-                case ChartType.DMSParetoDetail:
-                case ChartType.ParetoDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsMultParetoDetail:
                     cfgIndex = CfgItem.ParetoTblStd.ToString();
                     rptType = ReportType.DPUPareto;
                     break;
-                case ChartType.DMSDefectDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultDPUDetail:
                     cfgIndex = CfgItem.DPUTblStd.ToString();
                     rptType = ReportType.DPUDetail;
                     break;

@@ -476,7 +476,7 @@ namespace JalleRio
                     fillChtItem(controlLimits, CfgItem.ctrllimr, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     // The control, CUSUM, EWMA and moving average limits each get their own sigma
                     // stripes item, taken from the matching chart type.
-                    fillChtItem(controlLimits, CfgItem.ctrllimstripes, co.GetSigmaStripes(ChartType.Control));
+                    fillChtItem(controlLimits, CfgItem.ctrllimstripes, co.GetSigmaStripes(ChartType.SpcControlChart));
                     fillChtItem(LimitLinesNode, CfgItem.xBarAndRBarLimits, co.GetLimits(Limits.XBarAndRBar), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(LimitLinesNode, CfgItem.IMRChartLimits, co.GetLimits(Limits.IMRChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(LimitLinesNode, CfgItem.regeochartlimits, co.GetLimits(Limits.RegEoXChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
@@ -485,13 +485,13 @@ namespace JalleRio
                     // CUSUM range limits read the same Range value as the control range limits,
                     // but save to a separate key.
                     fillChtItem(cusumLimits, CfgItem.cusumlimr, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
-                    fillChtItem(cusumLimits, CfgItem.cusumlimstripes, co.GetSigmaStripes(ChartType.CUSUM));
+                    fillChtItem(cusumLimits, CfgItem.cusumlimstripes, co.GetSigmaStripes(ChartType.SpcCusumChart));
                     fillChtItem(cusumLimits, CfgItem.cusumc1c2, co.CusumC1C2Bar);
                     fillChtItem(ewmaLimits, CfgItem.ewmalim, co.GetLimits(Limits.EWMA), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
-                    fillChtItem(ewmaLimits, CfgItem.ewmastripes, co.GetSigmaStripes(ChartType.EWMA));
+                    fillChtItem(ewmaLimits, CfgItem.ewmastripes, co.GetSigmaStripes(ChartType.SpcEwmaChart));
                     fillChtItem(movingAveLimits, CfgItem.malimx, co.GetLimits(Limits.MovingAverage), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(movingAveLimits, CfgItem.malimr, co.GetLimits(Limits.MovingAveRange), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
-                    fillChtItem(movingAveLimits, CfgItem.malimstripes, co.GetSigmaStripes(ChartType.MovingAverage));
+                    fillChtItem(movingAveLimits, CfgItem.malimstripes, co.GetSigmaStripes(ChartType.SpcMovingAverageChart));
                     fillChtItem(controlSettingNode, CfgItem.controldrawbarchart, co.ControlDrawBarChart);
                     fillChtItem(controlSettingNode, CfgItem.controldrawinddata, co.ControlDrawIndData);
                     fillChtItem(controlSettingNode, CfgItem.controldrawrangechart, co.ControlDrawRangeChart);

@@ -33,7 +33,7 @@ namespace Tests.Charts
         [Fact]
         public void MultipleControlChartDrawsOneCellPerKey()
         {
-            var c = host.Fill(new SPCMultiControlChart(), ChartType.MultiCharts,
+            var c = host.Fill(new SPCMultiControlChart(), ChartType.SpcMultCharts,
                 host.Family(true, ChartType.SpcMultCharts, "SHAFT", "SIG"), host.Options(true));
 
             // Per cell: the means (a blank slot at each end), then centre line, LCL and UCL.
