@@ -149,5 +149,15 @@ namespace Tests.Charts
             Assert.Equal(4, c.ChartData.SampleSubgroupSize);
             Assert.Equal(new[] { 2, 4.0 }, Plotted(c.PrimaryChart));
         }
+
+        [Fact]
+        public void EwmaChartShowsNoRangeChart()
+        {
+            // The chart window passes the chart family's type; the EWMA case turns the range chart off.
+            SPCChartBase c = host.Fill(new SPCBatchVariableControlChart(), ChartType.SpcEwmaChart,
+                host.Family(true, ChartType.SpcEwmaChart, "SHAFT"), host.Options(true));
+
+            Assert.False(c.SecondaryChart.DisplayChart);
+        }
     }
 }

@@ -94,6 +94,19 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void StoredChartViewPreselectsItsChart()
+        {
+            // The single-chart view is stored under singleviewspc, one bit per chart type: 2 is the histogram.
+            cfg.SetInt(CfgItem.singleviewspc.ToString(), 2);
+            ChartType[] chosen = null;
+            using (var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart)))
+            {
+                chosen = Field<ListBox>(dlg, "lstSingle").SelectedItems.Cast<ListItem>().Select(i => (ChartType)(int)i.Data()).ToArray();
+            }
+            Assert.Equal(new[] { ChartType.SpcHistogram }, chosen);
+        }
+
+        [Fact]
         public void SettingsTreeHoldsTheRetrievalItemsAndOnlyTheChartOptionsWithKeys()
         {
             var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart));
