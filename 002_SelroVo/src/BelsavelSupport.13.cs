@@ -172,7 +172,7 @@ namespace SelroVo {
 			}
 			// The Tertiary chart is only touched for Combination charts. This check is repeated in
 			// every block that uses TertiaryChart.
-			if (chtEnum == ChartType.Combination) {
+			if (chtEnum == ChartType.SpcCombinationChart) {
 				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Process);
 				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Process);
 				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Process);
@@ -191,7 +191,7 @@ namespace SelroVo {
 					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
 					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
 				}
-				if (chtEnum == ChartType.Combination) {
+				if (chtEnum == ChartType.SpcCombinationChart) {
 					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
 					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
 				}
@@ -204,7 +204,7 @@ namespace SelroVo {
 					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = -1;
 					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = -1;
 				}
-				if (chtEnum == ChartType.Combination) {
+				if (chtEnum == ChartType.SpcCombinationChart) {
 					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = -1;
 					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = -1;
 				}
@@ -255,7 +255,7 @@ namespace SelroVo {
 
 			// Unlike the primary and secondary blocks, the tertiary block here does not set
 			// LineStyle except when markers are off.
-			if (chtEnum == ChartType.Combination) {
+			if (chtEnum == ChartType.SpcCombinationChart) {
 				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
 				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
 				spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
@@ -294,7 +294,7 @@ namespace SelroVo {
 					if (spc1.PrimaryChart.DoingCombo == false)
 						spc1.SecondaryChart.FrequencyHistogramChart.AutoNormalCurve = false;
 				}
-				if (chtEnum == ChartType.Combination) {
+				if (chtEnum == ChartType.SpcCombinationChart) {
 					spc1.TertiaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush = spc1.PrimaryChart.FrequencyHistogramChart.FrequencyHistogramPlot.ChartObjAttributes.CurrentBrush;
 					spc1.TertiaryChart.FrequencyHistogramChart.BarFillColor = chartOptions.GetChartColor(ChartColors.FillColor);
 					// The Tertiary histogram always turns off its automatic normal curve, whether

@@ -180,7 +180,7 @@ namespace SelroVo
                         // The sigma chart always shows Rn on the third plot. If Rn was already
                         // picked for the second plot, the second plot falls back to plain R, so
                         // the same series is not plotted twice.
-                        if (chtEnum == JalleRio.ChartType.XBarRSigmaChart)
+                        if (chtEnum == JalleRio.ChartType.SpcXBarMRRange)
                         {
                             yCol3 = JalleRio.VDataColumn.MRange.ToString();
                             if (yCol2 == JalleRio.VDataColumn.MRange.ToString()) { yCol2 = JalleRio.VDataColumn.Range.ToString(); }
@@ -189,7 +189,7 @@ namespace SelroVo
                 }
                 // This runs after the switch, so for a run chart with MultChart above 3 it
                 // overrides the columns the default branch chose.
-                if (chtEnum == JalleRio.ChartType.RunChart && chartOptions.MultChart > 3)
+                if (chtEnum == JalleRio.ChartType.SpcMultCharts && chartOptions.MultChart > 3)
                 {
                     yCol = JalleRio.VDataColumn.XBarR.ToString();
                     yCol2 = JalleRio.VDataColumn.RR.ToString();
@@ -289,7 +289,7 @@ namespace SelroVo
                         // rangeChart is 1 or the group's subgroup size is 1. Otherwise they are
                         // swapped onto the secondary chart. This mirrors the yCol2/yCol3 swap in
                         // the switch.
-                        if (chtEnum == JalleRio.ChartType.XBarRSigmaChart)
+                        if (chtEnum == JalleRio.ChartType.SpcXBarMRRange)
                         {
                             if ((this.rangeChart == 1)
                                 || (groups[grpCount].GroupSS == 1))
@@ -726,7 +726,7 @@ namespace SelroVo
                 spc1.AddPostChartObject(plot2);
             }
 
-            if (chtEnum == JalleRio.ChartType.XBarRSigmaChart)
+            if (chtEnum == JalleRio.ChartType.SpcXBarMRRange)
             {
                 yvalue[0] = spc1.TertiaryChart.MinY;
                 yvalue[1] = spc1.TertiaryChart.MaxY;

@@ -118,14 +118,11 @@ namespace JalleRio
         cMR = 1019,
         W = 1020,
         T = 1021,
-        Combination = 1032,
         BellCurve = 1033,
         XBarPChart = 1034,
         IXRTimeChart = 1035,
         NPChart = 1036,
         NPPChart = 1037,
-        XBarRSigmaChart = 1038,
-        RunChart = 1039,
         ImrX = 1041,
         Mgram = 1042,
         Histogram = 1043,
@@ -306,6 +303,5 @@ namespace JalleRio
         CToCItemStream = 1252,
         CToCIndividuals = 1253,
         Incapable = 1254,
-        DefectRateMulti = 1255,
    }
 }

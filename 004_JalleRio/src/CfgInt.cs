@@ -9,6 +9,6 @@ namespace JalleRio
     {
         public const CfgItem MaxStateTextLength = CfgItem.expanded_db_psd;
         public const CfgItem MaxTableNoteLength = CfgItem.expanded_db_pd;
-        public const CfgItem TimeOffset = CfgItem.TimeOffset;
+        public const CfgItem TimeOffset = CfgItem.periodoffset;
     }
 }

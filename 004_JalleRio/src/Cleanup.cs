@@ -705,7 +705,7 @@ namespace JalleRio
             // The aux rows are joined so that the audit snapshot includes their columns before
             // both are deleted.
             string tableJoin = table + " LEFT OUTER JOIN " + auxTable + " ON " + table + ".PARTNO = " + auxTable + ".PARTNOAUX AND " + table + ".PROCESS = " + auxTable + ".PROCESSAUX AND " + table + ".DATETIME = " + auxTable + ".DATETIMEAUX";
-            bool getAudit = Main.Config().GetBool(CfgItem.DMSAudit);
+            bool getAudit = Main.Config().GetBool(CfgItem.auditdata);
             DataTable dt = null;
             bool goAhead = true;
             // Rows are read before the delete, because they are needed for the audit or for the
@@ -746,7 +746,7 @@ namespace JalleRio
             bool rc = false;
             HSIADO ado = Main.ADO();
             string table = Main.Config().GetTable(TableName.DMSNoteTable);
-            bool getAudit = Main.Config().GetBool(CfgItem.DMSAudit);
+            bool getAudit = Main.Config().GetBool(CfgItem.auditdata);
             DataTable dt = null;
             bool goAhead = true;
             if (getAudit)
@@ -803,7 +803,7 @@ namespace JalleRio
             bool rc = false;
             HSIADO ado = Main.ADO();
             string table = Main.Config().GetTable(TableName.DMSStandardTable);
-            bool getAudit = Main.Config().GetBool(CfgItem.DMSStdAudit);
+            bool getAudit = Main.Config().GetBool(CfgItem.auditstd);
             DataTable dt = null;
             bool goAhead = true;
             if (getAudit)
@@ -851,7 +851,7 @@ namespace JalleRio
             HSIADO ado = Main.ADO();
             string table = Main.Config().GetTable(TableName.DMSProcessTable);
             // Process deletions use the standard audit setting, not the data setting.
-            bool getAudit = Main.Config().GetBool(CfgItem.DMSStdAudit);
+            bool getAudit = Main.Config().GetBool(CfgItem.auditstd);
             DataTable dt = null;
             bool goAhead = true;
             if (getAudit)

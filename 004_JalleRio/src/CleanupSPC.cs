@@ -328,7 +328,7 @@ namespace JalleRio
 
             string sTable = Main.Config().GetTable(TableName.Vstds);
 
-            bool bAudit = Main.Config().GetBool(CfgItem.AuditEntity);
+            bool bAudit = Main.Config().GetBool(CfgItem.auditstd);
             DataTable dt = null;
             bool bFound = true;
             if (bAudit)

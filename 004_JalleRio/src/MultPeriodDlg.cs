@@ -43,11 +43,11 @@ namespace JalleRio
 			DRANERELPeriod per;
 			if (spc)
 			{
-				per = new DRANERELPeriod(cfg, CfgItem.SQC_DATE_DEF);
+				per = new DRANERELPeriod(cfg, CfgItem.periodspc);
 			}
 			else
 			{
-				per = new DRANERELPeriod(cfg, CfgItem.DATE_DEFINITION);
+				per = new DRANERELPeriod(cfg, CfgItem.perioddms);
 			}
 			saveStart = per.startdatetime;
 			saveEnd = per.enddatetime;
@@ -334,7 +334,7 @@ namespace JalleRio
 					saveEnd = hsp.enddatetime;
 					// START_OF_DAY is taken as minutes and subtracted from the end date. For
 					// example, 90 moves midnight back to 22:30 of the previous day.
-					int h = cfg.GetInt(CfgItem.START_OF_DAY);
+					int h = cfg.GetInt(CfgItem.periodoffset);
 					if (h != 0)
 					{
 						dt = dt.AddMinutes(-h);

@@ -133,7 +133,7 @@ namespace JalleRio
             else
                 this.cboConstraint.Items.Add((object)new ListItem((object)DateStr.Specific, (object)4));
             this.cfg = config;
-            this.defaultLow = this.cfg.GetDate(CfgItem.DefaultLow);
+            this.defaultLow = this.cfg.GetDate(CfgItem.defaultlowdate);
             // The end of today is set to the last millisecond of the day, so a range ending today
             // takes in the whole day.
             this.endToday = new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, 23, 59, 59, 999);
@@ -143,7 +143,7 @@ namespace JalleRio
             // more (half a day) also moves both dates back one day.
             if (periodStr.IndexOf("12288|") != 0)
             {
-                int int32 = this.cfg.GetInt(CfgItem.TimeOffset);
+                int int32 = this.cfg.GetInt(CfgItem.periodoffset);
                 this.startDate = this.startDate.AddMinutes((double)int32);
                 this.endDate = this.endDate.AddMinutes((double)int32);
                 if (int32 >= 720)
@@ -154,7 +154,7 @@ namespace JalleRio
             }
             this.endingNow = new string[2]
             {
-                HSIStrings.GetResourceString(DateStr.LastNHours, cfg.GetCfgStr(CfgItem.DefaultHours)),
+                HSIStrings.GetResourceString(DateStr.LastNHours, cfg.GetCfgStr(CfgItem.lasthr)),
                 DateStr.Last24Hours
             };
             this.savedIndices = new PeriodDlg.SavedValues(period, spec);
@@ -193,7 +193,7 @@ namespace JalleRio
             this.cboConstraint_SelectedIndexChanged((object)this.cboConstraint, new EventArgs());
             this.cboPeriod.SelectedIndex = this.getRealIndex(this.savedIndices.PeriodIndex);
             this.setYearIndex(this.savedIndices.ConstraintIndex);
-            if (this.cfg.GetInt(CfgItem.AreDefsDynamic) == 1)
+            if (this.cfg.GetInt(CfgItem.lowdatemode) == 1)
                 this.lblDef.Text = HSIStrings.GetResourceString(Properties.Resources.To, this.calendarHelper.SubtractedDate(DateTime.Now).ToShortDateString(), DateTime.Now.ToShortDateString());
             else
                 this.lblDef.Text = HSIStrings.GetResourceString(Properties.Resources.To, this.defaultLow.ToShortDateString(), this.endToday.ToShortDateString());
@@ -743,7 +743,7 @@ namespace JalleRio
         /// </summary>
         private void timer_Tick(object sender, EventArgs e)
         {
-            if (this.cfg.GetInt(CfgItem.AreDefsDynamic) == 1)
+            if (this.cfg.GetInt(CfgItem.lowdatemode) == 1)
                 this.lblDef.Text = HSIStrings.GetResourceString(Properties.Resources.To, this.calendarHelper.SubtractedDate(DateTime.Now).ToShortDateString(), DateTime.Now.ToShortDateString());
             UpdateExampleText();
         }

@@ -453,9 +453,9 @@ namespace JalleRio {
                 }
 
                 // Outside SPC mode, the multiple list holds only the multi defect-rate chart.
-                li = hsiChart(ChartType.DefectRateMulti);
+                li = hsiChart(ChartType.DmsMultStatisticsTable);
                 lstMult.Items.Add(li);
-                if ((options.Mode == RetrDlgOptions.RetrMode.DynamicDesktops || options.Mode == RetrDlgOptions.RetrMode.Inspection) && retrChoices.MultCharts.Contains(ChartType.DefectRateMulti)) {
+                if ((options.Mode == RetrDlgOptions.RetrMode.DynamicDesktops || options.Mode == RetrDlgOptions.RetrMode.Inspection) && retrChoices.MultCharts.Contains(ChartType.DmsMultStatisticsTable)) {
                     lstMult.SelectedItems.Add(li);
                 }
             }

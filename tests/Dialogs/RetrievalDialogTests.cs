@@ -23,7 +23,7 @@ namespace Tests.Dialogs
         {
             db = new TestDb("dr_retrieval");
             cfg = CfgTables.Create(db, TableName.Vstds, TableName.Vdata, TableName.Vdat_aux, TableName.Vnote, TableName.Tracemst,
-                TableName.Eventca, TableName.Cause, TableName.Action, TableName.Dstds, TableName.Vpri, TableName.Dpri, TableName.Filter);
+                TableName.Eventca, TableName.Cause, TableName.Action, TableName.Dstds, TableName.Vpri, TableName.Dpri, TableName.Filter, TableName.Audittrl);
             JalleRio.Main.SetMain(BehindLicence.Main(db, cfg));
             foreach (string part in new[] { "BOLT-3", "ROD-1", "SHAFT-2" })
                 Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 4, Description = "d " + part }.StoreStandard());
