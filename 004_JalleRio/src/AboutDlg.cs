@@ -71,9 +71,9 @@ namespace JalleRio
             this.lstInfo.Items.Add(HSIStrings.GetResourceString(Properties.Resources.DataProvider, Main.DB.ProviderName));
             this.lstInfo.Items.Add(HSIStrings.GetResourceString(Properties.Resources.DatabaseType, Main.ADO().DBTypeString()));
             this.lstInfo.Items.Add(HSIStrings.GetResourceString(Properties.Resources.ColLengths,
-                Main.Config().GetInt(CfgItem.PartColLength).ToString(),
-                Main.Config().GetInt(CfgItem.ProcessColLength).ToString(),
-                Main.Config().GetInt(CfgItem.TraceColLength).ToString()));
+                Main.Config().GetInt(CfgItem.expanded_db_psd).ToString(),
+                Main.Config().GetInt(CfgItem.expanded_db_pd).ToString(),
+                Main.Config().GetInt(CfgItem.expanded_db_u).ToString()));
             this.lstInfo.Items.Add(string.Empty);
             // A total of 1,000,000 or more counts as unlimited and is shown as fixed text instead
             // of a number; 999,999 still prints as a count.

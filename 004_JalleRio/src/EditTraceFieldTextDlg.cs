@@ -42,7 +42,7 @@ namespace JalleRio
             if (isValue)
             {
                 // Values are stored in trace fields of the configured width.
-                int len = Main.Config().GetInt(CfgItem.TraceLength);
+                int len = Main.Config().GetInt(CfgItem.expanded_db_u);
                 if (len > 0)
                 {
                     txtText.MaxLength = len;

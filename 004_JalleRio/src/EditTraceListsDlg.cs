@@ -618,7 +618,7 @@ namespace JalleRio
                 else
                 {
                     string aString = makeNumberOrdinal(((ListItem)lstLabels.Items[lstLabels.SelectedIndex]).Data().ToString());
-                    lblFieldLength.Text = DRANERELStrings.GetResourceString(DlgStr.TraceFieldLength, aString, Main.Config().GetInt(CfgItem.TraceLength).ToString(), "characters");
+                    lblFieldLength.Text = DRANERELStrings.GetResourceString(DlgStr.TraceFieldLength, aString, Main.Config().GetInt(CfgItem.expanded_db_u).ToString(), "characters");
                 }
             }
         }

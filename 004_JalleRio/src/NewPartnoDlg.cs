@@ -112,8 +112,8 @@ namespace JalleRio
                         int len = int.Parse(sLen);
                         // Caps the running total at cfgMaxPart1. With a maximum of 10, lengths
                         // 4,4,4 become 4,4,2, and a fourth length becomes 0.
-                        if (cLen + len > cfg.GetInt(CfgItem.cfgMaxPart1))
-                            len = cfg.GetInt(CfgItem.cfgMaxPart1) - cLen;
+                        if (cLen + len > cfg.GetInt(CfgItem.expanded_db_psd))
+                            len = cfg.GetInt(CfgItem.expanded_db_psd) - cLen;
 
                         // Zero-length segments are dropped, so every later segment moves down one
                         // box.
@@ -153,7 +153,7 @@ namespace JalleRio
 
 
             // Default limit for every box. Configured segments then override it one box at a time.
-            txtPart5.MaxLength = txtPart4.MaxLength = txtPart3.MaxLength = txtPart2.MaxLength = txtPart1.MaxLength = cfg.GetInt(CfgItem.cfgMaxPart1);
+            txtPart5.MaxLength = txtPart4.MaxLength = txtPart3.MaxLength = txtPart2.MaxLength = txtPart1.MaxLength = cfg.GetInt(CfgItem.expanded_db_psd);
             // Each branch sizes the boxes for 1 to 4 segments and returns. Five or more segments
             // keep the designer layout.
             if (goodLenFormat && pnSegments.Count > 0)
@@ -396,7 +396,7 @@ namespace JalleRio
             string itemName = cfg.GetStr(CfgItem.proclabel);
             string itemNew = HSIStrings.GetResourceString(Properties.Resources.NewItem, itemName);
             string process = Process;
-            InputBoxDlg dlg = new InputBoxDlg(itemNew, itemNew, process, true, cfg.GetInt(CfgItem.cfgMaxPart2));
+            InputBoxDlg dlg = new InputBoxDlg(itemNew, itemNew, process, true, cfg.GetInt(CfgItem.expanded_db_pd));
             bool good = false;
             while (!good)
             {

@@ -850,11 +850,11 @@ namespace JalleRio
 
             if (optProc.Checked)
             {
-                searchByComboBox.Items.Add(this.cfg.GetStr(CfgItem.traceproc));
+                searchByComboBox.Items.Add(this.cfg.GetStr(CfgItem.proclabel));
             }
             else
             {
-                searchByComboBox.Items.Add(this.cfg.GetStr(CfgItem.tracepart));
+                searchByComboBox.Items.Add(this.cfg.GetStr(CfgItem.partlabel));
             }
 
             if (this.spc)
@@ -863,7 +863,7 @@ namespace JalleRio
             }
             else
             {
-                searchByComboBox.Items.Add(this.cfg.GetStr(CfgItem.traceproc));
+                searchByComboBox.Items.Add(this.cfg.GetStr(CfgItem.proclabel));
             }
             
 
