@@ -21,7 +21,7 @@ namespace SelroVo
             {
                 for (int rnd = 0; rnd < this.chtFamily.RetrievalCount(); rnd++)
                 {
-                    DataTable pTable = this.chtFamily.Data(rnd, ChartType.CCMultiIndv);
+                    DataTable pTable = this.chtFamily.Data(rnd, ChartType.SpcMultCombinedControlChart);
                     if (pTable.Rows.Count > 0)
                     {
                         userdts.Add(pTable);
@@ -31,7 +31,7 @@ namespace SelroVo
             }
             else
             {
-                userdts = Enumerable.Range(0, this.chtFamily.RetrievalCount()).Select(x => this.chtFamily.Data(x, ChartType.CCMultiIndv)).ToList();
+                userdts = Enumerable.Range(0, this.chtFamily.RetrievalCount()).Select(x => this.chtFamily.Data(x, ChartType.SpcMultCombinedControlChart)).ToList();
 
             }
 

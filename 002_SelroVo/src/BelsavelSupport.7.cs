@@ -72,7 +72,7 @@ namespace SelroVo
                     }
 
                     // Grab the data, and add the index to the table.
-                    DataTable data = chtFamily.Data(i, ChartType.ChartHSystem).Copy();
+                    DataTable data = chtFamily.Data(i, ChartType.SpcMonitorTable).Copy();
                     if (data.Rows.Count == 0)
                         continue;
 

@@ -63,7 +63,7 @@ namespace SelroVo
         //return true if OEE Combined chart type, which has to special handling
         bool oeeCombined()
         {
-            if(chtEnum == ChartType.CHT_OEE5_COMBINED || chtEnum == ChartType.CHT_OEE11_COMBINED)
+            if(chtEnum == ChartType.DmsOEECombined || chtEnum == ChartType.DmsMultOEECombined)
                 return true;
             return false;
         }
@@ -80,18 +80,18 @@ namespace SelroVo
             //get control limits, swap for 1,2 if needed
             switch (chtEnum)
             {
-                case ChartType.CHT_OEE2_AVAIL:
-                case ChartType.CHT_OEE7_AVAIL:
+                case ChartType.DmsOEEAvail:
+                case ChartType.DmsMultOEEAvail:
                     lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSAvail1);
                     upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSAvail11);
                     break;
-                case ChartType.CHT_OEE3_QUAL:
-                case ChartType.CHT_OEE8_QUAL:
+                case ChartType.DmsOEEQual:
+                case ChartType.DmsMultOEEQual:
                     lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSQual1);
                     upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSQual11);
                     break;
-                case ChartType.CHT_OEE4_PERF_AVAIL:
-                case ChartType.CHT_OEE9_PERF_AVAIL:
+                case ChartType.DmsOEEPerf:
+                case ChartType.DmsMultOEEPerf:
                     lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail1);
                     upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail11);
                     break;
@@ -145,16 +145,16 @@ namespace SelroVo
         {
             switch (chtEnum)
             {
-                case ChartType.CHT_OEE1_PERF:
-                case ChartType.CHT_OEE2_AVAIL:
-                case ChartType.CHT_OEE3_QUAL:
-                case ChartType.CHT_OEE4_PERF_AVAIL:
-                case ChartType.CHT_OEE5_COMBINED:
-                case ChartType.CHT_OEE6_PERF:
-                case ChartType.CHT_OEE7_AVAIL:
-                case ChartType.CHT_OEE8_QUAL:
-                case ChartType.CHT_OEE9_PERF_AVAIL:
-                case ChartType.CHT_OEE11_COMBINED:
+                case ChartType.DmsOEE:
+                case ChartType.DmsOEEAvail:
+                case ChartType.DmsOEEQual:
+                case ChartType.DmsOEEPerf:
+                case ChartType.DmsOEECombined:
+                case ChartType.DmsMultOEE:
+                case ChartType.DmsMultOEEAvail:
+                case ChartType.DmsMultOEEQual:
+                case ChartType.DmsMultOEEPerf:
+                case ChartType.DmsMultOEECombined:
                     return true;
                 default:
                     break;
@@ -191,7 +191,7 @@ namespace SelroVo
             // to.
             int titleInd = chartOptions.YAxisLabel;
 
-            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
             {
                 titleInd = 3;
             }
@@ -208,7 +208,7 @@ namespace SelroVo
                 label = "";
 
             string YDataTitle = string.Empty; //scr24883, make ydata title
-            if(chtEnum == ChartType.CHT_COST || chtEnum == ChartType.CHT_COSTDEFECTCAT)
+            if(chtEnum == ChartType.DmsCostChart || chtEnum == ChartType.DmsMultCostChart)
                 YDataTitle = DetColumnHeader.Cost + " - ";
 
             string YBasedOn = "";
@@ -217,7 +217,7 @@ namespace SelroVo
             // and entry 4 uses format 1.
             if (titleInd >= 3)
             {
-                if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                 {
                     spcCC.PrimaryChart.YAxisTitle.TextString = label;
                     if (chartOptions.DPUData == 1)
@@ -279,7 +279,7 @@ namespace SelroVo
                     }
                 }
 
-                if (chtEnum == ChartType.CHT_COST || chtEnum == ChartType.CHT_COSTDEFECTCAT)
+                if (chtEnum == ChartType.DmsCostChart || chtEnum == ChartType.DmsMultCostChart)
                 {
                     spcCC.PrimaryChart.YAxisLab.SetAxisLabelsFormat(8);
                 }// just in case show a currency symbol
@@ -339,15 +339,15 @@ namespace SelroVo
             string oeeinterval = String.Empty;
             // These checks are independent ifs. A chart type that matches none of them leaves the
             // interval name empty.
-            if(chtEnum == ChartType.CHT_OEE6_PERF || chtEnum == ChartType.CHT_OEE1_PERF)
+            if(chtEnum == ChartType.DmsMultOEE || chtEnum == ChartType.DmsOEE)
                 oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_OA); //Perf
-            if(chtEnum == ChartType.CHT_OEE7_AVAIL || chtEnum == ChartType.CHT_OEE2_AVAIL)
+            if(chtEnum == ChartType.DmsMultOEEAvail || chtEnum == ChartType.DmsOEEAvail)
                 oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_A); //Avail
-            if(chtEnum == ChartType.CHT_OEE8_QUAL || chtEnum == ChartType.CHT_OEE3_QUAL)
+            if(chtEnum == ChartType.DmsMultOEEQual || chtEnum == ChartType.DmsOEEQual)
                 oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_Q); //Quality
-            if(chtEnum == ChartType.CHT_OEE9_PERF_AVAIL || chtEnum == ChartType.CHT_OEE4_PERF_AVAIL)
+            if(chtEnum == ChartType.DmsMultOEEPerf || chtEnum == ChartType.DmsOEEPerf)
                 oeeinterval = chtFamily.StatLabel(DStatItem.SPC_CA_P); //PerfAvail
-            if(chtEnum == ChartType.CHT_OEE11_COMBINED || chtEnum == ChartType.CHT_OEE5_COMBINED)
+            if(chtEnum == ChartType.DmsMultOEECombined || chtEnum == ChartType.DmsOEECombined)
                 oeeinterval = "Combined " + chtFamily.StatLabel(DStatItem.SPC_CA_OA); //Combined native chart
 
             spcOEE.XAxisTitle.TextString = DRANERELStrings.GetResourceString(ChartStr.OEEXAxisTitle, oeeinterval, chtFamily.StatStr(0, DStatItem.SPC_OEE_START_DATE));
@@ -360,7 +360,7 @@ namespace SelroVo
 
             // DPU chart types ignore YAxisLabel and only divide by 100. For example, a raw 25
             // becomes 0.25.
-            if (chtEnum != ChartType.CHT_DPUDEFECTCAT && chtEnum != ChartType.CHT_DPU)
+            if (chtEnum != ChartType.DmsMultDPUChart && chtEnum != ChartType.DmsDPUChart)
             {
                 switch (chartOptions.YAxisLabel)
                 {
@@ -416,7 +416,7 @@ namespace SelroVo
         spcCC.GraphStopPosX = 0.95;
             // Cost charts never show control limits, whatever the limit attributes say, so all
             // three lines are disabled here.
-            if (lineAttrs == 0 || chtEnum == ChartType.CHT_COST || chtEnum == ChartType.CHT_COSTDEFECTCAT)
+            if (lineAttrs == 0 || chtEnum == ChartType.DmsCostChart || chtEnum == ChartType.DmsMultCostChart)
             {
                 lcl = null;
                 ucl = null;
@@ -430,7 +430,7 @@ namespace SelroVo
                 string attr = "u";                
                 // Attribute "p" is used for DPU chart types and whenever DPUData is 1; every other
                 // case asks for "u" limits.
-                if(chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT || chartOptions.DPUData == 1)
+                if(chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart || chartOptions.DPUData == 1)
                     attr = "p";
                 
                 chtFamily.DPULimits(0, out ucl, out mean, out lcl, attr);
@@ -466,7 +466,7 @@ namespace SelroVo
                         if (lcl is double)
                         {
                             lcl = DPUScale((double)lcl, true, (int) avgItemsCalc);
-                            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                             {
                                 // DPU limits are plotted as one minus the scaled value. For
                                 // example, a raw 25 becomes 0.25 and then 0.75.
@@ -483,7 +483,7 @@ namespace SelroVo
                                 if (((List<object>)lcl)[k] is double)
                                 {
                                     ((List<object>)lcl)[k] = DPUScale((double)((List<object>)lcl)[k], true, (int) avgItemsCalc);
-                                    if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                                    if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                                     {
                                         ((List<object>)lcl)[k] = 1.0 - (double)((List<object>)lcl)[k];
                                     }
@@ -502,7 +502,7 @@ namespace SelroVo
                         if (ucl is double)
                         {
                             ucl = DPUScale((double)ucl, true, (int) avgItemsCalc);
-                            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                             {
                                 ucl = 1.0 - (double)ucl;
                             }
@@ -515,7 +515,7 @@ namespace SelroVo
                                 if (((List<object>)ucl)[k] is double)
                                 {
                                     ((List<object>)ucl)[k] = DPUScale((double)((List<object>)ucl)[k], true, (int) avgItemsCalc);
-                                    if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                                    if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                                     {
                                         ((List<object>)ucl)[k] = 1.0 - (double)((List<object>)ucl)[k];
                                     }
@@ -534,7 +534,7 @@ namespace SelroVo
                         if (mean is double)
                         {
                             mean = DPUScale((double)mean, true, (int) avgItemsCalc);
-                            if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                             {
                                 mean = 1.0 - (double)mean;
                             }
@@ -547,7 +547,7 @@ namespace SelroVo
                                 if (((List<object>)mean)[k] is double)
                                 {
                                     ((List<object>)mean)[k] = DPUScale((double)((List<object>)mean)[k], true, (int) avgItemsCalc);
-                                    if (chtEnum == ChartType.CHT_DPU || chtEnum == ChartType.CHT_DPUDEFECTCAT)
+                                    if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
                                     {
                                         ((List<object>)mean)[k] = 1.0 - (double)((List<object>)mean)[k];
                                     }
@@ -604,25 +604,25 @@ namespace SelroVo
             goal = DRANERELMath.Sentinel();
             switch (ct)
             {
-                case ChartType.CHT_OEE1_PERF:
-                case ChartType.CHT_OEE5_COMBINED:
-                case ChartType.CHT_OEE6_PERF:
-                case ChartType.CHT_OEE11_COMBINED:
+                case ChartType.DmsOEE:
+                case ChartType.DmsOEECombined:
+                case ChartType.DmsMultOEE:
+                case ChartType.DmsMultOEECombined:
                     goal = chartOptions.GetOEETarget(OEETarget.ChartS1);
                     accept = chartOptions.GetOEETarget(OEETarget.ChartS11);
                     break;
-                case ChartType.CHT_OEE2_AVAIL:
-                case ChartType.CHT_OEE7_AVAIL:
+                case ChartType.DmsOEEAvail:
+                case ChartType.DmsMultOEEAvail:
                     goal = chartOptions.GetOEETarget(OEETarget.ChartSAvail1);
                     accept = chartOptions.GetOEETarget(OEETarget.ChartSAvail11);
                     break;
-                case ChartType.CHT_OEE3_QUAL:
-                case ChartType.CHT_OEE8_QUAL:
+                case ChartType.DmsOEEQual:
+                case ChartType.DmsMultOEEQual:
                     goal = chartOptions.GetOEETarget(OEETarget.ChartSQual1);
                     accept = chartOptions.GetOEETarget(OEETarget.ChartSQual11);
                     break;
-                case ChartType.CHT_OEE4_PERF_AVAIL:
-                case ChartType.CHT_OEE9_PERF_AVAIL:
+                case ChartType.DmsOEEPerf:
+                case ChartType.DmsMultOEEPerf:
                     goal = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail1);
                     accept = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail11);
                     break;
