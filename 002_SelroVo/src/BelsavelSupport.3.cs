@@ -21,7 +21,7 @@ namespace SelroVo
             {
                 for (int rnd = 0; rnd < this.chtFamily.RetrievalCount(); rnd++)
                 {
-                    DataTable pTable = this.chtFamily.Data(rnd, ChartType.CCMultiIndv);
+                    DataTable pTable = this.chtFamily.Data(rnd, ChartType.SpcMultCombinedControlChart);
                     if (pTable.Rows.Count > 0)
                     {
                         userdts.Add(pTable);
@@ -31,7 +31,7 @@ namespace SelroVo
             }
             else
             {
-                userdts = Enumerable.Range(0, this.chtFamily.RetrievalCount()).Select(x => this.chtFamily.Data(x, ChartType.CCMultiIndv)).ToList();
+                userdts = Enumerable.Range(0, this.chtFamily.RetrievalCount()).Select(x => this.chtFamily.Data(x, ChartType.SpcMultCombinedControlChart)).ToList();
 
             }
 
@@ -441,8 +441,8 @@ namespace SelroVo
             DoGridLines(spcCC.PrimaryChart.XGrid, spcCC.PrimaryChart.YGrid);
             spcCC.ThreeD = chartOptions.Bar3D;
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.ShowDatapointValue = false;
-            if (chtEnum == ChartType.ChartDPUActual ||
-                chtEnum == ChartType.DMSDPU ||
+            if (chtEnum == ChartType.DmsDPUChart ||
+                chtEnum == ChartType.DmsMultDPUChart ||
                 chtEnum == ChartType.ChartDPUAdjustActual ||
                 chtEnum == ChartType.DMSDPUAdjustActual)
             {
@@ -452,7 +452,7 @@ namespace SelroVo
                 }
                 spcCC.PrimaryChart.ProcessVariableData.BarPlot.ShowDatapointValue = chartOptions.DPUDisplayValues;
             }
-            if (chtEnum == ChartType.ChartDPUCost || chtEnum == ChartType.DMSDPUCost)// DPU COST FORMAT
+            if (chtEnum == ChartType.DmsCostChart || chtEnum == ChartType.DmsMultCostChart)// DPU COST FORMAT
             {
                 if (chartOptions.DPUCostBar)
                 {

@@ -72,7 +72,7 @@ namespace SelroVo
                     }
 
                     // Grab the data, and add the index to the table.
-                    DataTable data = chtFamily.Data(i, ChartType.ChartHSystem).Copy();
+                    DataTable data = chtFamily.Data(i, ChartType.SpcMonitorTable).Copy();
                     if (data.Rows.Count == 0)
                         continue;
 
@@ -246,7 +246,7 @@ namespace SelroVo
                     object numDefCount = chtFamily.StatValue(DStatItem.TotalDefects);
                     if (numDefCount is double && (double)numDefCount == 0)
                     {
-                        noDataChart.InitNoData(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.NoDefectValueString)));
+                        noDataChart.InitNoData(HSIStrings.GetResourceString(ChartStr.NoDefects, cfg.GetCfgStr(CfgItem.dfctlabel_p)));
                     }
                     else
                     {

@@ -88,14 +88,14 @@ namespace JalleRio
                 // For these fonts, the configured label is put into the resource text. Non-SPC OEE
                 // fonts also get an extra suffix.
                 case ChartFonts.OEEGoal:
-                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEGoalLbl));
+                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelgoal));
                     if (!spc)
                     {
                         desc += ChartStr.CFOEEGoal;
                     }
                     break;
                 case ChartFonts.OEEAccept:
-                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEAcceptLbl));
+                    desc = HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelaccept));
                     if (!spc)
                     {
                         desc += ChartStr.CFOEEAccept;
@@ -157,9 +157,9 @@ namespace JalleRio
                 case (Lines.Service):
                     return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.ServiceabilityLbl));
                 case (Lines.OEEGoal):
-                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEGoalLbl));
+                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelgoal));
                 case (Lines.OEEAccept):
-                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.OEEAcceptLbl));
+                    return HSIStrings.GetResourceString(desc, cfg.GetStr(CfgItem.oeelabelaccept));
                 // The Target line uses the tolerance label and FixedCenter uses the target label.
                 // These pairs are deliberately crossed relative to the enum names.
                 case (Lines.Target):
@@ -1207,21 +1207,21 @@ namespace JalleRio
 
             switch (chtType)
             {
-                case ChartType.DsnCtrlDetail:
+                case ChartType.DmsControlDetail:
                     data = ((DStats)chtFamily.StatsObj()).ControlDetail();
                     rptType = ReportType.DsnCtrlRule;
                     hsiRpt = HSIReportType.ControlDetailCol;
                     dcType = DataColumnType.ControlDetail;
                     break;
-                case ChartType.DMSParetoDetail:
-                case ChartType.ParetoDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsMultParetoDetail:
                     data = ((DStats)chtFamily.StatsObj()).ParetoDetail();
                     rptType = ReportType.DPUPareto;
                     hsiRpt = HSIReportType.ParetoDetailCol;
                     dcType = DataColumnType.ParetoDetail;
                     break;
-                case ChartType.DMSDefectDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultDPUDetail:
                     data = ((DStats)chtFamily.StatsObj()).DPUDetail(true);
                     rptType = ReportType.DPUDetail;
                     hsiRpt = HSIReportType.DPUDetailCol;
@@ -1489,7 +1489,7 @@ namespace JalleRio
                     }
                     else if (dcType == DataColumnType.DMSData && hdr == DDataColumn.DEFECT1.ToString())
                     {
-                        colName = Main.Config().GetCfgStr(CfgItem.DefectCap);
+                        colName = Main.Config().GetCfgStr(CfgItem.dfctlabel);
                     }
                     else
                     {
@@ -1842,21 +1842,21 @@ namespace JalleRio
                         }
                     }
                     break;
-                case ChartType.DsnCtrlDetail:
+                case ChartType.DmsControlDetail:
                     rptType = ReportType.DsnCtrlRule;
                     hsiRpt = HSIReportType.ControlDetailCol;
                     dcType = DataColumnType.ControlDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
-                case ChartType.DMSParetoDetail:
-                case ChartType.ParetoDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsMultParetoDetail:
                     rptType = ReportType.DPUPareto;
                     hsiRpt = HSIReportType.ParetoDetailCol;
                     dcType = DataColumnType.ParetoDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
-                case ChartType.DMSDefectDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultDPUDetail:
                     rptType = ReportType.DPUDetail;
                     hsiRpt = HSIReportType.DPUDetailCol;
                     dcType = DataColumnType.DPUDetail;
@@ -1946,11 +1946,11 @@ namespace JalleRio
             {
                 if (chtFamily.Charts.Count > 0)
                 {
-                    if (Charts.DMSSingleCharts(Main.Config().GetInt(CfgItem.CriticalValue), false).Contains(chtFamily.Charts[0]))
+                    if (Charts.DMSSingleCharts(Main.Config().GetInt(CfgItem.paretoviewavailable), false).Contains(chtFamily.Charts[0]))
                     {
                         return ChartType.DiscreteIndividualsDataLimits;
                     }
-                    else if (Charts.DMSSingleMultCharts(Main.Config().GetInt(CfgItem.CriticalValue), false).Contains(chtFamily.Charts[0]))
+                    else if (Charts.DMSSingleMultCharts(Main.Config().GetInt(CfgItem.paretoviewavailable), false).Contains(chtFamily.Charts[0]))
                     {
                         return ChartType.DiscreteMultipleLimits;
                     }
@@ -2083,11 +2083,11 @@ namespace JalleRio
                 case ChartType.DiscreteIndividualsDataLimits:
                 case ChartType.DiscreteMultipleLimits:
                     return changeDataColumns(chtOptions, chtFamily.SPC);
-                case ChartType.DsnCtrlDetail:
-                case ChartType.DMSParetoDetail:
-                case ChartType.DMSDefectDetail:
-                case ChartType.ParetoDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsControlDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultParetoDetail:
+                case ChartType.DmsMultDPUDetail:
                     return changeDetailColumns(chtOptions, chtFamily.SPC, chartType);
                 case ChartType.Pareto:
                 case ChartType.DMSPareto:
@@ -2135,17 +2135,17 @@ namespace JalleRio
             ReportType rptType = ReportType.DsnCtrlRule;
             switch (chtType)
             {
-                case ChartType.DsnCtrlDetail:
+                case ChartType.DmsControlDetail:
                     cfgIndex = CfgItem.DCSDetailTblStd.ToString();
                     rptType = ReportType.DsnCtrlRule;
                     break;
-                case ChartType.DMSParetoDetail:
-                case ChartType.ParetoDetail:
+                case ChartType.DmsParetoDetail:
+                case ChartType.DmsMultParetoDetail:
                     cfgIndex = CfgItem.ParetoTblStd.ToString();
                     rptType = ReportType.DPUPareto;
                     break;
-                case ChartType.DMSDefectDetail:
-                case ChartType.DefectDetail:
+                case ChartType.DmsDPUDetail:
+                case ChartType.DmsMultDPUDetail:
                     cfgIndex = CfgItem.DPUTblStd.ToString();
                     rptType = ReportType.DPUDetail;
                     break;
@@ -2227,7 +2227,7 @@ namespace JalleRio
             }
             else
             {
-                string type = Main.Config().GetCfgStr(CfgItem.DMSDefectLbl).ToLower();
+                string type = Main.Config().GetCfgStr(CfgItem.dfctlabel).ToLower();
                 Cmds.Add("C chart - " + type + "\tCChart %C1.");
                 Cmds.Add("U - " + type + " and sample size\tUChart %C1 %C2.");
                 Cmds.Add("P - " + type + " and sample size\tPChart %C1 %C2.");
@@ -2364,7 +2364,7 @@ namespace JalleRio
             }
             else
             {
-                HSIMsg.Show(HSIStrings.GetResourceString(ChartStr.NoDpuValues, Main.Config().GetStr(CfgItem.DMSDefectType)));
+                HSIMsg.Show(HSIStrings.GetResourceString(ChartStr.NoDpuValues, Main.Config().GetStr(CfgItem.proclabel)));
                 return false;
             }
         }
@@ -2377,7 +2377,7 @@ namespace JalleRio
             DataTable use = dt.Copy();
             foreach (DataColumn column in use.Columns)
             {
-                if (column.ColumnName == @"PROCESS") { column.ColumnName = Main.Config().GetStr(CfgItem.DMSDefectType); }
+                if (column.ColumnName == @"PROCESS") { column.ColumnName = Main.Config().GetStr(CfgItem.proclabel); }
                 if (column.ColumnName == @"DPUDATE")
                 {
                     column.ColumnName = cf.StatLabel(DStatItem.DPU_ImprovementDate);

@@ -37,8 +37,8 @@ namespace JalleRio
         private void Setup()
         {
             string proc = cfg.GetTable(TableName.Dproc);
-            string partno = cfg.GetStr(CfgItem.cfgPartNoName);
-            string process = cfg.GetStr(CfgItem.cfgProcessName);
+            string partno = cfg.GetStr(CfgItem.partlabel);
+            string process = cfg.GetStr(CfgItem.proclabel);
             lblPart.Text = partno;
             lblProc.Text = process;
             Text = Text.Replace("[part]", partno);
@@ -69,8 +69,8 @@ namespace JalleRio
             }
 
             bool goodLenFormat = false;
-            string lenString = cfg.GetStr(CfgItem.cfgPnLengths);
-            string frmtString = cfg.GetStr(CfgItem.cfgPnFormats);
+            string lenString = cfg.GetStr(CfgItem.partlens);
+            string frmtString = cfg.GetStr(CfgItem.partchars);
             if (!string.IsNullOrEmpty(lenString) && !string.IsNullOrEmpty(frmtString))
             {
                 // The separator is the first character that is not a digit or space in the
@@ -112,8 +112,8 @@ namespace JalleRio
                         int len = int.Parse(sLen);
                         // Caps the running total at cfgMaxPart1. With a maximum of 10, lengths
                         // 4,4,4 become 4,4,2, and a fourth length becomes 0.
-                        if (cLen + len > cfg.GetInt(CfgItem.cfgMaxPart1))
-                            len = cfg.GetInt(CfgItem.cfgMaxPart1) - cLen;
+                        if (cLen + len > cfg.GetInt(CfgItem.expanded_db_psd))
+                            len = cfg.GetInt(CfgItem.expanded_db_psd) - cLen;
 
                         // Zero-length segments are dropped, so every later segment moves down one
                         // box.
@@ -153,7 +153,7 @@ namespace JalleRio
 
 
             // Default limit for every box. Configured segments then override it one box at a time.
-            txtPart5.MaxLength = txtPart4.MaxLength = txtPart3.MaxLength = txtPart2.MaxLength = txtPart1.MaxLength = cfg.GetInt(CfgItem.cfgMaxPart1);
+            txtPart5.MaxLength = txtPart4.MaxLength = txtPart3.MaxLength = txtPart2.MaxLength = txtPart1.MaxLength = cfg.GetInt(CfgItem.expanded_db_psd);
             // Each branch sizes the boxes for 1 to 4 segments and returns. Five or more segments
             // keep the designer layout.
             if (goodLenFormat && pnSegments.Count > 0)
@@ -393,10 +393,10 @@ namespace JalleRio
         {
             if (!HILWin.Passed(HILType.Engineering))
                 return;
-            string itemName = cfg.GetStr(CfgItem.cfgProcessName);
+            string itemName = cfg.GetStr(CfgItem.proclabel);
             string itemNew = HSIStrings.GetResourceString(Properties.Resources.NewItem, itemName);
             string process = Process;
-            InputBoxDlg dlg = new InputBoxDlg(itemNew, itemNew, process, true, cfg.GetInt(CfgItem.cfgMaxPart2));
+            InputBoxDlg dlg = new InputBoxDlg(itemNew, itemNew, process, true, cfg.GetInt(CfgItem.expanded_db_pd));
             bool good = false;
             while (!good)
             {

@@ -126,9 +126,9 @@ namespace JalleRio
             }
 
             /// Get Part Labels and such
-            partLbl = cfg.GetStr(CfgItem.PartLabel);
+            partLbl = cfg.GetStr(CfgItem.partlabel);
             /// Get Process Labels
-            procLbl = cfg.GetStr(CfgItem.ProcLabel);
+            procLbl = cfg.GetStr(CfgItem.proclabel);
 
             // The title template contains "[PN]". It is replaced by the part label, or by the
             // process label when this dialog lists DMS processes.
@@ -140,7 +140,7 @@ namespace JalleRio
             else
             {
                 /// Set Title
-                this.Text = this.Text.Replace("[PN]", cfg.GetStr(CfgItem.ProcLabel));
+                this.Text = this.Text.Replace("[PN]", cfg.GetStr(CfgItem.proclabel));
             }
 
             /// Get User
@@ -1257,7 +1257,7 @@ namespace JalleRio
                             case "NCUCOST":
                                 if (Double.TryParse(val2, out val))
                                 {
-                                    int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                    int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                     if (prec == 0)
                                     {
                                         val2 = val.ToString("0");
@@ -1281,7 +1281,7 @@ namespace JalleRio
                                     // columns instead.
                                     if (val >= 0)
                                     {
-                                        int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                        int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                         if (prec == 0)
                                         {
                                             val2 = val.ToString("0");
@@ -1312,7 +1312,7 @@ namespace JalleRio
                                     if (val < 0)
                                     {
                                         val = val * -1;
-                                        int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                        int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                         if (prec == 0)
                                         {
                                             val2 = val.ToString("0");
@@ -1340,7 +1340,7 @@ namespace JalleRio
                                     if (val < 0)
                                     {
                                         val = val * -1;
-                                        int prec = cfg.GetInt(CfgItem.RawCostPrec);
+                                        int prec = cfg.GetInt(CfgItem.dcostnumdec);
                                         if (prec == 0)
                                         {
                                             val2 = val.ToString("0");
@@ -1384,7 +1384,7 @@ namespace JalleRio
                 // standards use it and nothing is removed.
                 if (standardsExist(Process(), out stdCount))
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteProcMsg, stdCount.ToString(), Process().Trim(), cfg.GetCfgStr(CfgItem.ProcsLabel)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteProcMsg, stdCount.ToString(), Process().Trim(), cfg.GetCfgStr(CfgItem.proclabel_p)));
                     return;
                 }
                 else
@@ -1599,7 +1599,7 @@ namespace JalleRio
                             {
                                 missed += p + "\r\n";
                             }
-                            HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteMultProcMsg, cfg.GetCfgStr(CfgItem.ProcsLabel), missed));
+                            HSIMsg.Show(HSIStrings.GetResourceString(SysAdmin.DeleteMultProcMsg, cfg.GetCfgStr(CfgItem.proclabel_p), missed));
                         }
                     }
                 }
@@ -1612,11 +1612,11 @@ namespace JalleRio
                 {
                     // The message uses the plural process or part label, depending on what was
                     // searched.
-                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.ProcsLabel)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.proclabel_p)));
                 }
                 else
                 {
-                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.PartsLabel)));
+                    HSIMsg.Show(HSIStrings.GetResourceString(DlgStr.NoStdsWithNoDataFound, cfg.GetStr(CfgItem.partlabel_p)));
                 }
             }
         }
@@ -1656,7 +1656,7 @@ namespace JalleRio
             string query = string.Format("Select PROCESS From {0} Where PROCESS " +
                 "not in (Select Distinct PROCESS From {1}) or PROCESS " +
                 "not in (Select Distinct PROCESS From {2}) Order By PROCESS", dmsProcTbl, dmsStdTbl, dmsDataTbl);
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.ProcLabel));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.proclabel));
         }
 
         /// <summary>
@@ -1669,7 +1669,7 @@ namespace JalleRio
             string query = string.Format("Select PARTNO, DESCRIPT From {0} " +
                 "Where INDEXUDL = '{1}' and PARTNO not in (Select Distinct PARTNO From {2}) " +
                 "Order By PARTNO", spcStds, indexUDL, spcData);
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.PartLabel), Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.partlabel), Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT));
         }
 
         /// <summary>
@@ -1699,7 +1699,7 @@ namespace JalleRio
                 query = query.Replace("(PARTNO + PROCESS)", "(PARTNO || PROCESS)");
             }
 
-            return getListViewFromQuery(query, cfg.GetStr(CfgItem.PartLabel), cfg.GetStr(CfgItem.ProcLabel));
+            return getListViewFromQuery(query, cfg.GetStr(CfgItem.partlabel), cfg.GetStr(CfgItem.proclabel));
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Tests.Dialogs
         {
             db = new TestDb("dr_retrieval");
             cfg = CfgTables.Create(db, TableName.Vstds, TableName.Vdata, TableName.Vdat_aux, TableName.Vnote, TableName.Tracemst,
-                TableName.Eventca, TableName.Cause, TableName.Action, TableName.Dstds, TableName.Vpri, TableName.Dpri, TableName.Filter);
+                TableName.Eventca, TableName.Cause, TableName.Action, TableName.Dstds, TableName.Vpri, TableName.Dpri, TableName.Filter, TableName.Audittrl);
             JalleRio.Main.SetMain(BehindLicence.Main(db, cfg));
             foreach (string part in new[] { "BOLT-3", "ROD-1", "SHAFT-2" })
                 Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 4, Description = "d " + part }.StoreStandard());
@@ -91,6 +91,19 @@ namespace Tests.Dialogs
             Assert.Equal(new[] { "ROD-1" }, choices.StandardSettings.Keys.Select(k => k.ToString()).ToArray());
             Assert.Equal(new[] { ChartType.SpcControlChart }, choices.Charts.ToArray());
             Assert.StartsWith("4161|0|", choices.Period);
+        }
+
+        [Fact]
+        public void StoredChartViewPreselectsItsChart()
+        {
+            // The single-chart view is stored under singleviewspc, one bit per chart type: 2 is the histogram.
+            cfg.SetInt(CfgItem.singleviewspc.ToString(), 2);
+            ChartType[] chosen = null;
+            using (var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart)))
+            {
+                chosen = Field<ListBox>(dlg, "lstSingle").SelectedItems.Cast<ListItem>().Select(i => (ChartType)(int)i.Data()).ToArray();
+            }
+            Assert.Equal(new[] { ChartType.SpcHistogram }, chosen);
         }
 
         [Fact]
