@@ -82,8 +82,8 @@ namespace ChartHost
             var options = new ChartOptions(cfg, ado, main.user, true);
             options.ShowMarkers = true;
             options.SetLineWidth(Lines.Process, 2);
-            options.SetMarkerType(Markers.Program, ChartSymbol.SQUARE);
-            options.SetMarkerColor(Markers.Program, Color.Blue);
+            options.SetMarkerType(Markers.BlockMean, ChartSymbol.SQUARE);
+            options.SetMarkerColor(Markers.BlockMean, Color.Blue);
 
             var form = new Form { ClientSize = new Size(900, 640) };
             var chart = new SPCTimeVariableControlChart { Dock = DockStyle.Fill };

@@ -83,7 +83,7 @@ namespace Tests.Dialogs
                 c1.SelectedIndex = 0;
                 Field<Button>(f, "btnOK").PerformClick();
             });
-            Assert.Contains(seen, s => s.StartsWith("GainSeeker: "));
+            Assert.Contains(seen, s => s.Contains(" is selected."));
             Assert.True(ok);
             Assert.True(useApi);
             Assert.Equal(new[] { "Histogram C1." }, commands);

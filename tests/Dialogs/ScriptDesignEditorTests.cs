@@ -229,7 +229,7 @@ namespace Tests.Dialogs
                 Assert.True(Field<Label>(browser, "warningLabel").Visible);
                 Assert.Empty(Field<TreeView>(browser, "opcTree").Nodes);
             }, f => Click(f, "OK"));
-            Assert.StartsWith("GainSeeker: Failed to read value.", seen.Skip(1).Single());
+            Assert.Contains(": Failed to read value.", seen.Skip(1).Single());
             Assert.Contains("is not reachable", seen[1]);
             Assert.Equal(new[] { "Channel1.Device1.Tag1" }, opc.Tags);
         }

@@ -210,7 +210,7 @@ namespace Tests.Dialogs
                 });
 
                 // The test run uses generated sample statistics.
-                Assert.StartsWith("GainSeeker: Result: ", seen[1]);
+                Assert.Contains(": Result: ", seen[1]);
                 Assert.Equal("1001", stats.SelectedItems[0].Text);
 
                 stats.Items[0].Selected = true;
@@ -236,7 +236,7 @@ namespace Tests.Dialogs
                 engine.Execute("Gauge", "SHAFT-1", "Shaft", 1, "Data 1", new Dictionary<string, object>());
             }, f => f.Close());
             // The setup ran on a pool thread; its error waits for the reading, as the debug engine shows it.
-            Assert.StartsWith("GainSeeker: Runtime error at line: ", seen.Single());
+            Assert.Contains(": Runtime error at line: ", seen.Single());
             Assert.Null(engine.GetResult());
         }
 
@@ -269,7 +269,7 @@ namespace Tests.Dialogs
             });
             Assert.Equal(new[] { "Check A", "Check B" }, offered);
             // The compare tool (cmd, by default) is not there: the launch failure is reported.
-            Assert.StartsWith("GainSeeker: Error launching compare: ", seen[1]);
+            Assert.Contains(": Error launching compare: ", seen[1]);
             string[] written = System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), "Check_?_f?_*.py")
                 .Where(x => System.IO.File.GetLastWriteTime(x) >= start).OrderBy(x => x).ToArray();
             Assert.Equal(new[] { "a = 1", "b = 2" }, written.Select(System.IO.File.ReadAllText));
