@@ -642,7 +642,6 @@ namespace JalleRio
         Retr_CustomSkin,
         HSIRetr_CustomSkin,
         DefaultColor,
-        pairedsamplegroupoption,
         TestNonNormal,
         Testind,
         Testxbr,

@@ -85,7 +85,7 @@ namespace JalleRio
             // appears even when showChtConfig is false.
             if (options.Mode == RetrDlgOptions.RetrMode.PairedSampleChartOpts)
             {
-                fillItem(null, "Retr_" + VRetrItem.PairedSampleGroupOptions.ToString(), cfg.GetLong(CfgItem.pairedsamplegroupoption), false,
+                fillItem(null, "Retr_" + VRetrItem.PairedSampleGroupOptions.ToString(), cfg.GetLong(CfgItem.pairedsampletrace), false,
                     cfg.PairedSampleGroupOptions());
             }
 
