@@ -210,11 +210,11 @@ namespace JalleRio
                 if (spc)
                 {
                     // A null skin is shown as an empty string.
-                    fillItem(null, CfgItem.ctrlskin.ToString(), retrChoices.ChartSkin ?? "");
+                    fillItem(null, CfgItem.chtskindefaultspc.ToString(), retrChoices.ChartSkin ?? "");
                 }
                 else
                 {
-                    fillItem(null, CfgItem.dmeskin.ToString(), retrChoices.ChartSkin ?? "");
+                    fillItem(null, CfgItem.chtskindefaultdms.ToString(), retrChoices.ChartSkin ?? "");
                 }
             }
 

@@ -219,7 +219,7 @@ namespace JalleRio
 
             }
 
-            else if(data.Key == CfgItem.ChartSkin.ToString() || data.Key == CfgItem.ReportChartSkin.ToString())
+            else if(data.Key == CfgItem.chtskindefaultspc.ToString() || data.Key == CfgItem.ReportChartSkin.ToString())
             {
                 // print skins need to be picked from a list
                 bool isChart = (data.Key == CfgItem.ReportChartSkin.ToString());
@@ -378,7 +378,7 @@ namespace JalleRio
                 }
             }
 
-            else if(data.Key == CfgItem.MarkerPriority.ToString())
+            else if(data.Key == CfgItem.markerpri.ToString())
             {
                 //drop down for this listing
                 MarkerPriDlg dlg = new MarkerPriDlg(data.Value.ToString());
@@ -480,7 +480,7 @@ namespace JalleRio
                 }
             }
 
-            else if (data.Key == CfgItem.DefaultBackgroundImage.ToString())
+            else if (data.Key == CfgItem.chtbackgroundpic.ToString())
             {
                 // its an image! Show a file dialog
                 OpenFileDialog dlg = new OpenFileDialog();

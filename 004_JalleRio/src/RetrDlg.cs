@@ -367,11 +367,11 @@ namespace JalleRio
                 string skinName;
                 if(SPC == true)
                 {
-                    skinName = CfgItem.ChartSkin.ToString();
+                    skinName = CfgItem.chtskindefaultspc.ToString();
                 }
                 else
                 {
-                    skinName = CfgItem.DMSChartSkin.ToString();
+                    skinName = CfgItem.chtskindefaultdms.ToString();
                 }
 
                 foreach(TreeNode treeNode in tvSettings.Nodes)
