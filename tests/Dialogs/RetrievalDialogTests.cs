@@ -107,6 +107,17 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void ChartSkinChosenInTheTreeIsReturned()
+        {
+            using (var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.DynamicDesktops)))
+            {
+                TreeNode skin = FindNode(Field<TreeView>(dlg, "tvSettings").Nodes, CfgItem.chtskindefaultspc.ToString());
+                ((NodeData)skin.Tag).Value = "Night shift";
+                Assert.Equal("Night shift", dlg.RetrChoices().ChartSkin);
+            }
+        }
+
+        [Fact]
         public void SettingsTreeHoldsTheRetrievalItemsAndOnlyTheChartOptionsWithKeys()
         {
             var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart));
