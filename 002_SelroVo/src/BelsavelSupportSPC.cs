@@ -187,11 +187,11 @@ namespace SelroVo
             else
                 spcCC.PrimaryChart.YAxisTitle.ChartObjEnable = 1;
 
-            // DPU chart types always use entry 3 of the y-label list, whatever YAxisLabel is set
+            // Yield chart types always use entry 3 of the y-label list, whatever YAxisLabel is set
             // to.
             int titleInd = chartOptions.YAxisLabel;
 
-            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+            if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
             {
                 titleInd = 3;
             }
@@ -217,12 +217,12 @@ namespace SelroVo
             // and entry 4 uses format 1.
             if (titleInd >= 3)
             {
-                if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                 {
                     spcCC.PrimaryChart.YAxisTitle.TextString = label;
                     if (chartOptions.DPUData == 1)
                     {
-                        // For DPU charts, the "based on" text replaces the y title in the x-axis
+                        // For yield charts, the "based on" text replaces the y title in the x-axis
                         // title below.
                         YBasedOn = ChartStr.BasedOn + cfg.GetStr(CfgItem.dfctlabel_p);
                     }
@@ -358,9 +358,9 @@ namespace SelroVo
         {
             double scale = plotVal;
 
-            // DPU chart types ignore YAxisLabel and only divide by 100. For example, a raw 25
+            // Yield chart types ignore YAxisLabel and only divide by 100. For example, a raw 25
             // becomes 0.25.
-            if (chtEnum != ChartType.DmsMultDPUChart && chtEnum != ChartType.DmsDPUChart)
+            if (chtEnum != ChartType.DmsMultYieldChart && chtEnum != ChartType.DmsYieldChart)
             {
                 switch (chartOptions.YAxisLabel)
                 {
@@ -428,9 +428,9 @@ namespace SelroVo
             else
             {
                 string attr = "u";                
-                // Attribute "p" is used for DPU chart types and whenever DPUData is 1; every other
+                // Attribute "p" is used for yield chart types and whenever DPUData is 1; every other
                 // case asks for "u" limits.
-                if(chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart || chartOptions.DPUData == 1)
+                if(chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart || chartOptions.DPUData == 1)
                     attr = "p";
                 
                 chtFamily.DPULimits(0, out ucl, out mean, out lcl, attr);
@@ -466,9 +466,9 @@ namespace SelroVo
                         if (lcl is double)
                         {
                             lcl = DPUScale((double)lcl, true, (int) avgItemsCalc);
-                            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                            if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                             {
-                                // DPU limits are plotted as one minus the scaled value. For
+                                // Yield limits are plotted as one minus the scaled value. For
                                 // example, a raw 25 becomes 0.25 and then 0.75.
                                 lcl = 1.0 -(double)lcl;
                             }
@@ -483,7 +483,7 @@ namespace SelroVo
                                 if (((List<object>)lcl)[k] is double)
                                 {
                                     ((List<object>)lcl)[k] = DPUScale((double)((List<object>)lcl)[k], true, (int) avgItemsCalc);
-                                    if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                                    if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                                     {
                                         ((List<object>)lcl)[k] = 1.0 - (double)((List<object>)lcl)[k];
                                     }
@@ -502,7 +502,7 @@ namespace SelroVo
                         if (ucl is double)
                         {
                             ucl = DPUScale((double)ucl, true, (int) avgItemsCalc);
-                            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                            if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                             {
                                 ucl = 1.0 - (double)ucl;
                             }
@@ -515,7 +515,7 @@ namespace SelroVo
                                 if (((List<object>)ucl)[k] is double)
                                 {
                                     ((List<object>)ucl)[k] = DPUScale((double)((List<object>)ucl)[k], true, (int) avgItemsCalc);
-                                    if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                                    if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                                     {
                                         ((List<object>)ucl)[k] = 1.0 - (double)((List<object>)ucl)[k];
                                     }
@@ -534,7 +534,7 @@ namespace SelroVo
                         if (mean is double)
                         {
                             mean = DPUScale((double)mean, true, (int) avgItemsCalc);
-                            if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                            if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                             {
                                 mean = 1.0 - (double)mean;
                             }
@@ -547,7 +547,7 @@ namespace SelroVo
                                 if (((List<object>)mean)[k] is double)
                                 {
                                     ((List<object>)mean)[k] = DPUScale((double)((List<object>)mean)[k], true, (int) avgItemsCalc);
-                                    if (chtEnum == ChartType.DmsDPUChart || chtEnum == ChartType.DmsMultDPUChart)
+                                    if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart)
                                     {
                                         ((List<object>)mean)[k] = 1.0 - (double)((List<object>)mean)[k];
                                     }

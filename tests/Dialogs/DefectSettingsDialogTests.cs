@@ -35,7 +35,9 @@ namespace Tests.Dialogs
             var dlg = new RetrDlg(retr, new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart));
             Next<RetrDlg>(d =>
             {
-                Field<ListBox>(d, "lstSingle").SelectedIndex = 0;
+                // The Pareto charts the configuration offers come first: the detail table is picked by its type.
+                ListBox single = Field<ListBox>(d, "lstSingle");
+                single.SelectedIndex = single.Items.Cast<ListItem>().ToList().FindIndex(li => (ChartType)li.Data() == ChartType.DmsParetoDetail);
                 Field<RadioButton>(d, "optPN").Checked = true;
                 Field<HSIListView>(d, "lvPN").Items[0].Selected = true;
                 // DPM across process, changed to "1": returned under the key DStats reads.
