@@ -1659,7 +1659,8 @@ namespace SelroVo {
                         e.Value = e.Value.ToString().Trim();
                         return;
                     }
-                    if (dcType == DataColumnType.Variables || dcType == DataColumnType.VarsMonitor) {
+                    // The chart window's data table (Data, SPCSPC) formats as the variables table.
+                    if (dcType == DataColumnType.Variables || dcType == DataColumnType.VarsMonitor || dcType == DataColumnType.Data || dcType == DataColumnType.SPCSPC) {
                         if (col.Name.StartsWith(VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1))) {
                             e.Value = formattedNumber(val, false); 
                             e.FormattingApplied = true;

@@ -26,6 +26,8 @@ namespace SelroVo
 
         public ChartText()
         {
+            // A text made without a transform still measures in its font (callers size margins before BuildChart).
+            chartObjScale = new CartesianCoordinates();
             chartObjAttributes.SetColor(Color.Black);
             positionType = PhysicalTransform.NORM_GRAPH_POS;
         }

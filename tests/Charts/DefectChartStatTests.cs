@@ -64,5 +64,29 @@ namespace Tests.Charts
             Assert.Equal("c2", grid.Columns[DDetailColumn.DefectCost.ToString()].DefaultCellStyle.Format);
             Assert.Equal("0.00'%", grid.Columns[DDetailColumn.PctOfAllDefects.ToString()].DefaultCellStyle.Format);
         }
+
+        [Fact]
+        public void OeeChartFillsThroughTheChartWindow()
+        {
+            // OEE traces from UDL1: available and scheduled time, good and total count, ideal cycle time.
+            host.Cfg.SetInt("firstoeetrace", 1);
+            Assert.True(new DMSStandard(host.Db.Ado, host.Cfg, "CRATE", "PAINT") { SampleSize = 5 }.StoreStandard());
+            for (int i = 0; i < 2; i++)
+            {
+                var d = new DMSData(host.Db.Ado, host.Cfg) { PartNo = "CRATE", Process = "PAINT", Datetime = System.DateTime.Today.AddDays(-1).AddMinutes(i).ToString("yyyyMMddHHmmss"), SampleSize = 5 };
+                string[] oee = { "6", "8", "45", "50", "1" };
+                for (int t = 0; t < 5; t++) d.SetUDL(t + 1, oee[t]);
+                d.SetDefectID(1, 1);
+                d.SetDefectCount(1, 1);
+                Assert.Equal(StoreResult.Success, d.StoreData(DuplicateAction.Return));
+            }
+            ChartFamily family = host.Family(false, ChartType.DmsOEECombined, "CRATE\tPAINT");
+            var c = host.Fill(new OEEChart(), ChartType.DmsOEECombined, family, host.Options(false));
+
+            // One group: availability 6/8 first, OEE (availability x performance 1 x quality 45/50) last.
+            GroupDataset lines = c.chartObjectsArrayList.OfType<GroupVersaPlotOEE>().Single().GroupDataset;
+            Assert.Equal(new[] { 0.75, 0.675 }, new[] { lines.YGroupData[0, 0], lines.YGroupData[3, 0] }, new Tolerance(1e-9));
+            Assert.DoesNotContain(c.chartObjectsArrayList.OfType<ChartText>(), t => t.TextString.Contains("Calculation error"));
+        }
     }
 }

@@ -62,6 +62,8 @@ namespace Tests.Charts
             Assert.Equal(new[] { "2", "4", "4", "6", "4", "4", "SHAFT" },
                 new[] { "DATA1", "DATA2", "DATA3", "DATA4", "XBar", "Range", "PARTNO" }.Select(c => Convert.ToString(g.Rows[1].Cells[c].Value).Trim()));
             Assert.Equal("X-Bar", g.Columns["XBar"].HeaderText);
+            // X-bar and range to one decimal more than the standard's 2.
+            Assert.Equal(new[] { "4.000", "4.000" }, new[] { "XBar", "Range" }.Select(c => g.Rows[1].Cells[c].FormattedValue.ToString()));
             Assert.Equal(2, t.CurrentRowIndex());
         }
 
