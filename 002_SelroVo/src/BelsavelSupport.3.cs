@@ -512,10 +512,11 @@ namespace SelroVo
             chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref numDecs);
             DataTable dt = chtFamily.Data(0, ChartType.DmsOEEDetail);
 
+            // In the order SetDataOEE puts the measures: availability, quality, performance, OEE.
             List<String> lnNames = new List<string>() {
                                     chtFamily.StatLabel(DStatItem.Availability),
-                                    chtFamily.StatLabel(DStatItem.Performance),
                                     chtFamily.StatLabel(DStatItem.Quality),
+                                    chtFamily.StatLabel(DStatItem.Performance),
                                     chtFamily.StatLabel(DStatItem.OEE)
             };
             spcOEE.OeeNames = lnNames;

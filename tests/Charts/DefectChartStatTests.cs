@@ -83,9 +83,12 @@ namespace Tests.Charts
             ChartFamily family = host.Family(false, ChartType.DmsOEECombined, "CRATE\tPAINT");
             var c = host.Fill(new OEEChart(), ChartType.DmsOEECombined, family, host.Options(false));
 
-            // One group: availability 6/8 first, OEE (availability x performance 1 x quality 45/50) last.
+            // One group: availability 6/8, quality 45/50, performance 1, OEE their product.
             GroupDataset lines = c.chartObjectsArrayList.OfType<GroupVersaPlotOEE>().Single().GroupDataset;
-            Assert.Equal(new[] { 0.75, 0.675 }, new[] { lines.YGroupData[0, 0], lines.YGroupData[3, 0] }, new Tolerance(1e-9));
+            Assert.Equal(new[] { 0.75, 0.9, 1, 0.675 }, Enumerable.Range(0, 4).Select(i => lines.YGroupData[i, 0]), new Tolerance(1e-9));
+            // The legend names the measures in that order.
+            var legend = c.chartObjectsArrayList.OfType<StandardLegend>().Single().legendItems.Cast<LegendItem>().Select(x => x.LegendItemText.TextString);
+            Assert.Equal(new[] { DStatItem.Availability, DStatItem.Quality, DStatItem.Performance, DStatItem.OEE }.Select(x => family.StatLabel(x)), legend);
             Assert.DoesNotContain(c.chartObjectsArrayList.OfType<ChartText>(), t => t.TextString.Contains("Calculation error"));
         }
     }
