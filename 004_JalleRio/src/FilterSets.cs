@@ -102,7 +102,7 @@ namespace JalleRio {
             display = Resources.Bypass;
             SPCColumns.Add(display, new Field(VDataColumn.Bypass.ToString(), display, FieldType.Integer));
             display = Resources.DateTime;
-            SPCColumns.Add(display, new Field(VDataColumn.TimeStamp.ToString(), display, FieldType.String));
+            SPCColumns.Add(display, new Field(VDataColumn.DATETIME.ToString(), display, FieldType.String));
             display = cfg.GetStr(CfgItem.partlabel);
             SPCColumns.Add(display, new Field(VDataColumn.PARTNO.ToString(), display, FieldType.String));
             

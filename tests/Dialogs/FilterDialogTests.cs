@@ -169,6 +169,25 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void DmsDateFilterIsStoredUnderDatetimeAndReadBack()
+        {
+            string date = JalleRio.Properties.Resources.DateTime;
+            using (var dlg = new FilterEditDlg(session.Main.filter, FilterType.Printer, "", "DMS DATE"))
+            {
+                FilterRow row = FilterStatus.FilterRows[0];
+                row.fields.SelectedItem = date;
+                row.tests.SelectedIndex = 0;
+                row.values.Text = "2021-05-13 10:30";
+                Raise(row, "lost_Focus", row.values, EventArgs.Empty);
+                dlg.Show();
+                Field<Button>(dlg, "btnOk").PerformClick();
+            }
+            Assert.Equal("(DDATA.DATETIME = '2021051310300000')", session.Main.filter.GetContent(session.Main.ado, session.Main.cfg, "DMS DATE", false).Sql);
+            using (new FilterEditDlg(session.Main.filter, FilterType.Printer, "DMS DATE", ""))
+                Assert.Equal(date, FilterStatus.FilterRows.Single().fields.Text);
+        }
+
+        [Fact]
         public void FilterDlgAsksToCombineSeveralFiltersWhenEditingASetting()
         {
             DRANERELMain m = session.Main;
