@@ -1209,14 +1209,14 @@ namespace JalleRio
             {
                 case ChartType.DmsControlDetail:
                     data = ((DStats)chtFamily.StatsObj()).ControlDetail();
-                    rptType = ReportType.DsnCtrlRule;
+                    rptType = ReportType.ControlDetail;
                     hsiRpt = HSIReportType.ControlDetailCol;
                     dcType = DataColumnType.ControlDetail;
                     break;
                 case ChartType.DmsParetoDetail:
                 case ChartType.DmsMultParetoDetail:
                     data = ((DStats)chtFamily.StatsObj()).ParetoDetail();
-                    rptType = ReportType.DPUPareto;
+                    rptType = ReportType.ParetoDetail;
                     hsiRpt = HSIReportType.ParetoDetailCol;
                     dcType = DataColumnType.ParetoDetail;
                     break;
@@ -1843,14 +1843,14 @@ namespace JalleRio
                     }
                     break;
                 case ChartType.DmsControlDetail:
-                    rptType = ReportType.DsnCtrlRule;
+                    rptType = ReportType.ControlDetail;
                     hsiRpt = HSIReportType.ControlDetailCol;
                     dcType = DataColumnType.ControlDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
                     break;
                 case ChartType.DmsParetoDetail:
                 case ChartType.DmsMultParetoDetail:
-                    rptType = ReportType.DPUPareto;
+                    rptType = ReportType.ParetoDetail;
                     hsiRpt = HSIReportType.ParetoDetailCol;
                     dcType = DataColumnType.ParetoDetail;
                     addColumns(rptType, hsiRpt, dcType, chtOptions, ref strCol);
@@ -2136,17 +2136,17 @@ namespace JalleRio
             switch (chtType)
             {
                 case ChartType.DmsControlDetail:
-                    cfgIndex = CfgItem.DCSDetailTblStd.ToString();
-                    rptType = ReportType.DsnCtrlRule;
+                    cfgIndex = CfgItem.reportcontroldetail.ToString();
+                    rptType = ReportType.ControlDetail;
                     break;
                 case ChartType.DmsParetoDetail:
                 case ChartType.DmsMultParetoDetail:
-                    cfgIndex = CfgItem.ParetoTblStd.ToString();
-                    rptType = ReportType.DPUPareto;
+                    cfgIndex = CfgItem.reportparetodetail.ToString();
+                    rptType = ReportType.ParetoDetail;
                     break;
                 case ChartType.DmsDPUDetail:
                 case ChartType.DmsMultDPUDetail:
-                    cfgIndex = CfgItem.DPUTblStd.ToString();
+                    cfgIndex = CfgItem.reportdpudetail.ToString();
                     rptType = ReportType.DPUDetail;
                     break;
                 case ChartType.PerfMonDefectList:

@@ -19,8 +19,8 @@ namespace JalleRio
     private ListBox lstX;
     private Panel pnlList;
     /// <summary>
-    /// Stays DetailReports when the constructor gets a type other than cLR, cTO, cCO or cCA. In
-    /// that case fillList shows only Default.
+    /// Stays DetailReports when the constructor gets a type other than the control, Pareto, DPU
+    /// or OEE detail report key. In that case fillList shows only Default.
     /// </summary>
     private Retrieval.HSIReportType hsiRptType = JalleRio.Retrieval.HSIReportType.DetailReports;
     private Button btnDelete;
@@ -31,13 +31,13 @@ namespace JalleRio
     private HSICfg cfg = null;
     private HSIHIL hil = null;
     private Retrieval.HSIReport rpt = null;
-    private CfgItem cfgItem; // cLR, cTO, cCO, or cCA
+    private CfgItem cfgItem; // reportcontroldetail, reportparetodetail, reportdpudetail or reportoeedetail
     private System.ComponentModel.IContainer components = null;
 
     /// <summary>
     /// Create DetailColumnDlg.
     /// </summary>
-    /// <param name="detailType">Must be cLR, cTO, cCO, or cCA</param>
+    /// <param name="detailType">Must be reportcontroldetail, reportparetodetail, reportdpudetail or reportoeedetail</param>
     public DetailColumnDlg(HSIADO hsiado, HSICfg config, HSIHIL hsihil, CfgItem detailType, string prompt, string title, string selected)
       {
       InitializeComponent();
@@ -47,10 +47,10 @@ namespace JalleRio
       cfgItem = detailType;
       switch (cfgItem)
         {
-        case CfgItem.cLR: hsiRptType = Retrieval.HSIReportType.LRDetail; break;
-        case CfgItem.cTO: hsiRptType = Retrieval.HSIReportType.TODetail; break;
-        case CfgItem.cCO: hsiRptType = Retrieval.HSIReportType.CODetail; break;
-        case CfgItem.cCA: hsiRptType = Retrieval.HSIReportType.CADetail; break;
+        case CfgItem.reportcontroldetail: hsiRptType = Retrieval.HSIReportType.ControlDetailCol; break;
+        case CfgItem.reportparetodetail: hsiRptType = Retrieval.HSIReportType.ParetoDetailCol; break;
+        case CfgItem.reportdpudetail: hsiRptType = Retrieval.HSIReportType.DPUDetailCol; break;
+        case CfgItem.reportoeedetail: hsiRptType = Retrieval.HSIReportType.OEEDetailCol; break;
         }
       // rpt must exist before fillList, because fillList reads the stored names from it.
       rpt = new Retrieval.HSIReport(ado, cfg.GetTable(TableName.Hsirpt),

@@ -282,31 +282,40 @@ namespace Tests.Dialogs
         }
 
         [Fact]
-        public void DetailColumnListIsStoredAndDeleted()
+        public void DetailColumnListMadeFromTheChartIsTheOneItReadsAndIsDeleted()
         {
             var main = session.Main;
-            using (var dlg = new DetailColumnDlg(main.ado, main.cfg, main.hil, CfgItem.cLR, "", "Detail columns", ""))
+            ChartOptions options = session.Host.Options(false);
+            var change = typeof(ChartReport).GetMethod("changeDetailColumns", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            Answering(() => change.Invoke(null, new object[] { options, false, ChartType.DmsControlDetail }), f =>
+            {
+                if (f is DetailColumnDlg)
+                {
+                    Field<Button>(f, "btnNew").PerformClick();
+                    Field<Button>(f, "btnOK").PerformClick();
+                }
+                else if (f is InputBoxDlg)
+                    Name(f, "Short");
+                else if (f is MultiListDlg)
+                {
+                    Field<Button>(f, "btnClear").PerformClick();
+                    Field<ListBox>(f, "lstAll").SetSelected(0, true);
+                    Field<Button>(f, "btnAdd").PerformClick();
+                    Field<Button>(f, "btnOK").PerformClick();
+                }
+                else f.Close();
+            });
+            Assert.Equal("Short", options.GetReportName(ReportType.ControlDetail));
+            bool found = false;
+            Assert.Equal(new[] { "PctOfAllDefects" }, (IEnumerable<string>)options.GetReportItems(ReportType.ControlDetail, ref found));
+            Assert.True(found);
+            using (var dlg = new DetailColumnDlg(main.ado, main.cfg, main.hil, CfgItem.reportcontroldetail, "", "Detail columns", "Short"))
             {
                 dlg.Show();
-                Answering(() => Field<Button>(dlg, "btnNew").PerformClick(), f =>
-                {
-                    if (f is InputBoxDlg)
-                        Name(f, "Short");
-                    else if (f is MultiListDlg)
-                    {
-                        Field<Button>(f, "btnClear").PerformClick();
-                        Field<ListBox>(f, "lstAll").SetSelected(0, true);
-                        Field<Button>(f, "btnAdd").PerformClick();
-                        Field<Button>(f, "btnOK").PerformClick();
-                    }
-                    else f.Close();
-                });
-                string stored = session.Report.GetText("Short", HSIReportType.LRDetail);
-                Assert.NotEqual("", stored);
                 Assert.Equal("Short", dlg.Selected());
                 var seen = Answering(() => Field<Button>(dlg, "btnDelete").PerformClick(), f => Click(f, "Yes"));
                 Assert.Single(seen);
-                Assert.False(session.Report.Exists("Short", HSIReportType.LRDetail));
+                Assert.False(session.Report.Exists("Short", HSIReportType.ControlDetailCol));
             }
         }
     }
