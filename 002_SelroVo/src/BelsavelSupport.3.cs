@@ -443,8 +443,8 @@ namespace SelroVo
             spcCC.PrimaryChart.ProcessVariableData.BarPlot.ShowDatapointValue = false;
             if (chtEnum == ChartType.DmsDPUChart ||
                 chtEnum == ChartType.DmsMultDPUChart ||
-                chtEnum == ChartType.ChartDPUAdjustActual ||
-                chtEnum == ChartType.DMSDPUAdjustActual)
+                chtEnum == ChartType.DmsYieldChart ||
+                chtEnum == ChartType.DmsMultYieldChart)
             {
                 if (chartOptions.DPUBar)
                 {
@@ -478,10 +478,10 @@ namespace SelroVo
                 spcCC.GraphStartPosX = 0.02;
                 spcCC.GraphStopPosX = 0.98;
             }
-            // Adjusted-actual charts and percent Y labels show the warning limits and lower
+            // Yield charts and percent Y labels show the warning limits and lower
             // control limit as percentages with 2 decimals. Otherwise the warning limits are
             // labelled with 0 decimals.
-            if (chtEnum == ChartType.ChartDPUAdjustActual || chtEnum == ChartType.DMSDPUAdjustActual || chartOptions.YAxisLabel == (int)utility.Labels.Percent)
+            if (chtEnum == ChartType.DmsYieldChart || chtEnum == ChartType.DmsMultYieldChart || chartOptions.YAxisLabel == (int)utility.Labels.Percent)
             {
                 spcCC.PrimaryChart.GetControlLimitData((int)SPCConstants.tLimits.plLowerWarning).doPercent = true;
                 spcCC.PrimaryChart.GetControlLimitData((int)SPCConstants.tLimits.plUpperWarning).doPercent = true;

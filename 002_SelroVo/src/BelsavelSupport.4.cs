@@ -62,8 +62,8 @@ namespace SelroVo
 
                 switch (chtEnum)
                 {
-                    case ChartType.SCRAN:
-                    case ChartType.DPUSCRAN:
+                    case ChartType.DmsYieldChart:
+                    case ChartType.DmsMultYieldChart:
                         dpu = DDetailColumn.Yield.ToString();
                         chtFamily.IsStatInt(0, DStatItem.Retr_NumDec, ref dec);
                         spcCC.PrimaryChart.ProcessVariableData.BarPlot.LabelTemplateNumericFormat = (int)NumberFormat.FixedPoint_1E;
@@ -83,8 +83,8 @@ namespace SelroVo
                         // label decimals.
                         dec = 2;
                         break;
-                    case ChartType.REWK:
-                    case ChartType.DPUREWK:
+                    case ChartType.DmsCostChart:
+                    case ChartType.DmsMultCostChart:
                         // A zero cost value plots reworked counts. Any other value plots rework
                         // cost per unit.
                         if (chtFamily.GetCostValue() == 0)
@@ -129,7 +129,7 @@ namespace SelroVo
                         {
                             lsl = (1 - ((double)chtFamily.StatValue(DStatItem.Std_AYIELD) / 100.0)) * 1000000;
                         }
-                        // As in the scrap case, this reset comes after the label template has
+                        // As in the yield case, this reset comes after the label template has
                         // already received dec.
                         dec = 0;
                         break;

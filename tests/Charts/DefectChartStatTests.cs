@@ -39,6 +39,22 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void YieldChartPlotsTheYieldColumnBetweenTheYieldLimits()
+        {
+            // Goal yield 90 %, acceptable 70 %; one sample of 5 units, 1 of them nonconforming.
+            Assert.True(new DMSStandard(host.Db.Ado, host.Cfg, "BIN", "PAINT") { SampleSize = 5, YieldMode = true, GoalYield = 90, AcceptableYield = 70 }.StoreStandard());
+            var d = new DMSData(host.Db.Ado, host.Cfg) { PartNo = "BIN", Process = "PAINT", Datetime = System.DateTime.Today.AddDays(-1).ToString("yyyyMMddHHmmss"), SampleSize = 5, NCU = 1 };
+            d.SetDefectID(1, 1);
+            d.SetDefectCount(1, 1);
+            Assert.Equal(StoreResult.Success, d.StoreData(DuplicateAction.Return));
+            var c = host.Fill(new DMSDPUChart(), ChartType.DmsYieldChart, host.Family(false, ChartType.DmsYieldChart, "BIN\tPAINT"), host.Options(false));
+
+            // Yield 80 % as a fraction, with the goal and acceptable yields as the spec lines.
+            Assert.Equal(new[] { double.MaxValue, 0.8, double.MaxValue }, Plotted(c.PrimaryChart));
+            Assert.Equal(new[] { 0.9, 0.7 }, new[] { Limits.Upper_Spec, Limits.Lower_Spec }.Select(l => c.PrimaryChart.GetControlLimitData((int)l).PlotSimpleDataset.YData[0]));
+        }
+
+        [Fact]
         public void CostParetoPlotsDefectCostsUnderTheParetoSortTitle()
         {
             ChartFamily family = host.Family(false, ChartType.DmsParetoCostPctDfctCost, "BOX\tPAINT");
