@@ -524,10 +524,10 @@ namespace SelroVo
 		{
 			double lval = 0;
 
-			// The histogram limit setting is a bit mask. 1 is ESL and ESL-LSL, 2 is mean, 4 is
-			// upper and lower spec, 8 is fixed value, 16 is action deviation, 32 is its centre, 64
-			// is three-sigma, and 128 is its centre. Each line is drawn only if its statistic
-			// exists.
+			// The histogram limit setting is a bit mask, as for the X chart: 1 is the control
+			// limits, 2 the mean, 4 the subgroup gates, 8 their nominal, 16 the spec limits, 32
+			// the nominal spec, 64 is three-sigma, and 128 is its centre. Each line is drawn only
+			// if its statistic exists.
 			int hlims = (int)chartOptions.GetLimits(Limits.Histogram);
 
 			if (HSIMath.BitIsSet(hlims, 1))
@@ -535,13 +535,13 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.ESL), chartOptions.GetLineWidth(JalleRio.Lines.ESL), chartOptions.GetLineType(JalleRio.Lines.ESL));
 				Font fon = chartOptions.GetChartFont(ChartFonts.SpecLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.ESL, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.UCLx, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.ESL), fon, fc);
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.ESLlsl, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.LCLx, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.ESLLSL), fon, fc);
@@ -565,13 +565,13 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUS, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBUG, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.UpperSpecLimit), fon, fc);
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBLG, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.LowerSpecLimit), fon, fc);
@@ -583,7 +583,7 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.FixedValue, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.NominalGate, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.FixedValue), fon, fc);
@@ -595,13 +595,13 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LAD), chartOptions.GetLineWidth(JalleRio.Lines.LAD), chartOptions.GetLineType(JalleRio.Lines.LAD));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.AvgLow, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.LowerActionDev), fon, fc);
 				}
 
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.AvgHigh, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUS, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.UpperActionDev), fon, fc);
@@ -613,7 +613,7 @@ namespace SelroVo
 				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LAD), chartOptions.GetLineWidth(JalleRio.Lines.LAD), chartOptions.GetLineType(JalleRio.Lines.LAD));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
-				if (chtFamily.IsStatDbl(statIndex, VStatItem.FixedValUSL, ref lval))
+				if (chtFamily.IsStatDbl(statIndex, VStatItem.NominalSpec, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
 						chartOptions.GetLabel(Labels.ActionDevCenter), fon, fc);
@@ -694,10 +694,10 @@ namespace SelroVo
 			spcH.CellWidthOrg = xInc;
 			// NumCellsOrg is one more than the cell count, counted from maxData and the increment.
 			spcH.NumCellsOrg = (int)((maxData - xOffset) / xInc) + 1;
-			var bin = chtFamily.StatValue(statIndex, VStatItem.AvgHigh);
+			var bin = chtFamily.StatValue(statIndex, VStatItem.Std_INDUS);
 			double? binSamples = null;
-			// AvgHigh is passed as a sample bin only when it holds a double; otherwise null is
-			// passed.
+			// The upper spec is passed as a sample bin only when it holds a double; otherwise null
+			// is passed.
 			if (bin is double) binSamples = (double)bin;
 			spcH.InitFrequencyHistogram(cellBoundaries, indArray, binSamples);
 		}
@@ -824,14 +824,14 @@ namespace SelroVo
 					maxData = Math.Max(maxData, spcH.limitLineValues[i]);
 				}
 
-				//.AUSL
+				// Non-normal curves reach to mean +- 4 SD.
 				if (hc == 4 || hc == 7 || hc == 8 || hc == 9)
 				{
-					if (chtFamily.IsStatDbl(statIndex, VStatItem.AUSL, ref t))
+					if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanMinus4SD, ref t))
 					{
 						minData = Math.Min(minData, t);
 					}
-					if (chtFamily.IsStatDbl(statIndex, VStatItem.AllLSL, ref t))
+					if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanPlus4SD, ref t))
 					{
 						maxData = Math.Max(maxData, t);
 					}

@@ -650,9 +650,9 @@ namespace SelroVo
       int numRetrievals = chtFamily.RetrievalCount();
       for (int x = 0; x < numRetrievals; x++)
       {
-        if (chtFamily.StatStr(x, VStatItem.StatsUseAssigned) == JalleRio.Properties.Resources.Yes)
+        if (chtFamily.StatStr(x, VStatItem.Std_USEEXP) == JalleRio.Properties.Resources.Yes)
         {
-          numExps.Add(Convert.ToInt32(chtFamily.StatValue(x, VStatItem.AssignedExpectedSetting)));
+          numExps.Add(Convert.ToInt32(chtFamily.StatValue(x, VStatItem.Std_EXPO)));
         }
         else
         {
@@ -678,28 +678,29 @@ namespace SelroVo
       string pLabel = chtFamily.StatLabel(0, VStatItem.LCLx), pLabel2 = chtFamily.StatLabel(0, VStatItem.UCLx)
         , pLabelR = chtFamily.StatLabel(0, VStatItem.LCLr), pLabelR2 = chtFamily.StatLabel(0, VStatItem.UCLr);
 
-      // CombinedX 2 uses percentiles, 3 uses Cpk, 4 uses Ppk and anything else uses sigma. The
-      // same choice is repeated per row below.
+      // CombinedX 2 uses the spec limits, 3 the subgroup gates, 4 the individual gates and anything
+      // else the control limits; CombinedR 2 uses the range gates. The same choice is repeated per
+      // row below.
       if (chartOptions.CombinedX == 2)
       {
-        pLabel = chtFamily.StatLabel(0, VStatItem.DownPercentileX);
-        pLabel2 = chtFamily.StatLabel(0, VStatItem.UpPercentileX);
+        pLabel = chtFamily.StatLabel(0, VStatItem.Std_INDLS);
+        pLabel2 = chtFamily.StatLabel(0, VStatItem.Std_INDUS);
       }
       else if (chartOptions.CombinedX == 3)
       {
-        pLabel = chtFamily.StatLabel(0, VStatItem.DownCpkX);
-        pLabel2 = chtFamily.StatLabel(0, VStatItem.UpCpkX);
+        pLabel = chtFamily.StatLabel(0, VStatItem.Std_SUBLG);
+        pLabel2 = chtFamily.StatLabel(0, VStatItem.Std_SUBUG);
       }
       else if (chartOptions.CombinedX == 4)
       {
-        pLabel = chtFamily.StatLabel(0, VStatItem.DownPpkX);
-        pLabel2 = chtFamily.StatLabel(0, VStatItem.UpPpkX);
+        pLabel = chtFamily.StatLabel(0, VStatItem.Std_INDLG);
+        pLabel2 = chtFamily.StatLabel(0, VStatItem.Std_INDUG);
       }
 
       if (chartOptions.CombinedR == 2)
       {
-        pLabelR = chtFamily.StatLabel(0, VStatItem.DownPercentileR);
-        pLabelR2 = chtFamily.StatLabel(0, VStatItem.UpPercentileR);
+        pLabelR = chtFamily.StatLabel(0, VStatItem.Std_RNGLG);
+        pLabelR2 = chtFamily.StatLabel(0, VStatItem.Std_RNGUG);
       }
 
       // Column order is fixed. InitCombinedControlTable reads colour at index 1, key at 2 and
@@ -776,20 +777,20 @@ namespace SelroVo
         newRow[subgroups] = chtFamily.StatStr(statIdx, VStatItem.TotalSubgroups);
         newRow[mean] = chtFamily.StatStr(statIdx, VStatItem.Mean);
 
-        if (chartOptions.CombinedX == 2)//percentiles
+        if (chartOptions.CombinedX == 2)//spec
         {
-          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.DownPercentileX);
-          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.UpPercentileX);
+          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.Std_INDLS);
+          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.Std_INDUS);
         }
-        else if (chartOptions.CombinedX == 3)//cpk
+        else if (chartOptions.CombinedX == 3)//subgroup gate
         {
-          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.DownCpkX);
-          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.UpCpkX);
+          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.Std_SUBLG);
+          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.Std_SUBUG);
         }
-        else if (chartOptions.CombinedX == 4)//ppk
+        else if (chartOptions.CombinedX == 4)//individual gate
         {
-          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.DownPpkX);
-          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.UpPpkX);
+          newRow[lcx] = chtFamily.StatStr(statIdx, VStatItem.Std_INDLG);
+          newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.Std_INDUG);
         }
         else
         {
@@ -797,10 +798,10 @@ namespace SelroVo
           newRow[ucx] = chtFamily.StatStr(statIdx, VStatItem.UCLx);
         }
 
-        if (chartOptions.CombinedR == 2)//percentiles
+        if (chartOptions.CombinedR == 2)//range gate
         {
-          newRow[lcr] = chtFamily.StatStr(statIdx, VStatItem.DownPercentileR);
-          newRow[ucr] = chtFamily.StatStr(statIdx, VStatItem.UpPercentileR);
+          newRow[lcr] = chtFamily.StatStr(statIdx, VStatItem.Std_RNGLG);
+          newRow[ucr] = chtFamily.StatStr(statIdx, VStatItem.Std_RNGUG);
         }
         else
         {

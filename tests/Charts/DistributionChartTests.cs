@@ -80,6 +80,21 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void HistogramDrawsTheControlAndSpecLimitLinesItsOptionsAsk()
+        {
+            var chart = new FrequencyHistogramChart();
+            var options = new ChartOptions(cfg, db.Ado, main.user, true);
+            options.SetLimits(Limits.Histogram, 1 | 16 | 32);
+            new BelsavelSupport(main, true, null).InitializeChart(new Form(), chart, ChartType.SpcHistogram, Family(ChartType.SpcHistogram, false, "SHAFT-1"),
+                options, new StatisticsList(), new DataGridView(), false, new Size(800, 600), false);
+
+            // X-bar limits 10.053 +- A2 * R-bar (1.023 * 0.38), then the spec limits 9 and 11 and the nominal 10.
+            double grand = Values.Average();
+            var lines = chart.chartObjectsArrayList.OfType<SimpleLinePlot>().Select(p => p.theDataset).Where(d => d.NumberDatapoints == 2).Select(d => d.XData[0]);
+            Assert.Equal(R(new[] { grand + 1.023 * 0.38, grand - 1.023 * 0.38, 9, 11, 10 }), R(lines));
+        }
+
+        [Fact]
         public void HistogramOfAKeyWithoutDataFallsBackToTheUnitRange()
         {
             var chart = Show(new FrequencyHistogramChart(), ChartType.SpcHistogram, false, "EMPTY");

@@ -22,6 +22,12 @@ namespace Tests.Charts
             var h = new ControlChartHost("ca_multi");
             h.StoreSubgroups("SHAFT", 0, Subgroups);
             h.StoreSubgroups("SIG", 2, Subgroups);
+            // The same subgroups under spec limits 1.5..5.5 and 0.5..6.5.
+            foreach (var k in new[] { "SPEC1", "SPEC2" })
+            {
+                h.StoreSubgroups(k, 0, Subgroups);
+                Assert.True(new SPCStandard(h.Db.Ado, h.Cfg, false) { PartNo = k, SubGroupSize = 4, NumDecimals = 2, LowerSpec = k == "SPEC1" ? 1.5 : 0.5, UpperSpec = k == "SPEC1" ? 5.5 : 6.5 }.StoreStandard());
+            }
             return h;
         }
 
@@ -59,6 +65,20 @@ namespace Tests.Charts
             Assert.Equal(new[] { -1 / 2.213, 0.5 / 2.213, 0.5 / 2.213 }, Enumerable.Range(0, 3).Select(i => scaled[1, i]), new Tolerance(1e-9));
             // The key table under the chart: key, mean, the X and R limits, subgroups.
             Assert.Equal("SHAFT\t3.500\t1.313\t5.687\t0.000\t6.846\t3", c.ExtraArray[1]);
+        }
+
+        [Fact]
+        public void CombinedChartOnSpecLimitsScalesEachKeyToItsSpec()
+        {
+            ChartOptions options = host.Options(true);
+            options.CombinedX = 2;
+            var c = host.Fill(new SPCMultCombinedCChart(), ChartType.SpcMultCombinedControlChart,
+                host.Family(true, ChartType.SpcMultCombinedControlChart, "SPEC1", "SPEC2"), options);
+
+            // Means 2.5, 4, 4 about the spec midpoint 3.5, over half-widths 2 and 3; the key table gives the spec limits.
+            double[,] scaled = c.chartObjectsArrayList.OfType<MultiCCPlot>().Single().GroupDataset.GetYData();
+            Assert.Equal(new[] { -0.5, 0.25, 0.25, -1 / 3.0, 0.5 / 3, 0.5 / 3 }, Enumerable.Range(0, 6).Select(i => scaled[i / 3, i % 3]), new Tolerance(1e-9));
+            Assert.Equal(new[] { "SPEC1\t3.500\t1.500\t5.500", "SPEC2\t3.500\t0.500\t6.500" }, new[] { c.ExtraArray[1], c.ExtraArray[2] }.Select(l => string.Join("\t", l.Split('\t').Take(4))));
         }
     }
 }
