@@ -528,7 +528,7 @@ namespace SelroVo
 			// limits, 2 the mean, 4 the subgroup gates, 8 their nominal, 16 the spec limits, 32
 			// the nominal spec, 64 is three-sigma, and 128 is its centre. Each line is drawn only
 			// if its statistic exists.
-			int hlims = (int)chartOptions.GetLimits(Limits.Histogram);
+			int hlims = (int)chartOptions.GetLimits(Limits.HistoLim);
 
 			if (HSIMath.BitIsSet(hlims, 1))
 			{

@@ -68,10 +68,11 @@ namespace Tests.Charts
         {
             var chart = Show(new FrequencyHistogramChart(), ChartType.SpcHistogram, false, "SHAFT-1");
 
-            // Mean 10.053 +- 4 s (s = 0.188) spans 9.31..10.80: 0.2 cells from 9.2.
+            // Mean 10.053 +- 4 s (s = 0.188) spans 9.31..10.80, and the spec limits the default
+            // histogram setting draws (16) 9..11: 0.2 cells from 9.
             GroupDataset cells = chart.HistogramDataset;
-            Assert.Equal(R(Enumerable.Range(0, 9).Select(i => 9.2 + 0.2 * i)), R(cells.XData.GetElements()));
-            Assert.Equal(new[] { 0.0, 0, 1, 3, 6, 4, 1, 0, 0 }, Row(cells, 0));
+            Assert.Equal(R(Enumerable.Range(0, 10).Select(i => 9 + 0.2 * i)), R(cells.XData.GetElements()));
+            Assert.Equal(new[] { 0.0, 0, 0, 1, 3, 6, 4, 1, 0, 0 }, Row(cells, 0));
             Assert.All(Row(cells, 1), w => Assert.Equal(0.2, w, 9));
             double mean = Values.Average();
             Assert.Equal(mean, chart.Mean, 9);
@@ -84,7 +85,7 @@ namespace Tests.Charts
         {
             var chart = new FrequencyHistogramChart();
             var options = new ChartOptions(cfg, db.Ado, main.user, true);
-            options.SetLimits(Limits.Histogram, 1 | 16 | 32);
+            options.SetLimits(Limits.HistoLim, 1 | 16 | 32);
             new BelsavelSupport(main, true, null).InitializeChart(new Form(), chart, ChartType.SpcHistogram, Family(ChartType.SpcHistogram, false, "SHAFT-1"),
                 options, new StatisticsList(), new DataGridView(), false, new Size(800, 600), false);
 
@@ -95,10 +96,11 @@ namespace Tests.Charts
         }
 
         [Fact]
-        public void HistogramOfAKeyWithoutDataFallsBackToTheUnitRange()
+        public void HistogramOfAKeyWithoutDataSpansItsLimitLines()
         {
             var chart = Show(new FrequencyHistogramChart(), ChartType.SpcHistogram, false, "EMPTY");
-            Assert.Equal(new[] { 0.0, 0.5 }, chart.HistogramDataset.XData.GetElements());
+            // Two cells over the range, here the spec limits 9..11 that the default setting draws.
+            Assert.Equal(new[] { 9.0, 10 }, chart.HistogramDataset.XData.GetElements());
             Assert.Equal(new[] { 0.0, 0 }, Row(chart.HistogramDataset, 0));
         }
 
