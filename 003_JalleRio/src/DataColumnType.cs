@@ -59,10 +59,6 @@ namespace JalleRio
         OM = 52,
         ISO = 53,
         Component = 54,
-        HistProb = 55,
-        Checkbox = 56,
-        VDynamic = 57,
-        DDynamic = 58,
-        Demo = 59
+        HistProb = 55
     }
 }

@@ -577,7 +577,7 @@ namespace JalleRio {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to A Python Design with the name&apos;{0}&apos; already exists..
+        ///   Looks up a localized string similar to A Python Design with the name &apos;{0}&apos; already exists..
         /// </summary>
         public static string PyDesignExists {
             get {
@@ -641,11 +641,7 @@ namespace JalleRio {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Select one or more desired {0} from the database. Selected items will be used to add to your list.
-        ///
-        ///If you have a specific type of record in mind, use the &quot;Type list name search criteria here&quot; text box. Your list will be limited to the type of records matching similar to â€œProduct%â€ (entering â€œPâ€ and pressing tab) or if you enter a space and then tab , your search will be limited to records which exactly match the text you enter.
-        ///
-        ///If you also have a specific location you need the {0}  list limited to then use the â€œType list location criteria her [rest of string was truncated]&quot;;.
+        ///   Looks up a localized string similar to Select a control from the list.
         /// </summary>
         public static string SelectFormControl {
             get {

@@ -317,7 +317,7 @@ namespace JalleRio
 					name != VDataColumn.UDL01.ToString() &&
 					name != VDataColumn.MACHINE.ToString() &&
 					name != VDataColumn.SERIAL.ToString() &&
-					name != VDataColumn.TIMESTAMP.ToString();
+					name != VDataColumn.DATETIME.ToString();
 			}
 			else
 			{
@@ -337,7 +337,7 @@ namespace JalleRio
 			{
 				return name != VDataColumn.MACHINE.ToString() &&
 				name != VDataColumn.SERIAL.ToString() &&
-				name != VDataColumn.TIMESTAMP.ToString();
+				name != VDataColumn.DATETIME.ToString();
 			}
 			else
 			{
@@ -1163,7 +1163,7 @@ namespace JalleRio
 				test = ((ListItem)this.tests.SelectedItem).Data().ToString();
 			}
 			values.Add(test);
-			if (field == VDataColumn.TIMESTAMP.ToString() ||
+			if (field == VDataColumn.DATETIME.ToString() ||
 				field == DDataColumn.DATETIME.ToString())
 			{
 				// "CO" and "DC" are passed on for partial date matching.
@@ -1373,7 +1373,7 @@ namespace JalleRio
 			if (values.Count > 2)
 			{
 				string valu = values[2];
-				if (field == VDataColumn.TIMESTAMP.ToString() ||
+				if (field == VDataColumn.DATETIME.ToString() ||
 					field == DDataColumn.DATETIME.ToString())
 				{
 					// Only 16-character stored timestamps are converted to display form. Other
