@@ -781,51 +781,51 @@ namespace SelroVo
                 // then failure note. The first match wins when two arguments share a value.
                 if (dataMarkerStr == "+")
                 {
-                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.BlockMean), (double)chartOptions.GetLineWidth(Lines.Process),
-                                                              chartOptions.GetLineType(Lines.Process));
-                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.BlockMean));
-                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.BlockMean);
-                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.BlockMean);
+                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Data), (double)chartOptions.GetLineWidth(Lines.Data),
+                                                              chartOptions.GetLineType(Lines.Data));
+                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Data));
+                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Data);
+                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
                 }
                 else if (dataMarkerStr == outlier)
                 {
-                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Outlier), (double)chartOptions.GetLineWidth(Lines.Process),
-                                                              chartOptions.GetLineType(Lines.Process));
-                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Outlier));
-                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Outlier);
-                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Outlier);
+                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Out), (double)chartOptions.GetLineWidth(Lines.Data),
+                                                              chartOptions.GetLineType(Lines.Data));
+                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Out));
+                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Out);
+                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Out);
                 }
                 else if (dataMarkerStr == bypass)
                 {
-                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Bypass), (double)chartOptions.GetLineWidth(Lines.Process),
-                                                              chartOptions.GetLineType(Lines.Process));
+                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Bypass), (double)chartOptions.GetLineWidth(Lines.Data),
+                                                              chartOptions.GetLineType(Lines.Data));
                     tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Bypass));
                     tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Bypass);
                     tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Bypass);
                 }
                 else if (dataMarkerStr == operNote)
                 {
-                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.OperatorNotes), (double)chartOptions.GetLineWidth(Lines.Process),
-                                                              chartOptions.GetLineType(Lines.Process));
-                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.OperatorNotes));
-                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.OperatorNotes);
-                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.OperatorNotes);
+                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Popup), (double)chartOptions.GetLineWidth(Lines.Data),
+                                                              chartOptions.GetLineType(Lines.Data));
+                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Popup));
+                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Popup);
+                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Popup);
                 }
                 else if (dataMarkerStr == failNote)
                 {
-                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.FailureNotes), (double)chartOptions.GetLineWidth(Lines.Process),
-                                                              chartOptions.GetLineType(Lines.Process));
-                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.FailureNotes));
-                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.FailureNotes);
-                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.FailureNotes);
+                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Failure), (double)chartOptions.GetLineWidth(Lines.Data),
+                                                              chartOptions.GetLineType(Lines.Data));
+                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Failure));
+                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Failure);
+                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Failure);
                 }
                 else
                 {
-                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Program), (double)chartOptions.GetLineWidth(Lines.Process),
-                                                              chartOptions.GetLineType(Lines.Process));
-                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Program));
-                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Program);
-                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Program);
+                    tmpChartAttr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Event), (double)chartOptions.GetLineWidth(Lines.Data),
+                                                              chartOptions.GetLineType(Lines.Data));
+                    tmpChartAttr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Event));
+                    tmpChartAttr.FillColor = chartOptions.GetMarkerColor(Markers.Event);
+                    tmpChartAttr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Event);
                 }
 
                 // The same attribute object is shared by all charts for this point.

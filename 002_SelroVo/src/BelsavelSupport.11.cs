@@ -61,20 +61,20 @@ namespace SelroVo
 			{
 				if (doMarkers)
 				{
-					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineColor = chartOptions.GetLineColor(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineWidth = chartOptions.GetLineWidth(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineStyle = chartOptions.GetLineType(Lines._ProcessVariableData);
+					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineColor = chartOptions.GetLineColor(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineStyle = chartOptions.GetLineType(Lines.Data);
 
 					// The marker attribute reuses the data line's width and style, so changing
 					// those line options also changes the markers.
-					ChartAttribute attr = new ChartAttribute(chartOptions.GetMarkerColor(Markers._ProcessVariableData), chartOptions.GetLineWidth(Lines._ProcessVariableData), chartOptions.GetLineType(Lines._ProcessVariableData));
-					attr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers._ProcessVariableData));
-					attr.FillColor = chartOptions.GetMarkerColor(Markers._ProcessVariableData);
+					ChartAttribute attr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Data), chartOptions.GetLineWidth(Lines.Data), chartOptions.GetLineType(Lines.Data));
+					attr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Data));
+					attr.FillColor = chartOptions.GetMarkerColor(Markers.Data);
 					attr.FillFlag = true;
 
 					if (chartOptions.ShowMarkers)
 					{
-						attr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers._ProcessVariableData);
+						attr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
 					}
 					else
 					{
@@ -86,9 +86,9 @@ namespace SelroVo
 				}
 				else
 				{
-					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineColor = chartOptions.GetLineColor(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineWidth = chartOptions.GetLineWidth(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineStyle = chartOptions.GetLineType(Lines._ProcessVariableData);
+					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineColor = chartOptions.GetLineColor(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineStyle = chartOptions.GetLineType(Lines.Data);
 				}
 			}
 
@@ -137,15 +137,15 @@ namespace SelroVo
 
 			#region Line
 
-			// The cumulative line takes its style, color and width from the Target line options.
-			spcP.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines._Target);
+			// The cumulative line takes its style, color and width from the data line options.
+			spcP.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
 			spcP.LineMarkerPlot.ChartObjAttributes.LineMarkerSymbol = 13;
 			spcP.LineMarkerPlot.SymbolAttributes.SymbolSize = 5;
 
-			spcP.LineMarkerPlot.SymbolAttributes.SetColor(chartOptions.GetLineColor(Lines._Target));
+			spcP.LineMarkerPlot.SymbolAttributes.SetColor(chartOptions.GetLineColor(Lines.Data));
 
-			spcP.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines._Target);
-			spcP.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines._Target);
+			spcP.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+			spcP.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
 
 			// Called after the line attributes are set, so the resized segment list takes its
 			// attributes from them.
@@ -710,19 +710,19 @@ namespace SelroVo
 
 				// Get the Line Attributes (All Charts)
 				string lineLabel = chartOptions.GetLabel(Labels._LCL);
-				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
 				lineLabel = chartOptions.GetLabel(Labels._UCL);
-				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
 				lineLabel = chartOptions.GetLabel(Labels._CL);
-				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
 				#region Primary Chart
 				int limitValue = (int)chartOptions.GetLimits(xCht);

@@ -40,9 +40,9 @@ namespace SelroVo
 			double y1 = 0;
 			double y2 = 0;
 
-			Color lineColor = chartOptions.GetLineColor(Lines.limits);
-			DashStyle lineType = chartOptions.GetLineType(Lines.limits);
-			int lineSize = chartOptions.GetLineWidth(Lines.limits);
+			Color lineColor = chartOptions.GetLineColor(Lines.Control);
+			DashStyle lineType = chartOptions.GetLineType(Lines.Control);
+			int lineSize = chartOptions.GetLineWidth(Lines.Control);
 
 			Font font = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 			Color fontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
@@ -131,7 +131,7 @@ namespace SelroVo
 			label = chartOptions.GetLabel(Labels.lim_xbarucl);
 			// The range chart limits below reuse this x-bar label text.
 			createLimit(spc1.PrimaryChart, 1, 3, xUCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 
 			// On cMR charts the range limits go to the secondary chart when rangeChart is 1, and
 			// to the tertiary chart otherwise. On other chart types they go to the secondary chart
@@ -142,63 +142,63 @@ namespace SelroVo
 				if(rangeChart == 1)
 				{
 					createLimit(spc1.SecondaryChart, 1, 3, rUCLv, label, numDecs);
-					setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 				else
 				{
 					createLimit(spc1.TertiaryChart, 1, 3, rUCLv, label, numDecs);
-					setLimitLineAttributes(spc1.TertiaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.TertiaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 			}
 			else if(secondaryChart)
 			{
 				createLimit(spc1.SecondaryChart, 1, 3, rUCLv, label, numDecs);
-				setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 
 			
 			label = chartOptions.GetLabel(Labels.lim_xbarlcl);
 			createLimit(spc1.PrimaryChart, 2, 4, xLCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 			if(chtEnum == ChartType.cMR)
 			{
 				if(rangeChart == 1)
 				{
 					createLimit(spc1.SecondaryChart, 2, 4, rLCLv, label, numDecs);
-					setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 				else
 				{
 					createLimit(spc1.TertiaryChart, 2, 4, rLCLv, label, numDecs);
-					setLimitLineAttributes(spc1.TertiaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.TertiaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 			}
 			else if(secondaryChart)
 			{
 				createLimit(spc1.SecondaryChart, 2, 4, rLCLv, label, numDecs);
-				setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 		
 			label = chartOptions.GetLabel(Labels.lim_xbarc);
 			createLimit(spc1.PrimaryChart, 0, 5, xCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 			if(chtEnum == ChartType.cMR)
 			{
 				if(rangeChart == 1)
 				{
 					createLimit(spc1.SecondaryChart, 0, 5, rCLv, label, numDecs);
-					setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 				else
 				{
 					createLimit(spc1.TertiaryChart, 0, 5, rCLv, label, numDecs);
-					setLimitLineAttributes(spc1.TertiaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.TertiaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 			}
 			else if(secondaryChart)
 			{
 				createLimit(spc1.SecondaryChart, 0, 5, rCLv, label, numDecs);
-				setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 
 			//Disable limits as needed.
@@ -296,15 +296,15 @@ namespace SelroVo
 
 			label = chartOptions.GetLabel(Labels.lim_uspec);
 			createLimit(spc1.PrimaryChart, 1, 6, xUCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 6, null, Lines.userLimits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 6, null, Lines.Spec, ChartFonts.ControlLabels);
 
 			label = chartOptions.GetLabel(Labels.lim_lspec);
 			createLimit(spc1.PrimaryChart, 2, 7, xLCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 7, null, Lines.userLimits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 7, null, Lines.Spec, ChartFonts.ControlLabels);
 		
 			label = chartOptions.GetLabel(Labels.lim_target);
 			createLimit(spc1.PrimaryChart, 0, 8, xCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 8, null, Lines.userLimits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 8, null, Lines.Spec, ChartFonts.ControlLabels);
 		
 			//Disable limits as needed.
 			//xbar limits
@@ -363,15 +363,15 @@ namespace SelroVo
 			// 10 comes from lim_indxu.
 			label = chartOptions.GetLabel(Labels.lim_indxl);
 			createLimit(spc1.PrimaryChart, 1, 9, xUCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 9, null, Lines.socSpecs, ChartFonts.SpecLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 9, null, Lines.IndLim, ChartFonts.SpecLabels);
 
 			label = chartOptions.GetLabel(Labels.lim_indxu);
 			createLimit(spc1.PrimaryChart, 2, 10, xLCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 10, null, Lines.socSpecs, ChartFonts.SpecLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 10, null, Lines.IndLim, ChartFonts.SpecLabels);
 
 			label = chartOptions.GetLabel(Labels.lim_indxbar);
 			createLimit(spc1.PrimaryChart, 0, 11, xCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 11, null, Lines.socSpecs, ChartFonts.SpecLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 11, null, Lines.IndLim, ChartFonts.SpecLabels);
 
 			//Disable limits as needed.
 			int indexEnabled = Convert.ToInt32(chartOptions.GetLimits(xCht));

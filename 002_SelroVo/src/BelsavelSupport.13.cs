@@ -29,26 +29,26 @@ namespace SelroVo {
 			switch (ct) {
 				case ChartType.DmsOEE:
 				case ChartType.DmsMultOEE:
-					markers[0] = Markers.OEETotalOEE;
+					markers[0] = Markers.OEE;
 					break;
 				case ChartType.DmsOEEAvail:
 				case ChartType.DmsMultOEEAvail:
-					markers[0] = Markers.OEEAvailability;
+					markers[0] = Markers.OEEA;
 					break;
 				case ChartType.DmsOEEPerf:
 				case ChartType.DmsMultOEEPerf:
-					markers[0] = Markers.OEEEfficiency;
+					markers[0] = Markers.OEEP;
 					break;
 				case ChartType.DmsOEEQual:
 				case ChartType.DmsMultOEEQual:
-					markers[0] = Markers.Quality;
+					markers[0] = Markers.OEEQ;
 					break;
 				case ChartType.DmsOEECombined:
 				case ChartType.DmsMultOEECombined: {
-					markers[0] = Markers.Quality;
-					markers[1] = Markers.OEETotalOEE;
-					markers[2] = Markers.OEEAvailability;
-					markers[3] = Markers.OEEEfficiency;
+					markers[0] = Markers.OEEQ;
+					markers[1] = Markers.OEE;
+					markers[2] = Markers.OEEA;
+					markers[3] = Markers.OEEP;
 					multiOps = true;
 				}	break;
 				// Chart types that are not OEE types leave spcOEE untouched.
@@ -62,8 +62,8 @@ namespace SelroVo {
 			// an earlier bar plot stays set.
 			if (spcOEE.IsBarPlot)
 				spcOEE.Data1PlotAttrib.FillFlag = true;
-			spcOEE.Data1PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-			spcOEE.Data1PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Process);
+			spcOEE.Data1PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+			spcOEE.Data1PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Data);
 
 			spcOEE.Line1SymbolAttrib.PrimaryColor = colors[0];
 			spcOEE.Line1SymbolAttrib.FillColor = colors[0];
@@ -92,8 +92,8 @@ namespace SelroVo {
 			spcOEE.Data2PlotAttrib.FillColor = colors[1];
 			if (spcOEE.IsBarPlot)
 				spcOEE.Data2PlotAttrib.FillFlag = true;
-			spcOEE.Data2PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-			spcOEE.Data2PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Process);
+			spcOEE.Data2PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+			spcOEE.Data2PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Data);
 			spcOEE.Line2SymbolAttrib.PrimaryColor = colors[1];
 			spcOEE.Line2SymbolAttrib.FillColor = colors[1];
 			spcOEE.Line2SymbolAttrib.SymbolSize = chartOptions.GetMarkerWidth(markers[1]);
@@ -106,8 +106,8 @@ namespace SelroVo {
 			spcOEE.Data3PlotAttrib.FillColor = colors[2];
 			if (spcOEE.IsBarPlot)
 				spcOEE.Data3PlotAttrib.FillFlag = true;
-			spcOEE.Data3PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-			spcOEE.Data3PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Process);
+			spcOEE.Data3PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+			spcOEE.Data3PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Data);
 			spcOEE.Line3SymbolAttrib.PrimaryColor = colors[2];
 			spcOEE.Line3SymbolAttrib.FillColor = colors[2];
 			spcOEE.Line3SymbolAttrib.SymbolSize = chartOptions.GetMarkerWidth(markers[2]);
@@ -120,8 +120,8 @@ namespace SelroVo {
 			spcOEE.Data4PlotAttrib.FillColor = colors[3];
 			if (spcOEE.IsBarPlot)
 				spcOEE.Data4PlotAttrib.FillFlag = true;
-			spcOEE.Data4PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-			spcOEE.Data4PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Process);
+			spcOEE.Data4PlotAttrib.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+			spcOEE.Data4PlotAttrib.LineStyle = chartOptions.GetLineType(Lines.Data);
 			spcOEE.Line4SymbolAttrib.PrimaryColor = colors[3];
 			spcOEE.Line4SymbolAttrib.FillColor = colors[3];
 			spcOEE.Line4SymbolAttrib.SymbolSize = chartOptions.GetMarkerWidth(markers[3]);
@@ -161,21 +161,21 @@ namespace SelroVo {
 			// Marker colour and size are applied whether or not markers are shown; only the symbol
 			// itself depends on ShowMarkers below.
 			if (primaryChart) {
-				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Process);
-				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Process);
-				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Process);
+				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Data);
+				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Data);
+				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
 			}
 			if (secondaryChart) {
-				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Process);
-				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Process);
-				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Process);
+				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Data);
+				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Data);
+				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
 			}
 			// The Tertiary chart is only touched for Combination charts. This check is repeated in
 			// every block that uses TertiaryChart.
 			if (chtEnum == ChartType.SpcCombinationChart) {
-				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Process);
-				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Process);
-				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Process);
+				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.PrimaryColor = chartOptions.GetMarkerColor(Markers.Data);
+				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.FillColor = chartOptions.GetMarkerColor(Markers.Data);
+				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
 			}
 				
 			// A bell curve always gets the process marker symbol, even when the user has turned
@@ -184,16 +184,16 @@ namespace SelroVo {
 				if (primaryChart) {
 					// The symbol is written to both SymbolAttributes and LineMarkerPlot, and the
 					// else branch clears both, so the two always agree.
-					spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
-					spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
+					spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
+					spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
 				}
 				if (secondaryChart) {
-					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
-					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
+					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
+					spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
 				}
 				if (chtEnum == ChartType.SpcCombinationChart) {
-					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
-					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Process);
+					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.SymbolAttributes.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
+					spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
 				}
 			} else {
 				if (primaryChart) {
@@ -211,15 +211,15 @@ namespace SelroVo {
 			}
 
 			if (primaryChart) {
-				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);
+				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
 			}
 
 			// This block is not guarded by primaryChart, so it writes to PrimaryChart whenever the
@@ -228,41 +228,41 @@ namespace SelroVo {
 				// plotType 5 on the scatter plot is used for the bell curve, as opposed to
 				// plotType 1 on the line plot used below.
 				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.plotType = 5;	// Ensure that it's a line plot w/o the marker
-				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);	// It goes against where the normal curve would go, so make sure its visible on the page:
+				spc1.PrimaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);	// It goes against where the normal curve would go, so make sure its visible on the page:
 			} else if (!chartOptions.ShowMarkers) {	// No markers?   Just show a line plot
 				spc1.PrimaryChart.ProcessVariableData.LinePlot.plotType = 1;
-				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);	// It goes against where the normal curve would go, so make sure its visible on the page:
+				spc1.PrimaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);	// It goes against where the normal curve would go, so make sure its visible on the page:
 			}
 
 			if (secondaryChart) {
-				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);
+				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
 				if (chtEnum == ChartType.BellCurve) {	// A bell curve chart: just the histogram AND Frequency distribution curve.
 					spc1.SecondaryChart.ProcessVariableData.ScatterPlot.plotType = 5;	// Ensure that it's a line plot w/o the marker
-					spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);	// It goes against where the normal curve would go, so make sure its visible on the page:
+					spc1.SecondaryChart.ProcessVariableData.ScatterPlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);	// It goes against where the normal curve would go, so make sure its visible on the page:
 				} else if (!chartOptions.ShowMarkers) {	// No markers?   Just show a line plot
 					spc1.SecondaryChart.ProcessVariableData.LinePlot.plotType = 1;
-					spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);	// It goes against where the normal curve would go, so make sure its visible on the page:
+					spc1.SecondaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);	// It goes against where the normal curve would go, so make sure its visible on the page:
 				}
 			}
 
 			// Unlike the primary and secondary blocks, the tertiary block here does not set
 			// LineStyle except when markers are off.
 			if (chtEnum == ChartType.SpcCombinationChart) {
-				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
-				spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Process);
-				spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Process);
+				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.TertiaryChart.ProcessVariableData.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+				spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+				spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
 				if (!chartOptions.ShowMarkers) {	// No markers?   Just show a line plot
 					spc1.TertiaryChart.ProcessVariableData.LinePlot.plotType = 1;
-					spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Process);	// It goes against where the normal curve would go, so make sure its visible on the page:
+					spc1.TertiaryChart.ProcessVariableData.LinePlot.chartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);	// It goes against where the normal curve would go, so make sure its visible on the page:
 				}
 			}
 			

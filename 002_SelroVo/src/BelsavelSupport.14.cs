@@ -703,7 +703,7 @@ namespace SelroVo
             SimpleDataset data = new SimpleDataset("Primary FH High Limit", xvalues, yvalue);
             if (lineType == "p")
             {
-                attribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.PChanged), chartOptions.GetLineWidth(JalleRio.Lines.PChanged), chartOptions.GetLineType(JalleRio.Lines.PChanged));
+                attribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Part), chartOptions.GetLineWidth(JalleRio.Lines.Part), chartOptions.GetLineType(JalleRio.Lines.Part));
             }
             else
             {

@@ -287,9 +287,9 @@ namespace SelroVo
 			if (chartOptions.XGrid)
 			{
 				xGrd.SetChartObjEnable(1);
-				xGrd.LineColor = chartOptions.GetLineColor(JalleRio.Lines.XGrid);
-				xGrd.LineStyle = chartOptions.GetLineType(JalleRio.Lines.XGrid);
-				xGrd.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.XGrid);
+				xGrd.LineColor = chartOptions.GetLineColor(JalleRio.Lines.Grid);
+				xGrd.LineStyle = chartOptions.GetLineType(JalleRio.Lines.Grid);
+				xGrd.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.Grid);
 			}
 			else
 			{
@@ -299,9 +299,9 @@ namespace SelroVo
 			if (chartOptions.YGrid)
 			{
 				yGrd.SetChartObjEnable(1);
-				yGrd.LineColor = chartOptions.GetLineColor(JalleRio.Lines.XGrid);
-				yGrd.LineStyle = chartOptions.GetLineType(JalleRio.Lines.XGrid);
-				yGrd.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.XGrid);
+				yGrd.LineColor = chartOptions.GetLineColor(JalleRio.Lines.Grid);
+				yGrd.LineStyle = chartOptions.GetLineType(JalleRio.Lines.Grid);
+				yGrd.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.Grid);
 			}
 			else
 			{
@@ -326,13 +326,13 @@ namespace SelroVo
 				yAxLab.SetColor(chartOptions.GetChartFontColor(ChartFonts.YAxisLabels));
 			}
 
-			xAx.LineColor = chartOptions.GetLineColor(JalleRio.Lines.XAxis);
-			xAx.LineStyle = chartOptions.GetLineType(JalleRio.Lines.XAxis);
-			xAx.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.XAxis);
+			xAx.LineColor = chartOptions.GetLineColor(JalleRio.Lines.Axis);
+			xAx.LineStyle = chartOptions.GetLineType(JalleRio.Lines.Axis);
+			xAx.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.Axis);
 
-			yAx.LineColor = chartOptions.GetLineColor(JalleRio.Lines.XAxis);
-			yAx.LineStyle = chartOptions.GetLineType(JalleRio.Lines.XAxis);
-			yAx.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.XAxis);
+			yAx.LineColor = chartOptions.GetLineColor(JalleRio.Lines.Axis);
+			yAx.LineStyle = chartOptions.GetLineType(JalleRio.Lines.Axis);
+			yAx.LineWidth = chartOptions.GetLineWidth(JalleRio.Lines.Axis);
 
 			xAx.AxisTickDir = chartOptions.TickStyle;
 			yAx.AxisTickDir = chartOptions.TickStyle;
@@ -408,8 +408,8 @@ namespace SelroVo
 			}
 			else
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Curve),
-					chartOptions.GetLineWidth(JalleRio.Lines.Curve), chartOptions.GetLineType(JalleRio.Lines.Curve));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.HistoCurve),
+					chartOptions.GetLineWidth(JalleRio.Lines.HistoCurve), chartOptions.GetLineType(JalleRio.Lines.HistoCurve));
 				spcH.NormalCurveAttribute = ca;
 
 				double m = 0;
@@ -511,8 +511,8 @@ namespace SelroVo
 			newX.Add(ulim + meanOffset);
 			newY.Add( 0);
 
-			var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Curve),
-				chartOptions.GetLineWidth(JalleRio.Lines.Curve), chartOptions.GetLineType(JalleRio.Lines.Curve));
+			var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.HistoCurve),
+				chartOptions.GetLineWidth(JalleRio.Lines.HistoCurve), chartOptions.GetLineType(JalleRio.Lines.HistoCurve));
 
 			var dsLLT = new SimpleDataset("NonNormDataset", newX.GetElements(), newY.GetElements());
 			var plotLLT = new SimpleLinePlot(spcH.CoordinateSystem, dsLLT, ca);
@@ -532,7 +532,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 1))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.ESL), chartOptions.GetLineWidth(JalleRio.Lines.ESL), chartOptions.GetLineType(JalleRio.Lines.ESL));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Control), chartOptions.GetLineWidth(JalleRio.Lines.Control), chartOptions.GetLineType(JalleRio.Lines.Control));
 				Font fon = chartOptions.GetChartFont(ChartFonts.SpecLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.UCLx, ref lval))
@@ -550,7 +550,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 2))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.ESL), chartOptions.GetLineWidth(JalleRio.Lines.ESL), chartOptions.GetLineType(JalleRio.Lines.ESL));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Control), chartOptions.GetLineWidth(JalleRio.Lines.Control), chartOptions.GetLineType(JalleRio.Lines.Control));
 				Font fon = chartOptions.GetChartFont(ChartFonts.SpecLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Mean, ref lval))
@@ -562,7 +562,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 4))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Gate), chartOptions.GetLineWidth(JalleRio.Lines.Gate), chartOptions.GetLineType(JalleRio.Lines.Gate));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBUG, ref lval))
@@ -580,7 +580,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 8))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSNA), chartOptions.GetLineWidth(JalleRio.Lines.LSNA), chartOptions.GetLineType(JalleRio.Lines.LSNA));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Gate), chartOptions.GetLineWidth(JalleRio.Lines.Gate), chartOptions.GetLineType(JalleRio.Lines.Gate));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.NominalGate, ref lval))
@@ -592,7 +592,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 16))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LAD), chartOptions.GetLineWidth(JalleRio.Lines.LAD), chartOptions.GetLineType(JalleRio.Lines.LAD));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Spec), chartOptions.GetLineWidth(JalleRio.Lines.Spec), chartOptions.GetLineType(JalleRio.Lines.Spec));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref lval))
@@ -610,7 +610,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 32))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LAD), chartOptions.GetLineWidth(JalleRio.Lines.LAD), chartOptions.GetLineType(JalleRio.Lines.LAD));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Spec), chartOptions.GetLineWidth(JalleRio.Lines.Spec), chartOptions.GetLineType(JalleRio.Lines.Spec));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.NominalSpec, ref lval))
@@ -622,7 +622,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 64))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSD), chartOptions.GetLineWidth(JalleRio.Lines.LSD), chartOptions.GetLineType(JalleRio.Lines.LSD));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Control), chartOptions.GetLineWidth(JalleRio.Lines.Control), chartOptions.GetLineType(JalleRio.Lines.Control));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanMinus3SD, ref lval))
@@ -640,7 +640,7 @@ namespace SelroVo
 
 			if (HSIMath.BitIsSet(hlims, 128))
 			{
-				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.LSD), chartOptions.GetLineWidth(JalleRio.Lines.LSD), chartOptions.GetLineType(JalleRio.Lines.LSD));
+				var ca = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Control), chartOptions.GetLineWidth(JalleRio.Lines.Control), chartOptions.GetLineType(JalleRio.Lines.Control));
 				Font fon = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 				Color fc = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Mean, ref lval))

@@ -76,8 +76,8 @@ namespace SelroVo
 
             if (DRANERELMath.BitIsSet(showLimits, 1)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.SpecLimitDef), chartOptions.GetLineWidth(Lines.SpecLimitDef),
-                    chartOptions.GetLineType(Lines.SpecLimitDef));
+                    chartOptions.GetLineColor(Lines.Spec), chartOptions.GetLineWidth(Lines.Spec),
+                    chartOptions.GetLineType(Lines.Spec));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
@@ -91,8 +91,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 2)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.SpecLimitDef), chartOptions.GetLineWidth(Lines.SpecLimitDef),
-                    chartOptions.GetLineType(Lines.SpecLimitDef));
+                    chartOptions.GetLineColor(Lines.Spec), chartOptions.GetLineWidth(Lines.Spec),
+                    chartOptions.GetLineType(Lines.Spec));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
@@ -102,8 +102,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 4)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit1SigDef), chartOptions.GetLineWidth(Lines.Limit1SigDef),
-                    chartOptions.GetLineType(Lines.Limit1SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLUp, out statValue)) {
@@ -117,8 +117,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 8)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit1SigDef), chartOptions.GetLineWidth(Lines.Limit1SigDef),
-                    chartOptions.GetLineType(Lines.Limit1SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLUp, out statValue)) {
@@ -128,8 +128,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 16)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit2SigDef), chartOptions.GetLineWidth(Lines.Limit2SigDef),
-                    chartOptions.GetLineType(Lines.Limit2SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLLo, out statValue)) {
@@ -143,8 +143,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 32)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit2SigDef), chartOptions.GetLineWidth(Lines.Limit2SigDef),
-                    chartOptions.GetLineType(Lines.Limit2SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLUp, out statValue)) {
@@ -154,8 +154,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 64)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit3SigDef), chartOptions.GetLineWidth(Lines.Limit3SigDef),
-                    chartOptions.GetLineType(Lines.Limit3SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.MeanMinus3SD, out statValue)) {
@@ -169,8 +169,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 128)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit3SigDef), chartOptions.GetLineWidth(Lines.Limit3SigDef),
-                    chartOptions.GetLineType(Lines.Limit3SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.MeanPlus3SD, out statValue)) {
@@ -182,10 +182,10 @@ namespace SelroVo
 
         private void DoNPPColors()
         {
-            spcNPP.ProbabilityPlot.SetScatterPlotSymbol(chartOptions.GetMarkerType(Markers.Primary));
-            spcNPP.ProbabilityPlot.SetColor(chartOptions.GetMarkerColor(Markers.Primary));
+            spcNPP.ProbabilityPlot.SetScatterPlotSymbol(chartOptions.GetMarkerType(Markers.Data));
+            spcNPP.ProbabilityPlot.SetColor(chartOptions.GetMarkerColor(Markers.Data));
 
-            spcNPP.ProbabilityPlot.ChartObjAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Primary);
+            spcNPP.ProbabilityPlot.ChartObjAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
             // Clearing segment attributes makes every point use the single marker colour set
             // above.
             spcNPP.ProbabilityPlot.segmentAttributesArrayList = null;
@@ -337,8 +337,8 @@ namespace SelroVo
             double[] xData = new[] { x1, x2 };
             double[] yData = new[] { y1, y2 };
             SimpleDataset regLine = new SimpleDataset("Primary FH High Limit", xData, yData);
-            ChartAttribute SDAtt = new ChartAttribute(chartOptions.GetLineColor(Lines.Primary),
-                chartOptions.GetLineWidth(Lines.Primary), chartOptions.GetLineType(Lines.Primary));
+            ChartAttribute SDAtt = new ChartAttribute(chartOptions.GetLineColor(Lines.Data),
+                chartOptions.GetLineWidth(Lines.Data), chartOptions.GetLineType(Lines.Data));
             SimpleLinePlot postObj = new SimpleLinePlot(spcNPP.CoordinateSystem, regLine, SDAtt);
             // Add Calculated line to the collection of lines.  Done to allow the lines to be stacked
             // in a specific order with data on top of them.

@@ -123,7 +123,7 @@ namespace SelroVo
             chartOptions.SmartLimits = (int)SmartLimitEnum.XShowRM;
             chartOptions.XGrid = false;
             chartOptions.YGrid = false;
-            chartOptions.SetLineColor(Lines.IndividualData, chartOptions.GetChartColor(ChartColors.Data)); // change data line color from blue to chart color
+            chartOptions.SetLineColor(Lines.Data, chartOptions.GetChartColor(ChartColors.Data)); // change data line color from blue to chart color
             if (hideLimits)
             {
                 chartOptions.SetLimits(Limits.SpecCenterLine, LimitsToDisplay.None);

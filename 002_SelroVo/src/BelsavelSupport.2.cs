@@ -353,18 +353,18 @@ namespace SelroVo
 
                 spcPC.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
                 spcPC.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.SpecLabels);
-                spcPC.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.SpecLine);
-                spcPC.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.SpecLine);
-                spcPC.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.SpecLine);
+                spcPC.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Spec);
+                spcPC.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Spec);
+                spcPC.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Spec);
                 spcPC.LowerSpecLabel = chartOptions.GetLabel(Labels.LowerSpec);
                 spcPC.UpperSpecLabel = chartOptions.GetLabel(Labels.UpperSpec);
                 spcPC.NominalSpecLabel = chartOptions.GetLabel(Labels.NominalSpec);
 
                 spcPC.GateLabelColor = chartOptions.GetChartFontColor(ChartFonts.GateLabels);
                 spcPC.GateLabelFont = chartOptions.GetChartFont(ChartFonts.GateLabels);
-                spcPC.GateLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.GateLine);
-                spcPC.GateLineAttr.LineStyle = chartOptions.GetLineType(Lines.GateLine);
-                spcPC.GateLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.GateLine);
+                spcPC.GateLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Gate);
+                spcPC.GateLineAttr.LineStyle = chartOptions.GetLineType(Lines.Gate);
+                spcPC.GateLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Gate);
 
                 spcPC.LowerGateLabel = chartOptions.GetLabel(Labels.LowerGate);
                 spcPC.UpperGateLabel = chartOptions.GetLabel(Labels.UpperGate);
@@ -372,9 +372,9 @@ namespace SelroVo
 
                 spcPC.CtrlLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
                 spcPC.CtrlLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
-                spcPC.CtrlLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.CtrlLine);
-                spcPC.CtrlLineAttr.LineStyle = chartOptions.GetLineType(Lines.CtrlLine);
-                spcPC.CtrlLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.CtrlLine);
+                spcPC.CtrlLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Control);
+                spcPC.CtrlLineAttr.LineStyle = chartOptions.GetLineType(Lines.Control);
+                spcPC.CtrlLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Control);
 
                 spcPC.LowerCtrlLabel = chartOptions.GetLabel(Labels.LowerCtrl);
                 spcPC.UpperCtrlLabel = chartOptions.GetLabel(Labels.UpperCtrl);
@@ -382,24 +382,24 @@ namespace SelroVo
 
                 spcPC.IndLabelColor = chartOptions.GetChartFontColor(ChartFonts.IndLimLabels);
                 spcPC.IndLabelFont = chartOptions.GetChartFont(ChartFonts.IndLimLabels);
-                spcPC.IndLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.IndividualLine);
-                spcPC.IndLineAttr.LineStyle = chartOptions.GetLineType(Lines.IndividualLine);
-                spcPC.IndLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.IndividualLine);
+                spcPC.IndLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.IndLim);
+                spcPC.IndLineAttr.LineStyle = chartOptions.GetLineType(Lines.IndLim);
+                spcPC.IndLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.IndLim);
 
                 spcPC.LowerIndLabel = chartOptions.GetLabel(Labels.LowerInd);
                 spcPC.UpperIndLabel = chartOptions.GetLabel(Labels.UpperInd);
                 spcPC.NominalIndLabel = chartOptions.GetLabel(Labels.NominalInd);
 
-                spcPC.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.PerfCht);
-                spcPC.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.PerfCht);
-                spcPC.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.PerfCht));
+                spcPC.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.Data);
+                spcPC.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
+                spcPC.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.Data));
 
                 spcPC.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.DataLabels);
                 spcPC.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
-                spcPC.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.PerfCht);
-                spcPC.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.PerfCht);
-                spcPC.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.PerfCht);
+                spcPC.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
+                spcPC.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+                spcPC.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
 
                 if (dgView != null)
                 {

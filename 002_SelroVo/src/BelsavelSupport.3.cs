@@ -46,22 +46,22 @@ namespace SelroVo
             spcMCCC.SubHead.TextString = ChartStr.CombinedControlTitle2;
             spcMCCC.SubHead.SetColor(chartOptions.GetChartFontColor((JalleRio.ChartFonts.Title2)));
             spcMCCC.SubHead.SetTextFont(chartOptions.GetChartFont((JalleRio.ChartFonts.Title2)));
-            spcMCCC.OriginalColor = chartOptions.GetLineColor(JalleRio.Lines.DataLine);
-            spcMCCC.ChartColor = chartOptions.GetLineColor(JalleRio.Lines.DataLine);
-            spcMCCC.LineAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.DataLine), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.DataLine)), chartOptions.GetLineType(JalleRio.Lines.DataLine));
-            spcMCCC.LineAttribute.SymbolSize = (int)chartOptions.GetMarkerWidth(JalleRio.Markers.DataPoint);
-            spcMCCC.LineMarkerSymbol = chartOptions.GetMarkerType(JalleRio.Markers.DataPoint);
+            spcMCCC.OriginalColor = chartOptions.GetLineColor(JalleRio.Lines.Data);
+            spcMCCC.ChartColor = chartOptions.GetLineColor(JalleRio.Lines.Data);
+            spcMCCC.LineAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Data), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.Data)), chartOptions.GetLineType(JalleRio.Lines.Data));
+            spcMCCC.LineAttribute.SymbolSize = (int)chartOptions.GetMarkerWidth(JalleRio.Markers.Data);
+            spcMCCC.LineMarkerSymbol = chartOptions.GetMarkerType(JalleRio.Markers.Data);
             spcMCCC.AxisAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Axis), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.Axis)), chartOptions.GetLineType(JalleRio.Lines.Axis));
-            spcMCCC.ChartLineType = chartOptions.GetLineType(JalleRio.Lines.DataLine);
+            spcMCCC.ChartLineType = chartOptions.GetLineType(JalleRio.Lines.Data);
             spcMCCC.XAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.XAxisLabels));
             spcMCCC.XAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.XAxisLabels));
             spcMCCC.YAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.YAxisLabels));
             spcMCCC.YAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.YAxisLabels));
             DoGridLines(spcMCCC.XGridX, spcMCCC.YGridX);
             DoGridLines(spcMCCC.XGridR, spcMCCC.YGridR);
-            spcMCCC.MeanLineColor = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
-            spcMCCC.MeanLineWidth = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
-            spcMCCC.MeanLineType = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
+            spcMCCC.MeanLineColor = chartOptions.GetLineColor(JalleRio.Lines.Control);
+            spcMCCC.MeanLineWidth = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+            spcMCCC.MeanLineType = chartOptions.GetLineType(JalleRio.Lines.Control);
             spcMCCC.MeanLineFont = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
             spcMCCC.MeanLineFontColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
             spcMCCC.MeanLineLabel = chartOptions.GetLabel(JalleRio.Labels.Mean);
@@ -70,9 +70,9 @@ namespace SelroVo
             // labels.
             if (chartOptions.CombinedX == (int)utility.Limits.Nominal)
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.LimitLine);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.LimitLine);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.LimitLine);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LLabel);
@@ -80,9 +80,9 @@ namespace SelroVo
             }
             else if (chartOptions.CombinedX == (int)utility.Limits.SpecLine)
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.SpecLine);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Spec);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LSL);
@@ -90,9 +90,9 @@ namespace SelroVo
             }
             else if (chartOptions.CombinedX == (int)utility.Limits.CapabilityIndices)
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.ControlLine3);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.ControlLine3);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.ControlLine3);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LCL);
@@ -100,9 +100,9 @@ namespace SelroVo
             }
             else
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.CL1a);
@@ -112,9 +112,9 @@ namespace SelroVo
             // LSL/USL labels, from everything else.
             if (chartOptions.CombinedR == (int)utility.Limits.Nominal)
             {
-                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.SpecLine);
+                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.Spec);
                 spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LSL);
@@ -122,9 +122,9 @@ namespace SelroVo
             }
             else
             {
-                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
+                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.CL1a);

@@ -364,9 +364,9 @@ namespace SelroVo
                 spcSP.XAxisTitle.TextString = param_name + " (" + scatterFilter + ")";
 
             //  Get the chart data
-            spcSP.ScatterSymbol = chartOptions.GetMarkerType(Markers.DataPoint);
-            spcSP.ScatterSymbolColor = chartOptions.GetMarkerColor(Markers.DataPoint);
-            spcSP.ScatterSymbolSize = chartOptions.GetMarkerWidth(Markers.DataPoint);
+            spcSP.ScatterSymbol = chartOptions.GetMarkerType(Markers.Data);
+            spcSP.ScatterSymbolColor = chartOptions.GetMarkerColor(Markers.Data);
+            spcSP.ScatterSymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
             DataTable data = chtFamily.Data(0, ChartType.SpcScatterChart);
 
             //  Set the chart values
@@ -565,7 +565,7 @@ namespace SelroVo
                 foreach (DataRow shape_row in shape_rows)
                 {
                     string anno_str = shape_row[col].ToString();
-                    spcCC.PrimaryChart.AnnotationNudge =  new Point2D(0, -1.15 * chartOptions.GetMarkerWidth(Markers.Custom_Mark1));
+                    spcCC.PrimaryChart.AnnotationNudge =  new Point2D(0, -1.15 * chartOptions.GetMarkerWidth(Markers.Event));
                     // The x position is shifted by BPL to allow for the leading blank point.
                     spcCC.AddAnnotation(0, (int)shape_row[VDataColumn.RowIndex.ToString()] + BPL, anno_str);
                 }
@@ -710,7 +710,7 @@ namespace SelroVo
                         // This trailing double.MaxValue point ends the curve after the last
                         // sample.
                         curveArray.Add(double.MaxValue);
-                        setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, string.Empty, Lines.Solid, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, string.Empty, Lines.TenX, ChartFonts.ControlLabels);
                         ((SPCControlPlotObjectData)spcCC.PrimaryChart.ControlLimitData[(int)Limits.BarGoal]).PlotLineStepMode = 0;
                     }
                 }
@@ -772,15 +772,15 @@ namespace SelroVo
 
             string limit_str = chartOptions.GetLabel(Labels.LowerSpec);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlLower, (int)Limits.BarGateLower, yGateLo, limit_str, numDecs);
-            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateLower, null, Lines.LongDash, ChartFonts.ControlLabels);
+            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateLower, null, Lines.Gate, ChartFonts.ControlLabels);
 
             limit_str = chartOptions.GetLabel(Labels.UpperSpec);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlUpper, (int)Limits.BarGateUpper, yGateHi, limit_str, numDecs);
-            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateUpper, null, Lines.LongDash, ChartFonts.ControlLabels);
+            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateUpper, null, Lines.Gate, ChartFonts.ControlLabels);
 
             limit_str = chartOptions.GetLabel(Labels.TargetCenter);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlMiddle, (int)Limits.BarGoal, yGate, limit_str, numDecs);
-            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, null, Lines.LongDash, ChartFonts.ControlLabels);
+            setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, null, Lines.Gate, ChartFonts.ControlLabels);
 
             // get our limits, and remove the ones we shouldn't show
             int iLimits = (int)chartOptions.GetLimits(xCht);

@@ -83,13 +83,13 @@ namespace SelroVo
             // Line labels and styles are applied to all three indexes even when a limit was not
             // set; the disable calls that follow decide what is shown.
             string s = chartOptions.GetLabel(Labels.DPMxLCL);
-            setLimitLineAttributes(spcCC.PrimaryChart, 1, s, Lines.Dashed, ChartFonts.ControlLabels);
+            setLimitLineAttributes(spcCC.PrimaryChart, 1, s, Lines.Control, ChartFonts.ControlLabels);
 
             s = chartOptions.GetLabel(Labels.DPMxUCL);
-            setLimitLineAttributes(spcCC.PrimaryChart, 2, s, Lines.Dashed, ChartFonts.ControlLabels);
+            setLimitLineAttributes(spcCC.PrimaryChart, 2, s, Lines.Control, ChartFonts.ControlLabels);
 
             s = chartOptions.GetLabel(Labels.DPMAvg);
-            setLimitLineAttributes(spcCC.PrimaryChart, 0, s, Lines.Dashed, ChartFonts.ControlLabels);
+            setLimitLineAttributes(spcCC.PrimaryChart, 0, s, Lines.Control, ChartFonts.ControlLabels);
 
             // Bit 1 of the limit options governs the lower and upper limits and bit 2 the centre
             // line; a limit with no numeric value is disabled even when its bit is set.

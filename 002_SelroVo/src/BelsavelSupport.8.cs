@@ -300,10 +300,10 @@ namespace SelroVo
 
 			if (drawIndivData)
 			{
-				ChartAttribute lineMarkers = new ChartAttribute(chartOptions.GetMarkerColor(Markers.PointMarkers), chartOptions.GetLineWidth(Lines.PointLines), chartOptions.GetLineType(Lines.PointLines));
-				lineMarkers.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.PointMarkers));
-				lineMarkers.FillColor = chartOptions.GetMarkerColor(Markers.PointMarkers);
-				lineMarkers.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.PointMarkers);
+				ChartAttribute lineMarkers = new ChartAttribute(chartOptions.GetMarkerColor(Markers.IndData), chartOptions.GetLineWidth(Lines.Data), chartOptions.GetLineType(Lines.Data));
+				lineMarkers.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.IndData));
+				lineMarkers.FillColor = chartOptions.GetMarkerColor(Markers.IndData);
+				lineMarkers.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.IndData);
 
 				spcCC.IndDataMarkerAttr = lineMarkers;
 			}
@@ -468,7 +468,7 @@ namespace SelroVo
 					string desc = row[colname].ToString();
 					// The note is lifted by twice the marker width so it sits clear of the point
 					// marker.
-					Point2D nudge = new Point2D(0.0, -2 * chartOptions.GetMarkerWidth(Markers.Markers));
+					Point2D nudge = new Point2D(0.0, -2 * chartOptions.GetMarkerWidth(Markers.Event));
 					if (primaryChart)
 					{
 						spcCC.PrimaryChart.AnnotationNudge = nudge;

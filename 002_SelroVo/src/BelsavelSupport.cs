@@ -665,20 +665,20 @@ namespace SelroVo
 
             spcBW.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
             spcBW.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
-            spcBW.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Specification);
-            spcBW.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Specification);
-            spcBW.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Specification);
+            spcBW.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Spec);
+            spcBW.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Spec);
+            spcBW.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Spec);
 
-            spcBW.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.Point);
-            spcBW.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Point);
-            spcBW.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.Point));
+            spcBW.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.IndData);
+            spcBW.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.IndData);
+            spcBW.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.IndData));
 
             spcBW.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.DataLabels);
             spcBW.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
-            spcBW.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.BoxWhisker);
-            spcBW.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.BoxWhisker);
-            spcBW.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.BoxWhisker);
+            spcBW.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.HistoCurve);
+            spcBW.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.HistoCurve);
+            spcBW.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.HistoCurve);
 
             // Layout is suspended while the columns are rebuilt and resumed once the hidden column
             // is in place.

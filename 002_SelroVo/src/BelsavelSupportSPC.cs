@@ -492,7 +492,7 @@ namespace SelroVo
                         }
                         setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_LCL,
                             1, 1);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.CC_LCL), Lines.DASHNO34, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.CC_LCL), Lines.Control, ChartFonts.ControlLabels);
                     }
                     //UCL
                     if (ucl is List<object> || ucl is double )
@@ -524,7 +524,7 @@ namespace SelroVo
                         }
                         setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_UCL,
                             2, 2);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.CC_UCL), Lines.DASHNO34, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.CC_UCL), Lines.Control, ChartFonts.ControlLabels);
                     }
                     //Mean
                     if (mean is List<object> || mean is double )
@@ -556,7 +556,7 @@ namespace SelroVo
                         }
                         setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_MEAN,
                             0, 0);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.CC_MEAN), Lines.DASHNO34, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.CC_MEAN), Lines.Control, ChartFonts.ControlLabels);
                     }
                     //Put in disables for LCL, UCL
                     if (!DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_LCL))
@@ -638,7 +638,7 @@ namespace SelroVo
             if (!DRANERELMath.IsSentinel(accept))
             {
                 setLimitLineAttributesOEE(true, 1, chartOptions.GetLabel( Labels.MR_ACCEPT),
-                        Lines.OEELIMIT, ChartFonts.ControlLabels);
+                        Lines.OEEAccept, ChartFonts.ControlLabels);
 
             }
 
@@ -650,7 +650,7 @@ namespace SelroVo
             if (!DRANERELMath.IsSentinel(goal))
             {
                 setLimitLineAttributesOEE(false, 2, chartOptions.GetLabel( Labels.MR_GOAL),
-                    Lines.OEEGOAL, ChartFonts.ControlLabels);
+                    Lines.OEEGoal, ChartFonts.ControlLabels);
             }
 
            //put Goal and Accept in order, if accept > goal, they are probably reversed so swap them

@@ -66,13 +66,13 @@ namespace SelroVo
             //Create SimpleScatterPlot
             var chartAttributes = new ChartAttribute
             {
-                LineMarkerSymbol = options.GetMarkerType(Markers.A),
-                PrimaryColor = options.GetMarkerColor(Markers.A),
-                FillColor = options.GetMarkerColor(Markers.A),
+                LineMarkerSymbol = options.GetMarkerType(Markers.Data),
+                PrimaryColor = options.GetMarkerColor(Markers.Data),
+                FillColor = options.GetMarkerColor(Markers.Data),
                 FillFlag = true,
-                SymbolSize = options.GetMarkerWidth(Markers.A),
+                SymbolSize = options.GetMarkerWidth(Markers.Data),
             };
-            var scatterPlot = new SimpleScatterPlot(coordinateSystem, ds, options.GetMarkerType(Markers.A), chartAttributes);
+            var scatterPlot = new SimpleScatterPlot(coordinateSystem, ds, options.GetMarkerType(Markers.Data), chartAttributes);
             AddChartObject(scatterPlot);
 
             // Add custom background image if one is given
@@ -389,10 +389,10 @@ namespace SelroVo
 
             var attr = new ChartAttribute
             {
-                LineWidth = options.GetLineWidth(Lines.A),
-                LineStyle = options.GetLineType(Lines.A),
-                FillColor = options.GetLineColor(Lines.A),
-                PrimaryColor = options.GetLineColor(Lines.A)
+                LineWidth = options.GetLineWidth(Lines.Data),
+                LineStyle = options.GetLineType(Lines.Data),
+                FillColor = options.GetLineColor(Lines.Data),
+                PrimaryColor = options.GetLineColor(Lines.Data)
             };
 
             var LinePlot = new SimpleLinePlot(coordinateSystem, ds, attr);

@@ -107,16 +107,16 @@ namespace SelroVo
                 else
                 {
                     // Line chart: each line uses the data line color and marker.
-                    subgroupcolor = chartOptions.GetLineColor(Lines.DATA_LINE);
+                    subgroupcolor = chartOptions.GetLineColor(Lines.Data);
                     chartattribarry[i].SetLineColor(subgroupcolor);
                     chartattribarry[i].SetColor(subgroupcolor);
                     chartattribarry[i].SetPrimaryColor(subgroupcolor);
                     chartattribarry[i].SetFillColor(subgroupcolor);
 
-                    chartattribarry[i].LineMarkerSymbol = chartOptions.GetMarkerType(Markers.DATA_MARKER_1);
-                    chartattribarry[i].SetSymbolSize(chartOptions.GetMarkerWidth(Markers.DATA_MARKER_1));
-                    chartattribarry[i].SetLineStyle(chartOptions.GetLineType(Lines.DATA_LINE));
-                    chartattribarry[i].SetLineWidth(chartOptions.GetLineWidth(Lines.DATA_LINE));
+                    chartattribarry[i].LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
+                    chartattribarry[i].SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Data));
+                    chartattribarry[i].SetLineStyle(chartOptions.GetLineType(Lines.Data));
+                    chartattribarry[i].SetLineWidth(chartOptions.GetLineWidth(Lines.Data));
                 }
             }
 

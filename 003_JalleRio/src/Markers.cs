@@ -17,29 +17,6 @@ namespace JalleRio
         OEE,
         OEEA,
         OEEP,
-        OEEQ,
-        /// <summary>
-        /// Names used by the chart library (002) and the dialogs (004); keys only.
-        /// </summary>
-        BlockMean,
-        Outlier,
-        OperatorNotes,
-        FailureNotes,
-        Program,
-        _ProcessVariableData,
-        OEETotalOEE,
-        OEEAvailability,
-        OEEEfficiency,
-        Quality,
-        Process,
-        Primary,
-        PerfCht,
-        DataPoint,
-        Custom_Mark1,
-        PointMarkers,
-        Markers,
-        Point,
-        A,
-        DATA_MARKER_1
+        OEEQ
     }
 }

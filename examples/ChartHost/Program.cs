@@ -78,12 +78,8 @@ namespace ChartHost
             retr.Period = "0|0|0|0";
             ChartFamily family = new ChartFamilyGen(main).GenerateChartFamilies(retr).First();
 
-            // The chart options of the user, with a visible data line and markers.
+            // The chart options of the user, as stored in the settings.
             var options = new ChartOptions(cfg, ado, main.user, true);
-            options.ShowMarkers = true;
-            options.SetLineWidth(Lines.Process, 2);
-            options.SetMarkerType(Markers.BlockMean, ChartSymbol.SQUARE);
-            options.SetMarkerColor(Markers.BlockMean, Color.Blue);
 
             var form = new Form { ClientSize = new Size(900, 640) };
             var chart = new SPCTimeVariableControlChart { Dock = DockStyle.Fill };

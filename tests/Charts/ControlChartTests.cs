@@ -65,7 +65,7 @@ namespace Tests.Charts
         {
             ChartOptions options = host.Options(true);
             options.ShowMarkers = true;
-            options.SetMarkerType(Markers.BlockMean, ChartSymbol.SQUARE);
+            options.SetMarkerType(Markers.Data, ChartSymbol.SQUARE);
             SPCChartBase c = host.Fill(new SPCTimeVariableControlChart(), ChartType.SpcControlChart, host.Family(true, ChartType.SpcControlChart, "ONE"), options);
 
             // A blank sample a day earlier comes first; the subgroup's own point carries the marker of a plain point.

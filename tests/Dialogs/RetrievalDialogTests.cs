@@ -132,7 +132,7 @@ namespace Tests.Dialogs
             Assert.NotNull(FindNode(nodes, CfgItem.linetypedata.ToString()));
             Assert.NotNull(FindNode(nodes, CfgItem.tablefontstattable.ToString()));
             Assert.NotNull(FindNode(nodes, CfgItem.chartcolorzone1.ToString()));
-            Assert.Null(FindNode(nodes, "linetype" + Lines.Process));
+            Assert.Null(FindNode(nodes, "linetype" + Lines.Service));
             Assert.Null(FindNode(nodes, "tablefont" + TableFonts.General));
             // Standard overrides are keyed by the standard's own fields, which the statistics read back.
             Assert.NotNull(FindNode(nodes, "Std_" + VStdItem.INDUS));

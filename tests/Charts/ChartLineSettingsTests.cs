@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using JalleRio;
+using SelroVo;
+using Xunit;
+
+namespace Tests.Charts
+{
+    /// <summary>
+    /// Charts filled from stored data draw their lines and points with the stored line and marker settings
+    /// (CfgItem linewidth*/markertype*), which ChartOptions loads for the members it fills.
+    /// </summary>
+    public class ChartLineSettingsTests
+    {
+        static readonly ControlChartHost host = Make();
+
+        static ControlChartHost Make()
+        {
+            var h = new ControlChartHost("cl_linesettings");
+            Assert.True(new SPCStandard(h.Db.Ado, h.Cfg, false) { PartNo = "ROD", SubGroupSize = 3, NumDecimals = 2, LowerSpec = 9, UpperSpec = 11 }.StoreStandard());
+            double[][] subgroups = { new[] { 9.8, 10.0, 10.2 }, new[] { 10.1, 10.3, 9.9 }, new[] { 10.0, 10.0, 10.4 } };
+            for (int i = 0; i < subgroups.Length; i++)
+            {
+                var d = new SPCData(h.Db.Ado, h.Cfg) { PartNo = "ROD", Datetime = DateTime.Today.AddDays(-1).AddMinutes(i).ToString("yyyyMMddHHmmss") };
+                for (int j = 0; j < 3; j++) d.SetData(j + 1, subgroups[i][j]);
+                Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+            }
+            h.Cfg.SetInt(CfgItem.linewidthhistocurve.ToString(), 3);
+            h.Cfg.SetInt(CfgItem.linewidthdata.ToString(), 4);
+            h.Cfg.SetInt(CfgItem.markertypedata.ToString(), ChartSymbol.SQUARE);
+            return h;
+        }
+
+        [Theory]
+        [InlineData(0)] // curves
+        [InlineData(1)] // boxes
+        public void BoxWhiskerDrawsWithTheStoredCurveLine(int view)
+        {
+            ChartOptions options = host.Options(true);
+            options.MultCapGraph = view;
+            var chart = host.Fill(new SPCBoxWhisker(), ChartType.SpcMultBoxWhisker, host.Family(true, ChartType.SpcMultBoxWhisker, "ROD", "ROD"), options);
+
+            Assert.Equal(3, chart.chartObjectsArrayList.OfType<DRANERELBoxWhiskerPlot>().Single().ChartObjAttributes.LineWidth);
+        }
+
+        [Fact]
+        public void PerformanceChartDrawsItsBoxWithTheStoredDataLine()
+        {
+            var chart = host.Fill(new SPCPerformanceChart(), ChartType.SpcPerformance, host.Family(true, ChartType.SpcPerformance, "ROD"), host.Options(true));
+
+            Assert.Equal(4, chart.chartObjectsArrayList.OfType<HSIPerformancePlot>().Single().ChartObjAttributes.LineWidth);
+        }
+
+        [Fact]
+        public void ControlChartPointsCarryTheStoredDataMarker()
+        {
+            SPCChartBase c = host.Fill(new SPCTimeVariableControlChart(), ChartType.SpcControlChart, host.Family(true, ChartType.SpcControlChart, "ROD"), host.Options(true));
+
+            Assert.All(Enumerable.Range(0, 3), i => Assert.Equal(ChartSymbol.SQUARE, c.PrimaryChart.ProcessVariableData.LineMarkerPlot.GetSegmentAttributes(i).LineMarkerSymbol));
+        }
+    }
+}
