@@ -411,7 +411,7 @@ namespace JalleRio
                 case Lines.OEEAccept:
                     return (spc == false);
             }
-            // The members not listed are the chart library's own names, with no configuration keys.
+            // The members not listed are the dialogs' own names, with no configuration keys.
             return false;
         }
 
@@ -745,7 +745,6 @@ namespace JalleRio
                 case Markers.OEEQ:
                     return (spc == false);
             }
-            // The members not listed are the chart library's own names, with no configuration keys.
             return false;
         }
 
