@@ -217,7 +217,7 @@ namespace SelroVo
 		/// </summary>
 		private void initSPCHisto(object uc, int statIndex, int chartCounter = 0)
 		{
-			checkPSAC(PSACType.Table);
+			checkPSAC(PSACType.ControlSPC);
 			initStatsList(statsList, false, false);
 			spcH = (FrequencyHistogramChart) uc;
 			// Clears overlays and limit lines from any earlier build, so repeated calls do not

@@ -23,7 +23,7 @@ namespace SelroVo
         /// </summary>
         private void initSPCProbabilityPlot(Object uc)
         {
-            checkPSAC(PSACType.PSACStats);
+            checkPSAC(PSACType.ControlSPC);
             initStatsList(statsList, false, false);
 
             spcNPP = (ProbabilityChart)uc;

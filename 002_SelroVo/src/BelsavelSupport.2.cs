@@ -48,11 +48,11 @@ namespace SelroVo
             DataTable dt = new DataTable();
 
 
-            PSACType repType = PSACType.PerfChtStatsItem;
+            PSACType repType = PSACType.Performance;
             string repName = chartOptions.GetPSACName(repType);
             bool repShowAll = false;
             List<int> repStats = null;
-            repStats = chartOptions.GetPSACStats(PSACType.PerfChtStatsItem, ref repShowAll);
+            repStats = chartOptions.GetPSACStats(PSACType.Performance, ref repShowAll);
 
 
             // With no groups the chart is built empty, with only the backgrounds, titles and a
@@ -98,7 +98,7 @@ namespace SelroVo
                         {
                             repName = (srd.Selected()).ToString();
                             chartOptions.SetPSACName(repType, repName, true);
-                            repStats = chartOptions.GetPSACStats(PSACType.PerfChtStatsItem, ref repShowAll);
+                            repStats = chartOptions.GetPSACStats(PSACType.Performance, ref repShowAll);
                         }
                         else
                         {

@@ -357,7 +357,7 @@ namespace SelroVo
 
         private void initDPU(object uc)
         {
-            checkPSAC(PSACType.Collect);
+            checkPSAC(PSACType.DPU);
             initStatsList(statsList, false, false);
             int primeChartTypeId = dranerelChartType(chtEnum);
             spcCC = (SPCChartBase)uc;

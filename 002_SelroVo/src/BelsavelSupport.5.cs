@@ -405,7 +405,7 @@ namespace SelroVo
 
         private void initDMSControl(object uc)
         {
-            checkPSAC(PSACType.Control);
+            checkPSAC(PSACType.ControlDMS);
 
             defChartTitle = chtFamily.StatStr(0, DStatItem.DataType) + " " + defChartTitle;
 

@@ -486,16 +486,16 @@ namespace SelroVo
             string groupName = String.Empty;
 
             ChartType t = ChartType.NoChart;
-            ReportType r = ReportType.Blank;
+            ReportType r = ReportType.ControlDetail;
 
             HSIReportType hsiReport = HSIReportType.None;
             CfgItem c = CfgItem.Null;
 
-            if (chtEnum == ChartType.Pareto || chtEnum == ChartType.PChartDetail) checkPSAC(PSACType.NCDetail);
+            if (chtEnum == ChartType.Pareto || chtEnum == ChartType.PChartDetail) checkPSAC(PSACType.Pareto);
             else if (chtEnum == ChartType.PChart || chtEnum == ChartType.UChart || chtEnum == ChartType.NPChart || chtEnum == ChartType.XBarRChartDetail ||
                     chtEnum == ChartType.XBarR || chtEnum == ChartType.XIndividuals || chtEnum == ChartType.XBarS || chtEnum == ChartType.XMovingRange)
             {
-                checkPSAC(PSACType.Detail);
+                checkPSAC(PSACType.ControlDMS);
 
                 // The statistic holds "groupBy|groupName"; a second part of "-1" means there is no
                 // group name.
@@ -513,7 +513,7 @@ namespace SelroVo
                     chtEnum == ChartType.DMSDetail || chtEnum == ChartType.DMS_CONTROL_C || chtEnum == ChartType.DMS_CONTROL_NP ||
                     chtEnum == ChartType.DMS_CONTROL_P || chtEnum == ChartType.DMS_CONTROL_U || chtEnum == ChartType.DMS_CONTROL_PR)
             {
-                checkPSAC(PSACType.DMSDetail);
+                checkPSAC(PSACType.DPU);
 
                 string[] gbdms = chtFamily.StatValue(DStatItem.Retr_DPUGroup).ToString().Split('|');
 
@@ -524,7 +524,7 @@ namespace SelroVo
                     groupName = HSIStrings.GroupByText(gbdms[1], cfg);
                 }
             }
-            else checkPSAC(PSACType.Default);
+            else checkPSAC(PSACType.ControlDMS);
 
             initStatsList(statsList, false, false);
 
@@ -548,21 +548,21 @@ namespace SelroVo
             {
                 case DataColumnType.NCDetail: //PChart
                     t = ChartType.PChartDetail;
-                    r = ReportType.PareParDetail;
+                    r = ReportType.ParetoDetail;
                     hsiReport = HSIReportType.PChartDetail;
                     c = CfgItem.PChartDetailColumns;
                     break;
 
                 case DataColumnType.RawData: //XbarR
                     t = ChartType.XBarRChartDetail;
-                    r = ReportType.XbarRDetail;
+                    r = ReportType.ControlDetail;
                     hsiReport = HSIReportType.XbarRDetail;
                     c = CfgItem.XbarRDetailColumns;
                     break;
 
                 case DataColumnType.AggData:
                     t = ChartType.DMS_CHART_DET;
-                    r = ReportType.DMSDetail;
+                    r = ReportType.DPUDetail;
                     hsiReport = HSIReportType.DMSDetail;
                     c = CfgItem.DMSDetailColumns;
                     break;
@@ -689,7 +689,7 @@ namespace SelroVo
 
             if (statsList != null)
             {
-                checkPSAC(bSPC ? PSACType.Data : PSACType.Data2);
+                checkPSAC(bSPC ? PSACType.DataSPC : PSACType.DataDMS);
                 initStatsList(statsList, false, false);
             }
 
@@ -747,8 +747,8 @@ namespace SelroVo
                 dt = chtFamily.Data(0, ChartType.DMS_DMSData).Copy();
             }
 
-            ReportType rt = ReportType.DMSData;
-            if (!bSPC) rt = ReportType.DMSRawData;
+            ReportType rt = ReportType.DataTableSPC;
+            if (!bSPC) rt = ReportType.DataTableDMS;
 
             string reportName = chartOptions.GetReportName(rt);
             dt = Charts.SetDataColumns(bSPC, dt, reportName, ado, cfg, main.user, chtFamily, chartOptions, false);

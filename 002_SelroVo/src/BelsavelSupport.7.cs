@@ -343,7 +343,7 @@ namespace SelroVo
                 {
                     if (chtEnum == ChartType.ChartCapabilitySpec)
                     {
-                        psac = PSACType.CapabilitySPC;
+                        psac = PSACType.ControlSPC;
                     }
                 }
                 else
@@ -352,11 +352,11 @@ namespace SelroVo
                     {
                     case ChartType.HSHistogram:
                     case ChartType.HSCapPareto:
-                        psac = PSACType.Histogram;
+                        psac = PSACType.ControlDMS;
                         break;
                     case ChartType.HSCurve:
                     case ChartType.HSMulti:
-                        psac = PSACType.Summary;
+                        psac = PSACType.ControlDMS;
                         break;
                     case ChartType.HSScatter:
                     case ChartType.HSCapScatter:
@@ -366,7 +366,7 @@ namespace SelroVo
                     case ChartType.HSCapabilitySec:
                     case ChartType.HSScatterSpecNorm:
                     case ChartType.HSCapMultiScatter:
-                        psac = PSACType.Capability;
+                        psac = PSACType.ControlDMS;
                         break;
                     case ChartType.HSTable:
                     case ChartType.HSOriginal:
@@ -380,10 +380,10 @@ namespace SelroVo
                     case ChartType.HSCapNonNormal:
                     case ChartType.HSCapTally:
                     case ChartType.HSCapSubGroupTable:
-                        psac = PSACType.Table;
+                        psac = PSACType.ControlDMS;
                         break;
                     default:
-                        psac = PSACType.Default;
+                        psac = PSACType.ControlDMS;
                         break;
                     }
 

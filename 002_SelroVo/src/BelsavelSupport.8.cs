@@ -21,7 +21,7 @@ namespace SelroVo
 			// initialize control
 			if ( chtEnum != ChartType.SpcMultCharts)
 			{
-				checkPSAC(PSACType.NA);
+				checkPSAC(PSACType.ControlSPC);
 			}
 			
 			// see what it holds and set parameters

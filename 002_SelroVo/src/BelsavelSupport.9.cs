@@ -118,11 +118,11 @@ namespace SelroVo
             // isstored is reused from the grid lookup and is overwritten by this call.
             if (doingSPC)
             {
-                dGottenRows = this.chartOptions.GetReportItems(ReportType.SPCFlexRows, ref isstored);
+                dGottenRows = this.chartOptions.GetReportItems(ReportType.CtlDataGridDynamicSPC, ref isstored);
             }
             else
             {
-                dGottenRows = this.chartOptions.GetReportItems(ReportType.CASFlexRows, ref isstored);
+                dGottenRows = this.chartOptions.GetReportItems(ReportType.CtlDataGridDynamicDMS, ref isstored);
             }
             // When nothing is stored, an empty list is passed so that previously set flex rows are
             // cleared.

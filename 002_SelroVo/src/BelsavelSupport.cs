@@ -382,10 +382,10 @@ namespace SelroVo
 
             DataTable dt = new DataTable();
 
-            var statType = PSACType.StatSetup1;
+            var statType = PSACType.BoxWhisker;
             var statName = chartOptions.GetPSACName(statType);
             bool bUserSelected = false;
-            var psacStats = chartOptions.GetPSACStats(PSACType.StatSetup1, ref bUserSelected);
+            var psacStats = chartOptions.GetPSACStats(PSACType.BoxWhisker, ref bUserSelected);
 
             // With no stats report configured, ask the user for one. In silent mode, or with no
             // dialog supplied, only a message column is built. Note that the message rows here are
@@ -406,7 +406,7 @@ namespace SelroVo
                         chartOptions.SetPSACName(statType, statName, true);
                         // Reload the stat list after saving the chosen name, because psacStats was
                         // read before a name existed.
-                        psacStats = chartOptions.GetPSACStats(PSACType.StatSetup1, ref bUserSelected);
+                        psacStats = chartOptions.GetPSACStats(PSACType.BoxWhisker, ref bUserSelected);
                     }
                     else
                     {

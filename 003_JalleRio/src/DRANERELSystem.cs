@@ -137,7 +137,6 @@ namespace JalleRio
         case "enablessl": return "False";
         case "usegen2scripts": return "True";
         case "email_override": return "2";
-        case "SMTPsecure": return "False";
         case "PREVERSION142": return "False";
         case "AllowAltLoginPassword": return "False";
         default: return string.Empty;

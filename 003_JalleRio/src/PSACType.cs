@@ -14,33 +14,6 @@ namespace JalleRio
         OEE,
         DataSPC,
         DataDMS,
-        Performance,
-        /// <summary>
-        /// Names used by the chart library (002) and the dialogs (004); keys only.
-        /// </summary>
-        Table,
-        PSACStats,
-        PerfChtStatsItem,
-        Collect,
-        Control,
-        NCDetail,
-        Detail,
-        DMSDetail,
-        Default,
-        Data,
-        Data2,
-        First,
-        CapabilitySPC,
-        Histogram,
-        Summary,
-        Capability,
-        NA,
-        StatSetup1,
-        CAP,
-        Standard,
-        Text,
-        Weibull,
-        DPUCost,
-        ParetoWithValues
+        Performance
     }
 }

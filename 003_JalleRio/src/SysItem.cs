@@ -34,8 +34,6 @@ namespace JalleRio
         SID_TABLE_HEADERROW,
         ColorSampleColor,
         TableBorder,
-        SMTPserver,
-        SMTPsecure,
         PREVERSION142,
         AllowAltLoginPassword
     }

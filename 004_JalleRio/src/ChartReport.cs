@@ -1200,7 +1200,7 @@ namespace JalleRio
 
             // get the relevant data for the command being requested
             DataTable data;
-            ReportType rptType = ReportType.DataTable;
+            ReportType rptType = ReportType.DataTableSPC;
             HSIReportType hsiRpt = HSIReportType.SPCDataColumns;
             DataColumnType dcType = DataColumnType.SPCData;
             string matchDate = string.Empty;
@@ -1237,7 +1237,7 @@ namespace JalleRio
                     }
                     else
                     {
-                        rptType = ReportType.DataTableDPU;
+                        rptType = ReportType.DataTableDMS;
                         hsiRpt = HSIReportType.DMSDataColumns;
                         dcType = DataColumnType.DMSData;
                         matchDate = DDataColumn.DATETIME.ToString();
@@ -1677,12 +1677,12 @@ namespace JalleRio
                 case ChartType.XmR_Xbar_R:
                 case ChartType.DiscreteMultipleLimits:
                 case ChartType.UnStdSixpack:
-                    ReportType rptType = ReportType.DataTable;
+                    ReportType rptType = ReportType.DataTableSPC;
                     HSIReportType hsiRpt = HSIReportType.SPCDataColumns;
                     DataColumnType dcType = DataColumnType.SPCData;
                     if (!chtFamily.SPC)
                     {
-                        rptType = ReportType.DataTableDPU;
+                        rptType = ReportType.DataTableDMS;
                         hsiRpt = HSIReportType.DMSDataColumns;
                         dcType = DataColumnType.DMSData;
                     }
@@ -1818,10 +1818,10 @@ namespace JalleRio
                     break;
                 case ChartType.Pareto:
                 case ChartType.DMSPareto:
-                    rptType = ReportType.DsnCtrlStatsList;
+                    rptType = ReportType.StatisticsListSPC;
                     if (!chtFamily.SPC)
                     {
-                        rptType = ReportType.DsnCtrlStatsListDPU;
+                        rptType = ReportType.StatisticsListDMS;
                     }
                     cols = chtOptions.GetReportName(rptType);
                     if (cols.Length > 0)
@@ -1965,7 +1965,7 @@ namespace JalleRio
             try
             {
                 // Without a configured SMTP server nothing is sent. The user is told instead.
-                string system = Main.SystemWide().GetStr(SysItem.SMTPserver.ToString());
+                string system = Main.SystemWide().GetStr(SysItem.emailserver.ToString());
                 if (string.IsNullOrEmpty(system))
                 {
                     HSIMsg.Show(ChartStr.EmailNoServer);
@@ -1983,7 +1983,7 @@ namespace JalleRio
                     client.UseDefaultCredentials = false;
                     client.Credentials = new System.Net.NetworkCredential(userName, password);
                 }
-                client.EnableSsl = Main.SystemWide().GetBool(SysItem.SMTPsecure);
+                client.EnableSsl = Main.SystemWide().GetBool(SysItem.enablessl);
                 client.Send(message);
             }
             catch (ArgumentException)
@@ -2106,13 +2106,13 @@ namespace JalleRio
             if (spc)
             {
                 type = DataColumnType.SPCData;
-                rptType = ReportType.DataTable;
+                rptType = ReportType.DataTableSPC;
                 list = CfgStr.ResourceManager.GetString(CfgItem.DetailTblStd.ToString());
             }
             else
             {
                 type = DataColumnType.DMSData;
-                rptType = ReportType.DataTableDPU;
+                rptType = ReportType.DataTableDMS;
                 list = CfgStr.ResourceManager.GetString(CfgItem.DetailTblDPU.ToString());
             }
 
@@ -2132,7 +2132,7 @@ namespace JalleRio
         private static bool changeDetailColumns(ChartOptions chtOpt, bool spc, ChartType chtType)
         {
             string cfgIndex = string.Empty;
-            ReportType rptType = ReportType.DsnCtrlRule;
+            ReportType rptType = ReportType.ControlDetail;
             switch (chtType)
             {
                 case ChartType.DmsControlDetail:
@@ -2177,7 +2177,7 @@ namespace JalleRio
         private static bool changeStatColumns(ChartOptions chtOpt, bool spc)
         {
             string cfgIndex;
-            ReportType rptType = ReportType.DsnCtrlStatsList;
+            ReportType rptType = ReportType.StatisticsListSPC;
             StatListType t = StatListType.pareto;
             if (spc)
             {
@@ -2185,7 +2185,7 @@ namespace JalleRio
             }
             else
             {
-                rptType = ReportType.DsnCtrlStatsListDPU;
+                rptType = ReportType.StatisticsListDMS;
                 cfgIndex = CfgItem.DCSStatListDPU.ToString();
                 t = StatListType.paretoDPU;
             }

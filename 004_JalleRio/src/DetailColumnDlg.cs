@@ -325,7 +325,7 @@ namespace JalleRio
     /// </summary>
     private bool colOK(CfgItem cType, DDetailColumn col)
       {
-      if (cType == CfgItem.cLR)
+      if (cType == CfgItem.reportcontroldetail)
         {
         switch (col)
           {
@@ -336,7 +336,7 @@ namespace JalleRio
             return false;
           } // switch
         }
-      else if (cType == CfgItem.cTO)
+      else if (cType == CfgItem.reportparetodetail)
         {
         switch (col)
           {
@@ -347,7 +347,7 @@ namespace JalleRio
             return false;
           } // switch
         }
-      else if (cType == CfgItem.cCA)
+      else if (cType == CfgItem.reportoeedetail)
       {
         switch (col)
         {
@@ -355,7 +355,7 @@ namespace JalleRio
             return false;
         } // switch
       }
-      else if (cType == CfgItem.cCO)
+      else if (cType == CfgItem.reportdpudetail)
         {
         switch (col)
           {

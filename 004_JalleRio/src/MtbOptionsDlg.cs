@@ -217,12 +217,12 @@ namespace JalleRio
                myType == ChartType.IRChart)
       {
         //is SPC?
-        ReportType rptType = ReportType.RunChart1;
+        ReportType rptType = ReportType.DataTableSPC;
         DRANERELReportType dranerelRpt = DRANERELReportType.SPCRun1;
         DataColumnType dcType = DataColumnType.SPCData;
         if (! chtFamily.SPC)
         {
-          rptType = ReportType.RunChart2;
+          rptType = ReportType.DataTableDMS;
           dranerelRpt = DRANERELReportType.OMRun1;
           dcType = DataColumnType.OM;
         }
@@ -259,9 +259,9 @@ namespace JalleRio
       else if (myType == ChartType.BinomialChart || myType == ChartType.SimpleHistogram)
       {
         //which columns in which report
-        ReportType rptType = ReportType.Attribute;
+        ReportType rptType = ReportType.StatisticsListSPC;
         if (! chtFamily.SPC)
-          rptType = ReportType.Attribute2;
+          rptType = ReportType.StatisticsListDMS;
         string rptName = chtOptions.GetReportName(rptType);
 
         //nothing to do if there is no report
