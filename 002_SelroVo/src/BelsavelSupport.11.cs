@@ -277,9 +277,9 @@ namespace SelroVo
 		{
 			if (!showTable) // no table
 			{
-				double headHeight = setChartTitle(spcCC.PrimaryChart.MainTitle, Labels._MainTitle, 0, statIndex, spc1);
-				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead, Labels._Subhead, 2, statIndex, spc1);
-				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead3, Labels._Subhead3, 8, statIndex, spc1);
+				double headHeight = setChartTitle(spcCC.PrimaryChart.MainTitle, Labels.Title1, 0, statIndex, spc1);
+				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead, Labels.Title2, 2, statIndex, spc1);
+				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead3, Labels.Title3, 8, statIndex, spc1);
 				// The offset is the summed title heights plus a 0.03 margin. For example, heights
 				// of 0.05, 0.03 and 0 give 0.11. When a table is shown, titles are drawn outside
 				// the chart area and only 0.02 is reserved.
@@ -616,15 +616,15 @@ namespace SelroVo
 				// X Bar
 				if (groupLimits.LCLx.HasValue && groupLimits.LCLx is double)
 				{
-					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.LCLx.Value, Labels._LCL, 1, 1);
+					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.LCLx.Value, Labels.LCLabel, 1, 1);
 				}
 				if (groupLimits.UCLx.HasValue && groupLimits.UCLx is double)
 				{
-					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.UCLx.Value, Labels._UCL, 2, 2);
+					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.UCLx.Value, Labels.UCLabel, 2, 2);
 				}
 				if (groupLimits.Mean.HasValue && groupLimits.Mean is double)
 				{
-					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.Mean.Value, Labels._CL, 0, 0);
+					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.Mean.Value, Labels.MCLabel, 0, 0);
 				}
 
 				// Range
@@ -638,28 +638,28 @@ namespace SelroVo
 					{
 						if (groupLimits.LCLr.HasValue && groupLimits.LCLr is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels._LCL, 1, 4);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels.LCLabel, 1, 4);
 						}
 						if (groupLimits.UCLr.HasValue && groupLimits.UCLr is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels._UCL, 2, 5);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels.UCLabel, 2, 5);
 						}
 						if (groupLimits.RBar.HasValue && groupLimits.RBar is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels._CL, 0, 3);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels.MCLabel, 0, 3);
 						}
 
 						if (groupLimits.LCLr2.HasValue && groupLimits.LCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr2.Value, Labels._LCL, 1, 7);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr2.Value, Labels.LCLabel, 1, 7);
 						}
 						if (groupLimits.UCLr2.HasValue && groupLimits.UCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr2.Value, Labels._UCL, 2, 8);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr2.Value, Labels.UCLabel, 2, 8);
 						}
 						if (groupLimits.RBar2.HasValue && groupLimits.RBar2 is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar2.Value, Labels._CL, 0, 6);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar2.Value, Labels.MCLabel, 0, 6);
 						}
 
 					}
@@ -667,28 +667,28 @@ namespace SelroVo
 					{
 						if (groupLimits.LCLr2.HasValue && groupLimits.LCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr2.Value, Labels._LCL, 1, 4);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr2.Value, Labels.LCLabel, 1, 4);
 						}
 						if (groupLimits.UCLr2.HasValue && groupLimits.UCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr2.Value, Labels._UCL, 2, 5);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr2.Value, Labels.UCLabel, 2, 5);
 						}
 						if (groupLimits.RBar2.HasValue && groupLimits.RBar2 is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar2.Value, Labels._CL, 0, 3);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar2.Value, Labels.MCLabel, 0, 3);
 						}
 
 						if (groupLimits.LCLr.HasValue && groupLimits.LCLr is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr.Value, Labels._LCL, 1, 7);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr.Value, Labels.LCLabel, 1, 7);
 						}
 						if (groupLimits.UCLr.HasValue && groupLimits.UCLr is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr.Value, Labels._UCL, 2, 8);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr.Value, Labels.UCLabel, 2, 8);
 						}
 						if (groupLimits.RBar.HasValue && groupLimits.RBar is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar.Value, Labels._CL, 0, 6);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar.Value, Labels.MCLabel, 0, 6);
 						}
 					}
 				}
@@ -696,30 +696,30 @@ namespace SelroVo
 				{
 					if (groupLimits.LCLr.HasValue && groupLimits.LCLr is double)
 					{
-						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels._LCL, 1, 4);
+						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels.LCLabel, 1, 4);
 					}
 					if (groupLimits.UCLr.HasValue && groupLimits.UCLr is double)
 					{
-						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels._UCL, 2, 5);
+						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels.UCLabel, 2, 5);
 					}
 					if (groupLimits.RBar.HasValue && groupLimits.RBar is double)
 					{
-						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels._CL, 0, 3);
+						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels.MCLabel, 0, 3);
 					}
 				}
 
 				// Get the Line Attributes (All Charts)
-				string lineLabel = chartOptions.GetLabel(Labels._LCL);
+				string lineLabel = chartOptions.GetLabel(Labels.LCLabel);
 				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
-				lineLabel = chartOptions.GetLabel(Labels._UCL);
+				lineLabel = chartOptions.GetLabel(Labels.UCLabel);
 				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
-				lineLabel = chartOptions.GetLabel(Labels._CL);
+				lineLabel = chartOptions.GetLabel(Labels.MCLabel);
 				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);

@@ -60,7 +60,7 @@ namespace SelroVo
 					y1 = Math.Min(y1, slope * (totalSG) + temp);
 					y2 = Math.Max(y2, slope * (totalSG) + temp);
 
-                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trendh));
+                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.UCLabel));
 				}
 
 				if(chtFamily.IsStatDbl(statIndex, VStatItem.YInterceptLCLx, ref temp))
@@ -70,7 +70,7 @@ namespace SelroVo
 					y1 = Math.Min(y1, slope * (totalSG) + temp);
 					y2 = Math.Max(y2, slope * (totalSG) + temp);
 
-                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trendl));
+                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.LCLabel));
 				}
 			}
 
@@ -84,7 +84,7 @@ namespace SelroVo
 					y1 = Math.Min(y1, slope * (totalSG) + temp);
 					y2 = Math.Max(y2, slope * (totalSG) + temp);
 
-                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trend0));
+                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.MCLabel));
 				}
 			}
 		}
@@ -128,7 +128,7 @@ namespace SelroVo
 			rLCLv = val;
 			chtFamily.IsStatDbl(statIndex, VStatItem.Std_RNGLG, ref rLCLv);
 			
-			label = chartOptions.GetLabel(Labels.lim_xbarucl);
+			label = chartOptions.GetLabel(Labels.UGLabel);
 			// The range chart limits below reuse this x-bar label text.
 			createLimit(spc1.PrimaryChart, 1, 3, xUCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
@@ -157,7 +157,7 @@ namespace SelroVo
 			}
 
 			
-			label = chartOptions.GetLabel(Labels.lim_xbarlcl);
+			label = chartOptions.GetLabel(Labels.LGLabel);
 			createLimit(spc1.PrimaryChart, 2, 4, xLCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 			if(chtEnum == ChartType.cMR)
@@ -179,7 +179,7 @@ namespace SelroVo
 				setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 		
-			label = chartOptions.GetLabel(Labels.lim_xbarc);
+			label = chartOptions.GetLabel(Labels.MGLabel);
 			createLimit(spc1.PrimaryChart, 0, 5, xCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 			if(chtEnum == ChartType.cMR)
@@ -294,15 +294,15 @@ namespace SelroVo
 			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref xLCLv);
 
 
-			label = chartOptions.GetLabel(Labels.lim_uspec);
+			label = chartOptions.GetLabel(Labels.USLabel);
 			createLimit(spc1.PrimaryChart, 1, 6, xUCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 6, null, Lines.Spec, ChartFonts.ControlLabels);
 
-			label = chartOptions.GetLabel(Labels.lim_lspec);
+			label = chartOptions.GetLabel(Labels.LSLabel);
 			createLimit(spc1.PrimaryChart, 2, 7, xLCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 7, null, Lines.Spec, ChartFonts.ControlLabels);
 		
-			label = chartOptions.GetLabel(Labels.lim_target);
+			label = chartOptions.GetLabel(Labels.MSLabel);
 			createLimit(spc1.PrimaryChart, 0, 8, xCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 8, null, Lines.Spec, ChartFonts.ControlLabels);
 		
@@ -359,17 +359,15 @@ namespace SelroVo
 			xLCLv = val;
 			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLG, ref xLCLv);
 
-			// The label for slot 9, the upper value, comes from lim_indxl, and the label for slot
-			// 10 comes from lim_indxu.
-			label = chartOptions.GetLabel(Labels.lim_indxl);
+			label = chartOptions.GetLabel(Labels.UILabel);
 			createLimit(spc1.PrimaryChart, 1, 9, xUCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 9, null, Lines.IndLim, ChartFonts.SpecLabels);
 
-			label = chartOptions.GetLabel(Labels.lim_indxu);
+			label = chartOptions.GetLabel(Labels.LILabel);
 			createLimit(spc1.PrimaryChart, 2, 10, xLCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 10, null, Lines.IndLim, ChartFonts.SpecLabels);
 
-			label = chartOptions.GetLabel(Labels.lim_indxbar);
+			label = chartOptions.GetLabel(Labels.MILabel);
 			createLimit(spc1.PrimaryChart, 0, 11, xCLv, label, numDecs);
 			setLimitLineAttributes(spc1.PrimaryChart, 11, null, Lines.IndLim, ChartFonts.SpecLabels);
 

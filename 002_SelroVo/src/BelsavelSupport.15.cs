@@ -360,10 +360,10 @@ namespace SelroVo
 		private void DoHTitles(int statIndex)
 		{
 			//make smaller plot area for histo - too much clutter in default space
-			var totOffset = setChartTitle(spcH.MainTitle, Labels.Main, 0, statIndex, spcH);
-			totOffset += setChartTitle(spcH.SubHead, Labels.SubHead1, 2, statIndex, spcH);
+			var totOffset = setChartTitle(spcH.MainTitle, Labels.Title1, 0, statIndex, spcH);
+			totOffset += setChartTitle(spcH.SubHead, Labels.Title2, 2, statIndex, spcH);
 			//a little extra at top if no subtitle
-			totOffset += setChartTitle(spcH.SubHead3, Labels.SubHead2, 8, statIndex, spcH);
+			totOffset += setChartTitle(spcH.SubHead3, Labels.Title3, 8, statIndex, spcH);
 
 			spcH.GraphBorder.SetY1(0.05 + totOffset);
 
@@ -538,13 +538,13 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.UCLx, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.ESL), fon, fc);
+						chartOptions.GetLabel(Labels.UCLabel), fon, fc);
 				}
 
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.LCLx, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.ESLLSL), fon, fc);
+						chartOptions.GetLabel(Labels.LCLabel), fon, fc);
 				}
 			}
 
@@ -556,7 +556,7 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Mean, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.Mean), fon, fc);
+						chartOptions.GetLabel(Labels.MCLabel), fon, fc);
 				}
 			}
 
@@ -568,13 +568,13 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBUG, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.UpperSpecLimit), fon, fc);
+						chartOptions.GetLabel(Labels.UGLabel), fon, fc);
 				}
 
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_SUBLG, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.LowerSpecLimit), fon, fc);
+						chartOptions.GetLabel(Labels.LGLabel), fon, fc);
 				}
 			}
 
@@ -586,7 +586,7 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.NominalGate, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.FixedValue), fon, fc);
+						chartOptions.GetLabel(Labels.MGLabel), fon, fc);
 				}
 			}
 
@@ -598,13 +598,13 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.LowerActionDev), fon, fc);
+						chartOptions.GetLabel(Labels.LSLabel), fon, fc);
 				}
 
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDUS, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.UpperActionDev), fon, fc);
+						chartOptions.GetLabel(Labels.USLabel), fon, fc);
 				}
 			}
 
@@ -616,7 +616,7 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.NominalSpec, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.ActionDevCenter), fon, fc);
+						chartOptions.GetLabel(Labels.MSLabel), fon, fc);
 				}
 			}
 
@@ -628,13 +628,13 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanMinus3SD, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.LowerStatDev), fon, fc);
+						chartOptions.GetLabel(Labels.LILabel), fon, fc);
 				}
 
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.MeanPlus3SD, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.UpperStatDev), fon, fc);
+						chartOptions.GetLabel(Labels.UILabel), fon, fc);
 				}
 			}
 
@@ -646,7 +646,7 @@ namespace SelroVo
 				if (chtFamily.IsStatDbl(statIndex, VStatItem.Mean, ref lval))
 				{
 					spcH.AddFrequencyHistogramControlLine(lval, ca,
-						chartOptions.GetLabel(Labels.StatDevCenter), fon, fc);
+						chartOptions.GetLabel(Labels.MILabel), fon, fc);
 				}
 			}
 

@@ -81,11 +81,11 @@ namespace SelroVo
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
-                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecUL),
+                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.USLabel),
                         chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDLS, out statValue)) {
-                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecLL),
+                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.LSLabel),
                         chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
@@ -96,7 +96,7 @@ namespace SelroVo
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
-                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighSpec),
+                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.USLabel),
                         chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
@@ -195,9 +195,9 @@ namespace SelroVo
         {
             // Each title returns its height as a fraction of the chart height. The plot area
             // starts below the sum of those heights plus a 0.05 gap.
-            double curY = setChartTitle(spcNPP.MainTitle, Labels.Maintitle, 0.0, 0, spcNPP);
-            curY += setChartTitle(spcNPP.SubHead, Labels.SubHead, 2.0, 0, spcNPP);
-            curY += setChartTitle(spcNPP.SubHead3, Labels.SubHead3, 8.0, 0, spcNPP);
+            double curY = setChartTitle(spcNPP.MainTitle, Labels.Title1, 0.0, 0, spcNPP);
+            curY += setChartTitle(spcNPP.SubHead, Labels.Title2, 2.0, 0, spcNPP);
+            curY += setChartTitle(spcNPP.SubHead3, Labels.Title3, 8.0, 0, spcNPP);
             spcNPP.DefaultGraphBorder.SetY1(0.05 + curY);
 
             // The right edge of the plot area stays at 0.90 in both modes (0.02 + 0.88 and 0.07 +
@@ -366,14 +366,14 @@ namespace SelroVo
         private double setChartTitle(ChartTitle chtTitle, Labels titleType, double offset, int statIndex, ChartView cv)
         {
             switch (titleType) {
-                case Labels.Maintitle:
-                    chtTitle.TextString = chartOptions.GetLabel(Labels.Maintitle);
+                case Labels.Title1:
+                    chtTitle.TextString = chartOptions.GetLabel(Labels.Title1);
                     chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
                     chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
                     break;
 
-                case Labels.SubHead:
-                    chtTitle.TextString = getTitle(Labels.SubHead, statIndex);
+                case Labels.Title2:
+                    chtTitle.TextString = getTitle(Labels.Title2, statIndex);
                     if (offset > 0) {
                         chtTitle.SetTitleOffset(offset);
                     }
@@ -381,8 +381,8 @@ namespace SelroVo
                     chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
                     break;
 
-                case Labels.SubHead3:
-                    chtTitle.TextString = getTitle(Labels.SubHead3, statIndex);
+                case Labels.Title3:
+                    chtTitle.TextString = getTitle(Labels.Title3, statIndex);
                     if (this.chtFamily.ReducedVarData) {
                         chtTitle.TextString = chtTitle.TextString + " " + ChartStr.OverpackChtTitle;
                     }
@@ -399,7 +399,7 @@ namespace SelroVo
 
             // An empty subheading takes up no height. The main title is always measured, even when
             // it is blank, so it keeps its space.
-            if (chtTitle.TextString.Length > 0 || titleType == Labels.Maintitle) {
+            if (chtTitle.TextString.Length > 0 || titleType == Labels.Title1) {
                 chtTitle.ChartObjScale.SetCurrentFont(chtTitle.TextFont);
                 percentHeight = chtTitle.GetTextMaxSizeY(cv.CreateGraphics(), 0);
                 percentHeight = this.getPercentHeight(percentHeight, cv.PreferredSize.Height);
@@ -759,7 +759,7 @@ namespace SelroVo
                             chartOptions.GetTableColorAlt(TableFonts.CommonTable),
                             chartOptions.GetChartColor(ChartColors.Plot),
                             chartOptions.GetChartColor(ChartColors.GridLines));
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Maintitle);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
             bool isSPC = chtFamily.SPC;
             DataTable dt = new DataTable();

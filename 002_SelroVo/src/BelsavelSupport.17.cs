@@ -45,7 +45,7 @@ namespace SelroVo
         {
             noDataList = (NoDataList)uc;
             noDataList.SetFont(chartOptions.GetTableBackColor(TableFonts.TableHeader), chartOptions.GetTableForeColor(TableFonts.TableHeader), chartOptions.GetTableFont(TableFonts.TableHeader));
-            noDataList.PrintTitle = chartOptions.GetLabel(Labels.TableTitle);
+            noDataList.PrintTitle = chartOptions.GetLabel(Labels.Title1);
             statsList = null;
         }
 

@@ -67,8 +67,8 @@ namespace SelroVo
                 spcPC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
                 spcPC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
-                setChartTitle(spcPC.MainTitle, Labels.MainTitle, 0, 0, spcPC);
-                setChartTitle(spcPC.SubHead, Labels.SubHead, 2, 0, spcPC);
+                setChartTitle(spcPC.MainTitle, Labels.Title1, 0, 0, spcPC);
+                setChartTitle(spcPC.SubHead, Labels.Title2, 2, 0, spcPC);
 
                 spcPC.DisplayMessage = ChartStr.NoGroupsDefined;
                 spcPC.BuildChartNoData();
@@ -339,9 +339,9 @@ namespace SelroVo
 
                 // Each title call returns the space it takes, and the sum reserves room at the top
                 // of the plot. The third argument differs per title line: 0, 2 or 8.
-                double titleOffset = setChartTitle(spcPC.MainTitle, Labels.MainTitle, 0, 0, spcPC);
-                titleOffset += setChartTitle(spcPC.SubHead, Labels.SubHead, 2, 0, spcPC);
-                titleOffset += setChartTitle(spcPC.SubHead3, Labels.SubHead3, 8, 0, spcPC);
+                double titleOffset = setChartTitle(spcPC.MainTitle, Labels.Title1, 0, 0, spcPC);
+                titleOffset += setChartTitle(spcPC.SubHead, Labels.Title2, 2, 0, spcPC);
+                titleOffset += setChartTitle(spcPC.SubHead3, Labels.Title3, 8, 0, spcPC);
 
                 spcPC.TopSpace = titleOffset;
 
@@ -356,9 +356,9 @@ namespace SelroVo
                 spcPC.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Spec);
                 spcPC.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Spec);
                 spcPC.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Spec);
-                spcPC.LowerSpecLabel = chartOptions.GetLabel(Labels.LowerSpec);
-                spcPC.UpperSpecLabel = chartOptions.GetLabel(Labels.UpperSpec);
-                spcPC.NominalSpecLabel = chartOptions.GetLabel(Labels.NominalSpec);
+                spcPC.LowerSpecLabel = chartOptions.GetLabel(Labels.LSLabel);
+                spcPC.UpperSpecLabel = chartOptions.GetLabel(Labels.USLabel);
+                spcPC.NominalSpecLabel = chartOptions.GetLabel(Labels.MSLabel);
 
                 spcPC.GateLabelColor = chartOptions.GetChartFontColor(ChartFonts.GateLabels);
                 spcPC.GateLabelFont = chartOptions.GetChartFont(ChartFonts.GateLabels);
@@ -366,9 +366,9 @@ namespace SelroVo
                 spcPC.GateLineAttr.LineStyle = chartOptions.GetLineType(Lines.Gate);
                 spcPC.GateLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Gate);
 
-                spcPC.LowerGateLabel = chartOptions.GetLabel(Labels.LowerGate);
-                spcPC.UpperGateLabel = chartOptions.GetLabel(Labels.UpperGate);
-                spcPC.NominalGateLabel = chartOptions.GetLabel(Labels.NominalGate);
+                spcPC.LowerGateLabel = chartOptions.GetLabel(Labels.LGLabel);
+                spcPC.UpperGateLabel = chartOptions.GetLabel(Labels.UGLabel);
+                spcPC.NominalGateLabel = chartOptions.GetLabel(Labels.MGLabel);
 
                 spcPC.CtrlLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
                 spcPC.CtrlLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
@@ -376,9 +376,9 @@ namespace SelroVo
                 spcPC.CtrlLineAttr.LineStyle = chartOptions.GetLineType(Lines.Control);
                 spcPC.CtrlLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Control);
 
-                spcPC.LowerCtrlLabel = chartOptions.GetLabel(Labels.LowerCtrl);
-                spcPC.UpperCtrlLabel = chartOptions.GetLabel(Labels.UpperCtrl);
-                spcPC.NominalCtrlLabel = chartOptions.GetLabel(Labels.NominalCtrl);
+                spcPC.LowerCtrlLabel = chartOptions.GetLabel(Labels.LCLabel);
+                spcPC.UpperCtrlLabel = chartOptions.GetLabel(Labels.UCLabel);
+                spcPC.NominalCtrlLabel = chartOptions.GetLabel(Labels.MCLabel);
 
                 spcPC.IndLabelColor = chartOptions.GetChartFontColor(ChartFonts.IndLimLabels);
                 spcPC.IndLabelFont = chartOptions.GetChartFont(ChartFonts.IndLimLabels);
@@ -386,9 +386,9 @@ namespace SelroVo
                 spcPC.IndLineAttr.LineStyle = chartOptions.GetLineType(Lines.IndLim);
                 spcPC.IndLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.IndLim);
 
-                spcPC.LowerIndLabel = chartOptions.GetLabel(Labels.LowerInd);
-                spcPC.UpperIndLabel = chartOptions.GetLabel(Labels.UpperInd);
-                spcPC.NominalIndLabel = chartOptions.GetLabel(Labels.NominalInd);
+                spcPC.LowerIndLabel = chartOptions.GetLabel(Labels.LILabel);
+                spcPC.UpperIndLabel = chartOptions.GetLabel(Labels.UILabel);
+                spcPC.NominalIndLabel = chartOptions.GetLabel(Labels.MILabel);
 
                 spcPC.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.Data);
                 spcPC.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);

@@ -42,7 +42,7 @@ namespace SelroVo
             spcMCCC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             spcMCCC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 
-            setChartTitle(spcMCCC.MainTitle, JalleRio.Labels.Title, 0.0d, 0, spcMCCC);
+            setChartTitle(spcMCCC.MainTitle, JalleRio.Labels.Title1, 0.0d, 0, spcMCCC);
             spcMCCC.SubHead.TextString = ChartStr.CombinedControlTitle2;
             spcMCCC.SubHead.SetColor(chartOptions.GetChartFontColor((JalleRio.ChartFonts.Title2)));
             spcMCCC.SubHead.SetTextFont(chartOptions.GetChartFont((JalleRio.ChartFonts.Title2)));
@@ -64,10 +64,10 @@ namespace SelroVo
             spcMCCC.MeanLineType = chartOptions.GetLineType(JalleRio.Lines.Control);
             spcMCCC.MeanLineFont = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
             spcMCCC.MeanLineFontColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-            spcMCCC.MeanLineLabel = chartOptions.GetLabel(JalleRio.Labels.Mean);
+            spcMCCC.MeanLineLabel = chartOptions.GetLabel(JalleRio.Labels.MCLabel);
             // The X-chart limit lines take their style from the line kind that matches the chosen
-            // limit type. Any unrecognised type falls back to the mean-line style with the CL1
-            // labels.
+            // limit type. Any unrecognised type falls back to the mean-line style with the individual
+            // limit labels.
             if (chartOptions.CombinedX == (int)utility.Limits.Nominal)
             {
                 spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
@@ -75,8 +75,8 @@ namespace SelroVo
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LLabel);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.ULabel);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LCLabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UCLabel);
             }
             else if (chartOptions.CombinedX == (int)utility.Limits.SpecLine)
             {
@@ -85,8 +85,8 @@ namespace SelroVo
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Spec);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LSL);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.USL);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LSLabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.USLabel);
             }
             else if (chartOptions.CombinedX == (int)utility.Limits.CapabilityIndices)
             {
@@ -95,8 +95,8 @@ namespace SelroVo
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LCL);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UCL);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LGLabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UGLabel);
             }
             else
             {
@@ -105,11 +105,11 @@ namespace SelroVo
                 spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.CL1a);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.CL1b);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LILabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UILabel);
             }
             // The range chart distinguishes only Nominal, which uses the spec-line style and
-            // LSL/USL labels, from everything else.
+            // control-limit labels, from everything else.
             if (chartOptions.CombinedR == (int)utility.Limits.Nominal)
             {
                 spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.Spec);
@@ -117,8 +117,8 @@ namespace SelroVo
                 spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.Spec);
                 spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
-                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LSL);
-                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.USL);
+                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LCLabel);
+                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.UCLabel);
             }
             else
             {
@@ -127,8 +127,8 @@ namespace SelroVo
                 spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.CL1a);
-                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.CL1b);
+                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LGLabel);
+                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.UGLabel);
             }
 
             // set up populate the table
@@ -419,7 +419,7 @@ namespace SelroVo
                 spcCC.PrimaryChart.YAxis2.SetChartObjEnable((int)ObjEnable.eTrue);
             }
             ((DMSDPUChart)spcCC).InitDMSDPUChart(primeChartTypeId, (count + 2), 1, (count + 2), 1.0d);
-            spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(JalleRio.Labels.Title));
+            spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(JalleRio.Labels.Title1));
             DoTitles(spcCC, faded, 0, false);
             spcCC.graphStartPosX = .12;
             spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);

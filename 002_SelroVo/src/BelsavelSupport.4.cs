@@ -146,7 +146,7 @@ namespace SelroVo
                 // chart.
                 if (HSIMath.BitIsSet(disable, 4)) // Upper Spec Dispaly
                 {
-                    setLimitLineAttributesYield(false, chartOptions.GetLabel(Labels.Upper_Spec_Label), Lines.OEEGoal, ChartFonts.SpecLabels, usl);
+                    setLimitLineAttributesYield(false, chartOptions.GetLabel(Labels.OEEGoal), Lines.OEEGoal, ChartFonts.SpecLabels, usl);
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace SelroVo
                 }
                 if (HSIMath.BitIsSet(disable, 8)) // Lower Spec dispaly
                 {
-                    setLimitLineAttributesYield(true, chartOptions.GetLabel(Labels.Lower_Spec_Label), Lines.OEEAccept, ChartFonts.SpecLabels, lsl);
+                    setLimitLineAttributesYield(true, chartOptions.GetLabel(Labels.OEEAccept), Lines.OEEAccept, ChartFonts.SpecLabels, lsl);
                 }
                 else
                 {

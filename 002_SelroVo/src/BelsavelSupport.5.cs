@@ -20,9 +20,9 @@ namespace SelroVo
 
             //  Titles stuff
             string subhead = GetSubTitle(ref secondaryChart, ref primaryChart);
-            double titleMargin = setChartTitle(spcP.MainTitle, Labels.MainTitle, 0, 0, spcP);
-            titleMargin += setChartTitle(spcP.SubHead, Labels.SubTitle, 2, 0, spcP);
-            titleMargin += setChartTitle(spcP.SubHead3, Labels.DMSSubTitle3, 8, 0, spcP);
+            double titleMargin = setChartTitle(spcP.MainTitle, Labels.Title1, 0, 0, spcP);
+            titleMargin += setChartTitle(spcP.SubHead, Labels.Title2, 2, 0, spcP);
+            titleMargin += setChartTitle(spcP.SubHead3, Labels.Title3, 8, 0, spcP);
 
             spcP.Footer.ChartObjEnable = 0;
 
@@ -305,7 +305,7 @@ namespace SelroVo
             spcSP = (SPCScatterPlot)uc;
 
             //  Titles stuff
-            spcSP.MainTitle.TextString = getTitle(Labels.MainTitle, 0);
+            spcSP.MainTitle.TextString = getTitle(Labels.Title1, 0);
             spcSP.MainTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
             Font fnt = chartOptions.GetChartFont(ChartFonts.Title1); ;
             // All three scatter titles use half the configured font size.
@@ -326,7 +326,7 @@ namespace SelroVo
                 param_name = HSIStrings.DataColumnHeader(columns[1], DataColumnType.Value, cfg);
             }
 
-            spcSP.SubHead.TextString = getTitle(Labels.SubTitle, 0);
+            spcSP.SubHead.TextString = getTitle(Labels.Title2, 0);
             spcSP.SubHead.SetTitleOffset(2);
             spcSP.SubHead.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title2));
             fnt = chartOptions.GetChartFont(ChartFonts.Title2);
@@ -336,7 +336,7 @@ namespace SelroVo
 
             defChartTitle += ": " + HSIStrings.GetResourceString(ChartStr.ScatterTitle2, stat_name, param_name);
 
-            spcSP.SubHead3.TextString = getTitle(Labels.DMSSubTitle3, 0);
+            spcSP.SubHead3.TextString = getTitle(Labels.Title3, 0);
             spcSP.SubHead3.SetTitleOffset(8);
             spcSP.SubHead3.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title3));
             fnt = chartOptions.GetChartFont(ChartFonts.Title3);
@@ -458,7 +458,7 @@ namespace SelroVo
                 ((SPCBatchAttributeControlChart)spcCC).InitSPCBatchAttributeControlChart(chart_type, numRecords + (BPL * 2), 1, numRecords + (BPL * 2) );
 
                 //  We don't show a table, but we turn this on to get the title positioning correct
-                spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(Labels.MainTitle));
+                spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(Labels.Title1));
 
                 //  If numRecords2 isn't at least equal to the overlap, the chart won't position the table title
                 //  properly.
@@ -770,15 +770,15 @@ namespace SelroVo
 
             double yGate = yGateLo + ((yGateHi - yGateLo) / 2.0);
 
-            string limit_str = chartOptions.GetLabel(Labels.LowerSpec);
+            string limit_str = chartOptions.GetLabel(Labels.LGLabel);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlLower, (int)Limits.BarGateLower, yGateLo, limit_str, numDecs);
             setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateLower, null, Lines.Gate, ChartFonts.ControlLabels);
 
-            limit_str = chartOptions.GetLabel(Labels.UpperSpec);
+            limit_str = chartOptions.GetLabel(Labels.UGLabel);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlUpper, (int)Limits.BarGateUpper, yGateHi, limit_str, numDecs);
             setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGateUpper, null, Lines.Gate, ChartFonts.ControlLabels);
 
-            limit_str = chartOptions.GetLabel(Labels.TargetCenter);
+            limit_str = chartOptions.GetLabel(Labels.MGLabel);
             createLimit(spcCC.PrimaryChart, (int)Limits.BarControlMiddle, (int)Limits.BarGoal, yGate, limit_str, numDecs);
             setLimitLineAttributes(spcCC.PrimaryChart, (int)Limits.BarGoal, null, Lines.Gate, ChartFonts.ControlLabels);
 

@@ -65,30 +65,30 @@ namespace SelroVo
             if (dplcl != null && dplcl is double)
             {
                 setControlLimit(spcCC, spcCC.PrimaryChart, (double)dplcl,
-                    Labels.DPMxLCL, 1, 1);
+                    Labels.LCLabel, 1, 1);
             }
 
             if (dpucl != null && dpucl is double)
             {
                 setControlLimit(spcCC, spcCC.PrimaryChart, (double)dpucl,
-                    Labels.DPMxUCL, 2, 2);
+                    Labels.UCLabel, 2, 2);
             }
 
             if (d != null && d is double)
             {
                 setControlLimit(spcCC, spcCC.PrimaryChart, (double)d,
-                    Labels.DPMAvg, 0, 0);
+                    Labels.MCLabel, 0, 0);
             }
 
             // Line labels and styles are applied to all three indexes even when a limit was not
             // set; the disable calls that follow decide what is shown.
-            string s = chartOptions.GetLabel(Labels.DPMxLCL);
+            string s = chartOptions.GetLabel(Labels.LCLabel);
             setLimitLineAttributes(spcCC.PrimaryChart, 1, s, Lines.Control, ChartFonts.ControlLabels);
 
-            s = chartOptions.GetLabel(Labels.DPMxUCL);
+            s = chartOptions.GetLabel(Labels.UCLabel);
             setLimitLineAttributes(spcCC.PrimaryChart, 2, s, Lines.Control, ChartFonts.ControlLabels);
 
-            s = chartOptions.GetLabel(Labels.DPMAvg);
+            s = chartOptions.GetLabel(Labels.MCLabel);
             setLimitLineAttributes(spcCC.PrimaryChart, 0, s, Lines.Control, ChartFonts.ControlLabels);
 
             // Bit 1 of the limit options governs the lower and upper limits and bit 2 the centre
@@ -185,12 +185,12 @@ namespace SelroVo
             switch (chtFamily.StatStr(0, DStatItem.DataType))
             {
                 case "c": { decPPMShift = DDataColumn.SUMDEFECTS.ToString();
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.Defect));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.DefectsLabel));
                             PLL = "1"; }
                     break;
 
                 case "np": { decPPMShift = DDataColumn.NCU.ToString();
-                             spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.DefectiveUnit));
+                             spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.NCULabelAbv));
                              PLL = "1"; }
                     break;
 
@@ -200,13 +200,13 @@ namespace SelroVo
                     switch (PLL)
                     {
                         case "1":
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.DefectiveUnit));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.NCULabelAbv));
                             break;
                         case "2":
                             spcCC.PrimaryChart.YAxisTitle.TextString = ChartStr.PPM;
                             break;
                         default:
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.DefectiveUnit));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.NCULabelAbv));
                             break;
                     }
 
@@ -218,13 +218,13 @@ namespace SelroVo
                     switch (PLL)
                     {
                         case "1":
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.Defect));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.DefectsLabel));
                             break;
                         case "2":
                             spcCC.PrimaryChart.YAxisTitle.TextString = ChartStr.DPM;
                             break;
                         default:
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.Defect));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.DefectsLabel));
                             break;
                     }
 
@@ -536,7 +536,7 @@ namespace SelroVo
                             chartOptions.GetTableFont(tf), chartOptions.GetTableColorAlt(tf),
                             chartOptions.GetChartColor(ChartColors.Shade), chartOptions.GetChartColor(ChartColors.Highlight));
 
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
             if (chtFamily.NoDataFound())
             {
@@ -699,7 +699,7 @@ namespace SelroVo
                             chartOptions.GetTableFont(TableFonts.Small), chartOptions.GetTableColorAlt(TableFonts.Small),
                             chartOptions.GetChartColor(ChartColors.Shade), chartOptions.GetChartColor(ChartColors.Highlight));
 
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
             if (chtFamily.NoDataFound())
             {

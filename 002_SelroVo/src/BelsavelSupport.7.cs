@@ -29,7 +29,7 @@ namespace SelroVo
                                 chartOptions.GetTableColorAlt(TableFonts.Title), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleBackColor), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleForeColor));
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
             dataTbl.MonitorData = true;
              
             if (chtFamily.NoDataFoundAll())
@@ -256,8 +256,8 @@ namespace SelroVo
             }
             noDataChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             noDataChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
-            setChartTitle(noDataChart.MainTitle, Labels.Title, 0.0, 0, noDataChart);
-            setChartTitle(noDataChart.SubHead, Labels.SubTitle, 2.0, 0, noDataChart);
+            setChartTitle(noDataChart.MainTitle, Labels.Title1, 0.0, 0, noDataChart);
+            setChartTitle(noDataChart.SubHead, Labels.Title2, 2.0, 0, noDataChart);
             setChartTitle(noDataChart.ChartTitle3, Labels.Title3, 8.0, 0, noDataChart);
             noDataChart.BuildChart();
         }
@@ -473,12 +473,12 @@ namespace SelroVo
                             }
                         }
                         statsList.FillStatisticsList(sl);
-                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title);
+                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title1);
                     }
                     else
                     {
                         statsList.FillStatisticsList(new List<string[]>());
-                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title);
+                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title1);
                         if (rptName.Length > 0)
                         {
                             statsList.SetMessage(HSIStrings.GetResourceString(ChartStr.NoStatsForReport, rptName));

@@ -166,7 +166,7 @@ namespace SelroVo
 					spcCC.PrimaryChart.DoingCombo = true;
 				}
 
-				spcCC.UseNoTable(true, secondaryChart, drawBarChart, chartOptions.GetLabel(Labels.XLabel_Off));
+				spcCC.UseNoTable(true, secondaryChart, drawBarChart, chartOptions.GetLabel(Labels.Title1));
 				spcCC.PrimaryChart.DisplayChart = primaryChart;
 
 				if (chartOptions.ControlScrollData)

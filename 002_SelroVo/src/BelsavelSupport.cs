@@ -373,7 +373,7 @@ namespace SelroVo
 
             string[] labs = chtFamily.SmartLabels();
             spcBW.Init(chartOptions.MultCapGraph, chartOptions.MultCapValue, numberOfRetrievals, chartOptions.ShowMultCapData,
-                       chartOptions.GetLabel(Labels.Medium), chartOptions.GetLabel(Labels.YAxis), chartOptions.GetLabel(Labels.XAxis),
+                       chartOptions.GetLabel(Labels.LSLabel), chartOptions.GetLabel(Labels.MSLabel), chartOptions.GetLabel(Labels.USLabel),
                        chartOptions.SmartLimits, chartOptions.MultCapShowAll, chartOptions.MultCapBoxValues);
 
             // The cast is unboxed directly, so StatValue must return a boxed bool here or the cast
@@ -632,7 +632,7 @@ namespace SelroVo
             spcBW.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             spcBW.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
-            setChartTitle(spcBW.MainTitle, Labels.Mean, 0.0, 0, spcBW);
+            setChartTitle(spcBW.MainTitle, Labels.Title1, 0.0, 0, spcBW);
 
             // MultCapGraph values 0–2 pick named chart styles. Any other value falls back to
             // box-and-whisker.

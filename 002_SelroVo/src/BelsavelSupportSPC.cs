@@ -50,10 +50,10 @@ namespace SelroVo
         //doOEETitles - standard chart titles
         private double DoOEETitles()
         {
-            double tMod = setChartTitle( spcOEE.MainTitle, Labels.CC_TITLE1, 
+            double tMod = setChartTitle( spcOEE.MainTitle, Labels.Title1, 
         0.0, 0, spcOEE);
-            tMod += setChartTitle( spcOEE.SubHead1, Labels.CC_TITLE2, 2.0, 0, spcOEE);
-            tMod += setChartTitle( spcOEE.SubHead2, Labels.CC_TITLE4, 8.0, 0, spcOEE);
+            tMod += setChartTitle( spcOEE.SubHead1, Labels.Title2, 2.0, 0, spcOEE);
+            tMod += setChartTitle( spcOEE.SubHead2, Labels.Title3, 8.0, 0, spcOEE);
             // A fixed 0.03 is added on top of the three title offsets.
             tMod += 0.03;
 
@@ -490,9 +490,9 @@ namespace SelroVo
                                 }
                             }
                         }
-                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_LCL,
+                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.LCLabel,
                             1, 1);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.CC_LCL), Lines.Control, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.LL, chartOptions.GetLabel( Labels.LCLabel), Lines.Control, ChartFonts.ControlLabels);
                     }
                     //UCL
                     if (ucl is List<object> || ucl is double )
@@ -522,9 +522,9 @@ namespace SelroVo
                                 }
                             }
                         }
-                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_UCL,
+                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.UCLabel,
                             2, 2);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.CC_UCL), Lines.Control, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.UL, chartOptions.GetLabel( Labels.UCLabel), Lines.Control, ChartFonts.ControlLabels);
                     }
                     //Mean
                     if (mean is List<object> || mean is double )
@@ -554,9 +554,9 @@ namespace SelroVo
                                 }
                             }
                         }
-                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.CC_MEAN,
+                        setControlLimit(spcCC, spcCC.PrimaryChart, dataVal, Labels.MCLabel,
                             0, 0);
-                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.CC_MEAN), Lines.Control, ChartFonts.ControlLabels);
+                        setLimitLineAttributes(spcCC.PrimaryChart, LimitLines.CL, chartOptions.GetLabel( Labels.MCLabel), Lines.Control, ChartFonts.ControlLabels);
                     }
                     //Put in disables for LCL, UCL
                     if (!DRANERELMath.BitIsSet(lineAttrs, (int)ChartLimitBits.BIT_LCL))
@@ -637,7 +637,7 @@ namespace SelroVo
             spcOEE.AcceptValue = accept;
             if (!DRANERELMath.IsSentinel(accept))
             {
-                setLimitLineAttributesOEE(true, 1, chartOptions.GetLabel( Labels.MR_ACCEPT),
+                setLimitLineAttributesOEE(true, 1, chartOptions.GetLabel( Labels.OEEAccept),
                         Lines.OEEAccept, ChartFonts.ControlLabels);
 
             }
@@ -649,7 +649,7 @@ namespace SelroVo
             spcOEE.GoalValue = goal;
             if (!DRANERELMath.IsSentinel(goal))
             {
-                setLimitLineAttributesOEE(false, 2, chartOptions.GetLabel( Labels.MR_GOAL),
+                setLimitLineAttributesOEE(false, 2, chartOptions.GetLabel( Labels.OEEGoal),
                     Lines.OEEGoal, ChartFonts.ControlLabels);
             }
 

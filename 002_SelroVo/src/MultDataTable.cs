@@ -40,7 +40,7 @@ namespace SelroVo
     public void InitMultDataTable(DRANERELDataTable dataTbl, ChartType chtType)
     {
       dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.PrimaryTable), chartOptions.GetTableForeColor(TableFonts.PrimaryTable), chartOptions.GetTableFont(TableFonts.PrimaryTable), chartOptions.GetTableColorAlt(TableFonts.PrimaryTable), chartOptions.GetChartColor(ChartColors.DataGridEven), chartOptions.GetChartColor(ChartColors.DataGridOdd));
-      dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Data);
+      dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
       // When no retrieval has data, the grid shows only a message and no table is built.
       if (chtFamily.NoDataFoundAll())

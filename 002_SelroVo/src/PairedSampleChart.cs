@@ -198,10 +198,10 @@ namespace SelroVo
                 Color upperColor = options.GetChartFontColor(ChartFonts.ControlLabels);
                 Font upperFont = options.GetChartFont(ChartFonts.ControlLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Upper, options.GetLabel(Labels.UcLimit), upperColor, upperFont);
-                addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Lower, options.GetLabel(Labels.LcLimit), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Upper, options.GetLabel(Labels.UcLimit), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Lower, options.GetLabel(Labels.LcLimit), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Upper, options.GetLabel(Labels.UCLabel), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Lower, options.GetLabel(Labels.LCLabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Upper, options.GetLabel(Labels.UCLabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Lower, options.GetLabel(Labels.LCLabel), upperColor, upperFont);
             }
             // Center lines have their own flag, so a center can show without its upper and lower
             // bounds, and the reverse.
@@ -210,62 +210,62 @@ namespace SelroVo
                 Color centerColor = options.GetChartFontColor(ChartFonts.ControlLabels);
                 Font centerFont = options.GetChartFont(ChartFonts.ControlLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Mean, options.GetLabel(Labels.CcLimit), centerColor, centerFont);
-                addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Mean, options.GetLabel(Labels.CcLimit), centerColor, centerFont);
+                addXLimitLineWithLabel(pairedSample.XAxisControlLimits.Mean, options.GetLabel(Labels.MCLabel), centerColor, centerFont);
+                addYLimitLineWithLabel(pairedSample.YAxisControlLimits.Mean, options.GetLabel(Labels.MCLabel), centerColor, centerFont);
             }
             if (limits.SpecLines)
             {
                 Color upperColor = options.GetChartFontColor(ChartFonts.SpecLabels);
                 Font upperFont = options.GetChartFont(ChartFonts.SpecLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisStd.UpperSpec, options.GetLabel(Labels.USpec), upperColor, upperFont);
-                addXLimitLineWithLabel(pairedSample.XAxisStd.LowerSpec, options.GetLabel(Labels.LSpec), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.UpperSpec, options.GetLabel(Labels.USpec), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.LowerSpec, options.GetLabel(Labels.LSpec), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.UpperSpec, options.GetLabel(Labels.USLabel), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.LowerSpec, options.GetLabel(Labels.LSLabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.UpperSpec, options.GetLabel(Labels.USLabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.LowerSpec, options.GetLabel(Labels.LSLabel), upperColor, upperFont);
             }
             if (limits.SpecCenter)
             {
                 Color centerColor = options.GetChartFontColor(ChartFonts.SpecLabels);
                 Font centerFont = options.GetChartFont(ChartFonts.SpecLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisStd.CenterSpec, options.GetLabel(Labels.CSpec), centerColor, centerFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.CenterSpec, options.GetLabel(Labels.CSpec), centerColor, centerFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.CenterSpec, options.GetLabel(Labels.MSLabel), centerColor, centerFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.CenterSpec, options.GetLabel(Labels.MSLabel), centerColor, centerFont);
             }
             if (limits.GateLines)
             {
                 Color upperColor = options.GetChartFontColor(ChartFonts.GateLabels);
                 Font upperFont = options.GetChartFont(ChartFonts.GateLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisStd.UpperGate, options.GetLabel(Labels.UGate), upperColor, upperFont);
-                addXLimitLineWithLabel(pairedSample.XAxisStd.LowerGate, options.GetLabel(Labels.LGate), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.UpperGate, options.GetLabel(Labels.UGate), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.LowerGate, options.GetLabel(Labels.LGate), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.UpperGate, options.GetLabel(Labels.UGLabel), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.LowerGate, options.GetLabel(Labels.LGLabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.UpperGate, options.GetLabel(Labels.UGLabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.LowerGate, options.GetLabel(Labels.LGLabel), upperColor, upperFont);
             }
             if (limits.GateCenter)
             {
                 Color centerColor = options.GetChartFontColor(ChartFonts.GateLabels);
                 Font centerFont = options.GetChartFont(ChartFonts.GateLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisStd.CenterGate, options.GetLabel(Labels.CGate), centerColor, centerFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.CenterGate, options.GetLabel(Labels.CGate), centerColor, centerFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.CenterGate, options.GetLabel(Labels.MGLabel), centerColor, centerFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.CenterGate, options.GetLabel(Labels.MGLabel), centerColor, centerFont);
             }
             if (limits.IndLimitLines)
             {
                 Color upperColor = options.GetChartFontColor(ChartFonts.IndLimLabels);
                 Font upperFont = options.GetChartFont(ChartFonts.IndLimLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisStd.UpperIndLim, options.GetLabel(Labels.UIL), upperColor, upperFont);
-                addXLimitLineWithLabel(pairedSample.XAxisStd.LowerIndLim, options.GetLabel(Labels.LIL), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.UpperIndLim, options.GetLabel(Labels.UIL), upperColor, upperFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.LowerIndLim, options.GetLabel(Labels.LIL), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.UpperIndLim, options.GetLabel(Labels.UILabel), upperColor, upperFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.LowerIndLim, options.GetLabel(Labels.LILabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.UpperIndLim, options.GetLabel(Labels.UILabel), upperColor, upperFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.LowerIndLim, options.GetLabel(Labels.LILabel), upperColor, upperFont);
             }
             if (limits.IndLimitCenter)
             {
                 Color centerColor = options.GetChartFontColor(ChartFonts.IndLimLabels);
                 Font centerFont = options.GetChartFont(ChartFonts.IndLimLabels);
 
-                addXLimitLineWithLabel(pairedSample.XAxisStd.CenterIndLim, options.GetLabel(Labels.CIL), centerColor, centerFont);
-                addYLimitLineWithLabel(pairedSample.YAxisStd.CenterIndLim, options.GetLabel(Labels.CIL), centerColor, centerFont);
+                addXLimitLineWithLabel(pairedSample.XAxisStd.CenterIndLim, options.GetLabel(Labels.MILabel), centerColor, centerFont);
+                addYLimitLineWithLabel(pairedSample.YAxisStd.CenterIndLim, options.GetLabel(Labels.MILabel), centerColor, centerFont);
             }
         }
 
