@@ -10,14 +10,8 @@ namespace JalleRio
         Query,
         FilterName,
         FilterContent,
-        // The dialogs' other names of Period, Count and Filter; each name that ToString() must give
-        // sits where Enum.ToString finds its number.
-        CtrlBarCol,
-        Period = CtrlBarCol,
-        dateperiod = CtrlBarCol,
+        Period,
         Count,
-        CtrlBarSS = Count,
-        SPCCount = Count,
         Group,
         Column,
         ControlMethod,
@@ -47,38 +41,18 @@ namespace JalleRio
         /// <summary>
         /// Retrieval settings used by the dialogs (004).
         /// </summary>
-        DataFlag,
-        restrictfilter = DataFlag,
-        Filter = DataFlag,
-        PairedSampleGroupOptions,
-        CusumH,
-        CusumK,
-        CusumType,
+        Filter,
         NonNormal,
         NonNormalInd,
         NonNormalXBR,
         NonNormalR,
-        NonNormalAlg,
-        SigmaDetAlg,
         WinsorVal,
-        SkipNoData,
         ChangeWarning,
         SigmaHigh,
-        SelectX,
         VarianceCalc,
         LowYAxis,
-        TSTime,
         RefreshUpDown,
         RefreshValue,
-        RefreshType,
-        Limit,
-        Phase2,
-        Phase3,
-        PSSpec,
-        vssenable,
-        vssbooknumber,
-        vssrecentelapsedhours,
-        vss24hourclock,
-        forcelastdate
+        RefreshType
     }
 }

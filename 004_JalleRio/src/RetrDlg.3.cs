@@ -35,17 +35,17 @@ namespace JalleRio
                     // keys; every other mode reads the general keys.
                     if (options.Mode == RetrDlgOptions.RetrMode.Inspection)
                     {
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.deretrievalcount));
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.perioddespc));
+                        fillItem(null, "Retr_" + VRetrItem.Count.ToString(), cfg.GetInt(CfgItem.deretrievalcount));
+                        fillItem(null, "Retr_" + VRetrItem.Period.ToString(), cfg.GetStr(CfgItem.perioddespc));
                     }
                     else
                     {
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarSS.ToString(), cfg.GetInt(CfgItem.maxcount));
-                        fillItem(null, "Retr_" + VRetrItem.CtrlBarCol.ToString(), cfg.GetStr(CfgItem.periodspc));
+                        fillItem(null, "Retr_" + VRetrItem.Count.ToString(), cfg.GetInt(CfgItem.maxcount));
+                        fillItem(null, "Retr_" + VRetrItem.Period.ToString(), cfg.GetStr(CfgItem.periodspc));
                     }
 
                     // Passing no value lets fillItem use its own default for the data flag.
-                    fillItem(null, "Retr_" + VRetrItem.DataFlag.ToString());
+                    fillItem(null, "Retr_" + VRetrItem.Filter.ToString());
                 }
                 else
                 {
@@ -85,7 +85,7 @@ namespace JalleRio
             // appears even when showChtConfig is false.
             if (options.Mode == RetrDlgOptions.RetrMode.PairedSampleChartOpts)
             {
-                fillItem(null, "Retr_" + VRetrItem.PairedSampleGroupOptions.ToString(), cfg.GetLong(CfgItem.pairedsampletrace), false,
+                fillItem(null, "Retr_" + VRetrItem.pairedsampletrace.ToString(), cfg.GetLong(CfgItem.pairedsampletrace), false,
                     cfg.PairedSampleGroupOptions());
             }
 
@@ -99,11 +99,11 @@ namespace JalleRio
                     //CUSUM Options
                     TreeNode cusumOptionsNode = CfgGroupSection.Nodes.Add(CfgStr.cusumHeader);
                     // CUSUM h is limited to 0 through 10, and k to 0 through 1.
-                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumH.ToString(), cfg.GetDbl(CfgItem.cusum_h), 0.0, 10.0);
-                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumK.ToString(), cfg.GetDbl(CfgItem.cusum_k), 0.0, 1.0);
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CuSum_h.ToString(), cfg.GetDbl(CfgItem.cusum_h), 0.0, 10.0);
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CuSum_k.ToString(), cfg.GetDbl(CfgItem.cusum_k), 0.0, 1.0);
                     // The CUSUM type list is built by putting three severity marks into a
                     // pipe-separated resource string and then splitting it on the pipes.
-                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CusumType.ToString(), cfg.GetInt(CfgItem.cusum_l), false,
+                    fillItem(cusumOptionsNode, "Retr_" + VRetrItem.CuSum_L.ToString(), cfg.GetInt(CfgItem.cusum_l), false,
                         DRANERELStrings.SplitPipes(string.Format(CfgStr.cusumlitemsP3, cfg.GetStr(CfgItem.indlimlabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel))));
                     //Non-Normal Options
                     TreeNode nonNormalNode = CfgGroupSection.Nodes.Add(CfgStr.nonnormalHeader);
@@ -111,24 +111,24 @@ namespace JalleRio
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalInd.ToString(), cfg.GetBool(CfgItem.Testind));
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalXBR.ToString(), cfg.GetBool(CfgItem.Testxbr));
                     fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalR.ToString(), cfg.GetBool(CfgItem.Testr));
-                    fillItem(nonNormalNode, "Retr_" + VRetrItem.NonNormalAlg.ToString(), cfg.GetInt(CfgItem.nnmethod), false, DRANERELStrings.SplitPipes(CfgStr.nnmethoditems));
+                    fillItem(nonNormalNode, "Retr_" + VRetrItem.ForceDistribution.ToString(), cfg.GetInt(CfgItem.nnmethod), false, DRANERELStrings.SplitPipes(CfgStr.nnmethoditems));
                     //Sigma Determination
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaDetAlg.ToString(), cfg.GetInt(CfgItem.sdmethod), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.StdDevMethod.ToString(), cfg.GetInt(CfgItem.sdmethod), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
                     // The Winsor value is a fraction limited to 0 through 1.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.WinsorVal.ToString(), cfg.GetDbl(CfgItem.cdwinsorval), 0.0, 1.0);
                     //Defaults
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SkipNoData.ToString(), cfg.GetInt(CfgItem.defaultouts), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.defaultoutitemsP1, cfg.GetStr(CfgItem.ctrllabel))));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.ExcludeOutliers.ToString(), cfg.GetInt(CfgItem.defaultouts), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.defaultoutitemsP1, cfg.GetStr(CfgItem.ctrllabel))));
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.ChangeWarning.ToString(), cfg.GetInt(CfgItem.cdwarn));
                     // The sigma column is limited to 6 through 8.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.SigmaHigh.ToString(), cfg.GetInt(CfgItem.sigmaoutcol), 6, 8);
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.SelectX.ToString(), cfg.GetInt(CfgItem.runvalue), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.runvalueitemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.RunValue.ToString(), cfg.GetInt(CfgItem.runvalue), false, DRANERELStrings.SplitPipes(string.Format(CfgStr.runvalueitemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     // Variance calculation reuses the same choice list as sigma determination.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.VarianceCalc.ToString(), cfg.GetInt(CfgItem.varcalcoption), false, DRANERELStrings.SplitPipes(CfgStr.sdmethoditems));
                     // The true flag here is passed where other list items pass false; the list
                     // holds four severity marks.
                     fillItem(CfgGroupSection, "Retr_" + VRetrItem.LowYAxis.ToString(), cfg.GetInt(CfgItem.IMRChartLimits), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     //Time Series Display Items
-                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.TSTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
+                    fillItem(CfgGroupSection, "Retr_" + VRetrItem.ShowTime.ToString(), cfg.GetInt(CfgItem.showtime), false, DRANERELStrings.SplitPipes(CfgStr.showtimeitems));
                     //Location
                     fillItem(CfgGroupSection, CfgItem.controlchartlocations.ToString(), cfg.GetStr(CfgItem.controlchartlocations));
                     //Location Refresh (only when refreshing is possible, in dynamic desktops or with external data)

@@ -915,13 +915,13 @@ namespace JalleRio
             TreeNode[] nodes;
             if (this.spc)
             {
-                nodes = this.tvSettings.Nodes.Find("Retr_" + VRetrItem.Limit, false);
+                nodes = this.tvSettings.Nodes.Find("Retr_" + VRetrItem.Count, false);
                 if (nodes.Length == 1)
                     resetNodes(nodes[0], false);
-                nodes = this.tvSettings.Nodes.Find("Retr_" + VRetrItem.Phase2, false);
+                nodes = this.tvSettings.Nodes.Find("Retr_" + VRetrItem.Period, false);
                 if (nodes.Length == 1)
                     resetNodes(nodes[0], false);
-                nodes = this.tvSettings.Nodes.Find("Retr_" + VRetrItem.Phase3, false);
+                nodes = this.tvSettings.Nodes.Find("Retr_" + VRetrItem.Filter, false);
                 if (nodes.Length == 1)
                     resetNodes(nodes[0], false);
             }

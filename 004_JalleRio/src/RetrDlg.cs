@@ -404,7 +404,7 @@ namespace JalleRio
             // This must come after the building of the settings dictionaries, this is because we need to get the REFRESH setting, but that is overwritten by th settings UI.
             if (spc)
             {
-                string s = "Retr_" + VRetrItem.SPCCount;
+                string s = "Retr_" + VRetrItem.Count;
                 NodeData nd = foundNodeData(s);
                 if (nd != null && nd.IsInt())
                 {
@@ -440,9 +440,9 @@ namespace JalleRio
                 //If sending chart filter settings back to PS Chart, certain custom charts store their specification in a "Paired Sample Chart Screen hidden chart option on the Retrieval tab
                 if(options.Mode == RetrDlgOptions.RetrMode.PairedSampleChartOpts)
                 {
-                    // In paired-sample chart mode, the PSSpec node's overrides are merged into the
+                    // In paired-sample chart mode, the grouping node's overrides are merged into the
                     // retrieval overrides just built.
-                    loadNodeOverrides((Dictionary<string, object>)retrChoices.RetrievalOverrides, findNode("Retr_" + VRetrItem.PSSpec));
+                    loadNodeOverrides((Dictionary<string, object>)retrChoices.RetrievalOverrides, findNode("Retr_" + VRetrItem.pairedsampletrace));
                 }
 
 

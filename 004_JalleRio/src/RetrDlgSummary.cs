@@ -951,8 +951,8 @@ namespace JalleRio
             if (data != null && data.Key != null && (data.IgnoreDefault || data.ValueChanged()))
             {
                 string key = data.Key;
-                // The Retr_ and Std_ prefixes are stripped, so Retr_dateperiod is stored under
-                // dateperiod.
+                // The Retr_ and Std_ prefixes are stripped, so Retr_Period is stored under
+                // Period.
                 if (key.StartsWith("Retr_"))
                 {
                     key = key.Substring(5);
@@ -993,34 +993,33 @@ namespace JalleRio
 
         private void lsubSetVSS(Dictionary<string, object> info, string vssValue)
         {
-            // Pipe-separated fields in order: enable, book number, recent hours, clock flag, force
-            // last date. Missing or bad fields fall back to false or 0; the first field is read
-            // without a length check.
+            // Pipe-separated fields in order: exclude, percent, DF, std flag, add group. Missing or
+            // bad fields fall back to false or 0; the first field is read without a length check.
             string[] extract = HSIStrings.SplitPipes(vssValue);
             bool enable = false;
             bool.TryParse(extract[0], out enable);
-            info[VRetrItem.vssenable.ToString()] = enable;
+            info[VRetrItem.VSS_Exc.ToString()] = enable;
             int bookNum = 0;
             if (extract.Length > 1) int.TryParse(extract[1], out bookNum);
-            info[VRetrItem.vssbooknumber.ToString()] = bookNum;
+            info[VRetrItem.VSS_Pct.ToString()] = bookNum;
             int age = 0;
             if (extract.Length > 2) int.TryParse(extract[2], out age);
-            info[VRetrItem.vssrecentelapsedhours.ToString()] = age;
+            info[VRetrItem.VSS_DF.ToString()] = age;
             int clock = 0;
             if (extract.Length > 3) int.TryParse(extract[3], out clock);
-            // A clock flag of 1 means elapsed time; any other value, including a missing one,
-            // means the 24-hour clock.
+            // A std flag of 1 means VSS_Std false; any other value, including a missing one, means
+            // true.
             if (clock == 1)
             {
-                info[VRetrItem.vss24hourclock.ToString()] = false; // elapsedtimeformat = elapsed hh:mm
+                info[VRetrItem.VSS_Std.ToString()] = false;
             }
             else
             {
-                info[VRetrItem.vss24hourclock.ToString()] = true;
+                info[VRetrItem.VSS_Std.ToString()] = true;
             }
             bool force12 = false;
             if (extract.Length > 4) bool.TryParse(extract[4], out force12);
-            info[VRetrItem.forcelastdate.ToString()] = force12;
+            info[VRetrItem.VSS_AddGroup.ToString()] = force12;
         }
 
         private Dictionary<string, object> buildSettingsDict(string rootNodeKey)
@@ -1045,7 +1044,7 @@ namespace JalleRio
             string key;
             if (spc)
             {
-                key = "Retr_" + VRetrItem.restrictfilter.ToString();
+                key = "Retr_" + VRetrItem.Filter.ToString();
             }
             else
             {
@@ -1064,7 +1063,7 @@ namespace JalleRio
             string key;
             if (spc)
             {
-                key = "Retr_" + VRetrItem.dateperiod.ToString();
+                key = "Retr_" + VRetrItem.Period.ToString();
             }
             else
             {
