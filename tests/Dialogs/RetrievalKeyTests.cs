@@ -36,8 +36,8 @@ namespace Tests.Dialogs
             var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.PairedSampleChartOpts));
             Next<RetrDlg>(d =>
             {
-                // Grouped by trace 1 instead of the stored default (count).
-                ((NodeData)Node(d, "Retr_" + VRetrItem.pairedsampletrace).Tag).Value = 1;
+                // The grouping, the one setting at the top of the tree: trace 1 instead of the stored default (count).
+                ((NodeData)Field<TreeView>(d, "tvSettings").Nodes.Cast<TreeNode>().Single(n => n.Tag is NodeData).Tag).Value = 1;
                 Field<Button>(d, "btnOK").PerformClick();
             });
 
