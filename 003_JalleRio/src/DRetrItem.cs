@@ -44,8 +44,6 @@ namespace JalleRio
         ParetoDyn = 36,
         LotDef = 37,
         CtrlData = 39,
-        Limit = 41,
-        Phase2 = 42,
         SPCFilter = 43
     }
 }

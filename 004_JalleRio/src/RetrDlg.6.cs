@@ -927,10 +927,10 @@ namespace JalleRio
             }
             else
             {
-                nodes = this.tvSettings.Nodes.Find("Retr_" + DRetrItem.Limit, false);
+                nodes = this.tvSettings.Nodes.Find("Retr_" + DRetrItem.Period, false);
                 if (nodes.Length == 1)
                     resetNodes(nodes[0], false);
-                nodes = this.tvSettings.Nodes.Find("Retr_" + DRetrItem.Phase2, false);
+                nodes = this.tvSettings.Nodes.Find("Retr_" + DRetrItem.Filter, false);
                 if (nodes.Length == 1)
                     resetNodes(nodes[0], false);
             }
