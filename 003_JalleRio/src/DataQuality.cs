@@ -317,7 +317,7 @@ namespace JalleRio {
       if (ado.HasError()) {
         result = ado.ErrorMessage();
       } else {
-        result = DRANERELStrings.GetResourceString(SysAdmin.MaxMinColumnValues, columnName, dtMaxMin.Rows[0][0].ToString(), dtMaxMin.Rows[0][1].ToString());
+        result = DRANERELStrings.GetResourceString(SysAdmin.MaxMinColumnValues, columnName, dtMaxMin.Rows[0][1].ToString(), dtMaxMin.Rows[0][0].ToString());
       }
     } //*Q3 End
 

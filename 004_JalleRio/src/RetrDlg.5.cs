@@ -223,7 +223,7 @@ namespace JalleRio
             {
                 // print skins need to be picked from a list
                 bool isChart = (data.Key == CfgItem.ReportChartSkin.ToString());
-                ChartSkinSelectDlg dlg = new ChartSkinSelectDlg(isChart, data.Value.ToString(), Main.Config());
+                ChartSkinSelectDlg dlg = new ChartSkinSelectDlg(!isChart, data.Value.ToString(), Main.Config());
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     data.Value = dlg.getSelection();

@@ -230,8 +230,8 @@ namespace SelroVo
     public enum XAxisStringLabelsEnum
     {
         NoStringLabels = 0,
-        CategoryStringLabels = 1,
-        TimeValueStringLabels = 2
+        TimeValueStringLabels = 1,
+        CategoryStringLabels = 2
     }
 
     public enum XStringOverlapMode

@@ -478,7 +478,7 @@ namespace SelroVo
         }
     }
 
-    /// <summary>The Pareto bar value: a number, or a label and a number, above the bar.</summary>
+    /// <summary>The Pareto bar value: a number, or its label (which holds the number), above the bar.</summary>
     public class ParetoBarDatapointValue : BarDatapointValue
     {
         public void InitParetoBarDatapointValue(ChartLabel template, GraphObj plot, Point2D datapoint, Rectangle2D barrect)
@@ -489,7 +489,7 @@ namespace SelroVo
         public void Draw(Graphics g2, double value, string label)
         {
             string s = FormatValue(value);
-            textString = string.IsNullOrEmpty(label) ? s : label + " " + s;
+            textString = string.IsNullOrEmpty(label) ? s : label;
             DrawAtBar(g2);
         }
     }

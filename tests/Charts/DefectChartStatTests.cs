@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JalleRio;
+using JalleRio.Charting.Models;
+using JalleRio.Charting.RetrievalToModel;
 using SelroVo;
 using Xunit;
 using static Tests.Charts.ControlChartHost;
@@ -36,6 +39,28 @@ namespace Tests.Charts
             // The x title names the retrieved span: "<y title> <first date> to <last date>".
             Assert.EndsWith(family.StatStr(0, DStatItem.LowDateTimeRetrieved) + " to " + family.StatStr(0, DStatItem.HighDateTimeRetrieved),
                 c.PrimaryChart.XAxisTitle.TextString);
+        }
+
+        [Fact]
+        public void DpuModelPlotsThePerMillionColumnAsItIsForDefectsPerMillion()
+        {
+            host.Cfg.SetInt(CfgItem.ylab.ToString(), 1);
+            var request = new ChartRequest(null, new ChartInfo { type = new List<ChartType> { ChartType.DmsDPUChart }, dpu = new DPUOptions { index = "1" } });
+            DPU dpu = RTCDDpu.Convert(host.Cfg, host.Family(false, ChartType.DmsDPUChart, "BOX\tPAINT"), request);
+            host.Cfg.SetInt(CfgItem.ylab.ToString(), 0);
+
+            Assert.Equal(1200000, dpu.Values.Single().Y);
+        }
+
+        [Fact]
+        public void DpuChartLabelsEachBarWithItsGroup()
+        {
+            ChartFamily family = host.Family(false, ChartType.DmsDPUChart, "BOX\tPAINT");
+            var c = host.Fill(new DMSDPUChart(), ChartType.DmsDPUChart, family, host.Options(false));
+
+            // The blank slot before the group, then the group's name as the DPU detail gives it.
+            string group = family.Data(0, ChartType.DmsDPUDetail).Rows[0][DDetailColumn.Group.ToString()].ToString();
+            Assert.Equal(new[] { "", group }, ((StringAxisLabels)c.PrimaryChart.XAxisLab).axisLabelsStrings);
         }
 
         [Fact]

@@ -118,6 +118,35 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void SpcChartSkinNodeOffersAndReturnsTheSpcSkins()
+        {
+            CfgTables.Create(db, TableName.Hsirpt);
+            var rpt = new JalleRio.Retrieval.HSIReport(db.Ado, cfg, "SPC MANAGER");
+            rpt.Upsert("Night shift", JalleRio.Retrieval.HSIReportType.ChtSkinSPC, "<skin/>");
+            rpt.Upsert("Defects", JalleRio.Retrieval.HSIReportType.ChtSkinDMS, "<skin/>");
+            string[] offered = null;
+            string chosen = null;
+            var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.DynamicDesktops));
+            Next<RetrDlg>(d =>
+            {
+                Next<ChartSkinSelectDlg>(s =>
+                {
+                    ListBox list = Field<ListBox>(s, "skinsList");
+                    offered = list.Items.Cast<object>().Select(x => x.ToString()).ToArray();
+                    list.SelectedItem = "Night shift";
+                    Field<Button>(s, "okayBtn").PerformClick();
+                });
+                Field<TreeView>(d, "tvSettings").SelectedNode = FindNode(Field<TreeView>(d, "tvSettings").Nodes, CfgItem.chtskindefaultspc.ToString());
+                d.editSelectedNode();
+                chosen = d.RetrChoices().ChartSkin;
+                d.Close();
+            });
+            Show(dlg);
+            Assert.Equal(new[] { CfgStr.chtskinnone, "Night shift" }, offered);
+            Assert.Equal("Night shift", chosen);
+        }
+
+        [Fact]
         public void SettingsTreeHoldsTheRetrievalItemsAndOnlyTheChartOptionsWithKeys()
         {
             var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart));

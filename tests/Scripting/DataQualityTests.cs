@@ -25,7 +25,7 @@ namespace Tests.Scripting
             Assert.Equal("Table VDATA has 2 rows.", result);
             // The no-data value (sentinel) is left out of the range and counted as one empty value.
             DataQuality.MaxMinValues(db.Ado, "VDATA", "DATA1", "", ref result, ref sql);
-            Assert.Equal("Values of DATA1 range from 10.1 to 9.5.", result);
+            Assert.Equal("Values of DATA1 range from 9.5 to 10.1.", result);
             DataQuality.DistinctValues(db.Ado, "VDATA", "DATA1", "", ref dt, ref error, ref sql);
             Assert.Equal(new[] { "=2", "9.5=1", "10.1=1" }, dt.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
 

@@ -85,7 +85,7 @@ namespace JalleRio.Charting.RetrievalToModel
                     break;
                 default:
                     if (ylab == 1) //DPM
-                        defaultMultiplier = 0;
+                        defaultMultiplier = null;
                     else if (ylab == 2) //DPK
                         defaultMultiplier = 1000;
                     else if (ylab >= 3) //Percetage
