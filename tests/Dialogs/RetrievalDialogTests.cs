@@ -124,7 +124,6 @@ namespace Tests.Dialogs
             var rpt = new JalleRio.Retrieval.HSIReport(db.Ado, cfg, "SPC MANAGER");
             rpt.Upsert("Night shift", JalleRio.Retrieval.HSIReportType.ChtSkinSPC, "<skin/>");
             rpt.Upsert("Defects", JalleRio.Retrieval.HSIReportType.ChtSkinDMS, "<skin/>");
-            string[] offered = null;
             string chosen = null;
             var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.DynamicDesktops));
             Next<RetrDlg>(d =>
@@ -132,7 +131,7 @@ namespace Tests.Dialogs
                 Next<ChartSkinSelectDlg>(s =>
                 {
                     ListBox list = Field<ListBox>(s, "skinsList");
-                    offered = list.Items.Cast<object>().Select(x => x.ToString()).ToArray();
+                    Assert.Equal(new[] { CfgStr.chtskinnone, "Night shift" }, list.Items.Cast<object>().Select(x => x.ToString()));
                     list.SelectedItem = "Night shift";
                     Field<Button>(s, "okayBtn").PerformClick();
                 });
@@ -142,7 +141,6 @@ namespace Tests.Dialogs
                 d.Close();
             });
             Show(dlg);
-            Assert.Equal(new[] { CfgStr.chtskinnone, "Night shift" }, offered);
             Assert.Equal("Night shift", chosen);
         }
 
