@@ -425,25 +425,25 @@ namespace SelroVo
 			else
 			{
 				// Control Limits
-				Limits xCht = Limits.Xchart;
-				Limits rCht = Limits.Rchart;
+				Limits xCht = Limits.CtrlLimX;
+				Limits rCht = Limits.CtrlLimR;
 				if (chtEnum == ChartType.SpcCusumChart)
 				{
-					xCht = Limits.CusumXChart;
-					rCht = Limits.CusumRChart;
+					xCht = Limits.CUSUMLimX;
+					rCht = Limits.CUSUMLimR;
 				}
 				else if (chtEnum == ChartType.SpcEwmaChart)
 				{
-					xCht = Limits.EwmaChart;
+					xCht = Limits.EWMALim;
 				}
 				else if (chtEnum == ChartType.SpcMovingAverageChart || (chtEnum == ChartType.SpcMultCharts && chartOptions.MultChart > 3))
 				{
-					xCht = Limits.MovingAverageChart;
-					rCht = Limits.MARangeChart;
+					xCht = Limits.MALimX;
+					rCht = Limits.MALimR;
 				}
 				else if (chtEnum == ChartType.SpcTrendChart)
 				{
-					xCht = Limits.ScatterChart;
+					xCht = Limits.TrendLim;
 				}
 				DoControlLimits(spc1, xCht, rCht, totalSG, statIndex);
 

@@ -56,7 +56,7 @@ namespace SelroVo
                         if (chtFamily.IsStatInt(statIndex, JalleRio.VStatItem.GroupSS, ref gs)
                             && gs > 1)
                         {
-                            spc1.extraArrayFont = chartOptions.GetTableFont(JalleRio.TableFonts.General);
+                            spc1.extraArrayFont = chartOptions.GetTableFont(JalleRio.TableFonts.StatTable);
                             groups = (List<JalleRio.Group>)chtFamily.GroupLimits(statIndex);
                             var groupDT = JalleRio.Group.GroupDataTable(this.chtEnum, cfg, (JalleRio.VStats)chtFamily.StatsObj(statIndex), statLabels, false);
 
@@ -92,7 +92,7 @@ namespace SelroVo
                                     }
                                 }
                                 spc1.ExtraArray.Add(dataStr);
-                                spc1.ExtraArrayColor.Add(chartOptions.GetTableForeColor(JalleRio.TableFonts.General));
+                                spc1.ExtraArrayColor.Add(chartOptions.GetTableForeColor(JalleRio.TableFonts.StatTable));
                             }
                             // Index 2 is the upper limit, 1 the lower limit and 0 the centre line.
                             // The secondary and tertiary charts use the same index order.

@@ -583,8 +583,8 @@ namespace SelroVo
 
                   string sExtra = HTML.TableTag("<table" + HTML.DefaultTableAttr() + ">", olClrs) + LineEnd;
 
-                  if (chartOptions.GetTableBackColor(TableFonts.SPCValues) != Color.White) {
-                    sExtra = HTML.TableTag(sExtra, " bgcolor=" + DRANERELStrings.ColorAsString(chartOptions.GetTableBackColor(TableFonts.SPCValues), true));
+                  if (chartOptions.GetTableBackColor(TableFonts.StatTable) != Color.White) {
+                    sExtra = HTML.TableTag(sExtra, " bgcolor=" + DRANERELStrings.ColorAsString(chartOptions.GetTableBackColor(TableFonts.StatTable), true));
                   }
 
                   for (int j = 0; j < extra.Length; j++) {
@@ -596,18 +596,18 @@ namespace SelroVo
                       if (extraColor != null) {
                         // When extraColor is present, it must have at least as many entries as the
                         // extra lines, because it is indexed by the same row number.
-                        HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.SPCValues), (Color)extraColor[j]);
+                        HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.StatTable), (Color)extraColor[j]);
                         sExtra = sExtra + "<tr><th>" + fntClr + HTML.CheckBlankTabs(extra[j]).Replace("\t", fntEnd + "</th><th>" + fntClr) + fntEnd + "</th></tr>" + LineEnd;
                       } else {
-                        HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.SPCValues), Color.Black);
+                        HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.StatTable), Color.Black);
                         sExtra = sExtra + "<tr><th>" + fntClr + HTML.CheckBlankTabs(extra[j]).Replace("\t", fntEnd + "</th><th>" + fntClr) + fntEnd + "</th></tr>" + LineEnd;
                       }
                     } else {
                       if (extraColor != null) {
-                          HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.SPCValues), (Color)extraColor[j]);
+                          HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.StatTable), (Color)extraColor[j]);
                           sExtra = sExtra + "<tr><td align=right>" + fntClr + HTML.CheckBlankTabs(extra[j]).Replace("\t", fntEnd + "</td><td align=right>" + fntClr) + fntEnd + "</td></tr>" + LineEnd;
                       } else {
-                        HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.SPCValues), Color.Black);
+                        HTML.BuildFontString(ref fntClr, ref fntEnd, chartOptions.GetTableFont(TableFonts.StatTable), Color.Black);
                         sExtra = sExtra + "<tr><td align=right>" + fntClr + HTML.CheckBlankTabs(extra[j]).Replace("\t", fntEnd + "</td><td align=right>" + fntClr) + fntEnd + " </td></tr>" + LineEnd;
                       }
                     }
@@ -753,10 +753,10 @@ namespace SelroVo
         private void initStatTable(object uc)
         {
             dataTbl = (DRANERELDataTable)uc;
-            dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.CommonTable),
-                            chartOptions.GetTableForeColor(TableFonts.CommonTable),
-                            chartOptions.GetTableFont(TableFonts.CommonTable),
-                            chartOptions.GetTableColorAlt(TableFonts.CommonTable),
+            dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.StatTable),
+                            chartOptions.GetTableForeColor(TableFonts.StatTable),
+                            chartOptions.GetTableFont(TableFonts.StatTable),
+                            chartOptions.GetTableColorAlt(TableFonts.StatTable),
                             chartOptions.GetChartColor(ChartColors.Plot),
                             chartOptions.GetChartColor(ChartColors.GridLines));
             dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Maintitle);

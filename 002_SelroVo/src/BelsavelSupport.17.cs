@@ -44,7 +44,7 @@ namespace SelroVo
         private void initNoDataList(object uc)
         {
             noDataList = (NoDataList)uc;
-            noDataList.SetFont(chartOptions.GetTableBackColor(TableFonts.TableHeader), chartOptions.GetTableForeColor(TableFonts.TableHeader), chartOptions.GetTableFont(TableFonts.TableHeader));
+            noDataList.SetFont(chartOptions.GetTableBackColor(TableFonts.StatList), chartOptions.GetTableForeColor(TableFonts.StatList), chartOptions.GetTableFont(TableFonts.StatList));
             noDataList.PrintTitle = chartOptions.GetLabel(Labels.TableTitle);
             statsList = null;
         }
@@ -67,9 +67,9 @@ namespace SelroVo
                 dgView = new DataGridView();
                 dgView.VirtualMode = true;
                 dgView.ReadOnly = true;
-                dgView.Font = chartOptions.GetTableFont(TableFonts.TableData);
-                dgView.DefaultCellStyle.BackColor = chartOptions.GetTableBackColor(TableFonts.TableData);
-                dgView.ForeColor = chartOptions.GetTableForeColor(TableFonts.TableData);
+                dgView.Font = chartOptions.GetTableFont(TableFonts.StatTable);
+                dgView.DefaultCellStyle.BackColor = chartOptions.GetTableBackColor(TableFonts.StatTable);
+                dgView.ForeColor = chartOptions.GetTableForeColor(TableFonts.StatTable);
                 dgView.AllowUserToAddRows = false;
                 dgView.AllowUserToDeleteRows = false;
                 dgView.MultiSelect = false;
@@ -126,18 +126,7 @@ namespace SelroVo
             chartOptions.SetLineColor(Lines.IndividualData, chartOptions.GetChartColor(ChartColors.Data)); // change data line color from blue to chart color
             if (hideLimits)
             {
-                chartOptions.SetLimits(Limits.SpecCenterLine, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.GateLCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.ControlLCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.SpecLCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.GateCenterLine, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.IndCenterLine, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.GateUCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.ControlUCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.SpecUCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.ControlCenterLine, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.IndLCL, LimitsToDisplay.None);
-                chartOptions.SetLimits(Limits.IndUCL, LimitsToDisplay.None);
+                chartOptions.SetLimits(Limits.CtrlLimX, LimitsToDisplay.None);
             }
             // One blank point is added at each end of the line, so counts below use chartType +
             // blank * 2.

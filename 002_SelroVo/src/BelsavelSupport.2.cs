@@ -168,7 +168,7 @@ namespace SelroVo
                 // 8 the nominal gate, 16 specs, 32 the nominal spec, 64 spec limits and 128 the
                 // nominal spec limit. For example, 1 + 16 = 17 draws control limits and specs
                 // only.
-                int limits = (int)chartOptions.GetLimits(Limits.PerfChartLimits);
+                int limits = (int)chartOptions.GetLimits(Limits.PerfLim);
 
                 // Each limit is added only when its bit is set and the overall statistic is
                 // actually a double. A missing or non-numeric statistic just leaves that line off
@@ -414,7 +414,7 @@ namespace SelroVo
                     // table colour, for the chart to draw.
                     spcPC.ExtraArray = new StringArray();
                     spcPC.ExtraArrayColor = new System.Collections.ArrayList();
-                    spcPC.extraArrayFont = chartOptions.GetTableFont(TableFonts.StatsForm);
+                    spcPC.extraArrayFont = chartOptions.GetTableFont(TableFonts.StatTable);
                     string strHead = string.Empty;
 
                     dgView.DataSource = dt.DefaultView;
@@ -460,7 +460,7 @@ namespace SelroVo
                         }
 
                         spcPC.ExtraArray.Add(data);
-                        spcPC.ExtraArrayColor.Add(chartOptions.GetTableForeColor(TableFonts.StatsForm));
+                        spcPC.ExtraArrayColor.Add(chartOptions.GetTableForeColor(TableFonts.StatTable));
                     }
 
                     DataGridViewTextBoxColumn hideCol = new DataGridViewTextBoxColumn();

@@ -196,19 +196,19 @@ namespace SelroVo
             chartOptions.LabelFrequency = 1;
             chartOptions.LabelAngle = 0;
             int tChart = 0;
-            // MultChart 3 draws histograms and reads the capability-index limits. Values above 3
-            // read the R2 limits, and anything lower reads the X limits.
+            // MultChart 3 draws histograms and reads the histogram limits. Values above 3
+            // read the moving average limits, and anything lower reads the X limits.
             if (chartOptions.MultChart == 3)
             {
-                tChart = (int)chartOptions.GetLimits(JalleRio.Limits.CapabilityIndices);
+                tChart = (int)chartOptions.GetLimits(JalleRio.Limits.HistoLim);
             }
             else if (chartOptions.MultChart > 3)
             {
-                tChart = (int)chartOptions.GetLimits(JalleRio.Limits.R2);
+                tChart = (int)chartOptions.GetLimits(JalleRio.Limits.MALimX);
             }
             else
             {
-                tChart = (int)chartOptions.GetLimits(JalleRio.Limits.X);
+                tChart = (int)chartOptions.GetLimits(JalleRio.Limits.CtrlLimX);
             }
             int sum = 0;
             // The limit flags are tested in pairs (1|2, 4|8, 16|32, 64|128). sum counts how many
@@ -261,15 +261,15 @@ namespace SelroVo
             // MultChart in the same way as above.
             if (chartOptions.MultChart == 3)
             {
-                chartOptions.SetLimits(JalleRio.Limits.CapabilityIndices, (JalleRio.LimitsToDisplay)tChart);
+                chartOptions.SetLimits(JalleRio.Limits.HistoLim, (JalleRio.LimitsToDisplay)tChart);
             }
             else if (chartOptions.MultChart > 3)
             {
-                chartOptions.SetLimits(JalleRio.Limits.R2, (JalleRio.LimitsToDisplay)tChart);
+                chartOptions.SetLimits(JalleRio.Limits.MALimX, (JalleRio.LimitsToDisplay)tChart);
             }
             else
             {
-                chartOptions.SetLimits(JalleRio.Limits.X, (JalleRio.LimitsToDisplay)tChart);
+                chartOptions.SetLimits(JalleRio.Limits.CtrlLimX, (JalleRio.LimitsToDisplay)tChart);
             }
             spcMCC = (SPCMultiControlChart)uc;
             spcMCC.Init(numCharts, chartOptions.MultChart, chartOptions.SmartLimits);

@@ -139,9 +139,9 @@ namespace SelroVo
                 string part = DDetailColumn.Group2.ToString();
                 spcCLPODUSL.ControlLimitRecord.SetControlLimitValue(usl);
                 spcCLPODLSL.ControlLimitRecord.SetControlLimitValue(lsl);
-                int disable = chartOptions.GetLimits(Limits.Limit_Chart_Style);
+                int disable = chartOptions.GetLimits(Limits.DPULim);
 
-                // Bit 4 of the Limit_Chart_Style value enables the upper spec line and bit 8
+                // Bit 4 of the DPU limit setting enables the upper spec line and bit 8
                 // enables the lower one. If a bit is clear, that limit is disabled on the primary
                 // chart.
                 if (HSIMath.BitIsSet(disable, 4)) // Upper Spec Dispaly

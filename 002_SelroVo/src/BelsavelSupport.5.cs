@@ -622,7 +622,7 @@ namespace SelroVo
 
         private void DoLimitsDMS(SPCChartBase spcCC, int numSamples)
         {
-            Limits x_chart = Limits.Any;
+            Limits x_chart = Limits.AtrLim;
 
             DoControlLimitsDMS(spcCC, x_chart, numSamples);
 

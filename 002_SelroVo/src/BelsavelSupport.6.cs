@@ -530,7 +530,7 @@ namespace SelroVo
 
             dataTbl = (HSIDataTable)uc;
 
-            TableFonts tf = TableFonts.Medium;
+            TableFonts tf = TableFonts.StatTable;
 
             dataTbl.SetFont(chartOptions.GetTableBackColor(tf), chartOptions.GetTableForeColor(tf),
                             chartOptions.GetTableFont(tf), chartOptions.GetTableColorAlt(tf),
@@ -695,8 +695,8 @@ namespace SelroVo
 
             dataTbl = (HSIDataTable)uc;
 
-            dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.Small), chartOptions.GetTableForeColor(TableFonts.Small),
-                            chartOptions.GetTableFont(TableFonts.Small), chartOptions.GetTableColorAlt(TableFonts.Small),
+            dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.Data), chartOptions.GetTableForeColor(TableFonts.Data),
+                            chartOptions.GetTableFont(TableFonts.Data), chartOptions.GetTableColorAlt(TableFonts.Data),
                             chartOptions.GetChartColor(ChartColors.Shade), chartOptions.GetChartColor(ChartColors.Highlight));
 
             dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);

@@ -23,10 +23,10 @@ namespace SelroVo
             // Setup the display table.
             dataTbl = (HSIDataTable)uc;
             dataTbl.SetFont(
-                                chartOptions.GetTableBackColor(TableFonts.Title), 
-                                chartOptions.GetTableForeColor(TableFonts.Title), 
-                                chartOptions.GetTableFont(TableFonts.Title),
-                                chartOptions.GetTableColorAlt(TableFonts.Title), 
+                                chartOptions.GetTableBackColor(TableFonts.Data), 
+                                chartOptions.GetTableForeColor(TableFonts.Data), 
+                                chartOptions.GetTableFont(TableFonts.Data),
+                                chartOptions.GetTableColorAlt(TableFonts.Data), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleBackColor), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleForeColor));
             dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
@@ -268,10 +268,10 @@ namespace SelroVo
             statsList.SystemWide = main.sys;
             bool spc = chtFamily.SPC;
             statsList.SetFont(
-                                chartOptions.GetTableBackColor(TableFonts.Stats), 
-                                chartOptions.GetTableForeColor(TableFonts.Stats), 
-                                chartOptions.GetTableFont(TableFonts.Stats),
-                                chartOptions.GetTableColorAlt(TableFonts.Stats), 
+                                chartOptions.GetTableBackColor(TableFonts.StatList), 
+                                chartOptions.GetTableForeColor(TableFonts.StatList), 
+                                chartOptions.GetTableFont(TableFonts.StatList),
+                                chartOptions.GetTableColorAlt(TableFonts.StatList), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleBackColor), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleForeColor));
 

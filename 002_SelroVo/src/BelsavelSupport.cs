@@ -81,9 +81,9 @@ namespace SelroVo
             dgView.VirtualMode = true;
             dgView.ReadOnly = true;
 
-            dgView.Font = chartOptions.GetTableFont(TableFonts.StatisticsList);
-            dgView.DefaultCellStyle.BackColor = chartOptions.GetTableBackColor(TableFonts.StatisticsList);
-            dgView.ForeColor = chartOptions.GetTableForeColor(TableFonts.StatisticsList);
+            dgView.Font = chartOptions.GetTableFont(TableFonts.StatTable);
+            dgView.DefaultCellStyle.BackColor = chartOptions.GetTableBackColor(TableFonts.StatTable);
+            dgView.ForeColor = chartOptions.GetTableForeColor(TableFonts.StatTable);
             dgView.AllowUserToAddRows = false;
             dgView.AllowUserToDeleteRows = false;
             dgView.MultiSelect = false;
@@ -688,7 +688,7 @@ namespace SelroVo
             spcBW.ExtraArray = new StringArray();
             spcBW.ExtraArrayColor = new System.Collections.ArrayList();
 
-            spcBW.extraArrayFont = chartOptions.GetTableFont(TableFonts.StatisticsList);
+            spcBW.extraArrayFont = chartOptions.GetTableFont(TableFonts.StatTable);
             
             string text = string.Empty;
             dgView.DataSource = dt.DefaultView;
@@ -725,7 +725,7 @@ namespace SelroVo
                     }
                 }
                 spcBW.ExtraArray.Add(value);
-                spcBW.ExtraArrayColor.Add(chartOptions.GetTableForeColor(TableFonts.StatisticsList));
+                spcBW.ExtraArrayColor.Add(chartOptions.GetTableForeColor(TableFonts.StatTable));
             }
 
             var newCol = new DataGridViewTextBoxColumn();

@@ -82,22 +82,22 @@ namespace SelroVo
             {
                 case ChartType.DmsOEEAvail:
                 case ChartType.DmsMultOEEAvail:
-                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSAvail1);
-                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSAvail11);
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.OEEGoalA);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.OEEAcceptA);
                     break;
                 case ChartType.DmsOEEQual:
                 case ChartType.DmsMultOEEQual:
-                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSQual1);
-                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSQual11);
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.OEEGoalQ);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.OEEAcceptQ);
                     break;
                 case ChartType.DmsOEEPerf:
                 case ChartType.DmsMultOEEPerf:
-                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail1);
-                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail11);
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.OEEGoalP);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.OEEAcceptP);
                     break;
                 default:
-                    lowerLimit = chartOptions.GetOEETarget(OEETarget.ChartS1);
-                    upperLimit = chartOptions.GetOEETarget(OEETarget.ChartS11);
+                    lowerLimit = chartOptions.GetOEETarget(OEETarget.OEEGoal);
+                    upperLimit = chartOptions.GetOEETarget(OEETarget.OEEAccept);
                     break;
             }
 
@@ -412,7 +412,7 @@ namespace SelroVo
         private void DoLimitsDPU(out object lcl, out object ucl, out object mean)
         {
  
-            int lineAttrs = (int) chartOptions.GetLimits( Limits.Limits_CHTt);
+            int lineAttrs = (int) chartOptions.GetLimits( Limits.DPULim);
         spcCC.GraphStopPosX = 0.95;
             // Cost charts never show control limits, whatever the limit attributes say, so all
             // three lines are disabled here.
@@ -608,23 +608,23 @@ namespace SelroVo
                 case ChartType.DmsOEECombined:
                 case ChartType.DmsMultOEE:
                 case ChartType.DmsMultOEECombined:
-                    goal = chartOptions.GetOEETarget(OEETarget.ChartS1);
-                    accept = chartOptions.GetOEETarget(OEETarget.ChartS11);
+                    goal = chartOptions.GetOEETarget(OEETarget.OEEGoal);
+                    accept = chartOptions.GetOEETarget(OEETarget.OEEAccept);
                     break;
                 case ChartType.DmsOEEAvail:
                 case ChartType.DmsMultOEEAvail:
-                    goal = chartOptions.GetOEETarget(OEETarget.ChartSAvail1);
-                    accept = chartOptions.GetOEETarget(OEETarget.ChartSAvail11);
+                    goal = chartOptions.GetOEETarget(OEETarget.OEEGoalA);
+                    accept = chartOptions.GetOEETarget(OEETarget.OEEAcceptA);
                     break;
                 case ChartType.DmsOEEQual:
                 case ChartType.DmsMultOEEQual:
-                    goal = chartOptions.GetOEETarget(OEETarget.ChartSQual1);
-                    accept = chartOptions.GetOEETarget(OEETarget.ChartSQual11);
+                    goal = chartOptions.GetOEETarget(OEETarget.OEEGoalQ);
+                    accept = chartOptions.GetOEETarget(OEETarget.OEEAcceptQ);
                     break;
                 case ChartType.DmsOEEPerf:
                 case ChartType.DmsMultOEEPerf:
-                    goal = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail1);
-                    accept = chartOptions.GetOEETarget(OEETarget.ChartSPerfAvail11);
+                    goal = chartOptions.GetOEETarget(OEETarget.OEEGoalP);
+                    accept = chartOptions.GetOEETarget(OEETarget.OEEAcceptP);
                     break;
             }
 

@@ -39,7 +39,7 @@ namespace SelroVo
 
     public void InitMultDataTable(DRANERELDataTable dataTbl, ChartType chtType)
     {
-      dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.PrimaryTable), chartOptions.GetTableForeColor(TableFonts.PrimaryTable), chartOptions.GetTableFont(TableFonts.PrimaryTable), chartOptions.GetTableColorAlt(TableFonts.PrimaryTable), chartOptions.GetChartColor(ChartColors.DataGridEven), chartOptions.GetChartColor(ChartColors.DataGridOdd));
+      dataTbl.SetFont(chartOptions.GetTableBackColor(TableFonts.Data), chartOptions.GetTableForeColor(TableFonts.Data), chartOptions.GetTableFont(TableFonts.Data), chartOptions.GetTableColorAlt(TableFonts.Data), chartOptions.GetChartColor(ChartColors.DataGridEven), chartOptions.GetChartColor(ChartColors.DataGridOdd));
       dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Data);
 
       // When no retrieval has data, the grid shows only a message and no table is built.
@@ -84,7 +84,7 @@ namespace SelroVo
 
       spcMCCC.ExtraArray = new StringArray();
       spcMCCC.ExtraArrayColor = new ArrayList();
-      spcMCCC.extraArrayFont = chartOptions.GetTableFont(TableFonts.ExtraButtonPanel);
+      spcMCCC.extraArrayFont = chartOptions.GetTableFont(TableFonts.StatTable);
       // The header line gets black, so colour entries stay in step with ExtraArray lines.
       spcMCCC.ExtraArrayColor.Add(Color.Black);
 

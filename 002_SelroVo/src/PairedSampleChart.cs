@@ -61,7 +61,7 @@ namespace SelroVo
             coordinateSystem.AutoScale(ds, 2, 2);
 
             // scale to limit lines, just in case. we don't want degenerate cases where control limits or specs or whatever was outside the range, and the chart doesn't look informative
-            scaleAxesToLimitLines(pairedSample, options.GetLimits(Limits.A));
+            scaleAxesToLimitLines(pairedSample, options.GetLimits(Limits.PairedSample));
 
             //Create SimpleScatterPlot
             var chartAttributes = new ChartAttribute
@@ -192,7 +192,7 @@ namespace SelroVo
         /// </summary>
         private void addLimitlines(JalleRio.Charting.Models.PairedSample pairedSample, ChartOptions options)
         {
-            var limits = options.GetLimits(Limits.A);
+            var limits = options.GetLimits(Limits.PairedSample);
             if (limits.ControlLines)
             {
                 Color upperColor = options.GetChartFontColor(ChartFonts.ControlLabels);

@@ -13,22 +13,6 @@ namespace JalleRio
         StatList,
         StatsList = StatList,
         StatTable,
-        NotesCalcs = StatTable,
-        /// <summary>
-        /// Names used by the chart library (002) and the dialogs (004); keys only.
-        /// </summary>
-        General,
-        SPCValues,
-        CommonTable,
-        TableHeader,
-        TableData,
-        StatsForm,
-        Medium,
-        Small,
-        Title,
-        Stats,
-        StatisticsList,
-        PrimaryTable,
-        ExtraButtonPanel
+        NotesCalcs = StatTable
     }
 }

@@ -472,8 +472,8 @@ namespace JalleRio
                     fillChtItem(limitLabelsNode, CfgItem.labelcusumcp, co.GetLabel(Labels.CUSUMCP));
                     fillChtItem(limitLabelsNode, CfgItem.labelcusumcpul, co.GetLabel(Labels.CUSUMCPUL));
                     fillChtItem(limitLabelsNode, CfgItem.labelcusumcpsl, co.GetLabel(Labels.CUSUMCPSL));
-                    fillChtItem(controlLimits, CfgItem.ctrllimx, co.GetLimits(Limits.Control), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
-                    fillChtItem(controlLimits, CfgItem.ctrllimr, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(controlLimits, CfgItem.ctrllimx, co.GetLimits(Limits.CtrlLimX), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(controlLimits, CfgItem.ctrllimr, co.GetLimits(Limits.CtrlLimR), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     // The control, CUSUM, EWMA and moving average limits each get their own sigma
                     // stripes item, taken from the matching chart type.
                     fillChtItem(controlLimits, CfgItem.ctrllimstripes, co.GetSigmaStripes(ChartType.SpcControlChart));
@@ -481,16 +481,14 @@ namespace JalleRio
                     fillChtItem(LimitLinesNode, CfgItem.IMRChartLimits, co.GetLimits(Limits.IMRChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(LimitLinesNode, CfgItem.regeochartlimits, co.GetLimits(Limits.RegEoXChart), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(LimitLinesNode, CfgItem.weibullchartlimits, co.GetLimits(Limits.Weibull), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
-                    fillChtItem(cusumLimits, CfgItem.cusumlimx, co.GetLimits(Limits.CUSUM), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
-                    // CUSUM range limits read the same Range value as the control range limits,
-                    // but save to a separate key.
-                    fillChtItem(cusumLimits, CfgItem.cusumlimr, co.GetLimits(Limits.Range), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(cusumLimits, CfgItem.cusumlimx, co.GetLimits(Limits.CUSUMLimX), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(cusumLimits, CfgItem.cusumlimr, co.GetLimits(Limits.CUSUMLimR), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     fillChtItem(cusumLimits, CfgItem.cusumlimstripes, co.GetSigmaStripes(ChartType.SpcCusumChart));
                     fillChtItem(cusumLimits, CfgItem.cusumc1c2, co.CusumC1C2Bar);
-                    fillChtItem(ewmaLimits, CfgItem.ewmalim, co.GetLimits(Limits.EWMA), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(ewmaLimits, CfgItem.ewmalim, co.GetLimits(Limits.EWMALim), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(ewmaLimits, CfgItem.ewmastripes, co.GetSigmaStripes(ChartType.SpcEwmaChart));
-                    fillChtItem(movingAveLimits, CfgItem.malimx, co.GetLimits(Limits.MovingAverage), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
-                    fillChtItem(movingAveLimits, CfgItem.malimr, co.GetLimits(Limits.MovingAveRange), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(movingAveLimits, CfgItem.malimx, co.GetLimits(Limits.MALimX), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.chtlimititemsP4, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.indlimlabel))));
+                    fillChtItem(movingAveLimits, CfgItem.malimr, co.GetLimits(Limits.MALimR), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.rangelimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
                     fillChtItem(movingAveLimits, CfgItem.malimstripes, co.GetSigmaStripes(ChartType.SpcMovingAverageChart));
                     fillChtItem(controlSettingNode, CfgItem.controldrawbarchart, co.ControlDrawBarChart);
                     fillChtItem(controlSettingNode, CfgItem.controldrawinddata, co.ControlDrawIndData);
@@ -536,8 +534,8 @@ namespace JalleRio
                     fillChtItem(dpuChartNode, CfgItem.dpudata, co.DPUData, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.dpudataitems, cfg.GetStr(CfgItem.nculabel_abv), cfg.GetStr(CfgItem.dfctlabel_p))));
                     fillChtItem(dpuChartNode, CfgItem.dpucostbar, co.DPUCostBar);
                     fillChtItem(dpuChartNode, CfgItem.dpudispvals, co.DPUDisplayValues);
-                    fillChtItem(LimitLinesNode, CfgItem.atrlimits, co.GetLimits(Limits.Attribute), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.atrlimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
-                    fillChtItem(LimitLinesNode, CfgItem.dpulimits, co.GetLimits(Limits.DPU), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.dpulimititemsP1, cfg.GetStr(CfgItem.ctrllabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.atrlimits, co.GetLimits(Limits.AtrLim), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.atrlimititemsP2, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
+                    fillChtItem(LimitLinesNode, CfgItem.dpulimits, co.GetLimits(Limits.DPULim), true, DRANERELStrings.SplitPipes(string.Format(CfgStr.dpulimititemsP1, cfg.GetStr(CfgItem.ctrllabel))));
                     fillChtItem(LimitLinesNode, CfgItem.oeechartlimits, co.OEEChcartLimits, true, DRANERELStrings.SplitPipes(CfgStr.oeechartlimitsitems));
                     fillChtItem(paretoNode, CfgItem.displayparetovalues, co.DisplayParetoValues);
                     fillChtItem(dpuChartNode, CfgItem.logdpuaxis, co.LogDPUAxis);
@@ -566,14 +564,14 @@ namespace JalleRio
                     // The top N value can be negative, and is limited to -100 through 100.
                     fillChtItem(oeeChartOptions, CfgItem.oeetopn, co.OEETopN, -100, 100);
                     TreeNode oeeGoalAndAcceptValues = GetOrCreateNode(oeeChartOptions, ChartStr.OEEGoalandAcceptValuesHeader);
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalpass, co.GetOEETarget(OEETarget.OEEGoalPass));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptpass, co.GetOEETarget(OEETarget.OEEAcceptPass));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalpfy, co.GetOEETarget(OEETarget.OEEGoalPFY));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptpfy, co.GetOEETarget(OEETarget.OEEAcceptPFY));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoaldpu, co.GetOEETarget(OEETarget.OEEGoalDPU));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptdpu, co.GetOEETarget(OEETarget.OEEAcceptDPU));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalper, co.GetOEETarget(OEETarget.OEEGoalPercent));
-                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptper, co.GetOEETarget(OEETarget.OEEAcceptPercent));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoal, co.GetOEETarget(OEETarget.OEEGoal));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeaccept, co.GetOEETarget(OEETarget.OEEAccept));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoala, co.GetOEETarget(OEETarget.OEEGoalA));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeaccepta, co.GetOEETarget(OEETarget.OEEAcceptA));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalp, co.GetOEETarget(OEETarget.OEEGoalP));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptp, co.GetOEETarget(OEETarget.OEEAcceptP));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeegoalq, co.GetOEETarget(OEETarget.OEEGoalQ));
+                    fillChtItem(oeeGoalAndAcceptValues, CfgItem.oeeacceptq, co.GetOEETarget(OEETarget.OEEAcceptQ));
                 }
             }
             else

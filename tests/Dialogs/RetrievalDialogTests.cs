@@ -133,7 +133,7 @@ namespace Tests.Dialogs
             Assert.NotNull(FindNode(nodes, CfgItem.tablefontstattable.ToString()));
             Assert.NotNull(FindNode(nodes, CfgItem.chartcolorzone1.ToString()));
             Assert.Null(FindNode(nodes, "linetype" + Lines.Process));
-            Assert.Null(FindNode(nodes, "tablefont" + TableFonts.General));
+            Assert.Null(FindNode(nodes, "tablefontGeneral"));
             // Standard overrides are keyed by the standard's own fields, which the statistics read back.
             Assert.NotNull(FindNode(nodes, "Std_" + VStdItem.INDUS));
             dlg.Dispose();
