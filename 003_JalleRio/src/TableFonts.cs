@@ -7,9 +7,9 @@ namespace JalleRio
     public enum TableFonts
     {
         // Datasheet, StatsList and NotesCalcs are the dialogs' names of the three table fonts (ChartReport).
-        // Datasheet is listed first so that ToString() gives "Data".
-        Datasheet,
-        Data = Datasheet,
+        // Data is listed first so that ToString() gives "Data".
+        Data,
+        Datasheet = Data,
         StatList,
         StatsList = StatList,
         StatTable,

@@ -44,8 +44,8 @@ namespace Tests.Charts
             Assert.Equal(new[] { 2.5, 4, 4 }, Plotted(c.PrimaryChart));
             Assert.Equal(new[] { 3.5, 3.5 - 0.729 * 3, 3.5 + 0.729 * 3 }, LimitValues(c.PrimaryChart), new Tolerance(2e-3));
             Assert.Equal(new double[] { 3, 4, 2 }, Plotted(c.SecondaryChart));
-            // The range chart has no lower limit below n = 7 (D3 = 0): only centre and upper line are drawn.
-            Assert.Equal(new[] { 3, double.NaN, 2.282 * 3 }, LimitValues(c.SecondaryChart), new Tolerance(2e-3));
+            // The stored range limit setting (7) draws all three lines; below n = 7 the lower limit is D3 = 0.
+            Assert.Equal(new[] { 3, 0, 2.282 * 3 }, LimitValues(c.SecondaryChart), new Tolerance(2e-3));
             // A time axis holds every subgroup in view, one slot past the last.
             Assert.Equal(4, c.ChartData.NumRecordsPerChart);
         }

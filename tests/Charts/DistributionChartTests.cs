@@ -124,6 +124,8 @@ namespace Tests.Charts
         [Fact]
         public void PairedSamplePlotsSubgroupMeansAgainstEachOther()
         {
+            // The stored paired-sample limit setting asks for the control lines and the centre line.
+            cfg.SetInt("pairedsamplelim", 3);
             var chart = Show(new PairedSampleChart(), ChartType.SpcPairedSample, true, "SHAFT-1", "SHAFT-2");
 
             SimpleDataset points = chart.chartObjectsArrayList.OfType<SimpleScatterPlot>().Single().theDataset;
