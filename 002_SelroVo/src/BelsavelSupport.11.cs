@@ -61,20 +61,20 @@ namespace SelroVo
 			{
 				if (doMarkers)
 				{
-					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineColor = chartOptions.GetLineColor(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineWidth = chartOptions.GetLineWidth(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineStyle = chartOptions.GetLineType(Lines._ProcessVariableData);
+					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineColor = chartOptions.GetLineColor(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LineMarkerPlot.LineStyle = chartOptions.GetLineType(Lines.Data);
 
 					// The marker attribute reuses the data line's width and style, so changing
 					// those line options also changes the markers.
-					ChartAttribute attr = new ChartAttribute(chartOptions.GetMarkerColor(Markers._ProcessVariableData), chartOptions.GetLineWidth(Lines._ProcessVariableData), chartOptions.GetLineType(Lines._ProcessVariableData));
-					attr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers._ProcessVariableData));
-					attr.FillColor = chartOptions.GetMarkerColor(Markers._ProcessVariableData);
+					ChartAttribute attr = new ChartAttribute(chartOptions.GetMarkerColor(Markers.Data), chartOptions.GetLineWidth(Lines.Data), chartOptions.GetLineType(Lines.Data));
+					attr.SetSymbolSize(chartOptions.GetMarkerWidth(Markers.Data));
+					attr.FillColor = chartOptions.GetMarkerColor(Markers.Data);
 					attr.FillFlag = true;
 
 					if (chartOptions.ShowMarkers)
 					{
-						attr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers._ProcessVariableData);
+						attr.LineMarkerSymbol = chartOptions.GetMarkerType(Markers.Data);
 					}
 					else
 					{
@@ -86,9 +86,9 @@ namespace SelroVo
 				}
 				else
 				{
-					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineColor = chartOptions.GetLineColor(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineWidth = chartOptions.GetLineWidth(Lines._ProcessVariableData);
-					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineStyle = chartOptions.GetLineType(Lines._ProcessVariableData);
+					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineColor = chartOptions.GetLineColor(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+					spcCC.PrimaryChart.ProcessVariableData.LinePlot.LineStyle = chartOptions.GetLineType(Lines.Data);
 				}
 			}
 
@@ -137,15 +137,15 @@ namespace SelroVo
 
 			#region Line
 
-			// The cumulative line takes its style, color and width from the Target line options.
-			spcP.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines._Target);
+			// The cumulative line takes its style, color and width from the data line options.
+			spcP.LineMarkerPlot.LineAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
 			spcP.LineMarkerPlot.ChartObjAttributes.LineMarkerSymbol = 13;
 			spcP.LineMarkerPlot.SymbolAttributes.SymbolSize = 5;
 
-			spcP.LineMarkerPlot.SymbolAttributes.SetColor(chartOptions.GetLineColor(Lines._Target));
+			spcP.LineMarkerPlot.SymbolAttributes.SetColor(chartOptions.GetLineColor(Lines.Data));
 
-			spcP.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines._Target);
-			spcP.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines._Target);
+			spcP.LineMarkerPlot.LineAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
+			spcP.LineMarkerPlot.LineAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
 
 			// Called after the line attributes are set, so the resized segment list takes its
 			// attributes from them.
@@ -277,9 +277,9 @@ namespace SelroVo
 		{
 			if (!showTable) // no table
 			{
-				double headHeight = setChartTitle(spcCC.PrimaryChart.MainTitle, Labels._MainTitle, 0, statIndex, spc1);
-				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead, Labels._Subhead, 2, statIndex, spc1);
-				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead3, Labels._Subhead3, 8, statIndex, spc1);
+				double headHeight = setChartTitle(spcCC.PrimaryChart.MainTitle, Labels.Title1, 0, statIndex, spc1);
+				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead, Labels.Title2, 2, statIndex, spc1);
+				headHeight += setChartTitle(spcCC.PrimaryChart.SubHead3, Labels.Title3, 8, statIndex, spc1);
 				// The offset is the summed title heights plus a 0.03 margin. For example, heights
 				// of 0.05, 0.03 and 0 give 0.11. When a table is shown, titles are drawn outside
 				// the chart area and only 0.02 is reserved.
@@ -616,15 +616,15 @@ namespace SelroVo
 				// X Bar
 				if (groupLimits.LCLx.HasValue && groupLimits.LCLx is double)
 				{
-					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.LCLx.Value, Labels._LCL, 1, 1);
+					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.LCLx.Value, Labels.LCLabel, 1, 1);
 				}
 				if (groupLimits.UCLx.HasValue && groupLimits.UCLx is double)
 				{
-					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.UCLx.Value, Labels._UCL, 2, 2);
+					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.UCLx.Value, Labels.UCLabel, 2, 2);
 				}
 				if (groupLimits.Mean.HasValue && groupLimits.Mean is double)
 				{
-					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.Mean.Value, Labels._CL, 0, 0);
+					setControlLimit(spc1, spc1.PrimaryChart, (double)groupLimits.Mean.Value, Labels.MCLabel, 0, 0);
 				}
 
 				// Range
@@ -638,28 +638,28 @@ namespace SelroVo
 					{
 						if (groupLimits.LCLr.HasValue && groupLimits.LCLr is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels._LCL, 1, 4);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels.LCLabel, 1, 4);
 						}
 						if (groupLimits.UCLr.HasValue && groupLimits.UCLr is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels._UCL, 2, 5);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels.UCLabel, 2, 5);
 						}
 						if (groupLimits.RBar.HasValue && groupLimits.RBar is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels._CL, 0, 3);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels.MCLabel, 0, 3);
 						}
 
 						if (groupLimits.LCLr2.HasValue && groupLimits.LCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr2.Value, Labels._LCL, 1, 7);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr2.Value, Labels.LCLabel, 1, 7);
 						}
 						if (groupLimits.UCLr2.HasValue && groupLimits.UCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr2.Value, Labels._UCL, 2, 8);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr2.Value, Labels.UCLabel, 2, 8);
 						}
 						if (groupLimits.RBar2.HasValue && groupLimits.RBar2 is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar2.Value, Labels._CL, 0, 6);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar2.Value, Labels.MCLabel, 0, 6);
 						}
 
 					}
@@ -667,28 +667,28 @@ namespace SelroVo
 					{
 						if (groupLimits.LCLr2.HasValue && groupLimits.LCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr2.Value, Labels._LCL, 1, 4);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr2.Value, Labels.LCLabel, 1, 4);
 						}
 						if (groupLimits.UCLr2.HasValue && groupLimits.UCLr2 is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr2.Value, Labels._UCL, 2, 5);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr2.Value, Labels.UCLabel, 2, 5);
 						}
 						if (groupLimits.RBar2.HasValue && groupLimits.RBar2 is double)
 						{
-							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar2.Value, Labels._CL, 0, 3);
+							setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar2.Value, Labels.MCLabel, 0, 3);
 						}
 
 						if (groupLimits.LCLr.HasValue && groupLimits.LCLr is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr.Value, Labels._LCL, 1, 7);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.LCLr.Value, Labels.LCLabel, 1, 7);
 						}
 						if (groupLimits.UCLr.HasValue && groupLimits.UCLr is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr.Value, Labels._UCL, 2, 8);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.UCLr.Value, Labels.UCLabel, 2, 8);
 						}
 						if (groupLimits.RBar.HasValue && groupLimits.RBar is double)
 						{
-							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar.Value, Labels._CL, 0, 6);
+							setControlLimit(spc1, spc1.TertiaryChart, (double)groupLimits.RBar.Value, Labels.MCLabel, 0, 6);
 						}
 					}
 				}
@@ -696,33 +696,33 @@ namespace SelroVo
 				{
 					if (groupLimits.LCLr.HasValue && groupLimits.LCLr is double)
 					{
-						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels._LCL, 1, 4);
+						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.LCLr.Value, Labels.LCLabel, 1, 4);
 					}
 					if (groupLimits.UCLr.HasValue && groupLimits.UCLr is double)
 					{
-						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels._UCL, 2, 5);
+						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.UCLr.Value, Labels.UCLabel, 2, 5);
 					}
 					if (groupLimits.RBar.HasValue && groupLimits.RBar is double)
 					{
-						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels._CL, 0, 3);
+						setControlLimit(spc1, spc1.SecondaryChart, (double)groupLimits.RBar.Value, Labels.MCLabel, 0, 3);
 					}
 				}
 
 				// Get the Line Attributes (All Charts)
-				string lineLabel = chartOptions.GetLabel(Labels._LCL);
-				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				string lineLabel = chartOptions.GetLabel(Labels.LCLabel);
+				setLimitLineAttributes(spc1.PrimaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 1, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
-				lineLabel = chartOptions.GetLabel(Labels._UCL);
-				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				lineLabel = chartOptions.GetLabel(Labels.UCLabel);
+				setLimitLineAttributes(spc1.PrimaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 2, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
-				lineLabel = chartOptions.GetLabel(Labels._CL);
-				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
-				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines._ControlLimits, ChartFonts.ControlLabels);
+				lineLabel = chartOptions.GetLabel(Labels.MCLabel);
+				setLimitLineAttributes(spc1.PrimaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (secondaryChart) setLimitLineAttributes(spc1.SecondaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
+				if (chtEnum == ChartType.SpcXBarMRRange) setLimitLineAttributes(spc1.TertiaryChart, 0, lineLabel, Lines.Control, ChartFonts.ControlLabels);
 
 				#region Primary Chart
 				int limitValue = (int)chartOptions.GetLimits(xCht);

@@ -40,9 +40,9 @@ namespace SelroVo
 			double y1 = 0;
 			double y2 = 0;
 
-			Color lineColor = chartOptions.GetLineColor(Lines.limits);
-			DashStyle lineType = chartOptions.GetLineType(Lines.limits);
-			int lineSize = chartOptions.GetLineWidth(Lines.limits);
+			Color lineColor = chartOptions.GetLineColor(Lines.Control);
+			DashStyle lineType = chartOptions.GetLineType(Lines.Control);
+			int lineSize = chartOptions.GetLineWidth(Lines.Control);
 
 			Font font = chartOptions.GetChartFont(ChartFonts.ControlLabels);
 			Color fontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
@@ -60,7 +60,7 @@ namespace SelroVo
 					y1 = Math.Min(y1, slope * (totalSG) + temp);
 					y2 = Math.Max(y2, slope * (totalSG) + temp);
 
-                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trendh));
+                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.UCLabel));
 				}
 
 				if(chtFamily.IsStatDbl(statIndex, VStatItem.YInterceptLCLx, ref temp))
@@ -70,7 +70,7 @@ namespace SelroVo
 					y1 = Math.Min(y1, slope * (totalSG) + temp);
 					y2 = Math.Max(y2, slope * (totalSG) + temp);
 
-                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trendl));
+                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.LCLabel));
 				}
 			}
 
@@ -84,7 +84,7 @@ namespace SelroVo
 					y1 = Math.Min(y1, slope * (totalSG) + temp);
 					y2 = Math.Max(y2, slope * (totalSG) + temp);
 
-                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.lim_trend0));
+                    spc1.PrimaryChart.AddTrendLimit(y1, y2, slope, temp, lineSize, lineColor, lineType, font, fontColor, (totalSG), chartOptions.GetLabel(Labels.MCLabel));
 				}
 			}
 		}
@@ -128,10 +128,10 @@ namespace SelroVo
 			rLCLv = val;
 			chtFamily.IsStatDbl(statIndex, VStatItem.Std_RNGLG, ref rLCLv);
 			
-			label = chartOptions.GetLabel(Labels.lim_xbarucl);
+			label = chartOptions.GetLabel(Labels.UGLabel);
 			// The range chart limits below reuse this x-bar label text.
 			createLimit(spc1.PrimaryChart, 1, 3, xUCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 
 			// On cMR charts the range limits go to the secondary chart when rangeChart is 1, and
 			// to the tertiary chart otherwise. On other chart types they go to the secondary chart
@@ -142,63 +142,63 @@ namespace SelroVo
 				if(rangeChart == 1)
 				{
 					createLimit(spc1.SecondaryChart, 1, 3, rUCLv, label, numDecs);
-					setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 				else
 				{
 					createLimit(spc1.TertiaryChart, 1, 3, rUCLv, label, numDecs);
-					setLimitLineAttributes(spc1.TertiaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.TertiaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 			}
 			else if(secondaryChart)
 			{
 				createLimit(spc1.SecondaryChart, 1, 3, rUCLv, label, numDecs);
-				setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.limits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.SecondaryChart, 3, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 
 			
-			label = chartOptions.GetLabel(Labels.lim_xbarlcl);
+			label = chartOptions.GetLabel(Labels.LGLabel);
 			createLimit(spc1.PrimaryChart, 2, 4, xLCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 			if(chtEnum == ChartType.cMR)
 			{
 				if(rangeChart == 1)
 				{
 					createLimit(spc1.SecondaryChart, 2, 4, rLCLv, label, numDecs);
-					setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 				else
 				{
 					createLimit(spc1.TertiaryChart, 2, 4, rLCLv, label, numDecs);
-					setLimitLineAttributes(spc1.TertiaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.TertiaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 			}
 			else if(secondaryChart)
 			{
 				createLimit(spc1.SecondaryChart, 2, 4, rLCLv, label, numDecs);
-				setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.limits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.SecondaryChart, 4, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 		
-			label = chartOptions.GetLabel(Labels.lim_xbarc);
+			label = chartOptions.GetLabel(Labels.MGLabel);
 			createLimit(spc1.PrimaryChart, 0, 5, xCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 			if(chtEnum == ChartType.cMR)
 			{
 				if(rangeChart == 1)
 				{
 					createLimit(spc1.SecondaryChart, 0, 5, rCLv, label, numDecs);
-					setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 				else
 				{
 					createLimit(spc1.TertiaryChart, 0, 5, rCLv, label, numDecs);
-					setLimitLineAttributes(spc1.TertiaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+					setLimitLineAttributes(spc1.TertiaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 				}
 			}
 			else if(secondaryChart)
 			{
 				createLimit(spc1.SecondaryChart, 0, 5, rCLv, label, numDecs);
-				setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.limits, ChartFonts.ControlLabels);
+				setLimitLineAttributes(spc1.SecondaryChart, 5, null, Lines.Gate, ChartFonts.ControlLabels);
 			}
 
 			//Disable limits as needed.
@@ -294,17 +294,17 @@ namespace SelroVo
 			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLS, ref xLCLv);
 
 
-			label = chartOptions.GetLabel(Labels.lim_uspec);
+			label = chartOptions.GetLabel(Labels.USLabel);
 			createLimit(spc1.PrimaryChart, 1, 6, xUCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 6, null, Lines.userLimits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 6, null, Lines.Spec, ChartFonts.ControlLabels);
 
-			label = chartOptions.GetLabel(Labels.lim_lspec);
+			label = chartOptions.GetLabel(Labels.LSLabel);
 			createLimit(spc1.PrimaryChart, 2, 7, xLCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 7, null, Lines.userLimits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 7, null, Lines.Spec, ChartFonts.ControlLabels);
 		
-			label = chartOptions.GetLabel(Labels.lim_target);
+			label = chartOptions.GetLabel(Labels.MSLabel);
 			createLimit(spc1.PrimaryChart, 0, 8, xCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 8, null, Lines.userLimits, ChartFonts.ControlLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 8, null, Lines.Spec, ChartFonts.ControlLabels);
 		
 			//Disable limits as needed.
 			//xbar limits
@@ -359,19 +359,17 @@ namespace SelroVo
 			xLCLv = val;
 			chtFamily.IsStatDbl(statIndex, VStatItem.Std_INDLG, ref xLCLv);
 
-			// The label for slot 9, the upper value, comes from lim_indxl, and the label for slot
-			// 10 comes from lim_indxu.
-			label = chartOptions.GetLabel(Labels.lim_indxl);
+			label = chartOptions.GetLabel(Labels.UILabel);
 			createLimit(spc1.PrimaryChart, 1, 9, xUCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 9, null, Lines.socSpecs, ChartFonts.SpecLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 9, null, Lines.IndLim, ChartFonts.SpecLabels);
 
-			label = chartOptions.GetLabel(Labels.lim_indxu);
+			label = chartOptions.GetLabel(Labels.LILabel);
 			createLimit(spc1.PrimaryChart, 2, 10, xLCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 10, null, Lines.socSpecs, ChartFonts.SpecLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 10, null, Lines.IndLim, ChartFonts.SpecLabels);
 
-			label = chartOptions.GetLabel(Labels.lim_indxbar);
+			label = chartOptions.GetLabel(Labels.MILabel);
 			createLimit(spc1.PrimaryChart, 0, 11, xCLv, label, numDecs);
-			setLimitLineAttributes(spc1.PrimaryChart, 11, null, Lines.socSpecs, ChartFonts.SpecLabels);
+			setLimitLineAttributes(spc1.PrimaryChart, 11, null, Lines.IndLim, ChartFonts.SpecLabels);
 
 			//Disable limits as needed.
 			int indexEnabled = Convert.ToInt32(chartOptions.GetLimits(xCht));

@@ -23,7 +23,7 @@ namespace SelroVo
         /// </summary>
         private void initSPCProbabilityPlot(Object uc)
         {
-            checkPSAC(PSACType.PSACStats);
+            checkPSAC(PSACType.ControlSPC);
             initStatsList(statsList, false, false);
 
             spcNPP = (ProbabilityChart)uc;
@@ -76,34 +76,34 @@ namespace SelroVo
 
             if (DRANERELMath.BitIsSet(showLimits, 1)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.SpecLimitDef), chartOptions.GetLineWidth(Lines.SpecLimitDef),
-                    chartOptions.GetLineType(Lines.SpecLimitDef));
+                    chartOptions.GetLineColor(Lines.Spec), chartOptions.GetLineWidth(Lines.Spec),
+                    chartOptions.GetLineType(Lines.Spec));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
-                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecUL),
+                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.USLabel),
                         chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDLS, out statValue)) {
-                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.TgtSpecLL),
+                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.LSLabel),
                         chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 2)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.SpecLimitDef), chartOptions.GetLineWidth(Lines.SpecLimitDef),
-                    chartOptions.GetLineType(Lines.SpecLimitDef));
+                    chartOptions.GetLineColor(Lines.Spec), chartOptions.GetLineWidth(Lines.Spec),
+                    chartOptions.GetLineType(Lines.Spec));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.Std_INDUS, out statValue)) {
-                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.HighSpec),
+                    spcNPP.AddLimit(statValue, cAtt, chartOptions.GetLabel(Labels.USLabel),
                         chartOptions.GetChartFont(ChartFonts.ControlLabels), limFontColor);
                 }
             }
             if (DRANERELMath.BitIsSet(showLimits, 4)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit1SigDef), chartOptions.GetLineWidth(Lines.Limit1SigDef),
-                    chartOptions.GetLineType(Lines.Limit1SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLUp, out statValue)) {
@@ -117,8 +117,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 8)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit1SigDef), chartOptions.GetLineWidth(Lines.Limit1SigDef),
-                    chartOptions.GetLineType(Lines.Limit1SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPCLUp, out statValue)) {
@@ -128,8 +128,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 16)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit2SigDef), chartOptions.GetLineWidth(Lines.Limit2SigDef),
-                    chartOptions.GetLineType(Lines.Limit2SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLLo, out statValue)) {
@@ -143,8 +143,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 32)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit2SigDef), chartOptions.GetLineWidth(Lines.Limit2SigDef),
-                    chartOptions.GetLineType(Lines.Limit2SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.stNPPDirLUp, out statValue)) {
@@ -154,8 +154,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 64)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit3SigDef), chartOptions.GetLineWidth(Lines.Limit3SigDef),
-                    chartOptions.GetLineType(Lines.Limit3SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.MeanMinus3SD, out statValue)) {
@@ -169,8 +169,8 @@ namespace SelroVo
             }
             if (DRANERELMath.BitIsSet(showLimits, 128)) {
                 ChartAttribute cAtt = new ChartAttribute(
-                    chartOptions.GetLineColor(Lines.Limit3SigDef), chartOptions.GetLineWidth(Lines.Limit3SigDef),
-                    chartOptions.GetLineType(Lines.Limit3SigDef));
+                    chartOptions.GetLineColor(Lines.Control), chartOptions.GetLineWidth(Lines.Control),
+                    chartOptions.GetLineType(Lines.Control));
                 Color limFontColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
 
                 if (chtFamily.IsStatDbl(0, VStatItem.MeanPlus3SD, out statValue)) {
@@ -182,10 +182,10 @@ namespace SelroVo
 
         private void DoNPPColors()
         {
-            spcNPP.ProbabilityPlot.SetScatterPlotSymbol(chartOptions.GetMarkerType(Markers.Primary));
-            spcNPP.ProbabilityPlot.SetColor(chartOptions.GetMarkerColor(Markers.Primary));
+            spcNPP.ProbabilityPlot.SetScatterPlotSymbol(chartOptions.GetMarkerType(Markers.Data));
+            spcNPP.ProbabilityPlot.SetColor(chartOptions.GetMarkerColor(Markers.Data));
 
-            spcNPP.ProbabilityPlot.ChartObjAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Primary);
+            spcNPP.ProbabilityPlot.ChartObjAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
             // Clearing segment attributes makes every point use the single marker colour set
             // above.
             spcNPP.ProbabilityPlot.segmentAttributesArrayList = null;
@@ -195,9 +195,9 @@ namespace SelroVo
         {
             // Each title returns its height as a fraction of the chart height. The plot area
             // starts below the sum of those heights plus a 0.05 gap.
-            double curY = setChartTitle(spcNPP.MainTitle, Labels.Maintitle, 0.0, 0, spcNPP);
-            curY += setChartTitle(spcNPP.SubHead, Labels.SubHead, 2.0, 0, spcNPP);
-            curY += setChartTitle(spcNPP.SubHead3, Labels.SubHead3, 8.0, 0, spcNPP);
+            double curY = setChartTitle(spcNPP.MainTitle, Labels.Title1, 0.0, 0, spcNPP);
+            curY += setChartTitle(spcNPP.SubHead, Labels.Title2, 2.0, 0, spcNPP);
+            curY += setChartTitle(spcNPP.SubHead3, Labels.Title3, 8.0, 0, spcNPP);
             spcNPP.DefaultGraphBorder.SetY1(0.05 + curY);
 
             // The right edge of the plot area stays at 0.90 in both modes (0.02 + 0.88 and 0.07 +
@@ -337,8 +337,8 @@ namespace SelroVo
             double[] xData = new[] { x1, x2 };
             double[] yData = new[] { y1, y2 };
             SimpleDataset regLine = new SimpleDataset("Primary FH High Limit", xData, yData);
-            ChartAttribute SDAtt = new ChartAttribute(chartOptions.GetLineColor(Lines.Primary),
-                chartOptions.GetLineWidth(Lines.Primary), chartOptions.GetLineType(Lines.Primary));
+            ChartAttribute SDAtt = new ChartAttribute(chartOptions.GetLineColor(Lines.Data),
+                chartOptions.GetLineWidth(Lines.Data), chartOptions.GetLineType(Lines.Data));
             SimpleLinePlot postObj = new SimpleLinePlot(spcNPP.CoordinateSystem, regLine, SDAtt);
             // Add Calculated line to the collection of lines.  Done to allow the lines to be stacked
             // in a specific order with data on top of them.
@@ -366,14 +366,14 @@ namespace SelroVo
         private double setChartTitle(ChartTitle chtTitle, Labels titleType, double offset, int statIndex, ChartView cv)
         {
             switch (titleType) {
-                case Labels.Maintitle:
-                    chtTitle.TextString = chartOptions.GetLabel(Labels.Maintitle);
+                case Labels.Title1:
+                    chtTitle.TextString = chartOptions.GetLabel(Labels.Title1);
                     chtTitle.SetColor(chartOptions.GetChartFontColor(ChartFonts.Title1));
                     chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title1));
                     break;
 
-                case Labels.SubHead:
-                    chtTitle.TextString = getTitle(Labels.SubHead, statIndex);
+                case Labels.Title2:
+                    chtTitle.TextString = getTitle(Labels.Title2, statIndex);
                     if (offset > 0) {
                         chtTitle.SetTitleOffset(offset);
                     }
@@ -381,8 +381,8 @@ namespace SelroVo
                     chtTitle.SetTextFont(chartOptions.GetChartFont(ChartFonts.Title2));
                     break;
 
-                case Labels.SubHead3:
-                    chtTitle.TextString = getTitle(Labels.SubHead3, statIndex);
+                case Labels.Title3:
+                    chtTitle.TextString = getTitle(Labels.Title3, statIndex);
                     if (this.chtFamily.ReducedVarData) {
                         chtTitle.TextString = chtTitle.TextString + " " + ChartStr.OverpackChtTitle;
                     }
@@ -399,7 +399,7 @@ namespace SelroVo
 
             // An empty subheading takes up no height. The main title is always measured, even when
             // it is blank, so it keeps its space.
-            if (chtTitle.TextString.Length > 0 || titleType == Labels.Maintitle) {
+            if (chtTitle.TextString.Length > 0 || titleType == Labels.Title1) {
                 chtTitle.ChartObjScale.SetCurrentFont(chtTitle.TextFont);
                 percentHeight = chtTitle.GetTextMaxSizeY(cv.CreateGraphics(), 0);
                 percentHeight = this.getPercentHeight(percentHeight, cv.PreferredSize.Height);
@@ -759,7 +759,7 @@ namespace SelroVo
                             chartOptions.GetTableColorAlt(TableFonts.StatTable),
                             chartOptions.GetChartColor(ChartColors.Plot),
                             chartOptions.GetChartColor(ChartColors.GridLines));
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Maintitle);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
             bool isSPC = chtFamily.SPC;
             DataTable dt = new DataTable();

@@ -45,7 +45,7 @@ namespace SelroVo
         {
             noDataList = (NoDataList)uc;
             noDataList.SetFont(chartOptions.GetTableBackColor(TableFonts.StatList), chartOptions.GetTableForeColor(TableFonts.StatList), chartOptions.GetTableFont(TableFonts.StatList));
-            noDataList.PrintTitle = chartOptions.GetLabel(Labels.TableTitle);
+            noDataList.PrintTitle = chartOptions.GetLabel(Labels.Title1);
             statsList = null;
         }
 
@@ -123,7 +123,7 @@ namespace SelroVo
             chartOptions.SmartLimits = (int)SmartLimitEnum.XShowRM;
             chartOptions.XGrid = false;
             chartOptions.YGrid = false;
-            chartOptions.SetLineColor(Lines.IndividualData, chartOptions.GetChartColor(ChartColors.Data)); // change data line color from blue to chart color
+            chartOptions.SetLineColor(Lines.Data, chartOptions.GetChartColor(ChartColors.Data)); // change data line color from blue to chart color
             if (hideLimits)
             {
                 chartOptions.SetLimits(Limits.CtrlLimX, LimitsToDisplay.None);

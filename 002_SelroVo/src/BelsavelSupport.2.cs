@@ -48,11 +48,11 @@ namespace SelroVo
             DataTable dt = new DataTable();
 
 
-            PSACType repType = PSACType.PerfChtStatsItem;
+            PSACType repType = PSACType.Performance;
             string repName = chartOptions.GetPSACName(repType);
             bool repShowAll = false;
             List<int> repStats = null;
-            repStats = chartOptions.GetPSACStats(PSACType.PerfChtStatsItem, ref repShowAll);
+            repStats = chartOptions.GetPSACStats(PSACType.Performance, ref repShowAll);
 
 
             // With no groups the chart is built empty, with only the backgrounds, titles and a
@@ -67,8 +67,8 @@ namespace SelroVo
                 spcPC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
                 spcPC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
-                setChartTitle(spcPC.MainTitle, Labels.MainTitle, 0, 0, spcPC);
-                setChartTitle(spcPC.SubHead, Labels.SubHead, 2, 0, spcPC);
+                setChartTitle(spcPC.MainTitle, Labels.Title1, 0, 0, spcPC);
+                setChartTitle(spcPC.SubHead, Labels.Title2, 2, 0, spcPC);
 
                 spcPC.DisplayMessage = ChartStr.NoGroupsDefined;
                 spcPC.BuildChartNoData();
@@ -98,7 +98,7 @@ namespace SelroVo
                         {
                             repName = (srd.Selected()).ToString();
                             chartOptions.SetPSACName(repType, repName, true);
-                            repStats = chartOptions.GetPSACStats(PSACType.PerfChtStatsItem, ref repShowAll);
+                            repStats = chartOptions.GetPSACStats(PSACType.Performance, ref repShowAll);
                         }
                         else
                         {
@@ -339,9 +339,9 @@ namespace SelroVo
 
                 // Each title call returns the space it takes, and the sum reserves room at the top
                 // of the plot. The third argument differs per title line: 0, 2 or 8.
-                double titleOffset = setChartTitle(spcPC.MainTitle, Labels.MainTitle, 0, 0, spcPC);
-                titleOffset += setChartTitle(spcPC.SubHead, Labels.SubHead, 2, 0, spcPC);
-                titleOffset += setChartTitle(spcPC.SubHead3, Labels.SubHead3, 8, 0, spcPC);
+                double titleOffset = setChartTitle(spcPC.MainTitle, Labels.Title1, 0, 0, spcPC);
+                titleOffset += setChartTitle(spcPC.SubHead, Labels.Title2, 2, 0, spcPC);
+                titleOffset += setChartTitle(spcPC.SubHead3, Labels.Title3, 8, 0, spcPC);
 
                 spcPC.TopSpace = titleOffset;
 
@@ -353,53 +353,53 @@ namespace SelroVo
 
                 spcPC.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.SpecLabels);
                 spcPC.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.SpecLabels);
-                spcPC.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.SpecLine);
-                spcPC.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.SpecLine);
-                spcPC.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.SpecLine);
-                spcPC.LowerSpecLabel = chartOptions.GetLabel(Labels.LowerSpec);
-                spcPC.UpperSpecLabel = chartOptions.GetLabel(Labels.UpperSpec);
-                spcPC.NominalSpecLabel = chartOptions.GetLabel(Labels.NominalSpec);
+                spcPC.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Spec);
+                spcPC.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Spec);
+                spcPC.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Spec);
+                spcPC.LowerSpecLabel = chartOptions.GetLabel(Labels.LSLabel);
+                spcPC.UpperSpecLabel = chartOptions.GetLabel(Labels.USLabel);
+                spcPC.NominalSpecLabel = chartOptions.GetLabel(Labels.MSLabel);
 
                 spcPC.GateLabelColor = chartOptions.GetChartFontColor(ChartFonts.GateLabels);
                 spcPC.GateLabelFont = chartOptions.GetChartFont(ChartFonts.GateLabels);
-                spcPC.GateLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.GateLine);
-                spcPC.GateLineAttr.LineStyle = chartOptions.GetLineType(Lines.GateLine);
-                spcPC.GateLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.GateLine);
+                spcPC.GateLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Gate);
+                spcPC.GateLineAttr.LineStyle = chartOptions.GetLineType(Lines.Gate);
+                spcPC.GateLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Gate);
 
-                spcPC.LowerGateLabel = chartOptions.GetLabel(Labels.LowerGate);
-                spcPC.UpperGateLabel = chartOptions.GetLabel(Labels.UpperGate);
-                spcPC.NominalGateLabel = chartOptions.GetLabel(Labels.NominalGate);
+                spcPC.LowerGateLabel = chartOptions.GetLabel(Labels.LGLabel);
+                spcPC.UpperGateLabel = chartOptions.GetLabel(Labels.UGLabel);
+                spcPC.NominalGateLabel = chartOptions.GetLabel(Labels.MGLabel);
 
                 spcPC.CtrlLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
                 spcPC.CtrlLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
-                spcPC.CtrlLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.CtrlLine);
-                spcPC.CtrlLineAttr.LineStyle = chartOptions.GetLineType(Lines.CtrlLine);
-                spcPC.CtrlLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.CtrlLine);
+                spcPC.CtrlLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Control);
+                spcPC.CtrlLineAttr.LineStyle = chartOptions.GetLineType(Lines.Control);
+                spcPC.CtrlLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Control);
 
-                spcPC.LowerCtrlLabel = chartOptions.GetLabel(Labels.LowerCtrl);
-                spcPC.UpperCtrlLabel = chartOptions.GetLabel(Labels.UpperCtrl);
-                spcPC.NominalCtrlLabel = chartOptions.GetLabel(Labels.NominalCtrl);
+                spcPC.LowerCtrlLabel = chartOptions.GetLabel(Labels.LCLabel);
+                spcPC.UpperCtrlLabel = chartOptions.GetLabel(Labels.UCLabel);
+                spcPC.NominalCtrlLabel = chartOptions.GetLabel(Labels.MCLabel);
 
                 spcPC.IndLabelColor = chartOptions.GetChartFontColor(ChartFonts.IndLimLabels);
                 spcPC.IndLabelFont = chartOptions.GetChartFont(ChartFonts.IndLimLabels);
-                spcPC.IndLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.IndividualLine);
-                spcPC.IndLineAttr.LineStyle = chartOptions.GetLineType(Lines.IndividualLine);
-                spcPC.IndLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.IndividualLine);
+                spcPC.IndLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.IndLim);
+                spcPC.IndLineAttr.LineStyle = chartOptions.GetLineType(Lines.IndLim);
+                spcPC.IndLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.IndLim);
 
-                spcPC.LowerIndLabel = chartOptions.GetLabel(Labels.LowerInd);
-                spcPC.UpperIndLabel = chartOptions.GetLabel(Labels.UpperInd);
-                spcPC.NominalIndLabel = chartOptions.GetLabel(Labels.NominalInd);
+                spcPC.LowerIndLabel = chartOptions.GetLabel(Labels.LILabel);
+                spcPC.UpperIndLabel = chartOptions.GetLabel(Labels.UILabel);
+                spcPC.NominalIndLabel = chartOptions.GetLabel(Labels.MILabel);
 
-                spcPC.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.PerfCht);
-                spcPC.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.PerfCht);
-                spcPC.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.PerfCht));
+                spcPC.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.Data);
+                spcPC.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Data);
+                spcPC.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.Data));
 
                 spcPC.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.DataLabels);
                 spcPC.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
-                spcPC.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.PerfCht);
-                spcPC.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.PerfCht);
-                spcPC.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.PerfCht);
+                spcPC.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.Data);
+                spcPC.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.Data);
+                spcPC.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.Data);
 
                 if (dgView != null)
                 {

@@ -42,93 +42,93 @@ namespace SelroVo
             spcMCCC.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
             spcMCCC.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
 
-            setChartTitle(spcMCCC.MainTitle, JalleRio.Labels.Title, 0.0d, 0, spcMCCC);
+            setChartTitle(spcMCCC.MainTitle, JalleRio.Labels.Title1, 0.0d, 0, spcMCCC);
             spcMCCC.SubHead.TextString = ChartStr.CombinedControlTitle2;
             spcMCCC.SubHead.SetColor(chartOptions.GetChartFontColor((JalleRio.ChartFonts.Title2)));
             spcMCCC.SubHead.SetTextFont(chartOptions.GetChartFont((JalleRio.ChartFonts.Title2)));
-            spcMCCC.OriginalColor = chartOptions.GetLineColor(JalleRio.Lines.DataLine);
-            spcMCCC.ChartColor = chartOptions.GetLineColor(JalleRio.Lines.DataLine);
-            spcMCCC.LineAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.DataLine), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.DataLine)), chartOptions.GetLineType(JalleRio.Lines.DataLine));
-            spcMCCC.LineAttribute.SymbolSize = (int)chartOptions.GetMarkerWidth(JalleRio.Markers.DataPoint);
-            spcMCCC.LineMarkerSymbol = chartOptions.GetMarkerType(JalleRio.Markers.DataPoint);
+            spcMCCC.OriginalColor = chartOptions.GetLineColor(JalleRio.Lines.Data);
+            spcMCCC.ChartColor = chartOptions.GetLineColor(JalleRio.Lines.Data);
+            spcMCCC.LineAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Data), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.Data)), chartOptions.GetLineType(JalleRio.Lines.Data));
+            spcMCCC.LineAttribute.SymbolSize = (int)chartOptions.GetMarkerWidth(JalleRio.Markers.Data);
+            spcMCCC.LineMarkerSymbol = chartOptions.GetMarkerType(JalleRio.Markers.Data);
             spcMCCC.AxisAttribute = new ChartAttribute(chartOptions.GetLineColor(JalleRio.Lines.Axis), (double)((int)chartOptions.GetLineWidth(JalleRio.Lines.Axis)), chartOptions.GetLineType(JalleRio.Lines.Axis));
-            spcMCCC.ChartLineType = chartOptions.GetLineType(JalleRio.Lines.DataLine);
+            spcMCCC.ChartLineType = chartOptions.GetLineType(JalleRio.Lines.Data);
             spcMCCC.XAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.XAxisLabels));
             spcMCCC.XAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.XAxisLabels));
             spcMCCC.YAxisLabTemplate.SetTextFont(chartOptions.GetChartFont(JalleRio.ChartFonts.YAxisLabels));
             spcMCCC.YAxisLabTemplate.SetColor(chartOptions.GetChartFontColor(JalleRio.ChartFonts.YAxisLabels));
             DoGridLines(spcMCCC.XGridX, spcMCCC.YGridX);
             DoGridLines(spcMCCC.XGridR, spcMCCC.YGridR);
-            spcMCCC.MeanLineColor = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
-            spcMCCC.MeanLineWidth = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
-            spcMCCC.MeanLineType = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
+            spcMCCC.MeanLineColor = chartOptions.GetLineColor(JalleRio.Lines.Control);
+            spcMCCC.MeanLineWidth = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+            spcMCCC.MeanLineType = chartOptions.GetLineType(JalleRio.Lines.Control);
             spcMCCC.MeanLineFont = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
             spcMCCC.MeanLineFontColor = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-            spcMCCC.MeanLineLabel = chartOptions.GetLabel(JalleRio.Labels.Mean);
+            spcMCCC.MeanLineLabel = chartOptions.GetLabel(JalleRio.Labels.MCLabel);
             // The X-chart limit lines take their style from the line kind that matches the chosen
-            // limit type. Any unrecognised type falls back to the mean-line style with the CL1
-            // labels.
+            // limit type. Any unrecognised type falls back to the mean-line style with the individual
+            // limit labels.
             if (chartOptions.CombinedX == (int)utility.Limits.Nominal)
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.LimitLine);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.LimitLine);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.LimitLine);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LLabel);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.ULabel);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LCLabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UCLabel);
             }
             else if (chartOptions.CombinedX == (int)utility.Limits.SpecLine)
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.SpecLine);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Spec);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LSL);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.USL);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LSLabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.USLabel);
             }
             else if (chartOptions.CombinedX == (int)utility.Limits.CapabilityIndices)
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.ControlLine3);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.ControlLine3);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.ControlLine3);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LCL);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UCL);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LGLabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UGLabel);
             }
             else
             {
-                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
+                spcMCCC.LimitLineColorX = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthX = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeX = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontX = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorX = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.CL1a);
-                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.CL1b);
+                spcMCCC.LimitLineLabelLX = chartOptions.GetLabel(JalleRio.Labels.LILabel);
+                spcMCCC.LimitLineLabelUX = chartOptions.GetLabel(JalleRio.Labels.UILabel);
             }
             // The range chart distinguishes only Nominal, which uses the spec-line style and
-            // LSL/USL labels, from everything else.
+            // control-limit labels, from everything else.
             if (chartOptions.CombinedR == (int)utility.Limits.Nominal)
             {
-                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.SpecLine);
-                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.SpecLine);
+                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Spec);
+                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.Spec);
                 spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.SpecLabels);
                 spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.SpecLabels);
-                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LSL);
-                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.USL);
+                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LCLabel);
+                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.UCLabel);
             }
             else
             {
-                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.MeanLine);
-                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.MeanLine);
+                spcMCCC.LimitLineColorR = chartOptions.GetLineColor(JalleRio.Lines.Control);
+                spcMCCC.LimitLineWidthR = (PlotLineWidth)chartOptions.GetLineWidth(JalleRio.Lines.Control);
+                spcMCCC.LimitLineTypeR = chartOptions.GetLineType(JalleRio.Lines.Control);
                 spcMCCC.LimitLineFontR = chartOptions.GetChartFont(JalleRio.ChartFonts.ControlLabels);
                 spcMCCC.LimitLineFontColorR = chartOptions.GetChartFontColor(JalleRio.ChartFonts.ControlLabels);
-                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.CL1a);
-                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.CL1b);
+                spcMCCC.LimitLineLabelLR = chartOptions.GetLabel(JalleRio.Labels.LGLabel);
+                spcMCCC.LimitLineLabelUR = chartOptions.GetLabel(JalleRio.Labels.UGLabel);
             }
 
             // set up populate the table
@@ -357,7 +357,7 @@ namespace SelroVo
 
         private void initDPU(object uc)
         {
-            checkPSAC(PSACType.Collect);
+            checkPSAC(PSACType.DPU);
             initStatsList(statsList, false, false);
             int primeChartTypeId = dranerelChartType(chtEnum);
             spcCC = (SPCChartBase)uc;
@@ -419,7 +419,7 @@ namespace SelroVo
                 spcCC.PrimaryChart.YAxis2.SetChartObjEnable((int)ObjEnable.eTrue);
             }
             ((DMSDPUChart)spcCC).InitDMSDPUChart(primeChartTypeId, (count + 2), 1, (count + 2), 1.0d);
-            spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(JalleRio.Labels.Title));
+            spcCC.UseNoTable(true, false, false, chartOptions.GetLabel(JalleRio.Labels.Title1));
             DoTitles(spcCC, faded, 0, false);
             spcCC.graphStartPosX = .12;
             spcCC.PrimaryChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);

@@ -65,31 +65,31 @@ namespace SelroVo
             if (dplcl != null && dplcl is double)
             {
                 setControlLimit(spcCC, spcCC.PrimaryChart, (double)dplcl,
-                    Labels.DPMxLCL, 1, 1);
+                    Labels.LCLabel, 1, 1);
             }
 
             if (dpucl != null && dpucl is double)
             {
                 setControlLimit(spcCC, spcCC.PrimaryChart, (double)dpucl,
-                    Labels.DPMxUCL, 2, 2);
+                    Labels.UCLabel, 2, 2);
             }
 
             if (d != null && d is double)
             {
                 setControlLimit(spcCC, spcCC.PrimaryChart, (double)d,
-                    Labels.DPMAvg, 0, 0);
+                    Labels.MCLabel, 0, 0);
             }
 
             // Line labels and styles are applied to all three indexes even when a limit was not
             // set; the disable calls that follow decide what is shown.
-            string s = chartOptions.GetLabel(Labels.DPMxLCL);
-            setLimitLineAttributes(spcCC.PrimaryChart, 1, s, Lines.Dashed, ChartFonts.ControlLabels);
+            string s = chartOptions.GetLabel(Labels.LCLabel);
+            setLimitLineAttributes(spcCC.PrimaryChart, 1, s, Lines.Control, ChartFonts.ControlLabels);
 
-            s = chartOptions.GetLabel(Labels.DPMxUCL);
-            setLimitLineAttributes(spcCC.PrimaryChart, 2, s, Lines.Dashed, ChartFonts.ControlLabels);
+            s = chartOptions.GetLabel(Labels.UCLabel);
+            setLimitLineAttributes(spcCC.PrimaryChart, 2, s, Lines.Control, ChartFonts.ControlLabels);
 
-            s = chartOptions.GetLabel(Labels.DPMAvg);
-            setLimitLineAttributes(spcCC.PrimaryChart, 0, s, Lines.Dashed, ChartFonts.ControlLabels);
+            s = chartOptions.GetLabel(Labels.MCLabel);
+            setLimitLineAttributes(spcCC.PrimaryChart, 0, s, Lines.Control, ChartFonts.ControlLabels);
 
             // Bit 1 of the limit options governs the lower and upper limits and bit 2 the centre
             // line; a limit with no numeric value is disabled even when its bit is set.
@@ -185,12 +185,12 @@ namespace SelroVo
             switch (chtFamily.StatStr(0, DStatItem.DataType))
             {
                 case "c": { decPPMShift = DDataColumn.SUMDEFECTS.ToString();
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.Defect));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.DefectsLabel));
                             PLL = "1"; }
                     break;
 
                 case "np": { decPPMShift = DDataColumn.NCU.ToString();
-                             spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.DefectiveUnit));
+                             spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.NumberOf, chartOptions.GetLabel(Labels.NCULabelAbv));
                              PLL = "1"; }
                     break;
 
@@ -200,13 +200,13 @@ namespace SelroVo
                     switch (PLL)
                     {
                         case "1":
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.DefectiveUnit));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.NCULabelAbv));
                             break;
                         case "2":
                             spcCC.PrimaryChart.YAxisTitle.TextString = ChartStr.PPM;
                             break;
                         default:
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.DefectiveUnit));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.NCULabelAbv));
                             break;
                     }
 
@@ -218,13 +218,13 @@ namespace SelroVo
                     switch (PLL)
                     {
                         case "1":
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.Defect));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.ProportionOf, chartOptions.GetLabel(Labels.DefectsLabel));
                             break;
                         case "2":
                             spcCC.PrimaryChart.YAxisTitle.TextString = ChartStr.DPM;
                             break;
                         default:
-                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.Defect));
+                            spcCC.PrimaryChart.YAxisTitle.TextString = HSIStrings.GetResourceString(ChartStr.PercentOf, chartOptions.GetLabel(Labels.DefectsLabel));
                             break;
                     }
 
@@ -486,16 +486,16 @@ namespace SelroVo
             string groupName = String.Empty;
 
             ChartType t = ChartType.NoChart;
-            ReportType r = ReportType.Blank;
+            ReportType r = ReportType.ControlDetail;
 
             HSIReportType hsiReport = HSIReportType.None;
             CfgItem c = CfgItem.Null;
 
-            if (chtEnum == ChartType.Pareto || chtEnum == ChartType.PChartDetail) checkPSAC(PSACType.NCDetail);
+            if (chtEnum == ChartType.Pareto || chtEnum == ChartType.PChartDetail) checkPSAC(PSACType.Pareto);
             else if (chtEnum == ChartType.PChart || chtEnum == ChartType.UChart || chtEnum == ChartType.NPChart || chtEnum == ChartType.XBarRChartDetail ||
                     chtEnum == ChartType.XBarR || chtEnum == ChartType.XIndividuals || chtEnum == ChartType.XBarS || chtEnum == ChartType.XMovingRange)
             {
-                checkPSAC(PSACType.Detail);
+                checkPSAC(PSACType.ControlDMS);
 
                 // The statistic holds "groupBy|groupName"; a second part of "-1" means there is no
                 // group name.
@@ -513,7 +513,7 @@ namespace SelroVo
                     chtEnum == ChartType.DMSDetail || chtEnum == ChartType.DMS_CONTROL_C || chtEnum == ChartType.DMS_CONTROL_NP ||
                     chtEnum == ChartType.DMS_CONTROL_P || chtEnum == ChartType.DMS_CONTROL_U || chtEnum == ChartType.DMS_CONTROL_PR)
             {
-                checkPSAC(PSACType.DMSDetail);
+                checkPSAC(PSACType.DPU);
 
                 string[] gbdms = chtFamily.StatValue(DStatItem.Retr_DPUGroup).ToString().Split('|');
 
@@ -524,7 +524,7 @@ namespace SelroVo
                     groupName = HSIStrings.GroupByText(gbdms[1], cfg);
                 }
             }
-            else checkPSAC(PSACType.Default);
+            else checkPSAC(PSACType.ControlDMS);
 
             initStatsList(statsList, false, false);
 
@@ -536,7 +536,7 @@ namespace SelroVo
                             chartOptions.GetTableFont(tf), chartOptions.GetTableColorAlt(tf),
                             chartOptions.GetChartColor(ChartColors.Shade), chartOptions.GetChartColor(ChartColors.Highlight));
 
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
             if (chtFamily.NoDataFound())
             {
@@ -548,21 +548,21 @@ namespace SelroVo
             {
                 case DataColumnType.NCDetail: //PChart
                     t = ChartType.PChartDetail;
-                    r = ReportType.PareParDetail;
+                    r = ReportType.ParetoDetail;
                     hsiReport = HSIReportType.PChartDetail;
                     c = CfgItem.PChartDetailColumns;
                     break;
 
                 case DataColumnType.RawData: //XbarR
                     t = ChartType.XBarRChartDetail;
-                    r = ReportType.XbarRDetail;
+                    r = ReportType.ControlDetail;
                     hsiReport = HSIReportType.XbarRDetail;
                     c = CfgItem.XbarRDetailColumns;
                     break;
 
                 case DataColumnType.AggData:
                     t = ChartType.DMS_CHART_DET;
-                    r = ReportType.DMSDetail;
+                    r = ReportType.DPUDetail;
                     hsiReport = HSIReportType.DMSDetail;
                     c = CfgItem.DMSDetailColumns;
                     break;
@@ -689,7 +689,7 @@ namespace SelroVo
 
             if (statsList != null)
             {
-                checkPSAC(bSPC ? PSACType.Data : PSACType.Data2);
+                checkPSAC(bSPC ? PSACType.DataSPC : PSACType.DataDMS);
                 initStatsList(statsList, false, false);
             }
 
@@ -699,7 +699,7 @@ namespace SelroVo
                             chartOptions.GetTableFont(TableFonts.Data), chartOptions.GetTableColorAlt(TableFonts.Data),
                             chartOptions.GetChartColor(ChartColors.Shade), chartOptions.GetChartColor(ChartColors.Highlight));
 
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
 
             if (chtFamily.NoDataFound())
             {
@@ -747,8 +747,8 @@ namespace SelroVo
                 dt = chtFamily.Data(0, ChartType.DMS_DMSData).Copy();
             }
 
-            ReportType rt = ReportType.DMSData;
-            if (!bSPC) rt = ReportType.DMSRawData;
+            ReportType rt = ReportType.DataTableSPC;
+            if (!bSPC) rt = ReportType.DataTableDMS;
 
             string reportName = chartOptions.GetReportName(rt);
             dt = Charts.SetDataColumns(bSPC, dt, reportName, ado, cfg, main.user, chtFamily, chartOptions, false);

@@ -29,7 +29,7 @@ namespace SelroVo
                                 chartOptions.GetTableColorAlt(TableFonts.Data), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleBackColor), 
                                 chartOptions.GetChartColor(ChartColors.TableTitleForeColor));
-            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title);
+            dataTbl.PrintTitle = chartOptions.GetLabel(Labels.Title1);
             dataTbl.MonitorData = true;
              
             if (chtFamily.NoDataFoundAll())
@@ -256,8 +256,8 @@ namespace SelroVo
             }
             noDataChart.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             noDataChart.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
-            setChartTitle(noDataChart.MainTitle, Labels.Title, 0.0, 0, noDataChart);
-            setChartTitle(noDataChart.SubHead, Labels.SubTitle, 2.0, 0, noDataChart);
+            setChartTitle(noDataChart.MainTitle, Labels.Title1, 0.0, 0, noDataChart);
+            setChartTitle(noDataChart.SubHead, Labels.Title2, 2.0, 0, noDataChart);
             setChartTitle(noDataChart.ChartTitle3, Labels.Title3, 8.0, 0, noDataChart);
             noDataChart.BuildChart();
         }
@@ -343,7 +343,7 @@ namespace SelroVo
                 {
                     if (chtEnum == ChartType.ChartCapabilitySpec)
                     {
-                        psac = PSACType.CapabilitySPC;
+                        psac = PSACType.ControlSPC;
                     }
                 }
                 else
@@ -352,11 +352,11 @@ namespace SelroVo
                     {
                     case ChartType.HSHistogram:
                     case ChartType.HSCapPareto:
-                        psac = PSACType.Histogram;
+                        psac = PSACType.ControlDMS;
                         break;
                     case ChartType.HSCurve:
                     case ChartType.HSMulti:
-                        psac = PSACType.Summary;
+                        psac = PSACType.ControlDMS;
                         break;
                     case ChartType.HSScatter:
                     case ChartType.HSCapScatter:
@@ -366,7 +366,7 @@ namespace SelroVo
                     case ChartType.HSCapabilitySec:
                     case ChartType.HSScatterSpecNorm:
                     case ChartType.HSCapMultiScatter:
-                        psac = PSACType.Capability;
+                        psac = PSACType.ControlDMS;
                         break;
                     case ChartType.HSTable:
                     case ChartType.HSOriginal:
@@ -380,10 +380,10 @@ namespace SelroVo
                     case ChartType.HSCapNonNormal:
                     case ChartType.HSCapTally:
                     case ChartType.HSCapSubGroupTable:
-                        psac = PSACType.Table;
+                        psac = PSACType.ControlDMS;
                         break;
                     default:
-                        psac = PSACType.Default;
+                        psac = PSACType.ControlDMS;
                         break;
                     }
 
@@ -473,12 +473,12 @@ namespace SelroVo
                             }
                         }
                         statsList.FillStatisticsList(sl);
-                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title);
+                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title1);
                     }
                     else
                     {
                         statsList.FillStatisticsList(new List<string[]>());
-                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title);
+                        statsList.PrintTitle = chartOptions.GetLabel(Labels.Title1);
                         if (rptName.Length > 0)
                         {
                             statsList.SetMessage(HSIStrings.GetResourceString(ChartStr.NoStatsForReport, rptName));

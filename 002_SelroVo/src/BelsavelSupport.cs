@@ -373,7 +373,7 @@ namespace SelroVo
 
             string[] labs = chtFamily.SmartLabels();
             spcBW.Init(chartOptions.MultCapGraph, chartOptions.MultCapValue, numberOfRetrievals, chartOptions.ShowMultCapData,
-                       chartOptions.GetLabel(Labels.Medium), chartOptions.GetLabel(Labels.YAxis), chartOptions.GetLabel(Labels.XAxis),
+                       chartOptions.GetLabel(Labels.LSLabel), chartOptions.GetLabel(Labels.MSLabel), chartOptions.GetLabel(Labels.USLabel),
                        chartOptions.SmartLimits, chartOptions.MultCapShowAll, chartOptions.MultCapBoxValues);
 
             // The cast is unboxed directly, so StatValue must return a boxed bool here or the cast
@@ -382,10 +382,10 @@ namespace SelroVo
 
             DataTable dt = new DataTable();
 
-            var statType = PSACType.StatSetup1;
+            var statType = PSACType.BoxWhisker;
             var statName = chartOptions.GetPSACName(statType);
             bool bUserSelected = false;
-            var psacStats = chartOptions.GetPSACStats(PSACType.StatSetup1, ref bUserSelected);
+            var psacStats = chartOptions.GetPSACStats(PSACType.BoxWhisker, ref bUserSelected);
 
             // With no stats report configured, ask the user for one. In silent mode, or with no
             // dialog supplied, only a message column is built. Note that the message rows here are
@@ -406,7 +406,7 @@ namespace SelroVo
                         chartOptions.SetPSACName(statType, statName, true);
                         // Reload the stat list after saving the chosen name, because psacStats was
                         // read before a name existed.
-                        psacStats = chartOptions.GetPSACStats(PSACType.StatSetup1, ref bUserSelected);
+                        psacStats = chartOptions.GetPSACStats(PSACType.BoxWhisker, ref bUserSelected);
                     }
                     else
                     {
@@ -632,7 +632,7 @@ namespace SelroVo
             spcBW.GraphBackground.FillColor = chartOptions.GetChartColor(ChartColors.Background);
             spcBW.PlotBackground.FillColor = chartOptions.GetChartColor(ChartColors.Plot);
 
-            setChartTitle(spcBW.MainTitle, Labels.Mean, 0.0, 0, spcBW);
+            setChartTitle(spcBW.MainTitle, Labels.Title1, 0.0, 0, spcBW);
 
             // MultCapGraph values 0–2 pick named chart styles. Any other value falls back to
             // box-and-whisker.
@@ -665,20 +665,20 @@ namespace SelroVo
 
             spcBW.SpecLabelColor = chartOptions.GetChartFontColor(ChartFonts.ControlLabels);
             spcBW.SpecLabelFont = chartOptions.GetChartFont(ChartFonts.ControlLabels);
-            spcBW.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Specification);
-            spcBW.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Specification);
-            spcBW.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Specification);
+            spcBW.SpecLineAttr.LineWidth = chartOptions.GetLineWidth(Lines.Spec);
+            spcBW.SpecLineAttr.LineStyle = chartOptions.GetLineType(Lines.Spec);
+            spcBW.SpecLineAttr.PrimaryColor = chartOptions.GetLineColor(Lines.Spec);
 
-            spcBW.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.Point);
-            spcBW.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.Point);
-            spcBW.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.Point));
+            spcBW.ScatterPlotSymbol = chartOptions.GetMarkerType(Markers.IndData);
+            spcBW.SymbolAttributes.SymbolSize = chartOptions.GetMarkerWidth(Markers.IndData);
+            spcBW.SymbolAttributes.SetColor(chartOptions.GetMarkerColor(Markers.IndData));
 
             spcBW.PlotLabelTemplate.TextFont = chartOptions.GetChartFont(ChartFonts.DataLabels);
             spcBW.PlotLabelTemplate.SetColor(chartOptions.GetChartFontColor(ChartFonts.DataLabels));
 
-            spcBW.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.BoxWhisker);
-            spcBW.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.BoxWhisker);
-            spcBW.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.BoxWhisker);
+            spcBW.bwPlot.ChartObjAttributes.LineStyle = chartOptions.GetLineType(Lines.HistoCurve);
+            spcBW.bwPlot.ChartObjAttributes.LineWidth = chartOptions.GetLineWidth(Lines.HistoCurve);
+            spcBW.bwPlot.ChartObjAttributes.PrimaryColor = chartOptions.GetLineColor(Lines.HistoCurve);
 
             // Layout is suspended while the columns are rebuilt and resumed once the hidden column
             // is in place.
