@@ -7,28 +7,12 @@ namespace JalleRio
     public enum TableFonts
     {
         // Datasheet, StatsList and NotesCalcs are the dialogs' names of the three table fonts (ChartReport).
-        // Datasheet is listed first so that ToString() gives "Data".
-        Datasheet,
-        Data = Datasheet,
+        // Data is listed first so that ToString() gives "Data".
+        Data,
+        Datasheet = Data,
         StatList,
         StatsList = StatList,
         StatTable,
-        NotesCalcs = StatTable,
-        /// <summary>
-        /// Names used by the chart library (002) and the dialogs (004); keys only.
-        /// </summary>
-        General,
-        SPCValues,
-        CommonTable,
-        TableHeader,
-        TableData,
-        StatsForm,
-        Medium,
-        Small,
-        Title,
-        Stats,
-        StatisticsList,
-        PrimaryTable,
-        ExtraButtonPanel
+        NotesCalcs = StatTable
     }
 }
