@@ -6,13 +6,8 @@ namespace JalleRio
     /// </summary>
     public enum TableFonts
     {
-        // Datasheet, StatsList and NotesCalcs are the dialogs' names of the three table fonts (ChartReport).
-        // Data is listed first so that ToString() gives "Data".
         Data,
-        Datasheet = Data,
         StatList,
-        StatsList = StatList,
-        StatTable,
-        NotesCalcs = StatTable
+        StatTable
     }
 }

@@ -115,11 +115,11 @@ namespace JalleRio
         {
             switch (tf)
             {
-                case TableFonts.Datasheet:
+                case TableFonts.Data:
                     return ChartStr.DataTable;
-                case TableFonts.StatsList:
+                case TableFonts.StatList:
                     return ChartStr.StatisticsList;
-                case TableFonts.NotesCalcs:
+                case TableFonts.StatTable:
                     if (spc)
                     {
                         return ChartStr.StatsOrDetailTable;
