@@ -499,10 +499,10 @@ namespace JalleRio
                     // severity marks come in a different order than in the chtlimititems lists.
                     fillChtItem(combinedChartSettings, CfgItem.combinedx, co.CombinedX, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedxitems, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.speclabel), cfg.GetStr(CfgItem.gatelabel), cfg.GetStr(CfgItem.indlimlabel))));
                     fillChtItem(combinedChartSettings, CfgItem.combinedr, co.CombinedR, false, DRANERELStrings.SplitPipes(DRANERELStrings.GetResourceString(CfgStr.combinedritems, cfg.GetStr(CfgItem.ctrllabel), cfg.GetStr(CfgItem.gatelabel))));
-                    fillChtItem(reportsNode, CfgItem.reportcap, co.GetPSACName(PSACType.BoxWhisker));
-                    fillChtItem(reportsNode, CfgItem.reportcpvind, co.GetPSACName(PSACType.ControlSPC));
-                    fillChtItem(reportsNode, CfgItem.reporttext, co.GetPSACName(PSACType.DataSPC));
-                    fillChtItem(reportsNode, CfgItem.reportweibull, co.GetPSACName(PSACType.Performance));
+                    fillChtItem(reportsNode, CfgItem.psacboxwhisker, co.GetPSACName(PSACType.BoxWhisker));
+                    fillChtItem(reportsNode, CfgItem.psaccontrolspc, co.GetPSACName(PSACType.ControlSPC));
+                    fillChtItem(reportsNode, CfgItem.psacdataspc, co.GetPSACName(PSACType.DataSPC));
+                    fillChtItem(reportsNode, CfgItem.psacperformance, co.GetPSACName(PSACType.Performance));
                     // The data table date span has a minimum of 0 and no upper limit.
                     fillChtItem(combinedAndMultData, CfgItem.mdtdatespan, co.MultDataTableDateSpan, 0, null);
                     fillChtItem(combinedAndMultData, CfgItem.mdtmatch, co.MultDataTableMatch, true, cfg.MultDataTraceOptions());
@@ -542,10 +542,10 @@ namespace JalleRio
                     fillChtItem(dpuChartNode, CfgItem.tenx, co.TenX);
                     fillChtItem(dpuChartNode, CfgItem.ylab, co.YAxisLabel, false, DRANERELStrings.SplitPipes(CfgStr.ylabitems));
                     fillChtItem(reportsNode, CfgItem.psacdpu, co.GetPSACName(PSACType.DPU));
-                    fillChtItem(reportsNode, CfgItem.reportdpumu, co.GetPSACName(PSACType.DPU));
+                    fillChtItem(reportsNode, CfgItem.psaccontroldms, co.GetPSACName(PSACType.ControlDMS));
                     fillChtItem(reportsNode, CfgItem.psacoee, co.GetPSACName(PSACType.OEE));
                     fillChtItem(reportsNode, CfgItem.psacpareto, co.GetPSACName(PSACType.Pareto));
-                    fillChtItem(reportsNode, CfgItem.reportparetovalues, co.GetPSACName(PSACType.Pareto));
+                    fillChtItem(reportsNode, CfgItem.psacdatadms, co.GetPSACName(PSACType.DataDMS));
                     fillChtItem(paretoNode, CfgItem.paretobarorientation, co.ParetoBarOrientation, false, DRANERELStrings.SplitPipes(CfgStr.paretobarorientationitems));
                     // The maximum number of categories is limited to 0 through 100.
                     fillChtItem(paretoNode, CfgItem.maxcats, co.MaxCats, 0, 100);

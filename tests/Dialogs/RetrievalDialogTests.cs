@@ -144,6 +144,22 @@ namespace Tests.Dialogs
             Assert.Equal("Night shift", chosen);
         }
 
+        [Theory]
+        [InlineData(true, PSACType.BoxWhisker)]
+        [InlineData(false, PSACType.DataDMS)]
+        public void ReportChosenInTheChartOverridesReachesTheChartOptions(bool spc, PSACType psac)
+        {
+            Dictionary<string, object> overrides;
+            using (var dlg = new RetrDlg(new RetrChoices(spc), new RetrDlgOptions(RetrDlgOptions.RetrMode.ExistingChart)))
+            {
+                ((NodeData)FindNode(Field<TreeView>(dlg, "tvSettings").Nodes, "psac" + psac.ToString().ToLower()).Tag).Value = "Shift report";
+                overrides = dlg.RetrChoices().ChartOverrides;
+            }
+            var options = new ChartOptions(cfg, db.Ado, JalleRio.Main.User(), spc);
+            options.SetChartOverrides(overrides, true);
+            Assert.Equal("Shift report", options.GetPSACName(psac));
+        }
+
         [Fact]
         public void SettingsTreeHoldsTheRetrievalItemsAndOnlyTheChartOptionsWithKeys()
         {
