@@ -662,7 +662,6 @@ namespace JalleRio
         labelssec,
         labelssl,
         labelsst,
-        labelstitle,
         marksevmon,
         labelsemail,
         labelsscreen,

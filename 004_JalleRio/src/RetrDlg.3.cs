@@ -283,7 +283,7 @@ namespace JalleRio
                 fillChtItem(limitLabelsNode, CfgItem.labelssec, co.GetLabel(Labels.Secondary));
                 fillChtItem(limitLabelsNode, CfgItem.labelssl, co.GetLabel(Labels.SL));
                 fillChtItem(limitLabelsNode, CfgItem.labelsst, co.GetLabel(Labels.ST));
-                fillChtItem(titlesNode, CfgItem.labelstitle, co.GetLabel(Labels.Title1));
+                fillChtItem(titlesNode, CfgItem.printtitle, co.GetLabel(Labels.Title1));
                 fillChtItem(LineDividersNode, CfgItem.xgrid, co.XGrid);
                 fillChtItem(LineDividersNode, CfgItem.ygrid, co.YGrid);
                 fillChtItem(markersNode, CfgItem.showmarkers, co.ShowMarkers);

@@ -161,6 +161,20 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void TitleChosenInTheChartOverridesReachesTheChartOptions()
+        {
+            Dictionary<string, object> overrides;
+            using (var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.ExistingChart)))
+            {
+                ((NodeData)FindNode(Field<TreeView>(dlg, "tvSettings").Nodes, CfgItem.printtitle.ToString()).Tag).Value = "Shaft run";
+                overrides = dlg.RetrChoices().ChartOverrides;
+            }
+            var options = new ChartOptions(cfg, db.Ado, JalleRio.Main.User(), true);
+            options.SetChartOverrides(overrides, true);
+            Assert.Equal("Shaft run", options.GetLabel(Labels.Title1));
+        }
+
+        [Fact]
         public void SettingsTreeHoldsTheRetrievalItemsAndOnlyTheChartOptionsWithKeys()
         {
             var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart));
