@@ -211,7 +211,7 @@ namespace JalleRio
                 // this one.
                 spcData.Clear();
 
-                VDataColumn vc = VDataColumn.None;
+                VDataColumn vc;
                 int dl;
 
                 foreach (DataColumn dc in data.Columns)
@@ -247,17 +247,15 @@ namespace JalleRio
                     // other branch continues.
                     switch (vc)
                     {
-                        case VDataColumn.PartNo: spcData.PartNo = row[dName].ToString(); break;
-                        case VDataColumn.Datetime: spcData.Datetime = row[dName].ToString(); break;
-                        // The (int) casts unbox directly, so these cells must hold Int32; DBNull
-                        // or a long throws InvalidCastException.
-                        case VDataColumn.Bypass: spcData.Bypass = (int)row[dName]; break;
-                        case VDataColumn.Event: spcData.Event = row[dName].ToString(); break;
-                        case VDataColumn.Cause: spcData.Cause = row[dName].ToString(); break;
-                        case VDataColumn.Action: spcData.Action = row[dName].ToString(); break;
-                        case VDataColumn.RTF: spcData.RTF = (int)row[dName]; break;
-                        case VDataColumn.VFlags: spcData.VFlags = (int)row[dName]; break;
-                        case VDataColumn.SubSize: spcData.SubSize = (int)row[dName]; break;
+                        case VDataColumn.PARTNO: spcData.PartNo = row[dName].ToString(); break;
+                        case VDataColumn.DATETIME: spcData.Datetime = row[dName].ToString(); break;
+                        case VDataColumn.BYPASS: spcData.Bypass = Convert.ToInt32(row[dName]); break;
+                        case VDataColumn.EVENT: spcData.Event = row[dName].ToString(); break;
+                        case VDataColumn.CAUSE: spcData.Cause = row[dName].ToString(); break;
+                        case VDataColumn.ACTIONTAKEN: spcData.Action = row[dName].ToString(); break;
+                        case VDataColumn.RTF: if (row[dName] != DBNull.Value) spcData.RTF = Convert.ToInt32(row[dName]); break;
+                        case VDataColumn.VFLAGS: spcData.VFlags = Convert.ToInt32(row[dName]); break;
+                        case VDataColumn.SUBSIZE: spcData.SubSize = Convert.ToInt32(row[dName]); break;
                         case VDataColumn.Note: spcData.Note = row[dName].ToString(); break;
                         default: break;
 
