@@ -216,7 +216,7 @@ namespace SelroVo {
                 // Header lookups and checks like Columns.Contains rely on the exact names.
                 checkUCColumn(dt, VDataColumn.RowTitle.ToString());
                 checkUCColumn(dt, VDataColumn.SubgroupName.ToString());
-                checkUCColumn(dt, VDataColumn.PartNo.ToString());
+                checkUCColumn(dt, VDataColumn.PARTNO.ToString());
                 checkUCColumn(dt, VDataColumn.PartDesc.ToString());
             }
             else if (dcType == DataColumnType.Attributes || dcType == DataColumnType.AttrsMonitor) {
@@ -2376,7 +2376,7 @@ namespace SelroVo {
             // Other types return null.
             if (row < dataGrid.Rows.Count && (((dcType == DataColumnType.Variables || dcType == DataColumnType.Attributes || multData) || monitorData))) {
                 Dictionary<string, string> keys = new Dictionary<string, string>();
-                string part = VDataColumn.Part.ToString();
+                string part = VDataColumn.PARTNO.ToString();
                 string desc = VDataColumn.ShrDescr.ToString();
                 string value = JalleRio.Properties.Resources.DTKeyColumn;
                 if (multData) {

@@ -830,7 +830,7 @@ namespace SelroVo
 							case VDataColumn.OUT:
 								DisplayOutlierValues(vd.ToString());
 								break;
-							case VDataColumn.XBAR:
+							case VDataColumn.XBar:
 								DisplayCalculatedValues((int)CalculatedValueTypeEnumerator.XbarCalculatedValue, vd.ToString());
 								break;
 							case VDataColumn.RNG:
@@ -855,7 +855,7 @@ namespace SelroVo
 							case VDataColumn.CAUSE:
 							DisplayCAValues(vd, VDataColumn.CAUSE_LONG, chartData.CauseToolTips);
 								break;
-							case VDataColumn.ACTION:
+							case VDataColumn.ACTIONTAKEN:
 							DisplayCAValues(vd, VDataColumn.ACTION_LONG, chartData.ActionToolTips);
 								break;
 							default:

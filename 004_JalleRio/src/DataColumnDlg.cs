@@ -244,9 +244,9 @@ namespace JalleRio
                 {
                     if (colOK(dcType, column))
                     {
-                        if (column == VDataColumn.UDLn_DataValue)
+                        if (column == VDataColumn.UDL1)
                         {
-                            // The single UDLn column expands into one column per shown trace,
+                            // The trace column UDL1 expands into one column per shown trace,
                             // keyed "UDL" plus the trace number. For example, a MaxTrace of 3 with
                             // trace 2 hidden gives UDL1 and UDL3.
                             for (int i = 1; i <= cfg.MaxTrace(false); i++)
@@ -281,7 +281,7 @@ namespace JalleRio
                 {
                     if (colOK(dcType, column))
                     {
-                        if (column == DDataColumn.UDLn_DataValue)
+                        if (column == DDataColumn.UDL1)
                         {
                             for (int i = 1; i <= cfg.MaxTrace(false); i++)
                             {

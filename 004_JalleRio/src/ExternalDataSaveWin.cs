@@ -89,7 +89,7 @@ namespace JalleRio
         {
             #region standards
 
-            string col = VDataColumn.Data1.ToString();
+            string col = VDataColumn.DATA1.ToString();
             if (!data.Columns.Contains(col))
             {
                 HSIMsg.Show(HSIStrings.GetResourceString(ChartStr.MissingColumn, col));

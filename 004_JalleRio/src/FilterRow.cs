@@ -314,7 +314,7 @@ namespace JalleRio
 			{
 				return name != VDataColumn.RFIDTAG.ToString() &&
 					name != VDataColumn.ECATCHARACTER.ToString() &&
-					name != VDataColumn.UDL01.ToString() &&
+					name != "UDL01" &&
 					name != VDataColumn.MACHINE.ToString() &&
 					name != VDataColumn.SERIAL.ToString() &&
 					name != VDataColumn.DATETIME.ToString();
@@ -322,9 +322,9 @@ namespace JalleRio
 			else
 			{
 				return name != DDataColumn.DMSAVAILABLE.ToString() &&
-					name != DDataColumn.UDL01.ToString() &&
-					name != DDataColumn.UDL02.ToString() &&
-					name != DDataColumn.UDL03.ToString() &&
+					name != "UDL01" &&
+					name != "UDL02" &&
+					name != "UDL03" &&
 					name != DDataColumn.SPCPARTID.ToString() &&
 					name != DDataColumn.PROCEDURENAME.ToString() &&
 					name != DDataColumn.DATETIME.ToString();
@@ -341,9 +341,9 @@ namespace JalleRio
 			}
 			else
 			{
-				return name != DDataColumn.UDL01.ToString() &&
-				name != DDataColumn.UDL02.ToString() &&
-				name != DDataColumn.UDL03.ToString() &&
+				return name != "UDL01" &&
+				name != "UDL02" &&
+				name != "UDL03" &&
 				name != DDataColumn.SPCPARTID.ToString() &&
 				name != DDataColumn.PROCEDURENAME.ToString() &&
 				name != DDataColumn.DATETIME.ToString();
@@ -362,7 +362,7 @@ namespace JalleRio
 			// to the configured list values.
 			if (!(fn == VDataColumn.RFIDTAG.ToString() ||
 				fn == VDataColumn.ECATCHARACTER.ToString() ||
-				fn == VDataColumn.UDL01.ToString() ||
+				fn == "UDL01" ||
 				fn == DDataColumn.DMSAVAILABLE.ToString()))
 			{
 				traceExistingValues = this.buildListOfExistingEntries(this.values, key);
@@ -413,7 +413,7 @@ namespace JalleRio
 
 			bool rfidECATUDL = fn == VDataColumn.RFIDTAG.ToString() ||
 				fn == VDataColumn.ECATCHARACTER.ToString() ||
-				fn == VDataColumn.UDL01.ToString() ||
+				fn == "UDL01" ||
 				fn == DDataColumn.DMSAVAILABLE.ToString();
 
 			if (rfidECATUDL)
@@ -1194,7 +1194,7 @@ namespace JalleRio
 				}
 			}
 			else if (field == VDataColumn.RFIDTAG.ToString() || field == VDataColumn.ECATCHARACTER.ToString() ||
-				field == VDataColumn.UDL01.ToString())
+				field == "UDL01")
 			{
 				values.Add(FilterStatus.LookupValue(this.values.Text, field, fType));
 			}
@@ -1400,7 +1400,7 @@ namespace JalleRio
 					valu = FilterStatus.LookupDesc(valu, field, fType);
 				}
 				else if (field == VDataColumn.RFIDTAG.ToString() || field == VDataColumn.ECATCHARACTER.ToString() ||
-						field == VDataColumn.UDL01.ToString())
+						field == "UDL01")
 				{
 					valu = FilterStatus.LookupDesc(valu, field, fType);
 				}

@@ -94,13 +94,13 @@ namespace JalleRio {
             string display = Resources.Event;
             // Dictionary.Add throws on a duplicate key, so two resource or configuration labels
             // that are equal stop the whole build.
-            SPCColumns.Add(display, new Field(VDataColumn.Event.ToString(), display, FieldType.Integer));
+            SPCColumns.Add(display, new Field(VDataColumn.EVENT.ToString(), display, FieldType.Integer));
             display = Resources.Cause;
-            SPCColumns.Add(display, new Field(VDataColumn.Cause.ToString(), display, FieldType.Integer));
+            SPCColumns.Add(display, new Field(VDataColumn.CAUSE.ToString(), display, FieldType.Integer));
             display = Resources.ActionTaken;
             SPCColumns.Add(display, new Field(VDataColumn.ACTIONTAKEN.ToString(), display, FieldType.Integer));
             display = Resources.Bypass;
-            SPCColumns.Add(display, new Field(VDataColumn.Bypass.ToString(), display, FieldType.Integer));
+            SPCColumns.Add(display, new Field(VDataColumn.BYPASS.ToString(), display, FieldType.Integer));
             display = Resources.DateTime;
             SPCColumns.Add(display, new Field(VDataColumn.DATETIME.ToString(), display, FieldType.String));
             display = cfg.GetStr(CfgItem.partlabel);

@@ -313,7 +313,7 @@ namespace JalleRio
                 if (r.values.Text == string.Empty && hasLookup == false && fld.DataType != FieldType.None)
                 {
                     if (!(fld.DataType == FieldType.String && fld.FieldName != VDataColumn.UTS.ToString()
-                        && fld.FieldName != DDataColumn.DATETIME.ToString()) || fld.FieldName == VDataColumn.UDL79.ToString())
+                        && fld.FieldName != DDataColumn.DATETIME.ToString()) || fld.FieldName == "UDL79")
                     {
                         r.values.BackColor = Color.FromArgb(255, 240, 200, 200);
                         filterForm.SetStatusText(Filter.MissingValue);
@@ -365,8 +365,8 @@ namespace JalleRio
             {
                 string fName = fld.FieldName;
 
-                if (fName == VDataColumn.UDL82.ToString() || fName == VDataColumn.UDL83.ToString()
-                    || fName == VDataColumn.UDL84.ToString() || fName == VDataColumn.UDL79.ToString())
+                if (fName == "UDL82" || fName == "UDL83"
+                    || fName == "UDL84" || fName == "UDL79")
                 {
                     return true;
                 }
@@ -973,7 +973,7 @@ namespace JalleRio
         {
             if (fType == FilterType.FromChart)
             {
-                if (fldName == VDataColumn.UDL82.ToString())
+                if (fldName == "UDL82")
                 {
                     DataTable dt = Main.ADO().GetDataTable("Select CODENUM from " + Main.Config().GetTable(TableName.LOCATION) + " Where LONGDESC = '" + sqlText(val) + "'");
                     if (dt.Rows.Count == 1)
@@ -984,7 +984,7 @@ namespace JalleRio
                         return "0";
 
                 }
-                else if (fldName == VDataColumn.UDL83.ToString())
+                else if (fldName == "UDL83")
                 {
                     DataTable dt = Main.ADO().GetDataTable("Select CODENUM from " + Main.Config().GetTable(TableName.ITEMCODE) + " Where LONGDESC = '" + sqlText(val) + "'");
                     if (dt.Rows.Count == 1)
@@ -996,7 +996,7 @@ namespace JalleRio
 
 
                 }
-                else if (fldName == VDataColumn.UDL84.ToString())
+                else if (fldName == "UDL84")
                 {
                     DataTable dt = Main.ADO().GetDataTable("Select CODENUM from " + Main.Config().GetTable(TableName.ASSEMCODE) + " Where LONGDESC = '" + sqlText(val) + "'");
                     if (dt.Rows.Count == 1)
@@ -1007,7 +1007,7 @@ namespace JalleRio
                         return "0";
 
                 }
-                else if (fldName == VDataColumn.UDL79.ToString())
+                else if (fldName == "UDL79")
                 {
                     if (val.Trim().ToUpper() == Properties.Resources.True.ToUpper())
                     {
@@ -1042,7 +1042,7 @@ namespace JalleRio
                     return string.Empty;
                 }
 
-                if (fldName == VDataColumn.UDL82.ToString())
+                if (fldName == "UDL82")
                 {
                     DataTable dt = Main.ADO().GetDataTable("Select LONGDESC from " + Main.Config().GetTable(TableName.LOCATION) + " Where CODENUM = " + code);
                     if (dt.Rows.Count == 1)
@@ -1051,7 +1051,7 @@ namespace JalleRio
                     }
 
                 }
-                else if (fldName == VDataColumn.UDL83.ToString())
+                else if (fldName == "UDL83")
                 {
                     DataTable dt = Main.ADO().GetDataTable("Select LONGDESC from " + Main.Config().GetTable(TableName.ITEMCODE) + " Where CODENUM = " + code);
                     if (dt.Rows.Count == 1)
@@ -1060,7 +1060,7 @@ namespace JalleRio
                     }
 
                 }
-                else if (fldName == VDataColumn.UDL84.ToString())
+                else if (fldName == "UDL84")
                 {
                     DataTable dt = Main.ADO().GetDataTable("Select LONGDESC from " + Main.Config().GetTable(TableName.ASSEMCODE) + " Where CODENUM = " + code);
                     if (dt.Rows.Count == 1)

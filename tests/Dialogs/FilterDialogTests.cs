@@ -250,19 +250,19 @@ namespace Tests.Dialogs
                 row.values.Text = "3";
                 Raise(row, "lost_Focus", row.values, EventArgs.Empty);
                 Assert.Equal(Filter.ValidStatement, Status(dlg));
-                Assert.Equal("Event = 3", FilterStatus.CurrentSQL);
+                Assert.Equal("EVENT = 3", FilterStatus.CurrentSQL);
                 Assert.True(ok.Enabled);
 
                 row.parenL.Value = 1;
                 Assert.Equal(Filter.MismatchParen, Status(dlg));
                 row.parenR.Value = 1;
-                Assert.Equal("( Event = 3 )", FilterStatus.CurrentSQL);
+                Assert.Equal("( EVENT = 3 )", FilterStatus.CurrentSQL);
 
                 SortRow sort = FilterStatus.SortRows[0];
                 sort.fields.SelectedItem = "Line";
                 Assert.Equal(Filter.MissingSortDirection, Status(dlg));
                 sort.values.SelectedIndex = 1;
-                Assert.Equal("( Event = 3 )\r\nOrder By UDL1 Desc", FilterStatus.CurrentSQL);
+                Assert.Equal("( EVENT = 3 )\r\nOrder By UDL1 Desc", FilterStatus.CurrentSQL);
                 Assert.True(ok.Enabled);
             }
         }
