@@ -47,7 +47,7 @@ namespace SelroVo
                 if (chtEnum == ChartType.Calendar)
                 {
                     ChartCalendar cal = new ChartCalendar();
-                    cal.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)startPoint][VDataColumn.Date.ToString()].ToString()));
+                    cal.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)startPoint][VDataColumn.DATETIME.ToString()].ToString()));
                     startPoint = cal.GetCalendarMsecs();
                 }
 
@@ -64,7 +64,7 @@ namespace SelroVo
                         ChartCalendar cal = new ChartCalendar();
                         // The calendar end is read from the row at the shifted index, so that
                         // index must lie inside the table rows.
-                        cal.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)endPoint][VDataColumn.Date.ToString()].ToString()));
+                        cal.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)endPoint][VDataColumn.DATETIME.ToString()].ToString()));
                         endPoint = cal.GetCalendarMsecs();
                     }
 
@@ -508,7 +508,7 @@ namespace SelroVo
                     ChartCalendar cal = new ChartCalendar();
                     // The calendar tail ends at the date of row totalSG − 1. The table therefore
                     // needs at least totalSG rows.
-                    cal.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)endpt - 1][VDataColumn.Date.ToString()].ToString()));
+                    cal.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)endpt - 1][VDataColumn.DATETIME.ToString()].ToString()));
                     endpt = cal.GetCalendarMsecs();
                 }
                 else
@@ -625,8 +625,8 @@ namespace SelroVo
             }
 
             string cuSumText = string.Empty;
-            string HiLimCol = VDataColumn.vdCuSumUpperGateData.ToString();
-            string LoLimCol = VDataColumn.vdCuSumLowerGateData.ToString();
+            string HiLimCol = VDataColumn.CusumHiGate.ToString();
+            string LoLimCol = VDataColumn.CusumLoGate.ToString();
             // Gate data is used only when the first row has both gate columns filled. That check
             // stands in for the whole table.
             if (dt.Rows.Count > 0 && !(dt.Rows[0][HiLimCol] is DBNull) && !(dt.Rows[0][LoLimCol] is DBNull))

@@ -168,7 +168,7 @@ namespace SelroVo
 
 			if (Convert.ToBoolean(chtFamily.StatValue(statIndex, VStatItem._RecalculateMinMax)))
 			{
-				string maxSubsizeColumnName = VDataColumn.Subgroup_Size.ToString();
+				string maxSubsizeColumnName = VDataColumn.SUBSIZE.ToString();
 				DataTable dt = chtFamily.Data(statIndex, chtEnum);
 				if (dt.Rows.Count > 0)
 				{

@@ -565,7 +565,7 @@ namespace SelroVo
             var lineIndex = new List<int>();
             if (chtFamily != null)
             {
-                var partchangedcol = JalleRio.VDataColumn.PartChanged.ToString();
+                var partchangedcol = JalleRio.VDataColumn.PARTNO.ToString();
                 if (dt.Columns.Contains(partchangedcol))
                 {
                     var maxObj = dt.Compute("Max(" + partchangedcol + ")", "");
@@ -614,7 +614,7 @@ namespace SelroVo
                         DataRow[] anchorRows = dt.Select(anchorcol + " = true");
                         foreach (DataRow r in anchorRows)
                         {
-                            lineIndex.Add((int)r[JalleRio.VDataColumn.I.ToString()] + addBlank);
+                            lineIndex.Add((int)r[JalleRio.VDataColumn.RowIndex.ToString()] + addBlank);
                         }
                     }
                     for (int vdx = 0; vdx < lineIndex.Count; vdx++)
@@ -626,7 +626,7 @@ namespace SelroVo
         }
 
         /// <summary>
-        /// Each GroupID row starts group k+1, so its label comes from groups[groupOffset], where
+        /// Each NewGroup row starts group k+1, so its label comes from groups[groupOffset], where
         /// offset 1 is the second group. The first group's label is placed at x = 0. Rows beyond
         /// the count of groups get a line but no label.
         /// </summary>
@@ -637,14 +637,14 @@ namespace SelroVo
             int groupOffset = 1;
             var groups = (List<JalleRio.Group>)this.chtFamily.GroupLimits(statIndex);
 
-            var groupIDcol = JalleRio.VDataColumn.GroupID.ToString();
+            var groupIDcol = JalleRio.VDataColumn.NewGroup.ToString();
             if (dt.Columns.Contains(groupIDcol))
             {
                 DataRow[] anchorRows = dt.Select(groupIDcol + " = true",
-                    JalleRio.VDataColumn.I.ToString());
+                    JalleRio.VDataColumn.RowIndex.ToString());
                 foreach (DataRow r in anchorRows)
                 {
-                    lineIndex.Add((int)r[JalleRio.VDataColumn.I.ToString()] + addBlank);
+                    lineIndex.Add((int)r[JalleRio.VDataColumn.RowIndex.ToString()] + addBlank);
                     if (groups.Count > groupOffset)
                     {
                         groupName.Add(groups[groupOffset].GroupID);

@@ -43,16 +43,10 @@ namespace JalleRio
         /// the names above, so Enum.Parse with ignoreCase finds the upper-case column names first.
         /// </summary>
         vdBlockLimitsChange,
-        Date,
         GroupID,
-        vdCuSumUpperGateData,
-        vdCuSumLowerGateData,
-        Subgroup_Size,
         P,
         XBarR,
         RR,
-        PartChanged,
-        I,
         Data,
         batchindex,
         controllabel,
