@@ -3,33 +3,17 @@ using System.Linq;
 using System.Windows.Forms;
 using JalleRio;
 using JalleRio.Retrieval;
-using Tests.Charts;
-using Tests.Support;
 using Xunit;
 using static Tests.Dialogs.ScriptingUi;
 
 namespace Tests.Dialogs
 {
-    /// <summary>The report lists a chart's options name: the SPC tables and the report table.</summary>
-    public sealed class ReportKeySession
-    {
-        public readonly ControlChartHost Host = new ControlChartHost("dc_rptkeys");
-        public readonly DRANERELMain Main;
-
-        public ReportKeySession()
-        {
-            CfgTables.Create(Host.Db, TableName.Hsirpt, TableName.Statlist);
-            Main = BehindLicence.Main(Host.Db, Host.Cfg);
-            JalleRio.Main.SetMain(Main);
-        }
-    }
-
     /// <summary>Detail and data column lists are kept under the report keys the chart options fill.</summary>
-    public class ReportKeyTests : IClassFixture<ReportKeySession>
+    public class ReportKeyTests : IClassFixture<ReportSession>
     {
-        readonly ReportKeySession session;
+        readonly ReportSession session;
 
-        public ReportKeyTests(ReportKeySession session)
+        public ReportKeyTests(ReportSession session)
         {
             this.session = session;
             JalleRio.Main.SetMain(session.Main);
