@@ -107,7 +107,6 @@ namespace JalleRio
         EVENT_LONG,
         CAUSE_LONG,
         ACTION_LONG,
-        SAMPLESIZE,
         UDL,
         DATE,
         LRANGE,
@@ -143,14 +142,6 @@ namespace JalleRio
         L1TreatmentType,
         OpHTSRoomHumidity,
         OpHTSRoomTemperature,
-        OpHTSRoomPressure,
-        SERIAL,
-        RFIDTAG,
-        ECATCHARACTER,
-        MACHINE,
-        UTS,
-        DataValueColumn,
-        XBarColumn,
-        Dates
+        OpHTSRoomPressure
     }
 }

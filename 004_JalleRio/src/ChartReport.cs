@@ -49,14 +49,14 @@ namespace JalleRio
         /// </summary>
         static bool standardizedDataOk(string key, int procId, string orgWhere, string dataTbl)
         {
-            var chkCol = dataTbl + "." + VDataColumn.SAMPLESIZE;
+            var chkCol = dataTbl + "." + VDataColumn.SUBSIZE;
             var procCol = dataTbl + ".UDL" + procId.ToString();
             var refTbl = Main.Config().GetTable(TableName.Process);
             // The data is joined to the process table on the UDL column for this process number
             // and on INDEXUDL equal to that number, so only the matching process definition is
             // used.
             var jnd = dataTbl + " Join " + refTbl + " On " + procCol + " = " + refTbl + ".PARTNO And " + refTbl + ".INDEXUDL = '" + procId.ToString() + "'";
-            string where = procCol + " = '" + Main.ADO().FixQuotes(key) + "' And (" + dataTbl + "." + VDataColumn.SAMPLESIZE + " > 1 Or " + refTbl + ".CODEM <> 3 Or " + refTbl + ".CODEM is null)";
+            string where = procCol + " = '" + Main.ADO().FixQuotes(key) + "' And (" + dataTbl + "." + VDataColumn.SUBSIZE + " > 1 Or " + refTbl + ".CODEM <> 3 Or " + refTbl + ".CODEM is null)";
             orgWhere = orgWhere.Trim();
             if (orgWhere.ToLower().StartsWith("where "))
             {
@@ -1233,7 +1233,7 @@ namespace JalleRio
                     data = chtFamily.Data(0, chtType);
                     if(chtFamily.SPC)
                     {
-                        matchDate = VDataColumn.DATE.ToString();
+                        matchDate = VDataColumn.DATETIME.ToString();
                     }
                     else
                     {
@@ -1288,7 +1288,7 @@ namespace JalleRio
                 dateColumns.Add(VDataColumn.USLINPUT.ToString());
                 dateColumns.Add(VDataColumn.LSLINPUT.ToString());
                 dateColumns.Add(VDataColumn.URANGE.ToString());
-                dateColumns.Add(VDataColumn.SAMPLESIZE.ToString());
+                dateColumns.Add(VDataColumn.SUBSIZE.ToString());
                 dateColumns.Add(VDataColumn.LRANGE.ToString());
             }
             // Defect rows can carry several DEFECTn/DEFECTCNTn pairs. They are only expanded when
@@ -1406,7 +1406,7 @@ namespace JalleRio
                             // parses. Otherwise it is the highest DATAn column found. For example,
                             // SAMPLESIZE 5 adds DATA2..DATA5, which is four extra rows.
                             int v;
-                            if (!data.Columns.Contains(VDataColumn.SAMPLESIZE.ToString()) || !int.TryParse(data.Rows[r][VDataColumn.SAMPLESIZE.ToString()].ToString(), out v))
+                            if (!data.Columns.Contains(VDataColumn.SUBSIZE.ToString()) || !int.TryParse(data.Rows[r][VDataColumn.SUBSIZE.ToString()].ToString(), out v))
                             {
                                 // This uses the column count as the fallback. A SAMPLESIZE larger
                                 // than the number of DATAn columns would index a column that does
@@ -1711,7 +1711,7 @@ namespace JalleRio
                             switch (dc)
                             {
                                 case VDataColumn.INDIVIDUAL:
-                                case VDataColumn.SAMPLESIZE:
+                                case VDataColumn.SUBSIZE:
                                 case VDataColumn.DATA1:
                                 case VDataColumn.UDL:
                                 case VDataColumn.LRANGE:

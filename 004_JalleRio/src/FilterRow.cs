@@ -276,8 +276,8 @@ namespace JalleRio
 			bool trace = fType == FilterType.TraceFilter;
 			// In the trace filter, greater and less tests are offered only for trace fields and
 			// SERIAL. The other filter types always get them.
-			bool greater = trace ? this.fieldIsTrace() || fn == VDataColumn.SERIAL.ToString() : true;
-			bool contains = trace ? this.fieldIsTrace() || fn == VDataColumn.SERIAL.ToString() : 
+			bool greater = trace ? this.fieldIsTrace() || fn == "SERIAL" : true;
+			bool contains = trace ? this.fieldIsTrace() || fn == "SERIAL" : 
 				this.fieldIsTrace() || fn == DDataColumn.SPCPARTID.ToString() || fn == DDataColumn.PROCEDURENAME.ToString();
 			EnableBuildMultiRowFilter = this.fieldIsTraceOrECAT() && fn != string.Empty && this.testIsEqualsOrContains();
 			FilterStatus.SetBuildMultiRowFilterBtnEnabled(EnableBuildMultiRowFilter);
@@ -312,11 +312,11 @@ namespace JalleRio
 			string name = FilterStatus.FilterField(this.fields.Text, fType).FieldName;
 			if (this.fType == FilterType.TraceFilter)
 			{
-				return name != VDataColumn.RFIDTAG.ToString() &&
-					name != VDataColumn.ECATCHARACTER.ToString() &&
+				return name != "RFIDTAG" &&
+					name != "ECATCHARACTER" &&
 					name != "UDL01" &&
-					name != VDataColumn.MACHINE.ToString() &&
-					name != VDataColumn.SERIAL.ToString() &&
+					name != "MACHINE" &&
+					name != "SERIAL" &&
 					name != VDataColumn.DATETIME.ToString();
 			}
 			else
@@ -335,8 +335,8 @@ namespace JalleRio
 			string name = FilterStatus.FilterField(this.fields.Text, fType).FieldName;
 			if (fType == FilterType.TraceFilter)
 			{
-				return name != VDataColumn.MACHINE.ToString() &&
-				name != VDataColumn.SERIAL.ToString() &&
+				return name != "MACHINE" &&
+				name != "SERIAL" &&
 				name != VDataColumn.DATETIME.ToString();
 			}
 			else
@@ -360,8 +360,8 @@ namespace JalleRio
 
 			// For these coded fields the existing-value list stays empty, so RefillList falls back
 			// to the configured list values.
-			if (!(fn == VDataColumn.RFIDTAG.ToString() ||
-				fn == VDataColumn.ECATCHARACTER.ToString() ||
+			if (!(fn == "RFIDTAG" ||
+				fn == "ECATCHARACTER" ||
 				fn == "UDL01" ||
 				fn == DDataColumn.DMSAVAILABLE.ToString()))
 			{
@@ -411,8 +411,8 @@ namespace JalleRio
 			List<object> l = new List<object>();
 			List<object> items = new List<object>();
 
-			bool rfidECATUDL = fn == VDataColumn.RFIDTAG.ToString() ||
-				fn == VDataColumn.ECATCHARACTER.ToString() ||
+			bool rfidECATUDL = fn == "RFIDTAG" ||
+				fn == "ECATCHARACTER" ||
 				fn == "UDL01" ||
 				fn == DDataColumn.DMSAVAILABLE.ToString();
 
@@ -1169,7 +1169,7 @@ namespace JalleRio
 				// "CO" and "DC" are passed on for partial date matching.
 				values.Add(FilterStatus.DateValue(this.values.Text, test == "CO" || test == "DC"));
 			}
-			else if (field == VDataColumn.MACHINE.ToString())
+			else if (field == "MACHINE")
 			{
 				if (this.values.Text == JalleRio.Properties.Resources.True)
 				{
@@ -1193,7 +1193,7 @@ namespace JalleRio
 					values.Add(this.values.Text);
 				}
 			}
-			else if (field == VDataColumn.RFIDTAG.ToString() || field == VDataColumn.ECATCHARACTER.ToString() ||
+			else if (field == "RFIDTAG" || field == "ECATCHARACTER" ||
 				field == "UDL01")
 			{
 				values.Add(FilterStatus.LookupValue(this.values.Text, field, fType));
@@ -1383,7 +1383,7 @@ namespace JalleRio
 						valu = DRANERELStrings.StrToDateI(valu, Main.Config().GetInt(CfgItem.DateVersion));
 					}
 				}
-				else if (field == VDataColumn.MACHINE.ToString())
+				else if (field == "MACHINE")
 				{
 					if (valu == "1")
 					{
@@ -1399,7 +1399,7 @@ namespace JalleRio
 				{
 					valu = FilterStatus.LookupDesc(valu, field, fType);
 				}
-				else if (field == VDataColumn.RFIDTAG.ToString() || field == VDataColumn.ECATCHARACTER.ToString() ||
+				else if (field == "RFIDTAG" || field == "ECATCHARACTER" ||
 						field == "UDL01")
 				{
 					valu = FilterStatus.LookupDesc(valu, field, fType);

@@ -312,7 +312,7 @@ namespace JalleRio
                 // string fields other than the two timestamp columns; UDL79 always needs a value.
                 if (r.values.Text == string.Empty && hasLookup == false && fld.DataType != FieldType.None)
                 {
-                    if (!(fld.DataType == FieldType.String && fld.FieldName != VDataColumn.UTS.ToString()
+                    if (!(fld.DataType == FieldType.String && fld.FieldName != VDataColumn.DATETIME.ToString()
                         && fld.FieldName != DDataColumn.DATETIME.ToString()) || fld.FieldName == "UDL79")
                     {
                         r.values.BackColor = Color.FromArgb(255, 240, 200, 200);
@@ -471,7 +471,7 @@ namespace JalleRio
 
             // Timestamp columns are converted to the stored digit format before any other
             // handling.
-            if (fName == VDataColumn.UTS.ToString() || fName == DDataColumn.DATETIME.ToString())
+            if (fName == VDataColumn.DATETIME.ToString() || fName == DDataColumn.DATETIME.ToString())
             {
                 val = DateValue(val, contains);
             }

@@ -162,15 +162,15 @@ namespace JalleRio
       //what data columns are shown in a multiple results chart, and in what order
       if (myType == ChartType.MultiChart)
       {
-        string dataName = VDataColumn.DataValueColumn.ToString();
+        string dataName = VDataColumn.DATETIME.ToString();
         List<string> multChartCols = new List<string>();
 
         //first column: subgroup labels
-        multChartCols.Add(VDataColumn.XBarColumn.ToString());
+        multChartCols.Add(VDataColumn.RowIndex.ToString());
 
-        //optionally, data values
+        //optionally, date
         long dataValue = chtOptions.MultDataTableMatch;
-        // Bit 1 of MultDataTableMatch turns on the data value column. Bit 2^n turns on the user
+        // Bit 1 of MultDataTableMatch turns on the date column. Bit 2^n turns on the user
         // data label for trace n, for example trace 3 uses bit 8. A label is added only if its
         // trace is also shown.
         if (DRANERELMath.BitIsSet(dataValue, 1))

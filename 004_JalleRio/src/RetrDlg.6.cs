@@ -587,7 +587,7 @@ namespace JalleRio
             }
             List<MultDate> periods = Charts.DateList(period, this.spc, cfg);
             List<MultFilter> filters = Main.Filter.FilterList(Main.ADO(), Main.Config(), sql, this.spc);
-            string dateCol = cfg.GetTable(TableName.Spcdate) + "." + VDataColumn.Dates.ToString();
+            string dateCol = cfg.GetTable(TableName.Spcdate) + "." + VDataColumn.DATETIME.ToString();
             if (lstSingle.SelectedItems.Count > 0)
             {
                 List<MultQueries> queries = new List<MultQueries>();
