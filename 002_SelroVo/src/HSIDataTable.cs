@@ -138,10 +138,10 @@ namespace SelroVo {
         private void dataGrid_RowPrePaint(object sender, System.Windows.Forms.DataGridViewRowPrePaintEventArgs e) {
             // Coloring runs only when a flag column exists. Grids without one keep the normal row
             // styles.
-            if ((dcType == DataColumnType.Variables || dcType == DataColumnType.Chart) && dataGrid.Columns.Contains(VDataColumn.OOSFlags.ToString())) {
+            if ((dcType == DataColumnType.Variables || dcType == DataColumnType.Chart) && dataGrid.Columns.Contains(VDataColumn.RTF.ToString())) {
                 PaintCells(e);
             }
-            else if (dcType == DataColumnType.MultData && dataGrid.Columns.Contains("R0" + VDataColumn.OOSFlags.ToString())) {
+            else if (dcType == DataColumnType.MultData && dataGrid.Columns.Contains("R0" + VDataColumn.RTF.ToString())) {
                 PaintCells(e);
             }
         }
@@ -159,7 +159,7 @@ namespace SelroVo {
                 int colIndex = -1;
                 // The flag column is searched from the right, and index 0 is never checked.
                 for (int i = dataGrid.Columns.Count - 1; i > 0; i--) {
-                    if (dataGrid.Columns[i].Name == VDataColumn.OOSFlags.ToString()) {
+                    if (dataGrid.Columns[i].Name == VDataColumn.RTF.ToString()) {
                         colIndex = i;
                         break;
                     }
@@ -174,7 +174,7 @@ namespace SelroVo {
             }
             else {
                 int i = 0;
-                string colName = string.Concat("R", i.ToString(), VDataColumn.OOSFlags.ToString());
+                string colName = string.Concat("R", i.ToString(), VDataColumn.RTF.ToString());
                 for (int j = 0; j < dataGrid.Columns.Count; j++) {
                     if (dataGrid.Columns[j].Name == colName) {
                         int rtfIndex;
@@ -199,7 +199,7 @@ namespace SelroVo {
                             }
                         }
                         i++;
-                        colName = string.Concat("R", i.ToString(), VDataColumn.OOSFlags.ToString());
+                        colName = string.Concat("R", i.ToString(), VDataColumn.RTF.ToString());
                     }
                 }
             }
@@ -294,7 +294,7 @@ namespace SelroVo {
 
             // Shared traceability is frozen only when it is the first column. Freezing a later
             // column would also freeze all columns before it.
-            string shrCol = VDataColumn.SharedTraceability.ToString();
+            string shrCol = VDataColumn.RowIndex.ToString();
             if (dataGrid.Columns.Contains(shrCol) && dataGrid.Columns[shrCol].Index == 0) {
                 dataGrid.Columns[shrCol].Frozen = true;
             }
@@ -348,7 +348,7 @@ namespace SelroVo {
 
             List<string> removeColumnNames = new List<string>();
 
-            string dSplit = VDataColumn.OOSFlags.ToString();
+            string dSplit = VDataColumn.RTF.ToString();
             foreach (DataColumn dc in dt.Columns) {
                 // Flag columns, whose captions end with the OOS flag name, are hidden but kept for
                 // coloring.
@@ -408,7 +408,7 @@ namespace SelroVo {
                 }
             }
 
-            string shrCol = VDataColumn.SharedTraceability.ToString();
+            string shrCol = VDataColumn.RowIndex.ToString();
             if (dataGrid.Columns.Contains(shrCol) && dataGrid.Columns[shrCol].Index == 0) {
                 dataGrid.Columns[shrCol].Frozen = true;
             }
@@ -1249,7 +1249,7 @@ namespace SelroVo {
 
 
         private void writeSPCMultData(StreamWriter sr, bool minitab) {
-            string dataRoot = VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1);
+            string dataRoot = VDataColumn.DATA1.ToString().Substring(0, VDataColumn.DATA1.ToString().Length - 1);
             int ndx = 0;
             // The header line is built with a null row and ndx 0. In that mode only the unnumbered
             // base column is labelled, and numbered copies are left out.
@@ -1391,10 +1391,10 @@ namespace SelroVo {
             if (spc) {
                 if (Enum.IsDefined(typeof(VDataColumn), col.Name)) {
                     switch ((VDataColumn)Enum.Parse(typeof(VDataColumn), col.Name)) {
-                        case VDataColumn.Subgroup:
+                        case VDataColumn.SUBSIZE:
                         case VDataColumn.Sigma:
                         case VDataColumn.XBar:
-                        case VDataColumn.FirstRange:
+                        case VDataColumn.MRange:
                         case VDataColumn.XBarSigma:
                         case VDataColumn.Range:
                         case VDataColumn.RawXBar:
@@ -1408,9 +1408,9 @@ namespace SelroVo {
                             return false;
                         case VDataColumn.ShrDescr:
                         case VDataColumn.LegCont:
-                        case VDataColumn.OOSFlags:
+                        case VDataColumn.RTF:
                         case VDataColumn.DataFormatted:
-                        case VDataColumn.SharedTraceability:
+                        case VDataColumn.RowIndex:
                         case VDataColumn.UCFormatted:
                         case VDataColumn.TargetVal:
                         case VDataColumn.LCFormatted:
@@ -1448,7 +1448,7 @@ namespace SelroVo {
         }
 
         private void writeSPCData(StreamWriter sr, bool minitab) {
-            string dataRoot = VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1);
+            string dataRoot = VDataColumn.DATA1.ToString().Substring(0, VDataColumn.DATA1.ToString().Length - 1);
             int ndx = 0;
             sr.WriteLine(rowStrSPC(null, ref ndx, dataRoot, false, minitab));
             bool firstRow = true;
@@ -1469,7 +1469,7 @@ namespace SelroVo {
                 string txt = null;
                 if (row == null) {
                     if (dgvc.Name.StartsWith(dataRoot)) {
-                        if (dgvc.Name == (VDataColumn.Data.ToString())) {  // original data column only
+                        if (dgvc.Name == (VDataColumn.DATA1.ToString())) {  // original data column only
                             txt = JalleRio.Properties.Resources.Data;
                         }
                     }
@@ -1527,7 +1527,7 @@ namespace SelroVo {
                 num = 0;
                 if (dataGrid.Columns.Contains(nxtCol)) {
                     num = nxtnum;
-                    string subCol = VDataColumn.Subgroup.ToString();
+                    string subCol = VDataColumn.SUBSIZE.ToString();
                     if (dataGrid.Columns.Contains(subCol)) {
                         // Columns beyond the row's own subgroup size are not emitted. Example:
                         // Subgroup = 3 with DATA1..DATA5 present writes lines for DATA1, DATA2 and
@@ -1553,7 +1553,7 @@ namespace SelroVo {
                     // instead of StartsWith. The header for each retrieval comes from the part key
                     // stored in the column Tag.
                     if (dgvc.Name.Contains(dataRoot)) {
-                        if (dgvc.Name.EndsWith(VDataColumn.Data.ToString())) {
+                        if (dgvc.Name.EndsWith(VDataColumn.DATA1.ToString())) {
                             txt = dgvc.Tag.ToString();
                         }
                     }
@@ -1596,7 +1596,7 @@ namespace SelroVo {
                             if (firstRow) {
                                 // The first line quotes trace columns, found by the Trace prefix
                                 // without its final digit, so they are read as text.
-                                if (dgvc.Name.StartsWith(VDataColumn.Trace1.ToString().Substring(0, VDataColumn.Trace1.ToString().Length - 1))) {
+                                if (dgvc.Name.StartsWith(VDataColumn.UDL1.ToString().Substring(0, VDataColumn.UDL1.ToString().Length - 1))) {
                                     txt = "\"" + txt + "\"";
                                 }
                             }
@@ -1612,7 +1612,7 @@ namespace SelroVo {
                 }
                 // When sendRowCol is false, the shared traceability column is left out of both the
                 // header and the data lines.
-                if (!sendRowCol && dgvc.Name == VDataColumn.SharedTraceability.ToString()) {  // no SM Table record
+                if (!sendRowCol && dgvc.Name == VDataColumn.RowIndex.ToString()) {  // no SM Table record
                     txt = null;
                 }
                 if (txt != null) {
@@ -1661,17 +1661,17 @@ namespace SelroVo {
                     }
                     // The chart window's data table (Data, SPCSPC) formats as the variables table.
                     if (dcType == DataColumnType.Variables || dcType == DataColumnType.VarsMonitor || dcType == DataColumnType.Data || dcType == DataColumnType.SPCSPC) {
-                        if (col.Name.StartsWith(VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1))) {
+                        if (col.Name.StartsWith(VDataColumn.DATA1.ToString().Substring(0, VDataColumn.DATA1.ToString().Length - 1))) {
                             e.Value = formattedNumber(val, false); 
                             e.FormattingApplied = true;
                             return;
                         }
-                        if (!col.Name.StartsWith(VDataColumn.Trace1.ToString().Substring(0, VDataColumn.Trace1.ToString().Length - 1))) {
+                        if (!col.Name.StartsWith(VDataColumn.UDL1.ToString().Substring(0, VDataColumn.UDL1.ToString().Length - 1))) {
                             // Enum.Parse throws for names that are not VDataColumn members. The
                             // catch then shows the trimmed raw value.
                             switch ((VDataColumn)Enum.Parse(typeof(VDataColumn), col.Name)) {
                                 case VDataColumn.XBar:
-                                case VDataColumn.FirstRange:
+                                case VDataColumn.MRange:
                                 case VDataColumn.Range:
                                 case VDataColumn.RawXBar:
                                 case VDataColumn.RawMRange:
@@ -1719,12 +1719,12 @@ namespace SelroVo {
                             rNdx = Convert.ToInt32(dataGrid.Rows[e.RowIndex].Cells["StatsIdx"].Value.ToString());
                             subSize = subSizes[rNdx];
                         }
-                        if (col.Name.Contains(VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1))) {
+                        if (col.Name.Contains(VDataColumn.DATA1.ToString().Substring(0, VDataColumn.DATA1.ToString().Length - 1))) {
                             e.Value = formattedNumber(val, false, numDecs[rNdx], numExps[rNdx]); 
                             e.FormattingApplied = true;
                             return;
                         }
-                        VDataColumn dcol = VDataColumn.SharedTraceability;
+                        VDataColumn dcol = VDataColumn.RowIndex;
                         if (col.Name.EndsWith(VDataColumn.Sigma.ToString())) {
                             dcol = VDataColumn.Sigma;
                         }
@@ -1734,12 +1734,12 @@ namespace SelroVo {
                         else if (col.Name.EndsWith(VDataColumn.XBar.ToString())) {
                             dcol = VDataColumn.XBar;
                         }
-                        else if (col.Name.EndsWith(VDataColumn.FirstRange.ToString())) {
-                            dcol = VDataColumn.FirstRange;
+                        else if (col.Name.EndsWith(VDataColumn.Range.ToString())) {
+                            dcol = VDataColumn.Range;
                         }
                         switch (dcol) {
                             case VDataColumn.XBar:
-                            case VDataColumn.FirstRange:
+                            case VDataColumn.Range:
                                 e.Value = formattedNumber(val, true, numDecs[rNdx], numExps[rNdx]); 
                                 e.FormattingApplied = true;
                                 return;
@@ -1900,7 +1900,7 @@ namespace SelroVo {
 
             // Multi-retrieval tables with per-retrieval flag columns are colored cell by cell. All
             // other tables are colored one row at a time.
-            if (multData && dataGrid.Columns.Contains("R0" + VDataColumn.OOSFlags.ToString())) {
+            if (multData && dataGrid.Columns.Contains("R0" + VDataColumn.RTF.ToString())) {
                 getRTFBodyMultDataTblRTFColors(rtb);
             }
             else {
@@ -1919,7 +1919,7 @@ namespace SelroVo {
                             }
                         }
                     }
-                    if ((dcType == DataColumnType.Variables || dcType == DataColumnType.Chart) && dataGrid.Columns.Contains(VDataColumn.OOSFlags.ToString())) {
+                    if ((dcType == DataColumnType.Variables || dcType == DataColumnType.Chart) && dataGrid.Columns.Contains(VDataColumn.RTF.ToString())) {
                         if (colorList == null) {
                             colorList = RTFColors.GetRTFColorList(cfg);
                         }
@@ -1927,7 +1927,7 @@ namespace SelroVo {
                         // right. Its index is reused for every later row.
                         if (rowclrindx == 0) {
                             for (int i = dataGrid.Columns.Count - 1; i > 0; i--) {
-                                if (dataGrid.Columns[i].Name == VDataColumn.OOSFlags.ToString()) {
+                                if (dataGrid.Columns[i].Name == VDataColumn.RTF.ToString()) {
                                     dClrCol = i;
                                     break;
                                 }
@@ -1977,7 +1977,7 @@ namespace SelroVo {
             foreach (DataGridViewRow r in dataGrid.Rows) {
                 string rowStr = string.Empty;
                 int rNdx = 0;
-                string cntCol = string.Concat("R", rNdx.ToString(), VDataColumn.OOSFlags.ToString());
+                string cntCol = string.Concat("R", rNdx.ToString(), VDataColumn.RTF.ToString());
                 string dataCol = string.Concat("R", rNdx.ToString(), "DATA");
                 string xbarCol = string.Concat("R", rNdx.ToString(), "XBar");
                 string rangeCol = string.Concat("R", rNdx.ToString(), "Range");
@@ -2041,7 +2041,7 @@ namespace SelroVo {
                             break;
                         }
                         rNdx++;
-                        cntCol = string.Concat("R", rNdx.ToString(), VDataColumn.OOSFlags.ToString());
+                        cntCol = string.Concat("R", rNdx.ToString(), VDataColumn.RTF.ToString());
                         dataCol = string.Concat("R", rNdx.ToString(), "DATA");
                         xbarCol = string.Concat("R", rNdx.ToString(), "XBar");
                         rangeCol = string.Concat("R", rNdx.ToString(), "Range");
@@ -2381,7 +2381,7 @@ namespace SelroVo {
                 string value = JalleRio.Properties.Resources.DTKeyColumn;
                 if (multData) {
                     DataGridViewColumn col = dataGrid.Columns[dataGrid.CurrentCell.ColumnIndex];
-                    if (col.Name.StartsWith("R") && col.Name != VDataColumn.SharedTraceability.ToString()) {
+                    if (col.Name.StartsWith("R") && col.Name != VDataColumn.RowIndex.ToString()) {
                         // Keys are returned only when the selected cell has a value. The part
                         // comes from the column Tag and the description from the same retrieval's
                         // description column.
@@ -2429,7 +2429,7 @@ namespace SelroVo {
         public int RetrievalIndex() {
             if (multData) {
                 DataGridViewColumn col = dataGrid.Columns[dataGrid.CurrentCell.ColumnIndex];
-                if (col.Name.StartsWith("R") && col.Name != VDataColumn.SharedTraceability.ToString()) {
+                if (col.Name.StartsWith("R") && col.Name != VDataColumn.RowIndex.ToString()) {
                     string num = string.Empty;
                     for (int i = 1; i < col.Name.Length; i++)
                         if (col.Name[i] >= '0' && col.Name[i] <= '9') {
@@ -2518,7 +2518,7 @@ namespace SelroVo {
        }
 
         private string fillRowsForHTML() {
-            if (multData && dataGrid.Columns.Contains("R0" + VDataColumn.OOSFlags.ToString())) {
+            if (multData && dataGrid.Columns.Contains("R0" + VDataColumn.RTF.ToString())) {
                 return buildMultDataTableHTMLForRTFColors();
             }
             string body = string.Empty;
@@ -2532,13 +2532,13 @@ namespace SelroVo {
                 string bkColor = string.Empty;
                 Color bgcolor = dataGrid.BackgroundColor;
                 Color fgcolor = dataGrid.ForeColor;
-                if ((dcType == DataColumnType.Variables || dcType == DataColumnType.Chart) && dataGrid.Columns.Contains(VDataColumn.OOSFlags.ToString())) {
+                if ((dcType == DataColumnType.Variables || dcType == DataColumnType.Chart) && dataGrid.Columns.Contains(VDataColumn.RTF.ToString())) {
                     if (colorList == null) {
                         colorList = RTFColors.GetRTFColorList(cfg);
                     }
                     if (rowclrindx == 0) {
                         for (int i = dataGrid.Columns.Count - 1; i > 0; i--) {
-                            if (dataGrid.Columns[i].Name == VDataColumn.OOSFlags.ToString()) {
+                            if (dataGrid.Columns[i].Name == VDataColumn.RTF.ToString()) {
                                 dClrCol = i;
                                 break;
                             }
@@ -2591,7 +2591,7 @@ namespace SelroVo {
             int rowindx = 0;
             foreach (DataGridViewRow dgvRow in dataGrid.Rows) {
                 int rNdx = 0;
-                string cntCol = "R" + rNdx.ToString() + VDataColumn.OOSFlags.ToString();
+                string cntCol = "R" + rNdx.ToString() + VDataColumn.RTF.ToString();
                 string dataCol = "R" + rNdx.ToString() + "DATA";
                 string xbarCol = "R" + rNdx.ToString() + "XBar";
                 string rangeCol = "R" + rNdx.ToString() + "Range";
@@ -2644,7 +2644,7 @@ namespace SelroVo {
                             break;
                         }
                         rNdx++;
-                        cntCol = "R" + rNdx.ToString() + VDataColumn.OOSFlags.ToString();
+                        cntCol = "R" + rNdx.ToString() + VDataColumn.RTF.ToString();
                         dataCol = "R" + rNdx.ToString() + "DATA";
                         xbarCol = "R" + rNdx.ToString() + "XBar";
                         rangeCol = "R" + rNdx.ToString() + "Range";
@@ -2749,7 +2749,7 @@ namespace SelroVo {
             if (result >= 0) {
                 if (multData) {
                     DataGridViewColumn col = dataGrid.Columns[dataGrid.CurrentCell.ColumnIndex];
-                    if (col.Name.StartsWith("R") && col.Name != VDataColumn.SharedTraceability.ToString()) {
+                    if (col.Name.StartsWith("R") && col.Name != VDataColumn.RowIndex.ToString()) {
                         string rNum = "R";
                         for (int i = 1; i < col.Name.Length; i++)
                             if (col.Name[i] >= '0' && col.Name[i] <= '9') {
@@ -3032,7 +3032,7 @@ namespace SelroVo {
         }
 
         public void HighlightCell(double val) {
-            string dataRoot = VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1);
+            string dataRoot = VDataColumn.DATA1.ToString().Substring(0, VDataColumn.DATA1.ToString().Length - 1);
             for (int i = 0; i < dataGrid.Columns.Count; i++) {
                 if (dataGrid.Columns[i].Name.StartsWith(dataRoot)) {
                     foreach (DataGridViewRow r in dataGrid.Rows) {
@@ -3047,7 +3047,7 @@ namespace SelroVo {
 
         public void DesktopXml(XmlElement elem) {
             List<double> data = new List<double>();
-            string dataRoot = VDataColumn.Data.ToString().Substring(0, VDataColumn.Data.ToString().Length - 1);
+            string dataRoot = VDataColumn.DATA1.ToString().Substring(0, VDataColumn.DATA1.ToString().Length - 1);
             for (int i = 0; i < dataGrid.Columns.Count; i++) {
                 if (dataGrid.Columns[i].Name.StartsWith(dataRoot)) {
                     foreach (DataGridViewRow r in dataGrid.Rows) {

@@ -59,7 +59,7 @@ namespace SelroVo
         }
         if (DRANERELMath.BitIsSet(cols, 2))
         {
-          sharedColumns.Add(VDataColumn.Average.ToString());
+          sharedColumns.Add(VDataColumn.XBar.ToString());
         }
         if (DRANERELMath.BitIsSet(cols, 4))
         {
@@ -146,7 +146,7 @@ namespace SelroVo
       }
       if (DRANERELMath.BitIsSet(chartOptions.MultDataTableColumns, 2))
       {
-        sharedColumns.Add(VDataColumn.Average.ToString());
+        sharedColumns.Add(VDataColumn.XBar.ToString());
       }
       if (DRANERELMath.BitIsSet(chartOptions.MultDataTableColumns, 4))
       {
@@ -251,7 +251,7 @@ namespace SelroVo
       }
       // Two trailing columns, date and original row index, plus one when a colour column exists.
       int lastIdx = 2;
-      if (colorRTF && dr.Table.Columns.Contains(VDataColumn.ColorSetting.ToString()))
+      if (colorRTF && dr.Table.Columns.Contains(VDataColumn.RTF.ToString()))
       {
         lastIdx++;
       }
@@ -291,9 +291,9 @@ namespace SelroVo
       // Keeps the row's position in its source retrieval so a grid cell can be traced back.
       row.Add(rData.Rows.IndexOf(dr));
 
-      if (colorRTF && dr.Table.Columns.Contains(VDataColumn.ColorSetting.ToString()))
+      if (colorRTF && dr.Table.Columns.Contains(VDataColumn.RTF.ToString()))
       {
-        row.Add(dr[VDataColumn.ColorSetting.ToString()]);
+        row.Add(dr[VDataColumn.RTF.ToString()]);
       }
 
       return row;
@@ -329,9 +329,9 @@ namespace SelroVo
       fuzzyRow["R" + retrIdx.ToString() + dateTimeCol] = dr[dateTimeCol];
       fuzzyRow["R" + retrIdx.ToString() + orgRowCol] = rData.Rows.IndexOf(dr);
 
-      if (colorRTF && dr.Table.Columns.Contains(VDataColumn.ColorSetting.ToString()))
+      if (colorRTF && dr.Table.Columns.Contains(VDataColumn.RTF.ToString()))
       {
-        fuzzyRow["R" + retrIdx.ToString() + VDataColumn.ColorSetting.ToString()] = dr[VDataColumn.ColorSetting.ToString()];
+        fuzzyRow["R" + retrIdx.ToString() + VDataColumn.RTF.ToString()] = dr[VDataColumn.RTF.ToString()];
       }
     }
 
@@ -425,9 +425,9 @@ namespace SelroVo
       newColorCol.Caption = JalleRio.Properties.Resources.HiddenCaption;
       dt.Columns.Add(newColorCol);
 
-      if (colorRTF && rData.Columns.Contains(VDataColumn.ColorSetting.ToString()))
+      if (colorRTF && rData.Columns.Contains(VDataColumn.RTF.ToString()))
       {
-        DataColumn newCol = new DataColumn("R" + retrIdx.ToString() + VDataColumn.ColorSetting.ToString(), typeof(int));
+        DataColumn newCol = new DataColumn("R" + retrIdx.ToString() + VDataColumn.RTF.ToString(), typeof(int));
         if (hideRetrieval)
         {
           newCol.Caption = JalleRio.Properties.Resources.HiddenCaption;
