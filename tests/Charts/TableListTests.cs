@@ -136,7 +136,7 @@ namespace Tests.Charts
 
             string[] lines = t.GetText().Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
             Assert.Contains("SHAFT", lines[0].Split('\t'));
-            Assert.Equal(new[] { "2", "4", "4", "6" }, lines[3].Split('\t').Skip(2).Take(4));
+            Assert.Equal(new[] { "2.00", "4.00", "4.00", "6.00" }, lines[3].Split('\t').Skip(2).Take(4));
         }
 
         [Fact]
