@@ -259,11 +259,11 @@ namespace SelroVo
                     {
                         DataTable dataCheck = grps[i].GetDataTable();
 
-                        if (dataCheck.Columns.Contains(((int)VDataColumn.Data).ToString()))
+                        if (dataCheck.Columns.Contains(VDataColumn.DATA1.ToString()))
                         {
                             foreach (DataRow dr in dataCheck.Rows)
                             {
-                                string str = dr[((int)VDataColumn.Data).ToString()].ToString();
+                                string str = dr[VDataColumn.DATA1.ToString()].ToString();
 
                                 double tmp;
                                 if (Double.TryParse(str, out tmp))

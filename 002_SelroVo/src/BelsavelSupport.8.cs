@@ -680,28 +680,28 @@ namespace SelroVo
 		{
 			Dictionary<string, string> dict = new Dictionary<string, string>();
 
-			dict.Add(VDataColumn.controllabel.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.controllabel.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.batchnumber.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.batchnumber.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.batchindex2.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.batchindex2.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.Time.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.Time.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.StatusFlag.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.StatusFlag.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.batchindex.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.batchindex.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.LCL.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.LCL.ToString(), DataColumnType.WithSpaces, cfg));
-			dict.Add(VDataColumn.UCL.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.UCL.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.Note.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.Note.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.ShortEvent.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.ShortEvent.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.ShortCause.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.ShortCause.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.DATETIME.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.DATETIME.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.Outlier.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.Outlier.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.RowIndex.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.RowIndex.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.ShortAction.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.ShortAction.ToString(), DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.Sigma.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.Sigma.ToString(), DataColumnType.WithSpaces, cfg));
 			dict.Add(VDataColumn.CL.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.CL.ToString(), DataColumnType.WithSpaces, cfg));
 
-			string c1 = VDataColumn.Stat.ToString();
+			string c1 = VDataColumn.XBar.ToString();
 			if (chtEnum == ChartType.SpcEwmaChart)
 			{
-				c1 = VDataColumn.EWMAValue.ToString();
+				c1 = VDataColumn.EWMAData.ToString();
 			}
 			else if (chtEnum == ChartType.SimpleOrMultiChart)
 			{
 				c1 = VDataColumn.CuSumValue.ToString();
 			}
-			dict.Add(VDataColumn.Stat.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(c1, DataColumnType.NoSpaces, cfg));
+			dict.Add(VDataColumn.XBar.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(c1, DataColumnType.NoSpaces, cfg));
 
-			string c2 = VDataColumn.StatRange.ToString();
+			string c2 = VDataColumn.Range.ToString();
 			if (chtEnum == ChartType.SimpleOrMultiChart)
 			{
 				c2 = VDataColumn.CuSumVRef.ToString();
@@ -710,24 +710,24 @@ namespace SelroVo
 			{
 				if (rangeChart == 1)
 				{
-					c2 = VDataColumn.StatR.ToString();
+					c2 = VDataColumn.MRange.ToString();
 				}
 				else if (rangeChart == 2)
 				{
-					c2 = VDataColumn.StatSigma.ToString();
+					c2 = VDataColumn.Sigma.ToString();
 				}
 			}
-			dict.Add(VDataColumn.StatRange.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(c2, DataColumnType.WithSpaces, cfg));
+			dict.Add(VDataColumn.Range.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(c2, DataColumnType.WithSpaces, cfg));
 
 
 			if (chtEnum == ChartType.SpcCombinationChart)
 			{
-				dict.Add(VDataColumn.StatR.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.StatR.ToString(), DataColumnType.WithSpaces, cfg));
+				dict.Add(VDataColumn.MRange.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(VDataColumn.MRange.ToString(), DataColumnType.WithSpaces, cfg));
 			}
 
-			// The last character of the Measurement name is cut off, leaving a base that gets
-			// numbered 1 to MaxTrace for each measurement column.
-			string meas = VDataColumn.Measurement.ToString().Substring(0, VDataColumn.Measurement.ToString().Length - 1); //base, need to add a number
+			// The last character of the trace column name UDL1 is cut off, leaving a base that gets
+			// numbered 1 to MaxTrace for each trace column.
+			string meas = VDataColumn.UDL1.ToString().Substring(0, VDataColumn.UDL1.ToString().Length - 1); //base, need to add a number
 			for (int i = 1; i < cfg.MaxTrace(false) + 1; i++)
 			{
 				dict.Add(meas + i.ToString(), JalleRio.DRANERELStrings.DataColumnHeader(meas + i.ToString(), DataColumnType.WithSpaces, cfg));

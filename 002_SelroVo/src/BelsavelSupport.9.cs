@@ -271,9 +271,9 @@ namespace SelroVo
             if (chtEnum == ChartType.CAStypeU && dt.Rows.Count > 0)
             {
                 ChartCalendar dt1 = new ChartCalendar();
-                dt1.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)xStart][VDataColumn.Time.ToString()].ToString()));
+                dt1.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)xStart][VDataColumn.DATETIME.ToString()].ToString()));
                 xStart = dt1.GetCalendarMsecs();
-                dt1.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)xwidth - 1][VDataColumn.Time.ToString()].ToString()));
+                dt1.SetDateTimeValue(HSIStrings.StrToDate(dt.Rows[(int)xwidth - 1][VDataColumn.DATETIME.ToString()].ToString()));
                 xwidth = dt1.GetCalendarMsecs();
             }
             else

@@ -584,11 +584,11 @@ namespace SelroVo
                 if (chartOptions.ShowMultCapData)
                 {
                     DataTable dtm = chtFamily.Data(i, ChartType.SpcMonitorTable);
-                    if (dtm.Columns.Contains(VDataColumn.SetUpValue.ToString()))
+                    if (dtm.Columns.Contains(VDataColumn.DATA1.ToString()))
                     {
                         foreach (DataRow dr in dtm.Rows)
                         {
-                            string strval = dr[VDataColumn.SetUpValue.ToString()].ToString();
+                            string strval = dr[VDataColumn.DATA1.ToString()].ToString();
                             Double alum2;
                             if (Double.TryParse(strval, out alum2))
                             {

@@ -796,7 +796,7 @@ namespace SelroVo
 				{
 					// Names that start with the variable column's base name, minus its last
 					// character, are treated as numbered value columns.
-					if (col.StartsWith(VDataColumn.VAR.ToString().Substring(0, VDataColumn.VAR.ToString().Length - 1)))
+					if (col.StartsWith(VDataColumn.UDL1.ToString().Substring(0, VDataColumn.UDL1.ToString().Length - 1)))
 						DisplayValues(col);
 					else
 					{
@@ -808,17 +808,17 @@ namespace SelroVo
 							case VDataColumn.ATIME:
 								DisplayValues(vd.ToString());
 								break;
-							case VDataColumn.TIME:
+							case VDataColumn.DATETIME:
 								DisplayTimeValues(vd.ToString());
 								break;
 							case VDataColumn.GRP:
 								break;
 							case VDataColumn.PROMPT:
 								break;
-							case VDataColumn.NOTES:
+							case VDataColumn.Note:
 								DisplayNotesValues(vd.ToString());
 								break;
-							case VDataColumn.RESND:
+							case VDataColumn.RowIndex:
 								DisplayRowIndexValues(vd.ToString());
 								break;
 							case VDataColumn.ARSN:
@@ -827,18 +827,18 @@ namespace SelroVo
 								break;
 							case VDataColumn.REC:
 								break;
-							case VDataColumn.OUT:
+							case VDataColumn.Outlier:
 								DisplayOutlierValues(vd.ToString());
 								break;
 							case VDataColumn.XBar:
 								DisplayCalculatedValues((int)CalculatedValueTypeEnumerator.XbarCalculatedValue, vd.ToString());
 								break;
-							case VDataColumn.RNG:
+							case VDataColumn.Range:
 								// XBar-S charts show a standard deviation row before the range
 								// row.
 								if (ChartData.chartType == ChartType.XBAR_S)
 								{
-									DisplayCalculatedValues((int)CalculatedValueTypeEnumerator.StdevCalculatedValue, VDataColumn.STD.ToString());
+									DisplayCalculatedValues((int)CalculatedValueTypeEnumerator.StdevCalculatedValue, VDataColumn.Sigma.ToString());
 								}
 								DisplayCalculatedValues((int)CalculatedValueTypeEnumerator.RangeCalculatedValue, vd.ToString());
 								break;
@@ -850,13 +850,13 @@ namespace SelroVo
 								DisplayValues(vd.ToString());
 								break;
 							case VDataColumn.EVENT:
-								DisplayCAValues(vd, VDataColumn.EVENT_LONG, chartData.EventToolTips);
+								DisplayCAValues(VDataColumn.ShortEvent, vd, chartData.EventToolTips);
 								break;
 							case VDataColumn.CAUSE:
-							DisplayCAValues(vd, VDataColumn.CAUSE_LONG, chartData.CauseToolTips);
+							DisplayCAValues(VDataColumn.ShortCause, vd, chartData.CauseToolTips);
 								break;
 							case VDataColumn.ACTIONTAKEN:
-							DisplayCAValues(vd, VDataColumn.ACTION_LONG, chartData.ActionToolTips);
+							DisplayCAValues(VDataColumn.ShortAction, vd, chartData.ActionToolTips);
 								break;
 							default:
 								break;
