@@ -12,7 +12,7 @@ namespace SelroVo
     {
         /// <summary>
         /// Draws the coloured sigma zones behind the charts for each limit group, as separate
-        /// horizontal bands per segment of the x axis. Rows flagged with vdBlockLimitsChange end
+        /// horizontal bands per segment of the x axis. Rows flagged with NewGroup end
         /// one segment. periods[k] supplies the limits for the k-th segment, and the period after
         /// the last flagged row covers the tail. So periods must hold at least one more entry than
         /// there are flagged rows.
@@ -31,7 +31,7 @@ namespace SelroVo
                 return;
             }
 
-            string strBlockLimitsChange = VDataColumn.vdBlockLimitsChange.ToString();
+            string strBlockLimitsChange = VDataColumn.NewGroup.ToString();
 
             // If the table has no limits-change column, no stripes are drawn at all, even when
             // groups exist.
@@ -54,10 +54,10 @@ namespace SelroVo
                 int index = 0;
                 foreach (DataRow dr in selDR)
                 {
-                    // A segment ends at the flagged row's group id shifted by addBlank, the number
-                    // of blank leading positions on the axis. For example, group id 12 with
+                    // A segment ends at the flagged row's row index shifted by addBlank, the number
+                    // of blank leading positions on the axis. For example, row index 12 with
                     // addBlank 2 ends the segment at x = 14.
-                    long endPoint = (int)dr[VDataColumn.GroupID.ToString()] + addBlank;
+                    long endPoint = (int)dr[VDataColumn.RowIndex.ToString()] + addBlank;
 
                     if (chtEnum == ChartType.Calendar)
                     {

@@ -42,8 +42,6 @@ namespace JalleRio
         /// Further column names used by the chart library (002) and the dialogs (004). They come after
         /// the names above, so Enum.Parse with ignoreCase finds the upper-case column names first.
         /// </summary>
-        vdBlockLimitsChange,
-        GroupID,
         P,
         XBarR,
         RR,
