@@ -45,7 +45,6 @@ namespace JalleRio
         P,
         XBarR,
         RR,
-        Data,
         CL,
         CuSumValue,
         CuSumVRef,
