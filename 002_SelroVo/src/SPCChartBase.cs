@@ -794,7 +794,7 @@ namespace SelroVo
 			{
 				foreach (string col in flexRows)
 				{
-					// Names that start with the variable column's base name, minus its last
+					// Names that start with the trace column's base name, minus its last
 					// character, are treated as numbered value columns.
 					if (col.StartsWith(VDataColumn.UDL1.ToString().Substring(0, VDataColumn.UDL1.ToString().Length - 1)))
 						DisplayValues(col);
