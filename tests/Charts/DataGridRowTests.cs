@@ -20,14 +20,7 @@ namespace Tests.Charts
         static ControlChartHost Make()
         {
             var h = new ControlChartHost("cc_datagridrows");
-            Assert.True(new SPCStandard(h.Db.Ado, h.Cfg, false) { PartNo = "ROD", SubGroupSize = 3, NumDecimals = 2, LowerSpec = 9, UpperSpec = 11 }.StoreStandard());
-            double[][] subgroups = { new[] { 9.8, 10.0, 10.2 }, new[] { 10.1, 10.3, 9.9 }, new[] { 10.0, 10.0, 10.4 } };
-            for (int i = 0; i < subgroups.Length; i++)
-            {
-                var d = new SPCData(h.Db.Ado, h.Cfg) { PartNo = "ROD", Datetime = DateTime.Today.AddDays(-1).AddMinutes(i).ToString("yyyyMMddHHmmss") };
-                for (int j = 0; j < 3; j++) d.SetData(j + 1, subgroups[i][j]);
-                Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
-            }
+            h.StoreSubgroups("ROD", 0, new[] { 9.8, 10.0, 10.2 }, new[] { 10.1, 10.3, 9.9 }, new[] { 10.0, 10.0, 10.4 });
             Tests.Support.CfgTables.Create(h.Db, TableName.Hsirpt);
             return h;
         }

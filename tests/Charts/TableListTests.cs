@@ -64,6 +64,8 @@ namespace Tests.Charts
             Assert.Equal("X-Bar", g.Columns["XBar"].HeaderText);
             // X-bar and range to one decimal more than the standard's 2.
             Assert.Equal(new[] { "4.000", "4.000" }, new[] { "XBar", "Range" }.Select(c => g.Rows[1].Cells[c].FormattedValue.ToString()));
+            // The data values to the standard's 2 decimals.
+            Assert.Equal(new[] { "2.00", "4.00", "4.00", "6.00" }, new[] { "DATA1", "DATA2", "DATA3", "DATA4" }.Select(c => g.Rows[1].Cells[c].FormattedValue.ToString()));
             Assert.Equal(2, t.CurrentRowIndex());
         }
 
@@ -137,6 +139,16 @@ namespace Tests.Charts
             string[] lines = t.GetText().Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
             Assert.Contains("SHAFT", lines[0].Split('\t'));
             Assert.Equal(new[] { "2.00", "4.00", "4.00", "6.00" }, lines[3].Split('\t').Skip(2).Take(4));
+        }
+
+        [Fact]
+        public void MultiRetrievalTableShowsTheSubgroupMeanWhenChosen()
+        {
+            ChartOptions options = host.Options(true);
+            options.MultDataTableColumns = 2;
+            HSIDataTable t = Table(DataColumnType.MultSPC);
+            Fill(t, "SHAFT", options: options);
+            Assert.Equal(new[] { "2.500", "4.000", "4.000" }, t.DataGrid().Rows.Cast<DataGridViewRow>().Select(r => r.Cells["R0XBar"].FormattedValue.ToString()));
         }
 
         [Fact]
