@@ -55,7 +55,7 @@ namespace Tests.Dialogs
             Assert.Equal(10, debugger.Variables["b"]);
             debugger.TryResume();
             // The final variables follow the Stopped status.
-            WaitFor(() => Equals(debugger.Variables["newstat"], 30));
+            WaitFor(() => debugger.Variables.TryGetValue("newstat", out object newstat) && Equals(newstat, 30));
             Assert.Equal(DebuggerModel.DebuggerStatus.Stopped, debugger.Status);
             // The console is read every 50 ms.
             WaitFor(() => debugger.ConsoleOutput.Trim() == "10");
@@ -78,7 +78,9 @@ namespace Tests.Dialogs
             debugger.Step();
             Assert.Equal(DebuggerModel.DebuggerStatus.Stopped, debugger.Status);
 
-            // Stop ends a paused run where it is.
+            // Stop ends a paused run where it is. The errored run's thread may still be finishing
+            // in its engine, so this run takes its own.
+            debugger = new DebuggerModel(new StatsEngineDebug(session.Main, true));
             debugger.Code = "a = 1\nb = 2\n";
             debugger.DebuggingBreakpoints.Add(2);
             debugger.Start();
@@ -134,7 +136,7 @@ namespace Tests.Dialogs
             Assert.False(editor.SaveEnabled);
             Assert.Throws<InvalidOperationException>(() => editor.ItemDisplayed = null);
             editor.OnPlay.Execute(null);
-            WaitFor(() => Equals(debugger.Variables["newstat"], 2));
+            WaitFor(() => debugger.Variables.TryGetValue("newstat", out object newstat) && Equals(newstat, 2));
             Assert.Equal(DesignEditorModel.DesignEditorMode.Gen2Code, editor.EditorMode);
 
             // Without lock rights a locked design is shown but cannot be edited or run.

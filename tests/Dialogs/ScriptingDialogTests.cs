@@ -154,6 +154,7 @@ namespace Tests.Dialogs
                 Assert.Contains("newstat = 7", Variables(dbg));
 
                 // An error is shown with its line and leaves the variables of the failing line.
+                Assert.True(PumpUntil(() => !Field<System.Threading.Thread>(dbg, "EngThread").IsAlive));
                 dbg.Code = "x = 1\ny = x / 0\nz = 2\n";
                 Field<Button>(dbg, "StartBtn").PerformClick();
                 Assert.True(PumpUntil(() => status.Text == "Stopped" && Field<Button>(dbg, "StartBtn").Enabled));
