@@ -19,16 +19,12 @@ namespace SelroVo
         }
 
         /// <summary>
-        /// Y axis label choice (YAxisLabel), in the order of CfgStr.ylabitems: defects per unit,
-        /// per million, per hundred units, yield (shown in percent), first pass yield.
+        /// Y axis label choice (YAxisLabel), in the order of CfgStr.ylabitems: entry 3 plots the
+        /// DPU values in percent.
         /// </summary>
         internal enum Labels
         {
-            DefectsPerUnit = 0,
-            DefectsPerMillion = 1,
-            DefectsPerHundred = 2,
-            Percent = 3,
-            FirstPassYield = 4
+            Percent = 3
         }
     }
 }

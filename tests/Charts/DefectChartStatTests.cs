@@ -42,14 +42,25 @@ namespace Tests.Charts
         }
 
         [Fact]
-        public void DpuModelPlotsThePerMillionColumnAsItIsForDefectsPerMillion()
+        public void DpuModelTitlesPerMillionAndScalesItsPointsAsItsLimitsPerBillion()
         {
-            host.Cfg.SetInt(CfgItem.ylab.ToString(), 1);
+            // PANEL: one sample of 20 units, 4 of them nonconforming with one defect each.
+            Assert.True(new DMSStandard(host.Db.Ado, host.Cfg, "PANEL", "PAINT") { SampleSize = 20 }.StoreStandard());
+            var d = new DMSData(host.Db.Ado, host.Cfg) { PartNo = "PANEL", Process = "PAINT", Datetime = System.DateTime.Today.AddDays(-1).ToString("yyyyMMddHHmmss"), SampleSize = 20, NCU = 4 };
+            d.SetDefectID(1, 1);
+            d.SetDefectCount(1, 4);
+            Assert.Equal(StoreResult.Success, d.StoreData(DuplicateAction.Return));
             var request = new ChartRequest(null, new ChartInfo { type = new List<ChartType> { ChartType.DmsDPUChart }, dpu = new DPUOptions { index = "1" } });
-            DPU dpu = RTCDDpu.Convert(host.Cfg, host.Family(false, ChartType.DmsDPUChart, "BOX\tPAINT"), request);
+            DPU perMillion = RTCDDpu.Convert(host.Cfg, host.Family(false, ChartType.DmsDPUChart, "PANEL\tPAINT"), request);
+            host.Cfg.SetInt(CfgItem.ylab.ToString(), 1);
+            host.Cfg.SetInt(CfgItem.dpulimits.ToString(), 1);
+            DPU perBillion = RTCDDpu.Convert(host.Cfg, host.Family(false, ChartType.DmsDPUChart, "PANEL\tPAINT"), request);
             host.Cfg.SetInt(CfgItem.ylab.ToString(), 0);
+            host.Cfg.SetInt(CfgItem.dpulimits.ToString(), 0);
 
-            Assert.Equal(1200000, dpu.Values.Single().Y);
+            Assert.Equal("Defects per Million", perMillion.YAxis);
+            // 4 in 20 is 200,000,000 per billion, under the upper limit 0.2 + 3 * sqrt(0.2 * 0.8 / 20) on the same scale.
+            Assert.Equal(new double?[] { 200000000, 468328157.3 }, new[] { perBillion.Values.Single().Y, perBillion.ControlLimits.Upper.Single() });
         }
 
         [Fact]

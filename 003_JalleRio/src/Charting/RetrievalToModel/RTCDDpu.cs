@@ -84,8 +84,8 @@ namespace JalleRio.Charting.RetrievalToModel
                     dpuData.YAxisLabelPrefix = RegionInfo.CurrentRegion.CurrencySymbol;
                     break;
                 default:
-                    if (ylab == 1) //DPM
-                        defaultMultiplier = null;
+                    if (ylab == 1) //DPB
+                        defaultMultiplier = 0.001;
                     else if (ylab == 2) //DPK
                         defaultMultiplier = 1000;
                     else if (ylab >= 3) //Percetage
