@@ -33,7 +33,7 @@ namespace SelroVo
             // Set the performance item conversion variables
             spcPC.Init(chartOptions.PerfChtGraph, chartOptions.PerfChtValue, grps.Count, chartOptions.PerfChtShowData,
                 chartOptions.SmartLimits, chartOptions.PerfChtShowAll, chartOptions.PerfChtBoxValues, numDecs, chartOptions.PerfChtDispSpecValues,
-                allPopStats.StatValue(VStatItem.Std_INDUS), allPopStats.StatValue(VStatItem.Std_INDLS));
+                allPopStats.StatValue(VStatItem.Std_SCALELO), allPopStats.StatValue(VStatItem.Std_SCALEHI));
 
             // Default to using the mean
             spcPC.UseMedian = false;
