@@ -1046,10 +1046,10 @@ namespace JalleRio
                 if (node.Nodes.Count == 0)
                 {
                     var data = (NodeData)node.Tag;
-                    // The && binds tighter than ||, so ChartSkin leaves always get the menu, while
+                    // The && binds tighter than ||, so chart skin leaves always get the menu, while
                     // Std_ leaves get it only when they show an image.
                     if (data.Key.StartsWith("Std_") && node.ImageIndex != -1 ||
-                        data.Key == CfgItem.chtskindefaultspc.ToString())
+                        data.Key == CfgItem.chtskindefaultspc.ToString() || data.Key == CfgItem.chtskindefaultdms.ToString())
                     {
                         var cm = new ContextMenu();
                         cm.MenuItems.Add(Properties.Resources.UseDefault, this.popStd);
@@ -1075,7 +1075,7 @@ namespace JalleRio
             {
                 // "Use default" sets the chart skin to none, and sets any other standard back to
                 // its original value.
-                if (saveNode.Name == CfgItem.chtskindefaultspc.ToString())
+                if (saveNode.Name == CfgItem.chtskindefaultspc.ToString() || saveNode.Name == CfgItem.chtskindefaultdms.ToString())
                 {
                     var data = (NodeData)saveNode.Tag;
                     data.Value = CfgStr.chtskinnone;

@@ -219,11 +219,10 @@ namespace JalleRio
 
             }
 
-            else if(data.Key == CfgItem.chtskindefaultspc.ToString() || data.Key == CfgItem.ReportChartSkin.ToString())
+            else if(data.Key == CfgItem.chtskindefaultspc.ToString() || data.Key == CfgItem.chtskindefaultdms.ToString() || data.Key == CfgItem.ReportChartSkin.ToString())
             {
                 // print skins need to be picked from a list
-                bool isChart = (data.Key == CfgItem.ReportChartSkin.ToString());
-                ChartSkinSelectDlg dlg = new ChartSkinSelectDlg(!isChart, data.Value.ToString(), Main.Config());
+                ChartSkinSelectDlg dlg = new ChartSkinSelectDlg(data.Key != CfgItem.chtskindefaultdms.ToString(), data.Value.ToString(), Main.Config());
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
                     data.Value = dlg.getSelection();

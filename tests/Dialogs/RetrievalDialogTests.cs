@@ -117,31 +117,33 @@ namespace Tests.Dialogs
             }
         }
 
-        [Fact]
-        public void SpcChartSkinNodeOffersAndReturnsTheSpcSkins()
+        [Theory]
+        [InlineData(true, "Night shift")]
+        [InlineData(false, "Defects")]
+        public void ChartSkinNodeOffersAndReturnsTheSkinsOfItsFamily(bool spc, string skin)
         {
             CfgTables.Create(db, TableName.Hsirpt);
             var rpt = new JalleRio.Retrieval.HSIReport(db.Ado, cfg, "SPC MANAGER");
             rpt.Upsert("Night shift", JalleRio.Retrieval.HSIReportType.ChtSkinSPC, "<skin/>");
             rpt.Upsert("Defects", JalleRio.Retrieval.HSIReportType.ChtSkinDMS, "<skin/>");
             string chosen = null;
-            var dlg = new RetrDlg(new RetrChoices(true), new RetrDlgOptions(RetrDlgOptions.RetrMode.DynamicDesktops));
+            var dlg = new RetrDlg(new RetrChoices(spc), new RetrDlgOptions(RetrDlgOptions.RetrMode.DynamicDesktops));
             Next<RetrDlg>(d =>
             {
                 Next<ChartSkinSelectDlg>(s =>
                 {
                     ListBox list = Field<ListBox>(s, "skinsList");
-                    Assert.Equal(new[] { CfgStr.chtskinnone, "Night shift" }, list.Items.Cast<object>().Select(x => x.ToString()));
-                    list.SelectedItem = "Night shift";
+                    Assert.Equal(new[] { CfgStr.chtskinnone, skin }, list.Items.Cast<object>().Select(x => x.ToString()));
+                    list.SelectedItem = skin;
                     Field<Button>(s, "okayBtn").PerformClick();
                 });
-                Field<TreeView>(d, "tvSettings").SelectedNode = FindNode(Field<TreeView>(d, "tvSettings").Nodes, CfgItem.chtskindefaultspc.ToString());
+                Field<TreeView>(d, "tvSettings").SelectedNode = FindNode(Field<TreeView>(d, "tvSettings").Nodes, (spc ? CfgItem.chtskindefaultspc : CfgItem.chtskindefaultdms).ToString());
                 d.editSelectedNode();
                 chosen = d.RetrChoices().ChartSkin;
                 d.Close();
             });
             Show(dlg);
-            Assert.Equal("Night shift", chosen);
+            Assert.Equal(skin, chosen);
         }
 
         [Theory]
