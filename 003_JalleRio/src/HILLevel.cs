@@ -14,8 +14,8 @@ namespace JalleRio
         DenyAccess = 0,
         NotSet = -1,
         /// <summary>
-        /// Names used by the chart library (002), the dialogs (004) and the programs; each has its own value.
+        /// The level that may lock and unlock script designs, the dialogs' (004) name for FullAccess.
         /// </summary>
-        HILDESIGN = 5
+        HILDESIGN = FullAccess
     }
 }

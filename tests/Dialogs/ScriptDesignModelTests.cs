@@ -148,6 +148,23 @@ namespace Tests.Dialogs
             ScriptStorage.Delete(session.Main.ado, session.Main.cfg, DesignType.Inspection, "Edited");
         }
 
+        [Fact]
+        public void SpcManagerLocksAndUnlocksADesign()
+        {
+            DesignItemModel item = StoredDesign("Lockable", "x = 1");
+            var debugger = new DebuggerModel(new StatsEngineDebug(session.Main, true));
+            // The lock right as DesignManagerModel passes it (its design list needs WPF, which does not run here).
+            var editor = new DesignEditorModel(debugger, new CodeEditorModel(debugger, (CodeCompletionWpf)null),
+                session.Main.hil.HILLevelEnum(HILType.HILUSER) == HILLevel.HILDESIGN);
+            editor.ItemDisplayed = item;
+            Assert.True(editor.LockEnabled);
+            editor.OnLock.Execute(null);
+            Assert.True(item.Locked);
+            editor.OnLock.Execute(null);
+            Assert.False(item.Locked);
+            ScriptStorage.Delete(session.Main.ado, session.Main.cfg, DesignType.Inspection, "Lockable");
+        }
+
         DesignItemModel StoredDesignFromStore(string name)
         {
             ScriptDesign listed = ScriptStorage.GetList(session.Main.ado, session.Main.cfg, DesignType.Inspection, false, null).Single(x => x.Name == name);

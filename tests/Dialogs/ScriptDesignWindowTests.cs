@@ -33,6 +33,7 @@ namespace Tests.Dialogs
             var buttons = XDocument.Load(dir + "Controls/DesignEditor.xaml").Descendants().Where(e => e.Name.LocalName == "Button").ToList();
             Assert.Equal(typeof(DesignEditorModel).GetProperties().Where(p => p.PropertyType == typeof(ICommand)).Select(p => "{Binding " + p.Name + "}").OrderBy(c => c),
                 buttons.Select(b => (string)b.Attribute("Command")).OrderBy(c => c));
+            Assert.Equal("{Binding LockTooltip}", (string)buttons.Single(b => (string)b.Attribute("Command") == "{Binding OnLock}").Attribute("Content"));
             Assert.All(buttons.Attributes().Where(a => a.Value.StartsWith("{Binding")), a => Assert.NotNull(Bound(typeof(DesignEditorModel), a.Value)));
         }
     }

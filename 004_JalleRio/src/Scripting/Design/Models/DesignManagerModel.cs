@@ -38,7 +38,8 @@ namespace JalleRio.Scripting.Design.Models
         /// <summary>
         /// Builds the list, editor and debugger models, wires their events and commands, then
         /// selects the first design so the editor opens with content. The design-level flag passed
-        /// to the editor is true only when the current user's HIL level is HILDESIGN.
+        /// to the editor is true only when the current user's HILUSER level is HILDESIGN, that is
+        /// FullAccess, as the full-rights role has it.
         /// </summary>
         public DesignManagerModel( DesignType dtype, HSIMain main, IDebuggable engine = null )
         {
