@@ -447,17 +447,19 @@ namespace JalleRio
 
         /// <summary>
         /// Header for a data column: a text from the column header resources, else the database
-        /// column's configured label (part, trace, data ...), else the name itself.
+        /// column's configured label (part, trace, data ...), else the name itself. For the SPC and
+        /// DMS data and grid types (the column picker's) a name that neither the header resources
+        /// (some hold only the name) nor a label knows is no column of the data: its header is empty.
         /// </summary>
         public static string DataColumnHeader(object column, DataColumnType type, HSICfg cfg)
         {
             string name = column.ToString();
             bool dms = type.ToString().IndexOf("DMS", StringComparison.OrdinalIgnoreCase) >= 0
                 || type == DataColumnType.DPUDetail || type == DataColumnType.ParetoDetail || type == DataColumnType.OEEDetail;
-            string text = dms
-                ? resourceText(name, DColumnHeader.ResourceManager, DetColumnHeader.ResourceManager)
-                : resourceText(name, VColumnHeader.ResourceManager, DetColumnHeader.ResourceManager);
-            return text ?? cfg.NiceDataBaseColumnName(name);
+            System.Resources.ResourceManager rm = dms ? DColumnHeader.ResourceManager : VColumnHeader.ResourceManager;
+            string text = resourceText(name, rm, DetColumnHeader.ResourceManager) ?? cfg.NiceDataBaseColumnName(name);
+            bool dataColumn = type == DataColumnType.SPCData || type == DataColumnType.DMSData || type == DataColumnType.SPCGrid || type == DataColumnType.DMSGrid;
+            return dataColumn && text.Equals(name, StringComparison.OrdinalIgnoreCase) && rm.GetString(name) == null && DetColumnHeader.ResourceManager.GetString(name) == null ? string.Empty : text;
         }
 
         /// <summary>Header for a detail column (DDetailColumn name).</summary>
