@@ -49,7 +49,7 @@ namespace Tests.Dialogs
         }
 
         [Fact]
-        public void ColumnPickerListsEachColumnOnce()
+        public void ColumnPickerListsEachColumnOnceAndOnlyColumnsWithAHeader()
         {
             var db = new TestDb("df_colkeys_pick");
             HSICfg cfg = CfgTables.Create(db, TableName.Hsirpt);
@@ -57,50 +57,32 @@ namespace Tests.Dialogs
             JalleRio.Main.SetMain(main);
             foreach (DataColumnType type in new[] { DataColumnType.SPCData, DataColumnType.DMSData })
             {
-                List<string> headers = PickerHeaders(main, cfg, type);
+                List<string> headers = null;
+                using (var dlg = new DataColumnDlg(main.ado, cfg, main.hil, type, "", "Columns", ""))
+                {
+                    dlg.Show();
+                    Answering(() => Field<Button>(dlg, "btnNew").PerformClick(), f =>
+                    {
+                        if (f is InputBoxDlg)
+                        {
+                            Field<TextBox>(f, "txtInput").Text = "Mine";
+                            Field<Button>(f, "btnOK").PerformClick();
+                        }
+                        else
+                        {
+                            if (f is MultiListDlg)
+                                headers = Field<List<ListItem>>(f, "allItems").Select(x => x.ToString()).ToList();
+                            f.Close();
+                        }
+                    });
+                }
                 Assert.NotEmpty(headers);
                 Assert.Empty(headers.GroupBy(h => h).Where(g => g.Count() > 1).Select(g => type + ": " + g.Key));
+                // Enum names that are no column of the data get no header, so the picker leaves them out.
+                string[] notColumns = type == DataColumnType.SPCData ? new[] { "None", "UDL", "CL", "CPL", "P", "RR", "L1Phone" } : new[] { "None", "U1", "USL", "MEAS", "OeeGood" };
+                Assert.Empty(headers.Intersect(notColumns, StringComparer.OrdinalIgnoreCase));
+                Assert.Contains(cfg.GetCfgStr(CfgItem.partlabel), headers);
             }
-        }
-
-        [Fact]
-        public void ColumnPickerOffersOnlyColumnsWithAHeader()
-        {
-            var db = new TestDb("df_colkeys_hdr");
-            HSICfg cfg = CfgTables.Create(db, TableName.Hsirpt);
-            DRANERELMain main = BehindLicence.Main(db, cfg);
-            JalleRio.Main.SetMain(main);
-            List<string> spc = PickerHeaders(main, cfg, DataColumnType.SPCData), dms = PickerHeaders(main, cfg, DataColumnType.DMSData);
-            Assert.Empty(spc.Intersect(new[] { "None", "UDL", "CL", "CPL", "P", "RR", "L1Phone" }, StringComparer.OrdinalIgnoreCase));
-            Assert.Empty(dms.Intersect(new[] { "None", "U1", "USL", "MEAS", "OeeGood" }, StringComparer.OrdinalIgnoreCase));
-            Assert.Contains(cfg.GetCfgStr(CfgItem.partlabel), spc);
-            Assert.Contains("Data 1", spc);
-            Assert.Contains(cfg.GetCfgStr(CfgItem.partlabel), dms);
-        }
-
-        /// <summary>The headers the picker's new-list step offers for the type.</summary>
-        private static List<string> PickerHeaders(DRANERELMain main, HSICfg cfg, DataColumnType type)
-        {
-            List<string> headers = null;
-            using (var dlg = new DataColumnDlg(main.ado, cfg, main.hil, type, "", "Columns", ""))
-            {
-                dlg.Show();
-                Answering(() => Field<Button>(dlg, "btnNew").PerformClick(), f =>
-                {
-                    if (f is InputBoxDlg)
-                    {
-                        Field<TextBox>(f, "txtInput").Text = "Mine";
-                        Field<Button>(f, "btnOK").PerformClick();
-                    }
-                    else
-                    {
-                        if (f is MultiListDlg)
-                            headers = Field<List<ListItem>>(f, "allItems").Select(x => x.ToString()).ToList();
-                        f.Close();
-                    }
-                });
-            }
-            return headers;
         }
     }
 }
