@@ -35,8 +35,9 @@ namespace DraneRel
 
             // The kit's folders are in the folder DraneRel starts in, beside configuration.xml.
             string importPath = Environment.CurrentDirectory + @"\Import\";
-            // Without the Import folder nothing is imported, and this message is the whole result.
-            if(!Directory.Exists(importPath)){ return "Unable to find the kit folders."; }
+            // Without the Import folder or its 20 and 23 subfolders nothing is imported, and this
+            // message is the whole result.
+            if(!Directory.Exists(importPath) || !Directory.Exists(importPath + @"20\") || !Directory.Exists(importPath + @"23\")){ return "Unable to find the kit folders."; }
             List<string> cpzs = getfiles(importPath, "CPZ");
             // The 20 and 23 subfolders are each handled by their own import routine.
             List<string> cpx20 = getfiles(importPath + @"20\", "CPX");
