@@ -148,9 +148,9 @@ namespace SelroVo
 					int numalarms = alarmList.Count;
 					for (int i = 0; i < numalarms; i++)
 					{
-						// Every entry in the alarm list must be a NotesLabel, or this cast throws.
-						NotesLabel tempalarmlabel = (NotesLabel)this.alarmList[i];
-						if (tempalarmlabel.CheckIntersection(mouseloc, objinfo))
+						// Entries in the alarm list that are not a NotesLabel are skipped.
+						NotesLabel tempalarmlabel = this.alarmList[i] as NotesLabel;
+						if (tempalarmlabel != null && tempalarmlabel.CheckIntersection(mouseloc, objinfo))
 						{
 							this.TempGraphics = this.ChartObjComponent.CreateGraphics();
 							this.selectedObj = tempalarmlabel;
