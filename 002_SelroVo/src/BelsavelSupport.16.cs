@@ -500,8 +500,12 @@ namespace SelroVo
             } else if (this.dtNote != null) {
                 s = dtNote.GetText();
             }
-            // With no source set, this puts an empty string on the clipboard.
-            Clipboard.SetText(s);
+            // With no source set, or empty text, the clipboard is cleared.
+            if (s.Length > 0) {
+                Clipboard.SetText(s);
+            } else {
+                Clipboard.Clear();
+            }
         }
 
         public void ClipboardRtf()
@@ -795,9 +799,8 @@ namespace SelroVo
                 if (todo && statsList.Count > 0) {
                     foreach (int statistic in statsList) {
                         if (isSPC) {
-                            // In SPC reports, int.MaxValue entries get no column, but the row loop
-                            // still adds a value for them. This assumes such entries are not
-                            // present when rows are filled.
+                            // In SPC reports, int.MaxValue entries get no column, and the row loop
+                            // skips them too.
                             if (statistic != int.MaxValue) {
                                 string statLabel = chtFamily.StatLabel(0, statistic).Trim();
                                 int ix = 1;
@@ -826,6 +829,9 @@ namespace SelroVo
                         if (!(chartOptions.SkipNoDataMultCharts || chtFamily.DynamicDesktop) || chtFamily.Data(retrInd, ChartType.Default).Rows.Count > 0) {
                             List<string> row = new List<string>();
                             foreach (int statistic in statsList) {
+                                if (isSPC && statistic == int.MaxValue) {
+                                    continue;
+                                }
                                 row.Add(chtFamily.StatStr(retrInd, statistic).Trim());
                             }
                             dt.Rows.Add(row.ToArray());
