@@ -80,7 +80,7 @@ namespace SelroVo
             statsList = new StatisticsList();
             statsList.SystemWide = main.sys;
 
-            ((ChartView)uc).PreferredSize = new Size(1000, 645);   // This will set the height and width of the UserControl
+            if (uc is ChartView) ((ChartView)uc).PreferredSize = new Size(1000, 645);   // This will set the height and width of the UserControl
             if (uc is ChartView)
                 ((ChartView)uc).GiveOOMMsg = false;  // turn off since we don't draw a table on the graph screen
 
