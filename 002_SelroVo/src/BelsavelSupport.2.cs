@@ -119,9 +119,9 @@ namespace SelroVo
                         dt.Columns.Add(ChartStr.Group, typeof(string));
                         foreach (int iStat in repStats)
                         {
-                            // int.MaxValue entries in the report list get no column here, yet the
-                            // row loop below still adds a value for every entry. So the row arrays
-                            // line up with these columns only when no such entry is present.
+                            // int.MaxValue entries in the report list get no column here, and the
+                            // row loop below skips them too. So the row arrays line up with these
+                            // columns.
                             if (iStat != int.MaxValue)
                             {
                                 string stTest = chtFamily.StatLabel(0, iStat).Trim();
@@ -300,7 +300,8 @@ namespace SelroVo
                             dataRow.Add(translate[i.ToString()]);
 
                             foreach (int iStat in repStats)
-                                dataRow.Add(grps[i].StatStr(iStat).Trim());
+                                if (iStat != int.MaxValue)
+                                    dataRow.Add(grps[i].StatStr(iStat).Trim());
 
                             dt.Rows.Add(dataRow.ToArray());
                         }
