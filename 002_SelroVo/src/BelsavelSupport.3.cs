@@ -278,7 +278,7 @@ namespace SelroVo
             // which skips empty retrievals.
             string[] strings = this.chtFamily.SmartLabels();
             int count = 0;
-            for (int rnd = 0; rnd < this.chtFamily.RetrievalCount(); rnd++)
+            for (int rnd = 0; rnd < this.chtFamily.RetrievalCount() && count < numCharts; rnd++)
             {
                 if ((chartOptions.SkipNoDataMultCharts || this.chtFamily.DynamicDesktop) &&
                     this.chtFamily.Data(rnd, chtEnum).Rows.Count == 0)
