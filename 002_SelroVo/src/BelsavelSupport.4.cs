@@ -341,7 +341,7 @@ namespace SelroVo
                 {
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
-                        if (curveArray.Length >= i)
+                        if (curveArray.Length > i)
                         {
                             spcCLPODBarLSL.ControlLimitRecord.SetControlLimitValue(curveArray[i]);
                         }
