@@ -25,9 +25,9 @@ namespace SelroVo
             if (spcOEE.ChtType.ToString().Contains("Avail"))
                 footerText += items[1];
             else if (spcOEE.ChtType.ToString().Contains("Perf"))
-                footerText += items[2];
-            else if (spcOEE.ChtType.ToString().Contains("Qual"))
                 footerText += items[3];
+            else if (spcOEE.ChtType.ToString().Contains("Qual"))
+                footerText += items[2];
             else if (spcOEE.ChtType.ToString().Contains("Combined"))
                 footerText = "Average " + items[0] + ", " + items[1] + ", " + items[2] + ", " + items[3];
             else
