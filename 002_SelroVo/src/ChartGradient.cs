@@ -134,10 +134,11 @@ namespace SelroVo {
                 if (gradientColors.Length >= 2) {
                     int interpColorLength = Math.Min(gradientColors.Length, gradientBreakpoints.Length);
                     ColorBlend colorBlend = new ColorBlend(interpColorLength);
-                    // Both arrays are assigned whole, so the blend holds every color and every
-                    // breakpoint. InterpolationColors accepts them only when the two have equal
-                    // length.
-                    colorBlend.Colors = gradientColors;
+                    // Both arrays are cut to the shorter of the two lengths, since
+                    // InterpolationColors accepts them only when the two have equal length.
+                    Color[] blendColors = gradientColors;
+                    Array.Resize(ref blendColors, interpColorLength);
+                    colorBlend.Colors = blendColors;
                     float[] blendPositions = new float[gradientBreakpoints.Length];
                     int i;
                     switch (gradientMode) {
@@ -224,6 +225,7 @@ namespace SelroVo {
                         ((float)gradientDirection));
                     // GDI+ rejects a color blend whose positions do not start at 0 and end at 1,
                     // so the ends are forced regardless of mode or supplied breakpoints.
+                    Array.Resize(ref blendPositions, interpColorLength);
                     blendPositions[0] = 0.0F;
                     blendPositions[blendPositions.Length - 1] = 1.0F;
                     colorBlend.Positions = blendPositions;
