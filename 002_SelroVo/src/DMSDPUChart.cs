@@ -86,8 +86,8 @@ namespace SelroVo
         public DMSDPUChart(int charttype, int numcategories, int numsamplespersubgroup, int numdatapointsinview, double timeincrementminutes)
         {
             InitializeComponent();
-            // This path does not call InitDefaults, so the layout positions and margins set there
-            // are not applied.
+            // Defaults are applied first; the chart type argument then replaces the default type.
+            InitDefaults();
             InitDMSDPUChart(charttype, numcategories, numsamplespersubgroup, numdatapointsinview, timeincrementminutes);
         }
 
