@@ -74,7 +74,8 @@ namespace SelroVo
 		{
 			this.populationArray.RemoveAt(el);
 			this.bwDictArray.RemoveAt(el);
-			this.drawArray.RemoveAt(el);
+			if (this.drawArray.Count > el+1)
+				this.drawArray.RemoveAt(el+1);
 			return populationArray.Count;
 		}
 
@@ -197,9 +198,9 @@ namespace SelroVo
 			this.nonnormalGroupDataset = nonnormalDataset;
 			if (scatterPlotDataset != null)
 			{
-				// scatterPlot is only created by the constructors that take a transform, and it is
-				// dereferenced here whenever any point was added.
-				if (this.scatterPlotDataset.NumberDatapoints > 0)
+				// scatterPlot is only created by the constructors that take a transform; without it
+				// the points are not handed on.
+				if (this.scatterPlotDataset.NumberDatapoints > 0 && this.scatterPlot != null)
 				{
 					this.scatterPlot.SetDataset(scatterPlotDataset);
 					this.scatterPlot.ScatterPlotSymbol = this.scatterPlotSymbol;
@@ -546,6 +547,11 @@ namespace SelroVo
 				if (source.scatterPlotDataset != null)			scatterPlotDataset = (SimpleDataset)source.scatterPlotDataset.Clone();
 				if (source.scatterPlot != null)					scatterPlot = (SimpleScatterPlot)source.scatterPlot.Clone();
 				outlierToolTipFormat = source.outlierToolTipFormat;
+				graphType = source.graphType;
+				useMedian = source.useMedian;
+				drawNumericValues = source.drawNumericValues;
+				unnormalizedGroupDataset = source.unnormalizedGroupDataset;
+				nonnormalGroupDataset = source.nonnormalGroupDataset;
 				processedBW = false; // reset because we don't know what it was like on the source!
 			}
 		}
@@ -592,7 +598,7 @@ namespace SelroVo
 
 			for (int i = 0; i < maxpoints; i++)
 			{
-				if (DisplayDataset.CheckValidGroupData(chartObjScale, i) && drawArray.Count > i && (string)drawArray[i] == "True")
+				if (DisplayDataset.CheckValidGroupData(chartObjScale, i) && drawArray.Count > i+fastClipOffset && (string)drawArray[i+fastClipOffset] == "True")
 				{
 					this.SegmentAttributesSet(i+fastClipOffset);
 					yT = yca[0][i];
@@ -622,7 +628,7 @@ namespace SelroVo
 
 					if (drawNumericValues)
 					{
-						DoubleArray2D unnormalValues = this.unnormalizedGroupDataset.YGroupData;
+						DoubleArray2D unnormalValues = this.unnormalizedGroupDataset.GetFastClipDataset("",chartObjScale,fastClipMode,0,ref fastClipOffset).YGroupData;
 						Point2D offset = CalcShowValueOffsets(6);
 						double avgoffx = xra[i] + offset.X;
 
@@ -742,9 +748,9 @@ namespace SelroVo
 
 			for (int i = 0; i < maxpoints; i++)
 			{
-				if (DisplayDataset.CheckValidGroupData(chartObjScale, i) && drawArray.Count > i && (string)drawArray[i] != "False")
+				if (DisplayDataset.CheckValidGroupData(chartObjScale, i) && drawArray.Count > i+fastClipOffset && (string)drawArray[i+fastClipOffset] != "False")
 				{
-					if ((string)drawArray[i] == "Nonnormal")
+					if ((string)drawArray[i+fastClipOffset] == "Nonnormal")
 					{
 						this.drawDRANERELCurveNN(g2,path,i);
 					}
@@ -791,7 +797,7 @@ namespace SelroVo
 
 						// don't draw a "horizontal line" in the bar,
 						// this is a normal distribution, because there is no mean.
-						if ((string)this.drawArray[i] != "NormalNoMean")
+						if ((string)this.drawArray[i+fastClipOffset] != "NormalNoMean")
 						{
 							drawPoint = new Point2D(xS,midPoint);
 							last = new Point2D(xE,midPoint);
