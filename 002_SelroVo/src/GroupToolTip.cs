@@ -101,9 +101,9 @@ namespace SelroVo
 
               toolTipGraphics = chartObjComponent.CreateGraphics();
 
-              if (nearestPoint.nearestPointIndex >= 0)
+              if (nearestobj.nearestPointIndex >= 0)
               {
-                nearestDataValue = (Point2D)nearestPoint.nearestPoint.Clone();     // Save the nearest data point clicked
+                nearestDataValue = (Point2D)nearestobj.nearestPoint.Clone();     // Save the nearest data point clicked
 
                 if (dataToolTipFormat != 0)
                 {
