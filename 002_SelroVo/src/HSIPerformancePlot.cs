@@ -56,7 +56,8 @@ namespace SelroVo
 		{
 			populationArray.RemoveAt(el);
 			bwDictArray.RemoveAt(el);
-			drawArray.RemoveAt(el);
+			if (drawArray.Count > el + 1)
+				drawArray.RemoveAt(el + 1);
 			return populationArray.Count;
 		}
 
@@ -110,10 +111,9 @@ namespace SelroVo
 
 			if (scatterPlotDataset != null)
 			{
-				if (scatterPlotDataset.NumberDatapoints > 0)
+				// scatterPlot exists only when a constructor taking a PhysicalCoordinates set it up.
+				if (scatterPlotDataset.NumberDatapoints > 0 && scatterPlot != null)
 				{
-					// Requires scatterPlot to exist, which only the constructors taking a
-					// PhysicalCoordinates set up.
 					scatterPlot.SetDataset(scatterPlotDataset);
 					scatterPlot.ScatterPlotSymbol = scatterPlotSymbol;
 					scatterPlot.ChartObjAttributes = symbolAttributes;
@@ -421,6 +421,8 @@ namespace SelroVo
 				if (source.scatterPlot != null)
 					scatterPlot = (SimpleScatterPlot) source.scatterPlot.Clone();
 				outlierToolTipFormat = source.outlierToolTipFormat;
+				graphType = source.graphType;
+				nonnormalGroupDataset = source.nonnormalGroupDataset;
 				processedBW = false;
 			}
 		}
@@ -476,7 +478,7 @@ namespace SelroVo
 			{
 				// CheckValidData checks for valid data within the
 				// specified range
-				if (DisplayDataset.CheckValidGroupData(chartObjScale,i) && drawArray.Count > i && (string)drawArray[i]=="True")
+				if (DisplayDataset.CheckValidGroupData(chartObjScale,i) && drawArray.Count > i + fastClipOffset && (string)drawArray[i + fastClipOffset]=="True")
 				{
 					// actually draws the cross bar as well as the color of the "fill"
 					SegmentAttributesSet(i + fastClipOffset);
@@ -625,9 +627,9 @@ namespace SelroVo
 			{
 				// CheckValidData checks for valid data within the
 				// specified range
-				if (DisplayDataset.CheckValidGroupData(chartObjScale, i) && drawArray.Count>i && (string)drawArray[i]!="False")
+				if (DisplayDataset.CheckValidGroupData(chartObjScale, i) && drawArray.Count>i + fastClipOffset && (string)drawArray[i + fastClipOffset]!="False")
 				{
-					if ((string)drawArray[i]=="Nonnormal")
+					if ((string)drawArray[i + fastClipOffset]=="Nonnormal")
 					{
 						drawHSICurveNN(g2,path,i);
 					}
@@ -672,7 +674,7 @@ namespace SelroVo
 						path.Reset();
 						
 						// "NormalNoMean" entries get the curve but no horizontal mean line.
-						if((string)drawArray[i] != "NormalNoMean")
+						if((string)drawArray[i + fastClipOffset] != "NormalNoMean")
 						{
 							p = new Point2D((xs), mean);
 							q = new Point2D((xe), mean);
@@ -689,12 +691,13 @@ namespace SelroVo
 
 		private void drawHSICurveNN(Graphics g2, GraphicsPath path, int idx)
 		{
-			// This reassigns DisplayDataset and fastClipOffset, so code after the call in
-			// DrawHSICurve sees the nonnormal dataset.
-			DisplayDataset = nonnormalGroupDataset.GetFastClipDataset("",chartObjScale,fastClipMode,0, ref fastClipOffset);
-			DoubleArray xData = DisplayDataset.XData;
-			DoubleArray2D yData = DisplayDataset.YGroupData;
-			int numDatapoints = DisplayDataset.GetNumberDatapoints();
+			// The nonnormal dataset is clipped into a local, so DisplayDataset and fastClipOffset
+			// stay as DrawHSICurve set them.
+			int nnClipOffset = fastClipOffset;
+			GroupDataset nnDataset = nonnormalGroupDataset.GetFastClipDataset("",chartObjScale,fastClipMode,0, ref nnClipOffset);
+			DoubleArray xData = nnDataset.XData;
+			DoubleArray2D yData = nnDataset.YGroupData;
+			int numDatapoints = nnDataset.GetNumberDatapoints();
 			double hw = barWidth/2;
 			// prepare "drawing information"
 			int numIncr = 100;
