@@ -189,7 +189,7 @@ namespace SelroVo
 
 				if(selectedPlotObj.BoundingBoxRect.IntersectsWith(hitTestRect))
 				{
-					toolTipGraphics = chartObjComponent.CreateGraphics();
+					if(toolTipGraphics == null) toolTipGraphics = chartObjComponent.CreateGraphics();
 					// Drawing happens only on the first hit, so moving inside the object does not
 					// redraw the tooltip on every mouse move. ReleaseDefaultHoverToolTip resets
 					// the flag once the mouse leaves.
@@ -360,9 +360,11 @@ namespace SelroVo
 			// PopItUp creates a new timer on every call and keeps only the latest in t. The sec
 			// value is read later, when the first tick fires.
 			seconds = sec;
+			if(t != null) t.Dispose();
 			
 			// Create a timer with a 500 msecond interval.
 			t = new System.Timers.Timer(500); 
+			t.SynchronizingObject = chartObjComponent;
 			t.Elapsed += new System.Timers.ElapsedEventHandler(OnTimerEvent);
 			t.Enabled = true;
 		}
@@ -380,7 +382,7 @@ namespace SelroVo
 				selectedCoordinateSystem = selectedPlotObj.GetChartObjScale();
 				actualCursorPosition = selectedCoordinateSystem.ConvertCoord(selectedPlotObj.GetPositionType(),graphPoint,PhysicalTransform.DEV_POS);
 
-				toolTipGraphics = chartObjComponent.CreateGraphics();
+				if(toolTipGraphics == null) toolTipGraphics = chartObjComponent.CreateGraphics();
 				if(!tooltipActive){
 					Draw(toolTipGraphics);
 				}
@@ -389,11 +391,11 @@ namespace SelroVo
 
 
 		/// <summary>
-		/// System.Timers.Timer raises Elapsed on a thread-pool thread, not on the UI thread of the
-		/// ChartView.
+		/// The timer's SynchronizingObject is the ChartView, so Elapsed is raised on its UI thread.
 		/// </summary>
 		private void OnTimerEvent(Object source, System.Timers.ElapsedEventArgs e)
 		{
+			if(source != t) return;
 			// The 500 ms interval marks the first tick: that tick draws the tooltip and then swaps
 			// the interval for the display time, so any later tick takes the else branch, stops
 			// the timer and erases the tooltip.
@@ -406,6 +408,7 @@ namespace SelroVo
 			else   
 			{
 				t.Enabled = false; 
+				t.Dispose();
 				ReleaseDefaultHoverToolTip();			
 			}
 			
