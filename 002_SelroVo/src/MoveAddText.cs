@@ -194,8 +194,12 @@ namespace SelroVo
 						chartObjScale.EndXORMode(chartObjComponent);
 
 						PhysicalCoordinates objScale = selectedObj.GetChartObjScale();
-						if(objScale == null)
+						if(objScale == null) {
+							chartObjComponent.TurnOnAllListners();
+							tempGraphics = null;
+							selectedObj = null;
 							return;
+						}
 
 						// Both points are converted into the object's own position type, so the
 						// shift is in the units MoveRel expects.
