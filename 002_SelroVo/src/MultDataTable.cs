@@ -199,18 +199,18 @@ namespace SelroVo
         int extraDatCol;
         string rCol;
         AddPNColumns(ref newDT, retrIdx, statIdx, dataCols, rData, out extraDatCol, out rCol, chartOptions.ColorDataWithRTF);
-        // This rewrites the caller's list. Later retrievals look up the renamed range column
-        // (MovingRan or StdDevData) directly.
+        // The row lookup uses this retrieval's own range column (MovingRan, StdDevData or Range).
+        string matchCol = dataCols[0];
         if (dataCols[0] == rangeCol) //update dataCol as per default chart name of moving range
         {
-          dataCols[0] = rCol;
+          matchCol = rCol;
         }
 
         //add a row for each row in the data table for this retrieval.
         foreach (DataRow dr in rData.Rows)
         {
           // Retrieval 0 never matches, so every one of its rows becomes a new row.
-          DataRow fuzzyRow = fuzzyDataRow(dr, newDT, sharedTrace, dataCols[0], retrIdx);
+          DataRow fuzzyRow = fuzzyDataRow(dr, newDT, sharedTrace, matchCol, retrIdx);
           if (fuzzyRow == null)
           {
             //add the new row
@@ -471,7 +471,7 @@ namespace SelroVo
             matchRows = matchRows.Where(myrow =>
             {
               Int64 curRowDate;
-              if (Int64.TryParse(myrow.Field<string>(dateTimeCol), out curRowDate))
+              if (Int64.TryParse(PadDate(myrow.Field<string>(dateTimeCol)), out curRowDate))
               {
                 return curRowDate > (dtVal - fuzzyDate);
               }
@@ -481,7 +481,7 @@ namespace SelroVo
             matchRows = matchRows.Where(myrow =>
             {
               Int64 curRowDate;
-              if (Int64.TryParse(myrow.Field<string>(dateTimeCol), out curRowDate))
+              if (Int64.TryParse(PadDate(myrow.Field<string>(dateTimeCol)), out curRowDate))
               {
                 return curRowDate < (dtVal + fuzzyDate);
               }
@@ -513,9 +513,9 @@ namespace SelroVo
         // Picks the row whose date is nearest stdRow's date. On a tie, the earlier row wins.
         DataRow mostsimRow = foundRows[0];
         string thisDT = mostsimRow[dateTimeCol].ToString();
-        if (thisDT.Length < 17)
+        if (thisDT.Length < 16)
         {
-          thisDT += new string('0', 17 - thisDT.Length);
+          thisDT += new string('0', 16 - thisDT.Length);
         }
         if (Int64.TryParse(thisDT, out newdt))
         {
@@ -524,9 +524,9 @@ namespace SelroVo
         for (int x = 1; x < foundRows.Length; x++)
         {
           thisDT = foundRows[x][dateTimeCol].ToString();
-          if (thisDT.Length < 17)
+          if (thisDT.Length < 16)
           {
-            thisDT += new string('0', 17 - thisDT.Length);
+            thisDT += new string('0', 16 - thisDT.Length);
           }
           if (Int64.TryParse(thisDT, out newdt))
           {
@@ -544,6 +544,15 @@ namespace SelroVo
       }
 
       return null;
+    }
+
+    private static string PadDate(string date)
+    {
+      if (date != null && date.Length < 16)
+      {
+        date += new string('0', 16 - date.Length);
+      }
+      return date;
     }
 
     /// <summary>
