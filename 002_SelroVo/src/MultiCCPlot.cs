@@ -39,6 +39,7 @@ namespace SelroVo
 				//call base copy
 				base.Copy(source);
                 lineMarkerSymbol = source.lineMarkerSymbol;
+                doMarkers = source.doMarkers;
                 if (source.symbolAttributes != null) symbolAttributes = (ChartAttribute)source.symbolAttributes.Clone();
 			}
 		}  
@@ -212,7 +213,10 @@ namespace SelroVo
 					{
 						if(ydata[k,i] == rBadDataValue) continue;
 						// draw symbol
-						charSym.SetLocation(xdata[i], ydata[k,i], 1);
+						if(barOrient == 0)
+							charSym.SetLocation(ydata[k,i], xdata[i], 1);
+						else
+							charSym.SetLocation(xdata[i], ydata[k,i], 1);
 						charSym.Draw(g2);
 					}
 
