@@ -52,6 +52,10 @@ namespace SelroVo
                 InitDefaults();
                 base.Copy(source);
                 axisLabelsDecimalPos = source.axisLabelsDecimalPos;
+                lowerLimit = source.lowerLimit;
+                upperLimit = source.upperLimit;
+                meanLimit = source.meanLimit;
+                validLimits = source.validLimits;
             }
         }
 
