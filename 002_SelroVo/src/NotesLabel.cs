@@ -79,6 +79,10 @@ namespace SelroVo
             if (source != null)
             {
                 base.Copy(source);
+                this.shortString = source.shortString;
+                this.longString = source.longString;
+                this.longStringEnable = source.longStringEnable;
+                this.stringIndex = source.stringIndex;
             }
         }
 
