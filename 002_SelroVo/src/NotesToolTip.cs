@@ -69,7 +69,7 @@ namespace SelroVo
         }
         internal Point2D startMouseLocation = new Point2D();
         internal Point2D endMouseLocation = new Point2D();
-        internal NotesLabel selectedObj = new NotesLabel();
+        internal NotesLabel selectedObj = null;
         internal System.Collections.ArrayList notesList = new System.Collections.ArrayList();
         /// <summary>
         /// Guards the MouseDown handler so it is attached only once, however often the box is
