@@ -835,7 +835,7 @@ namespace SelroVo
 
                     fulltext.selectedPlotObj = this.legend;
 
-                    SetCurrentMouseListener(fulltext);
+                    AddMouseListener(fulltext);
                 }
         }
 
