@@ -15,7 +15,7 @@ namespace SelroVo
             chartObjClipping = (int)ClipTypeEnum.PLOT;
             // Moves can target one segment or all points. The two enum values are added into a
             // single mask.
-            moveableType = (int)(MoveableTypeEnum.SEGMENT + MoveableTypeEnum.ALLPOINTS);
+            moveableType = (int)MoveableTypeEnum.SEGMENT + (int)MoveableTypeEnum.ALLPOINTS;
         }
         public override int ErrorCheck(int nerror)
         {
@@ -210,8 +210,8 @@ namespace SelroVo
             int numPts = 0;
             Rectangle2D barRect = new Rectangle2D();
             numPts = this.DisplayDataset.GetNumberDatapoints();
-            DoubleArray xData = this.DisplayDataset.XData;
-            DoubleArray yData = this.DisplayDataset.YData;
+            DoubleArray xData = this.coordinateSwap ? this.DisplayDataset.YData : this.DisplayDataset.XData;
+            DoubleArray yData = this.coordinateSwap ? this.DisplayDataset.XData : this.DisplayDataset.YData;
             Point2D actPoint = this.chartObjScale.ConvertCoord((int)CoordinateTypeEnum.PHYSICAL,
                 testpoint, (int)CoordinateTypeEnum.WORLD);
             for (int i = 0; i < numPts; i++)
