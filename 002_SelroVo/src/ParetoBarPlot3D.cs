@@ -171,11 +171,11 @@ namespace SelroVo
                             xplot.Add(barRect.X + barRect.Width);
                             xplot.Add(barRect.X);
 
-                            yplot.Add(barRect.Height);
-                            yplot.Add(barRect.Height + shadeOffset);
-                            yplot.Add(barRect.Height + shadeOffset);
-                            yplot.Add(barRect.Height);
-                            yplot.Add(barRect.Height);
+                            yplot.Add(barRect.Y + barRect.Height);
+                            yplot.Add(barRect.Y + barRect.Height + shadeOffset);
+                            yplot.Add(barRect.Y + barRect.Height + shadeOffset);
+                            yplot.Add(barRect.Y + barRect.Height);
+                            yplot.Add(barRect.Y + barRect.Height);
                         }
  
                         else
@@ -184,11 +184,11 @@ namespace SelroVo
                             // gives 1. shadeOffset is the bar's far Y edge, Y + Height.
                             shadeLength = chartObjScale.ScaleStopX * 0.02;
                             shadeOffset = barRect.Y + barRect.Height;
-                            xplot.Add(0);
-                            xplot.Add(shadeLength);
-                            xplot.Add(barRect.Width + shadeLength);
-                            xplot.Add(barRect.Width);
-                            xplot.Add(0);
+                            xplot.Add(barRect.X);
+                            xplot.Add(barRect.X + shadeLength);
+                            xplot.Add(barRect.X + barRect.Width + shadeLength);
+                            xplot.Add(barRect.X + barRect.Width);
+                            xplot.Add(barRect.X);
 
                             yplot.Add(shadeOffset);
                             yplot.Add(Math.Round(shadeOffset));
@@ -223,19 +223,19 @@ namespace SelroVo
                             xplot.Add(barRect.X + barRect.Width);
 
                             yplot.Add(barRect.Y);
-                            yplot.Add(barRect.Height);
-                            yplot.Add(barRect.Height + shadeOffset);
-                            yplot.Add(shadeOffset);
+                            yplot.Add(barRect.Y + barRect.Height);
+                            yplot.Add(barRect.Y + barRect.Height + shadeOffset);
+                            yplot.Add(barRect.Y + shadeOffset);
                             yplot.Add(barRect.Y);
                         }
 
                         else
                         {
-                            xplot.Add(barRect.Width);
-                            xplot.Add(barRect.Width);
-                            xplot.Add(barRect.Width + shadeLength);
-                            xplot.Add(barRect.Width + shadeLength);
-                            xplot.Add(barRect.Width);
+                            xplot.Add(barRect.X + barRect.Width);
+                            xplot.Add(barRect.X + barRect.Width);
+                            xplot.Add(barRect.X + barRect.Width + shadeLength);
+                            xplot.Add(barRect.X + barRect.Width + shadeLength);
+                            xplot.Add(barRect.X + barRect.Width);
 
                             yplot.Add(barRect.Y);
                             yplot.Add(shadeOffset);
@@ -337,8 +337,8 @@ namespace SelroVo
             int numPts = 0;
             Rectangle2D barRect = new Rectangle2D();
             numPts = this.DisplayDataset.GetNumberDatapoints();
-            DoubleArray xData = this.DisplayDataset.XData;
-            DoubleArray yData = this.DisplayDataset.YData;
+            DoubleArray xData = this.coordinateSwap ? this.DisplayDataset.YData : this.DisplayDataset.XData;
+            DoubleArray yData = this.coordinateSwap ? this.DisplayDataset.XData : this.DisplayDataset.YData;
             Point2D actPoint = this.chartObjScale.ConvertCoord((int)CoordinateTypeEnum.PHYSICAL,
                 testpoint, (int)CoordinateTypeEnum.WORLD);
             for (int i = 0; i < numPts; i++)
