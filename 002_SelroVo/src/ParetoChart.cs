@@ -267,7 +267,7 @@ namespace SelroVo
 
         /// <summary>
         /// While true, BuildChart reuses the existing datasets instead of re-sorting; setting
-        /// BarOrient clears it.
+        /// BarOrient or changing the categories clears it.
         /// </summary>
         internal bool
             datasetInitFlag = false;
@@ -600,6 +600,7 @@ namespace SelroVo
             BarLabelStrings.Clear();
             CumulativeLineValues.Clear();
             CumulativeLabelStrings.Clear();
+            datasetInitFlag = false;
         }
 
 
@@ -838,7 +839,7 @@ namespace SelroVo
             bool leaveFirst = false;
 
             // don't sort other
-            if (stringitems[ct - 1].StartsWith(JalleRio.ChartStr.OtherBar))
+            if (ct > 0 && stringitems[ct - 1].StartsWith(JalleRio.ChartStr.OtherBar))
             {
                 ct -= 1;
                 leaveFirst = true;
@@ -931,6 +932,7 @@ namespace SelroVo
             BarLabelStrings.Add(barLabel);
             CumulativeLineValues.Add(cumulativeValue);
             CumulativeLabelStrings.Add(cumulativeLabel);
+            datasetInitFlag = false;
 
             catNumber = BarCountValues.Length - 1;
 
@@ -2225,9 +2227,9 @@ namespace SelroVo
             // matching bar is coloured.
             string key = item.Trim();
 
-            for (int i = 0; i < BarLabelStrings.Length; i++)
+            for (int i = 0; i < sortedCategoryStrings.Length; i++)
             {
-                string val = BarLabelStrings[i].Trim();
+                string val = sortedCategoryStrings[i].Trim();
                 if (paretoVal && val.Contains("  "))
                 {
                     val = val.Substring(0, val.LastIndexOf("  "));
@@ -2235,6 +2237,9 @@ namespace SelroVo
 
                 if (val == key)
                 {
+                    // setBarColor counts horizontal bars from the end of the sorted order.
+                    if (barOrient != NBarPlot.ORIENTATION_VERTICAL)
+                        i = sortedCategoryStrings.Length - i - 1;
                     setBarColor(i, newBarColor, hatchStyle, backColor);
                     return;
                 }
@@ -2243,7 +2248,8 @@ namespace SelroVo
 
 
         /// <summary>
-        /// Colours one bar by its position in BarLabelStrings. HatchStyle.Percent90 is treated as a
+        /// Colours one bar by its position in sortedCategoryStrings, counted from the end for
+        /// horizontal bars (as BarClick is). HatchStyle.Percent90 is treated as a
         /// request for a solid fill; any other style is drawn as a hatch over backColor.
         /// </summary>
         private void setBarColor(int index, Color newBarColor
@@ -2296,7 +2302,7 @@ namespace SelroVo
 
             if (this.BarPlot.segmentColorMode)
             {
-                for (int i = 0; i < BarLabelStrings.Length; i++)
+                for (int i = 0; i < sortedCategoryStrings.Length; i++)
                 {
 
                     ChartAttribute attrib;
@@ -2306,10 +2312,8 @@ namespace SelroVo
                     }
                     else
                     {
-                        // This uses the same reversed segment index as setBarColor for horizontal
-                        // bars.
-                        attrib = this.HbarPlot.GetSegmentAttributes(
-                            this.BarLabelStrings.Length - i - 1);
+                        // Segments follow the dataset, which is in sortedCategoryStrings order.
+                        attrib = this.HbarPlot.GetSegmentAttributes(i);
                     }
 
                     if (attrib != null
@@ -2318,7 +2322,7 @@ namespace SelroVo
                         || attrib.FillColor.B != dataColor.B))
                     {
 
-                        string key = BarLabelStrings[i];
+                        string key = sortedCategoryStrings[i];
 
                         if (paretoVal && key.Contains("  "))
                         {
