@@ -208,7 +208,7 @@ namespace SelroVo
 			// Create background frames for plot and graphCoordinates
 			// The Backgrounds are used to change colors of their particular areas
 			graphBackground = new Background(CoordinateSystem, 0, Color.White);
-			plotBackground = new Background(CoordinateSystem, 0, Color.White);
+			plotBackground = new Background(CoordinateSystem, 1, Color.White);
 
 
 			// Create and initiate axes 
