@@ -206,6 +206,7 @@ namespace SelroVo
 
         public ProbabilityCoordinates(double rX1, double rY1, double rX2, double rY2)
         {
+            InitDefaults();
             SetCoordinateBounds(rX1, rY1, rX2, rY2);
         }
 
