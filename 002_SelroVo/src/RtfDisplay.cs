@@ -272,7 +272,7 @@ namespace SelroVo
             ev.HasMorePages = printIndex < rtb.TextLength && printIndex > 0;
             // Resets after the last page, so the next print or preview starts from the first
             // character again.
-            if (printIndex >= rtb.TextLength - 1)
+            if (!ev.HasMorePages)
             { // done
                 printIndex = 0;
             }
