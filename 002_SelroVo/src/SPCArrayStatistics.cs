@@ -202,14 +202,15 @@ public class SPCArrayStatistics : ChartObj
     double returnValue = 0.0;
     // useN selects the population divisor N; otherwise the divisor is N-1. A single value with
     // useN false gives N = 0, so it returns 0.
-    int N = useN ? r.Length : (r.Length - 1);
+    int numGood = r.Length - GetNumBad(r);
+    int N = useN ? numGood : (numGood - 1);
     if (N > 0)
     {
       sum2 = GetSSQ(r);
       mean = GetMean(r);
-      // Computes sum of squares minus n·mean². Here n counts every element, including bad ones.
+      // Computes sum of squares minus n·mean². Here n counts only the good values.
       // Math.Abs hides tiny negative rounding results.
-      returnValue = Math.Abs((sum2- ((double)r.Length) *mean*mean)/N);
+      returnValue = Math.Abs((sum2- ((double)numGood) *mean*mean)/N);
     }
     return returnValue;
   }
