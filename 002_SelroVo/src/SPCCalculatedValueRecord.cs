@@ -507,9 +507,9 @@ namespace SelroVo
                     newval = ChartSupport.GetMaximum(v);
                     break;
                 case SPC_PERCENT_DEFECTIVE_PARTS_CALC:
-                    // Stored per-group values are fractions here and only scaled to a percentage
-                    // at the end.
-                    newval = 100 * SPCArrayStatistics.GetMean(v);
+                    // Stored per-group values are already percentages, so their mean is used as
+                    // is.
+                    newval = SPCArrayStatistics.GetMean(v);
                     break;
                 case SPC_FRACTION_DEFECTIVE_PARTS_CALC:
                     newval = SPCArrayStatistics.GetMean(v);
@@ -538,7 +538,7 @@ namespace SelroVo
                     newval = SPCArrayStatistics.GetMean(v);
                     break;
                 case SPC_PERCENT_DEFECTS_CALC:
-                    newval = 100 * SPCArrayStatistics.GetMean(v);
+                    newval = SPCArrayStatistics.GetMean(v);
                     break;
                 case SPC_FRACTION_DEFECTS_CALC:
                     newval = SPCArrayStatistics.GetMean(v);
@@ -669,6 +669,9 @@ namespace SelroVo
                     // Mean and deviation VSS cases still weight by v.Length even in this overload.
                     samplesPerGroup.Add(v.Length);
                     break;
+                case SPC_MEAN_N_MINUS_1_CALC:
+                    newval = SPCArrayStatistics.GetSum(v) / (v.Length - 1);
+                    break;
                 case SPC_MEDIAN_CALC:
                     newval = SPCArrayStatistics.GetMedian(v);
                     break;
@@ -787,15 +790,29 @@ namespace SelroVo
         {
             double newval = 0;
             DoubleArray validcalculatedvalues = new DoubleArray();
+            IntArray allgroups = samplesPerGroup;
+            IntArray validgroups = new IntArray();
 
 	        // only use valid values for statistics
 	        for(int i=0;i<calculatedValues.Length;i++)
 		        if(validValueFlags[i])
+                {
 			        validcalculatedvalues.Add(calculatedValues[i]);
+                    if (i < allgroups.Length)
+                        validgroups.Add(allgroups[i]);
+                }
 
-            // The filtered list is passed to the instance method, so the VSS cases still index
-            // samplesPerGroup by position in this filtered list.
-            newval = CalculateHistoryStatistic(validcalculatedvalues, stattype);
+            // The group sizes are filtered together with the values, so the VSS cases weight
+            // each valid value by its own group size.
+            samplesPerGroup = validgroups;
+            try
+            {
+                newval = CalculateHistoryStatistic(validcalculatedvalues, stattype);
+            }
+            finally
+            {
+                samplesPerGroup = allgroups;
+            }
             return (newval);
         }
 
@@ -843,12 +860,13 @@ namespace SelroVo
             }
             set
             {
-                // Appends to history without adding a validity flag, so history and flags can
-                // differ in length after this.
+                // Appends to history together with a validity flag, so history and flags keep
+                // the same length.
                 calculatedValue = value;
                 // keep all calculations so they can be used to calculate even more
                 // elaborate data transformed values.
                 calculatedValues.Add(calculatedValue);
+                validValueFlags.Add(true);
             }
         }
 
