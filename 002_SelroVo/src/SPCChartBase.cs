@@ -172,9 +172,13 @@ namespace SelroVo
 
 				// The copy gets a new scroll bar and timer rather than sharing the source's
 				// controls; only the interval is copied.
+				this.Controls.Remove(this.hScrollBar1);
 				this.hScrollBar1 = new HScrollBar();
+				this.hScrollBar1.ValueChanged += new System.EventHandler(this.hScrollBar1_ValueChanged);
+				this.Controls.Add(this.hScrollBar1);
 				this.timer1 = new System.Windows.Forms.Timer();
 				this.timer1.Interval = source.timer1.Interval;
+				this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
 
 				scrollbarPos = source.scrollbarPos;
 
@@ -579,7 +583,8 @@ namespace SelroVo
                     chartData.NotesToolTips.NotesString = chartData.notesString;
 				}
 
-				chartData.NotesToolTips.SetEnable(enableNotesToolTip);
+				if (chartData.NotesToolTips != null)
+					chartData.NotesToolTips.SetEnable(enableNotesToolTip);
 
 				for (int i = chartData.datatableStartIndex; i < chartData.datatableStopIndex; i++)
 				{
@@ -645,7 +650,7 @@ namespace SelroVo
 					chartData.XBarToolTips.TTList.Clear();
 				}
 
-				if (val == (int)CalculatedValueTypeEnumerator.XbarCalculatedValue)
+				if (val == (int)CalculatedValueTypeEnumerator.XbarCalculatedValue && chartData.XBarToolTips != null)
 				{
 					chartData.XBarToolTips.SetEnable(enableXBarToolTip);
 				}
@@ -714,7 +719,8 @@ namespace SelroVo
 				chartTable.AddStringItem(ChartData.colimnLabels[vCol]);
 				chartTable.CurrentColumnPosition = graphStartPosX;
 
-				chartData.XBarToolTips.SetEnable(enableXBarToolTip);
+				if (chartData.XBarToolTips != null)
+					chartData.XBarToolTips.SetEnable(enableXBarToolTip);
 
 				for (int i = chartData.datatableStartIndex; i < chartData.datatableStopIndex; i++)
 				{
@@ -972,7 +978,8 @@ namespace SelroVo
 				chartData.OutToolTips.TTList.Clear();
 			}
 
-			chartData.OutToolTips.SetEnable(enableOutlierToolTip);
+			if (chartData.OutToolTips != null)
+				chartData.OutToolTips.SetEnable(enableOutlierToolTip);
 
 			for (int i = chartData.datatableStartIndex; i < chartData.datatableStopIndex; i++)
 			{
@@ -1296,7 +1303,7 @@ namespace SelroVo
 
 					chartobjects.frequencyHistogramChart.ChartOrientation = (int)FreqHistTypeEnumerator.VertHistogram;
 					chartobjects.frequencyHistogramChart.InitFrequencyHistogram(scaleTicks, frequencyPoints, null);
-					chartobjects.frequencyHistogramChart.GraphBorder = new Rectangle2D(hz, f.Y, hw, f.Height);
+					chartobjects.frequencyHistogramChart.GraphBorder = new Rectangle2D(hz, f.Y, hw - hz, f.Height);
 					chartobjects.frequencyHistogramChart.ThreeD = false;
 				}
 
