@@ -428,9 +428,8 @@ namespace SelroVo
 
                 if (chartPosition == SPC_CONTROL_TARGET)
                 {
-                    // The guard checks for 2 or more records, but index 2 is read below, so
-                    // exactly two records throws.
-                    if (parentSPCChartBase.ChartData.controlLimitValues.Count >= 2)
+                    // The guard checks for 3 or more records, since index 2 is read below.
+                    if (parentSPCChartBase.ChartData.controlLimitValues.Count >= 3)
                     {
                         processVariableData = new SPCControlPlotObjectData(SPC_MEASURED_VARIABLE);
                         processVariableData2 = new SPCControlPlotObjectData(SPC_MEASURED_VARIABLE);
@@ -448,9 +447,9 @@ namespace SelroVo
                 {
                     if (parentSPCChartBase.ChartData.numControlCharts > 1)
                     {
-                        // The same pattern applies here: 5 or more is required, yet index 5 is
-                        // read. The tertiary branch requires 8 and reads index 8.
-                        if (parentSPCChartBase.ChartData.controlLimitValues.Count >= 5)
+                        // The same pattern applies here: 6 or more are required, as index 5 is
+                        // read. The tertiary branch requires 9 and reads index 8.
+                        if (parentSPCChartBase.ChartData.controlLimitValues.Count >= 6)
                         {
                             processVariableData = new SPCControlPlotObjectData(SPC_MEASURED_VARIABLE);
                             processVariableData2 = new SPCControlPlotObjectData(SPC_MEASURED_VARIABLE);
@@ -469,7 +468,7 @@ namespace SelroVo
                 {
                     if (parentSPCChartBase.ChartData.numControlCharts > 1)
                     {
-                        if (parentSPCChartBase.ChartData.controlLimitValues.Count >= 8)
+                        if (parentSPCChartBase.ChartData.controlLimitValues.Count >= 9)
                         {
                             processVariableData = new SPCControlPlotObjectData(SPC_MEASURED_VARIABLE);
                             processVariableData2 = new SPCControlPlotObjectData(SPC_MEASURED_VARIABLE);
@@ -746,7 +745,7 @@ namespace SelroVo
                     ucl1.AlarmRule = 4;
                     AddAdditionalControlLimit(ucl1, SPC_UPPER_GATE_LIMIT, oneSigma);
 
-                    SPCControlLimitRecord upperrun = new SPCControlLimitRecord(chartdata, calcvalue, 1, 0.0, "Target", "Secondary Chart: WE Upper Limit Rule #4 Violation");
+                    SPCControlLimitRecord upperrun = new SPCControlLimitRecord(chartdata, calcvalue, 2, 0.0, "Target", "Secondary Chart: WE Upper Limit Rule #4 Violation");
                     upperrun.AlarmRule = 8;
                     AddAdditionalControlLimit(upperrun, SPC_UPPER_IND_LIMIT, oneSigma, false);
                 }
