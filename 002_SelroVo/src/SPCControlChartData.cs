@@ -3682,8 +3682,8 @@ namespace SelroVo
 		}
 
 		/// <summary>
-		/// Keeps the CUSUM state consistent. Every calculated record gets the mean and k, slot 2
-		/// gets +h as the upper limit and slot 1 gets -h as the lower limit.
+		/// Keeps the CUSUM state consistent. Every calculated record gets the mean and k; on a
+		/// CUSUM chart slot 2 gets +h as the upper limit and slot 1 gets -h as the lower limit.
 		/// </summary>
 		internal void UpdateCusumParams(double mean, double kvalue, double hvalue)
 		{
@@ -3696,8 +3696,11 @@ namespace SelroVo
 			}
 
 
-			SetControlLimitValue(2, hvalue);
-			SetControlLimitValue(1, -hvalue);
+			if(spcChartType == TABCUSUM_CHART)
+			{
+				SetControlLimitValue(2, hvalue);
+				SetControlLimitValue(1, -hvalue);
+			}
 			processMean = mean;
 			cusumKValue = kvalue;
 			cusumHValue = hvalue;
