@@ -396,7 +396,7 @@ namespace SelroVo
 			if (currentalarmrule > SPC_DEFAULT_CONTROL_RULE)
 				wealarm = WEControlRuleCheck(index);
 			else
-				wealarm = CheckAlarm(newvalue);
+				return CheckAlarm(newvalue);
 			
 			this.prevAlarmState = this.alarmState;
 			this.alarmState = wealarm;
