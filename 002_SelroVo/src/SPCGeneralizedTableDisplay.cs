@@ -209,9 +209,9 @@ namespace SelroVo
 			rect.SetFrameFromDiagonal(startx, starty, stopx, stopy);
 			GraphicsPath bound = new GraphicsPath();
 			bound.AddRectangle(rect.GetRectangleF());
-			// The rectangle is built in defaultCoordinates with DEVICE positioning, the same scale
+			// The rectangle is built in defaultCoordinates with normalized graph positioning, the same scale
 			// given to every label, so bars and text line up.
-			ChartShape shape1 = new ChartShape(defaultCoordinates, bound, PhysicalCoordinates.DEVICE, 0.0, 0.0, PhysicalCoordinates.DEVICE, DrawingTools.Belsavel_None);
+			ChartShape shape1 = new ChartShape(defaultCoordinates, bound, PhysicalCoordinates.NORM_GRAPH_POS, 0.0, 0.0, PhysicalCoordinates.NORM_GRAPH_POS, DrawingTools.Belsavel_None);
 			shape1.SetChartObjAttributes(attrib1);
 			chartVu.AddChartObject(shape1);
 		}
