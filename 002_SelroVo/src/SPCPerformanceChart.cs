@@ -244,10 +244,14 @@ namespace SelroVo
                 this.mean = source.mean;
                 this.numDecs = source.numDecs;
                 this.showBoxValues = source.showBoxValues;
+                this.dispSpecValues = source.dispSpecValues;
+                this.scaleLo = source.scaleLo;
+                this.scaleHi = source.scaleHi;
+                this.limitDict = new Dictionary<string, double>(source.limitDict);
 
-                this.lowerSpecLabel = (string)source.lowerSpecLabel.Clone();
-                this.upperSpecLabel = (string)source.upperSpecLabel.Clone();
-                this.nominalSpecLabel = (string)source.nominalSpecLabel.Clone();
+                this.lowerSpecLabel = source.lowerSpecLabel;
+                this.upperSpecLabel = source.upperSpecLabel;
+                this.nominalSpecLabel = source.nominalSpecLabel;
 
                 specLabelFont = (Font)(source.SpecLabelFont.Clone());
                 specLabelColor = source.SpecLabelColor;
