@@ -112,6 +112,7 @@ namespace SelroVo
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			InitDefaults();
 			this.InitSPCTimeAttributeControlChart(charttype, numcategories, numsamplespersubgroup, numdatapointsinview, timeincrementminutes);
 		}
 
