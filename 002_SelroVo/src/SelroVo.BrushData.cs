@@ -284,7 +284,7 @@ namespace SelroVo
                         // Otherwise x is taken as the point index. With min x 2.3 and max x 5.0,
                         // i1 is 3 and i2 is 5, so points 3 and 4 are tested. A point exactly on
                         // the right edge is left out.
-                        int i1 = Convert.ToInt32(Math.Ceiling(brushMinLocation.GetX()));
+                        int i1 = Math.Max(0, Convert.ToInt32(Math.Ceiling(brushMinLocation.GetX())));
                         int i2 = Convert.ToInt32(Math.Ceiling(brushMaxLocation.GetX()));
                         for (int ii = i1; ii < i2; ii++)
                         {
