@@ -40,6 +40,7 @@ namespace SelroVo
 			if(source == null)
 				return;
 			base.Copy(source);
+			threeD = source.threeD;
 		}
 
 		public override object Clone()
@@ -194,26 +195,26 @@ namespace SelroVo
                             xcoor.Add(barrect.X+barrect.Width);
                             xcoor.Add(barrect.X);
 
-                            ycoor.Add(barrect.Height);
-                            ycoor.Add(barrect.Height + offset);
-                            ycoor.Add(barrect.Height + offset);
-                            ycoor.Add(barrect.Height);
-                            ycoor.Add(barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height + offset);
+                            ycoor.Add(barrect.Y + barrect.Height + offset);
+                            ycoor.Add(barrect.Y + barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height);
                           
                         }else{
                             shrink = chartObjScale.ScaleStopX * 0.02;
-                            offset =  (barrect.Y + barrect.Height);
-                            xcoor.Add(0);
-                            xcoor.Add(shrink);
-                            xcoor.Add(barrect.Width + shrink);
-                            xcoor.Add(barrect.Width);
-                            xcoor.Add(0);
+                            offset = (chartObjScale.ScaleStopY - chartObjScale.ScaleStartY) * 0.02;
+                            xcoor.Add(barrect.X);
+                            xcoor.Add(barrect.X + shrink);
+                            xcoor.Add(barrect.X + barrect.Width + shrink);
+                            xcoor.Add(barrect.X + barrect.Width);
+                            xcoor.Add(barrect.X);
 
-                            ycoor.Add(offset);
-                            ycoor.Add(Math.Round(offset));
-                            ycoor.Add(Math.Round(offset));
-                            ycoor.Add(offset);
-                            ycoor.Add(offset);
+                            ycoor.Add(barrect.Y + barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height + offset);
+                            ycoor.Add(barrect.Y + barrect.Height + offset);
+                            ycoor.Add(barrect.Y + barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height);
                         }
 
                      
@@ -232,23 +233,23 @@ namespace SelroVo
                             xcoor.Add(barrect.X + barrect.Width);
 
                             ycoor.Add(barrect.Y);
-                            ycoor.Add(barrect.Height );
-                            ycoor.Add(barrect.Height + offset);
-                            ycoor.Add(offset);
+                            ycoor.Add(barrect.Y + barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height + offset);
+                            ycoor.Add(barrect.Y + offset);
                             ycoor.Add(barrect.Y);	
                         }
                         else
                         {
-                            xcoor.Add(barrect.Width);
-                            xcoor.Add(barrect.Width);
-                            xcoor.Add(barrect.Width + shrink);
-                            xcoor.Add(barrect.Width + shrink);
-                            xcoor.Add(barrect.Width);
+                            xcoor.Add(barrect.X + barrect.Width);
+                            xcoor.Add(barrect.X + barrect.Width);
+                            xcoor.Add(barrect.X + barrect.Width + shrink);
+                            xcoor.Add(barrect.X + barrect.Width + shrink);
+                            xcoor.Add(barrect.X + barrect.Width);
 
                             ycoor.Add(barrect.Y);
-                            ycoor.Add(offset);
-                            ycoor.Add(Math.Round(offset));
-                            ycoor.Add(barrect.Y + (Math.Round(offset) - offset));
+                            ycoor.Add(barrect.Y + barrect.Height);
+                            ycoor.Add(barrect.Y + barrect.Height + offset);
+                            ycoor.Add(barrect.Y + offset);
                             ycoor.Add(barrect.Y);
                         }
 
@@ -336,8 +337,8 @@ namespace SelroVo
 			int i, npoints;
 			Rectangle2D rect = new Rectangle2D();
 			npoints = DisplayDataset.GetNumberDatapoints();
-			DoubleArray xdata = DisplayDataset.XData;
-			DoubleArray ydata = DisplayDataset.YData;
+			DoubleArray xdata = coordinateSwap ? DisplayDataset.YData : DisplayDataset.XData;
+			DoubleArray ydata = coordinateSwap ? DisplayDataset.XData : DisplayDataset.YData;
 			Point2D tstpoint =  chartObjScale.ConvertCoord(PlotWorldCoordType.AXES, testpoint, PlotWorldCoordType.WORLD);
 			for(i = 0; i < npoints; i++)
 			{
