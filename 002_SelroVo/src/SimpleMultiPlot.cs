@@ -36,6 +36,7 @@ namespace SelroVo
             {
                 base.Copy(source);
                 plotType = source.plotType;
+                threeD = source.threeD;
             }
         }
 
@@ -220,8 +221,8 @@ namespace SelroVo
                 Rectangle2D rect = new Rectangle2D();
 
                 len = DisplayDataset.GetNumberDatapoints();
-                DoubleArray theX = DisplayDataset.XData; //demand load the data
-                DoubleArray theY = DisplayDataset.YData;
+                DoubleArray theX = coordinateSwap ? DisplayDataset.YData : DisplayDataset.XData; //demand load the data
+                DoubleArray theY = coordinateSwap ? DisplayDataset.XData : DisplayDataset.YData;
 
                 // The test point in the other coordinate system, reported back as actualPoint; the
                 // hit test itself uses testpoint unconverted.
