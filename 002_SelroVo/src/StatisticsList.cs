@@ -379,9 +379,9 @@ namespace SelroVo {
                 }
                 else if (fileType == "XML") {
                     string topTag = "StatList_Doc";
-                    // The declared encoding is the system default code page, which StreamWriter is
-                    // not told to use; both must agree for the file to read back.
-                    streamOut.WriteLine("<?xml version=\"1.0\" encoding=\"" + System.Text.Encoding.Default.HeaderName + "\"?>");
+                    // The declared encoding is the one StreamWriter actually writes with; both must
+                    // agree for the file to read back.
+                    streamOut.WriteLine("<?xml version=\"1.0\" encoding=\"" + streamOut.Encoding.WebName + "\"?>");
                     streamOut.WriteLine("<" + topTag + ">");
                     streamOut.WriteLine(InnerXML());
                     streamOut.WriteLine("</" + topTag + ">");
