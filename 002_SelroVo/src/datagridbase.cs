@@ -97,10 +97,14 @@ namespace SelroVo {
 				tableStopPosY = source.tableStopPosY ;
 				tableGreenBarFlag = source.tableGreenBarFlag ;
 				borderEnable = source.borderEnable ;
-				// A Windows Forms control can have only one parent, so the copy gets fresh scroll
-				// bars instead of the source's.
-				hScrollBar1 = new HScrollBar();
-				vScrollBar1 = new VScrollBar();
+				// A Windows Forms control can have only one parent, so the copy keeps its own scroll
+				// bars and takes only their range and position from the source's.
+				hScrollBar1.Minimum = source.hScrollBar1.Minimum;
+				hScrollBar1.Maximum = source.hScrollBar1.Maximum;
+				hScrollBar1.Value = source.hScrollBar1.Value;
+				vScrollBar1.Minimum = source.vScrollBar1.Minimum;
+				vScrollBar1.Maximum = source.vScrollBar1.Maximum;
+				vScrollBar1.Value = source.vScrollBar1.Value;
 				numericFormat = source.numericFormat;
 				decimals = source.decimals ;
 				title = source.title ;
