@@ -549,7 +549,7 @@ namespace JalleRio
                 }
                 // The numeric stored form is turned back into label form before it is attached to
                 // the stats.
-                this.SetDrillDown(decodeDrillExpr(drillExpr));
+                this.SetDrillDown(index, decodeDrillExpr(drillExpr));
             }
         }
 
@@ -661,7 +661,7 @@ namespace JalleRio
             bool bbDrillDown = false;
             // The existing DMS drill-down is read before the stats are rebuilt, so it can be
             // reapplied to the new object.
-            if (!this.spc && this.dstats.Count >= (index + 1))
+            if (!this.spc && this.dstats.ContainsKey(index) && this.dstats[index] != null)
             {
                 drillDown = this.StatStr(index, DStatItem.DrillDown);
                 bbDrillDown = drillDown != Properties.Resources.None;
@@ -1489,7 +1489,7 @@ namespace JalleRio
                         {
                             bUsed = true;
                         }
-                        else if (nr[targetX] is double && !(DRANERELMath.IsSentinel(nr[targetR])))
+                        else if (nr[targetR] is double && !(DRANERELMath.IsSentinel(nr[targetR])))
                         {
                             tR = Convert.ToDouble(nr[targetR]);
                             bUsed = (tR > 0);
@@ -1738,12 +1738,12 @@ namespace JalleRio
                     string pNo = qry.RetrInfo.Key;
                     if (!string.IsNullOrEmpty(pNo))
                     {
-                        // Splits the raw query key on "=". Two parts give the part number alone;
-                        // more give "process||part".
+                        // Splits the raw query key on "=". One or two parts give the part number
+                        // alone; more give "process||part".
                         string[] splits = pNo.Split(new char[] { '=' });
-                        if (splits.Length == 2)
+                        if (splits.Length <= 2)
                         {
-                            pNo = splits[1].Replace(@"'", @"").Trim();// +by =pno
+                            pNo = splits[splits.Length - 1].Replace(@"'", @"").Trim();// +by =pno
                             partNos.Add(pNo);
                         }
                         else
@@ -2849,7 +2849,7 @@ namespace JalleRio
         public bool ReducedVarData { get { return this.reducedVarData; } }
 
         ///<summary>Boolean to indicate a paired sample chart or table - summary/depiction must go one-by-one</summary>
-        public bool SplitRetrieval { get { return this.charts.Contains(ChartType.SpcPairedSample) || this.charts.Contains(ChartType.SpcPairedSampleTable); } }
+        public bool SplitRetrieval { get { return this.charts != null && (this.charts.Contains(ChartType.SpcPairedSample) || this.charts.Contains(ChartType.SpcPairedSampleTable)); } }
 
         ///<summary>Get a general meta label for the chart with the common parts found there</summary>
         ///<returns>Larger label: partNo, date range, label</returns>
@@ -3043,12 +3043,12 @@ namespace JalleRio
                     string qDrillExpr = null;
                     if (this.spc)
                     {
-                        // Each query saves the drill-down of chart 0, in numeric form.
-                        qDrillExpr = this.StatStr(VStatItem.DrillDown);
+                        // Each query saves the drill-down of its own chart, in numeric form.
+                        qDrillExpr = this.StatStr(i, VStatItem.DrillDown);
                     }
                     else
                     {
-                        qDrillExpr = this.StatStr(DStatItem.DrillDown);
+                        qDrillExpr = this.StatStr(i, DStatItem.DrillDown);
                     }
                     if (qDrillExpr != null && qDrillExpr.Length > 0 && qDrillExpr != Properties.Resources.None)
                     {
@@ -3219,7 +3219,7 @@ namespace JalleRio
                             {
                                 for (int i = 1; i <= cfg.MaxTrace(false); i++)
                                 {
-                                    if (parts[0] == cfg.TraceLabel(i))
+                                    if (parts[0] == (i + 3).ToString())
                                     {
                                         lst.Add(cfg.TraceLabel(i) + "=" + parts[1]);
                                     }
