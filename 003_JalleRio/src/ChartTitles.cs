@@ -51,9 +51,9 @@ namespace JalleRio
                     start = y;
                 }
                 // The placeholder is two marker characters followed by three digits, or four when
-                // a fourth digit follows; a marker within five characters of the end makes
-                // Substring throw.
-                string num2 = z.Substring(start + 2, 3);
+                // a fourth digit follows; a marker within five characters of the end is left as
+                // it is.
+                string num2 = z.Length - start - 2 >= 3 ? z.Substring(start + 2, 3) : string.Empty;
                 if (z.Substring(start + 2).Length > 3) {
                     if (char.IsDigit(z.Substring(start + 2)[3])) {
                         num2 = z.Substring(start + 2, 4);
