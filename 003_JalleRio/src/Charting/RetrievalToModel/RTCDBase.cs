@@ -124,8 +124,8 @@ namespace JalleRio.Charting.RetrievalToModel
                 CheckUCColumn(dataTableToCopy, DDataColumn.ShortEvent.ToString());
             }
 
-            // Columns whose caption equals the hidden marker are collected first; they still get a
-            // header model below unless their header is blank.
+            // Columns whose caption equals the hidden marker are collected first; they get no
+            // header model below.
             List<string> hiddenCoumns = new List<string>();
             foreach (DataColumn dc in dataTableToCopy.Columns)
             {
@@ -151,7 +151,7 @@ namespace JalleRio.Charting.RetrievalToModel
 
                 // A blank header hides the column. The check avoids adding it twice when it was
                 // already marked hidden by caption.
-                if (string.IsNullOrWhiteSpace(header))
+                if (string.IsNullOrWhiteSpace(header) || hiddenCoumns.Contains(dc.ColumnName))
                 {
                     if (!hiddenCoumns.Contains(dc.ColumnName))
                     {
