@@ -78,9 +78,9 @@ namespace JalleRio.Charting.RetrievalToModel
 				//for NN when we don't plot outside spec points, not all distributions will have 0 width complex glyphs, which makes it hard to interpolate... so we just hardcode it
 				double halfBarWidth = .375;
 
-				// This branches on distCT, not isNN, so a non-normal retrieval that fell back to
-				// normal data is still drawn by the non-normal routine from the arrays it left.
-				if (distCT != 1)
+				// This branches on isNN, so a non-normal retrieval that fell back to normal data
+				// is drawn by the normal routine.
+				if (isNN)
 					DrawHSICurveNN(histCurve, nonnormalGroupArray, i, halfBarWidth);
 				else
 					DrawHSICurve(histCurve, groupArray, nonnormalGroupArray, i, halfBarWidth);
