@@ -183,15 +183,14 @@ namespace JalleRio.Charting.RetrievalToModel
 		}
 
 		/// <summary>
-		/// The array is sized from TotalValues, but DBNull cells are skipped, so trailing slots
-		/// stay 0 and are counted in the histogram. More non-null values than TotalValues would
-		/// overflow the array.
+		/// Collects the non-null DATA cells of each row; DBNull cells are skipped, so the array
+		/// holds only real values whatever TotalValues reports.
 		/// </summary>
 		private static double[] getIndArray(ChartFamily family, ChartType chtType)
 		{
 			int numPts = 0;
 			family.IsStatInt(0, VStatItem.TotalValues, ref numPts);
-			double[] indVarArray = new double[numPts];
+			List<double> indVarArray = new List<double>();
 			DataTable dt = family.Data(0, chtType);
 
 			bool varSubsize = false;
@@ -222,12 +221,12 @@ namespace JalleRio.Charting.RetrievalToModel
 				{
 					if (!(dt.Rows[r]["DATA" + i.ToString()] is DBNull))
 					{
-						indVarArray[dataPointCounter] = System.Convert.ToDouble(dt.Rows[r]["DATA" + i.ToString()].ToString());
+						indVarArray.Add(System.Convert.ToDouble(dt.Rows[r]["DATA" + i.ToString()].ToString()));
 						dataPointCounter++;
 					}
 				}
 			}
-			return indVarArray;
+			return indVarArray.ToArray();
 		}
 		private static void DoHCurve(ChartFamily family, Histogram histo, double histoArea, int distCT)
 		{
