@@ -64,9 +64,9 @@ namespace JalleRio.Charting.RetrievalToModel
             }
             foreach (var value in values)
             {
-                // The second group value is appended again when non-empty, so a label built from
-                // "A" and "B" reads "A BB".
-                var label = value[0] + " " + value[1];
+                // The second group value is appended only when non-empty, so a label built from
+                // "A" and "B" reads "A B".
+                var label = value[0] + " ";
                 if (!String.IsNullOrEmpty(value[1].ToString())) 
                     label += value[1].ToString();
 
