@@ -31,6 +31,7 @@ namespace JalleRio.Charting.RetrievalToModel
             {
                 // The value is round-tripped through its string form before being rounded to
                 // numDec places when numDec is given.
+                if ((double)col == double.MaxValue) return null;
                 double d = Convert.ToDouble(col.ToString());
 
                 if ((d == double.MaxValue) || double.IsNaN(d))
