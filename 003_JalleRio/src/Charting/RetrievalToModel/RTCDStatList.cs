@@ -127,9 +127,9 @@ namespace JalleRio.Charting.RetrievalToModel
             //fill the data ...
             if (isTable)
             {
-                // FillStatsTable writes every statistic in statsOptions, Int32.MaxValue ones
-                // included, so in SPC mode a row can hold more cells than there are columns.
-                FillStatsTable(family, ret, statsOptions);
+                // FillStatsTable writes every statistic it is given, so in SPC mode the
+                // Int32.MaxValue entries are left out to match the columns.
+                FillStatsTable(family, ret, isSPC ? statsOptions.Where(x => x != System.Int32.MaxValue).ToList() : statsOptions);
             }
             else
             {
