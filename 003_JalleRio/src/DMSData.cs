@@ -3,6 +3,7 @@ using JalleRio.Retrieval.Data.Models;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace JalleRio
@@ -751,11 +752,11 @@ namespace JalleRio
 		private string BuildInsert(string datetime)
 		{
 			string sql = "Insert Into " + dataTbl + " Values('" + ado.FixQuotes(PartNo) + "','" + ado.FixQuotes(Process) + "','" + datetime + "','" + ado.FixQuotes(GetUDL(1)) + "','" + ado.FixQuotes(GetUDL(2)) + "','" + ado.FixQuotes(EventChar.ToString()) + "','" + ado.FixQuotes(GetUDL(3)) + "','" + ado.FixQuotes(GetUDL(4)) +
-				"','" + ado.FixQuotes(GetUDL(5)) + "','" + ado.FixQuotes(GetUDL(6)) + "'," + SampleSize;
+				"','" + ado.FixQuotes(GetUDL(5)) + "','" + ado.FixQuotes(GetUDL(6)) + "'," + SampleSize.ToString(CultureInfo.InvariantCulture);
 			// Defects.
 			List<DMSData.DefectPair> defects = this.SortedDefects();
-			sql += "," + NCU;
-			sql += "," + SumDefects;
+			sql += "," + NCU.ToString(CultureInfo.InvariantCulture);
+			sql += "," + SumDefects.ToString(CultureInfo.InvariantCulture);
 			for (int i = 0; i <= 19; i++)
 			{
 				if (defects.Count > i)
@@ -766,7 +767,7 @@ namespace JalleRio
 			for (int i = 0; i <= 19; i++)
 			{
 				if (defects.Count > i)
-					sql += "," + defects[i].DefectCount;
+					sql += "," + defects[i].DefectCount.ToString(CultureInfo.InvariantCulture);
 				else
 					sql += ",0";
 			}
@@ -999,7 +1000,7 @@ namespace JalleRio
 				if (updateSQL.Length > 0)
 					updateSQL += ", ";
 				if (defects.Count > i - 1) // Sorted defects are 0 index based
-					updateSQL += "DEFECTID" + i.ToString() + " = " + defects[i - 1].DefectID + ", DEFECTCNT" + i.ToString() + " = " + defects[i - 1].DefectCount;
+					updateSQL += "DEFECTID" + i.ToString() + " = " + defects[i - 1].DefectID + ", DEFECTCNT" + i.ToString() + " = " + defects[i - 1].DefectCount.ToString(CultureInfo.InvariantCulture);
 				else
 					updateSQL += "DEFECTID" + i.ToString() + " = 0, DEFECTCNT" + i.ToString() + " = 0";
 			}
@@ -1108,7 +1109,7 @@ namespace JalleRio
 			{
 				if (sql.Length > 0)
 					sql += ", ";
-				sql += field.ToString() + " = " + value.ToString();
+				sql += field.ToString() + " = " + Convert.ToString(value, CultureInfo.InvariantCulture);
 			}
 		}
 
