@@ -9,9 +9,9 @@ namespace JalleRio
 	public class CMSFile
 	{
 		/// <summary>
-		/// A relative file name, so it resolves against the process's current directory.
+		/// A relative file name, made absolute against the process's current directory.
 		/// </summary>
-		private INIFile iniFile = new INIFile("cms.ini");
+		private INIFile iniFile = new INIFile(Path.GetFullPath("cms.ini"));
 
 		public CMSFile() { }
 
