@@ -316,17 +316,17 @@ namespace JalleRio
 				}
 				else if (preScript.Length > 0)
 				{
-					preScript += "&cr& set the cUDL" + traceMins.Key + " of card \"DE\" to \"" + traceMins.Value + "\"";
+					preScript += "&cr& set the cUDL" + traceMins.Key + " of card \"DE\" to \"" + traceMins.Value.Replace("\"", "\" & quote & \"") + "\"";
 				}
 				else
 				{
-					preScript += "set the cUDL" + traceMins.Key + " of card \"DE\" to \"" + traceMins.Value + "\"";
+					preScript += "set the cUDL" + traceMins.Key + " of card \"DE\" to \"" + traceMins.Value.Replace("\"", "\" & quote & \"") + "\"";
 				}
 			}
 			preScriptNode.InnerText = preScript;
 			if (nodeExists)
 			{
-				startUp.SelectSingleNode("//page").AppendChild(preScriptNode);
+				startUp.SelectSingleNode("//page | //Page | //PAGE").AppendChild(preScriptNode);
 			}
 
 			//the 12 and 13 strip out the outer stuff.
