@@ -376,7 +376,7 @@ namespace JalleRio
 			for(int i = 0; i < 4001; i++)
 			{
 				val = arrD2[i];
-				dblBoost = (1.0 - (Math.Pow((1-val), n) - Math.Pow(val, n)));
+				dblBoost = (1.0 - (Math.Pow((1-val), n) + Math.Pow(val, n)));
 				if(i == 0 || i == 4000)
 				{
 					dblRet += dblBoost * 0.4;
@@ -427,7 +427,7 @@ namespace JalleRio
 
 				for(int j = prevStep; j < i + 1; j++)
 				{
-					val = Math.Exp(((lo + h * Math.Pow(Convert.ToDouble(j), 2))/-2.0));
+					val = Math.Exp((Math.Pow(lo + h * Convert.ToDouble(j), 2)/-2.0));
 					if(j == 0 || j == i)
 					{
 						myVal = 0.4;
@@ -1903,7 +1903,7 @@ namespace JalleRio
 				case 25 : return 0.0062;
 				case 26 : return 0.0047;
 				case 27 : return 0.0035;
-				case 28 : return 0.0019;
+				case 28 : return 0.0026;
 				case 29 : return 0.0019;
 				case 30 : return 0.00135;
 				case 31 : return 0.00023;
@@ -2282,7 +2282,7 @@ namespace JalleRio
 				{
 					if(dfD % 2.0 == 0)
 					{
-						return fTestL401(1.0/fVal, dfN, dfD, true);
+						return fTestL401(1.0/fVal, dfD, dfN, true);
 					}
 					else
 					{
@@ -2355,7 +2355,7 @@ namespace JalleRio
 				if(dfN != 3.0)
 				{
 					j = 0.0;
-					for(int kj = 1; kj < System.Math.Truncate((dfN - 3.0) / 2.0); kj++)
+					for(int kj = 1; kj <= System.Math.Truncate((dfN - 3.0) / 2.0); kj++)
 					{
 						rF = kj * 2.0 + 1.0;
 						j += Math.Log((dfD + rF - 2.0)/ rF);
