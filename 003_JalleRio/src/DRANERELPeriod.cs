@@ -399,9 +399,9 @@ namespace JalleRio {
                     DateTime firstDtInThirdQ = firstDtInSecondQ.AddMonths(3);
                     DateTime firstDtInFourthQ = firstDtInThirdQ.AddMonths(3);
 
-                    if ((dtNow - firstDtInFourthQ).Milliseconds >= 0) startDateTime = firstDtInFourthQ;
-                    else if ((dtNow - firstDtInThirdQ).Milliseconds >= 0) startDateTime = firstDtInThirdQ;
-                    else if ((dtNow - firstDtInSecondQ).Milliseconds >= 0) startDateTime = firstDtInSecondQ;
+                    if ((dtNow - firstDtInFourthQ).TotalMilliseconds >= 0) startDateTime = firstDtInFourthQ;
+                    else if ((dtNow - firstDtInThirdQ).TotalMilliseconds >= 0) startDateTime = firstDtInThirdQ;
+                    else if ((dtNow - firstDtInSecondQ).TotalMilliseconds >= 0) startDateTime = firstDtInSecondQ;
                     else startDateTime = firstDtInFirstQ;
 
                     endDateTime = startDateTime.AddMonths(3).AddMilliseconds(-1);
@@ -499,9 +499,9 @@ namespace JalleRio {
                     DateTime firstDtInThirdQ = firstDtInSecondQ.AddMonths(3);
                     DateTime firstDtInFourthQ = firstDtInThirdQ.AddMonths(3);
 
-                    if ((dtNow - firstDtInFourthQ).Milliseconds >= 0) startDateTime = firstDtInFourthQ.AddMonths(-3);
-                    else if ((dtNow - firstDtInThirdQ).Milliseconds >= 0) startDateTime = firstDtInThirdQ.AddMonths(-3);
-                    else if ((dtNow - firstDtInSecondQ).Milliseconds >= 0) startDateTime = firstDtInSecondQ.AddMonths(-3);
+                    if ((dtNow - firstDtInFourthQ).TotalMilliseconds >= 0) startDateTime = firstDtInFourthQ.AddMonths(-3);
+                    else if ((dtNow - firstDtInThirdQ).TotalMilliseconds >= 0) startDateTime = firstDtInThirdQ.AddMonths(-3);
+                    else if ((dtNow - firstDtInSecondQ).TotalMilliseconds >= 0) startDateTime = firstDtInSecondQ.AddMonths(-3);
                     else startDateTime = firstDtInFirstQ.AddMonths(-3);
 
                     endDateTime = startDateTime.AddMonths(3).AddMilliseconds(-1);
@@ -553,8 +553,8 @@ namespace JalleRio {
                   if (calendar.Mode == CalendarMode.FiscalMonth)
                   {
                     // year previous to the one the current time falls within
-                    startDateTime = new DateTime(todayStart.Year, 1, 1).AddYears(-1).AddMonths(firstMonthInYear - 1);
-                    endDateTime = new DateTime(todayStart.Year, endofQ4, 31, 23, 59, 59, 999).AddYears(-1).AddMonths(firstMonthInYear - 1);
+                    startDateTime = adjustedFiscalStart.AddYears(-1);
+                    endDateTime = adjustedFiscalStart.AddMilliseconds(-1);
                   }
                   else
                   {
@@ -865,7 +865,7 @@ namespace JalleRio {
               {
                 case 1:
                   // the start and end adjust to the current fiscal week
-                  if (daysSinceStart() <= calendar.DaysInFirstWeek)
+                  if (daysSinceStart() < calendar.DaysInFirstWeek)
                   {
                     startDateTime = adjustedFiscalStart;
                     endDateTime = endOfDay(startDateTime).AddDays(calendar.DaysInFirstWeek - 1);
@@ -2796,7 +2796,7 @@ namespace JalleRio {
           {
             // A backward range ends at the last millisecond of the given hour, or of the given day
             // for other intervals.
-            periodType = periodType.Substring(0, 12) + "59999";
+            periodType = periodType.Substring(0, 10) + "5959999";
           }
           else
           {
@@ -3196,7 +3196,7 @@ namespace JalleRio {
               // Only the first 8 characters of the long date, the date part, replace the start
               // selector value. The selector itself is set to 0.
               string D_Date_Check3 = DRANERELStrings.DateToStr(pd.MultiplePeriodStartOrEndDate(period)).Substring(0, 8);
-              return stuff[0] + "|" + stuff[1] + "|" + stuff[2] + "|" + stuff[3] + "|0|" + stuff[5] + "|" + D_Date_Check3;
+              return stuff[0] + ":" + stuff[1] + ":" + stuff[2] + ":" + stuff[3] + ":0:" + stuff[5] + ":" + D_Date_Check3;
             }
           }
         }
