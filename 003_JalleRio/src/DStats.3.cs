@@ -422,8 +422,10 @@ namespace JalleRio {
 
 			// if we still don't have any defect columns, there was no data, so add a blank defect
 			if (defectCols == 0) {
-				data.Columns.Add(DDataColumn.DEFECT1.ToString(), typeof(double));
-				data.Columns.Add(DDataColumn.DEFECTCNT1.ToString(), typeof(double));
+				if (!data.Columns.Contains(DDataColumn.DEFECT1.ToString()))
+					data.Columns.Add(DDataColumn.DEFECT1.ToString(), typeof(string));
+				if (!data.Columns.Contains(DDataColumn.DEFECTCNT1.ToString()))
+					data.Columns.Add(DDataColumn.DEFECTCNT1.ToString(), typeof(double));
 				defectCols = 1;
 			}
 
