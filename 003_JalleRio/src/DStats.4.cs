@@ -653,7 +653,7 @@ namespace JalleRio
                         Hashtable procs = new Hashtable();
                         foreach (DataRow dr in data.Rows)
                         {
-                            if (notDBNull(dr[procCol]))
+                            if (data.Columns.Contains(procCol) && notDBNull(dr[procCol]))
                             {
                                 lastProc = dr[procCol].ToString();
                                 if (!procs.ContainsKey(lastProc))
@@ -684,6 +684,7 @@ namespace JalleRio
                                                 }
                                                 dr[3] = totOpp;
                                                 paretoDetail.Rows.Add(dr);
+                                                returnVal.Add(s, null);
                                             }
                                         }
                                     }
@@ -695,6 +696,10 @@ namespace JalleRio
                         {
                             foreach (string s in options.DefectCache.Descriptions)
                             {
+                                if (returnVal.ContainsKey(s))
+                                {
+                                    continue;
+                                }
                                 DataRow dr = paretoDetail.NewRow();
                                 dr[cat] = s;
                                 for (int i = 1; i < paretoDetail.Columns.Count; i++)
