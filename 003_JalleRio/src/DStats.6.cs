@@ -204,6 +204,10 @@ namespace JalleRio
 			{
 				currentFirstYear = startYear;
 				currentFirstSec = fgs;
+				if (grpMode == GroupByMode.Day)
+				{   //calculate number of days this year - 365 or 366?
+					groupMax = DateTime.IsLeapYear(currentFirstYear) ? 366 : 365;
+				}
 				while (currentFirstYear < endYear || currentFirstSec < currentLastSec)
 				{
 					if (grpMode == DStats.GroupByMode.Shift)
@@ -244,6 +248,10 @@ namespace JalleRio
 							{
 								currentFirstSec = 1;
 								currentFirstYear++;
+								if (grpMode == GroupByMode.Day)
+								{   //calculate number of days this year - 365 or 366?
+									groupMax = DateTime.IsLeapYear(currentFirstYear) ? 366 : 365;
+								}
 							}
 						}
 						dateStr = currentFirstYear.ToString() + "/" + currentFirstSec.ToString(fmt);
@@ -428,11 +436,9 @@ namespace JalleRio
 									drs[goodColName] is double && drs[cycColName] is double
 									)
 							{
-								// findRowsExp always holds at least the period-key clause, so this
-								// test comes down to the outlier check. Rows with a missing or
-								// non-zero outlier flag are skipped, even when no good-data filter
-								// is configured.
-								if (string.IsNullOrEmpty(findRowsExp) || (drs[outColName] is Int32 && (Int32)drs[outColName] == 0))
+								// When a good-data filter is configured, rows with a missing or
+								// non-zero outlier flag are skipped, matching the Compute sums.
+								if (string.IsNullOrEmpty(dataFilter) || (drs[outColName] is Int32 && (Int32)drs[outColName] == 0))
 								{
 									if (sumAttGreenIC != null)
 										sumAttGreenIC = sumAttGreenIC + (double)drs[goodColName] * (double)drs[cycColName];
@@ -466,7 +472,7 @@ namespace JalleRio
 							if (drs[pkCol] is string && (string)drs[pkCol] == perKey &&
 									drs[totColName] is double && drs[cycColName] is double)
 							{
-								if (string.IsNullOrEmpty(findRowsExp) || (drs[outColName] is Int32 && (Int32)drs[outColName] == 0))
+								if (string.IsNullOrEmpty(dataFilter) || (drs[outColName] is Int32 && (Int32)drs[outColName] == 0))
 								{
 									if (tgreen != null)
 										tgreen = tgreen + (double)drs[totColName] * (double)drs[cycColName];
@@ -714,7 +720,7 @@ namespace JalleRio
 				}
 				// PPM is nonconforming units per sample size times one million. A missing or zero
 				// sample size leaves it empty.
-				if (isDbl(dr[ncuCol]) && isDbl(dNew[ssCol]) && Convert.ToDouble(dNew[ssCol]) > 0)
+				if (isDbl(dNew[ncuCol]) && isDbl(dNew[ssCol]) && Convert.ToDouble(dNew[ssCol]) > 0)
 				{
 					dNew[ppmCol] = (Convert.ToDouble(dNew[ncuCol]) / Convert.ToDouble(dNew[ssCol])) * 1000000;
 				}
