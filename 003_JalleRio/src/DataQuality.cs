@@ -232,6 +232,9 @@ namespace JalleRio {
         int sentinelCount = (int)dt.Compute("Count(" + SysAdmin.Value + ")", SysAdmin.Value + " > -1.60001E+98 And " + SysAdmin.Value + " < -1.59999E+98");
 
         foreach (DataRow dr in dt.Rows) {
+          if (dr.IsNull(0)) {
+            continue;
+          }
           double val = Convert.ToDouble(dr[0]);
           if (val > -1.60001E+98 && val < -1.59999E+98) {
             if (drSentinel == null) {
