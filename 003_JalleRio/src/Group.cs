@@ -485,7 +485,7 @@ namespace JalleRio
                         chartData = null;
                         if (((List<object>)oLCL)[cntGroup] is double)
                         {
-                            dataRow[4] = (double)((List<object>)oLCL)[cntGroup] * scale;
+                            chartData = (double)((List<object>)oLCL)[cntGroup] * scale;
                         }
                         if (pValue == true && chartData != null)
                         {
@@ -590,7 +590,7 @@ namespace JalleRio
                     chartData = null;
                     if (oLCL is double)
                     {
-                        dataRow[4] = (double)oLCL * scale;
+                        chartData = (double)oLCL * scale;
                     }
                     if (pValue == true && chartData != null)
                     {
