@@ -623,10 +623,19 @@ namespace JalleRio
                     });
                     TransformColumns(ret, intColumns, typeof(int), delegate (object input)
                     {
-                        OracleNumber mrec = (OracleNumber)input;
-                        if (!mrec.IsNull)
+                        if (input is OracleNumber)
                         {
-                            return Convert.ToInt32(mrec.Value);
+                            OracleNumber mrec = (OracleNumber)input;
+                            if (!mrec.IsNull)
+                            {
+                                return Convert.ToInt32(mrec.Value);
+                            }
+                            return null;
+                        }
+                        decimal dmrec;
+                        if (decimal.TryParse(input.ToString(), out dmrec))
+                        {
+                            return Convert.ToInt32(dmrec);
                         }
                         return null;
                     });
@@ -671,11 +680,25 @@ namespace JalleRio
                                 cmd.CommandTimeout = queryTimeout;
                                 using (DbDataReader reader = cmd.ExecuteReader())
                                 {
+                                    List<Dictionary<string, string>> clobRows = new List<Dictionary<string, string>>();
+                                    while (reader.Read())
+                                    {
+                                        Dictionary<string, string> clobValues = new Dictionary<string, string>();
+                                        foreach (string clobColumn in clobColumns)
+                                        {
+                                            clobValues[clobColumn] = reader[clobColumn].ToString();
+                                        }
+                                        clobRows.Add(clobValues);
+                                    }
+                                    Dictionary<string, int> clobIndex = new Dictionary<string, int>();
                                     TransformColumns(ret, clobColumns, typeof(string), delegate (object input, string colname)
                                     {
-                                        if (reader.Read())
+                                        int idx;
+                                        clobIndex.TryGetValue(colname, out idx);
+                                        clobIndex[colname] = idx + 1;
+                                        if (idx < clobRows.Count)
                                         {
-                                            return reader[colname].ToString();
+                                            return clobRows[idx][colname];
                                         }
                                         return input;
                                     });
@@ -966,10 +989,8 @@ namespace JalleRio
                     {
                         string s = dc.ColumnName;
                         int n = 0;
-                        if(int.TryParse(dr[s].ToString(), out n))
-                        {
-                            mrec.Add(new KeyValuePair<string, int>(s, n));
-                        }
+                        int.TryParse(dr[s].ToString(), out n);
+                        mrec.Add(new KeyValuePair<string, int>(s, n));
                     }
                 }
             }
@@ -1725,7 +1746,7 @@ namespace JalleRio
                     {
                         return false;
                     }
-                    notnumberType = true;
+                    notnumberType = false;
 
                 }
                 else
@@ -1768,7 +1789,7 @@ namespace JalleRio
                 return false;
             }
             int count = 0;
-            object oc = data.Compute("SUM(" + column + ")", column + " = " + data.Rows[0][column]);
+            object oc = data.Compute("COUNT(" + column + ")", column + " = " + data.Rows[0][column]);
             if(oc!=null) int.TryParse(oc.ToString(), out count);
             return count == data.Rows.Count;
         }
@@ -1883,7 +1904,8 @@ namespace JalleRio
                 }
             }
             if (HSIStrings.ContainsWord(test, "DELETE") || HSIStrings.ContainsWord(test, "DROP") || HSIStrings.ContainsWord(test, "UPDATE") ||
-                HSIStrings.ContainsWord(test, "INSERT") || HSIStrings.ContainsWord(test, "CREATE") || HSIStrings.ContainsWord(test, "ALTER"))
+                HSIStrings.ContainsWord(test, "INSERT") || HSIStrings.ContainsWord(test, "CREATE") || HSIStrings.ContainsWord(test, "ALTER") ||
+                HSIStrings.ContainsWord(test, "TRUNCATE") || HSIStrings.ContainsWord(test, "EXEC") || HSIStrings.ContainsWord(test, "EXECUTE"))
             {
                 return true;
             }
