@@ -2914,7 +2914,7 @@ namespace JalleRio
 
                 case "hatchstyle": defVal = defaultHatchStyle(key); break;
             }
-            return defVal.ToString() == value;
+            return defVal != null && defVal.ToString() == value;
         }
 
         public int AddCfg(string newName)
