@@ -350,6 +350,7 @@ namespace JalleRio
         {
             int userID = 0;
             bool pwFound = false;
+            backDoor = false;
             string pw = string.Empty;
             userDict.Clear();
             errorMessage = Resources.LoginFailed;
