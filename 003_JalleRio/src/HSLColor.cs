@@ -13,6 +13,9 @@ namespace JalleRio
         /// </summary>
         private static List<Color> colorList = null;
 
+        [ThreadStatic]
+        private static HashSet<int> shiftSeen;
+
         /// <summary>
         /// Rebuilds the cycle from the configuration by clearing the cache and calling NextColor,
         /// then lists it as pipe-separated hex without '#' or alpha, e.g. "0000FF|FF0000".
@@ -179,8 +182,20 @@ namespace JalleRio
 
             Color newColor = HSL2RGB(newHSL);
             // Applies the same shift again while the result has every channel within 5 of the
-            // background.
-            if (Math.Abs(newColor.R - backColor.R) < 5 && Math.Abs(newColor.G - backColor.G) < 5 && Math.Abs(newColor.B - backColor.B) < 5) newColor = NextColor(newColor, hueChange, saturationChange, luminosityChange, backColor);
+            // background and has not been produced before in this chain.
+            if (Math.Abs(newColor.R - backColor.R) < 5 && Math.Abs(newColor.G - backColor.G) < 5 && Math.Abs(newColor.B - backColor.B) < 5)
+            {
+                bool outer = shiftSeen == null;
+                if (outer) shiftSeen = new HashSet<int>();
+                try
+                {
+                    if (shiftSeen.Add(newColor.ToArgb())) newColor = NextColor(newColor, hueChange, saturationChange, luminosityChange, backColor);
+                }
+                finally
+                {
+                    if (outer) shiftSeen = null;
+                }
+            }
 
             return newColor;
         }
