@@ -48,7 +48,7 @@ namespace JalleRio
             if (end > -1) endTag = tag.Substring(end);
             string attr = string.Empty;
             if (end > 6) attr = tag.Substring(6, end - 6);
-            else if (end == 0 && tag.Length > 7) attr = tag.Substring(6);
+            else if (end == -1 && tag.Length > 7) attr = tag.Substring(6);
 
             if (attr.Trim().Length == 0)
             {
@@ -166,7 +166,7 @@ namespace JalleRio
         {
             if (bodyAttr.Length == 0) return tag;
             string startTag = tag.Substring(0, begin + 5);
-            int end = tag.IndexOf(">");
+            int end = tag.IndexOf(">", begin);
             string endTag = string.Empty;
             if (end > 0) endTag = tag.Substring(end);
             string attr = string.Empty;
