@@ -148,9 +148,8 @@ namespace JalleRio.ImportExport.Data
 
         private IEnumerable<TRecord> GetFilteredRecords()
         {
-            // Only the keys of selectedStandards are checked; the bool value is ignored, so a
-            // standard mapped to false is still imported.
-            return GetRecords().Where(x => x.Standard.IsValid && selectedStandards.ContainsKey(x.Standard))
+            // Only standards present in selectedStandards and mapped to true are imported.
+            return GetRecords().Where(x => x.Standard.IsValid && selectedStandards.ContainsKey(x.Standard) && selectedStandards[x.Standard])
                 .Where(x => x.DateTime >= lowdate && x.DateTime <= highdate);
         }
 
