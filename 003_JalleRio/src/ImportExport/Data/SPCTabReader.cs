@@ -97,7 +97,7 @@ namespace JalleRio.ImportExport.Data
             foreach (var traceid in definedTrace)
             {
                 // Traces stop where the data columns begin, so extra defined traces are ignored.
-                if (col >= firstDataCol) { break; }
+                if (firstDataCol != DATACOLNOTUSED && col >= firstDataCol) { break; }
 
                 if (fields[col] != "")
                 {
