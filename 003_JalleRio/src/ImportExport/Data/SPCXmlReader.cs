@@ -31,8 +31,9 @@ namespace JalleRio.ImportExport.Data
                 reader.Read();
                 handleElement(key, value);
             }
-            // Steps past the record's end tag.
-            reader.Read();
+            // The record's end tag is left for the caller's next Read to step past.
+            if (reader.NodeType != XmlNodeType.EndElement)
+                reader.Read();
         }
 
         /// <summary>
