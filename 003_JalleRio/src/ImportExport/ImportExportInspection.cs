@@ -36,7 +36,7 @@ namespace JalleRio.ImportExport {
             using (var stream = new MemoryStream()) {
                 zipfile.Extract(stream);
                 stream.Position = 0;
-                var profText = new StreamReader(stream).ReadToEnd();
+                var profText = new StreamReader(stream, Encoding.Default).ReadToEnd();
                 report.Upsert(fileName, HSIReportType.RS232DeviceProfile, profText);
             }
         }
@@ -55,7 +55,7 @@ namespace JalleRio.ImportExport {
             using (var stream = new MemoryStream()) {
                 zipfile.Extract(stream);
                 stream.Position = 0;
-                var scriptText = new StreamReader(stream).ReadToEnd();
+                var scriptText = new StreamReader(stream, Encoding.Default).ReadToEnd();
                 var design = ScriptStorage.Deserialize(scriptText);
                 ScriptStorage.Store(ado, cfg, username, design, DesignType.Inspection);
             }
@@ -178,7 +178,7 @@ namespace JalleRio.ImportExport {
 							MemoryStream stream = new MemoryStream();
 							entry.Extract(stream);
 							stream.Position = 0;
-							var reader = new StreamReader(stream);
+							var reader = new StreamReader(stream, Encoding.Default);
 							var cpx = reader.ReadToEnd();
 							XmlDocument doc = new XmlDocument();
 							try {
