@@ -357,7 +357,7 @@ namespace JalleRio
 				if (dc.DataType == typeof(double))
 				{
 					double dbl;
-					if (double.TryParse(cNode.InnerText, out dbl))
+					if (double.TryParse(cNode.InnerText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dbl))
 						return dbl;
 					return DBNull.Value;
 				}
