@@ -407,7 +407,7 @@ namespace JalleRio
             // Both stay NA unless hi, lo and mean are all boxed doubles, hi and lo differ, and the
             // curve was integrated.
             if (hi.GetType() == typeof(double) && lo.GetType() == typeof(double) && mean.GetType() == typeof(double) && hi !=lo
-                && (curve == 4 || curve == 7 || curve == 8 || curve == 9))
+                && (curve == 4 || curve == 7 || curve == 8 || curve == 9) && nnArea != null)
             {
                 double val;
                 double m = Convert.ToDouble(mean);
