@@ -41,6 +41,8 @@ namespace JalleRio
 			{
 				if (File.Exists(fileName))
 				{
+					if (xl == null)
+						xl = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
 					xlDoc = xl.Workbooks.Open(fileName, Type.Missing, Type.Missing, Type.Missing,
 						Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
 						Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
@@ -67,6 +69,12 @@ namespace JalleRio
 					Marshal.ReleaseComObject(xlDoc);
 					xlDoc = null;
 					err = string.Empty;
+				}
+				if (xl != null)
+				{
+					xl.Quit();
+					Marshal.ReleaseComObject(xl);
+					xl = null;
 				}
 			}
 			catch (Exception exc)

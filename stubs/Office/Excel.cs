@@ -8,6 +8,8 @@ namespace Microsoft.Office.Interop.Excel
     public interface Application
     {
         Workbooks Workbooks { get; }
+
+        void Quit();
     }
 
     public interface Workbooks
