@@ -175,18 +175,20 @@ namespace JalleRio
                 if (isOpen && wrdDoc != null)
                 {
                     WordApp._Document tdoc = (WordApp._Document)wrdDoc;
+                    WordApp._Application app = (WordApp._Application)wrdDoc.Application;
                     miss = System.Reflection.Missing.Value;
                     readOnly =  System.Reflection.Missing.Value;
                     fname = System.Reflection.Missing.Value;
                     tdoc.Close(ref miss, ref readOnly, ref fname);
                     Marshal.ReleaseComObject(wrdDoc);
                     wrdDoc = null;
+                    if (app.Documents.Count == 0) app.Quit(ref miss, ref miss, ref miss);
+                    Marshal.ReleaseComObject(app);
                 }
             }
             catch (Exception ex) { }
             try
             {
-                wrdDoc = new WordApp.Document();
                 // An existing file is opened in a separate Word instance and counts as content.
                 // Otherwise the new blank document is used, and CloseDoc saves it under fileName.
                 if (File.Exists(fileName))
@@ -201,6 +203,10 @@ namespace JalleRio
 
                     hasContent = true;
 
+                }
+                else
+                {
+                    wrdDoc = new WordApp.Document();
                 }
                 // Removes spacing after paragraphs so consecutive added lines stay tight.
                 wrdDoc.Paragraphs.SpaceAfter = 0;
@@ -232,12 +238,15 @@ namespace JalleRio
                     ref miss, ref miss, ref miss, ref miss, ref miss, ref miss, ref miss);
 
                 WordApp._Document tdoc = (WordApp._Document)wrdDoc;
+                WordApp._Application app = (WordApp._Application)wrdDoc.Application;
                 miss = System.Reflection.Missing.Value;
                 object readOnly = System.Reflection.Missing.Value;
                 object fname = System.Reflection.Missing.Value;
                 tdoc.Close(ref miss, ref readOnly, ref fname);
                 Marshal.ReleaseComObject(wrdDoc);
                 wrdDoc = null;
+                if (app.Documents.Count == 0) app.Quit(ref miss, ref miss, ref miss);
+                Marshal.ReleaseComObject(app);
                 err = string.Empty;
             }
             catch (Exception ex)

@@ -19,6 +19,8 @@ namespace Microsoft.Office.Interop.Word
 
         public Paragraphs Paragraphs { get; }
 
+        public Application Application { get; }
+
         public void SaveAs(ref object FileName, ref object FileFormat, ref object LockComments, ref object Password,
             ref object AddToRecentFiles, ref object WritePassword, ref object ReadOnlyRecommended, ref object EmbedTrueTypeFonts,
             ref object SaveNativePictureFormat, ref object SaveFormsData, ref object SaveAsAOCELetter, ref object Encoding,
@@ -43,8 +45,17 @@ namespace Microsoft.Office.Interop.Word
         public Documents Documents { get; }
     }
 
+    public interface _Application
+    {
+        Documents Documents { get; }
+
+        void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument);
+    }
+
     public interface Documents
     {
+        int Count { get; }
+
         Document Open(ref object FileName, ref object ConfirmConversions, ref object ReadOnly, ref object AddToRecentFiles,
             ref object PasswordDocument, ref object PasswordTemplate, ref object Revert, ref object WritePasswordDocument,
             ref object WritePasswordTemplate, ref object Format, ref object Encoding, ref object Visible,
