@@ -99,12 +99,23 @@ namespace JalleRio
             }
 
             // For DMS, "EVENT = *" removes an earlier "EVENT <> '*'" clause. The cut starts 5
-            // characters before it, to take the preceding join word and spaces with it.
+            // characters before it, to take the preceding join word and spaces with it. When it
+            // starts the filter, the join word after it is taken instead.
             if (dms && fArr[0, row] == "EVENT" && fArr[1, row] == "=" && fArr[2, row] == "*")
             {
-                int index = fc.IndexOf("EVENT <> '*'");
-                if (index > -1)
-                    fc = fc.Substring(0, index - 5) + fc.Substring(index + 12);
+                string clause = table + "EVENT <> '*'";
+                int index = fc.IndexOf(clause);
+                if (index > 4)
+                    fc = fc.Substring(0, index - 5) + fc.Substring(index + clause.Length);
+                else if (index > -1)
+                {
+                    string rest = fc.Substring(index + clause.Length).TrimStart();
+                    if (rest.StartsWith("AND"))
+                        rest = rest.Substring(3);
+                    else if (rest.StartsWith("OR"))
+                        rest = rest.Substring(2);
+                    fc = fc.Substring(0, index) + rest.TrimStart();
+                }
             }
             // In SPC these fields are numeric. A value that is not an integer becomes 0, and LIKE
             // or SORT becomes "=", because text matching cannot apply.
@@ -180,7 +191,7 @@ namespace JalleRio
                         case "LIKE":
                             addParen = (fArr[2, row].Trim().Length == 2);
                             break;
-                        case "!LIKE":
+                        case "NOT LIKE":
                             addParen = (fArr[2, row].Trim().Length > 2);
                             break;
                         case "<=":
