@@ -251,6 +251,8 @@ namespace JalleRio
                         {
                             // Remove previous empty records from list, if any exist.
                             prevValues = prevValues.Where(x => x.Count > 0).ToList();
+                            if (prevValues.Count == 0)
+                                break;
                             // This condition should only ever have a single value assigned, here. 
                             // If it has multiple, this bit could use some refactoring.
                             return GetMovingSigma(values[0], prevValues[prevValues.Count - 1][0]);
@@ -377,7 +379,7 @@ namespace JalleRio
             // subgroup.
             tmpRes = tmpRes / values.Count;
             double totalRes = Math.Sqrt(tmpRes);
-            int numPointers = 0;
+            int numPointers = 1;
 
             // populate prev results
             bool useTheResult = false;
@@ -522,7 +524,7 @@ namespace JalleRio
                     if (info.Std.SubGroupSize < 3)
                         subRunLen--;
 
-                    Range7AboveRBar(subRunLen, info.vStats.GetAllPreviousRanges(), info.rBar, population2, ref retValue);
+                    Range7AboveRBar(subRunLen, info.vStats.GetAllPreviousRanges(), info.Range, population2, ref retValue);
 
                     break;
                 case RTFCheckEnum.RangerunbelowRbar:
@@ -544,7 +546,7 @@ namespace JalleRio
                     else
                         subRunLen2++;
 
-                    Range7BelowRBar(subRunLen2, info.vStats.GetAllPreviousRanges(), info.rBar, population3, ref retValue);
+                    Range7BelowRBar(subRunLen2, info.vStats.GetAllPreviousRanges(), info.Range, population3, ref retValue);
 
                     break;
                 case RTFCheckEnum.Xbartrendincreasing:
