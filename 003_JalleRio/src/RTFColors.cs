@@ -49,7 +49,7 @@ namespace JalleRio
         }
 
         /// <summary>
-        /// A value of zero, or one matching no later entry, gets the colour of the first entry
+        /// A value of zero, or one matching no entry, gets the colour of the first entry
         /// after sorting. An empty list throws.
         /// </summary>
         public static Color GetColorForRTFValue(int rtfValue, List<RTFColors> rtfList)
@@ -59,8 +59,8 @@ namespace JalleRio
                 return rtfList[0].ItemColor;
             }
 
-            // Starts at 1 because entry 0 is the fallback; the first match in priority order wins.
-            for (int i = 1; i < rtfList.Count; i++)
+            // Starts at 0 because sorting can put a bit-carrying slot first; the first match in priority order wins.
+            for (int i = 0; i < rtfList.Count; i++)
             {
                 if (HSIMath.AnyBitIsSet(rtfValue, rtfList[i].RtfBits))
                 {
