@@ -302,7 +302,7 @@ namespace JalleRio
             if (comboText.Length > 0)
             {
                 // True only for the SPC data table and the SPC grids. The statistics cases below
-                // also read this flag, so it is false for every statistics type.
+                // work out the SPC setting from their own report type.
                 bool SPC = repType == ReportType.DataTableSPC || repType == ReportType.CtlDataGridDynamicSPC || repType == ReportType.CtlDataGridStaticSPC;                
                 switch (repType)
                 {
@@ -311,7 +311,7 @@ namespace JalleRio
                     case ReportType.StatisticsTableSPC:
                     case ReportType.StatisticsTableDMS:
                         bool found = false;
-                        var stats = new StatsList(cfg, ado, SPC);
+                        var stats = new StatsList(cfg, ado, repType == ReportType.StatisticsListSPC || repType == ReportType.StatisticsTableSPC);
                         getReport = stats.Statistics(comboText, ref found);
                         // A statistics list that is not found becomes an error. Items then
                         // replaces it with an empty list and clears the name.
