@@ -239,7 +239,7 @@ namespace JalleRio.Retrieval
                     {
                         string whereClause = MultRetrieval.BuildWhereClause(spc, null, dates, filters, datatable);
                         string joinClause = datatable;
-                        if (hasAuxFilter)
+                        if (hasAuxFilter || (keyColm.StartsWith("UDL") && retrChoices.ProcID > 6))
                             joinClause = joinClause + " LEFT OUTER JOIN " + auxTable + " ON " + datatable + ".PARTNO = " + auxTable + ".PARTNOAUX AND " + datatable + ".DATETIME = " + auxTable + ".DATETIMEAUX";
 
                         bool hasNonStandardProc = retrChoices.ProcID > 0;
@@ -276,7 +276,7 @@ namespace JalleRio.Retrieval
                 // below.
                 if (retrChoices.RetrievalOverrides.ContainsKey(VRetrItem.Column.ToString()))
                     col = (int)retrChoices.RetrievalOverrides[VRetrItem.Column.ToString()];
-                int vdatacolCount = ado.MaxDataColumn(datatable, auxTable, hasAuxFilter, MultRetrieval.BuildWhereClause(spc, where, dates, filters, datatable), col);
+                int vdatacolCount = ado.MaxDataColumn(datatable, auxTable, hasAuxFilter || tbl == auxTable, MultRetrieval.BuildWhereClause(spc, where, dates, filters, datatable), col);
                 // At least one DATA column is always selected, even when no matching row has data.
                 if (vdatacolCount < 1)
                     vdatacolCount = 1;
@@ -662,9 +662,13 @@ namespace JalleRio.Retrieval
         private bool standardizedDataOk(string key, int procId, string orgWhere, string dataTbl)
         {
             string rcnt = dataTbl + "." + VDataColumn.SUBSIZE.ToString();
-            string rclm = dataTbl + ".UDL" + procId.ToString();
+            string auxTbl = cfg.GetTable(TableName.Vdat_aux);
+            string rclm = (procId > 6 ? auxTbl : dataTbl) + ".UDL" + procId.ToString();
             string stdTbl = cfg.GetTable(TableName.Vstds);
-            string fml = dataTbl + " Join " + stdTbl + " On " + rclm + " = " + stdTbl + ".PARTNO And " + stdTbl + ".INDEXUDL = '" + procId.ToString() + "'";
+            string srcTbl = dataTbl;
+            if (procId > 6)
+                srcTbl = "(" + dataTbl + " LEFT OUTER JOIN " + auxTbl + " ON " + dataTbl + ".PARTNO = " + auxTbl + ".PARTNOAUX AND " + dataTbl + ".DATETIME = " + auxTbl + ".DATETIMEAUX)";
+            string fml = srcTbl + " Join " + stdTbl + " On " + rclm + " = " + stdTbl + ".PARTNO And " + stdTbl + ".INDEXUDL = '" + procId.ToString() + "'";
             string where = rclm + " = '" + ado.FixQuotes(key) + "' And ("
                 + dataTbl + "." + VDataColumn.SUBSIZE.ToString() + " > 1 Or "
                 + stdTbl + ".CODEM <> 3 Or "
