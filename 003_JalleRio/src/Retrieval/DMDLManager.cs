@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace JalleRio.Retrieval
@@ -136,7 +137,7 @@ namespace JalleRio.Retrieval
     }
     public bool AddDefect(int id, string description, double cost, out string error)
     {
-      string sql = string.Format("INSERT INTO {0} VALUES ({1}, '{2}', {3})", dmdlTable, id, ado.FixQuotes(description), cost);
+      string sql = string.Format(CultureInfo.InvariantCulture, "INSERT INTO {0} VALUES ({1}, '{2}', {3})", dmdlTable, id, ado.FixQuotes(description), cost);
       if (ado.ExecuteSQL(sql) == 0 && ado.HasError())
       {
         error = ado.ErrorMessage(false);
@@ -154,7 +155,7 @@ namespace JalleRio.Retrieval
     }
     public bool UpdateDefect(int id, string description, double cost, out string error)
     {
-      string sql = string.Format("UPDATE {0} SET DESCRIPT = '{1}', COST = {2} WHERE DEFECTID = {3}", dmdlTable, ado.FixQuotes(description), cost, id);
+      string sql = string.Format(CultureInfo.InvariantCulture, "UPDATE {0} SET DESCRIPT = '{1}', COST = {2} WHERE DEFECTID = {3}", dmdlTable, ado.FixQuotes(description), cost, id);
       if (ado.ExecuteSQL(sql) == 0 && ado.HasError())
       {
         error = ado.ErrorMessage(false);
