@@ -25,7 +25,7 @@ namespace JalleRio.Retrieval.Data.Models
         /// Rebuilding the DateTime drops any milliseconds. It also gives DateTimeKind.Unspecified,
         /// whatever kind the value had before.
         /// </summary>
-        [JsonProperty(PropertyName = "clientstart")]
+        [JsonProperty(PropertyName = "clientstart", ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public JsonDate JsonStart
         {
             get
@@ -47,7 +47,7 @@ namespace JalleRio.Retrieval.Data.Models
                 }
             }
         }
-        [JsonProperty(PropertyName = "clientend")]
+        [JsonProperty(PropertyName = "clientend", ObjectCreationHandling = ObjectCreationHandling.Replace)]
         public JsonDate JsonEnd
         {
             get
