@@ -228,7 +228,7 @@ namespace JalleRio.Retrieval
                 {
                     if (filter.Sql.Length > 0)
                     {
-                        filter.Sql = filter.Sql + " And ";
+                        filter.Sql = "(" + filter.Sql + ") And ";
                     }
 
                     filter.Sql += filterStr;
