@@ -96,7 +96,8 @@ namespace JalleRio.Retrieval
                 }
               
                 if(sortField.Length > 0) fields.Add(sortField);
-                bool aux = sortField.StartsWith("UDL") && Convert.ToInt32(sortField.Substring(3)) > 6;
+                int udlNum;
+                bool aux = sortField.StartsWith("UDL") && Int32.TryParse(new string(sortField.Substring(3).TakeWhile(char.IsDigit).ToArray()), out udlNum) && udlNum > 6;
               
                 filterList.Add(new MultFilter(filterContents, comment, sql, aux, fields));
             }
