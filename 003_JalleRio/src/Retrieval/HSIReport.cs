@@ -57,7 +57,7 @@ namespace JalleRio.Retrieval
             var doSimple = true;
             string sql;
             var whereClause = "HSINAME = '" + ado.FixQuotes(name) + "' AND HSITYPE = " + ((int) type);
-            if (ado.DBType() == DatabaseProviders.Access || ado.DBType() == DatabaseProviders.Pervasive)
+            if (ado.DBType() == DatabaseProviders.Access || ado.DBType() == DatabaseProviders.Pervasive || ado.DBType() == DatabaseProviders.Oracle)
             {
                 if (ado.ExecuteCount("HSINAME", tablename, whereClause) < 1)
                 {
