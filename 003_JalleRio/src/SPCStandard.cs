@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 
 namespace JalleRio
@@ -404,11 +405,11 @@ namespace JalleRio
             double[] rVal = new double[2];
             double delta = upper - lower;
             double interval = SPCStandard.CalcInterval(delta);
-            double d = interval;
+            double d = Math.Floor((upper - interval / 2) / interval) * interval;
             while (d < upper - interval / 2)
                 d += interval;
             rVal[0] = d;
-            d = interval;
+            d = Math.Floor((lower - interval / 2) / interval) * interval;
             while (d < lower - interval / 2)
                 d += interval;
             rVal[1] = d;
@@ -849,21 +850,21 @@ namespace JalleRio
                 cmd += ",'" + ado.FixQuotes(MeasUnit) + "'";
                 cmd += ",'" + ado.FixQuotes(DEConstant) + "'";
                 cmd += "," + RTChk;
-                cmd += "," + LowerSpec;
-                cmd += ", " + UpperSpec;
-                cmd += "," + LowerGate;
-                cmd += ", " + UpperGate;
-                cmd += ", " + LowerRangeGate;
-                cmd += "," + UpperRangeGate;
-                cmd += "," + LowerIndLim;
-                cmd += "," + UpperIndLim;
-                cmd += "," + LowerReasLim;
-                cmd += "," + UpperReasLim;
-                cmd += "," + ScaleLow;
-                cmd += "," + ScaleHigh;
-                cmd += "," + ScaleRange;
-                cmd += "," + TargetX;
-                cmd += "," + TargetR;
+                cmd += "," + LowerSpec.ToString(CultureInfo.InvariantCulture);
+                cmd += ", " + UpperSpec.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + LowerGate.ToString(CultureInfo.InvariantCulture);
+                cmd += ", " + UpperGate.ToString(CultureInfo.InvariantCulture);
+                cmd += ", " + LowerRangeGate.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + UpperRangeGate.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + LowerIndLim.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + UpperIndLim.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + LowerReasLim.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + UpperReasLim.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + ScaleLow.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + ScaleHigh.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + ScaleRange.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + TargetX.ToString(CultureInfo.InvariantCulture);
+                cmd += "," + TargetR.ToString(CultureInfo.InvariantCulture);
                 cmd += "," + VFlags;
                 cmd += ",'" + IndexUDL + "'";
                 cmd += "," + SRMethod;
@@ -889,21 +890,21 @@ namespace JalleRio
                 cmd += VStdItem.MEASUNIT.ToString() + " = '" + ado.FixQuotes(MeasUnit) + "', ";
                 cmd += VStdItem.DECONST.ToString() + " = '" + ado.FixQuotes(DEConstant) + "', ";
                 cmd += VStdItem.RTCHK.ToString() + " = " + RTChk + ", ";                
-                cmd += VStdItem.INDLS.ToString() + " = " + LowerSpec + ", ";
-                cmd += VStdItem.INDUS.ToString() + " = " + UpperSpec + ", ";
-                cmd += VStdItem.SUBLG.ToString() + " = " + LowerGate + ", ";
-                cmd += VStdItem.SUBUG.ToString() + " = " + UpperGate + ", ";
-                cmd += VStdItem.RNGLG.ToString() + " = " + LowerRangeGate + ", ";
-                cmd += VStdItem.RNGUG.ToString() + " = " + UpperRangeGate + ", ";
-                cmd += VStdItem.INDLG.ToString() + " = " + LowerIndLim + ", ";
-                cmd += VStdItem.INDUG.ToString() + " = " + UpperIndLim + ", ";
-                cmd += VStdItem.REASLO.ToString() + " = " + LowerReasLim + ", ";
-                cmd += VStdItem.REASHI.ToString() + " = " + UpperReasLim + ", ";
-                cmd += VStdItem.SCALELO.ToString() + " = " + ScaleLow + ", ";
-                cmd += VStdItem.SCALEHI.ToString() + " = " + ScaleHigh + ", ";
-                cmd += VStdItem.SCALER.ToString() + " = " + ScaleRange + ", ";
-                cmd += VStdItem.TARGETX.ToString() + " = " + TargetX + ", ";
-                cmd += VStdItem.TARGETR.ToString() + " = " + TargetR + ", ";
+                cmd += VStdItem.INDLS.ToString() + " = " + LowerSpec.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.INDUS.ToString() + " = " + UpperSpec.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.SUBLG.ToString() + " = " + LowerGate.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.SUBUG.ToString() + " = " + UpperGate.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.RNGLG.ToString() + " = " + LowerRangeGate.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.RNGUG.ToString() + " = " + UpperRangeGate.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.INDLG.ToString() + " = " + LowerIndLim.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.INDUG.ToString() + " = " + UpperIndLim.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.REASLO.ToString() + " = " + LowerReasLim.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.REASHI.ToString() + " = " + UpperReasLim.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.SCALELO.ToString() + " = " + ScaleLow.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.SCALEHI.ToString() + " = " + ScaleHigh.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.SCALER.ToString() + " = " + ScaleRange.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.TARGETX.ToString() + " = " + TargetX.ToString(CultureInfo.InvariantCulture) + ", ";
+                cmd += VStdItem.TARGETR.ToString() + " = " + TargetR.ToString(CultureInfo.InvariantCulture) + ", ";
                 cmd += VStdItem.VFLAGS.ToString() + " = " + VFlags + ", ";
                 cmd += VStdItem.INDEXUDL.ToString() + " = '" + IndexUDL + "', ";
                 cmd += VStdItem.CODEM.ToString() + " = " + SRMethod + ", ";
@@ -927,7 +928,7 @@ namespace JalleRio
 
             bool success = (ado.ExecuteSQL(cmd) > 0);
 
-            if (success && !isNew && auditAction != null && cfg.GetBool(CfgItem.auditstd))
+            if (success && !isNew && auditAction != null && Original != null && cfg.GetBool(CfgItem.auditstd))
             {
                 string delta = GenerateAuditData();
                 if (delta != null)
@@ -1370,7 +1371,7 @@ namespace JalleRio
             else
             {
                 delta *= 100.0;
-                if (double.IsNaN(delta))
+                if (double.IsNaN(delta) || delta <= 0.0)
                     i = 1.0;
                 else
                     i = CalcInterval(delta) / 100.0;
