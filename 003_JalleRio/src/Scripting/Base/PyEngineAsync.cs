@@ -32,6 +32,7 @@ namespace JalleRio.Scripting.Base
             // A fresh completion source is made for each run, so the task from an earlier run
             // keeps its own result.
             tcs = new TaskCompletionSource<bool>();
+            var runTcs = tcs;
 
             EngineThread = new Thread(() =>
             {
@@ -43,8 +44,9 @@ namespace JalleRio.Scripting.Base
                 {
                     // This runs even if the base throws. TrySetResult does nothing if ForceStop
                     // has already failed the task.
-                    Status = EngineStatus.Stopped;
-                    tcs.TrySetResult(true);
+                    if (ReferenceEquals(tcs, runTcs))
+                        Status = EngineStatus.Stopped;
+                    runTcs.TrySetResult(true);
                 }
             });
 
@@ -77,7 +79,7 @@ namespace JalleRio.Scripting.Base
             // it first.
             tcs.TrySetException(new Exception("Python engine was aborted."));
             // The base Execute catches the abort and calls ResetAbort, so the thread's finally
-            // block still runs and sets Stopped again.
+            // block still runs and sets Stopped again unless a newer run has started.
             EngineThread.Abort();
             Status = EngineStatus.Stopped;
         }
