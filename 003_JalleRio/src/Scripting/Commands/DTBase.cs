@@ -170,7 +170,7 @@ namespace JalleRio.Scripting.Commands {
             for(var i = 0; i < col.Count; i++) {
                 // Compared by text, so anything other than exactly True becomes false, including
                 // null.
-                if(col[i].ToString() == "True") {
+                if(col[i] != null && col[i].ToString() == "True") {
                     col[i] = true;
                 } else {
                     col[i] = false;
@@ -192,10 +192,14 @@ namespace JalleRio.Scripting.Commands {
         /// </summary>
         public List rtfstr() { //Returns strs
             var col = GetColumn(data, "RTF");
+            if(col == null) {
+                return null;
+            }
             var dict = RTFStrings.CreateEditorStrDict(cfg);
             var ret = new List();
-            // Each column value is cast to int here, so a null or non-int cell fails.
-            foreach(int rtfVal in col) {
+            // Each column value is converted to int here; a null cell counts as no bits set.
+            foreach(var cell in col) {
+                int rtfVal = cell == null ? 0 : Convert.ToInt32(cell);
                 var sublist = new List();
                 if(rtfVal != 0) { //Checking from 1 to 2^23 to see if set. Then get str for it.
                     for(int i = 0; i < 24; i++) {
@@ -252,7 +256,7 @@ namespace JalleRio.Scripting.Commands {
                 if(DRANERELMath.isNumericType(ops[i], true) && DRANERELMath.isNumericType(sums[i], true)) {
                     int test = 0;
                     int.TryParse(ops[i].ToString(), out test);
-                    double sum = (double)sums[i];
+                    double sum = Convert.ToDouble(sums[i]);
                     // Null when defects exceed opportunities or there are no opportunities, which
                     // also avoids dividing by zero.
                     if(sum <= test && test > 0) {
