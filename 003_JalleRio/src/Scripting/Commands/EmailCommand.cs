@@ -202,6 +202,10 @@ namespace JalleRio.Scripting.Commands
             }
             // Attachments are removed after every attempt so they do not carry over into the next
             // send on the reused message.
+            foreach (Attachment attachment in message.Attachments)
+            {
+                attachment.Dispose();
+            }
             message.Attachments.Clear();
             message.AlternateViews.Clear();
             switch (sendResult)
