@@ -107,11 +107,11 @@ namespace JalleRio.Scripting.Commands {
             // description that already exists is ignored.
             if (!eventDict.TryGetValue(description, out entry))
             {
-                // New codes are numbered one past the current count, so after clear() numbering
+                // New codes are numbered one past the highest code held, so after clear() numbering
                 // starts again at 1.
                 entry = new ECATEntry
                 {
-                    Codenum = eventDict.Count + 1,
+                    Codenum = eventDict.Values.Select(x => x.Codenum).DefaultIfEmpty(0).Max() + 1,
                     LongDesc = description,
                     ShortDesc = shortcode ?? ""
                 };
@@ -143,7 +143,7 @@ namespace JalleRio.Scripting.Commands {
             {
                 entry = new ECATEntry
                 {
-                    Codenum = causeDict.Count + 1,
+                    Codenum = causeDict.Values.Select(x => x.Codenum).DefaultIfEmpty(0).Max() + 1,
                     LongDesc = description,
                     ShortDesc = shortcode ?? ""
                 };
@@ -175,7 +175,7 @@ namespace JalleRio.Scripting.Commands {
             {
                 entry = new ECATEntry
                 {
-                    Codenum = actionDict.Count + 1,
+                    Codenum = actionDict.Values.Select(x => x.Codenum).DefaultIfEmpty(0).Max() + 1,
                     LongDesc = description,
                     ShortDesc = shortcode ?? ""
                 };
