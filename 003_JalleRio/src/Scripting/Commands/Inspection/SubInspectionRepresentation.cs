@@ -675,6 +675,9 @@ namespace JalleRio.Scripting.Commands.Inspection
         {
             get
             {
+                if (this.values == null)
+                    return false;
+
                 foreach (Object o in this.values)
                 {
                     if (o == null)
