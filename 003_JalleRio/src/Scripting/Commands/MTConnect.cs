@@ -415,8 +415,12 @@ namespace JalleRio.Scripting.Commands
 
         public IEnumerable<string> GetAllDataItems(string deviceuuid)
         {
-            // An unknown uuid gives null here, and the next line then throws.
+            // An unknown uuid gives null here, and then no items are returned.
             var myDevice = mtClient.Probe().Where(x => x.UUID == deviceuuid).FirstOrDefault();
+            if (myDevice == null)
+            {
+                return Enumerable.Empty<string>();
+            }
             List<DataItem> allItems = new List<DataItem>();
             allItems.AddRange(myDevice.DataItems);
             allItems.AddRange(SearchAllComponents(myDevice.Components));
