@@ -358,7 +358,7 @@ namespace JalleRio.Scripting.Commands
                     // Bad statuses are reported here. Per-item exceptions are reported again by
                     // the caller, so one failure can add two entries to the error list.
                     if (value.StatusInfo == StatusInfo.Bad)
-                        WriteError("Error reading tag: " + value.AttributeData.StatusCode );
+                        WriteError("Error reading tag: " + (value.AttributeData != null ? value.AttributeData.StatusCode.ToString() : value.ErrorMessage) );
                 }
                 return output;
             }
