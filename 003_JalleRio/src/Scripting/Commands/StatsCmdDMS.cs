@@ -14,8 +14,8 @@ namespace JalleRio.Scripting.Commands {
 
         /// <summary>
         /// The pareto, dpu and oee objects come from the same stats object; DPUDetail(true) feeds
-        /// dpu and DPUDetail(false) feeds oee. A null argument leaves the previous tables in place
-        /// and only clears dStats.
+        /// dpu and DPUDetail(false) feeds oee. A null argument clears dStats and sets every table
+        /// to null.
         /// </summary>
         protected void LoadDStats(DStats dstats) {
 			dStats = dstats;
@@ -24,6 +24,11 @@ namespace JalleRio.Scripting.Commands {
 				pareto = new DTPareto(dstats.ParetoDetail());
 				dpu = new DTDPU(dstats.DPUDetail(true));
 				oee = new DTOEE(dstats.DPUDetail(false));
+			} else {
+				data = null;
+				pareto = null;
+				dpu = null;
+				oee = null;
 			}
 		}
 
