@@ -44,8 +44,38 @@ namespace JalleRio.Scripting.Design
             Newtonsoft.Json.JsonSerializerSettings settings = new Newtonsoft.Json.JsonSerializerSettings();
             settings.TypeNameHandling = Newtonsoft.Json.TypeNameHandling.All;
             settings.PreserveReferencesHandling = Newtonsoft.Json.PreserveReferencesHandling.All;
+            settings.SerializationBinder = new ScriptDesignBinder();
             var obj = DRANERELStrings.DeserializeObject<ScriptDesign>(jsonScript, settings);
             return obj;
+        }
+
+        /// <summary>
+        /// Resolves only the types a ScriptDesign is built from.
+        /// </summary>
+        private sealed class ScriptDesignBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = base.BindToType(assemblyName, typeName);
+                if (!IsAllowed(type))
+                    throw new Newtonsoft.Json.JsonSerializationException($"Type '{typeName}' is not permitted in a script.");
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.IsGenericTypeDefinition)
+                    return IsAllowed(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(IsAllowed);
+                if (type.Namespace != null && (type.Namespace == "JalleRio" || type.Namespace.StartsWith("JalleRio.")))
+                    return true;
+                if (type.Assembly != typeof(object).Assembly)
+                    return false;
+                return type == typeof(object) || type == typeof(string)
+                    || (type.IsValueType && type.Namespace == "System")
+                    || type.Namespace == "System.Collections.Generic";
+            }
         }
 
         /// <summary>
