@@ -56,7 +56,9 @@ namespace JalleRio.Scripting.Display
                         {
                             // Runs on a thread-pool thread; UI handlers must marshal to the UI
                             // thread.
-                            RequestReceived(request);
+                            RequestReceivedDelegate handler = RequestReceived;
+                            if (handler != null)
+                                handler(request);
                         }
                     }
                 }
