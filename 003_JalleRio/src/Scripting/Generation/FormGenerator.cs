@@ -163,7 +163,7 @@ namespace JalleRio.Scripting.Generation
                 {
                     if (item != null)
                     {
-                        valueList += item.ToString() + ", ";
+                        valueList += (item is string ? GenHelpers.AddQuotes((string)item, true) : item.ToString()) + ", ";
                     }
                     else
                     {
