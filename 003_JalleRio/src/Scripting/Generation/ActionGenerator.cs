@@ -285,7 +285,7 @@ namespace JalleRio.Scripting.Generation
                 }
                 if (!String.IsNullOrEmpty(profile.WriteTo))
                 {
-                    code += colshell + ".write(" + GenHelpers.AddQuotes(GenHelpers.EscapeCharacters(profile.WriteTo)) + ")" + newLine;
+                    code += colshell + ".write(" + GenHelpers.AddQuotes(profile.WriteTo) + ")" + newLine;
                 }
 
                 code += colshell + ".allowkeyboard = " + GenHelpers.BoolStr(profile.AllowKeyboardInput) + newLine;

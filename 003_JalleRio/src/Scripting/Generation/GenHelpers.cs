@@ -50,7 +50,7 @@ namespace JalleRio.Scripting.Generation
             {
                 // In single-quote mode, embedded double quotes become single quotes so the literal
                 // is not ended early.
-                input = StripDblQuotes(input);
+                input = EscapeCharacters(StripDblQuotes(input).Replace("\\", "\\\\"));
             }
 
             input = "\"" + input + "\"";
