@@ -378,9 +378,9 @@ namespace JalleRio.Statistics.DMS
                 case DStatItem.LowTimeRetrieved:
                     return SimpleStats.LowDateTime;
                 case DStatItem.TotalSampleSize:
-                    // This item always reports opportunities, even when
-                    // UseOpportunitesForSampleSize is false.
-                    return TotalOpportunities;
+                    // This item follows UseOpportunitesForSampleSize, like the TotalSampleSize
+                    // property.
+                    return TotalSampleSize;
                 case DStatItem.TotalDPB:
                     return DPB;
                 case DStatItem.TotalDPM:
@@ -530,10 +530,9 @@ namespace JalleRio.Statistics.DMS
         }
 
         /// <summary>
-        /// The combined instance's internal record count starts from zero and is not merged, so
-        /// Count and IncludedCount do not reflect either input. TotalNCUCost, BypassedCount,
-        /// ExcludedCount and the last record are not carried over either. The configuration is
-        /// always taken from the first argument.
+        /// The record counts, including bypassed and excluded counts, and the costs are summed.
+        /// The last record is not carried over. The configuration is always taken from the first
+        /// argument.
         /// </summary>
         public static DMSStatistics<T> Combine(DMSStatistics<T> stat1, DMSStatistics<T> stat2)
         {
@@ -551,7 +550,12 @@ namespace JalleRio.Statistics.DMS
                 ZeroNCUCount = stat1.ZeroNCUCount + stat2.ZeroNCUCount,
 
                 TotalDefectCost = stat1.TotalDefectCost + stat2.TotalDefectCost,
-                TotalUnitCost = stat1.TotalUnitCost + stat2.TotalUnitCost
+                TotalUnitCost = stat1.TotalUnitCost + stat2.TotalUnitCost,
+                TotalNCUCost = stat1.TotalNCUCost + stat2.TotalNCUCost,
+
+                Count = stat1.Count + stat2.Count,
+                BypassedCount = stat1.BypassedCount + stat2.BypassedCount,
+                ExcludedCount = stat1.ExcludedCount + stat2.ExcludedCount
             };
         }
 
