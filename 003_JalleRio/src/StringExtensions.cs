@@ -14,7 +14,18 @@ namespace JalleRio
         /// </summary>
         public static bool IsNullOrWhiteSpace(this String str)
         {
-            return String.IsNullOrWhiteSpace(str);
+            if (str == null)
+            {
+                return true;
+            }
+            for (int i = 0; i < str.Length; i++)
+            {
+                if (!Char.IsWhiteSpace(str[i]))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>
