@@ -164,7 +164,7 @@ namespace JalleRio
                 // A table with no RTF column gives an empty sequence, not an error.
                 yield break;
             }
-            for (int i = data.Rows.Count - 1; i > 0; i--)
+            for (int i = data.Rows.Count - 1; i >= 0; i--)
             {
                 // DBNull.ToString() returns an empty string, so null cells also yield 0.
                 string rtf = data.Rows[i][VDataColumn.RTF.ToString()].ToString();
