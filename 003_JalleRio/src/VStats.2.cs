@@ -295,7 +295,7 @@ namespace JalleRio {
                             downX = 1;
                         }
                         if (xVar != prevX) {
-                            eq = 0;
+                            eq = 1;
                         }
                     }
                     if (notDBNull(row[colR])) {
@@ -337,7 +337,7 @@ namespace JalleRio {
                                 downXR = 1;
                             }
                             if (rVar != prevR) {
-                                eqR = 0;
+                                eqR = 1;
                             }
                         }
                     }
@@ -509,8 +509,8 @@ namespace JalleRio {
         }
 
         /// <summary>
-        /// Loads zones for group `group` and always moves on to the next group, even when the
-        /// limits fail the check. Note that `mean` is already overwritten before the UCL &gt; LCL
+        /// Loads zones for group `group` and moves on to the next group, stopping at the last
+        /// entry, even when the limits fail the check. Note that `mean` is already overwritten before the UCL &gt; LCL
         /// check is made.
         /// </summary>
         private bool setZoneGroup(ref int group, ref double? plus1, ref double? plus2, ref double? minus1, ref double? minus2, ref double? mean) {
@@ -535,7 +535,8 @@ namespace JalleRio {
                 minus1 = meanTemp - step;
                 minus2 = minus1 - step;
             }
-            group++;
+            if (group < groupLimits.Count - 1)
+                group++;
 
             return okToContinue;
         }
