@@ -387,7 +387,7 @@ namespace JalleRio {
                             currentPartNo = foundRows[0][pnCol].ToString();
                             // A group is counted only when the current row is that part's first
                             // row. A part seen again later reuses its key without adding a group.
-                            if (curIndex == Convert.ToDouble(row[rowIndex])) {
+                            if (curIndex - 1 == Convert.ToDouble(row[rowIndex])) {
                                 pnGroupFound++;
                             }
                         }
@@ -407,7 +407,7 @@ namespace JalleRio {
             // repeats until a pass makes no swap.
             do {
                 changed = false;
-                for (int ctLast = 0; ctLast < goodWidth - 2; ctLast++) {
+                for (int ctLast = 0; ctLast < goodWidth - 1; ctLast++) {
                     if (arrayOfData[1, ctLast] < arrayOfData[1, ctLast + 1]) {
                         // swap
                         curIndex = arrayOfData[0, ctLast];
@@ -421,17 +421,17 @@ namespace JalleRio {
                 }
             } while (changed);
             // Assigns ranks. A value that is strictly larger than the next closes a run. A run of
-            // one gets its position plus one. A tied run gets the mean of its zero-based
-            // positions. For example, ties at positions 2, 3 and 4 each get (2+3+4)/3 = 3.
+            // one gets its position plus one. A tied run gets the mean of its positions plus one.
+            // For example, ties at positions 2, 3 and 4 each get (3+4+5)/3 = 4.
             int last = 0;
-            for (int ctLast = 0; ctLast < goodWidth - 2; ctLast++) {
+            for (int ctLast = 0; ctLast < goodWidth - 1; ctLast++) {
                 if (arrayOfData[1, ctLast + 1] < arrayOfData[1, ctLast]) {
                     if (last == ctLast)
                         arrayOfData[2, ctLast] = Convert.ToDouble(ctLast + 1);
                     else {
                         curIndex = 0;
                         for (int i = last; i <= ctLast; i++) {
-                            curIndex += Convert.ToDouble(i);
+                            curIndex += Convert.ToDouble(i + 1);
                         }
                         curIndex /= Convert.ToDouble(ctLast - last + 1);
                         for (int i = last; i <= ctLast; i++) {
@@ -442,12 +442,12 @@ namespace JalleRio {
                 }
             }
             // Ranks the tail run that the loop above did not close, using the same rules.
-            if (last == goodWidth - 2) {
+            if (last == goodWidth - 1) {
                 arrayOfData[2, goodWidth - 1] = Convert.ToDouble(goodWidth);
             } else {
                 curIndex = 0;
                 for (int i = last; i < goodWidth; i++) {
-                    curIndex += Convert.ToDouble(i);
+                    curIndex += Convert.ToDouble(i + 1);
                 }
                 curIndex /= Convert.ToDouble(goodWidth - last);
                 for (int i = last; i < goodWidth; i++) {
@@ -457,8 +457,8 @@ namespace JalleRio {
             // Column 0 holds each distinct group key and column 1 holds that group's squared rank
             // sum divided by its value count.
             double[,] merged = new double[pnGroupFound, 2];
-            curWidth = 1;
-            for (int ctLast = 1; ctLast < goodWidth - 1; ctLast++) {
+            curWidth = 0;
+            for (int ctLast = 0; ctLast < goodWidth; ctLast++) {
                 bool found = false;
                 for (int nextLast = 0; nextLast < pnGroupFound; nextLast++) {
                     if (merged[nextLast, 0] == arrayOfData[0, ctLast]) {
