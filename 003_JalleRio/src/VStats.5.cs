@@ -250,7 +250,7 @@ namespace JalleRio {
                 double RBAR = cDbl(VStatItem.RBar);
                 double EWMA_WEIGHT = cDbl(VStatItem.Retr_EWMAWeight);
 
-                double fx = HSIMath.FactorX(SS, true, false);
+                double fx = HSIMath.FactorX(SS, true, StatStr(VStatItem.Std_RCHART) == StatsStr.Sigma);
                 double Z = fx * RBAR * Math.Sqrt(EWMA_WEIGHT / (2.0 - EWMA_WEIGHT));
 
                 double UCL = MEAN + Z;
@@ -320,10 +320,11 @@ namespace JalleRio {
                             if (crossValue != null) {
                                 double YINT = cDbl(VStatItem.YIntercept);
                                 double TREND3SD = Convert.ToDouble(trendSD(SLOPE, YINT));
-                                // A is the subgroup position where the upper 3-sigma trend band
-                                // reaches the limit. For example, limit 10, intercept 5, band 1
+                                // A is the subgroup position where the 3-sigma trend band on the
+                                // slope's side (upper when rising, lower when falling) reaches the
+                                // limit. For example, limit 10, intercept 5, band 1
                                 // and slope 0.5 give A = (10 - 6) / 0.5 = 8.
-                                double A = (Convert.ToDouble(crossValue) - (cDbl(VStatItem.YIntercept) + TREND3SD)) / SLOPE;
+                                double A = (Convert.ToDouble(crossValue) - (cDbl(VStatItem.YIntercept) + (SLOPE > 0 ? TREND3SD : -TREND3SD))) / SLOPE;
                                 if (A > 0) {
                                     setStat(VStatItem.CrossesAt, HSIStrings.GetResourceString(StatsStr.CrossesAt, high, LIMIT, Math.Floor(A).ToString("0")));
 
