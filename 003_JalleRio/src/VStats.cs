@@ -794,7 +794,7 @@ namespace JalleRio {
 						double sumSq = 0.0;
 						foreach ( DataRow dr in data.Rows ) {
 							if ( Convert.ToInt32(dr[Outlier]) == 0 && notDBNull( dr[Range] ) ) 
-								sumSq += Convert.ToDouble( dr[Range] );
+								sumSq += Convert.ToDouble( dr[Range] ) * Convert.ToDouble( dr[Range] );
 						}
 						
 						val = HSIMath.StdDevSSD(rBarSigma, sumSq, lineCount);
