@@ -901,6 +901,7 @@ namespace JalleRio
             // Reselecting the entry already loaded does nothing, which also stops the rollback
             // below from re-entering this handler.
             if(current == cboConnectString.Text) return;
+            string picked = cboConnectString.Text;
             if(dirty)
             {
                 switch(HSIMsg.Show(Properties.Resources.SaveChanges,
@@ -908,6 +909,8 @@ namespace JalleRio
                 {
                     case DialogResult.Yes:
                         saveCS();
+                        int k = WinFunctions.FindStringExactCaseSensitive(cboConnectString, picked);
+                        if(k > -1) { cboConnectString.SelectedIndex = k; }
                         break;
                     case DialogResult.Cancel:
                         // Cancel restores the previous entry; the handler then returns at once
