@@ -12,6 +12,8 @@ namespace JalleRio.ActiveDirectory
 		#region Instance Variables
 
 		private string domain;
+		private EventHandler clearUser;
+		private EventHandler clearGroup;
 
 		#endregion
 
@@ -44,7 +46,8 @@ namespace JalleRio.ActiveDirectory
 
 				// In single-select mode, picking a user clears any group selection and vice versa,
 				// so at most one list holds a selection.
-				EventHandler clearUser = new EventHandler((sender, e) =>
+				if (clearUser == null)
+					clearUser = new EventHandler((sender, e) =>
 				{
 					if (userView.SelectedIndices.Count > 0)
 						groupView.SelectedItems.Clear();
@@ -52,7 +55,8 @@ namespace JalleRio.ActiveDirectory
 					if (SelectedChanged != null)
 						SelectedChanged(sender, e);
 				});
-				EventHandler clearGroup = new EventHandler((sender, e) =>
+				if (clearGroup == null)
+					clearGroup = new EventHandler((sender, e) =>
 				{
 					if (groupView.SelectedIndices.Count > 0)
 						userView.SelectedItems.Clear();
@@ -61,8 +65,8 @@ namespace JalleRio.ActiveDirectory
 						SelectedChanged(sender, e);
 				});
 
-				// These lambdas are new instances on every set, so the removals never detach
-				// handlers added earlier; setting false twice attaches the handlers twice.
+				// The handlers are created once and kept, so the removals detach those added
+				// earlier; they are removed before being added so they are never attached twice.
 				if (value == true)
 				{
 					userView.SelectedIndexChanged -= clearUser;
@@ -72,6 +76,10 @@ namespace JalleRio.ActiveDirectory
 				}
 				else
 				{
+					userView.SelectedIndexChanged -= clearUser;
+					userView.ItemChecked -= new ItemCheckedEventHandler(clearUser);
+					groupView.SelectedIndexChanged -= clearGroup;
+					groupView.ItemChecked -= new ItemCheckedEventHandler(clearGroup);
 					userView.SelectedIndexChanged += clearUser;
 					userView.ItemChecked += new ItemCheckedEventHandler(clearUser);
 					groupView.SelectedIndexChanged += clearGroup;
@@ -214,8 +222,8 @@ namespace JalleRio.ActiveDirectory
 
 							ListViewItem lvi = new ListViewItem(user.SAMAccount);
 							lvi.SubItems.Add(user.DisplayName);
-							// Aggregate throws on an empty Groups list.
-							lvi.SubItems.Add(user.Groups.Aggregate((i, j) => i + ", " + j));
+							// An empty Groups list gives an empty column.
+							lvi.SubItems.Add(string.Join(", ", user.Groups.ToArray()));
 							userView.Items.Add(lvi);
 
 							// Display is capped at 501 rows; checked items carried over count
