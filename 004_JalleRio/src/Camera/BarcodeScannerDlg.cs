@@ -99,7 +99,11 @@ namespace JalleRio.Camera
                 // Frames that fail to grab or decode are swallowed by the catch below, so the next
                 // tick simply tries again.
                 Bitmap bmp = cameraControl.GetCurrentImage();
-                Result result = reader.Decode(bmp);
+                Result result;
+                using (bmp)
+                {
+                    result = reader.Decode(bmp);
+                }
                 if (result != null)
                 {
                     // The first decoded barcode ends the dialog; GetBarcodeResult returns null
