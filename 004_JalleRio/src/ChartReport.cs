@@ -1924,11 +1924,11 @@ namespace JalleRio
                     }
                 }
 
-                // This is reached when Charts is empty and the retrieval count is above one, in
-                // which case Charts[0] would be indexed.
+                // This is also reached when Charts is empty. Then a family with several
+                // retrievals uses MultipleLimits.
                 if (chtFamily.RetrievalCount() > 1)
                 {
-                    if (chtFamily.Charts[0] == ChartType.MultipleOverlay)
+                    if (chtFamily.Charts.Count > 0 && chtFamily.Charts[0] == ChartType.MultipleOverlay)
                     {
                         return ChartType.MultipleData;
                     }
