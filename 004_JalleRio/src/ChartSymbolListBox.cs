@@ -32,7 +32,7 @@ namespace JalleRio
 
         ~ChartSymbolListBox()
         {
-            this.Dispose(); this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary>
