@@ -556,9 +556,9 @@ public class ChartTitleDlg: Form {
                     }
                     string newText = String.Empty;
                     if (txtTitle.SelectionStart > 0) {
-                        // The - 1 drops the opening bracket itself, since SelectionStart stops on
-                        // it. When the bracket is at index 0, the prefix is left empty.
-                        newText += txtTitle.Text.Substring (0, txtTitle.SelectionStart - 1);
+                        // The prefix ends just before the opening bracket, since SelectionStart
+                        // stops on it. When the bracket is at index 0, the prefix is left empty.
+                        newText += txtTitle.Text.Substring (0, txtTitle.SelectionStart);
                     }
                     if (selPtr < txtTitle.Text.Length) {
                         newText += txtTitle.Text.Substring (selPtr);
@@ -573,7 +573,7 @@ public class ChartTitleDlg: Form {
                     }
                     else {
                         // Puts the caret where the removed placeholder began.
-                        txtTitle.SelectionStart = selPtr - 1;
+                        txtTitle.SelectionStart = selPtr;
                     }
                     txtTitle.SelectionLength = 0;
                     skip = false;
@@ -804,7 +804,7 @@ public class ChartTitleDlg: Form {
         if (selBegin > 5) {
             if (txtTitle.Text.ToUpper ().Substring (selBegin - 6, 6) == "FORMAT") {
                 hasFormat = true;
-                if (txtTitle.Text[selEnd] == '\"') {
+                if (selEnd < txtTitle.Text.Length && txtTitle.Text[selEnd] == '\"') {
                     suffixBegin = txtTitle.Text.IndexOf ('\"', selEnd + 1);
                     if (suffixBegin > 0) {
                         quoted = true;
@@ -829,7 +829,7 @@ public class ChartTitleDlg: Form {
             }
             else {
                 if (selEnd < txtTitle.Text.Length) {
-                    suffix = txtTitle.Text.Substring (selEnd + 1);
+                    suffix = txtTitle.Text.Substring (selEnd);
                 }
             }
             if (newFormat.Length == 0) {
