@@ -258,7 +258,7 @@ namespace JalleRio
                     dictLst = new Dictionary<string, string[]>();
                     break;
             }
-            if (proc == null)
+            if (proc == null || (proc.Length == 0 && (auditType == AuditType.SPCData || auditType == AuditType.SPCNote || auditType == AuditType.SPCStandard)))
                 proc = String.Empty;
             else if (auditType != AuditType.DMSProcess)
                 proc = "\t" + proc;
@@ -315,13 +315,12 @@ namespace JalleRio
         }
 
         /// <summary>
-        /// Reassigning the parameters only changes the local copies, so the caller's lists keep
-        /// their contents; the new list holds the six markers "1" to "6".
+        /// The caller's lists are cleared, and the data list then holds the six markers "1" to "6".
         /// </summary>
         private static void deepSix(List<string> dat, List<string> keys)
         {
-            dat = new List<string>();
-            keys = new List<string>();
+            dat.Clear();
+            keys.Clear();
             for (int i = 1; i < 7; i++)
                 dat.Add(i.ToString());
         }
@@ -363,7 +362,7 @@ namespace JalleRio
                     string reason = string.Empty;
                     if (reverse)
                     {
-                        for (int i = std.Count - 1; i >= 0; i--)
+                        for (int i = keyS.Count - 1; i >= 0; i--)
                         {
                             if (reason.Length > 0)
                                 reason += ", ";
@@ -372,7 +371,7 @@ namespace JalleRio
                     }
                     else
                     {
-                        for (int i = 0; i < std.Count; i++)
+                        for (int i = 0; i < keyS.Count; i++)
                         {
                             if (reason.Length > 0)
                                 reason += ", ";
@@ -618,9 +617,9 @@ namespace JalleRio
                     {
                         for (int i = prc.Count - 1; i >= 0; i--)
                         {
-                            // Entries are paired by index with keyS, which DeleteProcess fills
+                            // Entries are paired by index with keyP, which SetAuditInfo fills
                             // with the bare process name.
-                            key = auditKey(keyS[i], auditType, 0);
+                            key = auditKey(keyP[i], auditType, 0);
                             if (key.Length > 0)
                                 Main.Audit().WriteDelete(auditType, Main.User().UserValue(UserItem.ID), Main.User().UserValue(UserItem.Code), Main.DB.AuditTableName,
                                     key, prc[i]);
@@ -630,7 +629,7 @@ namespace JalleRio
                     {
                         for (int i = 0; i < prc.Count; i++)
                         {
-                            key = auditKey(keyS[i], auditType, 0);
+                            key = auditKey(keyP[i], auditType, 0);
                             if (key.Length > 0)
                                 Main.Audit().WriteDelete(auditType, Main.User().UserValue(UserItem.ID), Main.User().UserValue(UserItem.Code), Main.DB.AuditTableName,
                                     key, prc[i]);
@@ -642,7 +641,7 @@ namespace JalleRio
                     string reason = string.Empty;
                     if (reverse)
                     {
-                        for (int i = prc.Count - 1; i >= 0; i--)
+                        for (int i = keyP.Count - 1; i >= 0; i--)
                         {
                             if (reason.Length > 0)
                                 reason += ", ";
@@ -651,7 +650,7 @@ namespace JalleRio
                     }
                     else
                     {
-                        for (int i = 0; i < prc.Count; i++)
+                        for (int i = 0; i < keyP.Count; i++)
                         {
                             if (reason.Length > 0)
                                 reason += ", ";
@@ -836,8 +835,6 @@ namespace JalleRio
             bool rc = deleteProc(std);
             if (rc)
             {
-                // Queued so that writeProc can pair it by index with the process audit entries.
-                keyS.Add(proc);
                 DMSProcess.ClearProcessDefects(Main.ADO(), Main.Config(), proc);
             }
             if (last)
