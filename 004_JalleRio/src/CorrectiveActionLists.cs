@@ -69,7 +69,9 @@ namespace JalleRio
                 NewBtn.Visible = false;
                 SendtoEditBtn.Location = new System.Drawing.Point(Size.Width / 2 - SendtoEditBtn.Size.Width / 2, 400);
                 dmsdisplayeventChkBox.Visible = showDmsEventChkBx;
+                dmsdisplayeventChkBox.CheckedChanged -= new System.EventHandler(this.dmsdisplayeventChkBox_CheckedChanged);
                 dmsdisplayeventChkBox.Checked = cfg.GetBool(CfgItem.DMSDISPLAYEV);
+                dmsdisplayeventChkBox.CheckedChanged += new System.EventHandler(this.dmsdisplayeventChkBox_CheckedChanged);
             }
             EditBtn.Location = new System.Drawing.Point(Size.Width / 5 - EditBtn.Width * 3 / 4, 400);
             CloseBtn.Location = new System.Drawing.Point(Size.Width * 4 / 5 - EditBtn.Width / 4, 400);
