@@ -117,10 +117,13 @@ namespace JalleRio
 
            
             string mesg;
-            // On failure the dialog stays open with the message shown. The entry already holds the
-            // edited values.
+            // On failure the dialog stays open with the message shown. The entry is put back to the
+            // values it held before the controls were read.
             if (!manager.Store(record, out mesg))
             {
+                record.ShortDesc = before.ShortDesc;
+                record.LongDesc = before.LongDesc;
+                record.SHOWINDE = before.SHOWINDE;
                 DRANERELMsg.Show(mesg);
                 return false;
             }
