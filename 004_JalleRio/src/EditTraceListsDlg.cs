@@ -204,6 +204,7 @@ namespace JalleRio
                     }
                     else
                     {
+                        ok = false;
                         DRANERELMsg.Show(CfgStr.BadTraceChar);
                     }
                 }
@@ -274,6 +275,7 @@ namespace JalleRio
                     }
                     else
                     {
+                        ok = false;
                         DRANERELMsg.Show(CfgStr.BadTraceChar);
                     }
                 }
@@ -299,8 +301,8 @@ namespace JalleRio
 
                 string newTrace = "";
                 // This joins the first six labels with "|" and drops the leading bar, giving
-                // "A|B|C|D|E|F" for updateLeftList. It throws if fewer than six labels are listed.
-                for (int i = 0; i < 6; i++)
+                // "A|B|C|D|E|F" for updateLeftList. Fewer parts are joined when fewer labels are listed.
+                for (int i = 0; i < 6 && i < lstLabels.Items.Count; i++)
                 {
                     newTrace += "|" + lstLabels.Items[i].ToString();
                 }
@@ -461,7 +463,11 @@ namespace JalleRio
         {
             if (newValue.Length == 0)
                 return;
-            if (dupValsExist(newValue))
+            int selected = lstTrace.SelectedIndex;
+            lstTrace.SelectedIndex = -1;
+            bool dup = dupValsExist(newValue);
+            lstTrace.SelectedIndex = selected;
+            if (dup)
             {
                 return;
             }
