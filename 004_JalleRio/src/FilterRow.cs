@@ -449,8 +449,8 @@ namespace JalleRio
 			else
 			{
 				traceEntities = this.buildListOfExistingEntries(this.values, key);
-				// Throws KeyNotFoundException if the field has no configured list values.
-				object[] baseList = FilterSets.ListValues[key];
+				// A field with no configured list values starts from an empty list.
+				object[] baseList = FilterSets.ListValues.ContainsKey(key) ? FilterSets.ListValues[key] : new object[0];
 				foreach (object o in baseList)
 				{
 					if (o is string)
