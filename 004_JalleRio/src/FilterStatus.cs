@@ -178,6 +178,7 @@ namespace JalleRio
                         // Any exception while building the row text appends a marker instead of
                         // aborting, so the rest of the rows are still emitted.
                         CurrentSQL += Filter.AppendInvalidFilter;
+                        ValidSQL = false;
 
                     }
 
@@ -562,6 +563,11 @@ namespace JalleRio
             }
             else
             {
+                double f;
+                if (fld.DataType == FieldType.Float && double.TryParse(val, out f))
+                {
+                    val = f.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+                }
                 return oper + " " + val;
             }
 
@@ -926,12 +932,12 @@ namespace JalleRio
 
         /// <summary>
         /// Assigns still-unknown date parts using the position of each short date pattern element.
-        /// Out-of-range values are left unset, and years 0 to 99 become 19xx. datePart must have at
-        /// least as many entries as the pattern.
+        /// Out-of-range values are left unset, and years 0 to 99 become 19xx. Pattern elements
+        /// beyond the last entry of datePart are left unset.
         /// </summary>
         private static void checkShortDate(ref int year, ref int month, ref int day, List<string> datePart, string [] sd)
         {
-            for (int i = 0; i < sd.Length; i++)
+            for (int i = 0; i < sd.Length && i < datePart.Count; i++)
             {
                 if (sd[i].Substring(0, 1).ToLower() == "y" && year < 0)
                 {
