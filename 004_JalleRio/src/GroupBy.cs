@@ -440,8 +440,8 @@ namespace JalleRio
 
             /// <summary>
             /// Returns "first" or "first|second", for example "1|-1". The first part is "1" (month)
-            /// when nothing is checked. A checked rboTrace expects cboTrace to have a selected
-            /// item.
+            /// when nothing is checked, or when rboTrace is checked with no item selected in
+            /// cboTrace.
             /// </summary>
             public string GetGroupBy()
         {
@@ -457,7 +457,7 @@ namespace JalleRio
             if (rbTime8.Checked) returnStr = rbTime8.Tag.ToString();
             if (rbTime9.Checked) returnStr = rbTime9.Tag.ToString();
             if (rbTime10.Checked) returnStr = rbTime10.Tag.ToString();
-            if (rboTrace.Checked)
+            if (rboTrace.Checked && cboTrace.SelectedIndex >= 0)
             {
                 ListItem li = (ListItem)cboTrace.Items[cboTrace.SelectedIndex];
                 returnStr = li.Data().ToString();
@@ -473,7 +473,8 @@ namespace JalleRio
 
         /// <summary>
         /// Returns "-1" when second-level grouping is off; otherwise it returns the checked
-        /// button's tag or the trace data. With nothing checked, it stays "-1".
+        /// button's tag or the trace data. With nothing checked, or with rbo2Trace checked and no
+        /// item selected in cbo2Trace, it stays "-1".
         /// </summary>
         private string GetGroupBy2() {
             string returnStr = "-1";
@@ -492,7 +493,7 @@ namespace JalleRio
             if (rb2Time8.Checked) returnStr = rb2Time8.Tag.ToString();
             if (rb2Time9.Checked) returnStr = rb2Time9.Tag.ToString();
             if (rb2Time10.Checked) returnStr = rb2Time10.Tag.ToString();
-            if (rbo2Trace.Checked) {
+            if (rbo2Trace.Checked && cbo2Trace.SelectedIndex >= 0) {
                 ListItem li = (ListItem)cbo2Trace.Items[cbo2Trace.SelectedIndex];
                 returnStr = li.Data().ToString();
             }
