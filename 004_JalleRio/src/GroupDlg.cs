@@ -503,9 +503,9 @@ namespace JalleRio
                      // its end again. The loop stops when no next row remains.
                      while (Convert.ToInt32(start[p + 1].Text) > Convert.ToInt32(end[p + 1].Text))
                         {
-                        for (int i = p; i < end.Count - 2; i++)
+                        for (int i = p + 1; i < end.Count - 1; i++)
                            {
-                           if (i > p)
+                           if (i > p + 1)
                               start[i].Text = start[i + 1].Text;
                            end[i].Text = end[i + 1].Text;
                            }
