@@ -65,10 +65,10 @@ namespace JalleRio
 
                 if (tempcoll.Count > 0) 
                 {
-                    // Takes the first min(cap, count) saved entries. Each one is inserted at index
-                    // 0, so loading reverses the stored order.
+                    // Takes the first min(cap, count) saved entries. They are read last to first and
+                    // each is inserted at index 0, so loading keeps the stored order.
                     int maxinit = this.maxNumberOfTempItems >= tempcoll.Count ? tempcoll.Count:this.maxNumberOfTempItems;
-                    for (int i = 0; i < maxinit; i++) 
+                    for (int i = maxinit - 1; i >= 0; i--) 
                     {
                         string linkstr = tempcoll[i];
                         this.initJumpListLink(linkstr, false);
@@ -76,9 +76,9 @@ namespace JalleRio
                 }
                 if (permcoll.Count > 0) 
                 {
-                    foreach (string linkstr in permcoll) 
+                    for (int i = permcoll.Count - 1; i >= 0; i--) 
                     {
-                        this.initJumpListLink(linkstr, true);
+                        this.initJumpListLink(permcoll[i], true);
                     }
                 }                
             }
