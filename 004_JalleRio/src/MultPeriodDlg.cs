@@ -509,7 +509,7 @@ namespace JalleRio
 		/// </summary>
 		private void datePicker_ValueChanged(object sender, EventArgs e)
 		{
-			if (!wait)
+			if (!wait && (cboSel.SelectedItem != null))
 			{
 				if (((ListItem)cboSel.SelectedItem).Data().ToString() == "0")
 				{
