@@ -40,15 +40,21 @@ namespace JalleRio
             for (int row = 0; row < grid.Rows.Count; row++)
             {
                 HSIItem item = new HSIItem();
-                int subIndex = 1;
-                // The first cell always becomes the item text whether or not its column is
-                // visible. Later cells fill sub-items only for visible columns.
-                item.Text = grid.Rows[row].Cells[0].FormattedValue.ToString();
-                for (int cell = 1; cell < grid.Rows[row].Cells.Count; cell++)
+                int subIndex = 0;
+                // The first visible cell becomes the item text. Later cells fill sub-items only
+                // for visible columns.
+                for (int cell = 0; cell < grid.Rows[row].Cells.Count; cell++)
                 {
                     if (grid.Columns[cell].Visible)
                     {
-                        item.SubItems[subIndex].Text = grid.Rows[row].Cells[cell].FormattedValue.ToString();
+                        if (subIndex == 0)
+                        {
+                            item.Text = grid.Rows[row].Cells[cell].FormattedValue.ToString();
+                        }
+                        else
+                        {
+                            item.SubItems[subIndex].Text = grid.Rows[row].Cells[cell].FormattedValue.ToString();
+                        }
                         subIndex++;
                     }
                 }
