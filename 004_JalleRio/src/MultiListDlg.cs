@@ -236,7 +236,7 @@ namespace JalleRio
             else
             {
                 // pos walks lstAll alongside allItems. It advances past an allItems entry only
-                // when the row at pos differs from that entry, so the new row lands just before
+                // when the row at pos matches that entry, so the new row lands just before
                 // the first row that follows the item in allItems order.
                 int pos = 0;
                 for (int i = 0; i < allItems.Count; i++)
@@ -248,7 +248,7 @@ namespace JalleRio
                     }
                     // When the entry is absent from allItems, the loop ends without inserting, so
                     // the item is not returned to the available list.
-                    if (pos < lstAll.Items.Count && string.Compare(lstAll.Items[pos].ToString(), allItems[i].ToString()) != 0)
+                    if (pos < lstAll.Items.Count && string.Compare(lstAll.Items[pos].ToString(), allItems[i].ToString()) == 0)
                         pos++;
                 }
             }
