@@ -148,6 +148,7 @@ namespace JalleRio
                 }
                 catch (Exception)
                 {
+                    pnSegments.Clear();
                 }
             }
 
