@@ -14,6 +14,7 @@ namespace JalleRio
         /// </summary>
         private readonly BackgroundWorker searchWorker = new BackgroundWorker();
         private List<RadioButton> resultBtns = new List<RadioButton>();
+        private int searchGeneration;
         /// <summary>
         /// Flattened list of nodes to match; filled by LoadFromTreeNode and only cleared by
         /// ClearSearchItems, so repeat loads add duplicates.
@@ -41,6 +42,9 @@ namespace JalleRio
             foreach (RadioButton btn in resultBtns)
             {
                 splitContainer.Panel2.Controls.Remove(btn);
+                Font btnFont = btn.Font;
+                btn.Dispose();
+                btnFont.Dispose();
             }
 
             resultBtns.Clear();
@@ -101,6 +105,7 @@ namespace JalleRio
 
         private void SearchAsync(string searchStr)
         {
+            int generation = ++searchGeneration;
             // Fewer than 3 characters or the placeholder text clears results without searching.
             if (SearchItems.Count == 0 || searchStr.Trim().Length < 3 || searchStr.Trim() == SysAdmin.Search)
             {
@@ -115,6 +120,10 @@ namespace JalleRio
                 while (searchWorker.IsBusy)
                 {
                     Application.DoEvents();
+                }
+                if (generation != searchGeneration)
+                {
+                    return;
                 }
                 ClearResults();
 
