@@ -187,7 +187,10 @@ namespace JalleRio
             // If the saved constraint is not in the list (for example Previous or Specific during
             // data entry), the first entry is selected instead.
             if (this.constraintIndex() == -1)
+            {
                 this.cboConstraint.SelectedIndex = 0;
+                this.savedIndices.PeriodIndex = 0;
+            }
             // Called directly so the period list is filled and the period combo is selected before
             // the saved period index is applied below.
             this.cboConstraint_SelectedIndexChanged((object)this.cboConstraint, new EventArgs());
@@ -398,9 +401,9 @@ namespace JalleRio
                     int int32 = this.cfg.GetInt(CfgItem.FiscalPeriodType);
                     if (int32 == 1 || int32 == 2)
                     {
-                        // For fiscal period types 1 and 2, the entry at position 2 is relabelled
+                        // For fiscal period types 1 and 2, the Month entry is relabelled
                         // with the fiscal month text.
-                        this.cboPeriod.Items[2] = (object)DateStr.MonthFiscal;
+                        this.cboPeriod.Items[this.cboPeriod.Items.IndexOf((object)DateStr.Month)] = (object)DateStr.MonthFiscal;
                         break;
                     }
                     break;
