@@ -429,13 +429,12 @@ namespace JalleRio
         }
 
         /// <summary>
-        /// Does nothing until the full list has been filled once, since allPN is null before then;
-        /// this also covers the case where the priority list is shown but the full list was never
-        /// loaded.
+        /// Does nothing until the list being searched has been filled once, since its snapshot is
+        /// null before then.
         /// </summary>
         private void txtSearch_TextChanged(object sender, System.EventArgs e)
         {
-            if (allPN != null)
+            if (lvPri.Visible ? allPri != null : allPN != null)
             {
                 if (lvPri.Visible)
                 {
@@ -885,8 +884,8 @@ namespace JalleRio
 
         /// <summary>
         /// With a trace key in SPC mode the first column holds the process itself, so the selected
-        /// first column value is returned. Otherwise the value is read from the full list only,
-        /// whichever list is shown.
+        /// first column value is returned. Otherwise the value is read from the list chosen by the
+        /// list option.
         /// </summary>
         public string Process()
         {
@@ -894,20 +893,20 @@ namespace JalleRio
             {
                 return PartNumber();
             }
-            else if (lvPN.SelectedItems.Count > 0)
+            else if ((rdPrior.Checked ? lvPri : lvPN).SelectedItems.Count > 0)
             {
-                return ((HSIItem)lvPN.SelectedItems[0]).SubItems[1].Text.Trim();
+                return ((HSIItem)(rdPrior.Checked ? lvPri : lvPN).SelectedItems[0]).SubItems[1].Text.Trim();
             }
             return string.Empty;
         }
 
         /// <summary>
-        /// Reads the full list only, even when the priority list is visible.
+        /// Reads the list chosen by the list option.
         /// </summary>
         public List<string[]> PartProcesses()
         {
             List<string[]> pp = new List<string[]>();
-            foreach (HSIItem hi in lvPN.SelectedItems)
+            foreach (HSIItem hi in (rdPrior.Checked ? lvPri : lvPN).SelectedItems)
             {
                 pp.Add(new string[]{ hi.Text.Trim(), hi.SubItems[1].Text.Trim() });
             }
