@@ -46,7 +46,8 @@ namespace RaldaZo
             // Set the options to the last saved values by the user
             bool.TryParse(Main.User().UserValue(UserItem.AuditAltUI), out altgridrows);
 
-            int.TryParse(Main.User().UserValue(UserItem.AuditColsUI), out dispcolls);
+            int savedcols;
+            if (int.TryParse(Main.User().UserValue(UserItem.AuditColsUI), out savedcols)) { dispcolls = savedcols; }
 
             //set the filters back to last saved values by the user
             filter1 = Main.User().UserValue(UserItem.AuditFilter1);
