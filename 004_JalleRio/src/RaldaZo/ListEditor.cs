@@ -190,7 +190,7 @@ namespace RaldaZo
                             }
                             if (hsi.SubItems.Count > 2)
                             {
-                                hsi.SubItems[1].Text = "";
+                                hsi.SubItems[2].Text = "";
                             }
                             else
                             {
@@ -198,7 +198,7 @@ namespace RaldaZo
                             }
                             if (hsi.SubItems.Count > 3)
                             {
-                                hsi.SubItems[1].Text = "";
+                                hsi.SubItems[3].Text = "";
                             }
                             else
                             {
@@ -228,7 +228,7 @@ namespace RaldaZo
                         }
                         if (hsi.SubItems.Count > 2)
                         {
-                            hsi.SubItems[1].Text = "";
+                            hsi.SubItems[2].Text = "";
                         }
                         else
                         {
@@ -236,7 +236,7 @@ namespace RaldaZo
                         }
                         if (hsi.SubItems.Count > 3)
                         {
-                            hsi.SubItems[1].Text = "";
+                            hsi.SubItems[3].Text = "";
                         }
                         else
                         {
