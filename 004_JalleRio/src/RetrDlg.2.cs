@@ -54,8 +54,9 @@ namespace JalleRio {
                         if ((lv == lvPN || lv == lvPri) && spc == false) {
                             foreach (string key in keys) {
                                 // Part keys hold a part name and a number joined by a tab. A key
-                                // with no tab makes IndexOf return -1, and Substring then throws.
+                                // with no tab is skipped.
                                 int index = key.IndexOf(HSIStrings.Tab());
+                                if (index < 0) continue;
                                 string partName = key.Substring(0, index);
                                 string pn = key.Substring(index + 1);
 
