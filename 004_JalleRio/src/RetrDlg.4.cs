@@ -46,7 +46,7 @@ namespace JalleRio
                     }
                     else
                     {
-                        sql = " Where " + sql + "And (" + restrictSql + ")";
+                        sql = " Where " + sql + " And (" + restrictSql + ")";
                     }
                 }
                 else if (sql.Length > 0)
