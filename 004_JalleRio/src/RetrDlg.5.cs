@@ -631,14 +631,20 @@ namespace JalleRio
                     recolorNode(node);
 
                     // Set new font
-                    ((NodeData)fntnode.Tag).Value = dlg.Fnt;
-                    fntnode.Text = displayString(((NodeData)fntnode.Tag).Key, ((NodeData)fntnode.Tag).Value);
-                    recolorNode(fntnode);
+                    if ((fntnode != null) && (fntnode.Tag is NodeData))
+                    {
+                        ((NodeData)fntnode.Tag).Value = dlg.Fnt;
+                        fntnode.Text = displayString(((NodeData)fntnode.Tag).Key, ((NodeData)fntnode.Tag).Value);
+                        recolorNode(fntnode);
+                    }
 
                     // Set new color
-                    ((NodeData)clrnode.Tag).Value = dlg.Clr;
-                    clrnode.Text = displayString(((NodeData)clrnode.Tag).Key, ((NodeData)clrnode.Tag).Value);
-                    recolorNode(clrnode);
+                    if ((clrnode != null) && (clrnode.Tag is NodeData))
+                    {
+                        ((NodeData)clrnode.Tag).Value = dlg.Clr;
+                        clrnode.Text = displayString(((NodeData)clrnode.Tag).Key, ((NodeData)clrnode.Tag).Value);
+                        recolorNode(clrnode);
+                    }
 
                 }
             }
@@ -755,14 +761,20 @@ namespace JalleRio
                         recolorNode(node);
 
                         // Set new font
-                        ((NodeData)fntnode.Tag).Value = d.Fnt;
-                        fntnode.Text = displayString(((NodeData)fntnode.Tag).Key, ((NodeData)fntnode.Tag).Value);
-                        recolorNode(fntnode);
+                        if ((fntnode != null) && (fntnode.Tag is NodeData))
+                        {
+                            ((NodeData)fntnode.Tag).Value = d.Fnt;
+                            fntnode.Text = displayString(((NodeData)fntnode.Tag).Key, ((NodeData)fntnode.Tag).Value);
+                            recolorNode(fntnode);
+                        }
 
                         // Set new color
-                        ((NodeData)clrnode.Tag).Value = d.Clr;
-                        clrnode.Text = displayString(((NodeData)clrnode.Tag).Key, ((NodeData)clrnode.Tag).Value);
-                        recolorNode(clrnode);
+                        if ((clrnode != null) && (clrnode.Tag is NodeData))
+                        {
+                            ((NodeData)clrnode.Tag).Value = d.Clr;
+                            clrnode.Text = displayString(((NodeData)clrnode.Tag).Key, ((NodeData)clrnode.Tag).Value);
+                            recolorNode(clrnode);
+                        }
                     }
                 }
             }
