@@ -718,9 +718,9 @@ namespace JalleRio
             {
                 lvPN.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT);
                 lvPri.Columns[1].Text = Main.StatsLabels().LabelSPC(VStatItem.Std_DESCRIPT);
-                // In SPC mode the process list shares the description column header from the part
+                // In SPC mode the process list gets a copy of the description column header from the part
                 // list; this runs after lvPN's column text has been set so the label carries over.
-                lvProc.Columns.Add(lvPN.Columns[1]);
+                lvProc.Columns.Add(new HSIColumn(lvPN.Columns[1].Text) { Width = lvPN.Columns[1].Width });
             }
             else
             {
