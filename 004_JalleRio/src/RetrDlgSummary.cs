@@ -385,9 +385,8 @@ namespace JalleRio
                         return new NodeData(Convert.ToDouble(orgVal), key);
                     case VStatItem.lowdistributionmin:
                     case VStatItem.lowtransformcriterion:
-                        // These double items are stored as int with a 0 to 1 range, so a fraction
-                        // such as 0.4 is rounded to 0 by Convert.ToInt32.
-                        return new NodeData(Convert.ToInt32(orgVal), key, 0.0, 1.0, "");
+                        // These double items keep their fraction and have a 0 to 1 range.
+                        return new NodeData(Convert.ToDouble(orgVal), key, 0.0, 1.0, "");
                     case VStatItem.maxdistributionbins:
                         return new NodeData(Convert.ToInt32(orgVal), key, 0.0, 10.0, "");
                     case VStatItem.wpk3bounding:
@@ -403,9 +402,8 @@ namespace JalleRio
                     case DStatItem.dailyparttarget:
                     case DStatItem.partpricenewpurchaseprice:
                     case DStatItem.vrxdms_importmaxcyclesec:
-                        // These DMS double items are also stored as rounded int, with 0 as the
-                        // minimum and no maximum.
-                        return new NodeData(Convert.ToInt32(orgVal), key, 0.0, null, Properties.Resources.InvalidEntry);
+                        // These DMS double items have 0 as the minimum and no maximum.
+                        return new NodeData(Convert.ToDouble(orgVal), key, 0.0, null, Properties.Resources.InvalidEntry);
                     default:
                         break;
                 }
