@@ -145,7 +145,7 @@ namespace JalleRio.Retrieval
                 // The engine task blocks on mre until the debugger form exists, so the debugger is
                 // attached before Execute starts and the close call in finally has a form to
                 // target.
-                Task.Factory.StartNew(() =>
+                Task task = Task.Factory.StartNew(() =>
                 {
                     mre.WaitOne();
                     try
@@ -162,8 +162,9 @@ namespace JalleRio.Retrieval
                             if (debugger != null)
                             {
                                 // Execute runs on a worker thread, so the form must be closed
-                                // through Invoke on its own UI thread. Closing it ends ShowDialog.
-                                debugger.Invoke(new MethodInvoker(() => { debugger.Close(); }));
+                                // through BeginInvoke on its own UI thread. Closing it ends ShowDialog.
+                                var form = debugger;
+                                form.BeginInvoke(new MethodInvoker(() => { form.Close(); }));
                             }
                         }
 
@@ -185,12 +186,20 @@ namespace JalleRio.Retrieval
                     debugger = null;
                 }
 
+                // A debugger closed early no longer halts the engine; a halt it left is released,
+                // and the result is shown on this thread once the read has finished.
+                rs232eng.Debugger.ResetEvent.Set();
+                task.ContinueWith(t => showResult(rs232eng), TaskScheduler.FromCurrentSynchronizationContext());
             }
             else
             {
                 rs232eng.Execute(profile);
+                showResult(rs232eng);
             }
+        }
 
+        private void showResult(RS232EngineDebug rs232eng)
+        {
             double? res = rs232eng.GetResult();
 
             // When there is no result, resultBox keeps the text from the previous read.
