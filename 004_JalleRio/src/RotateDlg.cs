@@ -91,6 +91,11 @@ namespace JalleRio
             {
                 rotateLbl.RotationAngle = value;
             }
+            else
+            {
+                if (!rbCustom.Checked) rbCustom.Checked = true;
+                return;
+            }
 
             // These cases must match the radio Tags set in InitializeComponent (0, 45, 270, 315).
             // The Checked guard ends the loop with optionChanged. For example, typing "045" checks
