@@ -94,9 +94,10 @@ namespace JalleRio {
 		}
 
 		private string ReplaceBrackets(string newQStr) {
-			while (newQStr.Contains("[[") && newQStr.Contains("]]")) {
-				int ix1 = newQStr.IndexOf("[[");
-				int ix2 = newQStr.IndexOf("]]");
+			int start = 0;
+			while (newQStr.IndexOf("[[", start) >= 0 && newQStr.IndexOf("]]", start) >= 0) {
+				int ix1 = newQStr.IndexOf("[[", start);
+				int ix2 = newQStr.IndexOf("]]", start);
 				if (ix1 > ix2) break;
 				String findTable = newQStr.Substring(ix1 + 2, ix2 - ix1 - 2).ToLower();
 				findTable = findTable.Substring(0, 1).ToUpper() + findTable.Substring(1);
@@ -108,7 +109,7 @@ namespace JalleRio {
 				if (findTable.Length > 0) {
 					newQStr = newQStr.Replace(newQStr.Substring(ix1, ix2 - ix1 + 2), findTable);
 				} else {
-					break;
+					start = ix2 + 2;
 				}
 			}
 			while (newQStr.Contains("[[") && newQStr.Contains("]]")) {
