@@ -16,6 +16,7 @@ namespace JalleRio.Scripting.Design {
             ElementHost.EnableModelessKeyboardInterop(designSelector);
 
             System.Windows.Interop.WindowInteropHelper wih = new System.Windows.Interop.WindowInteropHelper(designSelector);
+            wih.Owner = owner.Handle;
 
             designSelector.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             return designSelector;
