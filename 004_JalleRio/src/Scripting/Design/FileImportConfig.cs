@@ -331,8 +331,13 @@ namespace JalleRio.Scripting.Design {
             this.inifile.Write(FSHARED, "samplesize", this.SampleSizeDMS);
             this.inifile.Write(FSHARED, "datetime", this.Datetime);
 
-            // Only slots present in Trace are written. No write is issued for a slot that is not
-            // in the dictionary.
+            // Only slots present in Trace are written with a value. Slots 1 to 48 that are not in
+            // the dictionary are written as null so they are removed from the file.
+            for (int i = 1; i < (48 + 1); i++) {
+                if (!this.Trace.ContainsKey(i)) {
+                    this.inifile.Write(FSHARED, "trace" + i, null);
+                }
+            }
             foreach(KeyValuePair<int, String> pair in this.Trace) {
                 this.inifile.Write(FSHARED, "trace" + pair.Key, pair.Value);
             }
