@@ -41,13 +41,13 @@ namespace JalleRio.Scripting.Design {
         }
 
         private void columnBox_ValueChanged(object sender, EventArgs e) {
-            if (setup)
+            if (setup || editor.CurrentPane == null)
                 return;
             editor.CurrentPane.ColumnCount = (int)columnBox.Value;
         }
 
         private void rowBox_ValueChanged(object sender, EventArgs e) {
-            if (setup)
+            if (setup || editor.CurrentPane == null)
                 return;
             editor.CurrentPane.RowCount = (int)rowBox.Value;
         }
