@@ -130,13 +130,16 @@ namespace JalleRio.Scripting.Design.Models
                 }
 
                 _currentDesign = value;
-                // Displaying an item also makes it the one to run, but unlike the ItemInDebugger
-                // setter it does not copy code or breakpoints into the debugger.
+                // Displaying an item also makes it the one to run. Its breakpoints are copied into
+                // the debugger here, unless the display only follows a running debugger, while its
+                // code is copied when Play starts a run.
                 _itemToRun = value;
 
                 if (value != null)
                 {
                     CodeEditor.Breakpoints = _currentDesign.BreakPoints;
+                    if (!SynchronizingDebuggerItemWithItemDisplayed)
+                        CurrentItemBreakpointsChanged(this, EventArgs.Empty);
                 }
 
                 UpdateEditorState();
