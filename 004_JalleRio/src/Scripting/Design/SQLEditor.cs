@@ -186,9 +186,20 @@ namespace JalleRio.Scripting.Design
                     var preview = new SQLPreview(sql, odb);
                     // The loading icon is hidden before the dialog opens, and the hint is restored
                     // only after the dialog closes; both calls marshal to the UI thread.
-                    HideLoaderInvoke();
-                    preview.ShowDialog();
-                    ReDisplayInfoInvoke();
+                    try
+                    {
+                        HideLoaderInvoke();
+                        preview.ShowDialog();
+                        ReDisplayInfoInvoke();
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The designer may have been closed meanwhile; nothing is left to update.
+                        if (!IsDisposed)
+                        {
+                            throw;
+                        }
+                    }
                 }
             });
             previewThread.Start();
