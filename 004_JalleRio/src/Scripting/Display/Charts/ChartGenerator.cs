@@ -209,12 +209,12 @@ namespace JalleRio.Scripting.Display.Charts
             // one series, or this throws.
             bool[] valid = lcd.YData[0].Values.Select(x => true).ToArray();
 
-            // Every series is sized by the first one's count. A longer later series runs past the
-            // array, and a shorter one leaves zeros at the end.
+            // Every series is sized by the first one's count. A longer later series is cut to
+            // that count, and a shorter one leaves zeros at the end.
             double[,] yvalues = new double[lcd.YData.Count, lcd.YData[0].Values.Count];
             for (int group = 0; group < lcd.YData.Count; group++)
             {
-                for (int i = 0; i < lcd.YData[group].Values.Count; i++)
+                for (int i = 0; i < Math.Min(lcd.YData[group].Values.Count, yvalues.GetLength(1)); i++)
                 {
                     // A null Y value becomes double.MaxValue and is still marked valid.
                     yvalues[group, i] = lcd.YData[group].Values[i] ?? double.MaxValue;
