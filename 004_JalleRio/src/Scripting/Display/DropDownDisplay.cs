@@ -44,9 +44,9 @@ namespace JalleRio.Scripting.Display
                 }
             }
 
-            // A null field value makes this throw. In list-only mode, text not among the items
+            // A null field value leaves the box empty. In list-only mode, text not among the items
             // does not select an entry.
-            cmboBox.Text = field.value.ToString();
+            cmboBox.Text = Convert.ToString(field.value);
         }
 
         /// <summary>
