@@ -388,11 +388,11 @@ namespace JalleRio.Scripting.Engines
 		    // pair, e.g. "Text|*.txt".
 		    foreach (string name in from x in req.FileExtensions where !string.IsNullOrWhiteSpace(x) && x.Contains("|") select x)
 		    {
-		        str += name;
-		        // Pairs are joined with "|"; the check compares against the last raw entry, so it
-		        // can differ from the last kept entry.
-		        if (name != req.FileExtensions.Last())
+		        // Pairs are joined with "|"; a separator goes before every kept entry but the
+		        // first.
+		        if (str.Length > 0)
 		            str += "|";
+		        str += name;
 		    }
 		    
 		    fdial.Filter = str;
