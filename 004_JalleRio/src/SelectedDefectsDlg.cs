@@ -234,7 +234,7 @@ namespace JalleRio
                 {
                     // prevSelection[0] throws when the list is empty. The catch lets the dialog
                     // open with nothing highlighted.
-                    int ndx = this.listBoxSelected.FindString(prevSelection[0]);
+                    int ndx = this.listBoxSelected.FindStringExact(prevSelection[0]);
                     if (ndx != -1)
                     {
                         this.listBoxSelected.SetSelected(ndx, true);
@@ -553,7 +553,7 @@ namespace JalleRio
             }
             if (previousSelection != null)
             {
-                int ndx = this.listBoxSelected.FindString(previousSelection.ToString());
+                int ndx = this.listBoxSelected.FindStringExact(previousSelection.ToString());
                 if (ndx != -1)
                 {
                     this.listBoxSelected.SetSelected(ndx, true);
