@@ -686,6 +686,9 @@ namespace JalleRio
             {
                 // DoWork stores an exception's message as a string result, so a failed query comes
                 // back here as a string and is rethrown on the UI thread.
+                loadingIcon.Hide();
+                fillBtn.Enabled = true;
+                filling = false;
                 throw new Exception(e.Result.ToString());
             }
         }
