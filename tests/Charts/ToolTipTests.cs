@@ -109,6 +109,26 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void NotesToolTipClosingWithNoNoteOpenLeavesTheNotesAlone()
+        {
+            SPCTimeVariableControlChart chart = Chart();
+            NotesLabel cell = chart.ChartTable.AddNotesItem(NotesToolTip.DefaultShortStringYes, chart.ChartData.GetNotesString(1), 0.05, ChartObj.CENTERJUST);
+            cell.StringIndex = 1;
+            NotesToolTip notes = chart.ChartData.NotesToolTips;
+            notes.SetChartObjComponent(chart);
+            notes.NotesString = new StringArray(new[] { "first note", "tool changed", "" });
+            notes.AddNotesObject(cell);
+            notes.SetEnable(true);
+            notes.ToolTipMode = NotesToolTip.MOUSEDOWN_TOOLTIP;
+            chart.MouseListeners.AddMouseListener(notes);
+            chart.RenderToBitmap().Dispose();
+
+            // The first release, with no note hit before it, has nothing to write back.
+            Mouse(chart, "OnMouseUp", new PointF(5, 595));
+            Assert.Equal(new[] { "first note", "tool changed", "" }, Enumerable.Range(0, 3).Select(i => notes.NotesString[i]));
+        }
+
+        [Fact]
         public void ValueToolTipShowsTheSamplesOfAMeanCellUntilTheButtonIsReleased()
         {
             SPCTimeVariableControlChart chart = Chart();
@@ -151,6 +171,24 @@ namespace Tests.Charts
             Assert.True(alarms.AlarmStringTextBox.Enabled);
             Mouse(chart, "OnMouseDown", Centre(cell));
             Assert.False(alarms.AlarmStringTextBox.Enabled);
+        }
+
+        [Fact]
+        public void AlarmStatusToolTipPassesOverLabelsThatAreNotNotes()
+        {
+            SPCTimeVariableControlChart chart = Chart();
+            NotesLabel cell = chart.ChartTable.AddTTStringItem(AlarmStatusToolTip.DefaultShortStringYes, "X above control limit");
+            AlarmStatusToolTip alarms = chart.ChartData.AlarmStatusToolTips;
+            alarms.SetChartObjComponent(chart);
+            alarms.AddAlarmStatusObject(new NumericLabel());
+            alarms.AddAlarmStatusObject(cell);
+            alarms.SetEnable(true);
+            chart.MouseListeners.AddMouseListener(alarms);
+            chart.RenderToBitmap().Dispose();
+
+            Mouse(chart, "OnMouseDown", Centre(cell));
+            Assert.Equal("X above control limit", alarms.AlarmStringTextBox.Text);
+            Assert.True(alarms.AlarmStringTextBox.Enabled);
         }
 
         [Fact]

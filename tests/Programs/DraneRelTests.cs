@@ -263,6 +263,19 @@ namespace Tests.Programs
         }
 
         [Fact]
+        public void AKitWithoutItsCpxFolderIsNamedInsteadOfStoppingTheInstall()
+        {
+            var db = new TestDb("k11_nocpx23");
+            string kit = Kit(db);
+            Directory.Delete(Path.Combine(kit, "Import/23"), true);
+            InKit(db, kit, () =>
+            {
+                string[] tcutil;
+                Assert.EndsWith("Unable to find the kit folders.", Install(out tcutil));
+            });
+        }
+
+        [Fact]
         public void ASecondInstallUpdatesAndAMalformedCpxIsNamedWhileTheRestIsImported()
         {
             var db = new TestDb("k11_rules");
