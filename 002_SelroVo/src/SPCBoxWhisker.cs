@@ -277,8 +277,7 @@ namespace SelroVo
         //----------------------------------
         public void Copy(SPCBoxWhisker source)
         {
-            // A null source is ignored. The source's spec labels must have been set by Init,
-            // because they are cloned here.
+            // A null source is ignored. Spec labels never set by Init stay null in the copy.
             if (source != null)
             {
                 base.Copy(source);
@@ -291,9 +290,9 @@ namespace SelroVo
                 showAll = source.showAll;
                 showBoxValues = source.showBoxValues;
 
-                lowerSpecLabel = (string)source.lowerSpecLabel.Clone();
-                upperSpecLabel = (string)source.upperSpecLabel.Clone();
-                nominalSpecLabel = (string)source.nominalSpecLabel.Clone();
+                lowerSpecLabel = source.lowerSpecLabel;
+                upperSpecLabel = source.upperSpecLabel;
+                nominalSpecLabel = source.nominalSpecLabel;
 
                 // These fields are static, so this copy replaces them for every instance.
                 specLabelFont = (Font)source.SpecLabelFont.Clone();
