@@ -122,5 +122,38 @@ namespace Tests.Charts
             Assert.Equal(new[] { 0.5, 0.7, 1.0 }, R(chart.CumulativeFreqDataset.XData));
             Assert.Equal(new[] { 2.075, 1.075, 0.075 }, R(chart.CumulativeFreqDataset.YData));
         }
+
+        [Fact]
+        public void CategoriesLoadedAgainShowOnTheNextBuild()
+        {
+            var chart = new ParetoChart();
+            chart.AddCategoryItem(2, "A", 0.2, "20%");
+            chart.AddCategoryItem(8, "B", 0.8, "80%");
+            chart.BuildChart();
+            chart.ClearCategories();
+            chart.AddCategoryItem(3, "C", 0.3, "30%");
+            chart.AddCategoryItem(1, "D", 0.1, "10%");
+            chart.AddCategoryItem(6, "E", 0.6, "60%");
+            chart.BuildChart();
+
+            Assert.Equal(new[] { 6.0, 3, 1 }, chart.FrequencyDataset.YData.GetElements());
+            Assert.Equal(new[] { "E", "C", "D" }, Labels(chart).Take(3));
+        }
+
+        [Theory]
+        [InlineData((int)BarOrientEnum.VERTICAL, 1)]
+        [InlineData((int)BarOrientEnum.HORIZONTAL, 0)]
+        public void ColouringABarByItsLabelColoursThatBar(int orient, int bar)
+        {
+            // Added smallest first: vertical bars run A, B; horizontal bars run up from B to A.
+            var chart = new ParetoChart { BarOrient = orient };
+            chart.AddCategoryItem(2, "B", 0.2, "20%");
+            chart.AddCategoryItem(5, "A", 0.5, "50%");
+            chart.BuildChart();
+            chart.SetItemBarColor("B", Color.Red, System.Drawing.Drawing2D.HatchStyle.Percent90, Color.White, false);
+
+            Assert.Equal(Color.Red.ToArgb(), chart.BarPlot.GetSegmentAttributes(bar).FillColor.ToArgb());
+            Assert.NotEqual(Color.Red.ToArgb(), chart.BarPlot.GetSegmentAttributes(1 - bar).FillColor.ToArgb());
+        }
     }
 }
