@@ -185,6 +185,61 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void SettingTheProcessMeanOfAnEwmaChartKeepsItsLimits()
+        {
+            var c = new SPCTimeVariableControlChart();
+            c.InitSPCTimeVariableControlChart(SPCControlChartData.EWMA_CHART, 4, 10, 60);
+            Feed(c, Subgroups);
+            double lcl = c.ChartData.GetControlLimitValue(1), ucl = c.ChartData.GetControlLimitValue(2);
+
+            c.ChartData.ProcessMean = 3.5;
+
+            Assert.Equal(new[] { lcl, ucl }, new[] { c.ChartData.GetControlLimitValue(1), c.ChartData.GetControlLimitValue(2) });
+        }
+
+        [Fact]
+        public void VarianceLeavesOutBadValues()
+        {
+            // {2, 4}: mean 3, sample variance 2, population variance 1.
+            var values = new DoubleArray(new[] { 2.0, ChartObj.rBadDataValue, 4 });
+            Assert.Equal(2, SPCArrayStatistics.GetVariance(values, false), 9);
+            Assert.Equal(1, SPCArrayStatistics.GetStandardDeviation(values, true), 9);
+        }
+
+        [Fact]
+        public void HistoryStatisticsOfCalculatedValues()
+        {
+            // A value recorded through the property counts like a calculated one.
+            var mean = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.SPC_MEAN_CALC, "X");
+            mean.SetCalculatedValue(new DoubleArray(new[] { 1.0, 3 }));
+            mean.CalculatedValue = 4;
+            Assert.Equal(3, mean.GetCalculatedValueStatistic(SPCCalculatedValueRecord.MEAN_CALC_TYPE), 9);
+
+            // 1 of 5 and 2 of 5 defective: 20 % and 40 %, 30 % on average.
+            var pct = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.SPC_PERCENT_DEFECTIVE_PARTS_CALC, "%");
+            pct.SetCalculatedValue(new DoubleArray(new[] { 0.0, 0, 0, 0, 1 }));
+            pct.SetCalculatedValue(new DoubleArray(new[] { 0.0, 0, 0, 0, 2 }));
+            Assert.Equal(30, pct.GetCalculatedValueStatistic(SPCCalculatedValueRecord.SPC_PERCENT_DEFECTIVE_PARTS_CALC), 9);
+
+            // The excluded first group leaves means 10 of 1 sample and 13 of 3 samples: (10 + 39) / 4.
+            var vss = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.SPC_MEAN_VSS_CALC, "X");
+            vss.SetCalculatedValue(new DoubleArray(new[] { 100.0, 100, 100 }));
+            vss.SetCalculatedValue(new DoubleArray(new[] { 10.0 }));
+            vss.SetCalculatedValue(new DoubleArray(new[] { 13.0, 13, 13 }));
+            vss.ValidValueFlags[0] = false;
+            Assert.Equal(12.25, vss.GetCalculatedValueStatistic(SPCCalculatedValueRecord.XBAR_LO_CALC_TYPE), 9);
+        }
+
+        [Fact]
+        public void AlarmByIndexKeepsThePreviousState()
+        {
+            var limit = new SPCControlLimitRecord(SPCControlLimitRecord.SPC_GREATERTHAN_LIMIT, 10);
+            Assert.True(limit.CheckAlarm(12, 0));
+            Assert.True(limit.AlarmState);
+            Assert.False(limit.PrevAlarmState);
+        }
+
+        [Fact]
         public void EwmaChartShowsNoRangeChart()
         {
             // The chart window passes the chart family's type; the EWMA case turns the range chart off.
