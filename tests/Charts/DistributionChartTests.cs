@@ -183,6 +183,17 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void ChartsWithoutSpecLabelsCanBeCopied()
+        {
+            var perf = new SPCPerformanceChart();
+            perf.Copy(new SPCPerformanceChart());
+            Assert.Null(perf.LowerSpecLabel);
+
+            var bw = new SPCBoxWhisker();
+            bw.Copy(new SPCBoxWhisker());
+        }
+
+        [Fact]
         public void BoxWhiskerNormalizesEachPopulationToItsLimits()
         {
             var chart = new SPCBoxWhisker();
