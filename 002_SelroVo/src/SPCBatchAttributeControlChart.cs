@@ -132,9 +132,8 @@ public class SPCBatchAttributeControlChart : SelroVo.SPCChartBase
 
   public SPCBatchAttributeControlChart(int charttype, int numcategories, int numsamplespersubgroup, int numdatapointsinview)
   {
-    // InitDefaults is not called on this path, so the default positions and the display flags come
-    // from the base class.
     InitializeComponent();
+    InitDefaults();
     InitSPCBatchAttributeControlChart(charttype, numcategories, numsamplespersubgroup, numdatapointsinview);
   }
 
