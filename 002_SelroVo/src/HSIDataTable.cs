@@ -1162,7 +1162,7 @@ namespace SelroVo {
             if (multData) {
                 recordRoot = "MultiData_Doc";
             }
-            sr.WriteLine("<?xml version=\"1.0\" encoding=\"" + System.Text.Encoding.Default.HeaderName + "\"?>");
+            sr.WriteLine("<?xml version=\"1.0\" encoding=\"" + sr.Encoding.WebName + "\"?>");
             sr.WriteLine("<" + recordRoot + ">");
             sr.Write(InnerXML());
             if (statsList != null) {
