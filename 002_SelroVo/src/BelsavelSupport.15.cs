@@ -706,9 +706,9 @@ namespace SelroVo
 		{
 			int numPoints = 0;
 			chtFamily.IsStatInt(statIndex, VStatItem.TotalValues, ref numPoints);
-			// The array is sized by the Points statistic and filled from columns DATA1 to DATAn of
-			// each row. Empty cells are skipped, so unused trailing slots stay 0.
-			var results = new double[numPoints];
+			// Filled from columns DATA1 to DATAn of each row; empty cells are skipped, so only real
+			// values are returned whatever the Points statistic reports.
+			var results = new System.Collections.Generic.List<double>();
 			DataTable dt = chtFamily.Data(statIndex, chtEnum);
 			bool splitRow = false;
 			int perRow = 0;
@@ -737,13 +737,13 @@ namespace SelroVo
 				{
 					if (!(dt.Rows[row]["DATA" + cell] is DBNull))
 					{
-						results[resultsIndex] = Convert.ToDouble(dt.Rows[row]["DATA" + cell].ToString());
+						results.Add(Convert.ToDouble(dt.Rows[row]["DATA" + cell].ToString()));
 						resultsIndex++;
 					}
 				}
 			}
 
-			return results;
+			return results.ToArray();
 		}
 
 		private DoubleArray getIndDoubleArray(int statIndex)
