@@ -92,6 +92,14 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void ATitleEndingInAShortMarkerIsShownAsItIs()
+        {
+            List<int[]> num;
+            Assert.Equal("Weight ^^1", ChartTitles.RTFDisplay("Weight ^^1", null, out num, "", null));
+            Assert.Equal("Part ~~12", ChartTitles.RTFDisplay("Part ~~12", null, out num, "", null));
+        }
+
+        [Fact]
         public void BlankOrMissingLinesOfRtmsgPrfFallBackOneByOne()
         {
             var db = new TestDb("lc_labels");

@@ -44,6 +44,19 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void FiscalMonthQuartersAndPreviousYearFollowTheFiscalStart()
+        {
+            // Fiscal year from 1 Oct 2023: 15 May 2024 is in quarter 3 (April to June).
+            var fiscal = new CalendarConfig { Mode = CalendarMode.FiscalMonth, FiscalStartDate = new DateTime(2023, 10, 1) };
+            Assert.Equal(new DateTime(2024, 4, 1), new DRANERELPeriod(fiscal, "4099|0|0|0", Now).startdatetime);
+            Assert.Equal(new DateTime(2024, 1, 1), new DRANERELPeriod(fiscal, "4163|0|0|0", Now).startdatetime);
+
+            var previousYear = new DRANERELPeriod(fiscal, "4166|0|0|0", Now);
+            Assert.Equal(new DateTime(2022, 10, 1), previousYear.startdatetime);
+            Assert.Equal(new DateTime(2023, 9, 30, 23, 59, 59, 999), previousYear.enddatetime);
+        }
+
+        [Fact]
         public void PeriodOffsetShiftsTheDay()
         {
             var shifted = new DRANERELPeriod(new CalendarConfig { PeriodOffset = TimeSpan.FromHours(6) }, "4096|0|0|0", Now);

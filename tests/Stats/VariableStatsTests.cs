@@ -148,6 +148,16 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void FactorsBeyondTheTableAndFTestsMatchTheirDistributions()
+        {
+            // d2 for 101 is integrated (the table ends at 100 with 5.015).
+            Assert.Equal(5.022, DRANERELMath.FactorX(101, false, false), 6);
+            // Upper tails of F(3, 4) and F(5, 3) at 2.
+            Assert.Equal(0.256387, DRANERELMath.FTest(2.0, 3, 4), 6);
+            Assert.Equal(0.301547, DRANERELMath.FTest(2.0, 5, 3), 6);
+        }
+
+        [Fact]
         public void AnEmptyDataSetGivesNotApplicable()
         {
             VStats v = Stats(new Dictionary<string, object> { { "INDUS", 16.0 } }, null);
