@@ -125,5 +125,18 @@ namespace Tests.Stats
             Assert.IsType<NA>(d.StatValue(DStatItem.OEE));
             Assert.Empty(d.ControlLimits(DMSControl.DPUChart));
         }
+
+        [Fact]
+        public void DefectNamesWithoutUsableCountsGetABlankCountColumn()
+        {
+            var data = new DataTable();
+            data.Columns.Add("DEFECT1", typeof(string));
+            data.Columns.Add("DEFECTCNT1", typeof(string));
+            data.Rows.Add("Scratch", "n/a");
+
+            Assert.Equal(1, DStats.CheckDataColumns(data));
+            Assert.Equal(typeof(string), data.Columns["DEFECT1"].DataType);
+            Assert.Equal(typeof(double), data.Columns["DEFECTCNT1"].DataType);
+        }
     }
 }
