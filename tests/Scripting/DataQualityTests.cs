@@ -28,6 +28,10 @@ namespace Tests.Scripting
             Assert.Equal("Values of DATA1 range from 9.5 to 10.1.", result);
             DataQuality.DistinctValues(db.Ado, "VDATA", "DATA1", "", ref dt, ref error, ref sql);
             Assert.Equal(new[] { "=2", "9.5=1", "10.1=1" }, dt.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
+            // Empty cells make a group of their own (counted 0), which is kept as it is.
+            db.Run("CREATE TABLE VNULL (DATA1 double); INSERT INTO VNULL VALUES (10.1), (NULL)", db.Name);
+            DataQuality.DistinctValues(db.Ado, "VNULL", "DATA1", "", ref dt, ref error, ref sql);
+            Assert.Equal(new[] { "10.1=1", "=0" }, dt.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
 
             DataQuality.BadDates(db.Ado, "VDATA", "DATETIME", "", ref dt, ref error, ref sql);
             Assert.Equal("2024130110000000", dt.Rows.Cast<DataRow>().Single()["DATETIME"]);
