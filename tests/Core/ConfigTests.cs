@@ -52,5 +52,16 @@ namespace Tests.Core
             Assert.Equal(DRANERELStrings.BackDoor(), foreign.GetStr(CfgItem.password1));
             Assert.Equal("b", foreign.GetStr(CfgItem.password2));
         }
+
+        [Fact]
+        public void UpdateStoresKeysThatHaveNoDefault()
+        {
+            var db = new TestDb("la_cfg_upd");
+            var cfg = new HSICfg(db.Ado, "1", "HSICFG", "", "");
+
+            Assert.True(cfg.Update(1, "hsiscripts", "a.py"));
+            Assert.True(cfg.Update(1, "nosuchkey", "1"));
+            Assert.Equal("a.py", db.Ado.ExecuteScalarString("Select HSIVALUE From HSICFG Where HSIID = 1 And HSITYPE = 3 And HSIKEY = 'hsiscripts'"));
+        }
     }
 }
