@@ -114,11 +114,17 @@ namespace Tests.Core
             Assert.Equal(subgroup.Data, fromXml.Data);
             Assert.Equal("n30", fromXml.NoteContents);
             Assert.Equal(3, fromXml.SubgroupSize);
+            // Records written back to back, without line breaks between them, are all read.
+            string two = Write("spc2.xml", s => new SPCXmlWriter(s, None, None, None), subgroup, Subgroup(31, 10.3));
+            File.WriteAllText(two, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(two), @">\s+<", "><"));
+            Assert.Equal(new[] { "n30", "n31" }, new SPCXmlReader(None, None, None).ReadRecords(two).Select(x => x.NoteContents));
 
             string tab = Write("spc.txt", s => new SPCTabWriter(s, 3, Traces, None, None, None), subgroup);
             var fromTab = new SPCTabReader(Traces, None, None, None, 3, 2 + Traces.Count).Import(tab).Single();
             Assert.Equal(subgroup.Data, fromTab.Data);
             Assert.Equal(subgroup.DateTime, fromTab.DateTime);
+            // Without data columns, the traces are still read.
+            Assert.Equal("B", new SPCTabReader(Traces, None, None, None, 3, SPCTabReader.DATACOLNOTUSED).Import(tab).Single().Trace[2]);
 
             string dms = Write("dms.txt", s => new DMSTabWriter(s, Traces, Defects), Tally());
             var tally = new DMSTabReader(Traces, 3 + Traces.Count + 4).ReadRecords(dms, Defects).Single();
