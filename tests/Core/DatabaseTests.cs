@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 using JalleRio;
 using Tests.Support;
 using Xunit;
@@ -30,6 +31,18 @@ namespace Tests.Core
             Assert.Equal(2, ado.ExecuteCount("A", "T1", "A > 1"));
             Assert.Equal(5, ado.ExecuteMaxInt("A", "T1", ""));
             Assert.Equal(10, ado.FieldWidth("B", "T1", "HSICFG"));
+
+            // The last defect count column in use, when later count columns hold only NULLs.
+            ado.ExecuteSQL("CREATE TABLE D1 (" + string.Join(", ", Enumerable.Range(1, 20).Select(n => "DEFECTCNT" + n + " int")) + ")");
+            ado.ExecuteSQL("INSERT INTO D1 (DEFECTCNT1, DEFECTCNT2, DEFECTCNT3) VALUES (1, 2, 3)");
+            Assert.Equal(3, ado.MaxDefectColumn("D1", "", false, ""));
+
+            // Whole numbers held in a decimal column keep their value as integers.
+            var nums = new DataTable();
+            nums.Columns.Add("RTF", typeof(decimal));
+            nums.Rows.Add(3.0m);
+            Assert.True(HSIADO.ConvertColToInt(nums, "RTF"));
+            Assert.Equal(3, nums.Rows[0]["RTF"]);
             Assert.False(ado.HasError(), ado.ErrorMessage());
         }
 
