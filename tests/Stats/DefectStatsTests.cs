@@ -83,6 +83,22 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void EmptyBarsAddEachMissingDefectOnce()
+        {
+            var cache = new DefectCache(new DMDLEntry { ID = 1, Description = "Scratch", Cost = 2 }, new DMDLEntry { ID = 2, Description = "Dent", Cost = 5 }, new DMDLEntry { ID = 3, Description = "Crack" });
+            Func<Dictionary<string, List<string>>, IEnumerable<string>> pareto = procDefects =>
+            {
+                var options = new DStatsOptions { Main = main.Value, DefectCache = cache, EventDict = new Dictionary<string, string>(), FirstOEETrace = 1, ProcDefectsDict = procDefects };
+                options.RetrievalInfo = new Dictionary<string, object> { { "ShowEmptyBars", true } };
+                return new DStats(options, Samples(100)).ParetoDetail().Rows.Cast<DataRow>().Select(r => r["Category"].ToString());
+            };
+
+            // Without defects set per process every defect is offered; with them, those of the processes in the data.
+            Assert.Equal(new[] { "Scratch", "Dent", "Crack" }, pareto(new Dictionary<string, List<string>>()));
+            Assert.Equal(new[] { "Scratch", "Dent", "Crack" }, pareto(new Dictionary<string, List<string>> { { "WELD", new List<string> { "Dent", "Crack" } }, { "PAINT", new List<string> { "Crack" } } }));
+        }
+
+        [Fact]
         public void TheChosenDataTypeSetsTheControlLimits()
         {
             // 250 units in 5 samples of 50: p-bar 0.08, np-bar 4, u-bar 0.096, c-bar 4.8; p and u are shown per 100.
