@@ -84,6 +84,10 @@ namespace Tests.Core
             var spcImport = new SPCTabImportManager(main, "8192|0|0|0", new Dictionary<SPCStandardKey, bool> { { new SPCStandardKey("SHAFT-1"), true } }, spcUI, spcFile, 3, 2 + Traces.Count);
             spcImport.Preview();
             Assert.Equal(2, spcUI.Previewed);
+            // A standard deselected in the choice is not counted.
+            var skipUI = new UI<SPCStandardKey>();
+            new SPCTabImportManager(main, "8192|0|0|0", new Dictionary<SPCStandardKey, bool> { { new SPCStandardKey("SHAFT-1"), false } }, skipUI, spcFile, 3, 2 + Traces.Count).Preview();
+            Assert.Equal(0, skipUI.Previewed);
             Assert.True(spcImport.Validate(CancellationToken.None));
             Assert.True(spcImport.Start(CancellationToken.None));
             var stored = new SPCRecordDBReader(db.Ado).Read(new SPCSqlGenerator(db.Ado, cfg).Emit()).OrderBy(x => x.DateTimeDBStr).ToList();
