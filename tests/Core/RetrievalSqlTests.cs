@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using JalleRio;
+using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data;
 using JalleRio.Retrieval.Data.Models;
 using Tests.Support;
@@ -61,6 +64,24 @@ namespace Tests.Core
                 Assert.Equal(bypass, new BypassFragment(BypassFragment.BypassMode.NotBypassed, spc).Emit());
                 Assert.NotEqual(bypass, new BypassFragment(BypassFragment.BypassMode.Bypassed, spc).Emit());
             }
+        }
+
+        [Fact]
+        public void FiltersGiveTheirSql()
+        {
+            var cfg = new HSICfg();
+            // DMS: "EVENT = *" takes back an earlier "EVENT <> *", here the first row, with its join word.
+            var dms = new OldFilter(Db.Ado, cfg, new List<string> { "4|-|NE|-|*|-|AND|-|", "0|-|EQ|-|BOX|-|AND|-|", "4|-|EQ|-|*|-||-|" }, "DDATA", "DDAT_AUX", false);
+            Assert.Equal("DDATA.PARTNO = 'BOX' AND DDATA.EVENT = '*'", dms.FilterContents());
+
+            // An aux trace that does not contain a value also matches rows without an aux row.
+            var aux = new OldFilter(Db.Ado, cfg, new List<string> { "1006|-|DC|-|x|-||-|" }, "VDATA", "VDAT_AUX", true);
+            Assert.Equal("(VDAT_AUX.UDL7 NOT LIKE '%x%' Or UDL7 Is NULL)", aux.FilterContents());
+
+            // A quick filter may put the operator right after the field.
+            MultFilter quick = new LegacyFilterManager(Db.Ado, cfg).FilterList(Db.Ado, cfg, "{UDL7<>'A' AND PARTNO = 'B'}", true).Single();
+            Assert.Equal("UDL7<>'A' AND PARTNO = 'B'", quick.Sql);
+            Assert.True(quick.AuxFilter);
         }
     }
 }
