@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using JalleRio;
 using JalleRio.Retrieval;
 using Tests.Support;
@@ -75,6 +77,44 @@ namespace Tests.Core
             Assert.Equal(98, back.GoalYield);
             Assert.Equal(95, back.AcceptableYield);
             Assert.True(DRANERELMath.IsSentinel(back.HighGate));
+        }
+
+        [Fact]
+        public void FractionalValuesAreStoredUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = "ROD", SubGroupSize = 3, LowerSpec = 9.5, UpperSpec = 10.5 }.StoreStandard());
+                var rod = new SPCStandard(db.Ado, cfg, "ROD");
+                Assert.Equal(9.5, rod.LowerSpec);
+                rod.UpperSpec = 10.75;
+                Assert.True(rod.StoreStandard());
+                Assert.Equal(10.75, new SPCStandard(db.Ado, cfg, "ROD").UpperSpec);
+
+                var defects = new DMDLManager(db.Ado, cfg);
+                Assert.True(defects.AddDefect(1, "Scratch", 2.5));
+                Assert.Equal(2.5, defects.GetCache()[1].Cost);
+                Assert.True(defects.UpdateDefect(1, "Scratch", 3.25));
+                Assert.Equal(3.25, defects.GetCache()[1].Cost);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void ScaleIntervalKeepsZeroNegativeAndEqualLimits()
+        {
+            Assert.Equal(new[] { 100.0, 0.0 }, SPCStandard.CalcInterval(100, 0));
+            Assert.Equal(new[] { -10.0, -50.0 }, SPCStandard.CalcInterval(-10, -50));
+            // Equal limits take an interval of 1 rather than recursing without end.
+            var flat = new SPCStandard(db.Ado, cfg, false) { ScaleLow = 5, ScaleHigh = 5 };
+            flat.SetInterval();
+            Assert.Equal(5, flat.ScaleHigh);
+            Assert.Equal(5, flat.ScaleLow);
         }
     }
 }
