@@ -90,5 +90,13 @@ namespace Tests.Stats
             Assert.Equal(Tuple.Create(2, "Mean (0.080) above Gate (0.050)"), RTCheckDMS.PerformRTChecks(cfg, gates, 100, 0, 8));
             Assert.Equal(1, RTCheckDMS.PerformRTChecks(cfg, gates, 100, 0, 0).Item1);
         }
+
+        [Fact]
+        public void SBarAveragesTheCurrentAndThePreviousSubgroups()
+        {
+            // Standard deviations 1 (current), 2 and 3, the empty subgroup left out: (1 + 2 + 3) / 3.
+            var previous = new List<List<double>> { new List<double> { 0, 4 }, new List<double>(), new List<double> { 1, 7 } };
+            Assert.Equal(2.0, RTCheckSPC.GetSBar(new List<double> { 1, 3 }, previous).Value, 9);
+        }
     }
 }
