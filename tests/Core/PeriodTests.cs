@@ -1,7 +1,9 @@
 using System;
 using JalleRio;
 using JalleRio.Retrieval.Data;
+using JalleRio.Retrieval.Data.Models;
 using JalleRio.Statistics;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Tests.Core
@@ -84,6 +86,15 @@ namespace Tests.Core
             Assert.Contains("x:3:1", new DRANERELPeriod(cfg, "4096|0|0|0", Now).MultiplePeriodExpression("x:3:1"));
             Assert.Throws<ArgumentException>(() => new PeriodFragment(cfg, true, "d:3:1:t:0:0:20240510"));
             Assert.Throws<ArgumentNullException>(() => new PeriodFragment(cfg, true, ""));
+        }
+
+        [Fact]
+        public void FixedRangeTakesTheClientDates()
+        {
+            var range = JsonConvert.DeserializeObject<FixedRangePeriod>("{'clientstart':{'Year':2024,'Month':5,'Day':1,'Hour':6,'Minute':0,'Second':0},"
+                + "'clientend':{'Year':2024,'Month':5,'Day':15,'Hour':18,'Minute':30,'Second':0}}");
+            Assert.Equal(new DateTime(2024, 5, 1, 6, 0, 0), range.start);
+            Assert.Equal(new DateTime(2024, 5, 15, 18, 30, 0), range.end);
         }
     }
 }
