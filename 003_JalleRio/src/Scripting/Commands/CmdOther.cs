@@ -1634,12 +1634,11 @@ namespace JalleRio.Scripting.Commands
         {
             VStats v = this.Retrieval.GetVStats();
             // Statistics and the data table are rebuilt only when the retrieval returns a
-            // different VStats instance. A null result from the retrieval would throw when its
-            // data table is built.
+            // different VStats instance. A null result from the retrieval clears the data table.
             if (v != vStats)
             {
                 vStats = v;
-                data = new DTSPC(State.Cfg, vStats.GetDataTable());
+                data = vStats == null ? null : new DTSPC(State.Cfg, vStats.GetDataTable());
             }
         }
 
