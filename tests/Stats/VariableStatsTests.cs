@@ -76,6 +76,8 @@ namespace Tests.Stats
             Assert.Equal(11.8 + 1.628 * sBar, D(v, VStatItem.UCLx), 6);
             Assert.Equal(2.266 * sBar, D(v, VStatItem.UCLr), 6);
             Assert.Equal(sBar / 0.9213, D(v, VStatItem.StdDeviationFactors), 6);
+            // EWMA limits (weight 0.15) take A3 for s-bar as well.
+            Assert.Equal(11.8 + 1.628 * sBar * Math.Sqrt(0.15 / 1.85), v.ChartLimits(ChartType.SpcEwmaChart).UCLx.Value, 6);
         }
 
         [Fact]
@@ -155,6 +157,24 @@ namespace Tests.Stats
             // Upper tails of F(3, 4) and F(5, 3) at 2.
             Assert.Equal(0.256387, DRANERELMath.FTest(2.0, 3, 4), 6);
             Assert.Equal(0.301547, DRANERELMath.FTest(2.0, 5, 3), 6);
+        }
+
+        [Fact]
+        public void KruskalWallisRanksEveryValueOfEachPart()
+        {
+            var options = new VStatsOptions { Main = main.Value, StandardInfo = new Dictionary<string, object> { { "PARTNO", "A" }, { "SUBSIZE", 1 }, { "INDEXUDL", 1 } }, RetrievalInfo = new Dictionary<string, object>() };
+            double[] x = { 1, 2, 4, 4, 5, 6 };
+            VStats v = new VStats(options, x.Select((a, i) => new SPCRecord
+            {
+                PartNumber = i < 3 ? "A" : "B", SubgroupSize = 1, DateTime = new DateTime(2024, 3, 4, 8, 0, 0).AddMinutes(i),
+                Data = new List<double?> { a }
+            }).ToList());
+
+            // Ranks from the largest: 6, 5, the tied 4s 3.5 each, 2 gets 5 and 1 gets 6; B sums 6.5, A 14.5.
+            // Two parts give 1 degree of freedom: limits 2.706 (10%) and 6.635 (1%).
+            Assert.Equal(12.0 / (6 * 7) * (6.5 * 6.5 + 14.5 * 14.5) / 3 - 3 * 7, D(v, VStatItem.KruskalWallisValue), 6);
+            Assert.Equal(2.706, D(v, VStatItem.KruskalWallis010Limit), 6);
+            Assert.Equal(6.635, D(v, VStatItem.KruskalWallis001Limit), 6);
         }
 
         [Fact]
