@@ -38,6 +38,26 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void SampleSizeFollowsTheOpportunitiesSettingAndCombinedStatsAddUp()
+        {
+            // 4 opportunities and an NCU cost of 10 a unit; opportunities are not the sample size, so it is the 500 units.
+            var config = new DMSStatsConfig();
+            foreach (string process in new[] { "WELD", "PAINT" })
+                config.StdLookup[new DMSPartProcKey("P1", process)] = new DMSStandard { NumOpp = 4, NCUCost = 10 };
+            var first = new DMSStatistics(config);
+            first.AddRecord(DefectStatsTests.Samples(100));
+            Assert.Equal(500L, first.GetStatValue(DStatItem.TotalSampleSize));
+
+            // Two sets of 5 samples with 20 NCU each.
+            var second = new DMSStatistics(config);
+            second.AddRecord(DefectStatsTests.Samples(100));
+            var both = first + second;
+            Assert.Equal(10L, both.GetStatValue(DStatItem.NumSamples));
+            Assert.Equal(10L, both.GetStatValue(DStatItem.TotalIncluded));
+            Assert.Equal(400.0, both.GetStatValue(DStatItem.TotalNCUCost));
+        }
+
+        [Fact]
         public void GroupedDetailsCoverEveryPeriodUpToTheLastRecord()
         {
             Func<DateChunkSize, DPUOEEConfig, DPUOEEConfig> by = (size, config) =>
