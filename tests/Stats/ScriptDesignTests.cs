@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using JalleRio;
+using JalleRio.Retrieval;
 using JalleRio.Scripting.Base;
 using JalleRio.Scripting.Design;
 using JalleRio.Scripting.Display;
@@ -55,6 +56,26 @@ namespace Tests.Stats
             ScriptDesign gen2 = ScriptDesign.DefaultGen2();
             ((CustomCode)gen2.Stages[0].Actions[0]).Code = "a = 1";
             Assert.Equal("a = 1", ScriptGenerator.Generate(ScriptStorage.Deserialize(ScriptStorage.Serialize(gen2, false))));
+        }
+
+        [Fact]
+        public void LineBreaksBackslashesAndListValuesAreQuoted()
+        {
+            ScriptDesign design = ScriptDesign.DefaultGen1();
+            var form = new DisplayForm();
+            form.Descriptor.Tabs.Add(new FormPane());
+            form.Descriptor.Tabs[0].Containers.Add(new TextBoxField(false) { name = "lot", text = "Lot\nC:\\temp" });
+            form.Descriptor.Tabs[0].Containers.Add(new TextBoxField(false) { name = "lots", value = new List<object> { "L1", "L2" } });
+            form.Descriptor.Buttons.Add(new DEButton(1, "OK"));
+            design.Stages[0].Actions.Add(form);
+            string code = ScriptGenerator.Generate(design);
+            List<CompileError> errors;
+            Assert.True(PyCompiler.ValidCode(code, out errors));
+            Assert.Contains(".text = \"Lot\\nC:\\\\temp\"", code);
+            Assert.Contains(".value = [\"\"\"L1\"\"\", \"\"\"L2\"\"\"]", code);
+
+            // A serial write keeps its line ends as escapes, written once.
+            Assert.Contains(".write(\"P\\r\\n\")", ActionGenerator.GenDeviceProfileCode(new RS232DeviceProfile { WriteTo = "P\r\n" }, false));
         }
 
         [Fact]
