@@ -110,6 +110,11 @@ namespace Tests.Stats
             int[] runs = flags(2);
             Assert.Equal(Enumerable.Range(9, 8), Enumerable.Range(0, 20).Where(i => (runs[i] & 4096) != 0));
             Assert.Equal(5, runs[19]);
+
+            // Seven equal points after a drop are ties, not a rising run (65536).
+            int[] ties = Stats(new Dictionary<string, object>(), new Dictionary<string, object> { { "ExcludeOutliers", 2 } }, new[] { 12.0, 10, 10, 10, 10, 10, 10, 10 }.Select(a => new[] { a }).ToArray())
+                .GetDataTable().Rows.Cast<DataRow>().Select(r => (int)r["Outlier"]).ToArray();
+            Assert.DoesNotContain(ties, f => (f & 65536) != 0);
         }
 
         [Fact]
