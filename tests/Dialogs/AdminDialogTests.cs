@@ -291,6 +291,17 @@ namespace Tests.Dialogs
             Assert.Equal(new[] { "/opt/spc/DraneRel.exe,Line 1,desk=3,,0", "/opt/spc/DraneRel.exe,Line 2,desk=2,,0" },
                 JalleRio.Properties.Settings.Default.JumpListTemp.Cast<string>());
         }
+
+        [Fact]
+        public void JumpListKeepsTheSavedOrderWhenLoadedAndRefreshed()
+        {
+            var saved = new[] { "/opt/spc/DraneRel.exe,Line 3,desk=3,,0", "/opt/spc/DraneRel.exe,Line 1,desk=1,,0", "/opt/spc/DraneRel.exe,Line 2,desk=2,,0" };
+            var coll = new System.Collections.Specialized.StringCollection();
+            coll.AddRange(saved);
+            JalleRio.Properties.Settings.Default.JumpListTemp = coll;
+            new JumpListSetup().Refresh();
+            Assert.Equal(saved, JalleRio.Properties.Settings.Default.JumpListTemp.Cast<string>());
+        }
     }
 
     /// <summary>Rights: HILWin's checks against a role's levels and the configuration's passwords.</summary>

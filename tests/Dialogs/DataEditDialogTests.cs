@@ -155,6 +155,22 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void EditTraceListsDlgRefusesANewValueEqualToTheSelectedOne()
+        {
+            using (var dlg = new EditTraceListsDlg(true))
+            {
+                dlg.Show();
+                ListBox values = Field<ListBox>(dlg, "lstTrace");
+                string[] before = values.Items.Cast<object>().Select(x => x.ToString()).ToArray();
+                values.SelectedIndex = 0;
+                List<string> seen = Answering(() => dlg.addTraceValue(before[0]), f => Click(f, "OK"));
+                Assert.Single(seen);
+                Assert.Equal(before, values.Items.Cast<object>().Select(x => x.ToString()));
+                Assert.Equal(0, values.SelectedIndex);
+            }
+        }
+
+        [Fact]
         public void CleanupDeletesOneSpcAndOneDmsEvent()
         {
             var spc = new SPCData(session.Db.Ado, session.Cfg) { PartNo = "GONE", Datetime = "20240516103000" };

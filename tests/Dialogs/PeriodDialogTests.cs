@@ -88,6 +88,18 @@ namespace Tests.Dialogs
             Assert.Contains("6 reports of 1 month", message);
             Assert.Equal("m:6:1:f:1:0:0", dlg.Period());
 
+            // A selection past the end of the backward list leaves nothing selected; the dialog
+            // still opens.
+            var unselected = new MultPeriodDlg(cfg, "m:1:1:f:5:0:0", true);
+            bool none = false;
+            Next<MultPeriodDlg>(d =>
+            {
+                none = Field<ComboBox>(d, "cboSel").SelectedItem == null;
+                Field<Button>(d, "btnCancel").PerformClick();
+            });
+            Assert.Equal(DialogResult.Cancel, Show(unselected));
+            Assert.True(none);
+
             // The single-period dialog hands over to it with Retry.
             var single = new PeriodDlg(cfg, "0|0|0|0", false, true, 0);
             Next<PeriodDlg>(d => Field<Button>(d, "btnMult").PerformClick());
@@ -113,6 +125,24 @@ namespace Tests.Dialogs
             Assert.Equal("1-10 11-20 21-30", rows);
             Assert.Equal("1-5 6-20 21-30", edited);
             Assert.Equal(new[] { 6, 21 }, (int[])dlg.Value());
+        }
+
+        [Fact]
+        public void ManualGroupsMergeTheRowThatAnEndEmpties()
+        {
+            // Raising row 1's end to 25 empties row 2 (11-20): row 1 keeps the typed end.
+            var dlg = new GroupDlg(new[] { 11, 21 }, true, 30, cfg);
+            string edited = null;
+            Next<GroupDlg>(d =>
+            {
+                List<TextBox> starts = Field<List<TextBox>>(d, "start"), ends = Field<List<TextBox>>(d, "end");
+                ends[0].Text = "25";
+                edited = string.Join(" ", starts.Select((s, i) => s.Text + "-" + ends[i].Text));
+                Field<Button>(d, "btnOK").PerformClick();
+            });
+            Assert.Equal(DialogResult.OK, Show(dlg));
+            Assert.Equal("1-25 26-30", edited);
+            Assert.Equal(new[] { 26 }, (int[])dlg.Value());
         }
 
         [Fact]
