@@ -184,6 +184,17 @@ namespace Tests.Dialogs
                 box.Text = "Line 1";
                 box.SelectionStart = box.TextLength;
                 Field<Button>(dlg, "btnChart").PerformClick();
+                Assert.Equal("Line 1, {Chart Title}", box.Text);
+                // Backspace just after the closing bracket removes the placeholder only.
+                box.SelectionStart = box.TextLength;
+                var key = new KeyEventArgs(Keys.Back);
+                Raise(dlg, "txtTitle_KeyDown", box, key);
+                Assert.True(key.SuppressKeyPress);
+                Assert.Equal("Line 1, ", box.Text);
+                Assert.Equal(8, box.SelectionStart);
+                box.Text = "Line 1";
+                box.SelectionStart = box.TextLength;
+                Field<Button>(dlg, "btnChart").PerformClick();
                 string statLabel = null;
                 Answering(() => Field<Button>(dlg, "btnStat").PerformClick(), f =>
                 {
