@@ -31,8 +31,7 @@ namespace JalleRio
         ~DashStyleListBox()
         {
 
-            base.Dispose();
-            Dispose(true);
+            Dispose(false);
 
         }
 
