@@ -31,8 +31,7 @@ namespace JalleRio
         // destructor
         ~HatchStyleListBox()
         {
-            Dispose();
-            Dispose(true);
+            Dispose(false);
         }
 
         protected void InitializeDropDown()
