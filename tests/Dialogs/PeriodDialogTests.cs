@@ -71,6 +71,22 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void DataEntryOpensASavedPreviousPeriodOnCurrent()
+        {
+            // 4165 is Previous (constraint 1), stored period 5; data entry offers no Previous.
+            var dlg = new PeriodDlg(cfg, "4165|0|0|0", true, 0);
+            string constraint = null;
+            Next<PeriodDlg>(d =>
+            {
+                constraint = Field<ComboBox>(d, "cboConstraint").Text;
+                Field<Button>(d, "btnOK").PerformClick();
+            });
+            Show(dlg);
+            Assert.Equal(DateStr.Current, constraint);
+            Assert.StartsWith("4096|0|", dlg.Period());
+        }
+
+        [Fact]
         public void MultiplePeriodsReadAndGiveTheSetupString()
         {
             var dlg = new MultPeriodDlg(cfg, "w:3:1:f:1:0:0", true);
