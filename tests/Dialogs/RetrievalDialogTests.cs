@@ -199,6 +199,20 @@ namespace Tests.Dialogs
         }
 
         [Theory]
+        [InlineData(true, "lowdistributionmin", 0.4)]
+        [InlineData(false, "partpricenewpurchaseprice", 2.75)]
+        public void SettingsTreeKeepsTheFractionOfADoubleStatisticItem(bool spc, string key, double value)
+        {
+            using (var dlg = new RetrDlg(new RetrChoices(spc), new RetrDlgOptions(RetrDlgOptions.RetrMode.NewChart)))
+            {
+                var fillItem = typeof(RetrDlg).GetMethod("fillItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+                    null, new[] { typeof(TreeNode), typeof(string), typeof(object), typeof(string) }, null);
+                var node = (TreeNode)fillItem.Invoke(dlg, new object[] { null, key, value, "" });
+                Assert.Equal(value, ((NodeData)node.Tag).Value);
+            }
+        }
+
+        [Theory]
         [InlineData(RetrDlgOptions.RetrMode.NewChart, "tabPN tabChart tabSettings tabSummary")]
         [InlineData(RetrDlgOptions.RetrMode.Dashboard, "tabPN tabSettings")]
         [InlineData(RetrDlgOptions.RetrMode.ExistingChart, "tabSettings")]
