@@ -208,10 +208,12 @@ namespace Tests.Dialogs
             Assert.Equal("A1", ((FeatureStdSPC)back.Features[1]).Partno);
             Assert.Null(((FeatureStdSPC)back.Features[1]).Exponent);
 
-            // Fewer features saved over more leave none of the old ones behind.
+            // Fewer features or traces saved over more leave none of the old ones behind.
             back.Features.RemoveAt(1);
+            back.Trace.Remove(3);
             back.WriteToFile();
             Assert.Single(new FileImportConfig(path).Features);
+            Assert.False(new FileImportConfig(path).Trace.ContainsKey(3));
             Assert.Throws<Exception>(() => new FileImportConfig(""));
         }
 
