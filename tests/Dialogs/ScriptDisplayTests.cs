@@ -135,6 +135,9 @@ namespace Tests.Dialogs
             // A list-only drop-down without items says so rather than failing.
             Assert.Equal("The drop down was set to display only a list, but no items are present.",
                 new DropDownDisplay(new DropDownField(new List<object>(), true)).GetError());
+            // A drop-down with no value yet opens empty.
+            using (var empty = new DropDownDisplay(new DropDownField(new List<object> { "A" }, false) { value = null }))
+                Assert.Equal("", Field<ComboBox>(empty, "cmboBox").Text);
         }
     }
 }
