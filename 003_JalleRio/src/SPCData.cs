@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using JalleRio.Retrieval;
@@ -1124,12 +1125,12 @@ namespace JalleRio
                 double? data = GetData(i);
                 if (data != null)
                 {
-                    sql += "," + data.Value;
+                    sql += "," + data.Value.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
                     // Missing data values are written as the Sentinel value rather than as NULL.
-                    sql += "," + DRANERELMath.Sentinel();
+                    sql += "," + DRANERELMath.Sentinel().ToString(CultureInfo.InvariantCulture);
                 }
             }
             // The subgroup size must stay the last value. StoreMonitor cuts the statement at its
@@ -1325,11 +1326,11 @@ namespace JalleRio
                 SPCDataField field = SPCDataField.DATA9 + index;
                 if (data.ContainsKey(field))
                 {
-                    sql += "," + data[field].ToString();
+                    sql += "," + Convert.ToString(data[field], CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    sql += "," + DRANERELMath.Sentinel().ToString();
+                    sql += "," + DRANERELMath.Sentinel().ToString(CultureInfo.InvariantCulture);
                 }
                 index++;
             }
@@ -1500,11 +1501,11 @@ namespace JalleRio
                 SPCDataField field = SPCDataField.DATA9 + index;
                 if (data.ContainsKey(field))
                 {
-                    sql += "," + data[field].ToString();
+                    sql += "," + Convert.ToString(data[field], CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    sql += "," + DRANERELMath.Sentinel().ToString();
+                    sql += "," + DRANERELMath.Sentinel().ToString(CultureInfo.InvariantCulture);
                 }
                 index++;
             }
@@ -2025,7 +2026,7 @@ namespace JalleRio
                 // chunks S1..S8, and LASTFIELD records how many chunks hold text. For example, 500
                 // characters give S1 = 238, S2 = 238, S3 = 24 and LASTFIELD = 3, with S4..S8 set
                 // to empty strings.
-                string toPut = ado.FixQuotes(value.ToString());
+                string toPut = ado.FixQuotes(Convert.ToString(value, CultureInfo.InvariantCulture));
                 // An empty value is written as a single space rather than as an empty literal.
                 if (toPut.Length == 0)
                 {
