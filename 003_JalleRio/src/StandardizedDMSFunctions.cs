@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using JalleRio.Retrieval;
 using Newtonsoft.Json;
@@ -668,10 +669,10 @@ namespace JalleRio
                             procInsert += ",''";
                         if (data.ContainsKey(DStdItem.DPUVAL))
                         {
-                            procInsert = procInsert + "," + data[DStdItem.DPUVAL].ToString();
+                            procInsert = procInsert + "," + Convert.ToString(data[DStdItem.DPUVAL], CultureInfo.InvariantCulture);
                         }
                         else
-                            procInsert = procInsert + "," + HSIMath.Sentinel().ToString();
+                            procInsert = procInsert + "," + HSIMath.Sentinel().ToString(CultureInfo.InvariantCulture);
                         if (data.ContainsKey(DStdItem.DPUDATE))
                         {
                             procInsert = procInsert + ",'" + ado.FixQuotes(data[DStdItem.DPUDATE].ToString()) + "'";
@@ -691,7 +692,7 @@ namespace JalleRio
                         string procUpdate = "Update " + procTbl + " Set " + DStdItem.PROCMEMO + " = ";
                         procUpdate += (data.ContainsKey(DStdItem.PROCMEMO) ? ("'" + ado.FixQuotes(data[DStdItem.PROCMEMO].ToString()) + "'") : "''");
                         procUpdate = procUpdate + ", " + DStdItem.DPUVAL + " = ";
-                        procUpdate += (data.ContainsKey(DStdItem.DPUVAL) ? ado.FixQuotes(data[DStdItem.DPUVAL].ToString()) : HSIMath.Sentinel().ToString());
+                        procUpdate += (data.ContainsKey(DStdItem.DPUVAL) ? ado.FixQuotes(Convert.ToString(data[DStdItem.DPUVAL], CultureInfo.InvariantCulture)) : HSIMath.Sentinel().ToString(CultureInfo.InvariantCulture));
                         procUpdate = procUpdate + ", " + DStdItem.DPUDATE + " = ";
                         procUpdate += (data.ContainsKey(DStdItem.DPUDATE) ? "'" + ado.FixQuotes(data[DStdItem.DPUDATE].ToString()) + "'" : "''");
                         procUpdate = procUpdate + " Where " + procWhere;
@@ -742,24 +743,24 @@ namespace JalleRio
                         string stdInsert = "Insert Into " + stdTbl + " Values('" + part + "','" + ado.FixQuotes(data[DStdItem.PROCESS].ToString()) + "'";
                         if (data.ContainsKey(DStdItem.NCUCOST))
                         {
-                            stdInsert = stdInsert + "," + data[DStdItem.NCUCOST].ToString();
+                            stdInsert = stdInsert + "," + Convert.ToString(data[DStdItem.NCUCOST], CultureInfo.InvariantCulture);
                         }
                         else
                             stdInsert = stdInsert + ",0";
                         if (data.ContainsKey(DStdItem.NUMOPP))
                         {
-                            stdInsert = stdInsert + "," + data[DStdItem.NUMOPP].ToString();
+                            stdInsert = stdInsert + "," + Convert.ToString(data[DStdItem.NUMOPP], CultureInfo.InvariantCulture);
                         }
                         else
                             stdInsert = stdInsert + ",1";
                         if (data.ContainsKey(DStdItem.SSIZE))
                         {
-                            stdInsert = stdInsert + "," + data[DStdItem.SSIZE].ToString();
+                            stdInsert = stdInsert + "," + Convert.ToString(data[DStdItem.SSIZE], CultureInfo.InvariantCulture);
                         }
                         else
-                            stdInsert = stdInsert + "," + HSIMath.Sentinel().ToString();
-                        stdInsert = stdInsert + "," + ll.ToString();
-                        stdInsert = stdInsert + "," + ul.ToString();
+                            stdInsert = stdInsert + "," + HSIMath.Sentinel().ToString(CultureInfo.InvariantCulture);
+                        stdInsert = stdInsert + "," + ll.ToString(CultureInfo.InvariantCulture);
+                        stdInsert = stdInsert + "," + ul.ToString(CultureInfo.InvariantCulture);
                         stdInsert += ")";
                         // fix up empty strings if needed
                         if (ado.DBType() == DatabaseProviders.Oracle)
@@ -771,15 +772,15 @@ namespace JalleRio
                     else
                     {
                         string stdUpdate = "Update " + stdTbl + " Set " + DStdItem.NCUCOST + " = ";
-                        stdUpdate += (data.ContainsKey(DStdItem.NCUCOST) ? ado.FixQuotes(data[DStdItem.NCUCOST].ToString()) : "0");
+                        stdUpdate += (data.ContainsKey(DStdItem.NCUCOST) ? ado.FixQuotes(Convert.ToString(data[DStdItem.NCUCOST], CultureInfo.InvariantCulture)) : "0");
                         stdUpdate = stdUpdate + ", " + DStdItem.NUMOPP + " = ";
-                        stdUpdate += (data.ContainsKey(DStdItem.NUMOPP) ? ado.FixQuotes(data[DStdItem.NUMOPP].ToString()) : "1");
+                        stdUpdate += (data.ContainsKey(DStdItem.NUMOPP) ? ado.FixQuotes(Convert.ToString(data[DStdItem.NUMOPP], CultureInfo.InvariantCulture)) : "1");
                         stdUpdate = stdUpdate + ", " + DStdItem.SSIZE + " = ";
-                        stdUpdate += (data.ContainsKey(DStdItem.SSIZE) ? ado.FixQuotes(data[DStdItem.SSIZE].ToString()) : HSIMath.Sentinel().ToString());
+                        stdUpdate += (data.ContainsKey(DStdItem.SSIZE) ? ado.FixQuotes(Convert.ToString(data[DStdItem.SSIZE], CultureInfo.InvariantCulture)) : HSIMath.Sentinel().ToString(CultureInfo.InvariantCulture));
                         stdUpdate = stdUpdate + ", " + DStdItem.LGATE + " = ";
-                        stdUpdate += ado.FixQuotes(ll.ToString());
+                        stdUpdate += ado.FixQuotes(ll.ToString(CultureInfo.InvariantCulture));
                         stdUpdate = stdUpdate + ", " + DStdItem.UGATE + " = ";
-                        stdUpdate += ado.FixQuotes(ul.ToString());
+                        stdUpdate += ado.FixQuotes(ul.ToString(CultureInfo.InvariantCulture));
                         stdUpdate = stdUpdate + " Where " + stdWhere;
                         // fix up empty strings if needed
                         if (ado.DBType() == DatabaseProviders.Oracle)
