@@ -98,6 +98,9 @@ namespace Tests.Core
                 Assert.Equal(2.5, defects.GetCache()[1].Cost);
                 Assert.True(defects.UpdateDefect(1, "Scratch", 3.25));
                 Assert.Equal(3.25, defects.GetCache()[1].Cost);
+
+                Assert.True(new DMSStandard(db.Ado, cfg, "BOX", "PAINT") { SampleSize = 50, NCUCost = 2.5 }.StoreStandard());
+                Assert.Equal(2.5, new DMSStandard(db.Ado, cfg, "BOX", "PAINT").NCUCost);
             }
             finally
             {

@@ -1,5 +1,8 @@
+using System;
 using System.Data;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using JalleRio;
 using JalleRio.Retrieval;
 using JalleRio.Retrieval.Data;
@@ -66,6 +69,31 @@ namespace Tests.Core
             DataRow row = db.Ado.GetDataTable("Select * From " + db.Settings.AuditTableName).Rows.Cast<DataRow>().Single();
             Assert.Equal("SPC Data", row["AUDIT_TYPE"].ToString().Trim());
             Assert.Equal("DATA2 10.3 -> 11.5  Reason: typo", row["CHANGES"].ToString().Trim());
+        }
+
+        [Fact]
+        public void FractionalValuesAreStoredUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var spc = Spc(10.25, 9.75);
+                Assert.Equal(StoreResult.Success, spc.StoreData(0, DuplicateAction.Return));
+                spc.SetData(2, 9.5);
+                Assert.Equal(StoreResult.Success, spc.Update(false));
+                Assert.Equal(new double?[] { 10.25, 9.5 }, new SPCSingleRecordRetriever(db.Ado, cfg).Retrieve(new SPCStandardKey("SHAFT-1"), "2024051510300000").Data);
+
+                var dms = new DMSData(db.Ado, cfg) { PartNo = "BOX", Process = "PAINT", Datetime = "20240515103000", SampleSize = 12.5 };
+                Assert.Equal(StoreResult.Success, dms.StoreData(DuplicateAction.Return));
+                dms.SampleSize = 7.5;
+                Assert.Equal(StoreResult.Success, dms.Update());
+                Assert.Equal(7.5, Convert.ToDouble(db.Ado.GetDataTable("Select SSIZE From DDATA").Rows[0][0]));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
