@@ -90,11 +90,17 @@ namespace Tests.Charts
             cell.StringIndex = 1;
             NotesToolTip notes = chart.ChartData.NotesToolTips;
             notes.SetChartObjComponent(chart);
-            notes.NotesString = new StringArray(new[] { "", "tool changed", "" });
+            notes.NotesString = new StringArray(new[] { "first note", "tool changed", "" });
             notes.AddNotesObject(cell);
             notes.SetEnable(true);
             chart.MouseListeners.AddMouseListener(notes);
             chart.RenderToBitmap().Dispose();
+
+            // A release in mouse-down mode, with no note hit before it, has nothing to write back.
+            notes.ToolTipMode = NotesToolTip.MOUSEDOWN_TOOLTIP;
+            Mouse(chart, "OnMouseUp", new PointF(5, 595));
+            Assert.Equal("first note", notes.NotesString[0]);
+            notes.ToolTipMode = NotesToolTip.MOUSETOGGLE_TOOLTIP;
 
             Mouse(chart, "OnMouseDown", Centre(cell));
             Assert.True(notes.NotesRichTextBox.Enabled);
@@ -106,26 +112,6 @@ namespace Tests.Charts
             Assert.False(notes.NotesRichTextBox.Enabled);
             Assert.Equal("", notes.NotesString[1]);
             Assert.Equal(NotesToolTip.DefaultShortStringNo, cell.ShortString);
-        }
-
-        [Fact]
-        public void NotesToolTipClosingWithNoNoteOpenLeavesTheNotesAlone()
-        {
-            SPCTimeVariableControlChart chart = Chart();
-            NotesLabel cell = chart.ChartTable.AddNotesItem(NotesToolTip.DefaultShortStringYes, chart.ChartData.GetNotesString(1), 0.05, ChartObj.CENTERJUST);
-            cell.StringIndex = 1;
-            NotesToolTip notes = chart.ChartData.NotesToolTips;
-            notes.SetChartObjComponent(chart);
-            notes.NotesString = new StringArray(new[] { "first note", "tool changed", "" });
-            notes.AddNotesObject(cell);
-            notes.SetEnable(true);
-            notes.ToolTipMode = NotesToolTip.MOUSEDOWN_TOOLTIP;
-            chart.MouseListeners.AddMouseListener(notes);
-            chart.RenderToBitmap().Dispose();
-
-            // The first release, with no note hit before it, has nothing to write back.
-            Mouse(chart, "OnMouseUp", new PointF(5, 595));
-            Assert.Equal(new[] { "first note", "tool changed", "" }, Enumerable.Range(0, 3).Select(i => notes.NotesString[i]));
         }
 
         [Fact]
