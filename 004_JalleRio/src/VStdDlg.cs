@@ -1086,13 +1086,13 @@ namespace JalleRio
             double retVal;
             if (double.TryParse(text, out retVal))
             {
-                icon.Hide();
+                if (hideOnSuccess && icon != null) icon.Hide();
                 return retVal;
             }
 
             if (String.IsNullOrEmpty(text))
             {
-                icon.Hide();
+                if (hideOnSuccess && icon != null) icon.Hide();
             }
             else
             {
