@@ -97,7 +97,8 @@ namespace JalleRio
 
         void btnStatus_Click(object sender, EventArgs e)
         {
-            Clipboard.SetText(txtView.Text);
+            if (txtView.Text.Length > 0)
+                Clipboard.SetText(txtView.Text);
         }
 
         protected override void Dispose(bool disposing)
