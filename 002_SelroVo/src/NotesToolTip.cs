@@ -268,7 +268,8 @@ namespace SelroVo
             {
                 s = this.notesRichTextBox.Text;
             }
-            Clipboard.SetText(s);
+            if (s.Length > 0)
+                Clipboard.SetText(s);
         }
 
         /// <summary>
