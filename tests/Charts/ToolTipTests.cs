@@ -108,6 +108,11 @@ namespace Tests.Charts
             Assert.Contains(notes.NotesRichTextBox, chart.Controls.Cast<Control>());
 
             notes.NotesRichTextBox.Text = "";
+            // Copy on the cleared note leaves the clipboard as it was.
+            Clipboard.SetText("kept");
+            Mouse(notes.NotesRichTextBox, "OnMouseDown", new PointF(2, 2), MouseButtons.Right);
+            notes.NotesRichTextBox.ContextMenuStrip.Items["CopyClip"].PerformClick();
+            Assert.Equal("kept", Clipboard.GetText());
             Mouse(chart, "OnMouseDown", new PointF(5, 595));
             Assert.False(notes.NotesRichTextBox.Enabled);
             Assert.Equal("", notes.NotesString[1]);

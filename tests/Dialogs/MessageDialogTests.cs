@@ -171,6 +171,14 @@ namespace Tests.Dialogs
                 Assert.Equal("Audit Trail Record", dlg.Text);
             }
             Assert.Equal(text, Clipboard.GetText());
+
+            // An emptied box copies nothing and leaves the clipboard as it was.
+            using (var dlg = new ViewTextDlg("", "Audit Trail Record", false, true))
+            {
+                dlg.Show();
+                Field<Button>(dlg, "btnClip").PerformClick();
+            }
+            Assert.Equal(text, Clipboard.GetText());
         }
 
         [Fact]

@@ -70,6 +70,11 @@ namespace Tests.Dialogs
             using (VStdDlg dlg = OpenShaft())
             {
                 dlg.Show();
+                // Text that is no number keeps the shared icon up, though the lower limit is valid.
+                Field<TabControl>(dlg, "tabControl1").SelectedIndex = 3;
+                Field<TextBox>(dlg, "upperSpecBox").Text = "abc";
+                Assert.True(Field<IconDisplay>(dlg, "specIcon").Visible);
+                Field<TabControl>(dlg, "tabControl1").SelectedIndex = 0;
                 Field<TextBox>(dlg, "upperSpecBox").Text = "9.0";
                 List<string> seen = Answering(() => Field<Button>(dlg, "okBtn").PerformClick(), f => Click(f, "No"));
                 Assert.NotEqual(DialogResult.OK, dlg.DialogResult);
