@@ -150,6 +150,8 @@ namespace Tests.Charts
             NotesLabel cell = chart.ChartTable.AddTTStringItem(AlarmStatusToolTip.DefaultShortStringYes, "X above control limit");
             AlarmStatusToolTip alarms = chart.ChartData.AlarmStatusToolTips;
             alarms.SetChartObjComponent(chart);
+            // A label that is not a notes cell is passed over.
+            alarms.AddAlarmStatusObject(new NumericLabel());
             alarms.AddAlarmStatusObject(cell);
             alarms.SetEnable(true);
             chart.MouseListeners.AddMouseListener(alarms);
@@ -162,24 +164,6 @@ namespace Tests.Charts
             Assert.True(alarms.AlarmStringTextBox.Enabled);
             Mouse(chart, "OnMouseDown", Centre(cell));
             Assert.False(alarms.AlarmStringTextBox.Enabled);
-        }
-
-        [Fact]
-        public void AlarmStatusToolTipPassesOverLabelsThatAreNotNotes()
-        {
-            SPCTimeVariableControlChart chart = Chart();
-            NotesLabel cell = chart.ChartTable.AddTTStringItem(AlarmStatusToolTip.DefaultShortStringYes, "X above control limit");
-            AlarmStatusToolTip alarms = chart.ChartData.AlarmStatusToolTips;
-            alarms.SetChartObjComponent(chart);
-            alarms.AddAlarmStatusObject(new NumericLabel());
-            alarms.AddAlarmStatusObject(cell);
-            alarms.SetEnable(true);
-            chart.MouseListeners.AddMouseListener(alarms);
-            chart.RenderToBitmap().Dispose();
-
-            Mouse(chart, "OnMouseDown", Centre(cell));
-            Assert.Equal("X above control limit", alarms.AlarmStringTextBox.Text);
-            Assert.True(alarms.AlarmStringTextBox.Enabled);
         }
 
         [Fact]
