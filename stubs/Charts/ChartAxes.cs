@@ -1,6 +1,6 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): axes (linear, log, time) with their tick marks, and the axis label
-// objects (numeric, string, time). Written from the callers in 002/004.
+// objects (numeric, string, time). Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Collections;
 using System.Drawing;

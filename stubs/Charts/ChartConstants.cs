@@ -1,7 +1,7 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): the constant and enumeration holders its callers use. Values are chosen to
 // agree with the engine classes here (position kinds, justification, formats, round modes, enable
-// states) and with the callers in 002/004.
+// states) and with the callers in SelroVo and JalleRio.UI.
 using System;
 
 namespace SelroVo

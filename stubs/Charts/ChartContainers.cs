@@ -1,6 +1,6 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): containers - growable int/bool arrays, a 2-D double array, the line/fill
-// attribute set and the datasets the plots read. Written from the callers in 002/004.
+// attribute set and the datasets the plots read. Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,7 +1,7 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): coordinate transforms - 1-D scales (linear, log), auto-scaling from data
 // and scale ranges, and the physical <-> device transforms (Cartesian, time, antenna) with the
-// path and drawing helpers the plots use. Written from the callers in 002/004.
+// path and drawing helpers the plots use. Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,7 +1,7 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): mouse interaction - the listener base a ChartView forwards its mouse
 // events to, the data tooltip (nearest data point of the plot under the mouse), dragging chart
-// objects, rubber-band zooming, and the dataset grid view. Written from the callers in 002/004.
+// objects, rubber-band zooming, and the dataset grid view. Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Collections;
 using System.Drawing;

@@ -1,7 +1,7 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): the object bases (ChartObj, GraphObj), the view that holds and paints
 // chart objects (ChartView), and the frame objects - backgrounds, grids, symbols, shapes, images,
-// legends - plus rendering a view into a bitmap. Written from the callers in 002/004.
+// legends - plus rendering a view into a bitmap. Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -814,7 +814,7 @@ namespace SelroVo
     /// <summary>A marker symbol at a location.</summary>
     public class ChartSymbol : GraphObj
     {
-        // The numbers of the product's marker types (004 ChartSymbolListBox): -1 none, 0 plus,
+        // The numbers of the product's marker types (JalleRio.UI ChartSymbolListBox): -1 none, 0 plus,
         // 1 cross, each outline shape followed by its solid one, then star, line and the bars.
         public const int NOSYMBOL = -1;
         public const int PLUS = 0;

@@ -1,8 +1,8 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): plot objects - the bases for single-series (SimplePlot) and grouped
 // (GroupPlot) data, their line, scatter, line-marker, bar, cell, stacked, floating, OHLC,
 // candlestick plots and the pie chart, with per-point attributes, value labels and hit testing.
-// Written from the callers in 002/004.
+// Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Collections;
 using System.Drawing;

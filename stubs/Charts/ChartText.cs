@@ -1,6 +1,6 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): text objects - plain text, labels (numeric, time, group), chart and axis
-// titles, the bar value labels and the in-place cell editor. Written from the callers in 002/004.
+// titles, the bar value labels and the in-place cell editor. Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,7 +1,7 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): utilities - number/time formatting, min/max, nearest-point search,
 // comma-separated data log reading/writing, and printing a ChartView. Written from the callers in
-// 002/004.
+// SelroVo and JalleRio.UI.
 using System;
 using System.Drawing;
 using System.Drawing.Printing;

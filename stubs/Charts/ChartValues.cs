@@ -1,6 +1,6 @@
-// Stands in for the outside 2-D chart engine that 002_SelroVo and 004_JalleRio draw their charts with
+// Stands in for the outside 2-D chart engine that SelroVo and JalleRio.UI draw their charts with
 // (no registry serves it): value and geometry types - points, rectangles, sizes, arcs, calendar
-// values, nearest-point results and a line-width value. Written from the callers in 002/004.
+// values, nearest-point results and a line-width value. Written from the callers in SelroVo and JalleRio.UI.
 using System;
 using System.Drawing;
 

@@ -38,7 +38,7 @@ namespace Tests.Core
             Assert.Empty(missing);
         }
 
-        // The WPF types of 004 don't load under Mono; the resource classes do.
+        // The WPF types of JalleRio.UI don't load under Mono; the resource classes do.
         private static IEnumerable<Type> Loadable(Assembly assembly)
         {
             try { return assembly.GetTypes(); }

@@ -12,7 +12,7 @@ using static Tests.Dialogs.ScriptingUi;
 
 namespace Tests.Dialogs
 {
-    /// <summary>A seeded database behind the licence check holding one SPC event and one DMS event stored through 003.</summary>
+    /// <summary>A seeded database behind the licence check holding one SPC event and one DMS event stored through JalleRio.</summary>
     public sealed class DataEditSession
     {
         public readonly TestDb Db = new TestDb("df_dataedit");

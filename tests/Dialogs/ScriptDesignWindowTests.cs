@@ -14,7 +14,7 @@ namespace Tests.Dialogs
     /// </summary>
     public class ScriptDesignWindowTests
     {
-        static readonly string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../004_JalleRio/src/Scripting/Design/");
+        static readonly string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../JalleRio.UI/src/Scripting/Design/");
 
         /// <summary>The type that "{Binding A.B, ...}" reaches from the model type, or null.</summary>
         static Type Bound(Type model, string binding) =>

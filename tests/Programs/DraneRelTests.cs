@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests.Programs
 {
     /// <summary>
-    /// DraneRel (001), started from a kit folder behind the licence check: the dialog fills the user,
+    /// DraneRel, started from a kit folder behind the licence check: the dialog fills the user,
     /// the roles, the configurations, the path and the suffix from configuration.xml and the
     /// database; OK installs the kit (configuration and user rows, suffixed tables, TCUtil, SCRIPTS
     /// rows and settings, DATA files, Import items) and returns what failed.

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Programs
 {
     /// <summary>
-    /// TCUtil (005): for every stored configuration, or the one of ConfigID=, Preview lists the missing
+    /// TCUtil: for every stored configuration, or the one of ConfigID=, Preview lists the missing
     /// folders, tables and indexes, Start creates them and lists what it created.
     /// </summary>
     public class TCUtilTests
