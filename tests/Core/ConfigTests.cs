@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 4: one configuration loaded from its HSICFG rows.</summary>
+    /// <summary>One configuration loaded from its HSICFG rows.</summary>
     public class ConfigTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 6: connection strings and command lines.</summary>
+    /// <summary>Connection strings and command lines.</summary>
     public class ConnectionStringTests
     {
         [Fact]

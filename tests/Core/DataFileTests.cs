@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 16: tab and XML data files written, read and imported.</summary>
+    /// <summary>Tab and XML data files written, read and imported.</summary>
     public class DataFileTests
     {
         class UI<T> : IImportUI<T> where T : StandardKey

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 1: SQL through HSIADO on MariaDB.</summary>
+    /// <summary>SQL through HSIADO on MariaDB.</summary>
     public class DatabaseTests
     {
         [Fact]

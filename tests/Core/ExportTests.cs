@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Core
 {
     /// <summary>
-    /// Purpose 26: export names and addresses, HTML and XML text, retrieval choices as XML and
+    /// Export names and addresses, HTML and XML text, retrieval choices as XML and
     /// statistics lists kept in .st files.
     /// </summary>
     public class ExportTests

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Core
 {
     /// <summary>
-    /// Purpose 31: statistic labels kept in the configuration table, and alarm texts kept in
+    /// Statistic labels kept in the configuration table, and alarm texts kept in
     /// rtmsg.prf beside the configuration (the built-in texts when there is no file).
     /// </summary>
     public class LabelTests

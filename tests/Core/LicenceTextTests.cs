@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Core
 {
     /// <summary>
-    /// Purpose 28: the texts that show a licence and compare it with the installed one, and the
+    /// The texts that show a licence and compare it with the installed one, and the
     /// trial message. Nothing here makes, imports or stores a licence, serial number or seat.
     /// </summary>
     public class LicenceTextTests

@@ -8,7 +8,7 @@ using Xunit;
 namespace Tests.Core
 {
     /// <summary>
-    /// Purposes 5 and 29: headless login, users and system settings. Login itself stops at the
+    /// Headless login, users and system settings. Login itself stops at the
     /// serial-number check; its later steps are run as Login runs them.
     /// </summary>
     public class LoginTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 11: periods and the fiscal calendar.</summary>
+    /// <summary>Periods and the fiscal calendar.</summary>
     public class PeriodTests
     {
         static readonly DateTime Now = new DateTime(2024, 5, 15, 10, 30, 0);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 34: the obsolete Portal dispatch.</summary>
+    /// <summary>The obsolete Portal dispatch.</summary>
 #pragma warning disable CS0612
     public class PortalTests
     {

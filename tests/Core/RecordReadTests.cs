@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 13: reading SPC and DMS records back from the database.</summary>
+    /// <summary>Reading SPC and DMS records back from the database.</summary>
     public class RecordReadTests
     {
         readonly TestDb db = new TestDb("recordread");

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Core
 {
     /// <summary>
-    /// Purpose 30: priority lists, stored reports, the .cpz inspection file, inspection sessions
+    /// Priority lists, stored reports, the .cpz inspection file, inspection sessions
     /// and the audit trail, each in tables made as TCUtil makes them.
     /// </summary>
     public class ReportStoreTests

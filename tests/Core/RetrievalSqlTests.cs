@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 12: retrieval SQL from the generators and their fragments.</summary>
+    /// <summary>Retrieval SQL from the generators and their fragments.</summary>
     public class RetrievalSqlTests
     {
         static readonly TestDb Db = new TestDb("retrievalsql");

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Core
 {
     /// <summary>
-    /// Purpose 32: INI files through the Windows API replacement, the local JSON settings and the
+    /// INI files through the Windows API replacement, the local JSON settings and the
     /// log set-up. Local application data is pointed at a temporary folder for the test.
     /// </summary>
     public class SettingsFileTests

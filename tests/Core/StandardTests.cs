@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 14: SPC and DMS standards, processes and the defect list.</summary>
+    /// <summary>SPC and DMS standards, processes and the defect list.</summary>
     public class StandardTests
     {
         readonly TestDb db = new TestDb("standards");

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purpose 15: storing and editing one inspection event, with its audit row.</summary>
+    /// <summary>Storing and editing one inspection event, with its audit row.</summary>
     public class StoreEventTests
     {
         readonly TestDb db = new TestDb("storeevent");

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    /// <summary>Purposes 2 and 3: CREATE TABLE/INDEX text run on MariaDB, width checks and copy scripts.</summary>
+    /// <summary>CREATE TABLE/INDEX text run on MariaDB, width checks and copy scripts.</summary>
     public class TableTextTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Scripting
 {
     /// <summary>
-    /// Purpose 33: the data-quality checks on a table, and the Btrieve record-length check through
+    /// The data-quality checks on a table, and the Btrieve record-length check through
     /// the stand-in of the Btrieve engine (which answers that no engine is running).
     /// </summary>
     public class DataQualityTests

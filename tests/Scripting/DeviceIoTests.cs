@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Scripting
 {
     /// <summary>
-    /// Purpose 23: device and host I/O from scripts - TCP to a listener the test starts, text and
+    /// Device and host I/O from scripts - TCP to a listener the test starts, text and
     /// spreadsheet files, serial ports, and OPC and MTConnect, whose clients are stand-ins that find
     /// no server.
     /// </summary>

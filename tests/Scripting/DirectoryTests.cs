@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Scripting
 {
     /// <summary>
-    /// Purpose 27: directory groups mapped to product users over the configuration table, and
+    /// Directory groups mapped to product users over the configuration table, and
     /// sign-in where no directory domain is reachable (its client is a stand-in).
     /// </summary>
     public class DirectoryTests

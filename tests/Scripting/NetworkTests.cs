@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Scripting
 {
     /// <summary>
-    /// Purpose 24: e-mail, the script library download and telemetry, each pointed by its setting
+    /// E-mail, the script library download and telemetry, each pointed by its setting
     /// at a small responder on 127.0.0.1 that the test starts.
     /// </summary>
     public class NetworkTests

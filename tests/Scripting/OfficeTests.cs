@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Scripting
 {
     /// <summary>
-    /// Purpose 25: Office automation through its stand-in, where no Office program is installed;
+    /// Office automation through its stand-in, where no Office program is installed;
     /// the callers take the "not installed" answers as they do on a machine without Office.
     /// </summary>
     public class OfficeTests

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Scripting
 {
     /// <summary>
-    /// Purpose 19: a script design run by the product's script engine against its command objects
+    /// A script design run by the product's script engine against its command objects
     /// on a seeded database, and the way script errors reach the host.
     /// </summary>
     public class ScriptRunTests

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests.Stats
 {
-    /// <summary>Purpose 17: chart families and chart models from data stored in the database.</summary>
+    /// <summary>Chart families and chart models from data stored in the database.</summary>
     public class ChartModelTests
     {
         readonly TestDb db = new TestDb("sb_charts");

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests.Stats
 {
-    /// <summary>Purpose 20: custom statistics written in Python, stored in the script table and calculated by the stats engine.</summary>
+    /// <summary>Custom statistics written in Python, stored in the script table and calculated by the stats engine.</summary>
     public class CustomStatTests
     {
         readonly TestDb db = new TestDb("sb_customstats");

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests.Stats
 {
     /// <summary>
-    /// Purpose 8: defect (DMS) statistics from tables through DStats: p/np/u/c limits, DPU, Pareto and OEE.
+    /// Defect (DMS) statistics from tables through DStats: p/np/u/c limits, DPU, Pareto and OEE.
     /// </summary>
     public class DefectStatsTests
     {

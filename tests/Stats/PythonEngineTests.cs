@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Stats
 {
-    /// <summary>Purpose 18: running Python (IronPython 3.4) with the engines, the compiler, the error manager and the debugger hooks.</summary>
+    /// <summary>Running Python (IronPython 3.4) with the engines, the compiler, the error manager and the debugger hooks.</summary>
     public class PythonEngineTests
     {
         static PyEngine Engine()

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Stats
 {
     /// <summary>
-    /// Purpose 10: real-time alarm rules on a new subgroup, against the history stored for its part.
+    /// Real-time alarm rules on a new subgroup, against the history stored for its part.
     /// </summary>
     public class RealTimeCheckTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.Stats
 {
-    /// <summary>Purpose 21: script designs, the Python generated from them, their storage and code completion.</summary>
+    /// <summary>Script designs, the Python generated from them, their storage and code completion.</summary>
     public class ScriptDesignTests
     {
         static ScriptDesign Gen1()

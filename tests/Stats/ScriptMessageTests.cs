@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Stats
 {
-    /// <summary>Purpose 22: the requests and responses between a running script and its display.</summary>
+    /// <summary>The requests and responses between a running script and its display.</summary>
     public class ScriptMessageTests
     {
         class FileDisplay : IDisplaySync

@@ -10,7 +10,7 @@ using Xunit;
 namespace Tests.Stats
 {
     /// <summary>
-    /// Purpose 9: defect statistics streamed record by record (DMSStatistics and its grouped details), no database.
+    /// Defect statistics streamed record by record (DMSStatistics and its grouped details), no database.
     /// The samples are those of DefectStatsTests: 5 hourly samples, WELD then PAINT.
     /// </summary>
     public class StreamedDefectStatsTests

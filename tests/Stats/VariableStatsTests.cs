@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests.Stats
 {
     /// <summary>
-    /// Purpose 7: variable (SPC) statistics of subgroups through VStats, with options.Main built behind
+    /// Variable (SPC) statistics of subgroups through VStats, with options.Main built behind
     /// the licence check (configuration and statistic labels of a test database).
     /// </summary>
     public class VariableStatsTests
