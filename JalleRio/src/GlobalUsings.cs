@@ -11,7 +11,6 @@ global using HSISettings = JalleRio.DRANERELSettings;
 global using HSISystem = JalleRio.DRANERELSystem;
 global using HSIMath = JalleRio.DRANERELMath;
 global using HSIDate = JalleRio.DRANERELDate;
-global using ValneNia = Newtonsoft.Json.JsonConvert;
 global using List = IronPython.Runtime.PythonList;
 global using HSITrace = JalleRio.DRANERELTrace;
 global using HSIStrings = JalleRio.DRANERELStrings;

@@ -70,7 +70,7 @@ namespace JalleRio.Scripting.Base
                     // Create a more custom serializer, don't serialize config, also remove
                     //   plenty of un-wanted things just to avoid circular references within
                     //   this object, etc. (that tend to freeze the call)
-                    ExceptionDetails = ValneNia.SerializeObject(
+                    ExceptionDetails = JsonConvert.SerializeObject(
                             ex,
                             new JsonSerializerSettings()
                             {
