@@ -2,7 +2,7 @@ namespace JalleRio
 {
     /// <summary>
     /// OEE goal and acceptance targets held by ChartOptions. The settings keys are the member names
-    /// (ChartOptions.4.cs parses the whole key, ignoring case).
+    /// (ChartOptions+setValue.cs parses the whole key, ignoring case).
     /// </summary>
     public enum OEETarget
     {
