@@ -1,7 +1,7 @@
 namespace JalleRio
 {
     /// <summary>
-    /// Value of VStatItem.Distribution, compared as int in VStats.8.cs. 1 is normal; the others are
+    /// Value of VStatItem.Distribution, compared as int in VStats+statValue.cs. 1 is normal; the others are
     /// the curve types NonNormal.CurveType() reports: 2 and 3 are not modelled, 4, 6 and 9 are shown as
     /// uniform, 7 and 8 (the skewed fitted curves) as non-normal. 5 is the multivariate case.
     /// </summary>
