@@ -3219,7 +3219,7 @@ namespace JalleRio
                             {
                                 for (int i = 1; i <= cfg.MaxTrace(false); i++)
                                 {
-                                    if (parts[0] == (i + 3).ToString())
+                                    if (parts[0] == (i + (int)JalleRio.Charts.ChartSortType.Event).ToString())
                                     {
                                         lst.Add(cfg.TraceLabel(i) + "=" + parts[1]);
                                     }

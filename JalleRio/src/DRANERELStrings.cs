@@ -506,13 +506,13 @@ namespace JalleRio
             switch (code)
             {
                 case 0: return string.Empty;
-                case 1: return cfg.GetStr(CfgItem.anchorlabel);
-                case 11: return DateStr.Year;
-                case 12: return DateStr.Month;
-                case 13: return DateStr.Day;
-                case 14: return DateStr.Hour;
-                case 20: return DateStr.Quarter;
-                case 21: return DateStr.Week;
+                case (int)RetrForceGroup.Anchor: return cfg.GetStr(CfgItem.anchorlabel);
+                case (int)RetrForceGroup.Year_Period: return DateStr.Year;
+                case (int)RetrForceGroup.Month_Period: return DateStr.Month;
+                case (int)RetrForceGroup.Date: return DateStr.Day;
+                case (int)RetrForceGroup.Date_xb2: return DateStr.Hour;
+                case (int)RetrForceGroup.Quarter_Period: return DateStr.Quarter;
+                case (int)RetrForceGroup.Week_Period: return DateStr.Week;
                 default: return code.ToString();
             }
         }
