@@ -690,7 +690,7 @@ namespace JalleRio.Scripting.Commands
             // 26.
             for (int i = name.Length - 1; i >= 0; i--)
             {
-                number += (int)(char.ToUpperInvariant(name[i]) - 'A' + 1) * pow;
+                number += (char.ToUpperInvariant(name[i]) - 'A' + 1) * pow;
                 pow *= 26;
             }
             return number - 1;
