@@ -154,8 +154,8 @@ namespace SelroVo
 
 				// If a limit fails to parse, TryParse leaves it at 0. With both limits at 0,
 				// normalizeData returns 0 for every value.
-				double.TryParse((string)bw[(int)VStatItem.Std_INDLS], out pdLo);
-				double.TryParse((string)bw[(int)VStatItem.Std_INDUS], out pdHi);
+				double.TryParse(bw[(int)VStatItem.Std_INDLS], out pdLo);
+				double.TryParse(bw[(int)VStatItem.Std_INDUS], out pdHi);
 
 				// plot out the datapoints as a simple scatter plot on the index
 				DoubleArray pop = (DoubleArray)populationArray[i];
@@ -220,7 +220,7 @@ namespace SelroVo
 		{
 			int dist;
 
-			if (bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse((string)bw[(int)VStatItem.Distribution], out dist) && dist != 1)
+			if (bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse(bw[(int)VStatItem.Distribution], out dist) && dist != 1)
 			{
 				// When this returns false it leaves the flag "NormalNoMean". The check at the end
 				// keeps that flag, so the fallback curve is drawn without its mean line.
@@ -233,10 +233,10 @@ namespace SelroVo
 			double lowPoint,midPoint,highPoint,stdDev;
 			if (bw.ContainsKey((int)VStatItem.MaximumGoodValue) && bw.ContainsKey((int)VStatItem.MinimumGoodValue) && bw.ContainsKey((int)VStatItem.Mean) && bw.ContainsKey((int)VStatItem.StdDeviationSSD))
 			{
-				if (!double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out highPoint) ||
-					!double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out lowPoint) ||
-					!double.TryParse((string)bw[(int)VStatItem.Mean], out midPoint) ||
-					!double.TryParse((string)bw[(int)VStatItem.StdDeviationSSD], out stdDev))
+				if (!double.TryParse(bw[(int)VStatItem.MaximumGoodValue], out highPoint) ||
+					!double.TryParse(bw[(int)VStatItem.MinimumGoodValue], out lowPoint) ||
+					!double.TryParse(bw[(int)VStatItem.Mean], out midPoint) ||
+					!double.TryParse(bw[(int)VStatItem.StdDeviationSSD], out stdDev))
 				{
 					drawArray[idx+1] = "False";
 					return;
@@ -301,23 +301,23 @@ namespace SelroVo
 
 			adminLo = adminHi = adminMin = adminMax = 0;
 
-			if (!double.TryParse((string)bw[(int)VStatItem.A1], out meanPtr) ||
-				!double.TryParse((string)bw[(int)VStatItem.A2], out stdPtr) ||
-				!double.TryParse((string)bw[(int)VStatItem.Mean], out midPoint) ||
-				!double.TryParse((string)bw[(int)VStatItem.NonNormalArea], out pdMean))
+			if (!double.TryParse(bw[(int)VStatItem.A1], out meanPtr) ||
+				!double.TryParse(bw[(int)VStatItem.A2], out stdPtr) ||
+				!double.TryParse(bw[(int)VStatItem.Mean], out midPoint) ||
+				!double.TryParse(bw[(int)VStatItem.NonNormalArea], out pdMean))
 			{
 				drawArray[idx+1] = "NormalNoMean";
 				return false;
 			}
 			if (bw.ContainsKey((int)VStatItem.M1) && bw.ContainsKey((int)VStatItem.M2))
 			{
-				double.TryParse((string)bw[(int)VStatItem.M1], out adminLo);
-				double.TryParse((string)bw[(int)VStatItem.M2], out adminHi);
+				double.TryParse(bw[(int)VStatItem.M1], out adminLo);
+				double.TryParse(bw[(int)VStatItem.M2], out adminHi);
 			}
 			if (bw.ContainsKey((int)VStatItem.MinimumGoodValue) && bw.ContainsKey((int)VStatItem.MaximumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out adminMin);
-				double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out adminMax);
+				double.TryParse(bw[(int)VStatItem.MinimumGoodValue], out adminMin);
+				double.TryParse(bw[(int)VStatItem.MaximumGoodValue], out adminMax);
 			}
 			groupArray[0,idx+1] = normalizeData(adminMin,pdLo,pdHi);		// arithMin
 			groupArray[1,idx+1] = normalizeData(adminMax,pdLo,pdHi);		// arithMax
@@ -354,8 +354,8 @@ namespace SelroVo
 
 			if (bw.ContainsKey((int)VStatItem.MaximumGoodValue) && bw.ContainsKey((int)VStatItem.MinimumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out arithMax);
-				double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out arithMin);
+				double.TryParse(bw[(int)VStatItem.MaximumGoodValue], out arithMax);
+				double.TryParse(bw[(int)VStatItem.MinimumGoodValue], out arithMin);
 			}
 			else
 			{
@@ -375,18 +375,18 @@ namespace SelroVo
 			unGroupArray[2,idx+1] = rBadDataValue;
 
 			double median = rBadDataValue;
-			if (useMedian && bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse((string)bw[(int)VStatItem.Distribution], out dist) && dist != 1)
+			if (useMedian && bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse(bw[(int)VStatItem.Distribution], out dist) && dist != 1)
 			{
 				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Median], out median);
+					double.TryParse(bw[(int)VStatItem.Median], out median);
 				}
 			}
 			else
 			{
 				if (bw.ContainsKey((int)VStatItem.Mean))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Mean], out median);
+					double.TryParse(bw[(int)VStatItem.Mean], out median);
 				}
 			}
 			if (median != rBadDataValue)
@@ -414,7 +414,7 @@ namespace SelroVo
 
 			if (bw.ContainsKey((int)VStatItem.MaximumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.MaximumGoodValue], out arithMax);
+				double.TryParse(bw[(int)VStatItem.MaximumGoodValue], out arithMax);
 				groupArray[0,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				groupArray[1,idx+1] = groupArray[0,idx+1];	// median line
 				unGroupArray[0,idx+1] = arithMax;
@@ -422,11 +422,11 @@ namespace SelroVo
 			}
 
 			int dist;
-			if (useMedian && bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse((string)bw[(int)VStatItem.Distribution], out dist) && dist != 1)
+			if (useMedian && bw.ContainsKey((int)VStatItem.Distribution) && int.TryParse(bw[(int)VStatItem.Distribution], out dist) && dist != 1)
 			{
 				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
+					double.TryParse(bw[(int)VStatItem.Median], out arithMax);
 					groupArray[2,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[2,idx+1] = arithMax;
 				}
@@ -435,7 +435,7 @@ namespace SelroVo
 			{
 				if (bw.ContainsKey((int)VStatItem.Mean))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Mean], out arithMax);
+					double.TryParse(bw[(int)VStatItem.Mean], out arithMax);
 					groupArray[2,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[2,idx+1] = arithMax;
 				}
@@ -443,7 +443,7 @@ namespace SelroVo
 
 			if (bw.ContainsKey((int)VStatItem.MinimumGoodValue))
 			{
-				double.TryParse((string)bw[(int)VStatItem.MinimumGoodValue], out arithMax);
+				double.TryParse(bw[(int)VStatItem.MinimumGoodValue], out arithMax);
 				groupArray[3,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				groupArray[4,idx+1] = groupArray[3,idx+1];
 				unGroupArray[3,idx+1] = arithMax;
@@ -460,7 +460,7 @@ namespace SelroVo
 
 			if (bw.ContainsKey((int)VStatItem.MeanPlus3SD))
 			{
-				double.TryParse((string)bw[(int)VStatItem.MeanPlus3SD], out arithMax);
+				double.TryParse(bw[(int)VStatItem.MeanPlus3SD], out arithMax);
 				groupArray[0,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[0,idx+1] = arithMax;
 			}
@@ -468,7 +468,7 @@ namespace SelroVo
 			{
 				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
+					double.TryParse(bw[(int)VStatItem.Median], out arithMax);
 					groupArray[0,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[0,idx+1] = arithMax;
 				}
@@ -476,28 +476,28 @@ namespace SelroVo
 
 			if (bw.ContainsKey((int)VStatItem.ThirdQuartile))
 			{
-				double.TryParse((string)bw[(int)VStatItem.ThirdQuartile], out arithMax);
+				double.TryParse(bw[(int)VStatItem.ThirdQuartile], out arithMax);
 				groupArray[1,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[1,idx+1] = arithMax;
 			}
 
 			if (bw.ContainsKey((int)VStatItem.Median))
 			{
-				double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
+				double.TryParse(bw[(int)VStatItem.Median], out arithMax);
 				groupArray[2,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[2,idx+1] = arithMax;
 			}
 
 			if (bw.ContainsKey((int)VStatItem.FirstQuartile))
 			{
-				double.TryParse((string)bw[(int)VStatItem.FirstQuartile], out arithMax);
+				double.TryParse(bw[(int)VStatItem.FirstQuartile], out arithMax);
 				groupArray[3,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[3,idx+1] = arithMax;
 			}
 
 			if (bw.ContainsKey((int)VStatItem.MeanMinus3SD))
 			{
-				double.TryParse((string)bw[(int)VStatItem.MeanMinus3SD], out arithMax);
+				double.TryParse(bw[(int)VStatItem.MeanMinus3SD], out arithMax);
 				groupArray[4,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 				unGroupArray[4,idx+1] = arithMax;
 			}
@@ -505,7 +505,7 @@ namespace SelroVo
 			{
 				if (bw.ContainsKey((int)VStatItem.Median))
 				{
-					double.TryParse((string)bw[(int)VStatItem.Median], out arithMax);
+					double.TryParse(bw[(int)VStatItem.Median], out arithMax);
 					groupArray[4,idx+1] = normalizeData(arithMax,pdLo,pdHi);
 					unGroupArray[4,idx+1] = arithMax;
 				}

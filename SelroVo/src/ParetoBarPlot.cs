@@ -15,7 +15,7 @@ namespace SelroVo
             chartObjClipping = (int)ClipTypeEnum.PLOT;
             // Moves can target one segment or all points. The two enum values are added into a
             // single mask.
-            moveableType = (int)MoveableTypeEnum.SEGMENT + (int)MoveableTypeEnum.ALLPOINTS;
+            moveableType = MoveableTypeEnum.SEGMENT + MoveableTypeEnum.ALLPOINTS;
         }
         public override int ErrorCheck(int nerror)
         {

@@ -210,7 +210,7 @@ public class SPCArrayStatistics : ChartObj
       mean = GetMean(r);
       // Computes sum of squares minus n·mean². Here n counts only the good values.
       // Math.Abs hides tiny negative rounding results.
-      returnValue = Math.Abs((sum2- ((double)numGood) *mean*mean)/N);
+      returnValue = Math.Abs((sum2- numGood*mean*mean)/N);
     }
     return returnValue;
   }
