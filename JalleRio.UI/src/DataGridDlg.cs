@@ -156,7 +156,7 @@ namespace JalleRio
             {
                 // Stored fonts keep whole point sizes, as in the chart settings tree.
                 Font f1 = dlg.Font;
-                fnt = new Font(f1.FontFamily, (float)Math.Round((double)f1.Size), f1.Style);
+                fnt = new Font(f1.FontFamily, (float)Math.Round(f1.Size), f1.Style);
                 showSample();
             }
         }

@@ -403,7 +403,7 @@ namespace JalleRio
                     {
                         // For fiscal period types 1 and 2, the Month entry is relabelled
                         // with the fiscal month text.
-                        this.cboPeriod.Items[this.cboPeriod.Items.IndexOf((object)DateStr.Month)] = (object)DateStr.MonthFiscal;
+                        this.cboPeriod.Items[this.cboPeriod.Items.IndexOf(DateStr.Month)] = DateStr.MonthFiscal;
                         break;
                     }
                     break;

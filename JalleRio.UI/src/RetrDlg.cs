@@ -442,7 +442,7 @@ namespace JalleRio
                 {
                     // In paired-sample chart mode, the grouping node's overrides are merged into the
                     // retrieval overrides just built.
-                    loadNodeOverrides((Dictionary<string, object>)retrChoices.RetrievalOverrides, findNode("Retr_" + VRetrItem.pairedsampletrace));
+                    loadNodeOverrides(retrChoices.RetrievalOverrides, findNode("Retr_" + VRetrItem.pairedsampletrace));
                 }
 
 
