@@ -55,7 +55,7 @@ namespace ChartHost
             }
             cfg = new HSICfg(ado, "1", settings.ConfigTableName, "", "");
             var main = new DRANERELMain(ado, cfg, new HSIUser(ado, 1, settings.ConfigTableName), new DRANERELSystem(ado, settings.ConfigTableName),
-                null, settings, new StatLabels(ado, cfg, new ConfigDBStorage(ado, settings as IDBInformation)));
+                null, settings, new StatLabels(ado, cfg, new ConfigDBStorage(ado, settings)));
 
             // The standard and its subgroups, one an hour up to now, on the first run.
             var standard = new SPCStandard(ado, cfg, false) { PartNo = Part, SubGroupSize = 4, NumDecimals = 2 };
