@@ -58,8 +58,7 @@ namespace SelroVo
 
         public override object Clone()
         {
-            Scale s = (Scale)MemberwiseClone();
-            return s;
+            return MemberwiseClone();
         }
     }
 
