@@ -468,8 +468,8 @@ namespace SelroVo
                 {
                     if (test != test2)
                     {
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.Std_INDUS));   // Upper Specification Limits
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.Std_INDLS));   // Lower Specification Limits
+                        dict.Add((int)VStatItem.Std_INDUS, chtFamily.StatStr(i, VStatItem.Std_INDUS));   // Upper Specification Limits
+                        dict.Add((int)VStatItem.Std_INDLS, chtFamily.StatStr(i, VStatItem.Std_INDLS));   // Lower Specification Limits
                     }
                 }
                 else if (success1 && 
@@ -478,8 +478,8 @@ namespace SelroVo
                     // upper spec is good so see if mean - 4 SD is good as well
                     if (test != test2)
                     {
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.Std_INDUS));   // Upper Specification Limits
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.MeanMinus4SD));   // Lower Specification Limits
+                        dict.Add((int)VStatItem.Std_INDUS, chtFamily.StatStr(i, VStatItem.Std_INDUS));   // Upper Specification Limits
+                        dict.Add((int)VStatItem.Std_INDLS, chtFamily.StatStr(i, VStatItem.MeanMinus4SD));   // Lower Specification Limits
                     }
                 }
                 else if (success2 &&
@@ -488,8 +488,8 @@ namespace SelroVo
                     // lower spec is good so see if mean + 4 SD is good as well
                     if (test != test2)
                     {
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.MeanPlus4SD));   // Upper Specification Limits
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.Std_INDLS));   // Lower Specification Limits
+                        dict.Add((int)VStatItem.Std_INDUS, chtFamily.StatStr(i, VStatItem.MeanPlus4SD));   // Upper Specification Limits
+                        dict.Add((int)VStatItem.Std_INDLS, chtFamily.StatStr(i, VStatItem.Std_INDLS));   // Lower Specification Limits
                     }
                 }
                 else if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanMinus4SD), out test2) &&
@@ -498,52 +498,52 @@ namespace SelroVo
                     // See if mean - 4 SD and mean + 4 SD are both good
                     if (test != test2)
                     {
-                        dict.Add(43, chtFamily.StatStr(i, VStatItem.MeanPlus4SD));   // Upper Specification Limits
-                        dict.Add(42, chtFamily.StatStr(i, VStatItem.MeanMinus4SD));   // Lower Specification Limits
+                        dict.Add((int)VStatItem.Std_INDUS, chtFamily.StatStr(i, VStatItem.MeanPlus4SD));   // Upper Specification Limits
+                        dict.Add((int)VStatItem.Std_INDLS, chtFamily.StatStr(i, VStatItem.MeanMinus4SD));   // Lower Specification Limits
                     }
                 }
 
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MinimumGoodValue),out test))
                 {
-                    dict.Add(66, chtFamily.StatStr(i, VStatItem.MinimumGoodValue));   // Minimum good value
+                    dict.Add((int)VStatItem.MinimumGoodValue, chtFamily.StatStr(i, VStatItem.MinimumGoodValue));   // Minimum good value
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MaximumGoodValue), out test))
                 {
-                    dict.Add(65, chtFamily.StatStr(i, VStatItem.MaximumGoodValue));   // Maximum good value
+                    dict.Add((int)VStatItem.MaximumGoodValue, chtFamily.StatStr(i, VStatItem.MaximumGoodValue));   // Maximum good value
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.FirstQuartile), out test))
                 {
-                    dict.Add(229, chtFamily.StatStr(i, VStatItem.FirstQuartile));   // First quartile
+                    dict.Add((int)VStatItem.FirstQuartile, chtFamily.StatStr(i, VStatItem.FirstQuartile));   // First quartile
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.ThirdQuartile), out test))
                 {
-                    dict.Add(230, chtFamily.StatStr(i, VStatItem.ThirdQuartile));   // Third quartile
+                    dict.Add((int)VStatItem.ThirdQuartile, chtFamily.StatStr(i, VStatItem.ThirdQuartile));   // Third quartile
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.Mean), out test))
                 {
-                    dict.Add(23, chtFamily.StatStr(i, VStatItem.Mean));   // Mean  
+                    dict.Add((int)VStatItem.Mean, chtFamily.StatStr(i, VStatItem.Mean));   // Mean  
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.Median), out test))
                 {
-                    dict.Add(67, chtFamily.StatStr(i, VStatItem.Median));   // Median
+                    dict.Add((int)VStatItem.Median, chtFamily.StatStr(i, VStatItem.Median));   // Median
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.StdDeviationSSD), out test))
                 {
-                    dict.Add(27, chtFamily.StatStr(i, VStatItem.StdDeviationSSD));   // Standard deviation
+                    dict.Add((int)VStatItem.StdDeviationSSD, chtFamily.StatStr(i, VStatItem.StdDeviationSSD));   // Standard deviation
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanPlus3SD), out test))
                 {
-                    dict.Add(87, chtFamily.StatStr(i, VStatItem.MeanPlus3SD));   // Mean + 3 SD
+                    dict.Add((int)VStatItem.MeanPlus3SD, chtFamily.StatStr(i, VStatItem.MeanPlus3SD));   // Mean + 3 SD
                 }
                 if (Double.TryParse(chtFamily.StatStr(i, VStatItem.MeanMinus3SD), out test))
                 {
-                    dict.Add(88, chtFamily.StatStr(i, VStatItem.MeanMinus3SD));   // Mean - 3 SD
+                    dict.Add((int)VStatItem.MeanMinus3SD, chtFamily.StatStr(i, VStatItem.MeanMinus3SD));   // Mean - 3 SD
                 }
 
                 int distribution;
                 if (Int32.TryParse(chtFamily.StatValue(i, VStatItem.Distribution).ToString(), out distribution))
                 {
-                    dict.Add(117, chtFamily.StatValue(i, VStatItem.Distribution).ToString());   // Distribution
+                    dict.Add((int)VStatItem.Distribution, chtFamily.StatValue(i, VStatItem.Distribution).ToString());   // Distribution
                 }
 
                 // The non-normal curve parameters are added unless the distribution is normal (1);
@@ -552,23 +552,23 @@ namespace SelroVo
                 {
                     if (Double.TryParse(chtFamily.StatStr(i, VStatItem.A1), out test))
                     {
-                        dict.Add(110, chtFamily.StatStr(i, VStatItem.A1));   // A1
+                        dict.Add((int)VStatItem.A1, chtFamily.StatStr(i, VStatItem.A1));   // A1
                     }
                     if (Double.TryParse(chtFamily.StatStr(i, VStatItem.A2), out test))
                     {
-                        dict.Add(111, chtFamily.StatStr(i, VStatItem.A2));   // A2
+                        dict.Add((int)VStatItem.A2, chtFamily.StatStr(i, VStatItem.A2));   // A2
                     }
                     if (Double.TryParse(chtFamily.StatStr(i, VStatItem.M1), out test))
                     {
-                        dict.Add(112, chtFamily.StatStr(i, VStatItem.M1));   // M1
+                        dict.Add((int)VStatItem.M1, chtFamily.StatStr(i, VStatItem.M1));   // M1
                     }
                     if (Double.TryParse(chtFamily.StatStr(i, VStatItem.M2), out test))
                     {
-                        dict.Add(113, chtFamily.StatStr(i, VStatItem.M2));   // M2
+                        dict.Add((int)VStatItem.M2, chtFamily.StatStr(i, VStatItem.M2));   // M2
                     }
                     if (Double.TryParse(chtFamily.StatStr(i, VStatItem.NonNormalArea), out test))
                     {
-                        dict.Add(114, chtFamily.StatStr(i, VStatItem.NonNormalArea));   // Non-normal area
+                        dict.Add((int)VStatItem.NonNormalArea, chtFamily.StatStr(i, VStatItem.NonNormalArea));   // Non-normal area
                     }
                 }
 

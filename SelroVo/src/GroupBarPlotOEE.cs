@@ -62,7 +62,7 @@ namespace SelroVo
             t.SetChartObjScale(chartObjScale);
             t.chartObjAttributes.SetColor(plotLabelTemplate.chartObjAttributes.PrimaryColor);
             t.resizeMultiplier = resizeMultiplier;
-            if (barOrient == 0)
+            if (barOrient == NBarPlot.ORIENTATION_HORIZONTAL)
             {
                 // horizontal bars: the label sits right of the bar end
                 t.SetLocation(y, x, PhysicalTransform.PHYS_POS);
