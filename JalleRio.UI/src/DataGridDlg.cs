@@ -155,8 +155,8 @@ namespace JalleRio
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 // Stored fonts keep whole point sizes, as in the chart settings tree.
-                Font f1 = dlg.Font;
-                fnt = new Font(f1.FontFamily, (float)Math.Round(f1.Size), f1.Style);
+                Font picked = dlg.Font;
+                fnt = new Font(picked.FontFamily, (float)Math.Round(picked.Size), picked.Style);
                 showSample();
             }
         }
