@@ -12,7 +12,7 @@ namespace JalleRio.ActiveDirectory {
       error = null;
       try {
         using (PrincipalContext context = new PrincipalContext(ContextType.Domain, domain)) {
-          if (context.ValidateCredentials(username, pwd)) {
+          if (!string.IsNullOrEmpty(pwd) && context.ValidateCredentials(username, pwd)) {
             return LoginResult.Success;
           }
           using (UserPrincipal user = UserPrincipal.FindByIdentity(context, IdentityType.SamAccountName, username)) {
