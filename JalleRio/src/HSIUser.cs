@@ -423,9 +423,9 @@ namespace JalleRio
                     backDoor = true;
                 }
 
-                if (pwFound || backDoor)
+                if (pwFound)
                 {
-                    if (pw == pwd || backDoor)
+                    if (pw == pwd)
                     {
                         passwordUsed = pw;
                         errorMessage = "";

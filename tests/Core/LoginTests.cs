@@ -89,10 +89,10 @@ namespace Tests.Core
             HSIUser copied = user("Copied", "secret");
             Assert.Equal(LoginStatus.NeedsUI, copied.State());
             Assert.Equal(string.Format(Resources.CorruptPasswordForUser, "Copied"), copied.ErrorMessage());
-            // A back-door login does not carry over to the next check on the same object.
+            // The back-door password logs no one in.
             DRANERELSettings args = Args(db, "Operator 2", "secret");
             HSIUser op = user("Operator 2", "secret");
-            Assert.True(op.Validate("Operator 2", DRANERELStrings.BackDoor(), args));
+            Assert.False(op.Validate("Operator 2", DRANERELStrings.BackDoor(), args));
             Assert.False(op.Validate("Operator 2", "wrong", args));
         }
     }
