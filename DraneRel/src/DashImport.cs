@@ -395,9 +395,7 @@ namespace DraneRel
         {
             string filename = string.Empty;
 
-            // The existence check lists only dashboard script names, while the lookup below uses the
-            // requested type.
-            List<string> names = ScriptStorage.GetNames(Main.ADO(), cfg, DesignType.Dashboard);
+            List<string> names = ScriptStorage.GetNames(Main.ADO(), cfg, type);
             if (names.Contains(name))
             {
                 ScriptEntry entry = new ScriptEntryManager(Main.ADO(), cfg).GetEntry(ScriptStorage.GetScriptType(type), name, 0, true);

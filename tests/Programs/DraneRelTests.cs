@@ -60,6 +60,7 @@ namespace Tests.Programs
                 zip.AddEntry("Night.vfl", "\"SHIFT = 'N'\"\r\n");
                 zip.AddEntry("Scrap.dsf", "\"DEFECT = 'S'\"\r\n");
                 zip.AddEntry("Board Script.pydash", "{\"Name\":\"Board Script\",\"Version\":1,\"Stages\":[]}");
+                zip.AddEntry("Board Pull.pyvr", "{\"Name\":\"Board Pull\",\"Version\":1,\"Stages\":[]}");
                 zip.Save(Path.Combine(kit, "Import/Tour Board.DBZ"));
             }
             return kit;
@@ -252,7 +253,7 @@ namespace Tests.Programs
                 Assert.Equal("Part Number", Scalar(db, "SELECT HSIVALUE FROM HSICFG WHERE HSITYPE = 3 AND HSIID = 0 AND HSIKEY = 'partlabel'"));
                 Assert.Equal("6 Line Desktop,18 Tour Board,20 Published,21 Line check", Scalar(db, "SELECT GROUP_CONCAT(CONCAT(HSITYPE, ' ', HSINAME) ORDER BY HSITYPE) FROM HSIRPT_TOUR"));
                 Assert.Equal("<inspection name=\"Published\"><step/></inspection>", Scalar(db, "SELECT HSIFILE FROM HSIRPT_TOUR WHERE HSITYPE = 20"));
-                Assert.Equal("2 Board Script,2 Tour Script", Scalar(db, "SELECT GROUP_CONCAT(CONCAT(HSITYPE, ' ', HSIID) ORDER BY HSIID) FROM HSISCRIPTS_TOUR"));
+                Assert.Equal("4 Board Pull,2 Board Script,2 Tour Script", Scalar(db, "SELECT GROUP_CONCAT(CONCAT(HSITYPE, ' ', HSIID) ORDER BY HSIID) FROM HSISCRIPTS_TOUR"));
                 // The filter row with its DATA file, and the dashboard's SPC filter and DMS statistics
                 // filter, are read where the configuration keeps its filters.
                 var filters = new JalleRio.Retrieval.LegacyFilterManager(db.Ado, new HSICfg(db.Ado, 0, db.Settings, db.Settings));
@@ -296,13 +297,15 @@ namespace Tests.Programs
                 Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM ACTION_TOUR"));
                 Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM FILTER_TOUR"));
                 Assert.Equal("4", Scalar(db, "SELECT COUNT(*) FROM HSIRPT_TOUR"));
-                Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM HSISCRIPTS_TOUR"));
+                Assert.Equal("3", Scalar(db, "SELECT COUNT(*) FROM HSISCRIPTS_TOUR"));
                 Assert.Equal("desktop 2", Scalar(db, "SELECT HSIFILE FROM HSIRPT_TOUR WHERE HSINAME = 'Line Desktop'"));
-                // The replaced desktop was saved first, from the kit's report table, and so was the
-                // dashboard's DMS statistics filter file, in the configuration's user documents folder.
+                // The replaced desktop was saved first, from the kit's report table, and so were the
+                // dashboard's DMS statistics filter file and its SPC retrieval script, in the
+                // configuration's user documents folder.
                 string backup = Directory.GetFiles(Path.Combine(db.Folder, "TOURMFG"), "Line Desktop_*.dsk").Single();
                 Assert.Equal("desktop 1", File.ReadAllText(backup).TrimEnd());
                 Assert.Single(Directory.GetFiles(Path.Combine(db.Folder, "TOURMFG"), "Scrap000_*.dsf"));
+                Assert.NotEmpty(Directory.GetFiles(Path.Combine(db.Folder, "TOURMFG"), "Board Pull_*.pydash"));
             });
         }
     }
