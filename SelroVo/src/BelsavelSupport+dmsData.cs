@@ -136,7 +136,7 @@ namespace SelroVo
             string Doctype = DDataColumn.DATETIME.ToString();
             string calls = DDataColumn.RTF.ToString();
 
-            bool bCalls = dt.Columns.Contains(DDataColumn.Note.ToString());
+            bool bCalls = dt.Columns.Contains(calls);
 
             string labelFormat = String.Empty;
             string defectsColName = DDataColumn.Note.ToString();

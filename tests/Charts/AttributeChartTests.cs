@@ -43,10 +43,13 @@ namespace Tests.Charts
             Assert.Equal(new[] { centre, 0, ucl }, LimitValues(c.PrimaryChart), new Tolerance(1e-5));
         }
 
-        [Fact]
-        public void DmsBatchChartPlotsPercentDefectsPerUnit()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)] // data without the calls (RTF) column
+        public void DmsBatchChartPlotsPercentDefectsPerUnit(bool dropCalls)
         {
             ChartFamily family = host.Family(false, ChartType.DmsControlChart, "BOX\tPAINT");
+            if (dropCalls) family.Data(0, ChartType.DmsControlChart).Columns.Remove(DDataColumn.RTF.ToString());
             SPCChartBase c = host.Fill(new SPCBatchAttributeControlChart(), ChartType.DmsControlChart, family, host.Options(false));
 
             // u in percent, a blank slot at each end; limits 100 * (1.2 +/- 3 sqrt(1.2 / 5)).
