@@ -178,11 +178,10 @@ namespace SelroVo
                     if (lp == null)
                     {
                         lp = new SimpleLinePlot();
-                        // Copy runs only when the helper is first created; later draws refresh
-                        // only its attributes, so anything else Copy takes from this plot is fixed
-                        // at that first draw.
-                        lp.Copy(this);
                     }
+                    // Copy runs on every draw so the helper takes this plot's current dataset
+                    // and scale.
+                    lp.Copy(this);
                     // Attributes are copied on every draw so colour changes made on this plot
                     // still show.
                     lp.ChartObjAttributes.Copy(ChartObjAttributes);
@@ -192,8 +191,8 @@ namespace SelroVo
                     if (bp == null)
                     {
                         bp = new SimpleBarPlot();
-                        bp.Copy(this);
                     }
+                    bp.Copy(this);
                     bp.ChartObjAttributes.Copy(ChartObjAttributes);
                     bp.Draw(g2);
                     break;
@@ -201,8 +200,8 @@ namespace SelroVo
                     if (sp == null)
                     {
                         sp = new SimpleScatterPlot();
-                        sp.Copy(this);
                     }
+                    sp.Copy(this);
                     // The scatter helper gets the symbol and SymbolAttributes, not
                     // ChartObjAttributes, on every draw.
                     sp.ScatterPlotSymbol = LineMarkerSymbol;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Charts
 {
-    /// <summary>OEE and performance charts: OEE bars against their targets, performance boxes per group, the ring chart.</summary>
+    /// <summary>OEE and performance charts: OEE bars against their targets, performance boxes per group, the ring chart, the versatile plot.</summary>
     public class OEEChartTests
     {
         // The host (BelsavelSupport.initOEE) sets the targets and colours through internal properties.
@@ -96,6 +96,24 @@ namespace Tests.Charts
             Assert.True(ring.ringFlag);
             Assert.Equal(new[] { 90.0, 90, 180 }, ring.pieSlices.Select(x => x.Extent));
             Assert.Equal(new[] { "A 25.0%", "B 25.0%", "C 50.0%" }, ring.pieTextObj.Select(x => x.GetTextString()));
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(3)]
+        [InlineData(5)]
+        public void VersaPlotDrawsTheDatasetSetAfterItsFirstDraw(int plotType)
+        {
+            var view = new ChartView { Size = new Size(200, 200) };
+            var plot = new SimpleVersaPlot(new CartesianCoordinates(0, 0, 10, 10), new SimpleDataset("low", new double[] { 2, 5, 8 }, new double[] { 2, 2, 2 }),
+                new ChartAttribute(Color.Red, 3, DashStyle.Solid, Color.Red)) { PlotType = plotType, BarWidth = 1 };
+            view.AddChartObject(plot);
+            view.RenderToBitmap().Dispose();
+            plot.SetDataset(new SimpleDataset("high", new double[] { 2, 5, 8 }, new double[] { 8, 8, 8 }));
+
+            // The redrawn points sit at y = 8, in the top half of the view.
+            using (Bitmap bmp = view.RenderToBitmap())
+                Assert.Contains(Enumerable.Range(0, 100), y => Enumerable.Range(0, 200).Any(x => bmp.GetPixel(x, y).ToArgb() == Color.Red.ToArgb()));
         }
     }
 }
