@@ -85,6 +85,30 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void XBarMRRangeModelPlotsEachRangeAgainstItsOwnLimits()
+        {
+            Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = "PIN", SubGroupSize = 3, NumDecimals = 2 }.StoreStandard());
+            // Ranges 0.4, 0.2, 0.2; means 10.2, 10.6, 10.1, so moving ranges 0.4 and 0.5.
+            double[][] samples = { new[] { 10, 10.2, 10.4 }, new[] { 10.5, 10.6, 10.7 }, new[] { 10, 10.1, 10.2 } };
+            for (int i = 0; i < samples.Length; i++)
+            {
+                var d = new SPCData(db.Ado, cfg) { PartNo = "PIN", Datetime = When(i) };
+                for (int j = 0; j < 3; j++) d.SetData(j + 1, samples[i][j]);
+                Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+            }
+            cfg.SetBool(CfgItem.controldrawrangechart.ToString(), false);
+            var retr = new RetrChoices(true);
+            retr.Charts.Add(ChartType.SpcXBarMRRange);
+            ControlModel model = new RTCDControl(cfg, ChartType.SpcXBarMRRange).Convert(Families(retr, "PIN").Single(), Request("{'chartinfo':{'type':[7]}}"));
+
+            // The primary range chart has the range limits (R-bar 0.267), so it plots the ranges.
+            ControlGroup primary = model.PrimaryRangeGroups.Single();
+            Assert.Equal(0.267, primary.CenterControlLimit.Value, 3);
+            Assert.Equal(new double?[] { 0.4, 0.2, 0.2 }, primary.PointValues);
+            Assert.Equal(new double?[] { 0.4, 0.5 }, model.SecondaryRangeGroups.Single().PointValues.Skip(1));
+        }
+
+        [Fact]
         public void DmsRetrievalGivesParetoDpuAndOeeModels()
         {
             var defects = new DMDLManager(db.Ado, cfg);

@@ -50,8 +50,9 @@ namespace JalleRio.Charting.RetrievalToModel
 
         /// <summary>
         /// The column order is a contract: row[1] is the data marker and row[2] is the note, as
-        /// read in ConvertBase. The range or sigma column is added only when range drawing is on
-        /// and the chart is not a trend chart.
+        /// read in ConvertBase. The range or sigma column is added only when the chart is not a
+        /// trend chart and range drawing is on or the chart is XBar/MR/R, so row[3] is the range
+        /// that the group's UCLr, RBar and LCLr belong to.
         /// </summary>
         protected List<VDataColumn> GetColumns(VStats vstats)
         {
@@ -68,7 +69,7 @@ namespace JalleRio.Charting.RetrievalToModel
             cols.Add(VDataColumn.DataMarker);
             cols.Add(VDataColumn.Note);
 
-            if (chartType != ChartType.SpcTrendChart && cfg.GetBool(CfgItem.controldrawrangechart))
+            if (chartType != ChartType.SpcTrendChart && (cfg.GetBool(CfgItem.controldrawrangechart) || chartType == ChartType.SpcXBarMRRange))
             {
                 if (isMovingAverage)
                 {
