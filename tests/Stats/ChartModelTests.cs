@@ -140,6 +140,12 @@ namespace Tests.Stats
             DPU dpu = RTCDDpu.Convert(cfg, family, Request("{'chartinfo':{'type':[210],'dpu':{'index':'1'}}}"));
             Assert.Equal(15.0 / 300 * 1e6, dpu.Values.Single().Y.Value, 6);
 
+            // With no second group the DPU detail model drops Group2, so its headers, formats and
+            // row values line up column for column.
+            DataTableModel detail = RTCDDetail.Convert(cfg, db.Ado, main.user, family, Request("{'retrieval':{'spc':false},'chartinfo':{'type':[214]}}"));
+            Assert.Equal(new[] { "Total Defects:0", "% of All Defects:2%" }, detail.Columns.Skip(1).Take(2).Select(x => x.ColumnHeader + ":" + x.NumDecimals + x.Suffix));
+            Assert.Equal(new[] { "15", "100" }, detail.Data[0].Skip(1).Take(2));
+
             Assert.Equal(75, RTCDOee.Convert(cfg, family, ChartType.DmsOEEAvail).Values.Single().Value);
             Assert.Equal(90, RTCDOee.Convert(cfg, family, ChartType.DmsOEEQual).Values.Single().Value);
         }

@@ -121,11 +121,6 @@ namespace JalleRio.Charting.RetrievalToModel
                 data.Columns.Remove(data.Columns[i]);
             }
 
-            // FillDataTable runs before Group2 is renamed or removed below, so the model's columns
-            // reflect the data as it stood at this point.
-            RTCDBase.FillDataTable(model, data, request.retrieval.spc, cfg, columnRounding, null, null,
-                group);
-
             var indexBeforeDeleting = -1;
             for (int i = 0; i < data.Columns.Count; i++)
             {
@@ -149,6 +144,11 @@ namespace JalleRio.Charting.RetrievalToModel
             {
                 data.Columns.Remove(data.Columns[indexBeforeDeleting]);
             }
+
+            // FillDataTable runs after Group2 is renamed or removed, so the model's columns match
+            // the data columns by position in the loop below.
+            RTCDBase.FillDataTable(model, data, request.retrieval.spc, cfg, columnRounding, null, null,
+                group);
 
             var intDec = cfg.GetInt(CfgItem.dnumdec);
             var intDeccost = cfg.GetInt(CfgItem.dcostnumdec);
