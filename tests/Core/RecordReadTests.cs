@@ -67,6 +67,24 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void SpcMostRecentTraceKeepsThePartsWithTheNewestTraceValue()
+        {
+            string[][] rows = { new[] { "SHAFT-1", "20240515103000", "line a" }, new[] { "SHAFT-2", "20240515110000", "line b" } };
+            foreach (var r in rows)
+            {
+                var d = new SPCData(db.Ado, cfg) { PartNo = r[0], Datetime = r[1] };
+                d.SetData(1, 10);
+                d.SetUDL(1, r[2]);
+                Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+            }
+            // The newest SPC record's trace 1 is "line b", so only its part is kept.
+            var retriever = new DataTableStandardRetriever(db.Ado, cfg, true, false) { Period = "8192|0|0|0",
+                StdSettings = new StandardSettings { Mode = RetrievalMode.FilteredMostRecentTrace, MostRecentTraceIdx = 1 },
+                Filters = new List<MultFilter> { new MultFilter("", "", "", false, new List<string>()) } };
+            Assert.Equal(new[] { "SHAFT-2" }, retriever.GetKeys());
+        }
+
+        [Fact]
         public void DmsRetrievalTakesTheKeysTheStandardRetrieverGives()
         {
             StoreDms("BOX", "20240515103000", 1, 3);

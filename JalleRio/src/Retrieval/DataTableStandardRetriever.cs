@@ -196,11 +196,20 @@ namespace JalleRio.Retrieval
         private void updateFiltersWithMostRecentTrace()
         {
             // generate a sql string that will bring back the max trace
-            DMSSqlGenerator generator = new DMSSqlGenerator(ado, cfg);
+            DataSqlQueryGenerator generator;
             // add where fragment
 
-            generator.AddWhereFragment(new DMSPartProcFilterFragment(ado, cfg, standardSettings.PartnoFilter, standardSettings.ProcessFilter));
-            generator.SetOrderBy(DataOrderBy.DMSDateDesc(cfg));
+            if (spc)
+            {
+                generator = new SPCSqlGenerator(ado, cfg);
+                generator.AddWhereFragment(new SPCPartnoFilterFragment(ado, cfg, standardSettings.PartnoFilter));
+            }
+            else
+            {
+                generator = new DMSSqlGenerator(ado, cfg);
+                generator.AddWhereFragment(new DMSPartProcFilterFragment(ado, cfg, standardSettings.PartnoFilter, standardSettings.ProcessFilter));
+            }
+            generator.SetOrderBy(spc ? DataOrderBy.SPCDateDesc(cfg) : DataOrderBy.DMSDateDesc(cfg));
             generator.AddWhereFragment(new Data.Models.FilterFragment(filters, spc, null));
             generator.AddWhereFragment(new PeriodFragment(cfg, spc, period, null));
 
@@ -220,7 +229,7 @@ namespace JalleRio.Retrieval
             {
                 // UDL columns above 6 are in the aux table, so the filter has to be marked as an
                 // aux filter for that join to be added.
-                string tableName = mostRecentUDL > 6 ? cfg.GetTable(TableName.Ddat_aux) : cfg.GetTable(TableName.Ddata);
+                string tableName = mostRecentUDL > 6 ? cfg.GetTable(spc ? TableName.Vdat_aux : TableName.Ddat_aux) : cfg.GetTable(spc ? TableName.Vdata : TableName.Ddata);
                 bool auxFilter = mostRecentUDL > 6 ? true : false;
                 string filterStr = string.Format("({0}.{1} = '{2}')", tableName, udlNum, ado.FixQuotes(maxUdl));
 
