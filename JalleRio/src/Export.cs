@@ -225,10 +225,9 @@ namespace JalleRio
             return addys;
         }
 
-        public static void RenameFiles(FileInfo exportFile)
+        public static void RenameFiles(FileInfo exportFile, DateTime date)
         {
             FileInfo f1;
-            DateTime date = DateTime.Now;
             string fn = exportFile.Name;
 
             List<FileInfo> files = new List<FileInfo>();
@@ -237,9 +236,9 @@ namespace JalleRio
 
             foreach (FileInfo f in tempFiles)
             {
-                // Only files whose names begin with the export name and were written after this
-                // method began are collected, so the exporter must write its pages after this call
-                // starts.
+                // Only files whose names begin with the export name and were written after the
+                // given time are collected, so the caller must take that time before the export
+                // writes its pages.
                 if (f.Name.StartsWith(fn) && f.LastWriteTime > date)
                     files.Add(f);
             }

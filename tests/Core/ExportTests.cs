@@ -35,6 +35,20 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void PageWrittenByTheExportIsRenamedToTheExportName()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "lc_export_pages") + "/";
+            Directory.CreateDirectory(dir);
+            foreach (string old in Directory.GetFiles(dir)) File.Delete(old);
+
+            System.DateTime started = System.DateTime.Now;
+            File.WriteAllText(dir + "rep.xls1.xls", "page");
+            Export.RenameFiles(new FileInfo(dir + "rep.xls"), started);
+
+            Assert.Equal(new[] { dir + "rep.xls" }, Directory.GetFiles(dir));
+        }
+
+        [Fact]
         public void StatisticsListIsKeptInAnStFileNamedInTheTable()
         {
             var db = new TestDb("lc_export");
