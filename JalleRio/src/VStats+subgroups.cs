@@ -293,12 +293,12 @@ namespace JalleRio
                     if (notDBNull(dr["DATA" + i.ToString()]))
                     {
                         double val = (double)dr["DATA" + i.ToString()];
-                        // These are the reverse steps of standardizeData: add the mean back,
-                        // multiply by rbar, then divide by the size factor.
-                        val += mean;
+                        // These are the reverse steps of standardizeData: divide by the size
+                        // factor, multiply by rbar, then add the mean back.
+                        val /= factor;
                         if (rbar != 0)
                             val *= rbar;
-                        dr["DATA" + i.ToString()] = val / factor;
+                        dr["DATA" + i.ToString()] = val + mean;
                     }
                 }
             }

@@ -95,6 +95,18 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void StandardizedSubgroupsComeBackWhenTheSizesNoLongerVary()
+        {
+            var retr = new Dictionary<string, object> { { "VSS_Exc", false }, { "VSS_Pct", 0 }, { "VSS_DF", 0 }, { "VSS_Std", true } };
+            VStats v = Stats(new Dictionary<string, object>(), retr, Five.Concat(new[] { new[] { 20.0, 22, 27 } }).ToArray());
+            Assert.NotEqual(10.0, (double)v.GetDataTable().Rows[0]["DATA1"], 6);
+
+            // Removing the subgroup of 3 leaves equal sizes, so the data are unstandardized.
+            v.RemoveData(new List<int> { 5 });
+            Assert.Equal(Five.SelectMany(x => x), v.GetDataTable().Rows.Cast<DataRow>().SelectMany(r => Enumerable.Range(1, 4).Select(i => Math.Round((double)r["DATA" + i], 9))));
+        }
+
+        [Fact]
         public void RunRulesFlagSevenAboveTheMeanOnlyWhenAsked()
         {
             double[][] x = new[] { 10, 11, 9, 10, 12, 8, 10, 11, 9, 10, 10.5, 11, 10.6, 10.8, 11.2, 10.7, 10.9, 9, 10, 16 }.Select(a => new[] { a }).ToArray();
