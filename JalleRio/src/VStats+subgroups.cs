@@ -336,13 +336,13 @@ namespace JalleRio
                 && standardValues[stdName].ToString() != new None().ToString() )
             {
                 double val = (double)standardValues[stdName];
-                val += mean;
+                val /= div;
                 if (rBar != 0)
                 {
                     val *= rBar;
                 }
 
-                val /= div;
+                val += mean;
                 standardValues[stdName] = val;
             }
         }

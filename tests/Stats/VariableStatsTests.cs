@@ -97,12 +97,14 @@ namespace Tests.Stats
         [Fact]
         public void StandardizedSubgroupsComeBackWhenTheSizesNoLongerVary()
         {
-            var retr = new Dictionary<string, object> { { "VSS_Exc", false }, { "VSS_Pct", 0 }, { "VSS_DF", 0 }, { "VSS_Std", true } };
-            VStats v = Stats(new Dictionary<string, object>(), retr, Five.Concat(new[] { new[] { 20.0, 22, 27 } }).ToArray());
+            var retr = new Dictionary<string, object> { { "VSS_Exc", false }, { "VSS_Pct", 0 }, { "VSS_DF", 0 }, { "VSS_Std", true }, { "VSS_AddGroup", false }, { "Group", 0 } };
+            VStats v = Stats(new Dictionary<string, object> { { "INDUS", 16.0 } }, retr, Five.Concat(new[] { new[] { 20.0, 22, 27 } }).ToArray());
             Assert.NotEqual(10.0, (double)v.GetDataTable().Rows[0]["DATA1"], 6);
+            Assert.NotEqual(16.0, D(v, VStatItem.Std_INDUS), 6);
 
             // Removing the subgroup of 3 leaves equal sizes, so the data are unstandardized.
             v.RemoveData(new List<int> { 5 });
+            Assert.Equal(16.0, D(v, VStatItem.Std_INDUS), 6);
             Assert.Equal(Five.SelectMany(x => x), v.GetDataTable().Rows.Cast<DataRow>().SelectMany(r => Enumerable.Range(1, 4).Select(i => Math.Round((double)r["DATA" + i], 9))));
         }
 
