@@ -26,9 +26,7 @@ namespace JalleRio
 
             for (int i = 0; i < list.Count; i++)
             {
-                // Each run's length is counted one short because the element that breaks a run
-                // resets the count to 0 and is not counted. All runs are short by the same amount,
-                // so comparisons still hold.
+                // The element that breaks a run is counted as the first of the next run.
                 if (list[i] == lastD)
                     iterations++;
                 else
@@ -44,12 +42,10 @@ namespace JalleRio
                         // mostIterations. A still longer run can set it again afterwards.
                         result = null;
                     }
-                    iterations = 0;
+                    iterations = 1;
 
-                    // The run value moves to the element after the one that broke the run. That
-                    // breaking element starts no run of its own.
-                    if (i < list.Count - 1)
-                        lastD = list[i + 1];
+                    // The run value moves to the element that broke the run, which starts it.
+                    lastD = list[i];
                 }
             }
             // A run still open when the loop ends is never compared, so a trailing run cannot

@@ -95,6 +95,15 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void ModeIsTheValueOfTheLongestRun()
+        {
+            // Sorted 1, 2, 2, 5: the two 2s are the longest run.
+            VStats v = Stats(new Dictionary<string, object>(), null, new[] { 5.0, 2, 1, 2 }.Select(x => new[] { x }).ToArray());
+
+            Assert.Equal((object)2.0, v.StatValue(VStatItem.Mode));
+        }
+
+        [Fact]
         public void StandardizedSubgroupsComeBackWhenTheSizesNoLongerVary()
         {
             var retr = new Dictionary<string, object> { { "VSS_Exc", false }, { "VSS_Pct", 0 }, { "VSS_DF", 0 }, { "VSS_Std", true }, { "VSS_AddGroup", false }, { "Group", 0 } };
