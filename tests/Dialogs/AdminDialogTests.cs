@@ -20,7 +20,7 @@ namespace Tests.Dialogs
         public AdminSession()
         {
             Db.Run("INSERT INTO HSICFG VALUES (1, 3, 'name', 'Plant 1'), (2, 3, 'name', 'Plant 2')", Db.Name);
-            HSICfg cfg = CfgTables.Create(Db, TableName.Audittrl, TableName.Vstds, TableName.Vpri, TableName.Tracemst, TableName.Hsirpt);
+            HSICfg cfg = CfgTables.Create(Db, TableName.Audittrl, TableName.Vstds, TableName.Vpri, TableName.Tracemst, TableName.Traceprimst, TableName.Hsirpt);
             Main = BehindLicence.Main(Db, cfg);
             JalleRio.Main.SetMain(Main);
             foreach (string part in new[] { "BOLT-1", "NUT-2", "PIN-3" })
@@ -139,6 +139,12 @@ namespace Tests.Dialogs
                     Field<Button>(f, "btnOK").PerformClick();
                 });
                 Assert.Single(seen);
+                // Deleting a trace's list takes that list and leaves the part list.
+                HSIPriority.SetTracePriList(session.Db.Ado, JalleRio.Main.Config(), "SPC MANAGER", 2, new[] { "A1" });
+                ComboBox lists = Field<ComboBox>(dlg, "cboPriLstSPC");
+                lists.SelectedItem = lists.Items.Cast<ListItem>().Single(x => (int)x.Data() == 1002);
+                Answering(() => Field<Button>(dlg, "btnDeleteSPC").PerformClick(), f => Click(f, "Yes"));
+                Assert.Empty(HSIPriority.GetTracePriList(session.Db.Ado, JalleRio.Main.Config(), "SPC MANAGER", 2));
                 dlg.Close();
             }
             string[] stored = HSIPriority.GetList(session.Db.Ado, JalleRio.Main.Config(), "SPC MANAGER", true);

@@ -236,13 +236,19 @@ namespace RaldaZo
 
 		private void btnDeleteSPC_Click(object sender, EventArgs e)
 		{
-			// The desktop entry is recognised by its display text, not its code. Every other SPC
-			// choice, traces included, deletes the SPC list through DeleteList.
+			// The desktop entry is recognised by its display text, not its code. A trace choice
+			// deletes that trace's list; the part choice deletes the SPC list through DeleteList.
 			if (cboPriLstSPC.Text != Resources.Desktop)
 			{
+				Int32 thetype = (Int32)((ListItem)cboPriLstSPC.SelectedItem).Data();
 				if (DRANERELMsg.ShowTwoButton(DRANERELStrings.GetResourceString(Resources.DeletePrilist, "SPC " + cboPriLstSPC.Text, cboLogins.Text),
 				                   Resources.Yes, Resources.No, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == 1)
-					DRANERELPriority.DeleteList(ado, cfg, cboLogins.Text, true);
+				{
+					if (thetype > 1000)
+						DRANERELPriority.DeleteTracePriList(ado, cfg, cboLogins.Text, thetype - 1000);
+					else
+						DRANERELPriority.DeleteList(ado, cfg, cboLogins.Text, true);
+				}
 			}
 			else
 			{
