@@ -282,7 +282,7 @@ namespace JalleRio
                         if (key < 0)
                         {
                             JalleRio.Retrieval.DMDLEntry entry;
-                            if(cache.TryGet(key, out entry))
+                            if(cache.TryGet(defect, out entry))
                             {
                                 key = entry.ID;
                             }

@@ -146,11 +146,29 @@ namespace Tests.Dialogs
                 dlg.Show();
                 Assert.Equal("paint line", Field<TextBox>(dlg, "txtMemo").Text);
                 Field<TextBox>(dlg, "txtMemo").Text = "second coat";
+                // A defect made in the selector and chosen for the process.
+                Answering(() => Field<Button>(dlg, "btnDefects").PerformClick(), f =>
+                {
+                    if (f is InputBox2Dlg)
+                    {
+                        Field<TextBox>(f, "txtInput").Text = "CRACK";
+                        Field<TextBox>(f, "txtInput2").Text = "4";
+                        Field<Button>(f, "btnOK").PerformClick();
+                        return;
+                    }
+                    Field<Button>(f, "btnNew").PerformClick();
+                    ListBox avail = Field<ListBox>(f, "lstAll");
+                    avail.ClearSelected();
+                    avail.SelectedItem = avail.Items.Cast<ListItem>().First(x => x.ToString().StartsWith("CRACK"));
+                    Field<Button>(f, "btnAdd").PerformClick();
+                    Field<Button>(f, "btnOK").PerformClick();
+                });
                 Assert.Empty(Messages(dlg, "btnOk"));
                 Assert.Equal(DialogResult.OK, dlg.DialogResult);
             }
             Assert.Equal("second coat", new DMSStandard(session.Db.Ado, session.Cfg, "PAINT").Memo);
-            Assert.Equal(new[] { "SCRATCH" }, DMSProcess.GetDefectLabelsForProcess(session.Db.Ado, session.Cfg, "PAINT"));
+            // The new defect is stored under its database ID.
+            Assert.Equal(new[] { 1, 3 }, DMSProcess.GetDefectIDsForProcess(session.Db.Ado, session.Cfg, "PAINT").OrderBy(x => x));
         }
 
         [Fact]
