@@ -675,7 +675,7 @@ namespace JalleRio
                     string defectCount = "DEFECTCNT" + j.ToString();
                     // Only defects with a positive count get a row. Empty slots stored as 0 are
                     // skipped.
-                    if (((this.dr[defectCount] is double) && ((double)this.dr[defectCount] > 0)))
+                    if (((this.dr != null) && (this.dr[defectCount] is double) && ((double)this.dr[defectCount] > 0)))
                     {
                         ctrls = this.newDefectControls();
                         string txt = string.Empty;

@@ -97,6 +97,16 @@ namespace Tests.Dialogs
         }
     
         [Fact]
+        public void EditDataDlgOpensOnARowPastTheRetrievedOnes()
+        {
+            var retr = new RetrChoices(false) { Period = "0|0|0|0", StandardSettings = new JalleRio.Charting.Models.StandardSettings(new List<string> { "BOX\tPAINT" }) };
+            retr.Charts.Add(ChartType.DmsControlChart);
+            ChartFamily family = new ChartFamilyGen(session.Main).GenerateChartFamilies(retr).Last();
+            using (var dlg = new EditDataDlg(family, 0, family.Data(0, ChartType.ChtAttribute).Rows.Count, 0, false, false, true))
+                Assert.Empty(Field<Panel>(dlg, "defectPanel").Controls);
+        }
+
+        [Fact]
         public void ExternalDataSaveStoresTheDmsRowsWithTheirSampleSize()
         {
             Assert.True(new DMSStandard(session.Db.Ado, session.Cfg, "CRATE", "PAINT") { SampleSize = 20 }.StoreStandard());
