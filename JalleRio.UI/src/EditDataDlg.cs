@@ -621,9 +621,9 @@ namespace JalleRio
             List<Control> ctrls;
             if (this.spc)
             {
-                if ((this.dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE))))
+                if (((this.dr != null) && this.dt.Columns.Contains(Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE))))
                 {
-                    // The sub-size column, when present, sets how many DATA fields are shown.
+                    // A row's sub-size column, when present, sets how many DATA fields are shown.
                     // Otherwise the count is how many consecutive DATA1, DATA2, ... columns exist.
                     i = Convert.ToInt32(this.dr[Enum.GetName(typeof(VDataColumn), VDataColumn.SUBSIZE)]);
                 }

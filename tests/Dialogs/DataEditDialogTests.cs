@@ -24,7 +24,7 @@ namespace Tests.Dialogs
             Cfg = CfgTables.Create(Db, TableName.Vdata, TableName.Vdat_aux, TableName.Vnote, TableName.Vmon, TableName.Vmon_aux, TableName.Vstds,
                 TableName.Tracemst, TableName.Udl1, TableName.Udl2, TableName.Udl3, TableName.Udl4, TableName.Udl5, TableName.Udl6, TableName.Eventca, TableName.Cause, TableName.Action, TableName.Audittrl,
                 TableName.Ddata, TableName.Ddat_aux, TableName.Dnote, TableName.Dmdl, TableName.Event, TableName.Dproc, TableName.Dprocdl,
-                TableName.Dstds, TableName.Hsiscripts, TableName.Traceprimst, TableName.Hsirpt, TableName.Dfilter);
+                TableName.Dstds, TableName.Hsiscripts, TableName.Traceprimst, TableName.Hsirpt, TableName.Dfilter, TableName.Filter);
             Cfg.resetTrace("Line|Shift||||");
             Assert.True(new SPCStandard(Db.Ado, Cfg, false) { PartNo = "SHAFT-1", Description = "Shaft", SubGroupSize = 3, NumDecimals = 1 }.StoreStandard());
             Assert.True(new DMSStandard(Db.Ado, Cfg, "PAINT").StoreStandard());
@@ -104,6 +104,11 @@ namespace Tests.Dialogs
             ChartFamily family = new ChartFamilyGen(session.Main).GenerateChartFamilies(retr).Last();
             using (var dlg = new EditDataDlg(family, 0, family.Data(0, ChartType.ChtAttribute).Rows.Count, 0, false, false, true))
                 Assert.Empty(Field<Panel>(dlg, "defectPanel").Controls);
+            retr = new RetrChoices(true) { Period = "0|0|0|0", StandardSettings = new JalleRio.Charting.Models.StandardSettings("SHAFT-1") };
+            retr.Charts.Add(ChartType.SpcControlChart);
+            family = new ChartFamilyGen(session.Main).GenerateChartFamilies(retr).Last();
+            using (var dlg = new EditDataDlg(family, 0, family.Data(0, ChartType.ChtAttribute).Rows.Count, 0, false, false, true))
+                Assert.Equal("", Named(dlg, "txtData1").Text);
         }
 
         [Fact]
