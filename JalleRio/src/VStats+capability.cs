@@ -48,8 +48,11 @@ namespace JalleRio
                     lastD = list[i];
                 }
             }
-            // A run still open when the loop ends is never compared, so a trailing run cannot
-            // become the mode.
+            // The run still open when the loop ends is compared too.
+            if (iterations > mostIterations)
+                result = lastD;
+            else if (iterations == mostIterations)
+                result = null;
             if (result.HasValue)
             {
                 return result;

@@ -94,11 +94,13 @@ namespace Tests.Stats
             Assert.Equal(11.0 / 6 / 1.128, D(v, VStatItem.StdDeviationFactors), 6);
         }
 
-        [Fact]
-        public void ModeIsTheValueOfTheLongestRun()
+        [Theory]
+        // Sorted 1, 2, 2, 5: the two 2s are the longest run; in 1, 2, 2 that run ends the list.
+        [InlineData(new[] { 5.0, 2, 1, 2 })]
+        [InlineData(new[] { 2.0, 1, 2 })]
+        public void ModeIsTheValueOfTheLongestRun(double[] values)
         {
-            // Sorted 1, 2, 2, 5: the two 2s are the longest run.
-            VStats v = Stats(new Dictionary<string, object>(), null, new[] { 5.0, 2, 1, 2 }.Select(x => new[] { x }).ToArray());
+            VStats v = Stats(new Dictionary<string, object>(), null, values.Select(x => new[] { x }).ToArray());
 
             Assert.Equal((object)2.0, v.StatValue(VStatItem.Mode));
         }
