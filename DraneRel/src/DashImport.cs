@@ -493,7 +493,7 @@ namespace DraneRel
 
                 // The file name is read back from the table so the written file matches what was
                 // stored after MakeValidFileName.
-                dt1 = Main.ADO().GetDataTable("Select NAME, FILENAME from " + table + " Where NAME = '" + Main.ADO().FixQuotes(name) + "'");
+                dt1 = Main.ADO().GetDataTable("Select NAME, FILENAME from " + table + " Where NAME = '" + Main.ADO().FixQuotes(name) + "'" + (rt == DRANERELKeys.MVF ? " And TYPE = 99" : ""));
                 if (dt1.Rows.Count > 0 && dt1.Rows[0]["FILENAME"] != null)
                 {
                     foldersFilename = dt1.Rows[0]["FILENAME"].ToString().Trim() + "." + ext;

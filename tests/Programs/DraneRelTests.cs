@@ -247,6 +247,8 @@ namespace Tests.Programs
                     Assert.Contains(failed, first);
                 }
 
+                // A row of another type under the DMS statistics filter's name shares its table.
+                db.Run("INSERT INTO DASHSW_TOUR VALUES ('Scrap', 'OTHER', 1)", db.Name);
                 string second = Install(out tcutil);
                 Assert.Equal(string.Empty, second);
                 Assert.Equal("2", Scalar(db, "SELECT COUNT(*) FROM ACTION_TOUR"));
