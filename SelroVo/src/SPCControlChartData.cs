@@ -177,16 +177,33 @@ namespace SelroVo
 				groupNumberValues = (DoubleArray)source.groupNumberValues.Clone();
 				numberSamplesPerSubgroup = (IntArray)source.numberSamplesPerSubgroup.Clone();
 
-				// ArrayList.Clone is a shallow copy. The record objects inside remain shared with
-				// the source, only the list itself is new.
-				sampledValues = (ArrayList)source.sampledValues.Clone();
-				calculatedValues = (ArrayList) source.calculatedValues.Clone();
-				processCapabilityValues = (ArrayList)source.processCapabilityValues.Clone();
+				// The record objects are cloned one by one, so samples added to the copy do not
+				// reach the source's records.
+				sampledValues = new ArrayList();
+				foreach(SPCSampledValueRecord record in source.sampledValues) sampledValues.Add(record.Clone());
+				calculatedValues = new ArrayList();
+				foreach(SPCCalculatedValueRecord record in source.calculatedValues) calculatedValues.Add(record.Clone());
+				processCapabilityValues = new ArrayList();
+				foreach(SPCProcessCapabilityRecord record in source.processCapabilityValues) processCapabilityValues.Add(record.Clone());
 				processCapabilityUSLValue = source.processCapabilityUSLValue;
 				processCapabilityLSLValue = source.processCapabilityLSLValue;
 
 
-				controlLimitValues = (ArrayList)source.controlLimitValues.Clone();
+				// A limit record's Copy leaves out its history and rule window and keeps its links
+				// to the source, so those are set here to this chart and its calculated values.
+				controlLimitValues = new ArrayList();
+				foreach(SPCControlLimitRecord record in source.controlLimitValues)
+				{
+					SPCControlLimitRecord limitcopy = (SPCControlLimitRecord)record.Clone();
+					limitcopy.controlLimitValues = (DoubleArray)record.controlLimitValues.Clone();
+					limitcopy.alarmRule = record.alarmRule;
+					limitcopy.numberValuesInCalculation = record.numberValuesInCalculation;
+					limitcopy.numberValuesForRuleViolation = record.numberValuesForRuleViolation;
+					if(record.spcDataVar == source) limitcopy.spcDataVar = this;
+					int calcindex = source.calculatedValues.IndexOf(record.calculatedValueSrc);
+					if(calcindex >= 0) limitcopy.calculatedValueSrc = (SPCCalculatedValueRecord)calculatedValues[calcindex];
+					controlLimitValues.Add(limitcopy);
+				}
 				spcChartType = source.spcChartType;
 
 				primaryCalculatedVariableIndex = source.primaryCalculatedVariableIndex;

@@ -198,6 +198,21 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void ClonedChartDataTakesSamplesWithoutChangingTheSource()
+        {
+            var data = new SPCControlChartData(SPCControlChartData.MEAN_RANGE_CHART, 4, 10, 60);
+            data.AddNewSampleRecord(new DoubleArray(Subgroups[0]));
+            var copy = (SPCControlChartData)data.Clone();
+            copy.AddNewSampleRecord(new DoubleArray(Subgroups[1]));
+
+            // The source keeps its one subgroup (mean 2.5); the copy's limits test the copy's means 2.5 and 4.
+            Assert.Single(data.GetSampledValueRecord(0).SampledValues);
+            Assert.Single(data.GetControlLimitRecord(0).ControlLimitValues);
+            Assert.Equal(2.5, data.GetCalculatedValueRecord(0).GetCalculatedValueStatistic(SPCCalculatedValueRecord.SPC_MEAN_STAT), 9);
+            Assert.Equal(3.25, copy.GetControlLimitRecord(0).CalculatedValueSrc.GetCalculatedValueStatistic(SPCCalculatedValueRecord.SPC_MEAN_STAT), 9);
+        }
+
+        [Fact]
         public void VarianceLeavesOutBadValues()
         {
             // {2, 4}: mean 3, sample variance 2, population variance 1.
