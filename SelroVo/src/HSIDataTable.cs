@@ -1071,10 +1071,10 @@ namespace SelroVo {
                     }
                 }
             }
-            // As with the table, the comparison uses Count - 1. statPrintIndex is reset once it
-            // reaches that point so the next print run starts clean.
-            ev.HasMorePages = statPrintIndex < lv.Items.Count - 1;
-            if (statPrintIndex >= lv.Items.Count - 1) {
+            // statPrintIndex is reset once every item is printed so the next print run starts
+            // clean.
+            ev.HasMorePages = statPrintIndex < lv.Items.Count;
+            if (statPrintIndex >= lv.Items.Count) {
                 statPrintIndex = 0;
             }
         }

@@ -83,6 +83,29 @@ namespace Tests.Charts
             Assert.Equal(new[] { "5.018", "0.070" }, new[] { "XBar", "Range" }.Select(c => row.Cells[c].FormattedValue.ToString()));
         }
 
+        /// <summary>A page of the given width with room for the given number of lines of the font, drawn on a bitmap.</summary>
+        static System.Drawing.Printing.PrintPageEventArgs Page(int width, int lines, Font font)
+        {
+            Graphics g = Graphics.FromImage(new Bitmap(100, 100));
+            var bounds = new Rectangle(0, 0, width, (int)(lines * font.GetHeight(g)));
+            return new System.Drawing.Printing.PrintPageEventArgs(g, bounds, bounds, null);
+        }
+
+        [Fact]
+        public void PrintedStatisticsGoOnToTheNextPageWithTheLastItem()
+        {
+            HSIDataTable t = Table(DataColumnType.Variables);
+            t.StatListPSAC = new StatisticsList();
+            foreach (string s in new[] { "Mean", "R-Bar", "Total Subgroups" }) t.StatListPSAC.StatsListView.Items.Add(new ListViewItem(new[] { s, "3" }));
+
+            // One narrow column with room for two of the three items.
+            var ev = Page(20, 2, t.StatListPSAC.StatsListView.Font);
+            t.drawPSAC(0, ev);
+            Assert.True(ev.HasMorePages);
+            t.drawPSAC(0, ev);
+            Assert.False(ev.HasMorePages);
+        }
+
         [Fact]
         public void StatisticsListBesideAControlChartShowsTheControlStatistics()
         {
