@@ -952,13 +952,12 @@ namespace SelroVo {
                 }
             }
 
-            // The row test compares against Rows.Count - 1. When printIndex lands exactly on the
-            // last row index, no further row page is requested by this test.
-            ev.HasMorePages = ((printIndex < dataGrid.Rows.Count - 1) || (multColPages && columnIndex < lastVisibleIndex));
+            // Another page is requested while rows are left or, on multi-band tables, columns.
+            ev.HasMorePages = ((printIndex < dataGrid.Rows.Count) || (multColPages && columnIndex < lastVisibleIndex));
             // After the last rows and the last column band, counters are reset for the next print
             // run. The statistics block follows either on a fresh page (multi-band tables) or
             // directly below the table.
-            if (printIndex >= dataGrid.Rows.Count - 1 && columnIndex >= lastVisibleIndex) {
+            if (printIndex >= dataGrid.Rows.Count && columnIndex >= lastVisibleIndex) {
                 printIndex = 0;
                 columnIndex = 0;
                 if (multColPages) {

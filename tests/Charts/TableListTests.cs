@@ -107,6 +107,21 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void PrintedTableGoesOnToTheNextPageWithTheLastRow()
+        {
+            HSIDataTable t = Table(DataColumnType.Variables);
+            var dt = new System.Data.DataTable();
+            dt.Columns.Add("XBar", typeof(double));
+            foreach (double v in new[] { 1.0, 2, 3 }) dt.Rows.Add(v);
+            t.FillGrid(dt, String.Empty);
+
+            // Title, date, a blank line and the header, then room for two of the three rows.
+            var ev = Page(1000, 6, t.DataGrid().Font);
+            typeof(HSIDataTable).GetMethod("printPage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(t, new object[] { null, ev });
+            Assert.True(ev.HasMorePages);
+        }
+
+        [Fact]
         public void StatisticsListBesideAControlChartShowsTheControlStatistics()
         {
             var list = new StatisticsList();
