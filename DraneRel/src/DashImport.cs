@@ -500,13 +500,8 @@ namespace DraneRel
                 }
             }
 
-            try
-            {
-                // A failed write is ignored, so the table row may point at a file that does not
-                // exist.
-                File.WriteAllText(cfg.GetPath(path) + foldersFilename, text);
-            }
-            catch { }
+            // A failed write throws, so the import reports it.
+            File.WriteAllText(cfg.GetPath(path) + foldersFilename, text);
             
             return filename;
         }

@@ -279,6 +279,21 @@ namespace Tests.Programs
         }
 
         [Fact]
+        public void AFilterFileThatCannotBeWrittenIsNamedInTheMessage()
+        {
+            var db = new TestDb("k11_nowrite");
+            string kit = Kit(db);
+            InKit(db, kit, () =>
+            {
+                string[] tcutil;
+                Installed(out tcutil);
+                // A folder stands where the dashboard's SPC filter file would be written.
+                Directory.CreateDirectory(Path.Combine(db.Folder, "TOURMFG", "Night000.vfl"));
+                Assert.Contains("Tour Board.DBZ: ", Install(out tcutil));
+            });
+        }
+
+        [Fact]
         public void ASecondInstallUpdatesAndAMalformedCpxIsNamedWhileTheRestIsImported()
         {
             var db = new TestDb("k11_rules");
