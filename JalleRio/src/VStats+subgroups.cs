@@ -908,9 +908,11 @@ namespace JalleRio
                 {
                     try
                     {
-                        // Max over a column that holds DBNull values can fail to convert; the
-                        // catch below fills each size from the last present value index and tries
-                        // again.
+                        // Max skips DBNull values and fails to convert only when all sizes are
+                        // empty, so any empty size is sent to the catch below, which fills each
+                        // empty size from the last present value index and tries again.
+                        if (data.Select(fName + " IS NULL").Length > 0)
+                            throw new InvalidCastException();
                         subS = Convert.ToInt32(data.Compute("Max(" + fName + ")", ""));
                     }
                     catch (Exception)
@@ -918,6 +920,7 @@ namespace JalleRio
                         //  we didn't have DBNull values for the subsize where we expcted them, let's go fill them in..
                         foreach (DataRow dr in data.Rows)
                         {
+                            if (!(dr[fName] is DBNull)) continue;
                             int numData2 = 0;
                             for (int k = 1; k <= numData; k++)
                             {

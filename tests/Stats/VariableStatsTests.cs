@@ -208,6 +208,20 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void EmptySubgroupSizesAreFilledWhenOthersAreStated()
+        {
+            var data = new DataTable();
+            data.Columns.Add("DATA1", typeof(double));
+            data.Columns.Add("DATA2", typeof(double));
+            data.Columns.Add("SUBSIZE", typeof(int));
+            data.Rows.Add(1.0, 2.0, 2);
+            data.Rows.Add(3.0, DBNull.Value, DBNull.Value);
+
+            Assert.Equal(2, VStats.CheckDataColumns(data, null));
+            Assert.Equal(1, data.Rows[1]["SUBSIZE"]);
+        }
+
+        [Fact]
         public void AnEmptyDataSetGivesNotApplicable()
         {
             VStats v = Stats(new Dictionary<string, object> { { "INDUS", 16.0 } }, null);
