@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using JalleRio;
 using JalleRio.Charting.Models;
 using JalleRio.Charting.RetrievalToModel;
@@ -179,9 +181,16 @@ namespace Tests.Stats
             var gauge = Request("{'retrieval':{'spc':true},'chartinfo':{'type':[500],'gauge':{'value':{'statindex':23},"
                 + "'min':{'statindex':-1,'uservalue':-5},'max':{'statindex':-1,'uservalue':5}}}}");
 
-            Gauge model = RTCDDialGauge.Convert(Families(retr, "NEG").Single(), gauge);
+            ChartFamily family = Families(retr, "NEG").Single();
+            Gauge model = RTCDDialGauge.Convert(family, gauge);
             Assert.Equal(-2.0, model.Value.Value, 6);
             Assert.Null(model.TargetValue);
+
+            // Under a culture with a decimal comma the mean reads "-2,00".
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { Assert.Equal(-2.0, RTCDDialGauge.Convert(family, gauge).Value.Value, 6); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 }

@@ -106,9 +106,10 @@ namespace JalleRio.Charting.RetrievalToModel
             if(statValue != null)
             {
                 strValue = statValue.ToString();
-                // Only digits, dots and minus signs are kept before parsing, so exponents and units
-                // are dropped; for example "-12.5%" parses as -12.5.
-                strValue = new String(strValue.Where(x => Char.IsDigit(x) || x == '.' || x == '-').ToArray());
+                // Only digits, the culture's decimal separator and minus signs are kept before
+                // parsing, so exponents and units are dropped; for example "-12.5%" parses as -12.5.
+                string decSep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+                strValue = new String(strValue.Where(x => Char.IsDigit(x) || decSep.IndexOf(x) >= 0 || x == '-').ToArray());
 
                 if(strValue.Length > 0)
                 {
