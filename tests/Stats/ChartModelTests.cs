@@ -111,6 +111,31 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void MultDataTableMatchesOnEachRetrievalsOwnRangeColumn()
+        {
+            // SIG charts sigma, RNG the range; Range is the only data column.
+            foreach (var part in new[] { "SIG", "RNG" })
+            {
+                var rchart = part == "SIG" ? SPCStandard.RngeChtType.Sigma : SPCStandard.RngeChtType.Range;
+                Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 3, NumDecimals = 2, Rangechart = rchart }.StoreStandard());
+                for (int i = 0; i < 3; i++)
+                {
+                    var d = new SPCData(db.Ado, cfg) { PartNo = part, Datetime = When(i) };
+                    for (int j = 1; j <= 3; j++) d.SetData(j, 10 + i * j);
+                    Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+                }
+            }
+            cfg.SetInt("mdtcolumns", 4);
+            var retr = new RetrChoices(true);
+            retr.MultCharts.Add(ChartType.SpcMultDataTable);
+            ChartFamily both = Families(retr, "SIG", "RNG").Single(x => x.RetrievalCount() == 2);
+
+            // RNG's rows join SIG's rows of the same time.
+            DataTableModel model = RTCDMultDataTableAndCombinedControl.ConvertMultDataTable(cfg, both, Request("{'chartinfo':{'type':[103]}}"));
+            Assert.Equal(3, model.Data.Count);
+        }
+
+        [Fact]
         public void DmsRetrievalGivesParetoDpuAndOeeModels()
         {
             var defects = new DMDLManager(db.Ado, cfg);

@@ -145,7 +145,7 @@ namespace JalleRio.Charting.RetrievalToModel
         {
             int statCount = chtFamily.RetrievalCount();
             // The first data column decides which per-retrieval cell is checked for emptiness
-            // during matching. When it is Range, it is replaced by the retrieval's actual range
+            // during matching. When it is Range, it is replaced by each retrieval's actual range
             // column name, which may be MRange or Sigma.
             string rCol = dataCols[0];
             for (int rc = 0; rc < statCount; rc++)
@@ -157,7 +157,7 @@ namespace JalleRio.Charting.RetrievalToModel
                 // Adds this retrieval's columns before its rows are placed, so both NewRow and
                 // UpdateRow can address them.
                 AddPNColumns(ref newDT, rc, dataCols, rData, out extraDatCol, out pnRCol, chtFamily, cfg);
-                if (rCol == rangeCol)
+                if (dataCols[0] == rangeCol)
                     rCol = pnRCol;
                 
                 foreach (DataRow stdRow in rData.Rows)
