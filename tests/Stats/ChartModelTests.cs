@@ -136,6 +136,27 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void MultDataTableJoinsTheRowClosestInTime()
+        {
+            // EARLY has readings 30 s apart; LATE's one reading is at EARLY's second time.
+            var readings = new[] { Tuple.Create("EARLY", 30, 1.0), Tuple.Create("EARLY", 60, 2.0), Tuple.Create("LATE", 60, 5.0) };
+            foreach (var part in new[] { "EARLY", "LATE" })
+                Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 1, Rangechart = SPCStandard.RngeChtType.MovingRange }.StoreStandard());
+            foreach (var r in readings)
+            {
+                var d = new SPCData(db.Ado, cfg) { PartNo = r.Item1, Datetime = DateTime.Today.AddDays(-1).AddSeconds(r.Item2).ToString("yyyyMMddHHmmss") };
+                d.SetData(1, r.Item3);
+                Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+            }
+            var retr = new RetrChoices(true);
+            retr.MultCharts.Add(ChartType.SpcMultDataTable);
+            ChartFamily both = Families(retr, "EARLY", "LATE").Single(x => x.RetrievalCount() == 2);
+
+            DataTableModel model = RTCDMultDataTableAndCombinedControl.ConvertMultDataTable(cfg, both, Request("{'chartinfo':{'type':[103]}}"));
+            Assert.Equal(new[] { "1;", "2;5" }, model.Data.Select(x => x[2] + ";" + x[3]));
+        }
+
+        [Fact]
         public void DmsRetrievalGivesParetoDpuAndOeeModels()
         {
             var defects = new DMDLManager(db.Ado, cfg);

@@ -365,11 +365,10 @@ namespace JalleRio.Charting.RetrievalToModel
                     long smallestDifference = long.MaxValue;
                     DataRow smallestMatch = rows[0];
                     string dateVal = smallestMatch[dateTimeCol].ToString();
-                    // These candidates are padded to 17 digits, while the incoming value was
-                    // padded to 16, so the differences here are measured on a different scale than
-                    // the span filter above.
-                    if (dateVal.Length < 17)
-                        dateVal = dateVal + new string('0', 17 - dateVal.Length);
+                    // These candidates are padded to 16 digits, like the incoming value, so the
+                    // differences here are measured on the same scale as the span filter above.
+                    if (dateVal.Length < 16)
+                        dateVal = dateVal + new string('0', 16 - dateVal.Length);
 
                     if (long.TryParse(dateVal, out standardVal))
                         smallestDifference = Math.Abs(standardVal - dtVal);
@@ -377,8 +376,8 @@ namespace JalleRio.Charting.RetrievalToModel
                     for (int i = 1; i < rows.Length; i++)
                     {
                         dateVal = rows[i][dateTimeCol].ToString();
-                        if (dateVal.Length < 17)
-                            dateVal = dateVal + new string('0', 17 - dateVal.Length);
+                        if (dateVal.Length < 16)
+                            dateVal = dateVal + new string('0', 16 - dateVal.Length);
 
                         if (long.TryParse(dateVal, out standardVal))
                         {
