@@ -123,11 +123,12 @@ namespace JalleRio
 
                 return objReturn;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Every failure returns a value of the type a success would have returned for that
                 // call: 0, an empty string, false or null. This lets callers cast the result
-                // without checking for an exception first.
+                // without checking for an exception first. A report save and a temporary password,
+                // whose success is an empty or null string, return the error's message instead.
                 switch (pt)
                 {
                     case (PortalType.ADO_ES):
@@ -137,7 +138,7 @@ namespace JalleRio
                     case (PortalType.ExecuteNonQuery):
                     case (PortalType.Sql):
                     case (PortalType.TableDatabase):
-                        return 0;
+                        return 0L;
                     case (PortalType.ADO_EScale):
                         return string.Empty;
                     case (PortalType.RPT_D):
@@ -149,7 +150,7 @@ namespace JalleRio
                     case (PortalType.Report):
                     case (PortalType.UpdteText):
                     case (PortalType.Upsert):
-                        return string.Empty;
+                        return ex.Message;
                     case (PortalType.STR_BD1):
                     case (PortalType.STR_BD2):
                     case (PortalType.STR_D):
@@ -173,7 +174,7 @@ namespace JalleRio
                     case (PortalType.Security):
                         return null;
                     case (PortalType.USER_UPT):
-                        return string.Empty;
+                        return ex.Message;
                 }
                 // The TRC_* types and any type not listed above fall through to null.
                 return null;

@@ -1,5 +1,6 @@
 using System;
 using JalleRio;
+using JalleRio.Retrieval;
 using Tests.Support;
 using Xunit;
 
@@ -40,9 +41,12 @@ namespace Tests.Core
         {
             var db = new TestDb("la_portal_bad");
             // A caller tag that is not five characters long is refused: nothing runs.
-            Assert.Equal(0, Portal.PortalMethod(PortalType.TableDatabase, "toolong", db.Ado, "DROP TABLE HSIUC"));
+            Assert.Equal(0L, Portal.PortalMethod(PortalType.TableDatabase, "toolong", db.Ado, "DROP TABLE HSIUC"));
             Assert.True(db.Ado.TableExists("HSIUC"));
             Assert.Equal(string.Empty, Portal.PortalMethod(PortalType.ADO_EScale, "abcde", db.Ado));
+            // A report save succeeds with "" and a temporary password with null; a failure says why.
+            Assert.NotEmpty((string)Portal.PortalMethod(PortalType.Upsert, "fykoz", new HSIReport(db.Ado, "HSIRPT"), "Blue", HSIReportType.ChartSkin));
+            Assert.NotEmpty((string)Portal.PortalMethod(PortalType.USER_UPT, "abcde", null, "pw", "SPC MANAGER"));
             Assert.Matches("^[0-9]+$", (string)Portal.PortalMethod(PortalType.STR_D, "sjrvo", null, "not hex"));
         }
     }
