@@ -339,8 +339,8 @@ namespace JalleRio
 			toReturn = toReturn.Replace("</Page>", "</page>" + pageDelimiter);
 			toReturn = toReturn.Replace("</PAGE>", "</page>" + pageDelimiter);
 
-			//Without this, &cr& in preScript would show up as &amp;cr&
-			toReturn = toReturn.Replace("&amp;", "&");
+			//Without this, &cr& in preScript would show up as &amp;cr&; ampersands elsewhere stay escaped.
+			toReturn = toReturn.Replace(preScriptNode.OuterXml, preScriptNode.OuterXml.Replace("&amp;", "&"));
 
 			return toReturn;
 		}

@@ -103,6 +103,20 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void PlannedInspectionLiveCodeUnescapesOnlyItsPreScript()
+        {
+            var db = new TestDb("lc_store");
+            var cfg = CfgTables.Create(db, TableName.Hsirpt);
+            var report = new HSIReport(db.Ado, cfg, user);
+            report.Upsert("Gauge", HSIReportType.MobilePublishedXML, "<page><preScript>beep</preScript><defect>Cut &amp; dent</defect></page>");
+            report.Upsert("Gauge", HSIReportType.InspectionCombinedXML, "<inspection><UDLPage>1</UDLPage><UDLDesc>2</UDLDesc></inspection>");
+            PlannedInspection plan = PlannedInspection.Create(db.Ado, cfg, new HSIUser(db.Ado, 1, "HSICFG"), "Plan");
+            plan.inspectionName = "Gauge";
+            plan.traceabilityValues[5] = "lot";
+            Assert.Equal("<page><preScript>beep&cr& set the cUDL5 of card \"DE\" to \"lot\"</preScript><defect>Cut &amp; dent</defect></page>\u001E", plan.ToLiveCode());
+        }
+
+        [Fact]
         public void InspectionTravelsThroughACpzFileWithItsDeviceProfile()
         {
             var db = new TestDb("lc_store");
