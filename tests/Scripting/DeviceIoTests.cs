@@ -64,6 +64,29 @@ namespace Tests.Scripting
         }
 
         [Fact]
+        public void TcpReadOfAResetConnectionIsAnError()
+        {
+            var host = new ScriptHost("sc_io_tcp");
+            // A peer that closes at once, lingering for no time, resets the connection.
+            var peer = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            peer.Start();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                var socket = peer.AcceptSocket();
+                socket.LingerState = new System.Net.Sockets.LingerOption(true, 0);
+                socket.Close();
+            });
+            var engine = host.Run(string.Join("\n",
+                "error.stoponerror = False",
+                "tcp[0].connect('127.0.0.1', " + ((System.Net.IPEndPoint)peer.LocalEndpoint).Port + ")",
+                "got = tcp[0].receive(3000)",
+                "last = error.mostrecent"));
+            peer.Stop();
+            Assert.Equal("''", ScriptHost.Py(engine, "got"));
+            Assert.Equal("'TCP receive failed'", ScriptHost.Py(engine, "last"));
+        }
+
+        [Fact]
         public void SerialPortThatDoesNotOpenSaysSo()
         {
             var host = new ScriptHost("sc_io_serial");

@@ -783,10 +783,15 @@ namespace JalleRio.Scripting.Commands
                 String str = Connection.Receive(timeout);
                 // Receive reports a timeout through this sentinel string. It is written to the
                 // console and turned into an empty result, so callers cannot tell a timeout from
-                // an empty read.
+                // an empty read. A failed read (null) is reported as an error.
                 if (str == "tcp timeout")
                 {
                     WriteConsole(str);
+                    str = string.Empty;
+                }
+                else if (str == null)
+                {
+                    WriteError("TCP receive failed");
                     str = string.Empty;
                 }
                 return str;
@@ -934,25 +939,24 @@ namespace JalleRio.Scripting.Commands
             catch (ArgumentNullException e)
             {
                 log.Warn(e);
-                return e.ToString();
+                return null;
             }
             catch (SocketException e)
             {
                 log.Warn(e);
-                return e.ToString();
+                return null;
             }
             catch (Exception e)
             {
                 log.Warn(e);
                 // A receive timeout is recognised by the text of the exception message (Windows) or
                 // by the would-block error a timed-out receive gives on Unix, and mapped to the
-                // "tcp timeout" sentinel. Other errors return the full exception text as if it were
-                // received data.
+                // "tcp timeout" sentinel. Other errors, such as a reset connection, return null.
                 if (e.ToString().Contains("did not properly respond after a period of time") || (e.InnerException as SocketException)?.SocketErrorCode == SocketError.WouldBlock)
                 {
                     return "tcp timeout";
                 }
-                return e.ToString();
+                return null;
             }
             return "";
         }
