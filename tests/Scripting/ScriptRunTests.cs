@@ -54,6 +54,11 @@ namespace Tests.Scripting
             Assert.Empty(host.Errors);
             Assert.Equal("-1", ScriptHost.Py(engine, "n"));
             Assert.Contains("NOTATABLE", ScriptHost.Py(engine, "last"));
+            // The same on a connection the script opens itself.
+            engine = host.Run("error.stoponerror = False\nsql[0].encryptconnstr = False\nsql[0].providerstr = 'MySQL Data Provider'\nsql[0].connstr = '" +
+                Tests.Support.TestDb.Server + "Database=" + host.Db.Name + ";'\nsql[0].connect()\nm = sql[0].execute('delete from NOTATABLE')\nlast = error.mostrecent");
+            Assert.Equal("-1", ScriptHost.Py(engine, "m"));
+            Assert.Contains("NOTATABLE", ScriptHost.Py(engine, "last"));
 
             host.Run("x = (");
             Assert.StartsWith("A syntax error occurred at line 1", host.Errors.Single());

@@ -1219,6 +1219,12 @@ namespace JalleRio.Scripting.Commands
         {
             long retval;
             retval = connection.ExecuteSQL(sql);
+            // As in SQLShell, a database error returns -1 instead of a row count.
+            if (connection.HasError())
+            {
+                WriteError(connection.ErrorMessage(false));
+                return -1;
+            }
             WriteConsole("Number of rows affected: " + retval);
             return retval;
         }
