@@ -120,7 +120,8 @@ namespace JalleRio
             InputBoxDlg dlg = new InputBoxDlg(CfgStr.chtskinname);
             bool repeat = false;
             // Keep asking until the name is non-empty and differs, ignoring case, from every
-            // listed name. Cancel leaves without copying anything.
+            // name of the last rebuild, also those the search box hides. Cancel leaves without
+            // copying anything.
             while (!repeat)
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
@@ -133,9 +134,9 @@ namespace JalleRio
                     else
                     {
                         bool repeatName = false;
-                        for (int i = 0; i < skinListBox.Items.Count; i++)
+                        for (int i = 0; i < this.skinslist.Count; i++)
                         {
-                            if (newSkinName.ToUpper() == skinListBox.Items[i].ToString().ToUpper())
+                            if (newSkinName.ToUpper() == this.skinslist[i].ToUpper())
                             {
                                 HSIMsg.Show(ChartStr.ChartSkinUnique);
                                 repeatName = true;

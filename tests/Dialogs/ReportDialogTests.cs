@@ -233,6 +233,23 @@ namespace Tests.Dialogs
                 Answering(() => Field<Button>(dlg, "copyBtn").PerformClick(), f => Name(f, "Blue 2"));
                 Assert.Equal(new[] { "", "Blue", "Blue 2" }, skins.Items.Cast<string>());
                 Assert.DoesNotContain("Locked", rpt.GetText("Blue 2", HSIReportType.SPCChartSkin));
+                // A name the search box hides is taken all the same; the second prompt is cancelled.
+                Field<TextBox>(dlg, "searchBox").Text = "2";
+                skins.SelectedItem = "Blue 2";
+                Form box = null;
+                var seen = Answering(() => Field<Button>(dlg, "copyBtn").PerformClick(), f =>
+                {
+                    if (box == null) Name(box = f, "Blue");
+                    else
+                    {
+                        // The prompt comes back as the same window, so it is cancelled on a timer.
+                        f.Close();
+                        var t = new Timer { Interval = 200 };
+                        t.Tick += (s, e) => { t.Dispose(); box.DialogResult = DialogResult.Cancel; };
+                        t.Start();
+                    }
+                });
+                Assert.Contains(ChartStr.ChartSkinUnique, seen.Last());
                 Field<Button>(dlg, "applyBtn").PerformClick();
                 Assert.Equal(DialogResult.Yes, dlg.DialogResult);
                 Assert.Equal("Blue 2", dlg.getSelectedSkin());
