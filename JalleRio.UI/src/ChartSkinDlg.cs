@@ -160,7 +160,8 @@ namespace JalleRio
                 + Main.Config().GetTable(TableName.Reports) 
                 + " (HSITYPE, HSIPOS, HSINAME, LASTUSED, LASTEDIT, LASTEDITBY, BONUS, HSIFILE) " +
                 "select HSITYPE, HSIPOS, '" + newSkinName.Replace("'", "''") + "', LASTUSED, LASTEDIT, LASTEDITBY, BONUS, HSIFILE " +
-                " from " + Main.Config().GetTable(TableName.Reports) + " where HSINAME = '" + skin.Replace("'", "''") + "'";
+                " from " + Main.Config().GetTable(TableName.Reports) + " where HSINAME = '" + skin.Replace("'", "''") + "'"
+                + " and HSITYPE = " + (int)(spc ? HSIReportType.PkgChartSkin : HSIReportType.ChartSkin);
             if (spc)
             {
                 Portal.PortalMethod(PortalType.ADO_NonQuere, "hilty", new object[] { Main.ADO(), sqlStatement });

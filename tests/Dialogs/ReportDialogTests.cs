@@ -220,6 +220,7 @@ namespace Tests.Dialogs
             // As the retrieval dialog saves a skin (RetrDlg.saveChartSkin).
             HSIReport rpt = session.Report;
             Portal.PortalMethod(PortalType.PortalODReport, "hilty", rpt, "Blue", HSIReportType.SPCChartSkin, SkinXml);
+            Portal.PortalMethod(PortalType.PortalODReport, "hilty", rpt, "Blue", HSIReportType.DMSChartSkin, SkinXml);
             using (var dlg = new ChartSkinDlg(true, "Blue"))
             {
                 dlg.Show();
@@ -233,6 +234,7 @@ namespace Tests.Dialogs
                 Answering(() => Field<Button>(dlg, "copyBtn").PerformClick(), f => Name(f, "Blue 2"));
                 Assert.Equal(new[] { "", "Blue", "Blue 2" }, skins.Items.Cast<string>());
                 Assert.DoesNotContain("Locked", rpt.GetText("Blue 2", HSIReportType.SPCChartSkin));
+                Assert.Equal("", rpt.GetText("Blue 2", HSIReportType.DMSChartSkin));
                 // A name the search box hides is taken all the same; the second prompt is cancelled.
                 Field<TextBox>(dlg, "searchBox").Text = "2";
                 skins.SelectedItem = "Blue 2";
