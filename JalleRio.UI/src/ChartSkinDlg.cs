@@ -258,9 +258,8 @@ namespace JalleRio
             {
                 Portal.PortalMethod(PortalType.UpdteText, "hilty", new object[] { rep, (string)skinListBox.SelectedItem, HSIReportType.ChartSkin, doc.OuterXml });
             }
-            // This flips the button text and delete availability to the opposite of the previous
-            // state.
-            this.lockdown(!itemLocked);
+            // This sets the button text and delete availability to the lock state just saved.
+            this.lockdown(!unlock);
         }
 
         private void saveBtn_Click(object sender, EventArgs e)

@@ -235,6 +235,9 @@ namespace Tests.Dialogs
                 Assert.Equal(new[] { "", "Blue", "Blue 2" }, skins.Items.Cast<string>());
                 Assert.DoesNotContain("Locked", rpt.GetText("Blue 2", HSIReportType.SPCChartSkin));
                 Assert.Equal("", rpt.GetText("Blue 2", HSIReportType.DMSChartSkin));
+                // A copy of an unlocked skin is shown unlocked.
+                Answering(() => Field<Button>(dlg, "copyBtn").PerformClick(), f => Name(f, "Blue 3"));
+                Assert.Equal("Lock Skin", Field<Button>(dlg, "lockBtn").Text);
                 // A name the search box hides is taken all the same; the second prompt is cancelled.
                 Field<TextBox>(dlg, "searchBox").Text = "2";
                 skins.SelectedItem = "Blue 2";
