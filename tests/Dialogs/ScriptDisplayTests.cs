@@ -112,6 +112,16 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void ChartKeepsItsLegendDraggableBesideTheLegendsTooltip()
+        {
+            JalleRio.Main.SetMain(session.Main);
+            var line = new LineDescriptor { XData = new List<object> { "A", "B" } };
+            line.YData.Add(new LineBarScatterDescriptor.ChtDataSet { Label = "Length", Values = new List<double?> { 10.1, 10.2 } });
+            using (var display = new ChartDisplay(line))
+                Assert.IsType<SelroVo.MoveObj>(display.Controls.OfType<SelroVo.ChartView>().Single().currentMouseListener);
+        }
+
+        [Fact]
         public void PaneFitsItsGridToTheContainersAndDropsThoseOutside()
         {
             var pane = new FormPane();

@@ -323,15 +323,15 @@ namespace JalleRio.Scripting.Display.Charts
             MoveObj mover = new MoveObj(cv);
             mover.SetEnable(true);
             mover.SetMoveObjectFilter("StandardLegend");
-            // The drag listener is set first, and then the tooltip listener is set on the same
-            // view.
+            // The drag listener is the view's current listener, and the tooltip listener is added
+            // beside it.
             cv.SetCurrentMouseListener(mover);
 
             HoverToolTip tooltip = new HoverToolTip(cv);
             tooltip.SetEnable(true);
             tooltip.ToolTipText = "Drag to different location";
             tooltip.selectedPlotObj = legend;
-            cv.SetCurrentMouseListener(tooltip);
+            cv.AddMouseListener(tooltip);
 
             return legend;
         }
