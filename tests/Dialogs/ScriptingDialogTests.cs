@@ -242,6 +242,21 @@ namespace Tests.Dialogs
         }
 
         [Fact]
+        public void CachedSerialProfileOnAPortBeingSetUpReadsOnlyAfterTheSetup()
+        {
+            var engine = new RS232EngineCached(session.Main, new Dictionary<string, object>());
+            engine.TryRegister(new JalleRio.Retrieval.RS232DeviceProfile { ProfileName = "Gauge", PortNumber = 9, BaudRate = 4800, Message = "" });
+            engine.TryRegister(new JalleRio.Retrieval.RS232DeviceProfile { ProfileName = "Caliper", PortNumber = 9, UseCustomCode = true, CustomCode = "result = serial[9].baudrate" });
+            // The second profile on the port is ready no sooner than the first one's setup.
+            var regs = Field<System.Collections.IDictionary>(engine, "profileDict");
+            bool caliperReady = Field<System.Threading.ManualResetEvent>(regs["Caliper"], "mre").WaitOne(0);
+            Assert.True(Field<System.Threading.ManualResetEvent>(regs["Gauge"], "mre").WaitOne(0) || !caliperReady);
+            // Its reading then sees the port as that setup left it.
+            Answering(() => engine.Execute("Caliper", "SHAFT-1", "Shaft", 1, "Data 1", new Dictionary<string, object>()), f => f.Close());
+            Assert.Equal(4800, engine.GetResult());
+        }
+
+        [Fact]
         public void CompareWritesBothScriptsForTheCompareTool()
         {
             HSICfg cfg = session.Main.cfg;

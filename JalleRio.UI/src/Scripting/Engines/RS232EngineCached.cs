@@ -44,8 +44,8 @@ namespace JalleRio.Scripting.Engines
                 return;
 
             profileDict.Add(profile.ProfileName, new Registration(profile));
-            // Only the first profile on a port starts setup; later profiles on the same port are
-            // signalled at once because the port is already being configured.
+            // Only the first profile on a port starts setup; later profiles on the same port wait
+            // on that setup's handle, as the port is already being configured.
             if (profileDict.Where(x => x.Value.profile.PortNumber == profile.PortNumber).Count() <= 1)
             {
                 Task.Factory.StartNew(() =>
@@ -67,7 +67,7 @@ namespace JalleRio.Scripting.Engines
             }
             else
             {
-                profileDict[profile.ProfileName].mre.Set();  
+                profileDict[profile.ProfileName].mre = profileDict.Values.First(x => x.profile.PortNumber == profile.PortNumber).mre;
             }
         }
 
@@ -126,7 +126,8 @@ namespace JalleRio.Scripting.Engines
         {
             public readonly RS232DeviceProfile profile;
             /// <summary>
-            /// Starts unsignalled; it is set once the port is ready and never reset.
+            /// Starts unsignalled; it is set once the port is ready and never reset. Later profiles
+            /// on the port share the first profile's handle.
             /// </summary>
             public ManualResetEvent mre = new ManualResetEvent(false);
             /// <summary>
