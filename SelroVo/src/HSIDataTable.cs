@@ -554,10 +554,10 @@ namespace SelroVo {
                     dataGrid.Columns[1].Width = trcolWidth;
                 }
                 else {
-                    // Columns 1..n-1 each grow by trcolWidth/n. The last trace column is then
-                    // given whatever remains, so that the header and the data columns end up the
-                    // same total width.
-                    int colAddedWidth = trcolWidth / visibleTrCol;
+                    // Columns 1..n-1 each grow by an even share of the shortfall. The last trace
+                    // column is then given whatever remains (its share plus the remainder), so
+                    // that the header and the data columns end up the same total width.
+                    int colAddedWidth = (trcolWidth - colsWidth) / visibleTrCol;
                     int lastColWidth = 0;
                     for (int i = 1; i < visibleTrCol; i++) {
                         dataGrid.Columns[i].Width += colAddedWidth;

@@ -180,6 +180,25 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void MultiRetrievalTraceColumnsNarrowerThanTheirHeaderShareTheShortfall()
+        {
+            HSIDataTable t = Table(DataColumnType.MultSPC);
+            var hdr = (DataGridView)t.Controls.Find("hdrGrid", true)[0];
+            // Mono measures no text: a column's preferred width is its MinimumWidth. These stand for a
+            // "Shared Traceability" header 150 wide over trace columns 40, 40 and 5 wide (85 in all).
+            hdr.ColumnAdded += (s, e) => { if (e.Column.Name == "trace") e.Column.MinimumWidth = 150; };
+            t.DataGrid().ColumnAdded += (s, e) => { if (e.Column.Name == "A" || e.Column.Name == "B") e.Column.MinimumWidth = 40; };
+            var dt = new System.Data.DataTable();
+            foreach (string c in new[] { "RowIndex", "A", "B", "C", "R0DATA1" }) dt.Columns.Add(c);
+            dt.Rows.Add("1", "a", "b", "c", "2");
+            t.FillGrid(dt, true, 4, 1, new List<string> { "SHAFT" }, new List<int> { 2 }, new List<int> { 1 }, new List<int> { 0 }, false);
+
+            // The shortfall 65 shared: 21 each, the last also the remainder 2; together the header's 150.
+            Assert.Equal(new[] { 61, 61, 28 }, new[] { "A", "B", "C" }.Select(c => t.DataGrid().Columns[c].Width));
+            Assert.Equal(150, hdr.Columns[1].Width);
+        }
+
+        [Fact]
         public void MultiRetrievalTableShowsTheSubgroupMeanWhenChosen()
         {
             ChartOptions options = host.Options(true);
