@@ -518,6 +518,15 @@ namespace SelroVo
 				primaryString = SPCControlChartData.defaultXString;
 				secondaryString = SPCControlChartData.defaultRangeString;
 			}
+			else if(charttype == CUSTOM_VARIABLE_CONTROL_CHART)
+			{
+				numCalculatedValues = 2;
+
+				calcobj = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.SPC_CUSTOM_CALC,"");
+				calculatedValues.Add((object)calcobj);
+				calcobj = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.SPC_CUSTOM_CALC,"");
+				calculatedValues.Add((object)calcobj);
+			}
 
 
 			// primaryCalculatedVariableIndex and secondaryCalculatedVariableIndex must both fall
@@ -783,6 +792,12 @@ namespace SelroVo
 			{
 				numCalculatedValues = 1;
 				calcobj = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.PERCENT_DEFECTIVE_PARTS_CALC_TYPE_VSS,"% DEF.");
+				calculatedValues.Add((object)calcobj);
+			}
+			else if(charttype == CUSTOM_ATTRIBUTE_CONTROL_CHART)
+			{
+				numCalculatedValues = 1;
+				calcobj = new SPCCalculatedValueRecord(SPCCalculatedValueRecord.SPC_CUSTOM_CALC,"");
 				calculatedValues.Add((object)calcobj);
 			}
 

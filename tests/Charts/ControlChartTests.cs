@@ -213,6 +213,19 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void CustomChartsTakeTheValuesTheCallerSets()
+        {
+            var variable = new SPCControlChartData(SPCControlChartData.CUSTOM_VARIABLE_CONTROL_CHART, 4, 10, 60);
+            var attribute = new SPCControlChartData(SPCControlChartData.CUSTOM_ATTRIBUTE_CONTROL_CHART, 4, 10, 60);
+            foreach (SPCControlChartData data in new[] { variable, attribute })
+                data.AddNewSampleRecord(new ChartCalendar(System.DateTime.Today), new DoubleArray(Subgroups[0]), "", 7, 2, 0, System.Drawing.Color.Transparent);
+
+            // A variable chart has a primary and a secondary value, an attribute chart one.
+            Assert.Equal(new[] { 7.0, 2 }, new[] { variable.GetCalculatedValueRecord(0).CalculatedValue, variable.GetCalculatedValueRecord(1).CalculatedValue });
+            Assert.Equal(7, attribute.GetCalculatedValueRecord(0).CalculatedValue);
+        }
+
+        [Fact]
         public void VarianceLeavesOutBadValues()
         {
             // {2, 4}: mean 3, sample variance 2, population variance 1.
