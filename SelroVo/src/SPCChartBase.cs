@@ -2009,10 +2009,10 @@ namespace SelroVo
 		{
 			if (!enableScrollBar)	//GenericMode
 			{
-				// Time mode without a scroll bar shows the newest records, backed off one extra.
-				// For example, 50 records at 20 per chart give start 29 and stop min(49, 48) = 48.
-				chartData.datatableStartIndex = Math.Max(0, chartData.CurrentNumberRecords - chartData.numRecordsPerChart - 1);
-				chartData.datatableStopIndex = Math.Min(chartData.CurrentNumberRecords - 1, chartData.datatableStartIndex + chartData.numRecordsPerChart - 1);
+				// Time mode without a scroll bar shows the newest records, with an exclusive stop.
+				// For example, 50 records at 20 per chart give start 30 and stop min(50, 50) = 50.
+				chartData.datatableStartIndex = Math.Max(0, chartData.CurrentNumberRecords - chartData.numRecordsPerChart);
+				chartData.datatableStopIndex = Math.Min(chartData.CurrentNumberRecords, chartData.datatableStartIndex + chartData.numRecordsPerChart);
 				// The chart start time is always taken from the first record.
 				chartData.chartStartTime = chartData.GetTimeValue(0);
 			}
@@ -2042,10 +2042,10 @@ namespace SelroVo
 						if (chartData.timeIncrementMinutes >= 1)
 						{
 							int mins = (int)chartData.timeIncrementMinutes;
-							// The start moves by one increment per surplus point, less one. For
-							// example, a 5 minute increment with 50 points and 20 per chart moves
-							// the start by 5 * 29 = 145 minutes.
-							xst.Add(ChartCalendar.BC_MINUTE, mins * (chartobjects.processVariableData.plotTimeSimpleDataset.NumberDatapoints - chartData.NumRecordsPerChart - 1));
+							// The start moves by one increment per surplus point. For example, a
+							// 5 minute increment with 50 points and 20 per chart moves the start
+							// by 5 * 30 = 150 minutes.
+							xst.Add(ChartCalendar.BC_MINUTE, mins * (chartobjects.processVariableData.plotTimeSimpleDataset.NumberDatapoints - chartData.NumRecordsPerChart));
 						}
 						else
 						{
@@ -2058,7 +2058,7 @@ namespace SelroVo
 							{
 								secs = 1;
 							}
-							xst.Add(ChartCalendar.BC_SECOND, secs * (chartobjects.processVariableData.plotTimeSimpleDataset.NumberDatapoints - chartData.NumRecordsPerChart - 1));
+							xst.Add(ChartCalendar.BC_SECOND, secs * (chartobjects.processVariableData.plotTimeSimpleDataset.NumberDatapoints - chartData.NumRecordsPerChart));
 						}
 					}
 				}

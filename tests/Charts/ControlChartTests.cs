@@ -119,6 +119,18 @@ namespace Tests.Charts
         }
 
         [Fact]
+        public void TimeChartWithoutScrollBarEndsAtTheNewestSubgroup()
+        {
+            var c = new SPCTimeVariableControlChart();
+            c.InitSPCTimeVariableControlChart(SPCControlChartData.MEAN_RANGE_CHART, 4, 2, 60);
+            Feed(c, Subgroups);
+
+            // Subgroups at 8, 9 and 10 o'clock, two to a chart: the window shows 9 to 10.
+            var scale = (TimeCoordinates)c.PrimaryChart.PPhysTransform1;
+            Assert.Equal(new[] { 9, 10 }, new[] { scale.TimeScaleStart.GetDateTimeValue().Hour, scale.TimeScaleStop.GetDateTimeValue().Hour });
+        }
+
+        [Fact]
         public void CusumChartSumsDeviationsAgainstTheDecisionInterval()
         {
             var c = new SPCTimeVariableControlChart();
