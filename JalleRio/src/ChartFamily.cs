@@ -1441,7 +1441,7 @@ namespace JalleRio
                 {
                     // Scans from the last row back. The standard size is the subgroup size of the
                     // latest usable row, and a size above 1 stops the scan. Code 3 skips this
-                    // step.
+                    // step and uses each row's own subgroup size.
                     for (int i = (orgData.Rows.Count - 1); i >= 0; i--)
                     {
                         bUsed = false;
@@ -1501,6 +1501,7 @@ namespace JalleRio
                         // size; code 3 keeps every usable row.
                         if ((codeM == 3) || Convert.ToInt32(nr[subSize]) == stdSz)
                         {
+                            if (codeM == 3) { stdSz = Convert.ToInt32(nr[subSize]); }//code III codes each row with its own subgroup size
                             for (int i = 1; i <= stdSz; i++)
                             {
                                 string dataLbl = "DATA" + i.ToString();

@@ -136,6 +136,31 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void ShortRunCodeThreeCodesEachRowWithItsOwnSubgroupSize()
+        {
+            // Parts BIG (target 10, range target 2) and SMALL (5, 1) run on line L, coded by method 3.
+            Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = "BIG", SubGroupSize = 3, TargetX = 10, TargetR = 2 }.StoreStandard());
+            Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = "SMALL", SubGroupSize = 2, TargetX = 5, TargetR = 1 }.StoreStandard());
+            Assert.True(new SPCStandard(db.Ado, cfg, true) { PartNo = "L", IndexUDL = "1", SRMethod = 3 }.StoreStandard());
+            double[][] samples = { new[] { 12.0, 10, 8 }, new[] { 6.0, 4 } };
+            for (int i = 0; i < samples.Length; i++)
+            {
+                var d = new SPCData(db.Ado, cfg) { PartNo = i == 0 ? "BIG" : "SMALL", Datetime = When(i) };
+                d.SetUDL(1, "L");
+                for (int j = 0; j < samples[i].Length; j++) d.SetData(j + 1, samples[i][j]);
+                Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+            }
+            var retr = new RetrChoices(true) { Process = true, ProcID = 1 };
+            retr.Charts.Add(ChartType.SpcControlChart);
+            System.Data.DataTable data = Families(retr, "L").Single().Data(0, ChartType.SpcControlChart);
+
+            // Each reading becomes (x - target) / range target * d2(n) * sqrt(n), n its own subgroup size (d2 to 3 places).
+            double big = 1.693 * Math.Sqrt(3), small = 1.128 * Math.Sqrt(2);
+            Assert.Equal(new[] { big, 0, -big, small, -small }.Select(x => Math.Round(x, 4)),
+                new[] { data.Rows[0]["DATA1"], data.Rows[0]["DATA2"], data.Rows[0]["DATA3"], data.Rows[1]["DATA1"], data.Rows[1]["DATA2"] }.Select(x => Math.Round((double)x, 4)));
+        }
+
+        [Fact]
         public void MultDataTableJoinsTheRowClosestInTime()
         {
             // EARLY has readings 30 s apart; LATE's one reading is at EARLY's second time.
