@@ -161,6 +161,29 @@ namespace Tests.Stats
         }
 
         [Fact]
+        public void MultDataTableWithNoDataColumnsListsTheMatchedRows()
+        {
+            foreach (var part in new[] { "LEFT", "RIGHT" })
+            {
+                Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 1, Rangechart = SPCStandard.RngeChtType.MovingRange }.StoreStandard());
+                for (int i = 0; i < 3; i++)
+                {
+                    var d = new SPCData(db.Ado, cfg) { PartNo = part, Datetime = When(i) };
+                    d.SetData(1, 10 + i);
+                    Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
+                }
+            }
+            // Neither raw data, XBar nor range chosen: only the row index and date remain.
+            cfg.SetInt("mdtcolumns", 0);
+            var retr = new RetrChoices(true);
+            retr.MultCharts.Add(ChartType.SpcMultDataTable);
+            ChartFamily both = Families(retr, "LEFT", "RIGHT").Single(x => x.RetrievalCount() == 2);
+
+            DataTableModel model = RTCDMultDataTableAndCombinedControl.ConvertMultDataTable(cfg, both, Request("{'chartinfo':{'type':[103]}}"));
+            Assert.Equal(new[] { "1:2", "2:2", "3:2" }, model.Data.Select(x => x[0] + ":" + x.Count));
+        }
+
+        [Fact]
         public void MultDataTableJoinsTheRowClosestInTime()
         {
             // EARLY has readings 30 s apart; LATE's one reading is at EARLY's second time.

@@ -146,8 +146,8 @@ namespace JalleRio.Charting.RetrievalToModel
             int statCount = chtFamily.RetrievalCount();
             // The first data column decides which per-retrieval cell is checked for emptiness
             // during matching. When it is Range, it is replaced by each retrieval's actual range
-            // column name, which may be MRange or Sigma.
-            string rCol = dataCols[0];
+            // column name, which may be MRange or Sigma. With no data column, none is checked.
+            string rCol = dataCols.FirstOrDefault();
             for (int rc = 0; rc < statCount; rc++)
             {
                 DataTable rData = chtFamily.Data(rc, ChartType.SpcDataTable);
@@ -157,7 +157,7 @@ namespace JalleRio.Charting.RetrievalToModel
                 // Adds this retrieval's columns before its rows are placed, so both NewRow and
                 // UpdateRow can address them.
                 AddPNColumns(ref newDT, rc, dataCols, rData, out extraDatCol, out pnRCol, chtFamily, cfg);
-                if (dataCols[0] == rangeCol)
+                if (dataCols.FirstOrDefault() == rangeCol)
                     rCol = pnRCol;
                 
                 foreach (DataRow stdRow in rData.Rows)
@@ -301,8 +301,9 @@ namespace JalleRio.Charting.RetrievalToModel
                 dtVal = long.MaxValue;
                 List<DataRow> unFilledRows = newDT.AsEnumerable().ToList();
                 // Only rows whose cell for this retrieval is still empty are candidates, so one
-                // table row never receives two values from the same retrieval.
-                var matchingRows = unFilledRows.Where(x => x.Field<double?>("R" + statIndex + datCol) == null);
+                // table row never receives two values from the same retrieval. With no data
+                // column (datCol null) every row is a candidate.
+                var matchingRows = unFilledRows.Where(x => datCol == null || x.Field<double?>("R" + statIndex + datCol) == null);
                 foreach (var sort in simpSort)
                 {
                     if (sort == dateTimeCol)
