@@ -115,9 +115,9 @@ namespace JalleRio
             {
                 JumpListLink link = this.tempLinkList[i];
                 tempItemCat.AddJumpListItems(link);
-                // Stored form is "path,title,args,iconPath,resourceId". A comma inside any field
-                // moves the fields when the entry is read back in initJumpListLink.
-                string linkstr = link.Path + "," + link.Title + "," + link.Arguments + "," + link.IconReference.ReferencePath + "," + link.IconReference.ResourceId;
+                // Stored form is "path","title","args","iconPath","resourceId"; the quotes keep a
+                // comma inside a field from splitting it when initJumpListLink reads it back.
+                string linkstr = "\"" + link.Path + "\",\"" + link.Title + "\",\"" + link.Arguments + "\",\"" + link.IconReference.ReferencePath + "\",\"" + link.IconReference.ResourceId + "\"";
                 newtmpcoll.Add(linkstr);
             }
             JalleRio.Properties.Settings.Default.JumpListTemp = newtmpcoll;
@@ -129,7 +129,7 @@ namespace JalleRio
 
                 permItemCat.AddJumpListItems(jllink);
 
-                string linkstr = jllink.Path + "," + jllink.Title + "," + jllink.Arguments + "," + jllink.IconReference.ReferencePath + "," + jllink.IconReference.ResourceId;                
+                string linkstr = "\"" + jllink.Path + "\",\"" + jllink.Title + "\",\"" + jllink.Arguments + "\",\"" + jllink.IconReference.ReferencePath + "\",\"" + jllink.IconReference.ResourceId + "\"";                
                 newpermcoll.Add(linkstr);
             }
             JalleRio.Properties.Settings.Default.JumpListPerm = newpermcoll;
@@ -257,7 +257,7 @@ namespace JalleRio
         {
             List<JumpListLink> linklist = (isPerm) ? this.permLinkList : this.tempLinkList;
 
-            string[] speeds = DRANERELStrings.Split(initStr, ",", string.Empty,false);
+            string[] speeds = DRANERELStrings.Split(initStr, ",", "\"",false);
 
             JumpListLink link = null;
             // Entries with fewer than three fields are skipped. The icon is set only when a fifth

@@ -294,7 +294,7 @@ namespace Tests.Dialogs
             jumps.addTempItem("/opt/spc/DraneRel.exe", "Line 2", "desk=2");
             jumps.addTempItem("/opt/spc/DraneRel.exe", "Line 1", "desk=3");
             jumps.Refresh();
-            Assert.Equal(new[] { "/opt/spc/DraneRel.exe,Line 1,desk=3,,0", "/opt/spc/DraneRel.exe,Line 2,desk=2,,0" },
+            Assert.Equal(new[] { "\"/opt/spc/DraneRel.exe\",\"Line 1\",\"desk=3\",\"\",\"0\"", "\"/opt/spc/DraneRel.exe\",\"Line 2\",\"desk=2\",\"\",\"0\"" },
                 JalleRio.Properties.Settings.Default.JumpListTemp.Cast<string>());
         }
 
@@ -306,7 +306,18 @@ namespace Tests.Dialogs
             coll.AddRange(saved);
             JalleRio.Properties.Settings.Default.JumpListTemp = coll;
             new JumpListSetup().Refresh();
-            Assert.Equal(saved, JalleRio.Properties.Settings.Default.JumpListTemp.Cast<string>());
+            Assert.Equal(saved.Select(x => "\"" + x.Replace(",", "\",\"") + "\""), JalleRio.Properties.Settings.Default.JumpListTemp.Cast<string>());
+        }
+
+        [Fact]
+        public void JumpListKeepsCommasInATitleAndArgumentsOverAReload()
+        {
+            var jumps = new JumpListSetup();
+            jumps.Clear();
+            jumps.addTempItem("/opt/spc/DraneRel.exe", "Line 1, north", "desk=1,2");
+            jumps.Refresh();
+            var link = Field<List<Microsoft.WindowsAPICodePack.Taskbar.JumpListLink>>(new JumpListSetup(), "tempLinkList").Single();
+            Assert.Equal("/opt/spc/DraneRel.exe|Line 1, north|desk=1,2", link.Path + "|" + link.Title + "|" + link.Arguments);
         }
     }
 
