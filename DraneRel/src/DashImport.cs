@@ -289,7 +289,9 @@ namespace DraneRel
 
             // The insert or replace happens after the backup, so the old text is saved before it
             // is lost.
-            report.Upsert(name, reportType, text);
+            string msg = report.Upsert(name, reportType, text);
+            if (!string.IsNullOrWhiteSpace(msg))
+                throw new Exception(msg);
 
             return filename;
         }
@@ -321,7 +323,9 @@ namespace DraneRel
                 }
             }
 
-            report.Upsert(name, reportType, text);
+            string msg = report.Upsert(name, reportType, text);
+            if (!string.IsNullOrWhiteSpace(msg))
+                throw new Exception(msg);
 
             return filename;
         }
@@ -352,7 +356,9 @@ namespace DraneRel
                 }
             }
 
-            report.Upsert(name, reportType, text);
+            string msg = report.Upsert(name, reportType, text);
+            if (!string.IsNullOrWhiteSpace(msg))
+                throw new Exception(msg);
 
             return filename;
         }

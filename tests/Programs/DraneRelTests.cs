@@ -294,6 +294,25 @@ namespace Tests.Programs
         }
 
         [Fact]
+        public void ARetrievalTheReportTableRefusesIsNamedInTheMessage()
+        {
+            var db = new TestDb("k11_longret");
+            string kit = Kit(db);
+            InKit(db, kit, () =>
+            {
+                string[] tcutil;
+                Installed(out tcutil);
+                // The retrieval's name is longer than the report table's 40-character name column.
+                using (var zip = ZipFile.Read(Path.Combine(kit, "Import/Tour Board.DBZ")))
+                {
+                    zip.AddEntry("Scrap by Line and Machine over the Last Thirty Days.vret", "<retrieval spc=\"true\"/>");
+                    zip.Save();
+                }
+                Assert.Equal("The following errors occurred:\r\n\r\nTour Board.DBZ: The SQL statement failed. Data too long for column 'HSINAME' at row 1\r\n", Install(out tcutil));
+            });
+        }
+
+        [Fact]
         public void ASecondInstallUpdatesAndAMalformedCpxIsNamedWhileTheRestIsImported()
         {
             var db = new TestDb("k11_rules");
