@@ -133,6 +133,11 @@ namespace Tests.Stats
             // RNG's rows join SIG's rows of the same time.
             DataTableModel model = RTCDMultDataTableAndCombinedControl.ConvertMultDataTable(cfg, both, Request("{'chartinfo':{'type':[103]}}"));
             Assert.Equal(3, model.Data.Count);
+
+            // With neither raw data, XBar nor range chosen, the same rows are listed by their match columns.
+            cfg.SetInt("mdtcolumns", 0);
+            model = RTCDMultDataTableAndCombinedControl.ConvertMultDataTable(cfg, both, Request("{'chartinfo':{'type':[103]}}"));
+            Assert.Equal(new[] { "1:2", "2:2", "3:2" }, model.Data.Select(x => x[0] + ":" + x.Count));
         }
 
         [Fact]
@@ -158,29 +163,6 @@ namespace Tests.Stats
             double big = 1.693 * Math.Sqrt(3), small = 1.128 * Math.Sqrt(2);
             Assert.Equal(new[] { big, 0, -big, small, -small }.Select(x => Math.Round(x, 4)),
                 new[] { data.Rows[0]["DATA1"], data.Rows[0]["DATA2"], data.Rows[0]["DATA3"], data.Rows[1]["DATA1"], data.Rows[1]["DATA2"] }.Select(x => Math.Round((double)x, 4)));
-        }
-
-        [Fact]
-        public void MultDataTableWithNoDataColumnsListsTheMatchedRows()
-        {
-            foreach (var part in new[] { "LEFT", "RIGHT" })
-            {
-                Assert.True(new SPCStandard(db.Ado, cfg, false) { PartNo = part, SubGroupSize = 1, Rangechart = SPCStandard.RngeChtType.MovingRange }.StoreStandard());
-                for (int i = 0; i < 3; i++)
-                {
-                    var d = new SPCData(db.Ado, cfg) { PartNo = part, Datetime = When(i) };
-                    d.SetData(1, 10 + i);
-                    Assert.Equal(StoreResult.Success, d.StoreData(0, DuplicateAction.Return));
-                }
-            }
-            // Neither raw data, XBar nor range chosen: only the row index and date remain.
-            cfg.SetInt("mdtcolumns", 0);
-            var retr = new RetrChoices(true);
-            retr.MultCharts.Add(ChartType.SpcMultDataTable);
-            ChartFamily both = Families(retr, "LEFT", "RIGHT").Single(x => x.RetrievalCount() == 2);
-
-            DataTableModel model = RTCDMultDataTableAndCombinedControl.ConvertMultDataTable(cfg, both, Request("{'chartinfo':{'type':[103]}}"));
-            Assert.Equal(new[] { "1:2", "2:2", "3:2" }, model.Data.Select(x => x[0] + ":" + x.Count));
         }
 
         [Fact]
