@@ -279,7 +279,7 @@ namespace Tests.Programs
         }
 
         [Fact]
-        public void AFilterFileThatCannotBeWrittenIsNamedInTheMessage()
+        public void AFilterFileThatCannotBeWrittenOrARetrievalTheReportTableRefusesIsNamedInTheMessage()
         {
             var db = new TestDb("k11_nowrite");
             string kit = Kit(db);
@@ -288,20 +288,11 @@ namespace Tests.Programs
                 string[] tcutil;
                 Installed(out tcutil);
                 // A folder stands where the dashboard's SPC filter file would be written.
-                Directory.CreateDirectory(Path.Combine(db.Folder, "TOURMFG", "Night000.vfl"));
+                string folder = Path.Combine(db.Folder, "TOURMFG", "Night000.vfl");
+                Directory.CreateDirectory(folder);
                 Assert.Contains("Tour Board.DBZ: ", Install(out tcutil));
-            });
-        }
+                Directory.Delete(folder);
 
-        [Fact]
-        public void ARetrievalTheReportTableRefusesIsNamedInTheMessage()
-        {
-            var db = new TestDb("k11_longret");
-            string kit = Kit(db);
-            InKit(db, kit, () =>
-            {
-                string[] tcutil;
-                Installed(out tcutil);
                 // The retrieval's name is longer than the report table's 40-character name column.
                 using (var zip = ZipFile.Read(Path.Combine(kit, "Import/Tour Board.DBZ")))
                 {
